@@ -1,0 +1,165 @@
+using SysUtils;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Keeps property-change callbacks per object ID and per property name. Entries are removed when
+/// they become empty, when an object is removed, or on Clear.
+/// </summary>
+public class BindPropManager
+{
+	private static Dictionary<ObjectID, DictionaryEx<string, List<BindCallBackDelelage>>> callBackTable = new Dictionary<ObjectID, DictionaryEx<string, List<BindCallBackDelelage>>>(ObjectID.objectIDComparer);
+
+	public static void Clear()
+	{
+		BindPropManager.callBackTable.Clear();
+	}
+
+	/// <summary>
+	/// Rejects a null object, a null callback or an empty property name. When FirstCall is set, the
+	/// callback also runs at once with the object's current data.
+	/// </summary>
+	public static bool BindProp(CGameObject mObj, string prop, BindCallBackDelelage callback, bool FirstCall = true)
+	{
+		if (mObj == null || callback == null || string.IsNullOrEmpty(prop))
+		{
+			LogSystem.LogWarning(new object[]
+			{
+				"error:",
+				mObj,
+				"|",
+				callback,
+				"|",
+				prop
+			});
+			return false;
+		}
+		BindPropManager.BindProp(mObj.mstrIdent, prop, callback, FirstCall, mObj.mDataObject);
+		return true;
+	}
+
+	public static void BindProp(ObjectID strIdent, string prop, BindCallBackDelelage callback, bool FirstCall, ZenvaLor.Interface.IGameSceneObj sceneObj)
+	{
+		DictionaryEx<string, List<BindCallBackDelelage>> dictionaryEx;
+		if (BindPropManager.callBackTable.TryGetValue(strIdent, out dictionaryEx))
+		{
+			List<BindCallBackDelelage> list;
+			if (dictionaryEx.TryGetValue(prop, out list))
+			{
+				// The same callback is stored only once per property, so binding it twice does not
+				// make it fire twice.
+				if (!list.Contains(callback))
+				{
+					list.Add(callback);
+				}
+			}
+			else
+			{
+				list = new List<BindCallBackDelelage>();
+				list.Add(callback);
+				dictionaryEx.Add(prop, list);
+			}
+		}
+		else
+		{
+			dictionaryEx = new DictionaryEx<string, List<BindCallBackDelelage>>();
+			List<BindCallBackDelelage> list2 = new List<BindCallBackDelelage>();
+			list2.Add(callback);
+			dictionaryEx.Add(prop, list2);
+			BindPropManager.callBackTable[strIdent] = dictionaryEx;
+		}
+		if (FirstCall && callback != null)
+		{
+			callback(sceneObj);
+		}
+	}
+
+	public static bool UnBindProp(CGameObject mObj, string prop, BindCallBackDelelage callback)
+	{
+		return !(mObj == null) && BindPropManager.UnBindProp(mObj.mstrIdent, prop, callback);
+	}
+
+	public static void UnBindAllProp(ObjectID strIdent)
+	{
+		DictionaryEx<string, List<BindCallBackDelelage>> dictionaryEx;
+		if (BindPropManager.callBackTable.TryGetValue(strIdent, out dictionaryEx))
+		{
+			dictionaryEx.Clear();
+			BindPropManager.callBackTable.Remove(strIdent);
+		}
+	}
+
+	private static bool UnBindProp(ObjectID strIdent, string prop, BindCallBackDelelage callback)
+	{
+		DictionaryEx<string, List<BindCallBackDelelage>> dictionaryEx;
+		List<BindCallBackDelelage> list;
+		// Empty lists and empty object entries are pruned, so IsHaveBind reflects live bindings
+		// only.
+		if (BindPropManager.callBackTable.TryGetValue(strIdent, out dictionaryEx) && dictionaryEx.TryGetValue(prop, out list) && list.Contains(callback))
+		{
+			list.Remove(callback);
+			if (list.Count == 0)
+			{
+				dictionaryEx.Remove(prop);
+				if (dictionaryEx.Count == 0)
+				{
+					BindPropManager.callBackTable.Remove(strIdent);
+				}
+			}
+			return true;
+		}
+		return false;
+	}
+
+	public static void CallBackProp(CGameObject mObj, string prop)
+	{
+		if (mObj == null)
+		{
+			LogSystem.LogWarning(new object[]
+			{
+				"CallBackProp: mObj is null"
+			});
+			return;
+		}
+		BindPropManager.CallBackProp(mObj.mstrIdent, prop, mObj.mDataObject);
+	}
+
+	public static void CallBackProp(ObjectID strIdent, string prop)
+	{
+		BindPropManager.CallBackProp(strIdent, prop, Instance.Get<Game>().mGameClient.GetSceneObj(strIdent));
+	}
+
+	/// <summary>
+	/// The count is read once and the index is checked again each time, so a callback that unbinds
+	/// during the loop does not cause an out-of-range error. Callbacks added during the loop wait
+	/// for the next call.
+	/// </summary>
+	public static void CallBackProp(ObjectID strIdent, string prop, ZenvaLor.Interface.IGameSceneObj sceneObj)
+	{
+		DictionaryEx<string, List<BindCallBackDelelage>> dictionaryEx;
+		List<BindCallBackDelelage> list;
+		if (BindPropManager.callBackTable.TryGetValue(strIdent, out dictionaryEx) && dictionaryEx.TryGetValue(prop, out list))
+		{
+			for (int i = 0, count = list.Count; i < count; i++)
+			{
+				if (i < list.Count && list[i] != null)
+				{
+					list[i].Invoke(sceneObj);
+				}
+			}
+		}
+	}
+
+	public static bool IsHaveBind(ObjectID strIdent)
+	{
+		return BindPropManager.callBackTable.ContainsKey(strIdent);
+	}
+
+	public static void OnRemoveObject(ObjectID strIdent)
+	{
+		if (BindPropManager.callBackTable.ContainsKey(strIdent))
+		{
+			BindPropManager.callBackTable.Remove(strIdent);
+		}
+	}
+}

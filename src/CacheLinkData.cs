@@ -1,0 +1,52 @@
+using UnityEngine;
+using SysUtils;
+
+public class LinkData
+{
+    
+    public LinkState state = LinkState.None;
+
+    public CGameObject target = null;
+
+    public DynamicUnit self = null;
+
+    public Vector3 position = Vector3.zero;
+
+    public float orient = 0f;
+    // 目标对象uuid
+    public ObjectID targetIdent;
+    // 目标对象strIdent
+    public ObjectID strident;
+    // 连接是否断掉
+    public bool loss = false;
+    // 缓存中起始位置复活点数据是否处理
+    public bool cacheActive = false;
+}
+
+public class CacheLinkData
+{
+    public string strIdent;
+
+    public Vector3 position = Vector3.zero;
+
+    public float orient = 0f;
+
+    public override int GetHashCode()
+    {
+        return base.GetHashCode();
+    }
+
+    public override bool Equals(object obj)
+    {
+        if (obj == null)
+            return false;
+
+        CacheLinkData key = obj as CacheLinkData;
+        if (key == null)
+            return false;
+
+        // Equality compares only strIdent and throws if this strIdent is null; GetHashCode stays
+        // per-instance, so hashed lookups won't match two entries with equal strIdent.
+        return strIdent.Equals(key.strIdent);
+    }
+}

@@ -1,0 +1,34 @@
+/// <summary>
+/// NPC-only search: attack a found NPC, otherwise try picking up loot.
+/// </summary>
+public class FindingNpcState : HangUpState
+{
+    public FindingNpcState(HangUpMachine mac)
+        : base(mac)
+    {
+    }
+
+    public override void  Enter(HangUpMachine.HangUPType state)
+    {
+     
+    }
+    public override bool DoAction()
+    {
+
+        machine.target.flag = HangUpManager.Finding.FindTarget(HangUpManager.setting.OutSightDis, HangUpManager.setting.FindingDis, HangUpManager.setting.AttackDis, CGameObject.OBJECT_TYPES_ENUM.TYPE_NPC, ref machine.target.target);
+        if (machine.target.Null)
+        {
+            machine.SetCurState(HangUpMachine.HangUPType.PICKUP);
+        }
+        else
+        {
+            machine.SetCurState(HangUpMachine.HangUPType.SKILL);
+        }
+        return true;
+    }
+   
+    public override void Exit()
+    {
+        
+    }
+}

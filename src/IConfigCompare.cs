@@ -1,0 +1,7 @@
+/// <summary>
+/// Returns whether this config matches obj.
+/// </summary>
+public interface IConfigCompare
+{
+	bool ConfigCompare(object obj);
+}

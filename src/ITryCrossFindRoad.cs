@@ -1,0 +1,4 @@
+internal interface ITryCrossFindRoad
+{
+	void TryCrossFindRoad();
+}

@@ -1,0 +1,3278 @@
+using ZenvaLor.Interface;
+using ZenvaLor.Net;
+using SysUtils;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MagicWeaponPanel
+{
+    private class FaBaoLvInfo
+    {
+        public int mSkyLv = -1;
+
+        public int mStepLv = -1;
+
+        public int mLv = -1;
+
+        public bool isOk()
+        {
+            // -1 means "not yet received". Lookups that depend on all three values wait until each
+            // one has arrived.
+            return this.mSkyLv != -1 && this.mStepLv != -1 && this.mLv != -1;
+        }
+
+        public void ClearData()
+        {
+            this.mSkyLv = -1;
+            this.mStepLv = -1;
+            this.mLv = -1;
+        }
+
+        public bool IsMaxLevel()
+        {
+            // Full max means the last cloud, the last order, and a level past MaxLevel.
+            return this.mSkyLv == FaBaoConfigManager.MaxCloud && this.mStepLv == FaBaoConfigManager.MaxOrder && this.mLv > FaBaoConfigManager.MaxLevel;
+        }
+    }
+
+    private class PropGridInfo
+    {
+        public string strName = string.Empty;
+
+        public string strValue = string.Empty;
+    }
+
+    private class AttachNodeInfo
+    {
+        public int mIdx;
+
+        public int mStarNums;
+
+        public int mSuccessPer;
+    }
+
+    private class LeftStarInfo
+    {
+        public UILabel mlbStarNum;
+
+        public UISprite mspStar;
+
+        public UISprite mspChoose;
+
+        public void SetChooseSp(MagicWeaponPanel.HoleNo fNowSelectIdx, MagicWeaponPanel.HoleNo fNowKeyIdx)
+        {
+            // The selection mark shows only on the entry whose key equals the selected hole.
+            // Nothing is marked while the selection is NULL.
+            if (fNowSelectIdx == MagicWeaponPanel.HoleNo.NULL || fNowSelectIdx != fNowKeyIdx)
+            {
+                this.mspChoose.gameObject.SetActive(false);
+            }
+            else
+            {
+                this.mspChoose.gameObject.SetActive(true);
+            }
+        }
+
+        public void SetStarNum(int fNums)
+        {
+            this.mlbStarNum.text = fNums.ToString();
+        }
+    }
+
+    private enum FabaoTweenType
+    {
+        Left_To_Right_Begin,
+        Left_To_Right_End,
+        Right_To_Left_Begin,
+        Right_To_Left_End
+    }
+
+    /// <summary>
+    /// The values start at 1 so they match the hole indices from the server and the AttachBtn_1..8
+    /// node names. NULL (-1) means no hole is selected.
+    /// </summary>
+    private enum HoleNo
+    {
+        NULL = -1,
+        One = 1,
+        Two,
+        Three,
+        Four,
+        Five,
+        Six,
+        Seven,
+        Eight
+    }
+
+    /// <summary>
+    /// This value is sent to the server as an int, so No = 0 and Use = 1 are part of the request
+    /// format.
+    /// </summary>
+    private enum UseFloorItem
+    {
+        No,
+        Use
+    }
+
+    private const string COLOR_SP = "FF8000";
+
+    private const string COLOR_RICE = "E8D9BC";
+
+    private const string COLOR_GREEN = "00FF00";
+
+    private const string COLOR_WHITE = "FFFFFF";
+
+    private const int succcessP = 100;
+
+    private Transform m_fatherTrans;
+
+    private UILabel mlbTianLv;
+
+    private UISprite mspStepLv;
+
+    private UINumLabel mLv;
+
+    private UILabel mlbStrengthLv;
+
+    private UIButton mspStrengthArr;
+
+    private UISprite mbtnUp;
+
+    private UITexture mtxSkillInfo;
+
+    private UISprite mbtnPreView;
+
+    private UISprite mHole_1;
+
+    private UISprite mHole_2;
+
+    private UISprite mHole_3;
+
+    private UISprite mHole_4;
+
+    private UISprite mHole_5;
+
+    private UISprite mHole_6;
+
+    private UISprite mHole_7;
+
+    private UISprite mHole_8;
+
+    private UISlider mSlider;
+
+    private UILabel mlbItemNum;
+
+    private UINumLabel mlbFabaoLv;
+
+    private GameObject model;
+
+    private GameObject modelParent;
+
+    private UITexture mtxLeftBackBagua;
+
+    private UIButton mbtnStarUp;
+
+    private UISprite succeedSprite;
+
+    private UILabel mlbNextPropTitle;
+
+    private UILabel mblNowPropTitle;
+
+    private UISprite mspStarUpMax;
+
+    private UITexture mLeftLevelUpItemIcon;
+
+    private UISprite mLeftLevelUpItemQuality;
+
+    private UILabel mlbLeftItemNums;
+
+    private UILabel mlbLeftItemName;
+
+    private UITexture mRightLevelUpItemIcon;
+
+    private UISprite mRightLevelUpItemQuality;
+
+    private UILabel mlbRightItemNums;
+
+    private UILabel mlbRightItemName;
+
+    private UILabel mlbSuccessPer;
+
+    private UILabel mlbProtStr;
+
+    private UILabel mlbNoProtStr;
+
+    private UIGrid mgdNowProp;
+
+    private UILabel mlbStarsName;
+
+    private GameObject mLeftItemNode;
+
+    private GameObject mRightItemNode;
+
+    private UIButton mbtnFastFight;
+
+    private UISprite mspFastFigth;
+
+    private GameObject objCloseHoleInfo;
+
+    private UIGrid mgdBaseProp;
+
+    private UIGrid mgdLvProp;
+
+    private UIGrid mgdAllHoleProp;
+
+    private UIButton mbtnAllStarAdd;
+
+    private GameObject objAllStarAddInfos;
+
+    private GameObject objAllStarAddPanel;
+
+    private GameObject SkillInfoObj;
+
+    private UILabel SkillInfo;
+
+    private UILabel mlblShowTotalDamage;
+
+    private GameObject mobjHoleNode;
+
+    private GameObject mobjFaBaoNode;
+
+    private bool bclickskll;
+
+    private List<UISprite> mStarsList = new List<UISprite>();
+
+    private MagicWeaponPanel.HoleNo mNowSelectAttachIdx = MagicWeaponPanel.HoleNo.NULL;
+
+    private Dictionary<int, MagicWeaponPanel.AttachNodeInfo> mAttachInfoDic = new Dictionary<int, MagicWeaponPanel.AttachNodeInfo>();
+
+    private MagicWeaponPanel.UseFloorItem isUseFloorItem = MagicWeaponPanel.UseFloorItem.Use;
+
+    private MagicWeaponPanel.FaBaoLvInfo mFaBaoLvInfo = new MagicWeaponPanel.FaBaoLvInfo();
+
+    private Dictionary<int, MagicWeaponPanel.LeftStarInfo> mLeftStarNumDic = new Dictionary<int, MagicWeaponPanel.LeftStarInfo>();
+
+    private List<UILabel> AllStarLabelList = new List<UILabel>();
+
+    private Dictionary<string, int> mAllHolePropDic = new Dictionary<string, int>();
+
+    private Dictionary<string, int> dicStarAll = new Dictionary<string, int>();
+
+    private float btnCoolTime = 0.3f;
+
+    private int mFaBaoEquIdx = 11;
+
+    private string mFaBaoEquipType = "Wing";
+
+    private int mMyJob = -1;
+
+    private float mHolePart_Left_X = -475.6f;
+
+    private float mHolePart_Right_X;
+
+    private float mTweenTransTime = 0.6f;
+
+    private string mToRightTimerName = "holeToRight";
+
+    private string mToLeftTimerName = "holeToLeft";
+
+    private float leftItemPos_x;
+
+    private float leftItemOffest_x = 100f;
+
+    private float holeNowTitle_X = 33.3f;
+
+    private float holeNowTitle_X_AddOffsetX = 142.1f;
+
+    private float holeNowGrid_X = -120f;
+
+    private float holeNowGrid_X_AddOffset = -10f;
+
+    public MagicWeaponPanel(Transform trans)
+    {
+        this.InitPanel(trans);
+    }
+
+    public void InitPanel(Transform trans)
+    {
+        // Clearing first unregisters the callbacks and empties the data from any earlier init.
+        // Running InitPanel again therefore does not double-register handlers or keep stale hole
+        // data.
+        this.ClearAll();
+        this.m_fatherTrans = trans;
+        this.mMyJob = ObjectManager.mRole.job;
+        // The widgets must be found before the grids are bound and the messages registered,
+        // because the callbacks and handlers use these fields.
+        this.GetPerfabsPath();
+        this.leftItemPos_x = -30f;
+        this.AddAllHoleProp();
+        this.GridBind();
+        this.OnRegisterMsg();
+        this.ShowRight_FaBaoOrHole(true);
+        this.ShowFaBaoAllLeft();
+        this.BindFaBaoProp();
+        this.AddBaseData();
+    }
+
+    private void AddAllHoleProp()
+    {
+        string configDataById = GameConfigManager.GetConfigDataById("FaBaoPanel_AllHoleProp_job" + this.mMyJob);
+        if (!string.IsNullOrEmpty(configDataById))
+        {
+            string[] array = UtilTools.Split(configDataById, ',', 0);
+            for (int i = 0; i < array.Length; i++)
+            {
+                // Add throws on a duplicate key, so the config must not repeat a property name.
+                // ClearDicData empties the dictionary on every InitPanel, so a re-init does not
+                // hit existing keys.
+                this.mAllHolePropDic.Add(array[i], 0);
+            }
+        }
+    }
+
+    private void BindFaBaoProp()
+    {
+        CGameObject mRole = ObjectManager.mRole;
+        if (mRole != null)
+        {
+            // The final true argument is assumed to fire each handler right away. That would fill
+            // mFaBaoLvInfo without waiting for a property change, which is why AddLvData can run
+            // straight after binding.
+            BindPropManager.BindProp(mRole, "TalismanCloud", new BindCallBackDelelage(this.OnTalismanCloudChanged), true);
+            BindPropManager.BindProp(mRole, "TalismanOrder", new BindCallBackDelelage(this.OnTalismanOrderChanged), true);
+            BindPropManager.BindProp(mRole, "TalismanLevel", new BindCallBackDelelage(this.OnTalismanLevelChanged), true);
+        }
+    }
+
+    private void UnBindFaBaoProp()
+    {
+        CGameObject mRole = ObjectManager.mRole;
+        if (mRole != null)
+        {
+            BindPropManager.UnBindProp(mRole, "TalismanCloud", new BindCallBackDelelage(this.OnTalismanCloudChanged));
+            BindPropManager.UnBindProp(mRole, "TalismanOrder", new BindCallBackDelelage(this.OnTalismanOrderChanged));
+            BindPropManager.UnBindProp(mRole, "TalismanLevel", new BindCallBackDelelage(this.OnTalismanLevelChanged));
+        }
+    }
+
+    private void OnTalismanCloudChanged(IGameSceneObj sceneObj)
+    {
+        if (sceneObj != null)
+        {
+            int num = -1;
+            sceneObj.QueryPropInt("TalismanCloud", ref num);
+            if (num != -1)
+            {
+                this.mFaBaoLvInfo.mSkyLv = num;
+                this.ShowFaBaoSkyInfo(this.mFaBaoLvInfo.mSkyLv);
+                this.ShowBarLv(this.mFaBaoLvInfo.mLv);
+                this.ShowBarPer();
+                this.AddLvData();
+            }
+        }
+    }
+
+    private void OnTalismanOrderChanged(IGameSceneObj sceneObj)
+    {
+        if (sceneObj != null)
+        {
+            int num = -1;
+            sceneObj.QueryPropInt("TalismanOrder", ref num);
+            if (num != -1)
+            {
+                this.mFaBaoLvInfo.mStepLv = num;
+                this.ShowFaBaoStep(this.mFaBaoLvInfo.mStepLv);
+                this.ShowBarLv(this.mFaBaoLvInfo.mLv);
+                this.ShowBarPer();
+                this.AddLvData();
+            }
+        }
+    }
+
+    private void OnTalismanLevelChanged(IGameSceneObj sceneObj)
+    {
+        if (sceneObj != null)
+        {
+            int num = -1;
+            sceneObj.QueryPropInt("TalismanLevel", ref num);
+            if (num != -1)
+            {
+                this.mFaBaoLvInfo.mLv = num;
+                // The level label shows the raw value even above MaxLevel. The stored level is
+                // then clamped so that later table lookups that take mLv, such as ShowBarPer, stay
+                // inside the configured range. GetRealData reads the raw property again wherever
+                // the unclamped level matters.
+                if (this.mFaBaoLvInfo.mLv > FaBaoConfigManager.MaxLevel)
+                {
+                    this.ShowFaBaoLv(this.mFaBaoLvInfo.mLv);
+                    this.ShowBarLv(this.mFaBaoLvInfo.mLv);
+                    this.mFaBaoLvInfo.mLv = FaBaoConfigManager.MaxLevel;
+                }
+                else
+                {
+                    this.ShowFaBaoLv(this.mFaBaoLvInfo.mLv);
+                    this.ShowBarLv(this.mFaBaoLvInfo.mLv);
+                }
+                this.ShowBarPer();
+                this.AddLvData();
+            }
+        }
+    }
+
+    private void GridBind()
+    {
+        this.mgdBaseProp.BindCustomCallBack(new UIGrid.OnUpdateDataRow(this.OnBasePropGridChange));
+        this.mgdBaseProp.StartCustom();
+        this.mgdLvProp.BindCustomCallBack(new UIGrid.OnUpdateDataRow(this.OnLvPropGridChange));
+        this.mgdLvProp.StartCustom();
+        this.mgdAllHoleProp.BindCustomCallBack(new UIGrid.OnUpdateDataRow(this.OnAllHolePropGridChange));
+        this.mgdAllHoleProp.StartCustom();
+        this.mgdNowProp.BindCustomCallBack(new UIGrid.OnUpdateDataRow(this.OnNowHolePropGridChange));
+        this.mgdNowProp.StartCustom();
+    }
+
+    private void OnRegisterMsg()
+    {
+        Instance.Get<SkillManager>().RegistShortCutSkillCompleteCallBack(new UserDelegate.OnCallBack(this.LoadShortCutRecordCallBack));
+        Instance.Get<SkillManager>().RegistShortCutSkillModifyCallBack(new UserDelegate.OnCallBack(this.ShortCutPropChangeCallBack));
+        CustomSystem.RegistCustomCallback(622, new CustomSystem.OnCustom(this.OnFaBaoMsg));
+        // Sub-type 3 asks the server for the hole list. The reply arrives at OnFaBaoMsg case 3 and
+        // fills mAttachInfoDic.
+        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_TALISMAN, new object[]
+        {
+            3
+        });
+    }
+
+    private void LoadShortCutRecordCallBack(params object[] args)
+    {
+        if (args == null)
+        {
+            return;
+        }
+        this.OnSkillRecordChange(args);
+    }
+
+    private void ShortCutPropChangeCallBack(params object[] args)
+    {
+        if (args == null)
+        {
+            return;
+        }
+        this.OnSkillRecordChange(args);
+    }
+
+    private void OnSkillRecordChange(params object[] args)
+    {
+        int num = (int)args[0];
+        // Shortcut record 5 matches the slot that ShowFabaoSkillIcon reads with
+        // GetShortCutSkill(5), so only changes to that slot refresh the icon.
+        if (num == 5)
+        {
+            this.ShowFabaoSkillIcon();
+        }
+    }
+
+    private void OnUnRegisterMsg()
+    {
+        CustomSystem.UnRegistCustomCallback(622, new CustomSystem.OnCustom(this.OnFaBaoMsg));
+        Instance.Get<SkillManager>().UnRegistShortCutSkillCompleteCallBack(new UserDelegate.OnCallBack(this.LoadShortCutRecordCallBack));
+        Instance.Get<SkillManager>().UnRegistShortCutSkillModifyCallBack(new UserDelegate.OnCallBack(this.ShortCutPropChangeCallBack));
+    }
+
+    private void OnFaBaoMsg(VarList args)
+    {
+        // Values the server sends in message 622 begin at index 2, so the sub-type is read there.
+        // Each case then reads its own fields in sequence from the index after that.
+        int num = 2;
+        int msgType = args.GetInt(num++);
+        switch (msgType)
+        {
+            case 1:
+            {
+                int result = args.GetInt(num++);
+                if (result == 0)
+                {
+                    this.SetBlingEffect_LvProp();
+                }
+                break;
+            }
+            case 2:
+            {
+                int result = args.GetInt(num++);
+                if (result == 0)
+                {
+                    this.SetBlingEffect_LvProp();
+                }
+                break;
+            }
+            case 3:
+                // Each hole record is three ints in a row: hole index, star count and success
+                // value. The loop reads records until the list runs out. A hole index that arrives
+                // again overwrites the earlier entry instead of adding a second one.
+                while (num < args.GetCount())
+                {
+                    MagicWeaponPanel.AttachNodeInfo attachNodeInfo = new MagicWeaponPanel.AttachNodeInfo();
+                    attachNodeInfo.mIdx = args.GetInt(num++);
+                    attachNodeInfo.mStarNums = args.GetInt(num++);
+                    int successValue = args.GetInt(num++);
+                    // The success value arrives scaled by 100. Integer division turns it into a
+                    // whole percent, so 7550 becomes 75 and the fraction is dropped.
+                    attachNodeInfo.mSuccessPer = successValue / 100;
+                    if (!this.mAttachInfoDic.ContainsKey(attachNodeInfo.mIdx))
+                    {
+                        this.mAttachInfoDic.Add(attachNodeInfo.mIdx, attachNodeInfo);
+                    }
+                    else
+                    {
+                        this.mAttachInfoDic[attachNodeInfo.mIdx] = attachNodeInfo;
+                    }
+                }
+                this.ShowLeftStarInfo();
+                this.AddAllHoleData();
+                this.ShowAllStartAddDamage();
+                break;
+            case 4:
+            {
+                int isSuccess = args.GetInt(num++);
+                int holeIdx = args.GetInt(num++);
+                int starNums = args.GetInt(num++);
+                int successPer = args.GetInt(num++);
+                // The same scaling applies here as in the full hole list: 10000 becomes 100, which
+                // ClickProtectBtn treats as a guaranteed success.
+                successPer /= 100;
+                if (isSuccess == 1)
+                {
+                    this.ShowSucceedSprite("shengxingchenggong");
+                    this.ShowShineStarEffect(starNums);
+                    this.SetBlingEffect_HoleUpProp();
+                }
+                else
+                {
+                    this.ShowSucceedSprite("shengxingshibai");
+                }
+                // A result for a hole that was never listed in a sub-type 3 message is ignored,
+                // apart from the success or failure sprite shown above.
+                if (this.mAttachInfoDic.ContainsKey(holeIdx))
+                {
+                    // The full star, property and total refresh runs only when the star count
+                    // actually changed. A failed attempt with the same stars only updates the
+                    // success percentage, which can move between attempts.
+                    if (starNums != this.mAttachInfoDic[holeIdx].mStarNums)
+                    {
+                        this.mAttachInfoDic[holeIdx].mStarNums = starNums;
+                        this.mAttachInfoDic[holeIdx].mSuccessPer = successPer;
+                        this.ShowStarNums();
+                        this.ShowHoleProp();
+                        this.AddAllHoleData();
+                        this.ShowLeftStarNumsInfo();
+                    }
+                    else
+                    {
+                        this.mAttachInfoDic[holeIdx].mSuccessPer = successPer;
+                        this.ShowSuccessPercent(this.mAttachInfoDic[holeIdx].mSuccessPer);
+                    }
+                    this.ShowStarUpInfo();
+                    this.ShowAllStartAddDamage();
+                }
+                break;
+            }
+            case 5:
+            {
+                int result = args.GetInt(num++);
+                if (result == 0)
+                {
+                    this.ShowFabaoSkillIcon();
+                    this.LoadFaBaoModel();
+                    this.SetBlingEffect_LvProp();
+                }
+                break;
+            }
+        }
+    }
+
+    private void ShowShineStarEffect(int starLv)
+    {
+        if (starLv != 0)
+        {
+            ResourceManager.LoadAsset(UtilTools.StringBuilder(new object[]
+            {
+                ResourceDefine.UIEffectPath,
+                "chongwu_star_boom_1"
+            }), delegate(VarStore args)
+            {
+                UnityEngine.Object original = args[0] as UnityEngine.Object;
+                GameObject effectObj = CacheObjects.Instantiate(original) as GameObject;
+                // starLv is a one-based star count, so the effect is attached to star index
+                // starLv-1. A star count above the loaded star sprites gets no effect, but the
+                // asset is still unloaded.
+                if (starLv <= this.mStarsList.Count)
+                {
+                    effectObj.transform.parent = this.mStarsList[starLv - 1].transform;
+                    effectObj.transform.localPosition = Vector3.back * 100f;
+                    AdaptiveRenderQueue adaptiveRenderQueue = effectObj.GetComponent<AdaptiveRenderQueue>();
+                    if (adaptiveRenderQueue == null)
+                    {
+                        adaptiveRenderQueue = effectObj.AddComponent<AdaptiveRenderQueue>();
+                    }
+                    else
+                    {
+                        adaptiveRenderQueue.RefreshRenderer();
+                    }
+                    EffectWatcher effectWatcher = effectObj.GetComponent<EffectWatcher>();
+                    if (effectWatcher == null)
+                    {
+                        effectWatcher = effectObj.AddComponent<EffectWatcher>();
+                    }
+                    effectWatcher.ResetEffect();
+                }
+                ResourceManager.UnloadAsset(args);
+            }, null);
+        }
+    }
+
+    private void ShowFaBaoAllLeft()
+    {
+        this.ShowStrengthLv();
+        this.ShowFabaoSkillIcon();
+        this.LoadFaBaoModel();
+    }
+
+    private void ShowFabaoSkillIcon()
+    {
+        string shortCutSkill = SkillData.GetShortCutSkill(5);
+        SkillData.WingSkill wingSkill = SkillData.GetWingSkill(shortCutSkill);
+        if (wingSkill != null)
+        {
+            UtilTools.SetMainTexture(this.mtxSkillInfo, UtilTools.StringBuilder(new object[]
+            {
+                ResourceDefine.WingSkillIconPath,
+                wingSkill.path
+            }));
+        }
+    }
+
+    private void ShowBarLv(int flv)
+    {
+        this.mlbFabaoLv.WriteConstomNumText(flv.ToString(), "lv", string.Empty);
+    }
+
+    private void ShowBarPer()
+    {
+        if (this.mFaBaoLvInfo != null && this.mFaBaoLvInfo.isOk())
+        {
+            FaBaoUpLevelInfo upLevelInfoByLevel = FaBaoConfigManager.GetUpLevelInfoByLevel(this.mFaBaoLvInfo.mSkyLv, this.mFaBaoLvInfo.mStepLv, this.mFaBaoLvInfo.mLv);
+            if (upLevelInfoByLevel != null)
+            {
+                string needItemId = upLevelInfoByLevel.NeedItemId;
+                if (!string.IsNullOrEmpty(needItemId))
+                {
+                    int itemCountByItemId = PackageDataManager.Instance.GetItemCountByItemId(needItemId);
+                    int needItemCount = upLevelInfoByLevel.NeedItemCount;
+                    string text = UtilTools.StringBuilder(new object[]
+                    {
+                        itemCountByItemId,
+                        "/",
+                        needItemCount
+                    });
+                    if (needItemCount != 0)
+                    {
+                        // A required count of 0 leaves the slider where it was, which avoids
+                        // dividing by zero. The "have/need" text is still updated.
+                        this.mSlider.value = (float)itemCountByItemId / (float)needItemCount;
+                    }
+                    this.mlbItemNum.text = text;
+                }
+            }
+        }
+    }
+
+    private void ShowStrengthLv()
+    {
+        int equipPosition = UtilsProp.GetEquipPosition(this.mFaBaoEquipType);
+        int equipBoxLvByIndex = Instance.Get<RoleEquipmentInfo>().GetEquipBoxLvByIndex(equipPosition);
+        this.mlbStrengthLv.text = UtilTools.StringBuilder(new object[]
+        {
+            TextManager.GetUIString("UIWing0028"),
+            TextManager.GetUIString("UI210026"),
+            equipBoxLvByIndex
+        });
+    }
+
+    private void ShowLeftStarInfo()
+    {
+        this.ShowLeftStarNumsInfo();
+        this.ShowLeftStarChooseInfo();
+    }
+
+    private void ShowLeftStarNumsInfo()
+    {
+        foreach (KeyValuePair<int, MagicWeaponPanel.AttachNodeInfo> current in this.mAttachInfoDic)
+        {
+            if (this.mLeftStarNumDic.ContainsKey(current.Key))
+            {
+                this.mLeftStarNumDic[current.Key].SetStarNum(current.Value.mStarNums);
+            }
+        }
+    }
+
+    private void ShowLeftStarChooseInfo()
+    {
+        foreach (KeyValuePair<int, MagicWeaponPanel.AttachNodeInfo> current in this.mAttachInfoDic)
+        {
+            if (this.mLeftStarNumDic.ContainsKey(current.Key))
+            {
+                this.mLeftStarNumDic[current.Key].SetChooseSp(this.mNowSelectAttachIdx, (MagicWeaponPanel.HoleNo)current.Key);
+            }
+        }
+    }
+
+    private void ShowFaBaoSkyInfo(int fLv)
+    {
+        if (fLv >= 1)
+        {
+            string skyLvText = TextManager.GetUIString("ui_DataNums_" + fLv);
+            this.mlbTianLv.text = TextManager.GetString("ui_FaBaoInfo_SkyLv", new object[]
+            {
+                skyLvText
+            });
+        }
+    }
+
+    private void ShowFaBaoLv(int fLv)
+    {
+        this.mLv.WriteConstomNumText(fLv.ToString(), "lv", string.Empty);
+    }
+
+    private void ShowFaBaoStep(int fLv)
+    {
+        this.mspStepLv.spriteName = UtilTools.StringBuilder(new object[]
+        {
+            fLv,
+            "_step"
+        });
+    }
+
+    private void ShowRight_FaBaoOrHole(bool iShowFaBao)
+    {
+        this.mobjFaBaoNode.SetActive(iShowFaBao);
+        this.mobjHoleNode.SetActive(!iShowFaBao);
+    }
+
+    private void AddBaseData()
+    {
+        RoleEquipmentInfo roleEquipmentInfo = Instance.Get<RoleEquipmentInfo>();
+        if (roleEquipmentInfo != null)
+        {
+            PackItemInfo equipDataByIndex = roleEquipmentInfo.GetEquipDataByIndex(this.mFaBaoEquIdx);
+            List<object> list = new List<object>();
+            list.Clear();
+            List<object> equipBaseProperty = UtilsProp.GetEquipBaseProperty(equipDataByIndex.itemId, equipDataByIndex.quality);
+            if (equipBaseProperty != null && equipBaseProperty.Count > 0)
+            {
+                int count = equipBaseProperty.Count;
+                for (int i = 0; i < count; i++)
+                {
+                    MagicWeaponPanel.PropGridInfo propGridInfo = new MagicWeaponPanel.PropGridInfo();
+                    BasePackInfo basePackInfo = equipBaseProperty[i] as BasePackInfo;
+                    if (basePackInfo != null)
+                    {
+                        string propName = TextManager.GetUIString(RoleRefinProInfo.GetIngOrStr(ObjectManager.mRole.job, basePackInfo.ValueName));
+                        string str = UtilTools.StringBuilder(new object[]
+                        {
+                            " ",
+                            basePackInfo.ValueNum
+                        });
+                        string str2 = string.Empty;
+                        // BreakDefendRate never gets a strengthen bonus suffix. For other
+                        // properties, the increment list is matched to the base list by position
+                        // i, so both lists must come in the same order.
+                        if (!string.Equals(basePackInfo.ValueName, "BreakDefendRate"))
+                        {
+                            int equipPosition = UtilsProp.GetEquipPosition(this.mFaBaoEquipType);
+                            int equipBoxLvByIndex = Instance.Get<RoleEquipmentInfo>().GetEquipBoxLvByIndex(equipPosition);
+                            // At strengthen level 0 the bonus bracket is left empty and only the
+                            // base value is shown.
+                            if (equipBoxLvByIndex > 0)
+                            {
+                                List<object> equipStrengthenIncrementByLv = UtilsProp.GetEquipStrengthenIncrementByLv(equipDataByIndex, equipBoxLvByIndex);
+                                if (equipStrengthenIncrementByLv != null && i < equipStrengthenIncrementByLv.Count)
+                                {
+                                    BasePackInfo basePackInfo2 = equipStrengthenIncrementByLv[i] as BasePackInfo;
+                                    str2 = UtilTools.StringBuilder(new object[]
+                                    {
+                                        "[",
+                                        "FFFFFF",
+                                        "]",
+                                        TextManager.GetUIString("BracketL"),
+                                        "[-]",
+                                        "[",
+                                        "00FF00",
+                                        "]",
+                                        "+",
+                                        basePackInfo2.ValueNum,
+                                        "[-]",
+                                        "[",
+                                        "FFFFFF",
+                                        "]",
+                                        TextManager.GetUIString("BracketR")
+                                    });
+                                }
+                            }
+                        }
+                        propGridInfo.strName = LabelTool.GreenString(propName);
+                        propGridInfo.strValue = UtilTools.StringBuilder(new object[]
+                        {
+                            "[",
+                            "E8D9BC",
+                            "]",
+                            str,
+                            "[-]",
+                            str2
+                        });
+                        list.Add(propGridInfo);
+                    }
+                }
+            }
+            this.mgdBaseProp.ClearCustomGrid();
+            this.mgdBaseProp.AddCustomDataList(list);
+        }
+    }
+
+    private void OnBasePropGridChange(UIGridItem item)
+    {
+        if (object.ReferenceEquals(item, null) || item.mScripts == null || item.oData == null)
+        {
+            return;
+        }
+        MagicWeaponPanel.PropGridInfo propGridInfo = item.oData as MagicWeaponPanel.PropGridInfo;
+        if (propGridInfo != null)
+        {
+            int num = 0;
+            UILabel uILabel = item.mScripts[num++] as UILabel;
+            UILabel uILabel2 = item.mScripts[num++] as UILabel;
+            if (uILabel != null)
+            {
+                uILabel.text = propGridInfo.strName;
+            }
+            if (uILabel2 != null)
+            {
+                uILabel2.text = propGridInfo.strValue;
+            }
+        }
+    }
+
+    private List<object> GetProps(PropPack package)
+    {
+        List<object> list = new List<object>();
+        foreach (string current in package.Keys)
+        {
+            string text = package.GetPropValue(current).ToString();
+            // Zero or negative values are left out, so a pack that only holds zeros produces an
+            // empty list rather than null.
+            if (UtilTools.FloatParse(text, 0f) > 0f)
+            {
+                list.Add(new BasePackInfo
+                {
+                    ValueName = current,
+                    ValueNum = text
+                });
+            }
+        }
+        return list;
+    }
+
+    private void GetStarAllDamage(PropPack package)
+    {
+        int num = 0;
+        if (package == null)
+        {
+            return;
+        }
+        foreach (string current in package.Keys)
+        {
+            float propValue = package.GetPropValue(current);
+            string text = propValue.ToString();
+            // Only positive values are summed. A key that appears in several packs adds up, so two
+            // packs with 300 each give 600. Values are read back through IntParse, so a
+            // non-integer value falls back to 0.
+            if (!string.IsNullOrEmpty(text) && UtilTools.FloatParse(text, 0f) > 0f)
+            {
+                if (this.dicStarAll.ContainsKey(current))
+                {
+                    num = UtilTools.IntParse(text, 0);
+                    this.dicStarAll[current] += num;
+                }
+                else
+                {
+                    this.dicStarAll.Add(current, UtilTools.IntParse(text, 0));
+                }
+            }
+        }
+    }
+
+    private void AddLvData()
+    {
+        // The handlers for the three level properties all call this method, but it only builds the
+        // grid once cloud, order and level have each been received at least once.
+        if (this.mFaBaoLvInfo != null && this.mFaBaoLvInfo.isOk())
+        {
+            List<object> list = new List<object>();
+            list.Clear();
+            int num = 0;
+            CGameObject mRole = ObjectManager.mRole;
+            if (mRole != null && mRole.mDataObject != null)
+            {
+                mRole.mDataObject.QueryPropInt("TalismanLevel", ref num);
+                // The pack is chosen from the raw TalismanLevel property rather than mLv, because
+                // mLv may have been clamped to MaxLevel.
+                PropPack faBaoPropPack = PropManager.GetFaBaoPropPack(FaBaoConfigManager.GetGetLevlPackgeIDByLevel(this.mFaBaoLvInfo.mSkyLv, this.mFaBaoLvInfo.mStepLv, num, this.mMyJob).ToString());
+                if (faBaoPropPack != null)
+                {
+                    List<object> props = this.GetProps(faBaoPropPack);
+                    if (props != null && props.Count > 0)
+                    {
+                        int count = props.Count;
+                        for (int i = 0; i < count; i++)
+                        {
+                            MagicWeaponPanel.PropGridInfo propGridInfo = new MagicWeaponPanel.PropGridInfo();
+                            BasePackInfo basePackInfo = props[i] as BasePackInfo;
+                            if (basePackInfo != null)
+                            {
+                                string strName = LabelTool.GreenString(TextManager.GetUIString(RoleRefinProInfo.GetIngOrStr(ObjectManager.mRole.job, basePackInfo.ValueName)));
+                                string strValue = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
+                                {
+                                    TextManager.GetUIString("ui_FaBaoInfo_add"),
+                                    basePackInfo.ValueNum
+                                }));
+                                propGridInfo.strName = strName;
+                                propGridInfo.strValue = strValue;
+                                list.Add(propGridInfo);
+                            }
+                        }
+                    }
+                    string configDataById = GameConfigManager.GetConfigDataById("FaBaoLvProp_Name_job" + this.mMyJob);
+                    string[] array = UtilTools.Split(configDataById, ';', 0);
+                    // The per-job config holds one entry per cloud tier. Preview rows are added
+                    // for the tiers from the current sky level onward, using zero-based indices.
+                    // For example, with sky level 2 and MaxCloud 4, entries 2 and 3 are listed.
+                    // Nothing is added at sky level 0 or at MaxCloud, or when the entry count does
+                    // not match MaxCloud.
+                    if (array.Length == FaBaoConfigManager.MaxCloud && this.mFaBaoLvInfo.mSkyLv < FaBaoConfigManager.MaxCloud && this.mFaBaoLvInfo.mSkyLv > 0)
+                    {
+                        for (int j = this.mFaBaoLvInfo.mSkyLv; j < FaBaoConfigManager.MaxCloud; j++)
+                        {
+                            string[] array2 = UtilTools.Split(array[j], ',', 0);
+                            for (int k = 0; k < array2.Length; k++)
+                            {
+                                MagicWeaponPanel.PropGridInfo propGridInfo2 = new MagicWeaponPanel.PropGridInfo();
+                                string text = UtilTools.StringBuilder(new object[]
+                                {
+                                    array2[k],
+                                    "_Name"
+                                });
+                                string text2 = UtilTools.StringBuilder(new object[]
+                                {
+                                    array2[k],
+                                    "_Value"
+                                });
+                                propGridInfo2.strName = TextManager.GetUIString(text);
+                                propGridInfo2.strValue = TextManager.GetUIString(text2);
+                                list.Add(propGridInfo2);
+                            }
+                        }
+                    }
+                    this.mgdLvProp.ClearCustomGrid();
+                    this.mgdLvProp.AddCustomDataList(list);
+                }
+            }
+        }
+    }
+
+    private void OnLvPropGridChange(UIGridItem item)
+    {
+        if (object.ReferenceEquals(item, null) || item.mScripts == null || item.oData == null)
+        {
+            return;
+        }
+        MagicWeaponPanel.PropGridInfo propGridInfo = item.oData as MagicWeaponPanel.PropGridInfo;
+        if (propGridInfo != null)
+        {
+            int num = 0;
+            UILabel uILabel = item.mScripts[num++] as UILabel;
+            UILabel uILabel2 = item.mScripts[num++] as UILabel;
+            if (uILabel != null)
+            {
+                uILabel.text = propGridInfo.strName;
+            }
+            if (uILabel2 != null)
+            {
+                uILabel2.text = propGridInfo.strValue;
+            }
+        }
+    }
+
+    private void AddAllHoleData()
+    {
+        int job = ObjectManager.mRole.job;
+        List<object> list = new List<object>();
+        List<string> list2 = new List<string>();
+        // The keys are copied first because writing to a Dictionary while enumerating it throws in
+        // .NET. The values are then reset to 0 before the totals are added up again.
+        foreach (KeyValuePair<string, int> current in this.mAllHolePropDic)
+        {
+            list2.Add(current.Key);
+        }
+        for (int i = 0; i < list2.Count; i++)
+        {
+            if (this.mAllHolePropDic.ContainsKey(list2[i]))
+            {
+                this.mAllHolePropDic[list2[i]] = 0;
+            }
+        }
+        foreach (KeyValuePair<int, MagicWeaponPanel.AttachNodeInfo> current2 in this.mAttachInfoDic)
+        {
+            int starPackgeIDByStar = FaBaoConfigManager.GetStarPackgeIDByStar(current2.Value.mIdx, current2.Value.mStarNums, job);
+            if (starPackgeIDByStar != -1)
+            {
+                PropPack faBaoPropPack = PropManager.GetFaBaoPropPack(starPackgeIDByStar.ToString());
+                if (faBaoPropPack != null)
+                {
+                    List<object> props = this.GetProps(faBaoPropPack);
+                    for (int j = 0; j < props.Count; j++)
+                    {
+                        BasePackInfo basePackInfo = props[j] as BasePackInfo;
+                        if (basePackInfo != null)
+                        {
+                            int num = UtilTools.IntParse(basePackInfo.ValueNum, 0);
+                            // Properties that are not in the per-job list are dropped from the
+                            // totals. The list is built only once, in AddAllHoleProp.
+                            if (this.mAllHolePropDic.ContainsKey(basePackInfo.ValueName))
+                            {
+                                this.mAllHolePropDic[basePackInfo.ValueName] += num;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        foreach (KeyValuePair<string, int> current3 in this.mAllHolePropDic)
+        {
+            MagicWeaponPanel.PropGridInfo propGridInfo = new MagicWeaponPanel.PropGridInfo();
+            // A property whose total is still 0 is listed in the default colour with the "no
+            // property" text, so the grid always shows every configured property.
+            if (current3.Value != 0)
+            {
+                propGridInfo.strName = LabelTool.GreenString(TextManager.GetUIString(RoleRefinProInfo.GetIngOrStr(ObjectManager.mRole.job, current3.Key)));
+                propGridInfo.strValue = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
+                {
+                    TextManager.GetUIString("ui_FaBaoInfo_add"),
+                    current3.Value
+                }));
+            }
+            else
+            {
+                propGridInfo.strName = TextManager.GetUIString(RoleRefinProInfo.GetIngOrStr(ObjectManager.mRole.job, current3.Key));
+                propGridInfo.strValue = UtilTools.StringBuilder(new object[]
+                {
+                    TextManager.GetUIString("ui_FaBaoInfo_add"),
+                    TextManager.GetUIString("ui_FaBaoInfo_NoProp")
+                });
+            }
+            list.Add(propGridInfo);
+        }
+        this.mgdAllHoleProp.ClearCustomGrid();
+        this.mgdAllHoleProp.AddCustomDataList(list);
+    }
+
+    private void OnAllHolePropGridChange(UIGridItem item)
+    {
+        if (object.ReferenceEquals(item, null) || item.mScripts == null || item.oData == null)
+        {
+            return;
+        }
+        MagicWeaponPanel.PropGridInfo propGridInfo = item.oData as MagicWeaponPanel.PropGridInfo;
+        if (propGridInfo != null)
+        {
+            int num = 0;
+            UILabel uILabel = item.mScripts[num++] as UILabel;
+            UILabel uILabel2 = item.mScripts[num++] as UILabel;
+            if (uILabel != null)
+            {
+                uILabel.text = propGridInfo.strName;
+            }
+            if (uILabel2 != null)
+            {
+                uILabel2.text = propGridInfo.strValue;
+            }
+        }
+    }
+
+    private void ShowRightHoleInfo()
+    {
+        this.ShowStarName();
+        this.ShowStarNums();
+        this.ShowHoleProp();
+        this.ShowStarUpInfo();
+    }
+
+    private void ShowStarUpInfo()
+    {
+        if (this.mAttachInfoDic.ContainsKey((int)this.mNowSelectAttachIdx))
+        {
+            MagicWeaponPanel.AttachNodeInfo attachNodeInfo = this.mAttachInfoDic[(int)this.mNowSelectAttachIdx];
+            // When no next star is available, the cost section is hidden and the max marker is
+            // shown.
+            if (attachNodeInfo.mStarNums + 1 <= FaBaoConfigManager.MaxStarLv)
+            {
+                int starUpKey = FaBaoConfigManager.GetStarUpKey((int)this.mNowSelectAttachIdx, attachNodeInfo.mStarNums + 1);
+                FaBaoHoleStarUpInfo upStarInfo = FaBaoConfigManager.GetUpStarInfo(starUpKey);
+                if (upStarInfo != null)
+                {
+                    this.DisShowStarUp(true);
+                    // A protection cost of 0 hides the protection slot for this star step.
+                    if (upStarInfo.mProtectNeedNums == 0)
+                    {
+                        this.DisShowProtInfo(false);
+                    }
+                    else
+                    {
+                        this.DisShowProtInfo(true);
+                    }
+                    this.ShowConsumeInfo(upStarInfo);
+                    this.ShowSuccessPercent(attachNodeInfo.mSuccessPer);
+                }
+            }
+            else
+            {
+                this.DisShowStarUp(false);
+            }
+        }
+    }
+
+    private void ShowSuccessPercent(int fSuccessP)
+    {
+        this.mlbSuccessPer.text = TextManager.GetString("uiReLife_successPercent", new object[]
+        {
+            fSuccessP
+        });
+    }
+
+    private void DisShowStarUp(bool ishow)
+    {
+        this.mbtnStarUp.gameObject.SetActive(ishow);
+        this.mRightItemNode.gameObject.SetActive(ishow);
+        this.mLeftItemNode.gameObject.SetActive(ishow);
+        this.mlbSuccessPer.gameObject.SetActive(ishow);
+        this.mlbProtStr.gameObject.SetActive(ishow);
+        this.mlbNoProtStr.gameObject.SetActive(ishow);
+        this.SetStarUpMax(!ishow);
+    }
+
+    private void DisShowProtInfo(bool isShow)
+    {
+        // When protection is switched off, the "no protection" text always shows, whatever the
+        // protection cost is.
+        if (this.isUseFloorItem == MagicWeaponPanel.UseFloorItem.No)
+        {
+            this.mlbProtStr.gameObject.SetActive(false);
+            this.mlbNoProtStr.gameObject.SetActive(true);
+        }
+        else
+        {
+            this.mlbProtStr.gameObject.SetActive(isShow);
+            this.mlbNoProtStr.gameObject.SetActive(!isShow);
+        }
+        this.mRightItemNode.gameObject.SetActive(isShow);
+        // When the protection slot is hidden, the star item slot moves right by leftItemOffest_x
+        // to fill the gap. For example, x is -30 with both slots and 70 with one.
+        if (isShow)
+        {
+            Vector3 localPosition = Vector3.zero;
+            localPosition.x = this.leftItemPos_x;
+            localPosition.y = this.mLeftItemNode.transform.localPosition.y;
+            localPosition.z = this.mLeftItemNode.transform.localPosition.z;
+            this.mLeftItemNode.transform.localPosition = localPosition;
+        }
+        else
+        {
+            Vector3 localPosition2 = Vector3.zero;
+            localPosition2.x = this.leftItemPos_x + this.leftItemOffest_x;
+            localPosition2.y = this.mLeftItemNode.transform.localPosition.y;
+            localPosition2.z = this.mLeftItemNode.transform.localPosition.z;
+            this.mLeftItemNode.transform.localPosition = localPosition2;
+        }
+    }
+
+    private void ShowConsumeInfo(FaBaoHoleStarUpInfo fHoleUpInfo)
+    {
+        this.ShowItemInfo(fHoleUpInfo.mUpItemId, fHoleUpInfo.mUpItemNeedNums, this.mlbLeftItemNums, this.mLeftLevelUpItemIcon, this.mLeftLevelUpItemQuality, this.mlbLeftItemName, true);
+        this.ShowItemInfo(fHoleUpInfo.mProtectItemId, fHoleUpInfo.mProtectNeedNums, this.mlbRightItemNums, this.mRightLevelUpItemIcon, this.mRightLevelUpItemQuality, this.mlbRightItemName, false);
+    }
+
+    private void ShowItemInfo(string fItemId, int fNeedNums, UILabel flb, UITexture fTex, UISprite fQuality, UILabel fLbItemName, bool isLeft)
+    {
+        ItemInfo itemInfo = ItemManager.GetItemInfo(fItemId);
+        if (itemInfo == null)
+        {
+            return;
+        }
+        fLbItemName.text = LabelTool.Quality(TextManager.GetNameString(fItemId), itemInfo.iColorLevel, false);
+        int itemCountByItemId = PackageDataManager.Instance.GetItemCountByItemId(fItemId);
+        int num = fNeedNums;
+        string text = itemCountByItemId.ToString();
+        // The owned count shows red when it is below the requirement and green when it meets it.
+        if (itemCountByItemId < num)
+        {
+            text = LabelTool.RedString(text);
+        }
+        else
+        {
+            text = LabelTool.GreenString(text);
+        }
+        flb.text = UtilTools.StringBuilder(new object[]
+        {
+            text,
+            "/",
+            num
+        });
+        fQuality.spriteName = UtilTools.StringBuilder(new object[]
+        {
+            "quality",
+            itemInfo.iColorLevel
+        });
+        string strPhoto = itemInfo.strPhoto;
+        if (fTex.mainTexture != null)
+        {
+            // The icon is reloaded only when the texture name differs, which avoids reloading the
+            // same image on every refresh.
+            if (fTex.mainTexture.name != strPhoto)
+            {
+                UtilTools.SetMainTexture(fTex, UtilTools.StringBuilder(new object[]
+                {
+                    ResourceDefine.IconItemPath,
+                    strPhoto
+                }));
+            }
+        }
+        else
+        {
+            UtilTools.SetMainTexture(fTex, UtilTools.StringBuilder(new object[]
+            {
+                ResourceDefine.IconItemPath,
+                strPhoto
+            }));
+        }
+    }
+
+    private void ShowStarName()
+    {
+        this.mlbStarsName.text = TextManager.GetUIString(UtilTools.StringBuilder(new object[]
+        {
+            "ui_FaBaoInfo_HoleName_",
+            ((int)this.mNowSelectAttachIdx).ToString()
+        }));
+    }
+
+    private void ShowStarNums()
+    {
+        if (this.mAttachInfoDic.ContainsKey((int)this.mNowSelectAttachIdx))
+        {
+            MagicWeaponPanel.AttachNodeInfo attachNodeInfo = this.mAttachInfoDic[(int)this.mNowSelectAttachIdx];
+            if (attachNodeInfo != null)
+            {
+                PetTool.ShowStars(attachNodeInfo.mStarNums, FaBaoConfigManager.MaxStarLv, ref this.mStarsList);
+            }
+        }
+    }
+
+    private void SetPropMaxStarProp(bool bl)
+    {
+        this.mlbNextPropTitle.gameObject.SetActive(!bl);
+        Vector3 localPosition = Vector3.zero;
+        localPosition.y = this.mblNowPropTitle.transform.localPosition.y;
+        localPosition.z = this.mblNowPropTitle.transform.localPosition.z;
+        Vector3 localPosition2 = Vector3.zero;
+        localPosition2.y = this.mgdNowProp.transform.localPosition.y;
+        localPosition2.z = this.mgdNowProp.transform.localPosition.z;
+        if (!bl)
+        {
+            localPosition.x = this.holeNowTitle_X;
+            localPosition2.x = this.holeNowGrid_X;
+        }
+        else
+        {
+            localPosition.x = this.holeNowTitle_X_AddOffsetX;
+            localPosition2.x = this.holeNowGrid_X_AddOffset;
+        }
+        this.mblNowPropTitle.transform.localPosition = localPosition;
+        this.mgdNowProp.transform.localPosition = localPosition2;
+    }
+
+    private void SetStarUpMax(bool bl)
+    {
+        this.mspStarUpMax.gameObject.SetActive(bl);
+    }
+
+    private void ShowHoleProp()
+    {
+        if (this.mAttachInfoDic.ContainsKey((int)this.mNowSelectAttachIdx))
+        {
+            MagicWeaponPanel.AttachNodeInfo attachNodeInfo = this.mAttachInfoDic[(int)this.mNowSelectAttachIdx];
+            List<object> list = new List<object>();
+            int starPackgeIDByStar = FaBaoConfigManager.GetStarPackgeIDByStar(attachNodeInfo.mIdx, attachNodeInfo.mStarNums, this.mMyJob);
+            if (starPackgeIDByStar != -1)
+            {
+                PropPack faBaoPropPack = PropManager.GetFaBaoPropPack(starPackgeIDByStar.ToString());
+                if (faBaoPropPack != null)
+                {
+                    List<object> props = this.GetProps(faBaoPropPack);
+                    for (int i = 0; i < props.Count; i++)
+                    {
+                        BasePackInfo basePackInfo = props[i] as BasePackInfo;
+                        MagicWeaponPanel.PropGridInfo propGridInfo = new MagicWeaponPanel.PropGridInfo();
+                        // Only properties listed in the per-job config (the keys of
+                        // mAllHolePropDic) are shown, so a pack entry outside that list produces
+                        // no row.
+                        if (basePackInfo != null && this.mAllHolePropDic.ContainsKey(basePackInfo.ValueName))
+                        {
+                            string propName = TextManager.GetUIString(RoleRefinProInfo.GetIngOrStr(ObjectManager.mRole.job, basePackInfo.ValueName));
+                            string str = UtilTools.StringBuilder(new object[]
+                            {
+                                " ",
+                                basePackInfo.ValueNum
+                            });
+                            propGridInfo.strName = propName;
+                            propGridInfo.strValue = UtilTools.StringBuilder(new object[]
+                            {
+                                TextManager.GetUIString("ui_FaBaoInfo_add"),
+                                str
+                            });
+                            list.Add(propGridInfo);
+                        }
+                    }
+                }
+            }
+            List<object> list2 = new List<object>();
+            List<string> list3 = new List<string>();
+            // Once the next star would pass MaxStarLv, no next column is built.
+            // SetPropMaxStarProp(true) then hides its title and moves the current column across.
+            int num = attachNodeInfo.mStarNums + 1;
+            if (num <= FaBaoConfigManager.MaxStarLv)
+            {
+                this.SetPropMaxStarProp(false);
+                int starPackgeIDByStar2 = FaBaoConfigManager.GetStarPackgeIDByStar(attachNodeInfo.mIdx, attachNodeInfo.mStarNums + 1, this.mMyJob);
+                PropPack faBaoPropPack2 = PropManager.GetFaBaoPropPack(starPackgeIDByStar2.ToString());
+                if (faBaoPropPack2 != null)
+                {
+                    List<object> props2 = this.GetProps(faBaoPropPack2);
+                    for (int j = 0; j < props2.Count; j++)
+                    {
+                        BasePackInfo basePackInfo2 = props2[j] as BasePackInfo;
+                        MagicWeaponPanel.PropGridInfo propGridInfo2 = new MagicWeaponPanel.PropGridInfo();
+                        if (basePackInfo2 != null && this.mAllHolePropDic.ContainsKey(basePackInfo2.ValueName))
+                        {
+                            string text = TextManager.GetUIString(RoleRefinProInfo.GetIngOrStr(ObjectManager.mRole.job, basePackInfo2.ValueName));
+                            string text2 = UtilTools.StringBuilder(new object[]
+                            {
+                                " ",
+                                basePackInfo2.ValueNum
+                            });
+                            list3.Add(text);
+                            propGridInfo2.strName = LabelTool.GreenString(text);
+                            propGridInfo2.strValue = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
+                            {
+                                TextManager.GetUIString("ui_FaBaoInfo_add"),
+                                text2
+                            }));
+                            list2.Add(propGridInfo2);
+                        }
+                    }
+                }
+            }
+            else
+            {
+                this.SetPropMaxStarProp(true);
+            }
+            // When the current star level grants none of the tracked properties, each property of
+            // the next level is listed with a value of 0. This keeps the left column aligned with
+            // what the next star adds.
+            if (list.Count == 0)
+            {
+                for (int k = 0; k < list3.Count; k++)
+                {
+                    MagicWeaponPanel.PropGridInfo propGridInfo3 = new MagicWeaponPanel.PropGridInfo();
+                    propGridInfo3.strName = list3[k];
+                    propGridInfo3.strValue = UtilTools.StringBuilder(new object[]
+                    {
+                        TextManager.GetUIString("ui_FaBaoInfo_add"),
+                        "0"
+                    });
+                    list.Add(propGridInfo3);
+                }
+            }
+            int count = list.Count;
+            int count2 = list2.Count;
+            // The current-star and next-star lists are interleaved into one grid, current then
+            // next, so each row shows both side by side. The shorter list is first padded with
+            // blank entries. For example, 3 current rows and 1 next row become 3 and 3, and the
+            // grid receives 6 items: c0, n0, c1, blank, c2, blank.
+            int num2 = (count >= count2) ? count : count2;
+            if (count > count2)
+            {
+                for (int l = 0; l < count - count2; l++)
+                {
+                    MagicWeaponPanel.PropGridInfo propGridInfo4 = new MagicWeaponPanel.PropGridInfo();
+                    propGridInfo4.strName = string.Empty;
+                    propGridInfo4.strValue = string.Empty;
+                    list2.Add(propGridInfo4);
+                }
+            }
+            else if (count < count2)
+            {
+                for (int m = 0; m < count2 - count; m++)
+                {
+                    MagicWeaponPanel.PropGridInfo propGridInfo5 = new MagicWeaponPanel.PropGridInfo();
+                    propGridInfo5.strName = string.Empty;
+                    propGridInfo5.strValue = string.Empty;
+                    list.Add(propGridInfo5);
+                }
+            }
+            List<object> list4 = new List<object>();
+            for (int n = 0; n < num2; n++)
+            {
+                list4.Add(list[n]);
+                list4.Add(list2[n]);
+            }
+            this.mgdNowProp.ClearCustomGrid();
+            this.mgdNowProp.AddCustomDataList(list4);
+        }
+    }
+
+    private void OnNowHolePropGridChange(UIGridItem item)
+    {
+        if (object.ReferenceEquals(item, null) || item.mScripts == null || item.oData == null)
+        {
+            return;
+        }
+        MagicWeaponPanel.PropGridInfo propGridInfo = item.oData as MagicWeaponPanel.PropGridInfo;
+        if (propGridInfo != null)
+        {
+            int num = 0;
+            UILabel uILabel = item.mScripts[num++] as UILabel;
+            UILabel uILabel2 = item.mScripts[num++] as UILabel;
+            if (uILabel != null)
+            {
+                uILabel.text = propGridInfo.strName;
+            }
+            if (uILabel2 != null)
+            {
+                uILabel2.text = propGridInfo.strValue;
+            }
+        }
+    }
+
+    private void HoleInfoToRight(MagicWeaponPanel.HoleNo fSelect)
+    {
+        // The slide runs only when no hole was selected before. While the hole panel is already
+        // open, a new selection just refreshes the content in place.
+        if (fSelect == MagicWeaponPanel.HoleNo.NULL)
+        {
+            this.SetTweenObjAct(MagicWeaponPanel.FabaoTweenType.Left_To_Right_Begin);
+            Vector3 value = Vector3.zero;
+            value.x = this.mHolePart_Right_X;
+            value.y = this.mobjHoleNode.transform.localPosition.y;
+            value.z = this.mobjHoleNode.transform.localPosition.z;
+            Vector3 value2 = Vector3.zero;
+            value2.x = this.mHolePart_Left_X;
+            value2.y = this.mobjHoleNode.transform.localPosition.y;
+            value2.z = this.mobjHoleNode.transform.localPosition.z;
+            CTweenPosition cTweenPosition = TweenerManager.Instance.BeginPosition(this.mobjHoleNode, this.mTweenTransTime, value, string.Empty, 0f);
+            cTweenPosition.from = value2;
+            cTweenPosition.to = value;
+            cTweenPosition.PlayForward();
+            // Both pending timers are cancelled first, so the end step of an interrupted slide
+            // cannot set the node states after this slide has started.
+            this.DestroyTimerManger();
+            TimerManager.AddDelayTimer(this.mToRightTimerName, this.mTweenTransTime, new TimerManager.TimerManagerHandler(this.OnFinishRightMove));
+        }
+    }
+
+    private void OnFinishRightMove()
+    {
+        this.SetTweenObjAct(MagicWeaponPanel.FabaoTweenType.Left_To_Right_End);
+    }
+
+    private void HoleInfoToLeft()
+    {
+        this.SetTweenObjAct(MagicWeaponPanel.FabaoTweenType.Right_To_Left_Begin);
+        Vector3 value = Vector3.zero;
+        value.x = this.mHolePart_Left_X;
+        value.y = this.mobjHoleNode.transform.localPosition.y;
+        value.z = this.mobjHoleNode.transform.localPosition.z;
+        Vector3 value2 = Vector3.zero;
+        value2.x = this.mHolePart_Right_X;
+        value2.y = this.mobjHoleNode.transform.localPosition.y;
+        value2.z = this.mobjHoleNode.transform.localPosition.z;
+        CTweenPosition cTweenPosition = TweenerManager.Instance.BeginPosition(this.mobjHoleNode, this.mTweenTransTime, value, string.Empty, 0f);
+        cTweenPosition.from = value2;
+        cTweenPosition.to = value;
+        cTweenPosition.PlayForward();
+        this.DestroyTimerManger();
+        TimerManager.AddDelayTimer(this.mToLeftTimerName, this.mTweenTransTime, new TimerManager.TimerManagerHandler(this.OnFinishLeftMove));
+    }
+
+    private void OnFinishLeftMove()
+    {
+        this.SetTweenObjAct(MagicWeaponPanel.FabaoTweenType.Right_To_Left_End);
+    }
+
+    private void SetTweenObjAct(MagicWeaponPanel.FabaoTweenType fType)
+    {
+        switch (fType)
+        {
+            case MagicWeaponPanel.FabaoTweenType.Left_To_Right_Begin:
+                this.mobjHoleNode.SetActive(true);
+                this.objCloseHoleInfo.SetActive(false);
+                this.mobjFaBaoNode.SetActive(true);
+                break;
+            case MagicWeaponPanel.FabaoTweenType.Left_To_Right_End:
+                this.mobjHoleNode.SetActive(true);
+                this.objCloseHoleInfo.SetActive(true);
+                this.mobjFaBaoNode.SetActive(false);
+                break;
+            case MagicWeaponPanel.FabaoTweenType.Right_To_Left_Begin:
+                this.mobjHoleNode.SetActive(true);
+                this.objCloseHoleInfo.SetActive(false);
+                this.mobjFaBaoNode.SetActive(true);
+                break;
+            case MagicWeaponPanel.FabaoTweenType.Right_To_Left_End:
+                this.mobjHoleNode.SetActive(false);
+                this.objCloseHoleInfo.SetActive(false);
+                this.mobjFaBaoNode.SetActive(true);
+                // Finishing the slide back to the left clears the selection. The next hole click
+                // is then treated as a first selection and slides the panel in again.
+                this.SetHoleSelectIdx(MagicWeaponPanel.HoleNo.NULL);
+                this.ShowLeftStarChooseInfo();
+                break;
+        }
+    }
+
+    private void DestroyTimerManger()
+    {
+        if (TimerManager.IsHaveTimer(this.mToRightTimerName))
+        {
+            TimerManager.DestroyTimer(this.mToRightTimerName);
+        }
+        if (TimerManager.IsHaveTimer(this.mToLeftTimerName))
+        {
+            TimerManager.DestroyTimer(this.mToLeftTimerName);
+        }
+    }
+
+    private void SetHoleSelectIdx(MagicWeaponPanel.HoleNo fNo)
+    {
+        this.mNowSelectAttachIdx = fNo;
+    }
+
+    private void ClickHole(MagicWeaponPanel.HoleNo fNo)
+    {
+        if (fNo != this.mNowSelectAttachIdx)
+        {
+            MagicWeaponPanel.HoleNo hole = this.mNowSelectAttachIdx;
+            // Protection is turned back on each time a different hole is selected. ClearDicData
+            // instead sets it to No on every init.
+            this.InitProtectBtn();
+            this.SetHoleSelectIdx(fNo);
+            this.ShowRightHoleInfo();
+            VarStore varStore = VarStore.CreateVarStore();
+            varStore.PushParams(new object[]
+            {
+                hole
+            });
+            // The panel slide is delayed by one frame and given the previous selection.
+            // HoleInfoToRight only tweens when that previous value was NULL, so the slide plays on
+            // the first selection and not when moving between holes.
+            AsyncTrigger.CreateFrameTrigger(1, new AsyncTrigger.OnTrigger(this.SetHoleGridShow), varStore);
+        }
+    }
+
+    private void SetHoleGridShow(VarStore args)
+    {
+        if (args != null && args.GetParamsCount() != 0)
+        {
+            MagicWeaponPanel.HoleNo fSelect = (MagicWeaponPanel.HoleNo)args[0];
+            this.HoleInfoToRight(fSelect);
+            this.ShowLeftStarInfo();
+        }
+        args.Collect();
+    }
+
+    private void InitProtectBtn()
+    {
+        this.isUseFloorItem = MagicWeaponPanel.UseFloorItem.Use;
+        this.mspFastFigth.enabled = true;
+        this.mlbProtStr.gameObject.SetActive(true);
+        this.mlbNoProtStr.gameObject.SetActive(false);
+    }
+
+    private void TipCancalProt()
+    {
+        string text = string.Format(TextManager.GetUIString("ui_FaBaoInfo_quxiaoBaodi"), new object[0]);
+        PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+        promptType.style = PromptType.Style.CANCEL;
+        promptType.layer = 3;
+        promptType.title = string.Empty;
+        promptType.callback_ok = new PromptType.CallFunction(this.Confirm);
+        promptType.content = text;
+        GUIManager.ShowView<SystemPrompt>(promptType);
+    }
+
+    private void Confirm(PromptType data)
+    {
+        this.isUseFloorItem = MagicWeaponPanel.UseFloorItem.No;
+        this.mlbProtStr.gameObject.SetActive(false);
+        this.mspFastFigth.enabled = false;
+        this.mlbNoProtStr.gameObject.SetActive(true);
+    }
+
+    private void ClickProtectBtn()
+    {
+        if (this.isUseFloorItem == MagicWeaponPanel.UseFloorItem.No)
+        {
+            // This method is only reached from the protect toggle inside the hole panel, and it
+            // also needs the selected hole to exist in the dictionary.
+            MagicWeaponPanel.AttachNodeInfo attachNodeInfo = this.mAttachInfoDic[(int)this.mNowSelectAttachIdx];
+            if (attachNodeInfo != null)
+            {
+                int starUpKey = FaBaoConfigManager.GetStarUpKey((int)this.mNowSelectAttachIdx, attachNodeInfo.mStarNums + 1);
+                FaBaoHoleStarUpInfo upStarInfo = FaBaoConfigManager.GetUpStarInfo(starUpKey);
+                if (upStarInfo != null)
+                {
+                    int itemCountByItemId = PackageDataManager.Instance.GetItemCountByItemId(upStarInfo.mProtectItemId);
+                    int mProtectNeedNums = upStarInfo.mProtectNeedNums;
+                    // At a 100% success chance, protection cannot be switched on and a notice is
+                    // shown instead.
+                    if (attachNodeInfo.mSuccessPer == 100)
+                    {
+                        SystemText.ShowNoneSystemText(TextManager.GetString("ui_FaBaoInfo_notUseBaoDiItem"));
+                    }
+                    else if (itemCountByItemId < mProtectNeedNums)
+                    {
+                        this.PopLinkPanel(upStarInfo.mProtectItemId, this.mbtnFastFight.gameObject.transform.position);
+                    }
+                    else
+                    {
+                        this.mlbProtStr.gameObject.SetActive(true);
+                        this.isUseFloorItem = MagicWeaponPanel.UseFloorItem.Use;
+                        this.mspFastFigth.enabled = true;
+                        this.mlbNoProtStr.gameObject.SetActive(false);
+                    }
+                }
+            }
+        }
+        else
+        {
+            this.TipCancalProt();
+        }
+    }
+
+    public void OnClick(GameObject fobj)
+    {
+        // This flag is reset on every click and only the skill icon sets it again. Because of
+        // that, any other click on this panel closes the skill description through
+        // OpenOrCloseSkillDes at the end.
+        this.bclickskll = false;
+        if (fobj == this.mHole_1.gameObject)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                this.ClickHole(MagicWeaponPanel.HoleNo.One);
+            }
+        }
+        else if (fobj == this.mHole_2.gameObject)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                this.ClickHole(MagicWeaponPanel.HoleNo.Two);
+            }
+        }
+        else if (fobj == this.mHole_3.gameObject)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                this.ClickHole(MagicWeaponPanel.HoleNo.Three);
+            }
+        }
+        else if (fobj == this.mHole_4.gameObject)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                this.ClickHole(MagicWeaponPanel.HoleNo.Four);
+            }
+        }
+        else if (fobj == this.mHole_5.gameObject)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                this.ClickHole(MagicWeaponPanel.HoleNo.Five);
+            }
+        }
+        else if (fobj == this.mHole_6.gameObject)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                this.ClickHole(MagicWeaponPanel.HoleNo.Six);
+            }
+        }
+        else if (fobj == this.mHole_7.gameObject)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                this.ClickHole(MagicWeaponPanel.HoleNo.Seven);
+            }
+        }
+        else if (fobj == this.mHole_8.gameObject)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                this.ClickHole(MagicWeaponPanel.HoleNo.Eight);
+            }
+        }
+        else if (fobj == this.mbtnStarUp.gameObject)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                // This assumes a hole is selected and listed in mAttachInfoDic. The indexer throws
+                // when the key is missing, and the NULL checks further down come after that
+                // lookup.
+                MagicWeaponPanel.AttachNodeInfo attachNodeInfo = this.mAttachInfoDic[(int)this.mNowSelectAttachIdx];
+                int starUpKey = FaBaoConfigManager.GetStarUpKey((int)this.mNowSelectAttachIdx, attachNodeInfo.mStarNums + 1);
+                FaBaoHoleStarUpInfo upStarInfo = FaBaoConfigManager.GetUpStarInfo(starUpKey);
+                if (upStarInfo != null)
+                {
+                    string mUpItemId = upStarInfo.mUpItemId;
+                    int itemCountByItemId = PackageDataManager.Instance.GetItemCountByItemId(mUpItemId);
+                    int mUpItemNeedNums = upStarInfo.mUpItemNeedNums;
+                    // The request sends sub-type 4, the hole index and the protection flag, where
+                    // No is 0 and Use is 1. With protection on, both the star item and the
+                    // protection item must be in stock. Otherwise the link panel for the missing
+                    // item opens instead.
+                    if (this.isUseFloorItem == MagicWeaponPanel.UseFloorItem.No)
+                    {
+                        if (itemCountByItemId < mUpItemNeedNums)
+                        {
+                            this.PopLinkPanel(mUpItemId, this.mbtnStarUp.gameObject.transform.position);
+                        }
+                        else if (this.mNowSelectAttachIdx != MagicWeaponPanel.HoleNo.NULL)
+                        {
+                            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_TALISMAN, new object[]
+                            {
+                                4,
+                                (int)this.mNowSelectAttachIdx,
+                                (int)this.isUseFloorItem
+                            });
+                        }
+                    }
+                    else
+                    {
+                        int itemCountByItemId2 = PackageDataManager.Instance.GetItemCountByItemId(upStarInfo.mProtectItemId);
+                        int mProtectNeedNums = upStarInfo.mProtectNeedNums;
+                        if (itemCountByItemId < mUpItemNeedNums)
+                        {
+                            this.PopLinkPanel(mUpItemId, this.mbtnStarUp.gameObject.transform.position);
+                        }
+                        else if (itemCountByItemId2 < mProtectNeedNums)
+                        {
+                            this.PopLinkPanel(upStarInfo.mProtectItemId, this.mbtnStarUp.gameObject.transform.position);
+                        }
+                        else if (this.mNowSelectAttachIdx != MagicWeaponPanel.HoleNo.NULL)
+                        {
+                            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_TALISMAN, new object[]
+                            {
+                                4,
+                                (int)this.mNowSelectAttachIdx,
+                                (int)this.isUseFloorItem
+                            });
+                        }
+                    }
+                }
+            }
+        }
+        else if (fobj == this.mbtnFastFight.gameObject)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                this.ClickProtectBtn();
+            }
+        }
+        else if (fobj == this.mspStrengthArr.gameObject)
+        {
+            // This button has no cooldown. The character panel is closed before the strengthen
+            // panel opens on the magic treasure slot.
+            if (!GUIManager.HasView<StrengthenPanel>())
+            {
+                GUIManager.DestroyView<CharacterPanel>();
+                StrengthenPanel.PanelOpenParam panelOpenParam = new StrengthenPanel.PanelOpenParam();
+                panelOpenParam.tab = StrengthenPanel.TABNAME.STRENGTHEN;
+                panelOpenParam.index = this.mFaBaoEquIdx;
+                GUIManager.ShowView<StrengthenPanel>(panelOpenParam);
+            }
+        }
+        else if (fobj == this.mbtnUp.gameObject)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                int num = 0;
+                int num2 = 0;
+                int num3 = 0;
+                this.GetRealData(ref num, ref num2, ref num3);
+                // The max check uses the raw level property, not the clamped mLv.
+                if (this.IsMaxLevel(num, num2, num3))
+                {
+                    this.NoticeStr(TextManager.GetUIString("ui_FaBao_MaxLevel"));
+                    return;
+                }
+                if (!GUIManager.HasView<MagicUpPanel>())
+                {
+                    GUIManager.ShowView<MagicUpPanel>(null);
+                }
+            }
+        }
+        else if (fobj == this.objCloseHoleInfo)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                this.HoleInfoToLeft();
+            }
+        }
+        else if (fobj == this.mtxSkillInfo.gameObject)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                this.bclickskll = true;
+            }
+        }
+        else if (fobj == this.mbtnAllStarAdd.gameObject)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                int minStar = this.GetMinStar();
+                this.ShowAllStartAddInfos(minStar);
+            }
+        }
+        else if (fobj == this.objAllStarAddPanel)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                this.TweenInOut(false, this.objAllStarAddInfos, delegate
+                {
+                    this.objAllStarAddPanel.SetActive(false);
+                });
+            }
+        }
+        else if (fobj == this.mbtnPreView.gameObject)
+        {
+            if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
+            {
+                // Any open preview is destroyed first, so the preview is always rebuilt fresh.
+                if (GUIManager.HasView<MagicWeaponPreview>())
+                {
+                    GUIManager.DestroyView<MagicWeaponPreview>();
+                }
+                GUIManager.ShowView<MagicWeaponPreview>(null);
+            }
+        }
+        else if (this.mAttachInfoDic.ContainsKey((int)this.mNowSelectAttachIdx))
+        {
+            MagicWeaponPanel.AttachNodeInfo attachNodeInfo = this.mAttachInfoDic[(int)this.mNowSelectAttachIdx];
+            if (attachNodeInfo != null)
+            {
+                int starUpKey = FaBaoConfigManager.GetStarUpKey((int)this.mNowSelectAttachIdx, attachNodeInfo.mStarNums + 1);
+                FaBaoHoleStarUpInfo upStarInfo = FaBaoConfigManager.GetUpStarInfo(starUpKey);
+                if (upStarInfo != null && !object.ReferenceEquals(this.mLeftLevelUpItemIcon.transform.parent, null) && !object.ReferenceEquals(this.mRightLevelUpItemIcon.transform.parent, null))
+                {
+                    if (fobj == this.mLeftLevelUpItemIcon.transform.parent.gameObject)
+                    {
+                        this.ShowItemInfo(upStarInfo.mUpItemId);
+                    }
+                    else if (fobj == this.mRightLevelUpItemIcon.transform.parent.gameObject)
+                    {
+                        this.ShowItemInfo(upStarInfo.mProtectItemId);
+                    }
+                }
+            }
+        }
+        this.OpenOrCloseSkillDes(this.bclickskll);
+    }
+
+    public void ClearAll()
+    {
+        this.SetNullPath();
+        this.DestroyTimerManger();
+        this.ClearDicData();
+        this.OnUnRegisterMsg();
+        this.UnBindFaBaoProp();
+    }
+
+    private void SetNullPath()
+    {
+        this.mlbTianLv = null;
+        this.mspStepLv = null;
+        this.mLv = null;
+        this.mbtnUp = null;
+        this.mbtnStarUp = null;
+        this.mLeftLevelUpItemIcon = null;
+        this.mLeftLevelUpItemQuality = null;
+        this.mlbLeftItemNums = null;
+        this.mRightLevelUpItemIcon = null;
+        this.mRightLevelUpItemQuality = null;
+        this.mlbRightItemNums = null;
+        this.mlbSuccessPer = null;
+        this.mlbProtStr = null;
+        this.mtxLeftBackBagua = null;
+        AssemblerControl.DestoryAssembleModel(this.model);
+        this.modelParent = null;
+        this.model = null;
+        this.objAllStarAddInfos = null;
+        this.objAllStarAddPanel = null;
+        this.mbtnAllStarAdd = null;
+        this.mlblShowTotalDamage = null;
+        for (int i = 0; i < this.mStarsList.Count; i++)
+        {
+            this.mStarsList[i] = null;
+        }
+        this.mStarsList.Clear();
+        for (int j = 0; j < this.AllStarLabelList.Count; j++)
+        {
+            this.AllStarLabelList[j] = null;
+        }
+        this.AllStarLabelList.Clear();
+        this.dicStarAll.Clear();
+    }
+
+    private void ClearDicData()
+    {
+        this.mAttachInfoDic.Clear();
+        this.mLeftStarNumDic.Clear();
+        this.mAllHolePropDic.Clear();
+        // The selection resets to NULL, so the next hole click is treated as a first selection and
+        // slides the panel in.
+        this.mNowSelectAttachIdx = MagicWeaponPanel.HoleNo.NULL;
+        this.isUseFloorItem = MagicWeaponPanel.UseFloorItem.No;
+        if (this.mFaBaoLvInfo != null)
+        {
+            this.mFaBaoLvInfo.ClearData();
+        }
+    }
+
+    private void GetPerfabsPath()
+    {
+        // Each lookup stops the method at the first missing node, leaving every field after it
+        // null. The order of the lookups decides which widgets still get bound.
+        Transform transform = this.m_fatherTrans.FindChild("LeftPartNode/fabaoInfoNode/chongTianLv");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mlbTianLv = transform.GetComponent<UILabel>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/fabaoInfoNode/stepLv");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mspStepLv = transform.GetComponent<UISprite>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/fabaoInfoNode/LvSprite/lvLabel");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mLv = transform.GetComponent<UINumLabel>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/StrengthNode/lv");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mlbStrengthLv = transform.GetComponent<UILabel>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/StrengthNode/SkillInfoBtn");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mspStrengthArr = transform.GetComponent<UIButton>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/percentNode/LevelUpBtn");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mbtnUp = transform.GetComponent<UISprite>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/PreviewBtn");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mbtnPreView = transform.GetComponent<UISprite>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mbtnAllStarAdd = transform.GetComponent<UIButton>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.objAllStarAddInfos = transform.gameObject;
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.objAllStarAddPanel = transform.gameObject;
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo1");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo1/lblinfo1");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo2");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo2/lblinfo2");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo3");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo3/lblinfo3");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo4");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo4/lblinfo4");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo5");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo5/lblinfo5");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo6");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo6/lblinfo6");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo7");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo7/lblinfo7");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo8");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo8/lblinfo8");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo9");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo9/lblinfo9");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo10");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo10/lblinfo10");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo11");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo11/lblinfo11");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/lblShowTotalDamage");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mlblShowTotalDamage = transform.GetComponent<UILabel>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/UpBtn");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mbtnStarUp = transform.GetComponent<UIButton>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/starUpMax");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mspStarUpMax = transform.GetComponent<UISprite>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarPropNode/rightLb");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mlbNextPropTitle = transform.GetComponent<UILabel>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarPropNode/leftLb");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mblNowPropTitle = transform.GetComponent<UILabel>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/SucceedSprite");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.succeedSprite = transform.GetComponent<UISprite>();
+        this.succeedSprite.gameObject.SetActive(false);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltLeft/icon");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mLeftLevelUpItemIcon = transform.GetComponent<UITexture>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltLeft/Quality");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mLeftLevelUpItemQuality = transform.GetComponent<UISprite>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltLeft/name");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mlbLeftItemNums = transform.GetComponent<UILabel>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltLeft/itemName");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mlbLeftItemName = transform.GetComponent<UILabel>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/icon");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mRightLevelUpItemIcon = transform.GetComponent<UITexture>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/Quality");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mRightLevelUpItemQuality = transform.GetComponent<UISprite>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltLeft");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mLeftItemNode = transform.gameObject;
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mRightItemNode = transform.gameObject;
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/dianJiShouHui");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.objCloseHoleInfo = transform.gameObject;
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/name");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mlbRightItemNums = transform.GetComponent<UILabel>();
+        if (object.ReferenceEquals(this.mlbRightItemNums, null))
+        {
+            return;
+        }
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/itemName");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mlbRightItemName = transform.GetComponent<UILabel>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/ChooseToggle");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mbtnFastFight = transform.GetComponent<UIButton>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/ChooseToggle/Checkmark");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mspFastFigth = transform.GetComponent<UISprite>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/successPerLb");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mlbSuccessPer = transform.GetComponent<UILabel>();
+        if (object.ReferenceEquals(this.mlbSuccessPer, null))
+        {
+            return;
+        }
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/baodiLb");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mlbProtStr = transform.GetComponent<UILabel>();
+        if (object.ReferenceEquals(this.mlbProtStr, null))
+        {
+            return;
+        }
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/baodiLb_2");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mlbNoProtStr = transform.GetComponent<UILabel>();
+        if (object.ReferenceEquals(this.mlbNoProtStr, null))
+        {
+            return;
+        }
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarPropNode/NowScrollView/Grid");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mgdNowProp = transform.GetComponent<UIGrid>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mobjHoleNode = transform.gameObject;
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mobjFaBaoNode = transform.gameObject;
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/basePropNode/ScrollView/Grid");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mgdBaseProp = transform.GetComponent<UIGrid>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/lvPropNode/ScrollView/Grid");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mgdLvProp = transform.GetComponent<UIGrid>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/baGuaPropNode/ScrollView/Grid");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mgdAllHoleProp = transform.GetComponent<UIGrid>();
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_0");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        UISprite component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_1");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_2");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_3");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_4");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_5");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_6");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_7");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_8");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_9");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_10");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_11");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_12");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_13");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_14");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_15");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_16");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_17");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_18");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_19");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        component = transform.GetComponent<UISprite>();
+        this.mStarsList.Add(component);
+        // The star labels are stored under keys 1 to MaxHoleNums, matching the HoleNo values and
+        // the hole indices from the server.
+        for (int i = 1; i <= FaBaoConfigManager.MaxHoleNums; i++)
+        {
+            MagicWeaponPanel.LeftStarInfo leftStarInfo = new MagicWeaponPanel.LeftStarInfo();
+            transform = this.m_fatherTrans.FindChild(UtilTools.StringBuilder(new object[]
+            {
+                "LeftPartNode/attachNode/AttachBtn_",
+                i,
+                "/starNums"
+            }));
+            if (object.ReferenceEquals(transform, null))
+            {
+                return;
+            }
+            leftStarInfo.mlbStarNum = transform.GetComponent<UILabel>();
+            if (object.ReferenceEquals(leftStarInfo.mlbStarNum, null))
+            {
+                return;
+            }
+            transform = this.m_fatherTrans.FindChild(UtilTools.StringBuilder(new object[]
+            {
+                "LeftPartNode/attachNode/AttachBtn_",
+                i,
+                "/StarSp"
+            }));
+            if (object.ReferenceEquals(transform, null))
+            {
+                return;
+            }
+            leftStarInfo.mspStar = transform.GetComponent<UISprite>();
+            if (object.ReferenceEquals(leftStarInfo.mspStar, null))
+            {
+                return;
+            }
+            transform = this.m_fatherTrans.FindChild(UtilTools.StringBuilder(new object[]
+            {
+                "LeftPartNode/attachNode/AttachBtn_",
+                i,
+                "/chooseSp"
+            }));
+            if (object.ReferenceEquals(transform, null))
+            {
+                return;
+            }
+            leftStarInfo.mspChoose = transform.GetComponent<UISprite>();
+            if (object.ReferenceEquals(leftStarInfo.mspChoose, null))
+            {
+                return;
+            }
+            this.mLeftStarNumDic.Add(i, leftStarInfo);
+        }
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_1/icon");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mHole_1 = transform.GetComponent<UISprite>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_2/icon");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mHole_2 = transform.GetComponent<UISprite>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_3/icon");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mHole_3 = transform.GetComponent<UISprite>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_4/icon");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mHole_4 = transform.GetComponent<UISprite>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_5/icon");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mHole_5 = transform.GetComponent<UISprite>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_6/icon");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mHole_6 = transform.GetComponent<UISprite>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_7/icon");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mHole_7 = transform.GetComponent<UISprite>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_8/icon");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mHole_8 = transform.GetComponent<UISprite>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/SkillInfoBtn");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mtxSkillInfo = transform.GetComponent<UITexture>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/percentNode/PowerPercent");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mSlider = transform.GetComponent<UISlider>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/percentNode/lbItem");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mlbItemNum = transform.GetComponent<UILabel>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/percentNode/LvSprite/lvLabel");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mlbFabaoLv = transform.GetComponent<UINumLabel>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/fabaoModelNode");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.modelParent = transform.gameObject;
+        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/titleNode/AddProplLabel");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        this.mlbStarsName = transform.GetComponent<UILabel>();
+        transform = this.m_fatherTrans.FindChild("LeftPartNode/leftBack/back1");
+        if (object.ReferenceEquals(transform, null))
+        {
+            return;
+        }
+        // These two lookups do not check for null, so a missing node throws here instead of
+        // returning.
+        this.SkillInfoObj = this.m_fatherTrans.FindChild("LeftPartNode/MagicSkillDes").gameObject;
+        this.SkillInfo = this.m_fatherTrans.FindChild("LeftPartNode/MagicSkillDes/MagicSkillDes").GetComponent<UILabel>();
+        this.mtxLeftBackBagua = transform.GetComponent<UITexture>();
+        UtilTools.SetMainTexture(this.mtxLeftBackBagua, UtilTools.StringBuilder(new object[]
+        {
+            ResourceDefine.UIBGTexPath,
+            "baguabeijing"
+        }));
+    }
+
+    private int GetMinStar()
+    {
+        if (this.mAttachInfoDic == null || this.mAttachInfoDic.Count == 0)
+        {
+            return 0;
+        }
+        // 100 is used as the starting minimum, so any star count below it replaces it. An empty
+        // dictionary is handled earlier and gives 0.
+        int num = 100;
+        foreach (KeyValuePair<int, MagicWeaponPanel.AttachNodeInfo> current in this.mAttachInfoDic)
+        {
+            if (num > current.Value.mStarNums)
+            {
+                num = current.Value.mStarNums;
+            }
+        }
+        return num;
+    }
+
+    private void ShowAllStartAddDamage()
+    {
+        int minStar = this.GetMinStar();
+        // With no hole at 1 star or more, the summary shows zeros in grey and dicStarAll keeps its
+        // previous contents.
+        if (minStar < 1)
+        {
+            this.mlblShowTotalDamage.text = TextManager.GetString("ui_FaBaoInfo_xingjishuxing", new object[]
+            {
+                0,
+                0
+            });
+            this.mlblShowTotalDamage.color = ColorDefine.Grey;
+            return;
+        }
+        List<FaBaoStarAll> faBaoStarAll = FaBaoConfigManager.GetFaBaoStarAll(minStar);
+        if (faBaoStarAll == null || faBaoStarAll.Count < 1)
+        {
+            return;
+        }
+        PropPack package = null;
+        // The totals are rebuilt from scratch on each call. Without this Clear, GetStarAllDamage
+        // would keep adding onto the previous sums.
+        this.dicStarAll.Clear();
+        for (int i = 0; i < faBaoStarAll.Count; i++)
+        {
+            package = PropManager.GetFaBaoPropPack(faBaoStarAll[i].strPropNum);
+            this.GetStarAllDamage(package);
+        }
+        int num = 0;
+        int num2 = 0;
+        if (this.dicStarAll != null && this.dicStarAll.Count > 0)
+        {
+            if (this.dicStarAll.ContainsKey("DecHurtRate"))
+            {
+                num = this.dicStarAll["DecHurtRate"];
+            }
+            if (this.dicStarAll.ContainsKey("AddHurtRate"))
+            {
+                num2 = this.dicStarAll["AddHurtRate"];
+            }
+            // The totals are stored in hundredths of a percent, so a raw 1250 is shown as 12.5.
+            this.mlblShowTotalDamage.text = TextManager.GetString("ui_FaBaoInfo_xingjishuxing", new object[]
+            {
+                (float)num * 0.01f,
+                (float)num2 * 0.01f
+            });
+            this.mlblShowTotalDamage.color = ColorDefine.Red;
+        }
+    }
+
+    private void ShowAllStartAddInfos(int iMinStar)
+    {
+        if (iMinStar > 0)
+        {
+            // An odd minimum star is rounded up to the next even number of lit labels, since the
+            // labels come in title and value pairs. For example, min 5 gives 6 green labels (3
+            // pairs) and min 4 gives 4.
+            int num = iMinStar % 2;
+            num += iMinStar;
+            for (int i = 0; i < this.AllStarLabelList.Count; i++)
+            {
+                if (i < num)
+                {
+                    this.AllStarLabelList[i].color = ColorDefine.Green;
+                }
+                else
+                {
+                    this.AllStarLabelList[i].color = ColorDefine.Grey;
+                }
+            }
+            // At minimum star 20 the indices 20 and 21 are also forced green. This needs
+            // AllStarLabelList to hold at least 22 labels, which only happens when GetPerfabsPath
+            // found all 11 label pairs.
+            if (iMinStar == 20)
+            {
+                this.AllStarLabelList[20].color = ColorDefine.Green;
+                this.AllStarLabelList[21].color = ColorDefine.Green;
+            }
+        }
+        this.TweenInOut(true, this.objAllStarAddInfos, null);
+    }
+
+    private void TweenInOut(bool tweenIn, GameObject obj, EventDelegate.Callback del = null)
+    {
+        Vector3 value = Vector3.zero;
+        if (tweenIn)
+        {
+            // y = 339 slides the info list into view. Tweening out moves it to -400, and the
+            // callback hides the panel after that tween.
+            value.y = 339f;
+            this.objAllStarAddPanel.SetActive(true);
+            TweenerManager.Instance.BeginPosition(obj, 0.4f, value, string.Empty, 0f);
+        }
+        else
+        {
+            value.y = -400f;
+            CTweenPosition cTweenPosition = TweenerManager.Instance.BeginPosition(obj, 0.4f, value, string.Empty, 0f);
+            cTweenPosition.callback = del;
+        }
+    }
+
+    private void OpenOrCloseSkillDes(bool ock)
+    {
+        if (ock)
+        {
+            // A click on the skill icon toggles the description. Opening it rebuilds the text,
+            // closing it clears the text. If any lookup fails, the method returns before the
+            // toggle and the panel keeps its current state.
+            bool activeSelf = this.SkillInfoObj.activeSelf;
+            if (activeSelf)
+            {
+                this.SkillInfo.text = string.Empty;
+            }
+            else
+            {
+                int mSkyLv = 0;
+                int mStepLv = 0;
+                int mLv = 0;
+                this.GetRealData(ref mSkyLv, ref mStepLv, ref mLv);
+                // The cloud and order are clamped to their maximums so the skill lookup stays
+                // inside the table.
+                if (mSkyLv > FaBaoConfigManager.MaxCloud)
+                {
+                    mSkyLv = FaBaoConfigManager.MaxCloud;
+                }
+                if (mStepLv > FaBaoConfigManager.MaxOrder)
+                {
+                    mStepLv = FaBaoConfigManager.MaxOrder;
+                }
+                bool flag = false;
+                bool flag2 = false;
+                this.BCloudOrder(ref flag, ref flag2);
+                string text = string.Empty;
+                RoleEquipmentInfo roleEquipmentInfo = Instance.Get<RoleEquipmentInfo>();
+                if (roleEquipmentInfo != null)
+                {
+                    PackItemInfo equipDataByIndex = roleEquipmentInfo.GetEquipDataByIndex(this.mFaBaoEquIdx);
+                    if (equipDataByIndex == null)
+                    {
+                        LogSystem.Log(new object[]
+                        {
+                            "itemifo is null"
+                        });
+                        return;
+                    }
+                    FaBaoSkillInfo faBaoSkillInfo = FaBaoConfigManager.GetFaBaoSkillInfo(equipDataByIndex.itemId, mSkyLv, mStepLv);
+                    if (faBaoSkillInfo == null)
+                    {
+                        LogSystem.LogWarning(new object[]
+                        {
+                            string.Concat(new object[]
+                            {
+                                "ReadPropPack is faild ",
+                                equipDataByIndex.itemId,
+                                "mSkyLv",
+                                mSkyLv,
+                                "mStepLv",
+                                mStepLv
+                            })
+                        });
+                        return;
+                    }
+                    PropPack skillDescPropPack = PropManager.GetSkillDescPropPack(faBaoSkillInfo.MagicSkillID);
+                    if (skillDescPropPack == null)
+                    {
+                        LogSystem.LogWarning(new object[]
+                        {
+                            "ReadPropPack is faild " + faBaoSkillInfo.MagicSkillID
+                        });
+                        return;
+                    }
+                    FaBaoSkillInfo nextSkillID = this.GetNextSkillID(flag, equipDataByIndex.itemId, mSkyLv, mStepLv);
+                    if (nextSkillID == null)
+                    {
+                        LogSystem.LogWarning(new object[]
+                        {
+                            string.Concat(new object[]
+                            {
+                                "ReadPropPack is faild ",
+                                equipDataByIndex.itemId,
+                                "mSkyLv",
+                                mSkyLv,
+                                "mStepLv",
+                                mStepLv
+                            })
+                        });
+                        return;
+                    }
+                    PropPack skillDescPropPack2 = PropManager.GetSkillDescPropPack(nextSkillID.MagicSkillID);
+                    if (skillDescPropPack2 == null)
+                    {
+                        LogSystem.LogWarning(new object[]
+                        {
+                            "ReadPropPack is faild " + nextSkillID.MagicSkillID
+                        });
+                        return;
+                    }
+                    text = UtilTools.StringBuilder(new object[]
+                    {
+                        LabelTool.YellowString(TextManager.GetUIString("UI234103")),
+                        "\n",
+                        this.ShowSkillDes(TextManager.GetUIString(faBaoSkillInfo.UIdes), skillDescPropPack, mSkyLv, mStepLv),
+                        "\n\n",
+                        LabelTool.YellowString(TextManager.GetUIString("UI234104")),
+                        "\n",
+                        this.ShowSkillDes(TextManager.GetUIString(nextSkillID.UIdes), skillDescPropPack2, mSkyLv, flag ? 1 : (mStepLv + 1))
+                    });
+                    this.SkillInfo.text = text;
+                }
+            }
+            this.SkillInfoObj.gameObject.SetActive(!activeSelf);
+        }
+        else
+        {
+            this.SkillInfo.text = string.Empty;
+            this.SkillInfoObj.gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// The next stage is either the next cloud at order 1, or order+1 within the same cloud. At
+    /// MaxCloud the cloud is not raised, so the lookup may return the current stage's skill.
+    /// </summary>
+    private FaBaoSkillInfo GetNextSkillID(bool bcloud, string equipid, int cloud, int order)
+    {
+        FaBaoSkillInfo faBaoSkillInfo = null;
+        if (bcloud)
+        {
+            if (cloud < FaBaoConfigManager.MaxCloud)
+            {
+                cloud++;
+                order = 1;
+            }
+        }
+        else if (order >= FaBaoConfigManager.MaxOrder)
+        {
+            if (cloud < FaBaoConfigManager.MaxCloud)
+            {
+                cloud++;
+                order = 1;
+            }
+        }
+        else
+        {
+            order++;
+        }
+        faBaoSkillInfo = FaBaoConfigManager.GetFaBaoSkillInfo(equipid, cloud, order);
+        return faBaoSkillInfo;
+    }
+
+    /// <summary>
+    /// bo is set when the level is MaxLevel+1 and the order is still below MaxOrder. bc is set
+    /// instead when the order is at MaxOrder and the cloud is below MaxCloud. Both stay false in
+    /// every other case.
+    /// </summary>
+    private void BCloudOrder(ref bool bc, ref bool bo)
+    {
+        int num = 0;
+        int num2 = 0;
+        int num3 = 0;
+        this.GetRealData(ref num, ref num2, ref num3);
+        if (num3 == FaBaoConfigManager.MaxLevel + 1)
+        {
+            bo = true;
+            if (num2 == FaBaoConfigManager.MaxOrder)
+            {
+                if (num > -1 && num < FaBaoConfigManager.MaxCloud)
+                {
+                    bc = true;
+                }
+                bo = false;
+            }
+        }
+    }
+
+    private string ShowSkillDes(string uistring, PropPack currentPack, int cloud, int order)
+    {
+        string result = string.Empty;
+        if (currentPack != null && currentPack.Keys != null)
+        {
+            int count = currentPack.Keys.Count;
+            // The format arguments are {0} = cloud, {1} = order, then each pack value shown in
+            // red, in the order of the pack's keys. The localized string must use that layout.
+            count += 2;
+            string[] array = new string[count];
+            int num = 0;
+            array[num++] = cloud.ToString();
+            array[num++] = order.ToString();
+            foreach (string current in currentPack.Keys)
+            {
+                array[num] = LabelTool.RedString(currentPack.GetPropValue(current).ToString());
+                num++;
+            }
+            result = string.Format(uistring, array);
+        }
+        int num2 = 0;
+        int num3 = 0;
+        int num4 = 0;
+        this.GetRealData(ref num2, ref num3, ref num4);
+        // At full max, any description built for an order above MaxOrder, which is the "next"
+        // part, is replaced by the max-level text.
+        if (this.IsMaxLevel(num2, num3, num4) && order > FaBaoConfigManager.MaxOrder)
+        {
+            result = TextManager.GetUIString("ui_FaBao_MaxLevel");
+        }
+        return result;
+    }
+
+    public void NoticeStr(string text)
+    {
+        if (!GUIManager.HasView<SystemText>())
+        {
+            GUIManager.ShowView<SystemText>(null);
+        }
+        GUIManager.CallViewFunc<SystemText>(new GUIManager.OnCallView(this.OnCallSystemText1), new object[]
+        {
+            text
+        });
+    }
+
+    public void OnCallSystemText1(IView view, params object[] args)
+    {
+        SystemText systemText = view as SystemText;
+        string content = (string)args[0];
+        if (systemText != null)
+        {
+            PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+            promptType.top = false;
+            promptType.content = content;
+            promptType.style = PromptType.Style.NONE;
+            systemText.AddText(promptType);
+        }
+    }
+
+    private bool IsMaxLevel(int cloud, int order, int level)
+    {
+        return cloud == FaBaoConfigManager.MaxCloud && order == FaBaoConfigManager.MaxOrder && level > FaBaoConfigManager.MaxLevel;
+    }
+
+    private void GetRealData(ref int c, ref int o, ref int l)
+    {
+        int num = -1;
+        int num2 = -1;
+        int num3 = -1;
+        ObjectManager.mRole.mDataObject.QueryPropInt("TalismanLevel", ref num3);
+        ObjectManager.mRole.mDataObject.QueryPropInt("TalismanOrder", ref num2);
+        ObjectManager.mRole.mDataObject.QueryPropInt("TalismanCloud", ref num);
+        c = num;
+        o = num2;
+        l = num3;
+    }
+
+    private void LoadFaBaoModel()
+    {
+        IGameSceneObj mDataObject = ObjectManager.mRole.mDataObject;
+        string mstrModel = ObjectManager.mRole.mstrModel;
+        if (mDataObject == null && string.IsNullOrEmpty(mstrModel))
+        {
+            return;
+        }
+        string itemId = string.Empty;
+        // Index 11 is the magic treasure equipment slot, the same value as mFaBaoEquIdx.
+        PackItemInfo equipDataByIndex = Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(11);
+        itemId = equipDataByIndex.itemId;
+        if (string.IsNullOrEmpty(itemId))
+        {
+            return;
+        }
+        string wingModel = AssemblerControl.GetWingModel(mstrModel, itemId);
+        if (string.IsNullOrEmpty(wingModel))
+        {
+            return;
+        }
+        if (this.model != null)
+        {
+            // The model is reloaded only if the wing model name differs from the current one. The
+            // name is set in OnFaBaoModeComplete for this comparison.
+            if (!string.Equals(this.model.name, wingModel))
+            {
+                ResourceManager.LoadModel(UtilTools.StringBuilder(new object[]
+                {
+                    ResourceDefine.WeaponPath,
+                    wingModel
+                }), wingModel, new ResourceManager.ModelCallBackArgs(this.OnFaBaoModeComplete), true, new object[]
+                {
+                    wingModel
+                });
+            }
+            return;
+        }
+        ResourceManager.LoadModel(UtilTools.StringBuilder(new object[]
+        {
+            ResourceDefine.WeaponPath,
+            wingModel
+        }), wingModel, new ResourceManager.ModelCallBackArgs(this.OnFaBaoModeComplete), true, new object[]
+        {
+            wingModel
+        });
+    }
+
+    private void OnFaBaoModeComplete(GameObject go, params object[] args)
+    {
+        if (args == null || args.Length < 1)
+        {
+            return;
+        }
+        string text = args[0] as string;
+        if (go == null || string.IsNullOrEmpty(text))
+        {
+            return;
+        }
+        // The previous model is destroyed only once the new one has arrived, so the preview is
+        // never empty while a load is in progress.
+        if (this.model != null)
+        {
+            DestroyUtils.GameDestory(this.model);
+        }
+        this.model = go;
+        this.model.name = text;
+        float num = this.model.transform.localScale.x;
+        if (num < 0.01f)
+        {
+            num = 1f;
+        }
+        this.model.transform.parent = this.modelParent.transform;
+        string configDataById = GameConfigManager.GetConfigDataById("FaBaoPanel_Pos_Scale_job_" + this.mMyJob);
+        string[] array = UtilTools.Split(configDataById, ';', 0);
+        // The config must read "x,y,z;sx,sy,sz". Any other shape leaves the model with its default
+        // position, scale, layer and shader, although it is still parented and shown.
+        if (array.Length == 2)
+        {
+            string[] array2 = UtilTools.Split(array[0], ',', 0);
+            string[] array3 = UtilTools.Split(array[1], ',', 0);
+            if (array2.Length == 3 && array3.Length == 3)
+            {
+                Vector3 localPosition = Vector3.zero;
+                Vector3 localScale = Vector3.zero;
+                localPosition.x = UtilTools.FloatParse(array2[0], 0f);
+                localPosition.y = UtilTools.FloatParse(array2[1], 0f);
+                localPosition.z = UtilTools.FloatParse(array2[2], 0f);
+                localScale.x = UtilTools.FloatParse(array3[0], 0f);
+                localScale.y = UtilTools.FloatParse(array3[1], 0f);
+                localScale.z = UtilTools.FloatParse(array3[2], 0f);
+                this.model.transform.localPosition = localPosition;
+                // Only the x value from the config is used, so the model always gets a uniform
+                // scale. The configured y and z are parsed but have no effect.
+                this.model.transform.localScale = Vector3.one * localScale.x;
+                AnimationProxy component = this.model.GetComponent<AnimationProxy>();
+                Instance.Get<ActionControl>().DoAction(component, ActionName.AC_STAND, string.Empty, null);
+                UtilTools.ChangeShader(this.model);
+                Instance.Get<LightShaderConst>().SetLightConst(4);
+                // This ratio compares the model's world x scale with the scale it loaded with. The
+                // particles are then scaled by the same amount. A loaded scale below 0.01 counts
+                // as 1, which avoids dividing by a near-zero value.
+                float scaleFactor = Mathf.Abs(this.model.transform.localToWorldMatrix.m00) / num;
+                NGUITools.AdjustParticlesToUI(this.model, scaleFactor);
+                ModelLoadEffect[] componentsInChildren = this.model.GetComponentsInChildren<ModelLoadEffect>(true);
+                if (componentsInChildren != null && componentsInChildren.Length > 0)
+                {
+                    for (int i = 0; i < componentsInChildren.Length; i++)
+                    {
+                        // Effects that finish loading later get the same particle scale and render
+                        // queue when they are ready, because the adjustment above only reaches
+                        // what already exists.
+                        componentsInChildren[i].LoadModelComplete = delegate(GameObject effect)
+                        {
+                            if (effect)
+                            {
+                                NGUITools.AdjustParticlesToUI(effect, scaleFactor, 0);
+                                UtilTools.SetModelEffectRenderQueneByUI(effect, 2);
+                            }
+                        };
+                    }
+                }
+                UtilTools.SetLayer(this.model, LayerMask.NameToLayer("UIEffect"));
+                UtilTools.SetModelEffectRenderQueneByUI(this.model, 1);
+            }
+        }
+        // The model is kept hidden and shown again on the next frame, after its parent, layer and
+        // render queue changes above have been applied.
+        this.model.SetActive(false);
+        AsyncTrigger.CreateFrameTrigger(1, new AsyncTrigger.OnTrigger(this.RefreshModel), null);
+    }
+
+    private void RefreshModel(VarStore args)
+    {
+        this.model.SetActive(true);
+    }
+
+    private void ShowItemInfo(string itemID)
+    {
+        GUIManager.CallCreateViewFunc<ItemTipPanel>(new GUIManager.OnCallView(this.OnCallCreateViewFunc), new object[0]);
+        PackItemInfo packItemInfo = new PackItemInfo();
+        ItemInfo itemInfo = ItemManager.GetItemInfo(itemID);
+        if (itemInfo != null)
+        {
+            packItemInfo.itemId = itemID;
+            packItemInfo.iconPath = UtilTools.StringBuilder(new object[]
+            {
+                ResourceDefine.IconItemPath,
+                itemInfo.strPhoto
+            });
+            packItemInfo.quality = itemInfo.iColorLevel;
+            GUIManager.ShowView<ItemTipPanel>(packItemInfo);
+        }
+    }
+
+    private void OnCallCreateViewFunc(IView pView, params object[] args)
+    {
+        ItemTipPanel itemTipPanel = pView as ItemTipPanel;
+        if (itemTipPanel != null)
+        {
+            itemTipPanel.bHideModel = false;
+        }
+    }
+
+    private void PopLinkPanel(string itemID, Vector3 clickPos)
+    {
+        LinkVo linkByTypeAndConfigID = LinkDataManager.GetLinkByTypeAndConfigID(1, itemID);
+        if (linkByTypeAndConfigID == null)
+        {
+            PetTool.Alert(TextManager.GetUIString("ui_fabao_needProtItem"));
+            return;
+        }
+        LinkTipPanel.Show(linkByTypeAndConfigID, clickPos, "MagicWeaponPanel", true);
+    }
+
+    private void ShowSucceedSprite(string spriteName)
+    {
+        this.succeedSprite.spriteName = spriteName;
+        this.succeedSprite.MakePixelPerfect();
+        this.succeedSprite.alpha = 1f;
+        this.succeedSprite.gameObject.SetActive(true);
+        TweenScale component = this.succeedSprite.GetComponent<TweenScale>();
+        component.ResetToBeginning();
+        component.PlayForward();
+        // The scale tween runs first, then ShowSucceedSpriteEnd fades the sprite with its alpha
+        // tween.
+        component.SetOnFinished(new EventDelegate.Callback(this.ShowSucceedSpriteEnd));
+    }
+
+    private void ShowSucceedSpriteEnd()
+    {
+        TweenAlpha component = this.succeedSprite.GetComponent<TweenAlpha>();
+        if (component)
+        {
+            component.ResetToBeginning();
+            component.PlayForward();
+        }
+    }
+
+    private void SetBlingEffect_LvProp()
+    {
+        int count = this.mgdLvProp.mDataSource.Count;
+        if (this.mgdLvProp != null)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                UIGridItem customGridItem = this.mgdLvProp.GetCustomGridItem(i);
+                if (customGridItem != null && customGridItem.mScripts.Length >= 2)
+                {
+                    UILabel uILabel = customGridItem.mScripts[0] as UILabel;
+                    UILabel uILabel2 = customGridItem.mScripts[1] as UILabel;
+                    if (uILabel != null && uILabel2 != null)
+                    {
+                        LabelBlingEffect labelBlingEffect = uILabel.GetComponent<LabelBlingEffect>();
+                        if (labelBlingEffect != null)
+                        {
+                            labelBlingEffect.PlayEffect(0);
+                        }
+                        LabelBlingEffect labelBlingEffect2 = uILabel2.GetComponent<LabelBlingEffect>();
+                        if (labelBlingEffect2 != null)
+                        {
+                            labelBlingEffect2.PlayEffect(0);
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    private void SetBlingEffect_AllHoleProp()
+    {
+    }
+
+    private void SetBlingEffect_HoleUpProp()
+    {
+        int count = this.mgdNowProp.mDataSource.Count;
+        if (this.mgdNowProp != null)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                UIGridItem customGridItem = this.mgdNowProp.GetCustomGridItem(i);
+                if (customGridItem != null && customGridItem.mScripts.Length >= 2)
+                {
+                    UILabel uILabel = customGridItem.mScripts[0] as UILabel;
+                    UILabel uILabel2 = customGridItem.mScripts[1] as UILabel;
+                    if (uILabel != null && uILabel2 != null)
+                    {
+                        LabelBlingEffect labelBlingEffect = uILabel.GetComponent<LabelBlingEffect>();
+                        if (labelBlingEffect != null)
+                        {
+                            labelBlingEffect.PlayEffect(0);
+                        }
+                        LabelBlingEffect labelBlingEffect2 = uILabel2.GetComponent<LabelBlingEffect>();
+                        if (labelBlingEffect2 != null)
+                        {
+                            labelBlingEffect2.PlayEffect(0);
+                        }
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+public enum MatchPhase
+{
+	None,
+	SIGNUP,
+	ENTERING
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MemberBtn : TeamMemberInfo {
+	public UISprite spritePic;
+	public UILabel lblName;
+}

@@ -1,0 +1,305 @@
+using UnityEngine;
+
+/// <summary>
+/// Shared yes/no or OK message box drawn above other views; one instance is reused for each prompt.
+/// </summary>
+public class SystemPrompt : IView
+{
+    private PromptType m_promptData;
+
+    private UILabel labTitle;       // title 
+    private UILabel labContent;     // content 
+
+    private UIButton btnSure;       //确定
+    private UIButton btnCancel;     //取消
+
+    public SystemPrompt() :
+        base("SystemPrompt")
+	{
+        // The back key cannot close the prompt, so it only closes through its buttons.
+        isDefault = true;
+		bKeyBackCantClose = true;
+        uiFlag = GUILayerManager.LAYER_EFFECT_SHOW;
+	}
+
+    /// <summary>
+    /// Init info and data
+    /// </summary>
+    public override void OnStart()
+    {
+        isGuideDefault = true;
+
+        labTitle = GetChild<UILabel>("back4/title");
+        labContent = GetChild<UILabel>("content");
+        btnSure = GetChild<UIButton>("sure");
+        btnCancel = GetChild<UIButton>("cancel");
+    }
+
+   /// <summary>
+   /// Update view info
+   /// </summary>
+   /// <param name="arge"></param>
+    public override void OnShow(object arge)
+    {
+        m_promptData = arge as PromptType;
+
+        //初始化
+        CalculateChildPos();
+    }
+
+    /// <summary>
+    /// 设置 确定 按钮的文字 
+    /// </summary>
+    /// <param name="txt"></param>
+    public void SetSureText(string txt)
+    {
+        if (btnSure != null)
+        {
+            UILabel ogcBtn = GetChild<UILabel>("Label", btnSure.gameObject);
+            ogcBtn.text = txt;
+        }
+    }
+
+    /// <summary>
+    /// 设置 取消 按钮的文字 
+    /// </summary>
+    /// <param name="txt"></param>
+    public void SetCancelText(string txt)
+    {
+        if (btnCancel != null)
+        {
+            UILabel ogcBtn = GetChild<UILabel>("Label", btnCancel.gameObject);
+            ogcBtn.text = txt;
+        }
+    }
+
+    /// <summary>
+    /// Update info and update view
+    /// </summary>
+    /// <param name="arge"></param>
+    public void UpdateContent(object arge)
+    {
+        // The previous prompt's layer, still held in uiFlag, picks the target layer;
+        // CalculateChildPos then replaces it with the new prompt's layer.
+        m_promptData = arge as PromptType;
+
+        //建议显示在系统二级界面上
+        if (uiFlag == GUILayerManager.LAYER_EFFECT_SHOW)
+            GUIManager.Move2Effect(this);
+        else
+            GUIManager.Move2SystemPrompt(this);
+
+        CalculateChildPos();
+    }
+
+    /// <summary>
+    /// Calculate the position of many childs
+    /// </summary>
+    private void CalculateChildPos()
+    {
+        if (m_promptData == null)
+            return;
+        
+        // Saved here so the next UpdateContent moves the view to the layer this prompt asked for.
+        uiFlag = m_promptData.layer;
+
+        // CANCEL puts the two buttons at x -150 and 150; SURE hides cancel and centres sure at x
+        // 0; HIDE hides both.
+        if (m_promptData.style == PromptType.Style.CANCEL)// two style
+        {
+            if (labTitle != null)
+            {
+                labTitle.text = m_promptData.title;
+            }
+
+            if (labContent != null)
+            {
+                labContent.text = UILabel.ForceBR(m_promptData.content);
+            }
+
+            if (btnCancel != null)
+            {
+                btnCancel.gameObject.SetActive(true);
+            }
+
+            Vector3 lPosition = Vector3.zero;
+            lPosition.x = -150f;
+            lPosition.y = -135f;
+            lPosition.z = 0f;
+            if (btnSure != null)
+            {
+                btnSure.transform.localPosition = lPosition;
+            }
+
+            lPosition.x = 150;
+            lPosition.y = -135f;
+            lPosition.z = 0f;
+            if (btnCancel != null)
+            {
+                btnCancel.transform.localPosition = lPosition;
+            }
+        }
+        else if (m_promptData.style == PromptType.Style.SURE)// sure style
+        {
+            if (labTitle != null)
+            {
+                labTitle.text = m_promptData.title;
+            }
+
+            if (labContent != null)
+            {
+                labContent.text = UILabel.ForceBR(m_promptData.content);
+            }
+
+            if (btnCancel != null)
+            {
+                btnCancel.gameObject.SetActive(false);
+            }
+
+            Vector3 lPosition = Vector3.zero;
+            lPosition.x = 0;
+            lPosition.y = -135f;
+            lPosition.z = 0f;
+            if (btnSure != null)
+            {
+                btnSure.transform.localPosition = lPosition;
+            }
+        }
+        else if (m_promptData.style == PromptType.Style.HIDE)// hide style
+        {
+            if (labTitle != null)
+            {
+                labTitle.text = m_promptData.title;
+            }
+
+            if (labContent != null)
+            {
+                labContent.text = UILabel.ForceBR(m_promptData.content);
+            }
+
+            if (btnCancel != null)
+            {
+                btnCancel.gameObject.SetActive(false);
+            }
+
+            if (btnSure != null)
+            {
+                btnSure.gameObject.SetActive(false);
+            }
+        }
+    }
+
+	public override void OnHide()
+	{
+		if(m_promptData != null)
+		{
+            // The data is disposed when the prompt hides, so callers must not touch it after the
+            // prompt closes.
+            m_promptData.Dispose();
+		}
+	}
+
+    public override void OnClick(GameObject sender, object param)
+    {
+        // The callback runs before Hiding so it still receives data that has not been disposed.
+        if (sender == btnCancel.gameObject)
+        {
+            if (m_promptData.callback_cancel != null)
+            {
+                m_promptData.callback_cancel(m_promptData);
+            }
+            Hiding();
+        }
+        else if (sender == btnSure.gameObject)
+        {
+            if (m_promptData.callback_ok != null)
+            {
+                m_promptData.callback_ok(m_promptData);
+            }
+            Hiding();
+        }
+    }
+
+    public override void OnDestroy()
+    {
+        labTitle = null;
+        labContent = null;
+        btnSure = null;
+        btnCancel = null;
+
+        base.OnDestroy();
+    }
+
+    public static void CallShow(IView view, params object[] args)
+    {
+        // Arguments must be prompt, sure text, cancel text in that order; null or empty texts keep
+        // the existing button labels.
+        if (args != null)
+        {
+            PromptType type = args[0] as PromptType;
+            string sureTxt = args[1] as string;
+            string cancelTxt = args[2] as string;
+
+            SystemPrompt prompt = view as SystemPrompt;
+            if (prompt != null)
+            {
+                prompt.UpdateContent(type);
+
+                if (!System.String.IsNullOrEmpty(sureTxt))
+                    prompt.SetSureText(sureTxt);
+
+                if (!System.String.IsNullOrEmpty(cancelTxt))
+                    prompt.SetCancelText(cancelTxt);
+            }
+        }
+    }
+
+    public static void Show(PromptType prompt, string sureTxt = "", string cancelTxt = "")
+    {
+        // The view is shown first so CallViewFunc always finds an instance to update.
+        if (!GUIManager.HasView<SystemPrompt>())
+            GUIManager.ShowView<SystemPrompt>();
+
+
+        GUIManager.CallViewFunc<SystemPrompt>(CallShow, prompt, sureTxt, cancelTxt);
+    }
+
+    /// <summary>
+    /// 显示简单提示框,如:alert(msg);
+    /// </summary>
+    /// <param name="strTitle"></param>
+    /// <param name="strContent"></param>
+    /// <param name="funOk"></param>
+    public static void ShowMsgBox(string strTitle, string strContent, PromptType.Style style = PromptType.Style.SURE, PromptType.CallFunction funOk = null, object argsOk = null, PromptType.CallFunction funCancel = null, object argsCancel = null)
+    {
+        if (!GUIManager.HasView<SystemPrompt>())
+            GUIManager.ShowView<SystemPrompt>();
+
+        // The PromptType comes from the pool and goes back through Dispose when the prompt hides.
+        PromptType type = PoolManager.PopObject<PromptType>(PromptType.AssetName);
+        type.layer = GUILayerManager.LAYER_SYSTEM_PROMPT;
+        type.title = strTitle;
+        type.content = strContent;
+        type.style = style;
+        type.callback_ok = funOk;
+        type.callback_cancel = funCancel;
+        type.okParam = argsOk;
+        type.cancelParam = argsCancel;
+        GUIManager.CallViewFunc<SystemPrompt>(CreateSystemPromptCallback, type);
+    }
+
+    public static void CreateSystemPromptCallback(IView pView, params object[] args)
+    {
+        SystemPrompt prompt = pView as SystemPrompt;
+        if (prompt != null && args != null)
+        {
+            if (args.Length > 0)
+            {
+                // A null or non-PromptType first argument leaves the prompt unchanged.
+                PromptType type = args[0] as PromptType;
+                if (type != null)
+                    prompt.UpdateContent(type);
+            }
+        }
+    }
+}
