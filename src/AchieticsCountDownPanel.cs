@@ -1,8 +1,6 @@
 using UnityEngine;
 using JaldeLio;
 using JaldeLio.Table;
-using JaldeLio.Manager;
-using Games.GlobeDefine;
 
 /// <summary>
 /// Pre-fight countdown driven by a named timer; the back button does nothing while it runs.

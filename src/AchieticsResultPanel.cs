@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using JaldeLio;
 using JaldeLio.Table;
-using JaldeLio.Manager;
-using Games.GlobeDefine;
 
 /// <summary>
 /// Result screen built from the arena end message; the back button does nothing here.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using JaldeLio;
 using JaldeLio.Table;
-using JaldeLio.Manager;
-using Games.GlobeDefine;
 
 /// <summary>
 /// In-match overlay that handles arena messages for the countdown, the match timer and the result.

@@ -4,15 +4,6 @@ using System.Text;
 using UnityEngine;
 using SysUtils;
 
-class ActiviRewardItem
-{
-    public String Id;
-    public string itemId;
-    public int quality;
-    public int stackNumber;
-    public string iconPath = String.Empty;
-}
-
 public class ActivePanelPlus
 :
 	IView

@@ -1,5 +1,4 @@
 using System;
-using Utils;
 
 public class ActivityDataManager {
     public enum CLIENT_ACTIVITY_MSG {

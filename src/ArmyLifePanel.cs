@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Engine;
-using Engine.Utility;
-using ProtoBuf;
-using Mosframe;
 
 /// <summary>
 /// Full-screen panel for one rank range at a time. Two grid items are swapped in and out by a tween

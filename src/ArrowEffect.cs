@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using AppServices;
-using SG;
 
 /// <summary>
 /// Arrow preview drawn from the role along the aim. Every caller shares one instance, and with it

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using fastJSON;
 using ZenvaLor.Interface;
-using LuaInterface;
 using SysUtils;
 using UnityEngine;
 using com.dorlemex.chosen.structs;

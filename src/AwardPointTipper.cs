@@ -1,7 +1,5 @@
 using ZenvaLor;
 using ZenvaLor.Interface;
-using Logic;
-using MuGame;
 
 /// <summary>
 /// Lights the festival-award dot when any festival_sub_rec row is in a claimable state.

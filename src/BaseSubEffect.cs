@@ -1,6 +1,4 @@
 using UnityEngine;
-using AppServices;
-using SG;
 
 /// <summary>
 /// Pooled preview object for one skill. The base places, scales and tints it. Subclasses override

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Games.GlobeDefine;
-using Games.UISequence;
-using Games.UISequence.Masking;
 
 /// <summary>
 /// Ordered steps of one tutorial. Next advances a cursor and Pervious looks one step behind the

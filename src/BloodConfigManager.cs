@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System;
 using TinyBinaryXml;
 using LitJson;
-using MNIO;
-using StaticPath;
 
 public class BloodConfigManager
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Games.Items;
 
 /// <summary>
 /// Pop-up listing status effects for the player or the third player; it refreshes every second

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UNGUI;
 public class CGPlayerPanel : IView
 {	
     private UIButton mclosedBtn;

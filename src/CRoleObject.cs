@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using ZenvaLor;
 using ZenvaLor.Interface;
-using Snail;
 
 
 

@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using Module.Log;
 
 /// <summary>
 /// 跨服战进入界面

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using com.dorlemex.chosen.poolmanager;
-using com.dorlemex.chosen.library.math;
-using com.dorlemex.chosen.library;
 using com.dorlemex.chosen.scene;
-using com.dorlemex.chosen.ui;
 
 /// <summary>
 /// 功能：提供对象缓存，以及销毁

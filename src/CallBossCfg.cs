@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using Games.GlobeDefine;
-using Games.LogicObj;
 
 /// <summary>
 /// 召唤仪式配置

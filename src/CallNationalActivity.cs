@@ -1,6 +1,4 @@
 using System;
-using ProtoBuf;
-using ClientNetwork;
 using UnityEngine;
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TinyBinaryXml;
-using Games.LogicObj;
 public class ChangeJobDataManager
 {
     private Dictionary<string, ChangeJobConfigInfo> changeJobConfigInfoDic = new Dictionary<string, ChangeJobConfigInfo>();

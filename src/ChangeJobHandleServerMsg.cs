@@ -1,6 +1,4 @@
-using Games.LogicObj;
 using SysUtils;
-using GCGame;
 
 public class ChangeJobHandleServerMsg
 {

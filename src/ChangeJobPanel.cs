@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Games.GlobeDefine;
-using Games.LogicObj;
-using Games.Role;
-using Games.Item;
-using GCGame.Manager;
 
 /// <summary>
 /// Change Job Panel

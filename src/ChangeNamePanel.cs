@@ -1,10 +1,4 @@
 using UnityEngine;
-using GameDefine;
-using Properties;
-using Engine;
-using PrilaLorGame.Data.Script;
-using Engine.Utility;
-using Games.Mail;
 
 /// <summary>
 /// Rename dialog with two states: an input pane and a confirm/tip pane, only one shown at a time.

@@ -1,5 +1,3 @@
-using sw2u_pb;
-using uLink;
 using UnityEngine;
 using SysUtils;
 

@@ -2,19 +2,8 @@ using System;
 using System.Collections.Generic;
 using ZenvaLor.Interface;
 using ZenvaLor;
-using Resources;
 using UnityEngine;
-using PjClimbTower.NetModule;
-using GameData;
 using LibLoader;
-using Resource = Resources.Resource;
-using HighLightTool;
-using CustomCmdSpace;
-using BaseDefine;
-using com.net.MiddleLayer;
-using CrossLocalUtil;
-using CrossLocalData;
-using TipEntryEnum;
 
 public partial class CharacterContainer : MainViewContainer
 {

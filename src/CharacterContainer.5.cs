@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using uIRuntime;
 
 public partial class CharacterContainer : MainViewContainer
 {

@@ -1,18 +1,10 @@
 using UnityEngine;
 using System.Diagnostics;
-using UnityEngine.Events;
 using Object = UnityEngine.Object;
-using ZenvaLor.GameRequest;
 using ZenvaLor.Interface;
-using Stage = UnityEngine.Stage;
 using Debug = UnityEngine.Debug;
-using Task = Process.Task;
-using TaskState = Process.TaskState;
-using Fm_Msg;
-using FM.Libs;
 using System;
 using System.Linq;
-using Phantom;
 
 public partial class CharacterContainer : MainViewContainer
 {

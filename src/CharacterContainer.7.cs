@@ -1,9 +1,7 @@
 using System;
-using Snail;
 using UnityEngine;
 using ZenvaLor.Interface;
 #if UNITY_ANDROID
-using com.snail.pluginDeal;
 #endif
 public partial class CharacterContainer : MainViewContainer
 {

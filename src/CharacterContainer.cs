@@ -1,34 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Module.Log;
-using GameUI;
-using Games.Datas;
-using Games.FunctionList;
-using Games.GlobeDefine;
-using Games.GlobeDefine.FashionPicture;
-using Common.Utils;
-using Games.Item;
 using ZenvaLor.Interface;
-using ZenvaLor.Define;
-using Games.Pet;
-using Mounts.ClientData;
-using Gameplay.Role;
-using Games.Role;
-using Games.Character;
-using GameScene.GameView;
-using Build;
-using Manor;
-using GameScene.UIs.UIView.GameView;
-using Games.Jade;
-using Games.Rank;
-using Skill;
-using EquipmentData;
-using LuaInterface;
-using Games.ManorWar;
-using Games.Daily;
-using myUI3DImage;
-using GameLoader.IO;
 
 public partial class CharacterContainer : MainViewContainer
 {

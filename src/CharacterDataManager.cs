@@ -1,10 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameDefine;
-using Properties;
-using Games.IdGenerator;
-using Engine;
-using PrilaLorGame.Data.Script;
 
 /// <summary>
 /// Static lookups over configuration lists; each call reloads the list and scans it in order.

@@ -3,9 +3,6 @@ using System;
 using System.Collections.Generic;
 using ZenvaLor;
 using ZenvaLor.Interface;
-using Script.UI;
-using CLIENT_GVar;
-using SUtility;
 
 public partial class CharacterPanel : IView, IDataView, IRecord
 {

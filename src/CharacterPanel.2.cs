@@ -1,13 +1,8 @@
 using System;
 using System.Text;
-using DalleTec.AppLogicService.SException;
-using DalleTec.AppLogicService.Service.SAppServerAgent;
-using DalleTec.DBService.Database.SPlayerDatabase;
 using LibLoader;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using DalleTec.AppLogicService.Service.SScenceServerAgent;
-using Object_Logic_CS_API;
 
 public partial class CharacterPanel : IView, IDataView, IRecord
 {

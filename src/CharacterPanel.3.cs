@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using GameStruct;
 
 public partial class CharacterPanel : IView, IDataView, IRecord
 {

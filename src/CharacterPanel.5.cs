@@ -1,7 +1,6 @@
 using System;
 using SysUtils;
 using UnityEngine;
-using WhiteCat;
 
 public partial class CharacterPanel : IView, IDataView, IRecord
 {

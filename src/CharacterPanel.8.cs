@@ -1,18 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using AssetPipeline;
 using ZenvaLor.Interface;
-using KKSG;
-using MMO;
-using SkyEngine.Animation;
-using ProtoBuf;
 using SysUtils;
 using TinyBinaryXml;
 using Object = UnityEngine.Object;
-using Vectrosity;
-using zxing;
-using zxing.common;
 
 public partial class CharacterPanel : IView, IDataView, IRecord
 {

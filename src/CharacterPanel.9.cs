@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Text;
 using System.Collections.Generic;
 using System;
-using Newbie;
 
 public partial class CharacterPanel : IView, IDataView, IRecord
 {    

@@ -7,17 +7,8 @@ using UnityEngine;
 using xna = System.Xml;
 using System.Xml;
 using SysUtils;
-using U3D_Render;
-using ExitGames.Client.Photon;
-using libQValue;
-using ControllerManager;
-using GameDefine;
-using Module.Log;
-using DG.Tweening;
 using ZenvaLor;
 using ZenvaLor.Interface;
-using UDB;
-using SDataType;
 public partial class CharacterPanel : IView,IDataView, IRecord
 {
     public const string m_panelKey = "CharacterPanel";

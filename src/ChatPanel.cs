@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Snail;
 using UnityEngine;
 
 public class ChatPanel : IView

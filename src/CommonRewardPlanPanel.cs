@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Snail.GM;
 using UnityEngine;
 
 //读取控件时所用
-using GUINew;
 
 
 /******************************************************************/

@@ -1,5 +1,4 @@
 using System;
-using Snail.PluginUtil;
 using UnityEngine;
 
 public class ConfigUpdater : MonoBehaviour

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using SysUtils;
-using GF_ART;
 using TinyBinaryXml;
 
 public class CreateRolePanel : IView

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using CustomData;
 using TinyBinaryXml;
-using Protocol;
-using Module.Log;
 
 public class CreateTeamCfg
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Games.GlobeDefine;
-using GameData;
 /// <summary>
 /// 玩法大厅—组队副本面板
 /// </summary>

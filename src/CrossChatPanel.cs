@@ -1,8 +1,6 @@
 using ZenvaLor.Interface;
-using StringKey;
 using System;
 using System.Collections.Generic;
-using U3D_Render;
 using UnityEngine;
 
 public class CrossChatPanel : IView

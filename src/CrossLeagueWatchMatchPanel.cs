@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Games.LogicObj;
 using SysUtils;
 using UnityEngine;
 using System;

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ProtoBuf;
 using System;
-using Instantiation.LogicSystem;
-using Protocol;
 
 
 

@@ -1,5 +1,4 @@
 using System;
-using GameFramework.Network;
 using UnityEngine;
 using System.Text;
 using SysUtils;

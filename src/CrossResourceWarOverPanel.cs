@@ -1,4 +1,3 @@
-using GameFramework.Network;
 using UnityEngine;
 using System.Text;
 using SysUtils;

@@ -1,7 +1,4 @@
 using UnityEngine;
-using ProtoBuf;
-using Instantiation.LogicSystem;
-using Protocol;
 
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenvaLor.Interface;
-using Phantom;
 using UnityEngine;
 
 //采矿

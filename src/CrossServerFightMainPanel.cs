@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using ZenvaLor.Interface;
-using Codeplex.Data;
 using SysUtils;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using GameUI;
 
 public class CrossServerFightMainPanel : IView
 {

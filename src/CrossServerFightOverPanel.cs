@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using SysUtils;
 using UnityEngine;
-using DataCenter;
-using ProtoBuf;
-using Protocol;
 
 
 /// <summary>

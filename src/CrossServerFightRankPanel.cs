@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Lanreza.Trinity;
-using Module.CrossServer;
 
 /// <summary>
 /// 天梯排名界面

@@ -2,12 +2,7 @@ using UnityEngine;
 using System.Xml.Serialization;
 using System;
 using System.Collections.Generic;
-using Instantiation.LogicSystem;
-using ProtoBuf;
 using SysUtils;
-using TableTool;
-using Protocol;
-using ZenvaLor.BaseSystem;
 
 /// <summary>
 /// Client side of the guild team boss event. It routes server sub-messages to static callbacks,

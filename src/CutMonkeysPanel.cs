@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using SysUtils;
 using UnityEngine;
-using UserData;
 /// <summary>
 /// 小游戏主界面
 /// </summary>

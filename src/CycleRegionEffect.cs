@@ -1,6 +1,4 @@
 using UnityEngine;
-using AppServices;
-using SG;
 
 /// <summary>
 /// Circle preview. In the second state it follows the aim; otherwise it keeps its initial offset

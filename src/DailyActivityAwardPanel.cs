@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using com.dorlemex.chosen.structs;
-using gxlg;
 
 
 /// <summary>

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using com.dorlemex.chosen.structs;
 
-using gxlg;
 
 
 /// <summary>

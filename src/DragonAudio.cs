@@ -1,5 +1,4 @@
 using System;
-using Snxxz.UI;
 using System.Collections.Generic;
 using UnityEngine;
 

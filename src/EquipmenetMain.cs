@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenvaLor.Interface;
 using GameFramework;
-using GameFramework.Resource;
-using GameFramework.Variable;
 using SysUtils;
 using UnityEngine;
 

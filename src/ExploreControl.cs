@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using gxlg;
 
 /// <summary>
 /// Fog-of-war over a 256x256 texture mapped onto the scene. Alpha 0 is explored and 0.9 unexplored;

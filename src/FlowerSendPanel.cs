@@ -1,6 +1,4 @@
 using UnityEngine;
-using MuGame;
-using GUITools;
 using ZenvaLor.Interface;
 using System.Text;
 

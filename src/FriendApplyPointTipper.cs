@@ -1,4 +1,3 @@
-using Logic;
 public class FriendApplyPointTipper : RedPointTipper
 {
     FriendApplyRecord record;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Kopio.JsonContracts;
-using Framework.EventSystem.gui;
 
 public class FunctionPromptContainer : MainViewContainer
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 //ui层管理
-public class GUIManager
+public partial class GUIManager
 {
     public const string UI_EVENT = "UIEvent";
     private const string ON_CLICK = "OnClick";

@@ -1,6 +1,4 @@
 using UnityEngine;
-using GUITools;
-using MuGame;
 
 /// <summary>
 /// Start screen component; its only job is to open the login view when the scene starts.

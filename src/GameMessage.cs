@@ -1,6 +1,5 @@
 //剪猴子活动消息定义
 
-using ClientNet;
 using ZenvaLor.Interface;
 using SysUtils;
 using UnityEngine;

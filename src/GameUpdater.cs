@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections;
 using System.Diagnostics;
 using System.Collections.Generic;
-using ZENNEMEX;
 using Debug = UnityEngine.Debug;
 using System.IO;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ixlarel.Systems;
 
 /// <summary>
 ///     光环

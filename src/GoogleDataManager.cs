@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
-using ZyUtil;
 using System.Collections.Generic;
 using ZenvaLor.Interface;
-using Module.LogSystem;
-using Module.Log;
 
 public class GoogleDataManager
 {

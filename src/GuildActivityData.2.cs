@@ -4,9 +4,6 @@ using System.Text;
 using UnityEngine;
 using TinyBinaryXml;
 using ZenvaLor.Interface;
-using ZenvaLor.Enum;
-using ZenvaLor.Record;
-using ZenvaLor.GameObj;
 
 public class GuildActivityTowerData : Record<GuildActivityData.TowerData>
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Games.GlobeDefine;
 
 /// <summary>
 /// One tab of the cross-server guild battle panel. It keeps two local lists that mirror server

@@ -1,4 +1,3 @@
-using uGUI;
 using UnityEngine;
 using System.Collections.Generic;
 

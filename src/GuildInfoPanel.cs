@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DataTable;
-using Protocol;
-using Module.Log;
 
 /// <summary>
 /// Guild window with six tab containers keyed 0 to 5: info, members, shop, activity, apply,

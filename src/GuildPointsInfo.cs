@@ -5,7 +5,6 @@ using System.Text;
 using UnityEngine;
 using ZenvaLor.Interface;
 using Color = UnityEngine.Color;
-using GameRes;
 using SysUtils;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SysUtils;
-using Games.SkillSystem;
 /// <summary>
 /// Finds targets and loot for automatic combat, always measured from the local role.
 /// </summary>

@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using ZenvaLor.Interface;
-using GameCmd;
-using GameData;
-using ClientNet.Data;
-using ClientNet.Data.CD;
 
 public class HangUpMachine {
     public enum HangUPType {

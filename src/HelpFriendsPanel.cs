@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using s3.proto;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ProtoBuf;
 
 /// <summary>
 /// Owns the mount detail area of the mounts screen. It shows the current and next stats and the

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using GNET;
 
 /// <summary>
 /// 池子中的数据对象

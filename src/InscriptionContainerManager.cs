@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvaLor.Interface;
 using UnityEngine;
-using ZenvaLor.Core;
 
 /// <summary>
 /// Mirrors the equipped box view and the bag view into dictionaries keyed by object index and

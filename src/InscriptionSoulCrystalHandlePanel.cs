@@ -1,5 +1,4 @@
 using System;
-using SdkLibrary;
 using SysUtils;
 using UnityEngine;
 

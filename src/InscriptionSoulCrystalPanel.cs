@@ -1,9 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Engine.Utility;
-using Engine;
-using Games.Mission;
-using Games.GlobeDefine;
 
 public class InscriptionSoulCrystalPanel : IView
 {

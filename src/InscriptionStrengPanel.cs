@@ -1,5 +1,4 @@
 using System;
-using Fm_Common;
 using ZenvaLor;
 using ZenvaLor.Interface;
 using SysUtils;

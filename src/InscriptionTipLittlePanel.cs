@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using ZenvaLor.Interface;
 using UnityEngine;
-using UI.Util;
 
 /// <summary>
 /// Tooltip view for one inscription item. It is filled from a TipArguInfo in OnShow, listens for

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using SysUtils;
-using xys.UI;
 
 /// <summary>
 /// 左边功能快捷栏 任务/组队/宠物信息

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ASGame;
 
 //矩阵激活界面
 public class LegendGodFirstMatrixPanel : SubUIObject {

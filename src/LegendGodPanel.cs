@@ -1,4 +1,3 @@
-using Fm_ClientEngine.Core.Configure.Parser;
 using ZenvaLor.Interface;
 using System;
 using System.Collections.Generic;

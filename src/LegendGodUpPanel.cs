@@ -1,8 +1,5 @@
 using System;
-using Games.GlobeDefine;
 using System.Text;
-using GState;
-using SPack;
 using UnityEngine;
 using ZenvaLor.Interface;
 

@@ -1,14 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using xc;
-using xc.uSequencer.CutScene;
-using ICSharpCode.SharpZipLib.BZip2;
-using Engine;
-using EngineUtility;
-using Engine.Utility;
 using LibLoader;
-using Utility;
 
 public class LimitGiftBagPanel : IView
 {

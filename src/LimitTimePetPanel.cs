@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Snail;
 using System;
 
 /// <summary>

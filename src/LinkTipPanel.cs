@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameMessageStruct;
 
 /// <summary>
 /// Popup listing links to unlocked features; each list row is an index into the parallel arrays of

@@ -1,6 +1,5 @@
 using UnityEngine;
 using JaldeLio;
-using Games.GlobeDefine;
 
 /// <summary>
 /// Plain data holder for award fields; unset strings default to empty, not null.

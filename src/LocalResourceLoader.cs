@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using com.dorlemex.chosen.scene.library.loader;
 
 public delegate void AssetCallBack(VarStore args);
 

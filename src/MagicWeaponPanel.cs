@@ -1,5 +1,4 @@
 using ZenvaLor.Interface;
-using ZenvaLor.Net;
 using SysUtils;
 using System;
 using System.Collections.Generic;

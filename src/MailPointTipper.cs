@@ -1,6 +1,5 @@
 using System;
 using ZenvaLor.Interface;
-using Logic;
 
 /// <summary>
 /// The mail dot depends only on the count the server sends; reds is not read by GetRed.

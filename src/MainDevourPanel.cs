@@ -1,6 +1,4 @@
 using ZenvaLor.Interface;
-using ZenvaLor.V2Client.RemoteCall;
-using ZenvaLor.V2Client.RemoteCall.Proto;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

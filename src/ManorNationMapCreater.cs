@@ -1,8 +1,6 @@
 using UnityEngine;
-using ProtoBuf;
 using System;
 using System.Collections.Generic;
-using PathologicalGames;
 using ZenvaLor.Interface;
 
 /// <summary>

@@ -1,7 +1,4 @@
 using UnityEngine;
-using GCGame;
-using GCGame.StaticDatas;
-using GCGame.Table;
 
 /// <summary>
 /// Corner map holder that shows either the minimap or the nation war map, chosen by the current

@@ -4,14 +4,6 @@ using System.Timers;
 using System.Text;
 using UnityEngine;
 using SysUtils;
-using SqlCommand;
-using NpcToClient;
-using NpcTopy;
-using PMessage;
-using Message;
-using StorySystem;
-using Property;
-using WuYingJing;
 
 public class MessageHandSkills
 {

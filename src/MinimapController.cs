@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Text;
 using System.Collections;
-using Engine.Utility;
 using ZenvaLor.Interface;
 using SysUtils;
 using ObjectID = SysUtils.ObjectID;

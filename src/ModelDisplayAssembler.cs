@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Snail;
 using ZenvaLor.Interface;
 using Object = UnityEngine.Object;
 

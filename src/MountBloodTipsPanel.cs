@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using Mounts.ClientServer;
 using System;
-using Mounts.ClientServer.BaseData;
-using GamePlayData;
-using GamePlayData.Item;
 
 public class MountBloodTipsPanel : IBloodPanelTab
 {

@@ -1,11 +1,7 @@
-using Engine;
-using Engine.Utility;
 using ZenvaLor.Interface;
-using GF.Unity.Common.MessageBox;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GF;
 
 /// <summary>
 /// Quantity picker for buying a shop item or a gift bundle; the cost label follows the chosen

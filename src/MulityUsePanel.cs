@@ -1,13 +1,9 @@
-using Engine;
 
-using Engine.Utility;
 using ZenvaLor.Interface;
-using GF.Unity.Common.MessageBox;
 using SysUtils;
 using System;
 using System.Text;
 using UnityEngine;
-using GF;
 /// <summary>
 /// 批量使用道具
 /// </summary>

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Text;
 using SysUtils;
-using Phantom;
-using Engine;
-using Engine.Utility;
 
 /// <summary>
 /// Static hub that routes nation-war server messages to registered listeners and panels; all state

@@ -1,4 +1,3 @@
-using ProtMsg;
 using SysUtils;
 using UnityEngine;
 /// <summary>

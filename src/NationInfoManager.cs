@@ -2,8 +2,6 @@ using System;
 
 using SysUtils;
 
-using CustomStructCollect;
-using CustomStructPush;
 
 /// <summary>
 /// Static router for the nation official module: it splits server messages by type into per-feature

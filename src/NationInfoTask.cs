@@ -1,6 +1,5 @@
 using com.dorlemex.chosen;
 using com.dorlemex.chosen.structs;
-using NationConfig;
 using SysUtils;
 using System;
 using System.Collections.Generic;

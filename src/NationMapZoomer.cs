@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using ZenvaLor.Interface;
-using xc.ui;
 
 /// <summary>
 /// Nation-level world map: one clickable sprite per map scene of the nation, plus name, guild,

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Logic;
-using MuGame;
 
 public class NationPointTipper : RedPointTipper
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ZenvaLor.Interface;
 using System.Text;
-using UnityEngine.SceneManagement;
 using SysUtils;
 
 public class NationWarFightOrder: SubUIObject

@@ -1,8 +1,6 @@
 using System;
 using System.Text;
 using UnityEngine;
-using ProtoBuf;
-using ClientNetwork;
 
 /// <summary>
 /// Client side of the nation war schedule: stores the start and end times sent by the server,

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using s3.proto;
 using SysUtils;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenvaLor.Interface;
-using HUD;
-using ScoreDataClient;
 using SysUtils;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using FormulaBase;
-using ProtoTable;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

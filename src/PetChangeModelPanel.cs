@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using ZenvaLor;
 using ZenvaLor.Interface;
-using ProtocalBuff;
-using DataProperty;
 
 
 /// <summary>

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Package;
-using Games.GlobeDefine;
-using Games.Item;
 
 public class PetExploreDetail : IView
 {

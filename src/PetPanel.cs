@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ZenvaLor.Interface;
-using Blueprint.RandNameSystem;
 using SysUtils;
 
 public class PetPanel : IView

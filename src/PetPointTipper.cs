@@ -1,6 +1,4 @@
 using ZenvaLor.Interface;
-using Logic;
-using MuGame;
 
 
 

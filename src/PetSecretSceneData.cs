@@ -1,5 +1,4 @@
 using ZenvaLor.Interface;
-using LibU3DGame;
 using SysUtils;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using ZenvaLor;
 using ZenvaLor.Interface;
-using LocalModels.Bean;
 using System;
 using System.Collections.Generic;
 using System.Text;

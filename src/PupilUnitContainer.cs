@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using uTools;
 
 /// <summary>
 /// One apprentice slot on the friends screen; an empty slot shows the "find a teacher" entry

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using SysUtils;
 using TinyBinaryXml;
-using FaceRequest;
 
 public class RankData
 {

@@ -1,7 +1,5 @@
 using System;
 using ZenvaLor.Interface;
-using Logic;
-using MuGame;
 
 
 public class RankPointTipper : RedPointTipper

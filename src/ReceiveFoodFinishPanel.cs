@@ -1,5 +1,4 @@
 using UnityEngine;
-using s3.proto;
 using SysUtils;
 
 /// <summary>

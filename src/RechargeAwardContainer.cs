@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using U3D_Render.Common;
 using UnityEngine;
-using table;
 
 /// <summary>
 /// Panel for one day's top-up reward: the goal text, progress as paid/goal, up to four item slots

@@ -1,6 +1,4 @@
 using System;
-using CSVFile;
-using Att;
 
 [Serializable]
 public class RedCastConfigData : IConfigCompare

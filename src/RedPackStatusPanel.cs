@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Logic;
-using MuGame;
 using UnityEngine;
 
 public class RedPackStatusPanel : IView

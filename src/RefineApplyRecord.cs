@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientServiceSystem;
 
 /// <summary>
 /// 装备精炼的相关数据（同一装备索引对应的装备精炼属性）

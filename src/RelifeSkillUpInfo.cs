@@ -1,7 +1,4 @@
 using System;
-using CSVFile;
-using ProtoBuf;
-using Att;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
 using ZenvaLor.Interface;
-using GCGame;
-using GCGame.StaticDatas;
 using LitJson;
 
 /// <summary>

@@ -2,9 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Text;
-using Logic;
 using System.Linq;
-using UILib;
 
 public class RuneBagExecutor : IWingPanelTab
 {

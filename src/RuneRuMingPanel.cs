@@ -1,5 +1,4 @@
 using UnityEngine;
-using ResData;
 using System.Collections.Generic;
 using System;
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Text;
-using GCGame;
-using GCGame.Table;
 
 /// <summary>
 /// Map of secret dungeons. Each area button is shown as out of range, in range or partly in range

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GCGame;
 
 /// <summary>
 /// Popup that plays an animation and then closes itself when the fade on its content finishes.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using TinyBinaryXml;
-using Fm_ClientEngine;
 
 /// <summary>
 /// Loads secret-passage entries from configuration into a static table keyed by ID, then drives the

@@ -1,6 +1,4 @@
 using ZenvaLor.Interface;
-using Module.Log;
-using Module.LogSystem;
 using System;
 using System.Collections;
 using System.Collections.Generic;

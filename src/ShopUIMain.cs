@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SDK;
 using UnityEngine;
 using System;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvaLor.Interface;
 using UnityEngine;
-using ZenvaLor.Config.Role;
 
 /// <summary>
 /// Shop window with a welfare tab (top-ups and month, quarter and year cards) and four item tabs,

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using FastBuf;
 using ZenvaLor.Interface;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using Engine.Utility;
 using TinyBinaryXml;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using ZenvaLor;
 using ZenvaLor.Interface;
-using GameUI.Skill;
 using SysUtils;
 using UnityEngine;
 

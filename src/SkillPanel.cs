@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using ZenvaLor.Interface;
-using SysObserverFramework;
 public class SkillPanel : IView
 {
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Module.Log;
 /// <summary>
 /// Drives the ring animation on each equipment slot from the stage of the soul item boxed into that
 /// slot. Slot keys in the effects dictionary must match equipment indexes.

@@ -1,5 +1,4 @@
 using System;
-using CSVFile;
 using UnityEngine;
 
 /// <summary>

@@ -1,11 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using MsgPacketDefine;
-using com.game.module.core;
-using com.game.module.test;
-using CallBackType;
-using com.u3d.bases.debug;
 using com.dorlemex.chosen.structs;
 
 public class StationContainer : GuildContainer {

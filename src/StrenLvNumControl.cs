@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Module.Log;
-using ProtoTable;
 /// <summary>
 /// Shows the per-slot number label ("+N" enhancement or "Lv.N") and the Star, stage badge and side
 /// "StrLv/Label" on each equipment box.

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenvaLor;
 using ZenvaLor.Interface;
-using ZenvaLor.Messages;
-using UISys;
 using UnityEngine;
 
 public partial class StrengthenPanel : IView

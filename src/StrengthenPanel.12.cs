@@ -1,9 +1,7 @@
-using GUI;
 using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using GameCross;
 public partial class StrengthenPanel : IView
 {
     public partial class EquipRefineInfo

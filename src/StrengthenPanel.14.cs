@@ -1,15 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Engine;
-using Engine.Utility;
-using Properties;
-using Games.GlobeDefine;
-using GameDefine;
 using UnityEngine;
-using PrilaLorGame.Data.GuildGatherConfig;
-using PrilaLorGame.Data.SoulConfig;
-using PrilaLorGame.Data.UIConfig;
 
 public partial class StrengthenPanel : IView
 {

@@ -828,15 +828,6 @@ public partial class StrengthenPanel : IView
                                             "liujie" , "qijie" , "bajie" };
         static readonly float BTN_CLICK_INTERVAL = 1.5f;
 
-        /// <summary>
-        /// Change marks a soul change in progress. While it is set, switching item or tab asks for
-        /// confirmation first.
-        /// </summary>
-        public enum ChangeSoulState
-        {
-            Change,
-            None,
-        }
         #region 铸魂模式组变量
         public ChangeSoulState changeSoulState = ChangeSoulState.None;
 

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Games.RedCastSystem;
-using Module.Log;
 using UnityEngine;
 
 public partial class StrengthenPanel : IView

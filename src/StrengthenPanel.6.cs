@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using CustomHeader = GameCommand.CLIENT_CUSTOMMSG_SECRETAREA;
 using FSoulAPI = FourStageSoulDataMgr;
 
 /// <summary>

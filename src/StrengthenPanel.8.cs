@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using Att;
 using ZenvaLor.Interface;
-using Foundation;
-using Foundation.PacketCommand.Command;
 using UnityEngine;
 
 /// <summary>

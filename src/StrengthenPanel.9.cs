@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SysUtils;
-using GF.UserInput;
 using System.Linq;
-using GF;
 
 public partial class StrengthenPanel : IView
 {

@@ -1,20 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Games.UIEvent;
-using Games.Item;
-using Games.Role;
-using Games.Mount;
-using Games.GlobeDefine;
 using SimpleJSON;
-using Fm_CustomPackage.NetworkPackage.ServerPackage;
-using Fm_CustomPackage.NetworkPackage.ClientPackage;
-using Fm_CustomPackage.NetworkPackage.ServerPackage.ItemPack;
-using ZenvaLor.Client;
-using GameData.Item;
-using GfxMovie.Channel;
-using Games.GameMessages;
-using Games.Competition;
 
 public partial class StrengthenPanel : IView
 {

@@ -1,10 +1,5 @@
 using System;
 using UnityEngine;
-using Games.GlobeDefine;
-using GameData.Item;
-using Fm_CustomPackage.NetworkPackage.ServerPackage.ItemPack;
-using Games.UIEvent;
-using Games.Item;
 
 public partial class StrengthenPanel : IView
 {

@@ -1,4 +1,3 @@
-using ClientDataCenter;
 using System.Collections.Generic;
 using ZenvaLor.Interface;
 using UnityEngine;

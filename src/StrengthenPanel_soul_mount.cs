@@ -1,15 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Engine.Utility;
 using ZenvaLor.Interface;
-using Config;
-using Engine;
-using Const.Command;
-using Logic.File;
-using Const.Server;
-using Common.Utils;
-using GameLogic;
 
 public partial class StrengthenPanel
 {

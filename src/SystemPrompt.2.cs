@@ -1,7 +1,5 @@
 using System;
-using LuaInterface;
 using UnityEngine;
-using SysUtils = LuaInterface.SysUtils;
 
 /// <summary>
 /// 提示框(确定/取消两个按钮的对话框)

@@ -8,7 +8,6 @@ using ZenvaLor.Interface;
 using SysUtils;
 
 //uSequencer
-using uSequencer;
 
 /// <summary>
 /// 系统 设置界面

@@ -1,4 +1,3 @@
-using SysUtils = LuaInterface.SysUtils;
 
 public class SystemShopPrompt : IView
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System;
-using Manager;
-using DataCenter;
 using UnityEngine;
 
 public class SystemText : IView

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenvaLor.Interface;
-using Fm_EngineCore;
 using LibLoader;
 using SysUtils;
 using UnityEngine;

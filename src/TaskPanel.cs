@@ -1,30 +1,9 @@
 using System;
 using System.Collections.Generic;
 using com.game.vo;
-using chosen.utils;
-using com.dorlemex.NPuree.zlib;
-using com.dorlemex.chosen.constants;
-using com.dorlemex.chosen.entity;
 using System.Text;
-using com.dorlemex.chosen.enums;
-using com.dorlemex.chosen.managers;
-using com.dorlemex.chosen.objects;
 using com.dorlemex.chosen.structs;
-using com.dorlemex.sgmap.configs;
-using com.dorlemex.sgmap.constants;
-using com.dorlemex.sgmap.controller;
-using com.dorlemex.sgmap.controller.task;
-using com.dorlemex.sgmap.manager;
-using com.dorlemex.sgmap.manager.action;
-using com.dorlemex.sgmap.managers;
-using com.dorlemex.sgmap.objects;
-using com.dorlemex.sgmap.utils;
-using com.dorlemex.sgmap.vos;
-using SLIB.Logic.Task;
-using SLIB.State.Base;
 using UnityEngine;
-using GameEnums = com.dorlemex.chosen.enums;
-using GameEvents = com.dorlemex.sgmap.events;
 /// <summary>
 /// Quest window: builds one menu entry per quest in the main, holiday, activity and branch groups,
 /// shows the selected quest's text and up to five rewards, and handles travel, refresh and instant

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using uTools;
 using SysUtils;
 
 /// <summary>

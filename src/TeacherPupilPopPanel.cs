@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using MuGame;
 
 /// <summary>
 /// Popup listing pending mentorship requests, each row with an accept and a refuse button; the

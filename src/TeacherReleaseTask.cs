@@ -1,5 +1,4 @@
 using System.Security.Cryptography;
-using MuGame;
 using UnityEngine;
 
 /// <summary>

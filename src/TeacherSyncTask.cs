@@ -1,5 +1,4 @@
 using UnityEngine;
-using MuGame;
 using System.Collections.Generic;
 /// <summary>
 /// 收到师傅同步的托付任务

@@ -1,6 +1,3 @@
-using ASpeedGame.Data.BufferConfig;
-using ASpeedGame.Data.GuildPortalRipper;
-using Engine;
 using ZenvaLor.Interface;
 using System;
 using System.Collections.Generic;

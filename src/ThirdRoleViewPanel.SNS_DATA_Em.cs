@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using SysUtils;
-using U3D_Render.EntityComponent;
 /// <summary>
 /// Base for one tab of the third-party role view: on first show it requests that tab's data by
 /// name, then collects chunked replies into fullData and shows them once all chunks have arrived.

@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DataCenter;
 using JaldeLio.Table;
 using JaldeLio;
 using System;
 using System.Linq;
-using Module.Log;
 
 public class TowerDefenseFinishPanel : IView
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
-using com.dorlemex.puppet.sdk;
 using System;
 using System.Text;
-using SLua;
 using com.dorlemex.chosen.sdk;
 
 public class Updater : MonoBehaviour

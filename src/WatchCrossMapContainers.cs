@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using GameRes;
-using Renvoro.Gvg;
 using SysUtils;
 
 /// <summary>

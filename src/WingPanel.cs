@@ -1,9 +1,7 @@
 using ZenvaLor.Interface;
-using ICSharpCode.SharpZipLib.Zip;
 using LibLoader;
 using System.Collections.Generic;
 using System.Text;
-using Fm_ClientStructs;
 using UnityEngine;
 
 

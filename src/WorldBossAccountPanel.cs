@@ -1,4 +1,3 @@
-using Games.Item;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using SysUtils;
 using System.Collections.Generic;
-using Games.GlobeDefine;
 
 public class WorldBossManager
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using ZenvaLor.Interface;
 using ZenvaLor;
-using Proxy;
 
 /// <summary>
 /// 世界地图关系

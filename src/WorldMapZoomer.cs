@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using ZenvaLor.Interface;
-using ZenvaLor.DataProtocol;
 
 public class WorldMapZoomer : MapZoomer
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using gxlg;
 
 // map  manager
 public class MapManager

@@ -1,5 +1,334 @@
-// Stand-in for the game's server (to be written by the network part).
+// Stand-in for the game's server: accepts the client on 127.0.0.1, answers login (any account),
+// the role list, role creation, deletion and choice, sends the scene and the player's object with
+// its properties, records and views from data.json, logs every request it gets (custom messages
+// with their arguments), and sends the property changes, record rows and custom messages typed on
+// its standard input (see Help).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using SysUtils;
+using ZenvaLor;
+
 public static class Program
 {
-    public static int Main(string[] args) { return 0; }
+    static readonly object sLock = new object();
+    static ServerData sData;
+    static readonly List<Session> sSessions = new List<Session>();
+    static uint sNextSerial = 1000;
+
+    const string Help =
+        "commands (to every player in the game):\n" +
+        "  prop <name> <value>                  set a property of the player\n" +
+        "  sceneprop <name> <value>             set a property of the scene\n" +
+        "  recadd <record> <value>...           append a row to a record of the player\n" +
+        "  recset <record> <row> <col> <value>  change one cell\n" +
+        "  recdel <record> <row>                remove a row\n" +
+        "  recclear <record>                    remove every row\n" +
+        "  custom <header> <value>...           send a custom message\n" +
+        "  quit\n" +
+        "values: i:30 l:1000 f:1.5 d:1.5 s:text w:text o:1-2 b:1";
+
+    public static int Main(string[] args)
+    {
+        string dataPath = Path.Combine(AppContext.BaseDirectory, "data.json");
+        int port = -1;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--data" && i + 1 < args.Length)
+                dataPath = args[++i];
+            else if (args[i] == "--port" && i + 1 < args.Length)
+                port = int.Parse(args[++i], CultureInfo.InvariantCulture);
+            else
+            {
+                Console.Error.WriteLine("usage: GameServer [--data data.json] [--port 2001]\n" + Help);
+                return 2;
+            }
+        }
+        try
+        {
+            sData = ServerData.Load(dataPath);
+        }
+        catch (Exception e)
+        {
+            Console.Error.WriteLine("[server] cannot read " + dataPath + ": " + e.Message);
+            return 1;
+        }
+        if (port < 0)
+            port = sData.Port;
+
+        TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+        try
+        {
+            listener.Start();
+        }
+        catch (SocketException e)
+        {
+            Console.Error.WriteLine("[server] cannot listen on 127.0.0.1:" + port + ": " + e.Message);
+            return 1;
+        }
+        Log("listening on 127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+        Thread accept = new Thread(() => AcceptLoop(listener));
+        accept.IsBackground = true;
+        accept.Start();
+
+        string line;
+        while ((line = Console.In.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0)
+                continue;
+            if (line == "quit")
+                break;
+            try
+            {
+                Command(line);
+            }
+            catch (Exception e)
+            {
+                Log("bad command '" + line + "': " + e.Message + "\n" + Help);
+            }
+        }
+        listener.Stop();
+        Log("stopped");
+        return 0;
+    }
+
+    public static void Log(string text)
+    {
+        lock (sLock)
+        {
+            Console.Out.WriteLine("[server] " + text);
+            Console.Out.Flush();
+        }
+    }
+
+    static void AcceptLoop(TcpListener listener)
+    {
+        try
+        {
+            while (true)
+            {
+                TcpClient client = listener.AcceptTcpClient();
+                Session s = new Session(client);
+                lock (sLock)
+                    sSessions.Add(s);
+                Thread t = new Thread(s.Run);
+                t.IsBackground = true;
+                t.Start();
+            }
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+    public static void Remove(Session s)
+    {
+        lock (sLock)
+            sSessions.Remove(s);
+    }
+
+    static Var[] ParseValues(string[] parts, int start)
+    {
+        Var[] values = new Var[parts.Length - start];
+        for (int i = start; i < parts.Length; i++)
+            values[i - start] = ServerData.ParseValue(parts[i]);
+        return values;
+    }
+
+    static ServerData.RecordData FindRecord(ServerData.ObjectData obj, string name)
+    {
+        foreach (ServerData.RecordData rec in obj.Records)
+            if (rec.Name == name)
+                return rec;
+        throw new ArgumentException("no record " + name);
+    }
+
+    static void SetProp(List<ServerData.Prop> props, string name, Var value)
+    {
+        foreach (ServerData.Prop p in props)
+        {
+            if (p.Name == name)
+            {
+                p.Value = value;
+                return;
+            }
+        }
+        props.Add(new ServerData.Prop { Name = name, Value = value });
+    }
+
+    /// <summary>
+    /// Applies one console command to the data of every player in the game and sends it to them.
+    /// </summary>
+    static void Command(string line)
+    {
+        // A text value may hold spaces only as the last argument of prop and sceneprop.
+        string[] parts = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        string cmd = parts[0];
+        List<Session> sessions;
+        lock (sLock)
+            sessions = new List<Session>(sSessions);
+        int sent = 0;
+        foreach (Session s in sessions)
+        {
+            ServerData.RoleData role = s.Role;
+            if (role == null)
+                continue;
+            ServerData.ObjectData player = role.Object;
+            StoreArchive ar;
+            switch (cmd)
+            {
+                case "prop":
+                case "sceneprop":
+                    {
+                        string[] p3 = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+                        Var value = ServerData.ParseValue(p3[2]);
+                        ServerData.ObjectData target = cmd == "prop" ? player : sData.Scene;
+                        SetProp(target.Props, p3[1], value);
+                        ar = Session.Begin(NetMsgId.SC_PROPERTY);
+                        Session.WriteTarget(ar, cmd == "prop" ? player.Ident : sData.Scene.Ident);
+                        ar.WriteInt(1);
+                        ar.WriteString(p3[1]);
+                        ar.WriteVar(value);
+                        break;
+                    }
+                case "recadd":
+                    {
+                        ServerData.RecordData rec = FindRecord(player, parts[1]);
+                        Var[] cells = ParseValues(parts, 2);
+                        if (cells.Length != rec.Cols)
+                            throw new ArgumentException(rec.Name + " has " + rec.Cols + " columns");
+                        rec.Rows.Add(cells);
+                        ar = Session.Begin(NetMsgId.SC_RECORD_ADD_ROW);
+                        Session.WriteTarget(ar, player.Ident);
+                        ar.WriteString(rec.Name);
+                        ar.WriteInt(rec.Rows.Count - 1);
+                        ar.WriteInt(1);
+                        foreach (Var v in cells)
+                            ar.WriteVar(v);
+                        break;
+                    }
+                case "recset":
+                    {
+                        ServerData.RecordData rec = FindRecord(player, parts[1]);
+                        int row = int.Parse(parts[2], CultureInfo.InvariantCulture);
+                        int col = int.Parse(parts[3], CultureInfo.InvariantCulture);
+                        Var value = ServerData.ParseValue(parts[4]);
+                        if (row < 0 || row >= rec.Rows.Count || col < 0 || col >= rec.Cols)
+                            throw new ArgumentException("no cell " + row + "," + col);
+                        rec.Rows[row][col] = value;
+                        ar = Session.Begin(NetMsgId.SC_RECORD_GRID);
+                        Session.WriteTarget(ar, player.Ident);
+                        ar.WriteString(rec.Name);
+                        ar.WriteInt(1);
+                        ar.WriteInt(row);
+                        ar.WriteInt(col);
+                        ar.WriteVar(value);
+                        break;
+                    }
+                case "recdel":
+                    {
+                        ServerData.RecordData rec = FindRecord(player, parts[1]);
+                        int row = int.Parse(parts[2], CultureInfo.InvariantCulture);
+                        if (row < 0 || row >= rec.Rows.Count)
+                            throw new ArgumentException("no row " + row);
+                        rec.Rows.RemoveAt(row);
+                        ar = Session.Begin(NetMsgId.SC_RECORD_REMOVE_ROW);
+                        Session.WriteTarget(ar, player.Ident);
+                        ar.WriteString(rec.Name);
+                        ar.WriteInt(row);
+                        break;
+                    }
+                case "recclear":
+                    {
+                        ServerData.RecordData rec = FindRecord(player, parts[1]);
+                        rec.Rows.Clear();
+                        ar = Session.Begin(NetMsgId.SC_RECORD_CLEAR);
+                        Session.WriteTarget(ar, player.Ident);
+                        ar.WriteString(rec.Name);
+                        break;
+                    }
+                case "custom":
+                    {
+                        VarList list = new VarList();
+                        list.AddInt(int.Parse(parts[1], CultureInfo.InvariantCulture));
+                        foreach (Var v in ParseValues(parts, 2))
+                            list.AddVar(v);
+                        ar = Session.Begin(NetMsgId.SC_CUSTOM);
+                        ar.WriteVarList(list);
+                        break;
+                    }
+                default:
+                    throw new ArgumentException("unknown command");
+            }
+            s.Send(ar);
+            sent++;
+        }
+        Log(cmd + " sent to " + sent + " player(s)");
+    }
+
+    /// <summary>
+    /// Makes a role for a new name from the first role of the data file: the same object data
+    /// and views under a new object id, with the name and the chosen job, sex and nation.
+    /// </summary>
+    public static ServerData.RoleData CreateRole(int index, string name, int job, int sex, int nation)
+    {
+        lock (sLock)
+        {
+            foreach (ServerData.RoleData r in sData.Roles)
+                if (r.Deleted == 0 && r.Name == name)
+                    return null;
+            ServerData.RoleData tpl = sData.Roles[0];
+            ServerData.RoleData role = new ServerData.RoleData();
+            role.Index = index;
+            role.Name = name;
+            role.Para = "Sex," + sex + ";Level,1;Job," + job + ";RoleCreateTime," + (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+            role.Object = new ServerData.ObjectData();
+            role.Object.Ident = new ObjectID(tpl.Object.Ident.m_nIdent + (uint)sData.Roles.Count, sNextSerial++);
+            Array.Copy(tpl.Object.Position, role.Object.Position, 4);
+            foreach (ServerData.Prop p in tpl.Object.Props)
+                role.Object.Props.Add(new ServerData.Prop { Name = p.Name, Value = p.Value });
+            SetProp(role.Object.Props, "Name", Var.FromWideStr(name));
+            SetProp(role.Object.Props, "Job", Var.FromInt(job));
+            SetProp(role.Object.Props, "Sex", Var.FromInt(sex));
+            SetProp(role.Object.Props, "Nation", Var.FromInt(nation));
+            SetProp(role.Object.Props, "Level", Var.FromInt(1));
+            foreach (ServerData.RecordData rec in tpl.Object.Records)
+            {
+                ServerData.RecordData copy = new ServerData.RecordData { Name = rec.Name, Cols = rec.Cols };
+                foreach (Var[] row in rec.Rows)
+                    copy.Rows.Add((Var[])row.Clone());
+                role.Object.Records.Add(copy);
+            }
+            role.Views = tpl.Views;
+            sData.Roles.Add(role);
+            return role;
+        }
+    }
+
+    public static ServerData.RoleData FindRole(string name)
+    {
+        lock (sLock)
+        {
+            foreach (ServerData.RoleData r in sData.Roles)
+                if (r.Deleted == 0 && r.Name == name)
+                    return r;
+        }
+        return null;
+    }
+
+    public static List<ServerData.RoleData> Roles()
+    {
+        lock (sLock)
+            return new List<ServerData.RoleData>(sData.Roles);
+    }
+
+    public static ServerData Data
+    {
+        get { return sData; }
+    }
 }

@@ -1,5 +1,3 @@
-using com.dorlemex.chosen.net.proto;
-using GameData;
 
 namespace com.dorlemex.chosen.sdk
 {

@@ -1,0 +1,7 @@
+/// <summary>
+/// Pool keys; the prompt pool is the one every prompt uses (2020).
+/// </summary>
+public enum PoolObjType
+{
+    PromptType = 2020,
+}

@@ -1,0 +1,52 @@
+// Stand-in for Unity's Input: there is no keyboard, mouse or touch screen, so no key, button
+// or touch is ever pressed.
+namespace UnityEngine
+{
+    public static class Input
+    {
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
+
+        public static int touchCount { get { return 0; } }
+
+        public static Touch[] touches { get { return new Touch[0]; } }
+
+        public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
+
+        public static float GetAxis(string axisName) { return 0f; }
+
+        public static bool GetKey(KeyCode key) { return false; }
+
+        public static bool GetKeyDown(KeyCode key) { return false; }
+
+        public static bool GetKeyUp(KeyCode key) { return false; }
+
+        public static bool GetMouseButton(int button) { return false; }
+
+        public static bool GetMouseButtonDown(int button) { return false; }
+
+        public static bool GetMouseButtonUp(int button) { return false; }
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+
+        public Vector2 position { get; set; }
+
+        public TouchPhase phase { get; set; }
+    }
+
+    public enum TouchPhase { Began = 0, Moved = 1 }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Return = 13,
+        Escape = 27,
+        Alpha0 = 48, Alpha6 = 54, Alpha7 = 55, Alpha9 = 57,
+        A = 97, D = 100, S = 115, W = 119,
+        KeypadEnter = 271,
+        UpArrow = 273,
+        DownArrow = 274
+    }
+}

@@ -1,0 +1,62 @@
+// Stand-in for Unity's Resources: assets under Assets/Resources by path without extension. A
+// text or bytes file loads as a TextAsset; other assets (prefabs, textures) are not available
+// and load as null.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly string[] textExtensions = { ".txt", ".bytes", ".xml", ".json", ".csv", ".html", ".htm", ".yaml", ".fnt" };
+        static readonly Dictionary<string, TextAsset> loaded = new Dictionary<string, TextAsset>();
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
+            string file = FindFile(Application.dataPath + "/Resources", path);
+            if (file == null || Array.IndexOf(textExtensions, Path.GetExtension(file).ToLowerInvariant()) < 0) return null;
+            if (!loaded.TryGetValue(file, out TextAsset asset) || !asset)
+                loaded[file] = asset = new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
+            return asset;
+        }
+
+        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+
+        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { loaded = Load(path, type) }; }
+
+        // Every asset stays loaded.
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+
+        public static void UnloadAsset(Object assetToUnload) { }
+
+        // The file of a path without extension under a folder; names match in any case.
+        internal static string FindFile(string root, string path)
+        {
+            string dir = root;
+            string[] parts = path.Replace('\\', '/').Trim('/').Split('/');
+            for (int i = 0; i < parts.Length - 1; i++)
+            {
+                dir = Entry(Directory.Exists(dir) ? Directory.GetDirectories(dir) : new string[0], parts[i], false);
+                if (dir == null) return null;
+            }
+            if (!Directory.Exists(dir)) return null;
+            return Entry(Directory.GetFiles(dir), parts[parts.Length - 1], true);
+        }
+
+        static string Entry(string[] entries, string name, bool withoutExtension)
+        {
+            foreach (string e in entries)
+            {
+                string n = withoutExtension ? Path.GetFileNameWithoutExtension(e) : Path.GetFileName(e);
+                if (string.Equals(n, name, StringComparison.OrdinalIgnoreCase)) return e;
+            }
+            return null;
+        }
+    }
+}

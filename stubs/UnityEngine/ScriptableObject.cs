@@ -1,0 +1,5 @@
+// Stand-in for Unity's ScriptableObject: the base of data assets.
+namespace UnityEngine
+{
+    public class ScriptableObject : Object { }
+}
