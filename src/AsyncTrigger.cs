@@ -1,46 +1,36 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Calls a handler a number of frames later, on a hidden object made on first use. A handler
-/// whose object has been destroyed by then is skipped.
+/// A handler called a number of frames later. Each trigger is a component on a hidden object
+/// made on first use, and removes itself once it has run; a handler whose object has been
+/// destroyed by then is skipped.
 /// </summary>
 public class AsyncTrigger : MonoBehaviour
 {
     public delegate void OnTrigger(VarStore args);
 
-    class Trigger
-    {
-        public int frame;
-        public OnTrigger callback;
-        public VarStore args;
-    }
+    static GameObject mRoot;
 
-    static List<Trigger> mTriggers = new List<Trigger>();
-    static AsyncTrigger mInstance;
+    int miFrame;
+    OnTrigger mCallback;
+    VarStore mArgs;
 
     /// <summary>
     /// Calls callback(args) iFrames frames after the current one.
     /// </summary>
-    public static void CreateFrameTrigger(int iFrames, OnTrigger callback, VarStore args = null)
+    public static AsyncTrigger CreateFrameTrigger(int iFrames, OnTrigger callback, VarStore args = null)
     {
-        if (callback == null)
+        if (mRoot == null)
         {
-            return;
+            mRoot = new GameObject("AsyncTrigger");
+            DontDestroyOnLoad(mRoot);
         }
-        Trigger trigger = new Trigger();
-        trigger.frame = Time.frameCount + Math.Max(iFrames, 1);
-        trigger.callback = callback;
-        trigger.args = args;
-        mTriggers.Add(trigger);
-
-        if (mInstance == null)
-        {
-            GameObject go = new GameObject("AsyncTrigger");
-            DontDestroyOnLoad(go);
-            mInstance = go.AddComponent<AsyncTrigger>();
-        }
+        AsyncTrigger trigger = mRoot.AddComponent<AsyncTrigger>();
+        trigger.miFrame = Time.frameCount + Math.Max(iFrames, 1);
+        trigger.mCallback = callback;
+        trigger.mArgs = args;
+        return trigger;
     }
 
     /// <summary>
@@ -58,46 +48,14 @@ public class AsyncTrigger : MonoBehaviour
 
     void Update()
     {
-        int frame = Time.frameCount;
-        List<Trigger> due = null;
-        for (int i = mTriggers.Count - 1; i >= 0; i--)
-        {
-            if (mTriggers[i].frame <= frame)
-            {
-                if (due == null)
-                {
-                    due = new List<Trigger>();
-                }
-                due.Insert(0, mTriggers[i]);
-                mTriggers.RemoveAt(i);
-            }
-        }
-        if (due == null)
+        if (Time.frameCount < miFrame)
         {
             return;
         }
-        for (int i = 0; i < due.Count; i++)
+        Destroy(this);
+        if (mCallback != null && IsTargetValid(mCallback.Target))
         {
-            if (!IsTargetValid(due[i].callback.Target))
-            {
-                continue;
-            }
-            try
-            {
-                due[i].callback(due[i].args);
-            }
-            catch (Exception e)
-            {
-                LogSystem.LogError("AsyncTrigger ", e.ToString());
-            }
-        }
-    }
-
-    void OnDestroy()
-    {
-        if (mInstance == this)
-        {
-            mInstance = null;
+            mCallback(mArgs);
         }
     }
 }

@@ -253,11 +253,11 @@ public class Config
     }
 
     /// <summary>
-    /// Bundles are read from the update folder, not through Unity's download cache, on the PC.
+    /// Only the phones read bundles through Unity's download cache.
     /// </summary>
     public static bool GetUseCacheWWW()
     {
-        return !(bEditor || bWin || bMac);
+        return bAndroid || bIPhone;
     }
     #endregion
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -7,6 +8,15 @@ using System.Collections.Generic;
 public class DictionaryEx<TKey, TValue> : Dictionary<TKey, TValue>
 {
     public List<TKey> mList = new List<TKey>();
+
+    public DictionaryEx()
+    {
+    }
+
+    public DictionaryEx(IEqualityComparer<TKey> comparer)
+        : base(comparer)
+    {
+    }
 
     public new TValue this[TKey key]
     {
@@ -44,6 +54,23 @@ public class DictionaryEx<TKey, TValue> : Dictionary<TKey, TValue>
     {
         base.Clear();
         mList.Clear();
+    }
+
+    /// <summary>
+    /// Removes the entry at that place of the order.
+    /// </summary>
+    public void RemoveAt(int index)
+    {
+        base.Remove(mList[index]);
+        mList.RemoveAt(index);
+    }
+
+    /// <summary>
+    /// Sorts the order of the keys.
+    /// </summary>
+    public void Sort(Comparison<TKey> comparison)
+    {
+        mList.Sort(comparison);
     }
 
     public TKey GetKey(int index)

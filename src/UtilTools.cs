@@ -774,7 +774,7 @@ public class UtilTools
     /// As InstantiateUIEffect on the given layer (-1: the parent's); false when there is nothing to
     /// load. The effect arrives through callback.
     /// </summary>
-    public static bool InstantiateUIEffectLayer(Transform parent, string name, Vector3 scale, Vector3 pos, Action<GameObject> callback = null, int layer = -1, int offset = 1)
+    public static bool InstantiateUIEffectLayer(Transform parent, string name, Vector3 scale, Vector3 pos = default(Vector3), Action<GameObject> callback = null, int layer = -1, int offset = 1)
     {
         if (parent == null || string.IsNullOrEmpty(name))
         {

@@ -93,7 +93,7 @@ public class WeChatMain : IView
         return;
     }
 
-    public void OnSelectRewardGridItem(int iSelectIndex)
+    public void OnSelectRewardGridItem(int iSelectIndex, bool active, bool select)
     {
         return;
     }

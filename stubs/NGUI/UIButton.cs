@@ -5,9 +5,6 @@ using UnityEngine;
 
 public class UIButton : UIButtonColor
 {
-    /// <summary>The button whose onClick is running.</summary>
-    public static UIButton current;
-
     [System.NonSerialized] public List<EventDelegate> onClick = new List<EventDelegate>();
 
     public string hoverSprite;
@@ -65,10 +62,7 @@ public class UIButton : UIButtonColor
 
     void OnClick()
     {
-        if (current != null || !isEnabled) return;
-        current = this;
-        try { EventDelegate.Execute(onClick); }
-        finally { current = null; }
+        if (isEnabled) EventDelegate.Execute(onClick);
     }
 
     public override void SetState(State state, bool instant)

@@ -7,9 +7,6 @@ using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
-    /// <summary>The input whose onChange or onSubmit is running.</summary>
-    public static UIInput current;
-
     public UILabel label;
     public Color activeTextColor = Color.white;
     /// <summary>Most characters the value keeps; 0: any number.</summary>
@@ -40,7 +37,7 @@ public class UIInput : MonoBehaviour
             if (mValue == value) return;
             mValue = value;
             UpdateLabel();
-            Run(onChange);
+            EventDelegate.Execute(onChange);
         }
     }
 
@@ -71,16 +68,8 @@ public class UIInput : MonoBehaviour
         label.color = empty ? mDefaultColor : activeTextColor;
     }
 
-    void Run(List<EventDelegate> list)
-    {
-        UIInput prev = current;
-        current = this;
-        try { EventDelegate.Execute(list); }
-        finally { current = prev; }
-    }
-
     /// <summary>What the Enter key does: runs onSubmit.</summary>
-    public void Submit() { Run(onSubmit); }
+    public void Submit() { EventDelegate.Execute(onSubmit); }
 
     void OnSelect(bool isSelected)
     {

@@ -8,9 +8,6 @@ public class UIProgressBar : MonoBehaviour
 {
     public delegate void OnDragFinished();
 
-    /// <summary>The bar whose onChange is running.</summary>
-    public static UIProgressBar current;
-
     public UIWidget foregroundWidget;
 
     [System.NonSerialized] public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -29,10 +26,7 @@ public class UIProgressBar : MonoBehaviour
             if (mValue == v) return;
             mValue = v;
             ForceUpdate();
-            UIProgressBar prev = current;
-            current = this;
-            try { EventDelegate.Execute(onChange); }
-            finally { current = prev; }
+            EventDelegate.Execute(onChange);
         }
     }
 

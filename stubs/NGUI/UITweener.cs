@@ -25,9 +25,6 @@ public abstract class UITweener : MonoBehaviour
         PingPong,
     }
 
-    /// <summary>The tween whose onFinished is running.</summary>
-    public static UITweener current;
-
     public Method method = Method.Linear;
     public Style style = Style.Once;
     /// <summary>Cubic instead of quadratic easing for EaseIn, EaseOut and EaseInOut.</summary>
@@ -72,15 +69,9 @@ public abstract class UITweener : MonoBehaviour
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
             enabled = false;
-            if (current != null) return;
-            current = this;
-            try
-            {
-                EventDelegate.Execute(onFinished);
-                if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-                    eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
-            }
-            finally { current = null; }
+            EventDelegate.Execute(onFinished);
+            if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
+                eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
         }
         else Sample(mFactor, false);
     }
