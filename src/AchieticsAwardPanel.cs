@@ -2,8 +2,7 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
-using JaldeLio;
-using JaldeLio.Table;
+using com.dorlemex.chosen.structs;
 
 /// <summary>
 /// Popup listing rank rewards for the player's level; the reward table is parsed from the config

@@ -1,7 +1,5 @@
 using System.Text;
 using UnityEngine;
-using JaldeLio;
-using JaldeLio.Table;
 
 /// <summary>
 /// Badge popup; a click anywhere closes it.

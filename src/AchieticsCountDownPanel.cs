@@ -1,6 +1,4 @@
 using UnityEngine;
-using JaldeLio;
-using JaldeLio.Table;
 
 /// <summary>
 /// Pre-fight countdown driven by a named timer; the back button does nothing while it runs.
@@ -49,7 +47,7 @@ public class AchieticsCountDownPanel : IView
     {
         if (count > 0)
         {
-            SoundControl.PlayUIAudio(JaldeLio.Table.SoundEffect.ACHIETICS_START_COUNT);
+            SoundControl.PlayUIAudio((int)SoundEffect.ACHIETICS_START_COUNT);
             if (mIcon != null)
             {
                 mIcon.text = count.ToString();

@@ -2,8 +2,6 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
-using JaldeLio;
-using JaldeLio.Table;
 
 /// <summary>
 /// Paged arena leaderboard; more rows are requested as the list scrolls near its end.

@@ -1,8 +1,6 @@
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
-using JaldeLio;
-using JaldeLio.Table;
 
 /// <summary>
 /// Result screen built from the arena end message; the back button does nothing here.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using JaldeLio;
-using JaldeLio.Table;
 
 /// <summary>
 /// In-match overlay that handles arena messages for the countdown, the match timer and the result.

@@ -48,6 +48,14 @@ public class AssetFileUtils
         }
     }
 
+    public static string GetMd5(byte[] bytes)
+    {
+        using (MemoryStream stream = new MemoryStream(bytes))
+        {
+            return GetMd5(stream);
+        }
+    }
+
     public static string GetMd5(string strFilePath)
     {
         using (FileStream stream = new FileStream(strFilePath, FileMode.Open, FileAccess.Read))
@@ -91,6 +99,14 @@ public class AssetFileUtils
     public static void DecompressFileLZMA(string strDirectory, string strFileName, byte[] bytes)
     {
         StreamZip.DecompressFileLZMA(strDirectory, strFileName, bytes);
+    }
+
+    /// <summary>
+    /// As above, from the packed file at strSourcePath.
+    /// </summary>
+    public static void DecompressFileLZMA(string strDirectory, string strFileName, string strSourcePath)
+    {
+        DecompressFileLZMA(strDirectory, strFileName, File.ReadAllBytes(strSourcePath));
     }
 
     /// <summary>

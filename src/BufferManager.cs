@@ -138,13 +138,13 @@ public class BufferManager : IDataView
     /// </summary>
     public void AddListener()
     {
-        ViewSystem.RegistViewCallback(EViewType.Buffer, this);
+        ViewSystem.RegistViewCallback(DataViewRecordNameDefine.VIEWPORT_BUFFER, this);
         QueryData();
     }
 
     public void RemoveListener()
     {
-        ViewSystem.UnRegistViewCallback(EViewType.Buffer, this);
+        ViewSystem.UnRegistViewCallback(DataViewRecordNameDefine.VIEWPORT_BUFFER, this);
     }
 
     public void Clear()
@@ -165,14 +165,14 @@ public class BufferManager : IDataView
 
     void QueryData()
     {
-        ZenvaLor.Interface.IGameView view = Instance.Get<Game>().mGameClient.GetView((int)EViewType.Buffer);
+        ZenvaLor.Interface.IGameView view = Instance.Get<Game>().mGameClient.GetView((int)DataViewRecordNameDefine.VIEWPORT_BUFFER);
         if (view != null)
         {
             int count = view.GetCapacity();
             // Slots start at 1, so slot 0 is never read; a capacity of 0 or 1 queries nothing.
             for (int n = 1; n < count; ++n)
             {
-                on_view_add((int)EViewType.Buffer, n);
+                on_view_add((int)DataViewRecordNameDefine.VIEWPORT_BUFFER, n);
             }
         }
     }

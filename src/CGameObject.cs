@@ -1806,14 +1806,14 @@ public class CGameObject
             mDestPos.y = posDestY;
             mDestPos.z = posDestZ;
 
-            if (moveMode == (int)MotionMode.MMODE_FLY)
+            if (moveMode == (int)FacedeDefine.MOTION_MODE_ENUM.MMODE_FLY)
             {
                 if (mDynamicUnit != null)
                 {
                     mDynamicUnit.EaseMove(mDestPos, 0.15f, 3);
                 }
             } 
-            else if( moveMode == (int)MotionMode.MMODE_MOTION)
+            else if( moveMode == (int)FacedeDefine.MOTION_MODE_ENUM.MMODE_MOTION)
             {
                 if (mDynamicUnit != null)
                 {
@@ -3367,21 +3367,21 @@ public class CGameObject
         {
             string scriptName = string.Empty;
 	        mDataObject.QueryPropString(PropWriteConst.Script, ref scriptName);
-			if(scriptName.Equals(NpcConstDefine.PET_NPC)){
+			if(scriptName.Equals(ObjPropDefine.PetNpc)){
                 mstrModel = UtilTools.StringBuilder(ResourceDefine.PetModelPath, mstrModel);
             	if (mDynamicUnit != null)
 		        {
 			        AssemblerControl.AssembleFBX(mDynamicUnit.ins, this ,mDataObject);
 		        }
 			}
-			else if(scriptName.Equals(NpcConstDefine.TRAP_NPC))
+			else if(scriptName.Equals(ObjPropDefine.TrapNpc))
 			{
 				if(mDynamicUnit != null)
 				{
 					AssemblerControl.AssembleFBX(mDynamicUnit.ins, this ,mDataObject);
 				}
 			}
-            else if (scriptName.Equals(NpcConstDefine.STATUE_NPC))
+            else if (scriptName.Equals(ObjPropDefine.StatueNpc))
             {
                 if(mDynamicUnit != null)
                 {

@@ -757,6 +757,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 		FashionCloth = 3,
 		Designation = 4,
 		FaBaoUp = 5,
+		Fashion = 5,   //最后一个标签，定标签数组的大小
     }
 }
 

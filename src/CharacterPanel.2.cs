@@ -491,4 +491,15 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         // bound above.
         ShowFashionWnd(eFashionWndType.Fashion, true);
     }
+
+    // 签名输入框失去焦点：签名有改动就发给服务器
+    void DeSelectInputPlayerSign()
+    {
+        string strSign = mInputPlayerSign.value;
+        if (strSign == mRoleInfo.mstrPlayerSign || strSign == TextManager.GetUIString("UI311001"))
+        {
+            return;
+        }
+        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_SIGN, WideString.ToWideString(FilterManager.FilterWords(strSign)));
+    }
 }

@@ -193,12 +193,12 @@ public partial class CharacterPanel : IView, IDataView, IRecord
     {
         if (IsHasFabaoEqu())
         {
-            mMainTagSprites[(int)eTagType_Main.TagType_MagicWeapon].gameObject.SetActive(true);
+            mMainTagSprites[(int)MainTagIndex.FaBao].gameObject.SetActive(true);
             CreateFabaoPanel();
         }
         else
         {
-            mMainTagSprites[(int)eTagType_Main.TagType_MagicWeapon].gameObject.SetActive(false);
+            mMainTagSprites[(int)MainTagIndex.FaBao].gameObject.SetActive(false);
         }
     }
 
@@ -207,18 +207,18 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         // The panel is built once and rebound to the same root on later openings.
         if (mFaBaoPanel == null)
         {
-            mFaBaoPanel = new MagicWeaponPanel(mSubUI[(int)eTagType_Main.TagType_MagicWeapon].transform);
+            mFaBaoPanel = new MagicWeaponPanel(mSubUI[(int)MainTagIndex.FaBao].transform);
         }
         else
         {
-            mFaBaoPanel.InitPanel(mSubUI[(int)eTagType_Main.TagType_MagicWeapon].transform);
+            mFaBaoPanel.InitPanel(mSubUI[(int)MainTagIndex.FaBao].transform);
         }
     }
 
     void IfRankOpen()
     {
         // With the rank tab hidden, the following tabs each move up one slot so no gap is left.
-        if (!mMainTagSprites[(int)eTagType_Main.TagType_Rank].gameObject.activeSelf)
+        if (!mMainTagSprites[(int)MainTagIndex.Rank].gameObject.activeSelf)
         {
             clothObj.transform.localPosition = thirdPos;
             designationObj.transform.localPosition = forthPos;

@@ -851,7 +851,7 @@ public class ChatContainer : MainViewContainer
     {
         if (sender == msprGotye.gameObject)
         {
-            if ((SnailAudioMessageState)LanvaVan.Instane.PlayAudioState == SnailAudioMessageState.Start)
+            if (LanvaVan.Instane.PlayAudioState == AudioMessageState.RECORDING)
             {
                 inputMouse += ((Vector2)param).y;
                 if (inputMouse <= SnailAudioTools.cancalY && isOutRane == true)

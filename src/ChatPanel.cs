@@ -1629,7 +1629,7 @@ public class ChatPanel : IView
         {
             // Each nation's banquet can only be helped from its own main scene (2 for this nation,
             // 52 for the other). Elsewhere the player is told to go there.
-            if (ObjectManager.mRole.Nation == (int)Fm_Net.Nation.NATION_NVY)//女
+            if (ObjectManager.mRole.Nation == (int)NationData.Nation.QIN)//女
             {
                 if (GameSceneManager.sceneID != 2)//GameScene_Main
                 {
@@ -1637,7 +1637,7 @@ public class ChatPanel : IView
                 }
                 else
                 {
-                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_STATE_BANQUET, (int)(Custom_State_Banquet.STATE_BANQUET_SUB_OTHER_ENCOURAGE), id, (int)Fm_Net.Nation.NATION_NVY);
+                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_STATE_BANQUET, (int)(Custom_State_Banquet.STATE_BANQUET_SUB_OTHER_ENCOURAGE), id, (int)NationData.Nation.QIN);
                 }
             }
             else//男
@@ -1648,7 +1648,7 @@ public class ChatPanel : IView
                 }
                 else
                 {
-                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_STATE_BANQUET, (int)(Custom_State_Banquet.STATE_BANQUET_SUB_OTHER_ENCOURAGE), id, (int)Fm_Net.Nation.NATION_NVY);
+                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_STATE_BANQUET, (int)(Custom_State_Banquet.STATE_BANQUET_SUB_OTHER_ENCOURAGE), id, (int)NationData.Nation.QIN);
                 }
             }
         }

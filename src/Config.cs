@@ -99,7 +99,7 @@ public class Config
     public static string Pc_DESCryptoKey = string.Empty;
     public static string Pc_DESCryptoIV = string.Empty;
     public static string errorCollectUrl = string.Empty;
-    public static string mSnailVoiceAppId = string.Empty;
+    public static int mSnailVoiceAppId;
     public static bool IsUseVoice;
     public static bool getAudioToText;
     public static int VoiceWorldTimeLimit;

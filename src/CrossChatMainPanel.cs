@@ -1339,7 +1339,7 @@ public class CrossChatMainPanel : IView
     public override void OnDrag(GameObject sender, object param)
     {
         //只有长按才会产生滑屏的表现
-        if (sender == msprGotye.gameObject && LanvaVan.Instane.PlayAudioState == EnumSnailPlayAudioState.youAreSpeek)
+        if (sender == msprGotye.gameObject && LanvaVan.Instane.PlayAudioState == AudioMessageState.RECORDING)
         {
             inputMouse += ((Vector2)param).y;
             if (inputMouse <= SnailAudioTools.cancalY && isOutRane)

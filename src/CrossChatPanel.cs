@@ -759,7 +759,7 @@ public class CrossChatPanel : IView
     public override void OnDrag(GameObject sender, object param)
     {
         // The drag is only tracked while no voice is playing.
-        if (sender == m_speechButton.gameObject && LanvaVan.Instane.PlayAudioState == SINGLE_PLAY_STATE.SILENT)
+        if (sender == m_speechButton.gameObject && LanvaVan.Instane.PlayAudioState == AudioMessageState.STOP)
         {
             // The vertical drag is accumulated. Past SnailAudioTools.cancalY the recording is
             // marked as cancelled; the tip only changes when the threshold is crossed.

@@ -262,7 +262,7 @@ public class CrossTeamBossMainPanel : IView {
 		{
 		    string str = TextManager.GetString("UIGuildPVE8");
 			
-			PromptType data = PoolManager.PopObject<PromptType> ( (int)CallID.PromptType);
+			PromptType data = PoolManager.PopObject<PromptType> ( (int)PoolObjType.PromptType);
 			data.layer = 3;
 			data.title = TextManager.GetUIString("UI50022");
 			data.content = str;
@@ -274,7 +274,7 @@ public class CrossTeamBossMainPanel : IView {
 		}
 		else if(sender.Equals(mbtnCallIn)) {
 			string str = TextManager.GetString("UIGuildPVE9");
-			PromptType data = PoolManager.PopObject<PromptType>((int)CallID.PromptType);
+			PromptType data = PoolManager.PopObject<PromptType>((int)PoolObjType.PromptType);
 			data.layer = 3;
 			data.title = TextManager.GetUIString("UI50022");
 			data.content = str;

@@ -19,7 +19,7 @@ public class DelegateProxy
     public delegate void DestroyViewDelegateProxy(string strName);
     public delegate bool HasViewDelegateProxy(string strName);
     public delegate void HideViewDelegateProxy(string strName);
-    public delegate void LoadAssetDelegateProxy(string path, AssetCallBack callback, params object[] args);
+    public delegate void LoadAssetDelegateProxy(string path, AssetCallBack callback, VarStore store);
     public delegate void UnloadAssetDelegateProxy(VarStore store);
     public delegate void DestroyEffectDelegateProxy(GameObject go);
     public delegate void PlayUIAudioDelegateProxy(int index);
@@ -71,9 +71,12 @@ public class DelegateProxy
         return mDelegateInstantiate != null ? mDelegateInstantiate(o, position, rotation) : null;
     }
 
-    public static void LoadAsset(string path, AssetCallBack callback, params object[] args)
+    /// <summary>
+    /// bAsync: the caller does not need the asset within this call (the loader decides).
+    /// </summary>
+    public static void LoadAsset(string path, AssetCallBack callback, bool bAsync = false)
     {
-        if (LoadAssetProxy != null) LoadAssetProxy(path, callback, args);
+        if (LoadAssetProxy != null) LoadAssetProxy(path, callback, null);
     }
 
     public static void UnloadAsset(VarStore store)

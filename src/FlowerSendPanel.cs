@@ -232,7 +232,7 @@ public class FlowerSendPanel : IView
     
     public void OnCallSystemText(IView view, params object[] args)
     {
-        PromptType promptData = PoolManager.PopObject<PromptType>((int)PelneTixPrompt.SysPrompt.ConfirmPanel);
+        PromptType promptData = PoolManager.PopObject<PromptType>((int)PoolObjType.PromptType);
         promptData.top = false;
         promptData.content = TextManager.GetUIString("flower_buy_send_Success");
         promptData.style = PromptType.Style.OK;
@@ -377,7 +377,7 @@ public class FlowerSendPanel : IView
     {
         string confirmMsg = string.Empty;
         confirmMsg = TextManager.GetUIString("UIpay000022");
-        PromptType data = PoolManager.PopObject<PromptType>((int)PelneTixPrompt.SysPrompt.ConfirmPanel);
+        PromptType data = PoolManager.PopObject<PromptType>((int)PoolObjType.PromptType);
         data.layer = 3;
         data.title = TextManager.GetUIString("UI50022");
         data.content = confirmMsg;

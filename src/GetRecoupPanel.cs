@@ -291,7 +291,7 @@ public class GetRecoupPanel : IView {
                     if (maxemoney < costmoney) {
                         string str = string.Empty;
                         str = TextManager.GetUIString("UIpay000022");
-                        PromptType data = PoolManager.PopObject<PromptType>((int)PelneTixPrompt.SysPrompt.ConfirmPanel);
+                        PromptType data = PoolManager.PopObject<PromptType>((int)PoolObjType.PromptType);
                         data.layer = 3;
                         data.title = TextManager.GetUIString("UI50022");
                         data.content = str;
@@ -320,7 +320,7 @@ public class GetRecoupPanel : IView {
                     if (maxemoney < costmoney) {
                         string str = string.Empty;
                         str = TextManager.GetUIString("UIpay000022");
-                        PromptType data = PoolManager.PopObject<PromptType>((int)PelneTixPrompt.SysPrompt.ConfirmPanel);
+                        PromptType data = PoolManager.PopObject<PromptType>((int)PoolObjType.PromptType);
                         data.layer = 3;
                         data.title = TextManager.GetUIString("UI50022");
                         data.content = str;
@@ -350,7 +350,7 @@ public class GetRecoupPanel : IView {
                             GUIManager.DestroyView<GetRecoupPanel>();
                         }
                         str = TextManager.GetUIString("UIpay000022");
-                        PromptType data = PoolManager.PopObject<PromptType>((int)PelneTixPrompt.SysPrompt.ConfirmPanel);
+                        PromptType data = PoolManager.PopObject<PromptType>((int)PoolObjType.PromptType);
                         data.layer = 3;
                         data.title = TextManager.GetUIString("UI50022");
                         data.content = str;
@@ -390,7 +390,7 @@ public class GetRecoupPanel : IView {
                             GUIManager.DestroyView<GetRecoupPanel>();
                         }
                         str = TextManager.GetUIString("UIpay000022");
-                        PromptType data = PoolManager.PopObject<PromptType>((int)PelneTixPrompt.SysPrompt.ConfirmPanel);
+                        PromptType data = PoolManager.PopObject<PromptType>((int)PoolObjType.PromptType);
                         data.layer = 3;
                         data.title = TextManager.GetUIString("UI50022");
                         data.content = str;

@@ -65,9 +65,10 @@ public class GuideUI : MonoBehaviour
         ShowRate(true);
     }
 
-    public void ShowUnZipProgress(int iCur, int iTotal)
+    public void ShowUnZipProgress(long lCur, long lTotal)
     {
-        ShowProgress(0, iCur, iTotal);
+        SetRate(lTotal > 0 ? (int)(lCur * 100 / lTotal) : 0);
+        ShowRate(true);
     }
 
     public void SetUnZipStream()

@@ -61,11 +61,14 @@ public class IView
     //是否能够点击牌截屏按钮
     public bool bScreenShot = false;            //false 为默认不截屏
     public bool bKeyBackCantClose = false;      //安卓手机返回按钮
+    public BackBtnType isCanCloseDirect = BackBtnType.CloseDirect;  //返回键的处理方式
     /// <summary>
     /// When true, the screen is destroyed once hiding completes. When false it stays cached and
     /// only the display change is reported.
     /// </summary>
     public bool mbHideDestroy = true;
+    //切换场景时是否关闭界面
+    public bool bClosedOnSenceChange = false;
 
     /// <summary>
     /// Layer used by AdaptUIDepth: 0 bottom, 1 normal, 2 top, 3 effect, 4 guide, 5 system prompt, 6
@@ -137,6 +140,7 @@ public class IView
         if (m_UIPrefab != null)
         {
             panel = m_UIPrefab.GetComponent<UIPanel>();
+            if (bClosedOnSenceChange) AddEventSceneChange();
             OnStart();
         }
 
@@ -244,6 +248,7 @@ public class IView
     //----------------scene change-----------------------
     public void OnSceneChange(params object[] args)
     {
+        RemoveEventSceneChange();
         GUIManager.DestroyView(m_PrefabId);
     }
 
@@ -824,6 +829,7 @@ public class IView
 
     public virtual void OnDestroy()
     {
+        RemoveEventSceneChange();
         if (TimerManager.IsHaveTimer(m_PrefabId))
         {
             TimerManager.DestroyTimer(m_PrefabId);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using JaldeLio;
 
 /// <summary>
 /// Plain data holder for award fields; unset strings default to empty, not null.

@@ -407,7 +407,7 @@ public class MountsBloodPanel : IView
 
     #region MoneyData——金钱已更改
 
-    void OnMoneyDataChanged(DataCls.RecordMode mode, DataCls.Record<MoneyData.MoneyDataUnit> moneyData, MoneyData.MoneyDataUnit unit, int row)
+    void OnMoneyDataChanged(RecordMode mode, Record<MoneyData.MoneyDataUnit> moneyData, MoneyData.MoneyDataUnit unit, int row)
     {
         // A Unity object compares equal to null after it is destroyed, so a callback that comes
         // late stops here.
@@ -425,13 +425,13 @@ public class MountsBloodPanel : IView
 
     #region PackageData——背包数据已更改
 
-    public void OnPackDataUpdataCallBack(int sPackViewID, PackageDataManager.UpdataType updataType, int obj_index, string name)
+    public void OnPackDataUpdataCallBack(int sPackViewID, UpdataType updataType, int obj_index, string name)
     {
         switch (updataType)
         {
-            case PackageDataManager.UpdataType.ADD:
-            case PackageDataManager.UpdataType.REMOVE:
-            case PackageDataManager.UpdataType.CHANAGE:
+            case UpdataType.ADD:
+            case UpdataType.REMOVE:
+            case UpdataType.CHANAGE:
                 OnPackChange();
                 break;
         }

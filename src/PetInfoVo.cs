@@ -80,6 +80,16 @@ public class PetInfoVo : PetBaseInfo, IComparable
         Mid = 2
     }
 
+    //出战状态 (fightState)
+    public static class FIGHT_STATE
+    {
+        public const int NONE = 0;      //未出战
+        public const int FIGHT = 1;     //出战
+        public const int REST = 2;      //休息
+        public const int EXPLORE = 3;   //探索
+        public const int PATROL = 4;    //巡逻
+    }
+
     /// <summary>
     /// Copies only the base config fields; instance state keeps its defaults, with isRelife at
     /// normal and empty skill dictionaries.

@@ -5,8 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Loads the game's assets by path: a cached copy if there is one, else from the asset bundles
 /// when BundleManager lists the path (they arrive later), else from Resources (they arrive at
-/// once). The callback's VarStore holds the asset at [0], the path at [1], then the extra
-/// arguments; UnloadAsset hands it back.
+/// once). The callback's VarStore holds the asset at [0], the path at [1], then what the caller's
+/// store held; UnloadAsset hands it back.
 /// </summary>
 public class ResourceManager
 {
@@ -20,25 +20,25 @@ public class ResourceManager
     static HashSet<string> mForeverPaths = new HashSet<string>();
     static Dictionary<string, UnityEngine.Object> mForeverAssets = new Dictionary<string, UnityEngine.Object>();
 
-    public static void LoadAsset(string path, AssetCallBack callback, params object[] args)
+    public static void LoadAsset(string path, AssetCallBack callback, VarStore store = null)
     {
-        Load(path, true, false, callback, args);
+        Load(path, true, false, callback, Params(store));
     }
 
     /// <summary>
     /// bCache false: the asset is not kept in the cache (the tables are read once).
     /// </summary>
-    public static void LoadAsset(string path, bool bCache, AssetCallBack callback, params object[] args)
+    public static void LoadAsset(string path, bool bCache, AssetCallBack callback, VarStore store = null)
     {
-        Load(path, bCache, false, callback, args);
+        Load(path, bCache, false, callback, Params(store));
     }
 
     /// <summary>
     /// As LoadAsset; a bundle asset is read on the loader's own pace.
     /// </summary>
-    public static void LoadAssetAsync(string path, AssetCallBack callback, params object[] args)
+    public static void LoadAssetAsync(string path, AssetCallBack callback, VarStore store = null)
     {
-        Load(path, true, true, callback, args);
+        Load(path, true, true, callback, Params(store));
     }
 
     /// <summary>
@@ -82,6 +82,17 @@ public class ResourceManager
         }
         UnloadAsset(store[0] as UnityEngine.Object);
         store.Collect();
+    }
+
+    /// <summary>
+    /// Hands back the asset of a loader's argument list (the asset first).
+    /// </summary>
+    public static void UnloadAsset(object[] args)
+    {
+        if (args != null && args.Length > 0)
+        {
+            UnloadAsset(args[0] as UnityEngine.Object);
+        }
     }
 
     public static void UnloadAsset(UnityEngine.Object o)
@@ -198,6 +209,23 @@ public class ResourceManager
             }
         }
         callback(store);
+    }
+
+    /// <summary>
+    /// The values of the caller's store, handed back after the asset and the path.
+    /// </summary>
+    static object[] Params(VarStore store)
+    {
+        if (store == null)
+        {
+            return null;
+        }
+        object[] args = new object[store.GetParamsCount()];
+        for (int i = 0; i < args.Length; i++)
+        {
+            args[i] = store.GetParams(i);
+        }
+        return args;
     }
 
     static GameObject MakeModel(VarStore store, string modelName)

@@ -300,7 +300,7 @@ public class SkillButtonContainer : MainViewContainer
                     PetInfoVo one = vo[index];
                     if (one == null)
                         continue;
-                    if (one.fightState == PetFightType.Rest)
+                    if (one.fightState == PetInfoVo.FIGHT_STATE.REST)
                     {
                         long totleSec = GameDefine.GetTotleSeconds();
                         // A resting pet may fight again once lastRestTime + deadCD seconds have

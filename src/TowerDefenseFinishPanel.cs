@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using JaldeLio.Table;
-using JaldeLio;
 using System;
 using System.Linq;
 

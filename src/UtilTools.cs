@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using com.dorlemex.chosen.structs;
 using UnityEngine;
 
 /// <summary>
@@ -368,10 +369,10 @@ public class UtilTools
     }
 
     /// <summary>
-    /// A ground rectangle from its centre "x,z", its turn in degrees and its size "width,length":
-    /// x, y is the centre, width and height the size, turned by the angle around the centre.
+    /// A ground rectangle: its centre "x,z", its turn in degrees (from +z toward +x) and its size
+    /// "width,height"; missing or unreadable parts are 0.
     /// </summary>
-    public static Rect ParseRect(string strPos, float fRot, string strSize)
+    public static Rectangle2D ParseRect(string strPos, float fRot, string strSize)
     {
         string[] pos = Split(strPos, ',');
         string[] size = Split(strSize, ',');
@@ -379,13 +380,7 @@ public class UtilTools
         float z = pos.Length > 1 ? FloatParse(pos[pos.Length - 1], 0f) : 0f;
         float w = size.Length > 0 ? FloatParse(size[0], 0f) : 0f;
         float h = size.Length > 1 ? FloatParse(size[size.Length - 1], 0f) : 0f;
-        // A quarter turn swaps the sides; other turns keep the bounds of the turned rectangle.
-        float rad = fRot * Mathf.Deg2Rad;
-        float cos = Mathf.Abs(Mathf.Cos(rad));
-        float sin = Mathf.Abs(Mathf.Sin(rad));
-        float bw = w * cos + h * sin;
-        float bh = w * sin + h * cos;
-        return new Rect(x - bw * 0.5f, z - bh * 0.5f, bw, bh);
+        return new Rectangle2D(new Vector2(x, z), fRot * Mathf.Deg2Rad, w, h);
     }
 
     /// <summary>
@@ -482,23 +477,22 @@ public class UtilTools
 
     #region server messages
     /// <summary>
-    /// The value at index of a message, as its own type.
+    /// The value at index of a message as text, whatever its type (a format argument).
     /// </summary>
-    public static object GetVarList(VarList args, int index)
+    public static string GetVarList(VarList args, int index)
     {
         Var v = args.GetVar(index);
         switch ((Var.VType)v.Type)
         {
-            case Var.VType.VTYPE_BOOL: return v.GetBool();
-            case Var.VType.VTYPE_INT: return v.GetInt();
-            case Var.VType.VTYPE_INT64: return v.GetInt64();
-            case Var.VType.VTYPE_FLOAT: return v.GetFloat();
-            case Var.VType.VTYPE_DOUBLE: return v.GetDouble();
-            case Var.VType.VTYPE_STRING: return v.GetString();
+            case Var.VType.VTYPE_BOOL: return v.GetBool().ToString();
+            case Var.VType.VTYPE_INT: return v.GetInt().ToString();
+            case Var.VType.VTYPE_INT64: return v.GetInt64().ToString();
+            case Var.VType.VTYPE_FLOAT: return v.GetFloat().ToString(CultureInfo.InvariantCulture);
+            case Var.VType.VTYPE_DOUBLE: return v.GetDouble().ToString(CultureInfo.InvariantCulture);
             case Var.VType.VTYPE_WIDESTR: return v.GetWideStr();
-            case Var.VType.VTYPE_OBJECT: return v.GetObject();
+            case Var.VType.VTYPE_OBJECT: return v.GetObject().ToString();
         }
-        return null;
+        return v.GetString();
     }
 
     /// <summary>
@@ -515,6 +509,76 @@ public class UtilTools
     public static void PrintVarlist(string strTag, VarList args)
     {
         LogSystem.Log(strTag, " ", args != null ? args.ToString() : "null");
+    }
+    #endregion
+
+    #region awards
+    /// <summary>
+    /// The entries of an award: with bValue first its experience (type Exp) and its capitals
+    /// (type PropertyValue), both value awards; then its items, "id:count,id:count" (equipment:
+    /// "id:quality", one piece).
+    /// </summary>
+    public static List<AwardItem> AwardVoToList(AwardVo vo, bool bValue)
+    {
+        List<AwardItem> list = new List<AwardItem>();
+        if (vo == null)
+        {
+            return list;
+        }
+        if (bValue)
+        {
+            if (vo.Exp > 0)
+            {
+                list.Add(ValueAward(AwardItem.AwardType.Exp, "Exp", vo.Exp));
+            }
+            if (vo.CapitalValues != null)
+            {
+                foreach (KeyValuePair<string, int> pair in vo.CapitalValues)
+                {
+                    if (pair.Value > 0)
+                    {
+                        list.Add(ValueAward(AwardItem.AwardType.PropertyValue, pair.Key, pair.Value));
+                    }
+                }
+            }
+        }
+        string[] entries = Split(vo.ItemList, ',');
+        for (int i = 0; i < entries.Length; i++)
+        {
+            string[] pair = entries[i].Split(':');
+            if (pair.Length < 1 || pair[0].Length == 0)
+            {
+                continue;
+            }
+            int num = pair.Length > 1 ? IntParse(pair[1], 1) : 1;
+            AwardItem item = new AwardItem();
+            item.itemId = pair[0];
+            item.name = pair[0];
+            if (UtilsProp.GetTypeByItemId(pair[0]) == ItemInfo.Type.Equip)
+            {
+                item.type = AwardItem.AwardType.Equip;
+                item.quality = num;
+                item.num = 1;
+            }
+            else
+            {
+                item.type = AwardItem.AwardType.Item;
+                item.num = num;
+            }
+            list.Add(item);
+        }
+        return list;
+    }
+
+    static AwardItem ValueAward(AwardItem.AwardType type, string id, int num)
+    {
+        AwardItem item = new AwardItem();
+        item.type = type;
+        item.isValue = true;
+        item.itemId = id;
+        item.name = id;
+        item.num = num;
+        return item;
     }
     #endregion
 

@@ -573,7 +573,7 @@ public class WingPanel : IView
         {
             HideOtherTab();
         }
-        CustomSystem.RegistCustomCallback((ushort)S2CHeaderDefine.S2C_CLIENT_CUSTOM_ADD_PROMPT, OnWingMessageCallback);
+        CustomSystem.RegistCustomCallback((ushort)CustomHeader.CLIENT_CUSTOMMSG_WING_SYSTEM, OnWingMessageCallback);
 
         CRoleObject roleObj = ObjectManager.mRole;
         if (roleObj != null)
@@ -934,7 +934,7 @@ public class WingPanel : IView
         }
 
         PackageDataManager.Instance.RemovePackDataUpdataCallBack(OnPackDataUpdataCallBack);
-        CustomSystem.UnRegistCustomCallback((ushort)S2CHeaderDefine.S2C_CLIENT_CUSTOM_ADD_PROMPT, OnWingMessageCallback);
+        CustomSystem.UnRegistCustomCallback((ushort)CustomHeader.CLIENT_CUSTOMMSG_WING_SYSTEM, OnWingMessageCallback);
 
         CRoleObject roleObj = ObjectManager.mRole;
         if (roleObj != null)

@@ -90,9 +90,9 @@ public class GameDefine
     /// <summary>
     /// The server's time in seconds.
     /// </summary>
-    public static long GetUTCTime()
+    public static uint GetUTCTime()
     {
-        return LocalTicks() / 1000 + mlSecondOffset;
+        return (uint)(LocalTicks() / 1000 + mlSecondOffset);
     }
 
     /// <summary>
@@ -100,7 +100,7 @@ public class GameDefine
     /// </summary>
     public static long GetTotleSeconds()
     {
-        return GetUTCTime();
+        return LocalTicks() / 1000 + mlSecondOffset;
     }
 
     /// <summary>

@@ -75,6 +75,8 @@ namespace UnityEngine
 
         public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 
+        internal AnimationState Copy() { return (AnimationState)MemberwiseClone(); }
+
         internal bool IsPlaying(Animation owner)
         {
             if (!playing) return false;

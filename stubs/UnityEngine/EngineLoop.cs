@@ -292,7 +292,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!builtIn && !Serialized(f)) continue;
-                    object v = builtIn ? Remap(f.GetValue(from), map) : CopyValue(f.GetValue(from), map, 0);
+                    object v = builtIn ? CopyOwn(f.GetValue(from), map) : CopyValue(f.GetValue(from), map, 0);
                     if (v != skip) f.SetValue(to, v);
                 }
             }
@@ -307,6 +307,26 @@ namespace UnityEngine
         static object Remap(object v, Dictionary<Object, Object> map)
         {
             return v is Object o && map.TryGetValue(o, out Object m) ? m : v;
+        }
+
+        // A value of an engine component: its own collections and animation states are copied.
+        static object CopyOwn(object v, Dictionary<Object, Object> map)
+        {
+            if (v is Array a)
+            {
+                Array copy = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
+                for (int i = 0; i < a.Length; i++) copy.SetValue(CopyOwn(a.GetValue(i), map), i);
+                return copy;
+            }
+            if (v is IList list && v.GetType().IsGenericType)
+            {
+                var copy = (IList)Activator.CreateInstance(v.GetType());
+                foreach (object item in list) copy.Add(CopyOwn(item, map));
+                return copy;
+            }
+            if (v is IDictionary d) return Activator.CreateInstance(v.GetType(), d);
+            if (v is AnimationState s) return s.Copy();
+            return Remap(v, map);
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map, int depth)

@@ -6,6 +6,10 @@ namespace UnityEngine
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
 
+        public Vector3[] normals { get; set; } = new Vector3[0];
+
+        public Vector2[] uv { get; set; } = new Vector2[0];
+
         public int[] triangles { get; set; } = new int[0];
     }
 

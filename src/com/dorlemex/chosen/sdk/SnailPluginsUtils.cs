@@ -584,6 +584,11 @@ namespace com.dorlemex.chosen.sdk
             Report("U3DCustomEvent", type, channelId, account, gameId, resolution);
         }
 
+        public void U3DCustomEvent(DataCollectType type, string channelId, string account, string gameId, string resolution)
+        {
+            Report("U3DCustomEvent", type, channelId, account, gameId, resolution);
+        }
+
         public void DataCollectionInit()
         {
             Report("DataCollectionInit");

@@ -1,0 +1,11 @@
+
+/// <summary>
+/// 国家官职子消息 (CLIENT_CUSTOMMSG_NATION_OFFICIAL_MODULE)
+/// </summary>
+public enum ClientCommand
+{
+    CH_MINISTER_EDIT_NOTICE,
+    CH_MINISTER_EDIT_DEPLOY,
+    CH_MINISTER_EDIT_DELETE,
+    CH_MINISTER_EDIT_FRESH_NOTICE,
+}

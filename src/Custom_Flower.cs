@@ -1,0 +1,10 @@
+
+/// <summary>
+/// 送花子消息 (CLIENT_CUSTOMMSG_SEND_FLOWER)
+/// </summary>
+public enum Custom_Flower
+{
+    CUSTOMMSG_FLOWER_GET_CONFIG,
+    CUSTOMMSG_FLOWER_JUDGE_IS_COUNT_ENOUGH,
+    CUSTOMMSG_FLOWER_SEND_TO_OTHER,
+}

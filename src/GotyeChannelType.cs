@@ -1,0 +1,10 @@
+
+/// <summary>
+/// 语音频道类型
+/// </summary>
+public enum GotyeChannelType
+{
+    NONE,
+    NationWar,
+    Guild,
+}

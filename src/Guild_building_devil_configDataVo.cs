@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Guild_building_devil_configDataVo
+{
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Guild_pve_boss_awardDataVo
+{
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// 挂机中: the prompt shown while the role fights on its own (RightFunctionContainer shows it when
+/// hang-up starts and destroys it when it ends).
+/// </summary>
+public class HangUpPropmtPanel : IView
+{
+    public HangUpPropmtPanel() : base("HangUpPropmtPanel")
+    {
+        isSound = false;
+    }
+}

@@ -1,0 +1,10 @@
+
+/// <summary>
+/// 军功图标序号，与CharacterPanel.5传入的0、1、2相同
+/// </summary>
+public enum IconType
+{
+    yangwei,
+    yuanzhu,
+    liangguan,
+}

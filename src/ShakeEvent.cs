@@ -1,0 +1,5 @@
+
+/// <summary>
+/// Called when a camera shake ends (CameraShake.shakeCallBack).
+/// </summary>
+public delegate void ShakeEvent(CameraShake shake);

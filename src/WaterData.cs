@@ -1,0 +1,6 @@
+/// <summary>
+/// Settings a water tile is made from.
+/// </summary>
+public class WaterData
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Rune requests of the wing system message (CustomHeader.CLIENT_CUSTOMMSG_WING_SYSTEM); the server
+/// answers with the same number (WingS2CMessage).
+/// </summary>
+public enum WingC2SMessage
+{
+    WING_C2S_RUMING_FUWEN = 17,         //符文入命
+    WING_C2S_SAVE_RUMING_FUWEN = 18,    //保存入命
+}
