@@ -1,5 +1,68 @@
-using UnityEngine;
+using System.Collections.Generic;
 
+/// <summary>
+/// 时装提示界面；也给角色界面算时装和幻形的属性列表 (BasePackInfo)
+/// </summary>
 public class ClothTipPanel : IView
 {
+    public class ClothTipData
+    {
+        public FashionInfo info;
+        /// <summary>
+        /// 对比用的另一件时装，可为空
+        /// </summary>
+        public FashionInfo infoleft;
+        public int openType;
+    }
+
+    private ClothTipData mData;
+
+    public ClothTipPanel()
+        : base("ClothTipPanel")
+    {
+        isPop = true;
+    }
+
+    public override void OnShow(object args)
+    {
+        base.OnShow(args);
+        mData = args as ClothTipData;
+    }
+
+    /// <summary>
+    /// 时装属性包里大于0的属性
+    /// </summary>
+    public static List<object> GetFashionProp(string strPackage)
+    {
+        return PackInfos(PropManager.GetFashionPropPack(strPackage));
+    }
+
+    /// <summary>
+    /// 时装幻形属性包里大于0的属性
+    /// </summary>
+    public static List<object> GetFashionPhantomProp(string strPackage)
+    {
+        return PackInfos(PropManager.GetFashionPhantomPropPack(strPackage));
+    }
+
+    static List<object> PackInfos(PropPack pack)
+    {
+        List<object> list = new List<object>();
+        if (pack == null)
+        {
+            return list;
+        }
+        foreach (string key in pack.Keys)
+        {
+            float value = pack.GetPropValue(key);
+            if (value > 0f)
+            {
+                BasePackInfo info = new BasePackInfo();
+                info.ValueName = key;
+                info.ValueNum = value.ToString();
+                list.Add(info);
+            }
+        }
+        return list;
+    }
 }

@@ -196,7 +196,7 @@ public partial class StrengthenPanel : IView
                     CastExecutor castExe = m_panelTabExecutor as CastExecutor;
                     // A pending soul change (state Change) is guarded the same way through
                     // CallOnClickEquipmentBoxCast.
-                    if (castExe.changeSoulState == CastExecutor.ChangeSoulState.Change)
+                    if (castExe.changeSoulState == CastExecutor.ChangeSoulState.OnClickChangeSoul)
                     {
                         if (!GUIManager.HasView<SystemPrompt>())
                         {
@@ -390,7 +390,7 @@ public partial class StrengthenPanel : IView
             else if (m_panelTabExecutor.GetTabType == TABNAME.CAST && m_dicTabs.ContainsKey(m_Cast.transform))
             {
                 CastExecutor castExe = m_panelTabExecutor as CastExecutor;
-                if (castExe.changeSoulState == CastExecutor.ChangeSoulState.Change)
+                if (castExe.changeSoulState == CastExecutor.ChangeSoulState.OnClickChangeSoul)
                 {
                     if (!GUIManager.HasView<SystemPrompt>())
                     {
@@ -686,7 +686,7 @@ public partial class StrengthenPanel : IView
             else if (m_panelTabExecutor.GetTabType == TABNAME.CAST && m_dicTabs.ContainsKey(m_Cast.transform))
             {
                 CastExecutor castExe = m_panelTabExecutor as CastExecutor;
-                if (castExe.changeSoulState == CastExecutor.ChangeSoulState.Change)
+                if (castExe.changeSoulState == CastExecutor.ChangeSoulState.OnClickChangeSoul)
                 {
                     if (!GUIManager.HasView<SystemPrompt>())
                     {

@@ -41,5 +41,5 @@ namespace UnityEngine
         public float length { get; set; }
     }
 
-    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+    public enum AudioRolloffMode { Logarithmic = 0 }
 }

@@ -1,10 +1,5 @@
 // Stand-in for Unity's Font: a named font asset; no glyphs are rendered.
 namespace UnityEngine
 {
-    public sealed class Font : Object
-    {
-        public Font() { }
-
-        public Font(string name) { this.name = name; }
-    }
+    public sealed class Font : Object { }
 }

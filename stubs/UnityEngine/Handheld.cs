@@ -8,7 +8,7 @@ namespace UnityEngine
         public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return false; }
     }
 
-    public enum FullScreenMovieControlMode { Full = 0, CancelOnInput = 2, Hidden = 3 }
+    public enum FullScreenMovieControlMode { CancelOnInput = 2 }
 
     public sealed class TouchScreenKeyboard
     {

@@ -146,7 +146,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+    public enum TextureWrapMode { Clamp = 1 }
 
     public enum TextureFormat { RGB24 = 3, ARGB32 = 5 }
 }

@@ -97,16 +97,6 @@ namespace UnityEngine
             return Instantiate(original, parent, instantiateInWorldSpace, null, null);
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Instantiate(original, null, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate(original, parent, false, null, null);
-        }
-
         static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
         {
             if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");

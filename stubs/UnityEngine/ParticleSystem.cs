@@ -26,8 +26,6 @@ namespace UnityEngine
 
         public void Stop() { playing = false; }
 
-        public void Stop(bool withChildren) { playing = false; }
-
         public void Clear() { }
     }
 }

@@ -4,7 +4,6 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
 
@@ -26,7 +25,6 @@ namespace UnityEngine
     {
         public static Collider2D OverlapPoint(Vector2 point) { return null; }
 
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask) { return null; }
     }
 
     public class Collider2D : Behaviour { }
@@ -36,8 +34,6 @@ namespace UnityEngine
         Vector2[][] paths = { new Vector2[0] };
 
         public int pathCount { get { return paths.Length; } set { System.Array.Resize(ref paths, value); } }
-
-        public Vector2[] points { get { return paths[0]; } set { paths[0] = value; } }
 
         public Vector2[] GetPath(int index) { return paths[index]; }
 

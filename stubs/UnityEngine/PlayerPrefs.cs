@@ -75,8 +75,6 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue) { return Prefs().TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
 
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-
         public static float GetFloat(string key, float defaultValue) { return Prefs().TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 
         public static string GetString(string key) { return GetString(key, ""); }

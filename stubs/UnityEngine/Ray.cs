@@ -18,13 +18,6 @@ namespace UnityEngine
         Vector3 n;
         float dist;
 
-        public Plane(Vector3 inNormal, Vector3 inPoint) { n = inNormal.normalized; dist = -Vector3.Dot(n, inPoint); }
-
-        public Plane(Vector3 inNormal, float d) { n = inNormal.normalized; dist = d; }
-
-        public Vector3 normal { get { return n; } set { n = value; } }
-        public float distance { get { return dist; } set { dist = value; } }
-
         public bool Raycast(Ray ray, out float enter)
         {
             float a = Vector3.Dot(ray.direction, n), b = -Vector3.Dot(ray.origin, n) - dist;

@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public static string deviceModel { get { return RuntimeInformation.OSArchitecture + " " + RuntimeInformation.OSDescription; } }
 
-        public static string deviceName { get { return Environment.MachineName; } }
-
         public static string deviceUniqueIdentifier { get { return Environment.MachineName + "-" + Environment.UserName; } }
 
         public static int graphicsMemorySize { get { return 0; } }
