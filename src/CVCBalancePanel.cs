@@ -2,4 +2,9 @@ using UnityEngine;
 
 public class CVCBalancePanel : IView
 {
+    public CVCBalancePanel()
+        : base("CVCBalancePanel")
+    {
+        isPop = true;
+    }
 }

@@ -2,4 +2,9 @@ using UnityEngine;
 
 public class CrossBossPromptPanel : IView
 {
+    public CrossBossPromptPanel()
+        : base("CrossBossPromptPanel")
+    {
+        isPop = true;
+    }
 }

@@ -2,4 +2,9 @@ using UnityEngine;
 
 public class CrossGuildFightPanel : IView
 {
+    public CrossGuildFightPanel()
+        : base("CrossGuildFightPanel")
+    {
+        isPop = true;
+    }
 }

@@ -87,7 +87,7 @@ public class DailyActivityAwardPanel : IView
 		{
 			PackItemInfo packItem = new PackItemInfo();
 			
-			packItem = UIMan.Instance.Get<ShowTip>().GetItemInfo(awards[i],1);
+			packItem = ModuleManager.Instance.Get<ShowTip>().GetItemInfo(awards[i],1);
 			
 			// Entries with no icon are dropped and never reach the grid.
 			if(!string.IsNullOrEmpty(packItem.iconPath))

@@ -85,7 +85,7 @@ public class DailyAwardResPanel : IView
 			int copperCount = UtilTools.IntParse(data.strCopper, -1);
 			if (copperCount !=-1)
 			{
-				info = UIMan.Instance.Get<ShowTip>().GetItemInfo(strCooper, copperCount);
+				info = ModuleManager.Instance.Get<ShowTip>().GetItemInfo(strCooper, copperCount);
 			}
 			if (!string.IsNullOrEmpty(info.iconPath))
 			{
@@ -99,7 +99,7 @@ public class DailyAwardResPanel : IView
 			int silverCount = UtilTools.IntParse(data.strSilver, -1);
 			if (silverCount !=-1)
 			{
-			    info = UIMan.Instance.Get<ShowTip>().GetItemInfo(strSilver, silverCount);
+			    info = ModuleManager.Instance.Get<ShowTip>().GetItemInfo(strSilver, silverCount);
 			}
 			if (!string.IsNullOrEmpty(info.iconPath))
 			{
@@ -118,11 +118,11 @@ public class DailyAwardResPanel : IView
 			{
 				if (box > exhibition.Length-1)
 			    {
-				    info = UIMan.Instance.Get<ShowTip>().GetItemInfo(strExp, UtilTools.IntParse(exhibition[exhibition.Length-1],0));
+				    info = ModuleManager.Instance.Get<ShowTip>().GetItemInfo(strExp, UtilTools.IntParse(exhibition[exhibition.Length-1],0));
 			    }
 			    else 
 			    {
-				    info = UIMan.Instance.Get<ShowTip>().GetItemInfo(strExp, UtilTools.IntParse(exhibition[box],0));
+				    info = ModuleManager.Instance.Get<ShowTip>().GetItemInfo(strExp, UtilTools.IntParse(exhibition[box],0));
 			    }
 			}
 			
@@ -153,7 +153,7 @@ public class DailyAwardResPanel : IView
 			int v = UtilTools.IntParse(awards[i*2+1], -1);
 			if ( v != -1 )
 			{ 
-			 	packItem = UIMan.Instance.Get<ShowTip>().GetItemInfo(k,v);
+			 	packItem = ModuleManager.Instance.Get<ShowTip>().GetItemInfo(k,v);
 			}
 			if(!string.IsNullOrEmpty(packItem.iconPath))
 			{

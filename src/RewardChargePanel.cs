@@ -2,4 +2,9 @@ using UnityEngine;
 
 public class RewardChargePanel : IView
 {
+    public RewardChargePanel()
+        : base("RewardChargePanel")
+    {
+        isPop = true;
+    }
 }

@@ -2,4 +2,9 @@ using UnityEngine;
 
 public class ScanQRGetAwardPanel : IView
 {
+    public ScanQRGetAwardPanel()
+        : base("ScanQRGetAwardPanel")
+    {
+        isPop = true;
+    }
 }

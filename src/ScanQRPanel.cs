@@ -2,4 +2,9 @@ using UnityEngine;
 
 public class ScanQRPanel : IView
 {
+    public ScanQRPanel()
+        : base("ScanQRPanel")
+    {
+        isPop = true;
+    }
 }

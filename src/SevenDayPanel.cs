@@ -2,4 +2,9 @@ using UnityEngine;
 
 public class SevenDayPanel : IView
 {
+    public SevenDayPanel()
+        : base("SevenDayPanel")
+    {
+        isPop = true;
+    }
 }
