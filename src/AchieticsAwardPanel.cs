@@ -28,8 +28,10 @@ public class AchieticsAwardPanel : IView
     }
 
     //文件更新完成回调
-    public override void OnConfigLoaded(string strFileName, TextAsset text)
+    public override void OnConfigLoaded(VarStore store)
     {
+        TextAsset text = store[1] as TextAsset;
+        store.Collect();
         if (text != null)
         {
             // A null asset leaves the reward list empty, so OnShow then adds no rows.

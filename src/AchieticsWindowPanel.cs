@@ -31,7 +31,7 @@ public class AchieticsWindowPanel : IView
         base.OnCreate(arge);
         // Registered on create and unregistered on destroy, so messages arrive even while the view
         // is hidden.
-        CustomSystem.RegistCustomCallback(CustomHeader.CLIENT_CUSTOMMSG_ARENA_MSG, OnAthleticsRecive);
+        CustomSystem.RegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_ARENA_MSG, OnAthleticsRecive);
     }
 
     public override void OnShow()
@@ -121,7 +121,7 @@ public class AchieticsWindowPanel : IView
 
     public override void OnDestroy()
     {
-        CustomSystem.UnRegistCustomCallback(CustomHeader.CLIENT_CUSTOMMSG_ARENA_MSG, OnAthleticsRecive);
+        CustomSystem.UnRegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_ARENA_MSG, OnAthleticsRecive);
 
         mquit = null;
         mtime = null;

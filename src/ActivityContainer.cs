@@ -260,7 +260,7 @@ public class ActivityContainer : GuildContainer
 			// A row that is not open or unknown shows its level requirement, is greyed out and
 			// cannot be pressed, and its PVE extras are hidden again.
 			GuildActivityData.ActivityState activityState = activityunit.GetActivityState(activityunit.openLevel);
-			if(activityState == GuildActivityData.ActivityState.NotOpen || activityState == GuildActivityData.ActivityState.UnKnow)
+			if(activityState == GuildActivityData.ActivityState.NonOpen || activityState == GuildActivityData.ActivityState.UnKnow)
 			{
 				if(ScriptLabel)
 				{
@@ -350,7 +350,7 @@ public class ActivityContainer : GuildContainer
 				case GuildActivityData.GuildActivityMode.GVG:
 					GuildActivityData.GuildActivityUnit Listunit = GuildDataManager.activityData.GetActivityUnit(GuildActivityData.GuildActivityMode.GVG);
 					GuildActivityData.ActivityState Liststate = Listunit.GetActivityState(Listunit.openLevel);
-					if(Liststate == GuildActivityData.ActivityState.NotOpen || Liststate == GuildActivityData.ActivityState.UnKnow)
+					if(Liststate == GuildActivityData.ActivityState.NonOpen || Liststate == GuildActivityData.ActivityState.UnKnow)
 					{
 						SystemText.ShowNoneSystemText(TextManager.GetUIString("UI460013"));
 						return;

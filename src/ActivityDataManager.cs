@@ -186,7 +186,7 @@ public class ActivityDataManager {
         if (vo != null) {
             if (vo.subItem != 0) {
                 if (vo.id == 2) { //遗迹战场
-                        if (FunctionUnLockDataManager.CheckOpenFunction(FunctionType.BaoZangMiJing, false)) {
+                        if (FunctionUnLockDataManager.CheckOpenFunction(FunctionType.BaoZangMiJing)) {
                             if (!GUIManager.HasView<ActivitySubPanel>()) {
                                 GUIManager.ShowView<ActivitySubPanel>(vo.subItem);
                             }
@@ -216,7 +216,7 @@ public class ActivityDataManager {
             }
         } else if (vo.id == 4) {
 
-            if (FunctionUnLockDataManager.CheckOpenFunction(FunctionType.RexueZhanChang, false)) {
+            if (FunctionUnLockDataManager.CheckOpenFunction(FunctionType.RexueZhanChang)) {
                 // An existing prompt is destroyed before showing a new one, so it is rebuilt with
                 // the current counts rather than keeping old arguments.
                 if (GUIManager.HasView<ActivityPrompt>()) {

@@ -7,6 +7,12 @@ using TinyBinaryXml;
 /// </summary>
 public class AnswerManager
 {
+	// The quiz's kind (the reply's function type): 1 the title quiz with its buff; 0 the plain one.
+	public enum AnswerFunction_Type
+	{
+		CHENGHAO = 1,
+	}
+
 	private Dictionary<int, AnswerVo> m_answers = new Dictionary<int, AnswerVo>();
 
 	private Dictionary<string, string> m_answerString = new Dictionary<string, string>();

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Runtime.InteropServices;
-using AnyInitSdkHandler = SnailPluginsUtils.AnyInitSdkHandler;
+using AnyInitSdkHandler = com.dorlemex.chosen.sdk.SnailPluginsUtils.AnyInitSdkHandler;
 
 /// <summary>
 /// Bridges the game to the channel SDK. Each request stores its result handler in a field before

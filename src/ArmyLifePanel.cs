@@ -1377,6 +1377,13 @@ internal class ArmyLifePanel : IView
         kuaFuKill = 11,
         guozhan = 12,
     }
+    // The three tiles of a rank's picture: the texture names end in 1, 2 and 3 (as in the grid above).
+    internal enum UiPositionState
+    {
+        left = 1,
+        middle = 2,
+        right = 3,
+    }
     /// <summary>
     /// AllMax means a rank below the player, Now means the player's rank, and Gray means a rank not
     /// yet reached. The values are fixed by the constructor's comparison.

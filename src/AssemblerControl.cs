@@ -304,7 +304,7 @@ using Object = UnityEngine.Object;
 				return false;
 			// A player is assembled from parts only when no change skin is active. A change-skin
 			// player uses a single whole model instead.
-			if(type==(int)OBJECT_TYPE.OT_FOLLOW_ROLE)// 玩家
+			if(type==(int)CGameObject.OBJECT_TYPES_ENUM.TYPE_PLAYER)// 玩家
 			{
 				string res=string.Empty;
 				int usechangeskin=0;
@@ -320,7 +320,7 @@ using Object = UnityEngine.Object;
 				// that value.
 				return string.IsNullOrEmpty(res)&&usechangeskin==0;
 			}
-			else if(type==(int)OBJECT_TYPE.OT_NPC)// NPC
+			else if(type==(int)CGameObject.OBJECT_TYPES_ENUM.TYPE_NPC)// NPC
 			{
 				string res=string.Empty;
 				SceneObj.QueryPropString("Resource",ref res);
@@ -329,7 +329,7 @@ using Object = UnityEngine.Object;
 					return false;
 				}
 				string script=string.Empty;
-				if(type==(int)OBJECT_TYPE.OT_NPC)
+				if(type==(int)CGameObject.OBJECT_TYPES_ENUM.TYPE_NPC)
 				{
 					int usechangeskin=0;
 					SceneObj.QueryPropInt("ChangeSkin",ref usechangeskin);
@@ -394,7 +394,7 @@ using Object = UnityEngine.Object;
 						}
 					}
 				}
-				else if(type==(int)OBJECT_TYPE.OT_NPC)
+				else if(type==(int)CGameObject.OBJECT_TYPES_ENUM.TYPE_NPC)
 				{
                     CNpcObject NpcObj = DataObj as CNpcObject;
                     if (NpcObj != null && NpcObj.mNpcInfo != null)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Games.Arena;
 using SysUtils;
 using System.Collections.Generic;
 
@@ -157,7 +156,7 @@ public class AthieticsRankPanel : IView
     {
         if (ObjectManager.mRole != null && !pages.ContainsKey(page))
         {
-            if (RankManager.QueryRankProp(Games.Arena.ERankType.ERT_ARENA, recordName, page, PAGE_COUNT, OnRankReceive))
+            if (RankManager.QueryRankProp((int)RankType.AthleticRank, recordName, page, PAGE_COUNT, OnRankReceive))
             {
                 pages[page] = true;
             }
@@ -229,7 +228,7 @@ public class AthieticsRankPanel : IView
         mgrid.ClearCustomGrid();
         // Removes the callback registered by the rank queries so a reply that arrives after the
         // panel closes is not delivered here.
-        RankManager.RemoveAtCallBack(Games.Arena.ERankType.ERT_ARENA, curRecordName);
+        RankManager.RemoveAtCallBack((int)RankType.AthleticRank, curRecordName);
     }
 
     public override void OnClick(GameObject sender, object param)

@@ -178,7 +178,7 @@ public class AthleticsPanel : IView
         buttonPairRoles = new Dictionary<GameObject, AthleticsRole>();
         // The handler is registered before the two requests are sent so neither reply is missed;
         // OnHide unregisters it.
-        CustomSystem.RegistCustomCallback((int)CustomHeader.S2C_CUSTOM_ARENA, OnAthleticsRecive);
+        CustomSystem.RegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_ARENA_MSG, OnAthleticsRecive);
         GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_ARENA_MSG, (int)SERVER_SUB_AREAN.ARENA_SUB_MSG_SELF_INFO);
         GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_ARENA_MSG, (int)SERVER_SUB_AREAN.ARENA_SUB_MSG_GET_CANDIDATE);
     }
@@ -199,7 +199,7 @@ public class AthleticsPanel : IView
             bottomPairRoles.Clear();
             bottomPairRoles = null;
         }
-        CustomSystem.UnRegistCustomCallback((int)CustomHeader.S2C_CUSTOM_ARENA, OnAthleticsRecive);
+        CustomSystem.UnRegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_ARENA_MSG, OnAthleticsRecive);
         GUIBackManager.ShowBack();
         Instance.Get<LightShaderConst>().SetLightConst(-1);
     }

@@ -1806,14 +1806,14 @@ public class CGameObject
             mDestPos.y = posDestY;
             mDestPos.z = posDestZ;
 
-            if (moveMode == (int)FacedeDefine.MOTION_MODE_ENUM.MMODE_FLY)
+            if (moveMode == (int)MOTION_MODE_ENUM.MMODE_FLY)
             {
                 if (mDynamicUnit != null)
                 {
                     mDynamicUnit.EaseMove(mDestPos, 0.15f, 3);
                 }
             } 
-            else if( moveMode == (int)FacedeDefine.MOTION_MODE_ENUM.MMODE_MOTION)
+            else if( moveMode == (int)MOTION_MODE_ENUM.MMODE_MOTION)
             {
                 if (mDynamicUnit != null)
                 {
@@ -2238,7 +2238,7 @@ public class CGameObject
 		PlayerHeadControl.HurtType fDamageType = PlayerHeadControl.HurtType.Other;
 		if (this is CRoleObject)
 		{
-			fDamageType = PlayerHeadControl.HurtType.Hero;
+			fDamageType = PlayerHeadControl.HurtType.Self;
 		}
 
 		if( mPlayerHead != null )
@@ -2398,7 +2398,7 @@ public class CGameObject
 		}
 		int nFight = 0;
 		masterObj.mDataObject.QueryPropInt(PropWriteConst.FightState, ref nFight);
-		if (nFight == (int)FightState.InFighting)
+		if (nFight == 1) // 1: in combat (the FightState property)
 		{
 			RemoveIdleTimer();
 			return;

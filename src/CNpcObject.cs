@@ -810,7 +810,7 @@ public class CNpcObject : CGameObject
             return;
         }
 
-        if (AssemblerControl.IsAssmbler(miType, mDataObject) ||
+        if (AssemblerControl.IsAssmbler((int)miType, mDataObject) ||
             mNpcInfo.iNpcType == (int)CNpcObject.NpcType.SceneNPC ||
             mNpcInfo.iNpcType == (int)CNpcObject.NpcType.PetSceneNPC ||
             mNpcInfo.iNpcType >= 200 ||

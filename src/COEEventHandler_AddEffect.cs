@@ -39,7 +39,8 @@ public class COEEventHandler_AddEffect : IObjEventHandler
         GameObject go = CacheObjects.Instantiate(Resources.Load<GameObject>("Prefabs/Effect/" + UtilTools.SplictDirPath(effectPath)), new Vector3(x, 0, z), Quaternion.identity) as GameObject;
         if (null != go)
         {
-            EffectControl.DestroyEffect(go, time);
+            DestroyForTime destroy = go.AddComponent<DestroyForTime>();
+            destroy.time = time;
         }  
 	}
 };

@@ -1457,7 +1457,7 @@ public class CRoleObject : CGameObject
 		string strEffect = GameConfigManager.GetConfigDataById("LevelUpEff");
 		if (mPlayEffect != null)
 		{
-			mPlayEffect.PlayEffect(strEffect, this);
+			mPlayEffect.PlayEffect(strEffect, this, null, true);
 		}
 	}
 	
@@ -1521,7 +1521,7 @@ public class CRoleObject : CGameObject
 				panel.BreakChangeCar(flag);
 		}
 
-		if (MRolePreEffect.RoleBaseEffectContorl.RoleInstance.SHOWSTATE != RolePreEffectHelper.HideMeState.None)
+		if (MRolePreEffect.RoleBaseEffectContorl.RoleInstance.SHOWSTATE != MRolePreEffect.RoleBaseEffectContorl.RoleSkillEffectState.Hide)
 		{
 			MRolePreEffect.RoleBaseEffectContorl.RoleInstance.SetPosByRoleMove();
 		}
@@ -1944,7 +1944,7 @@ public class CRoleObject : CGameObject
 		else if(mChangeSkin != 0)
 		{
 			DeleteObjModel ();
-			Instance.Get<PlayEffectContorl>().PlayEffect("bianshen", this);
+			Instance.Get<PlayEffectContorl>().PlayEffect("bianshen", this, null, true);
 
 			if (mDynamicUnit != null && mDataObject != null)
 			{

@@ -1,10 +1,11 @@
-using UnityEngine;
-
+/// <summary>
+/// The score board of the CVC war scene, shown on entering it beside the fight view.
+/// </summary>
 public class CVCBalancePanel : IView
 {
     public CVCBalancePanel()
         : base("CVCBalancePanel")
     {
-        isPop = true;
+        isDefault = true;
     }
 }

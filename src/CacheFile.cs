@@ -1,8 +1,8 @@
-
 /// <summary>
-/// 容器视图号：主背包为10 (DataViewRecordNameDefine.PackDataViewId)
+/// Bag view ids that PackageDataManager's change callbacks carry: the main bag (item box, 17)
+/// holds the consume items and materials that activations count.
 /// </summary>
 public enum CacheFile
 {
-    Barrack = 10,
+    Barrack = 17,
 }

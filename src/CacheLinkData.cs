@@ -4,7 +4,7 @@ using SysUtils;
 public class LinkData
 {
     
-    public LinkState state = LinkState.None;
+    public LinkState state = LinkState.NULL;
 
     public CGameObject target = null;
 

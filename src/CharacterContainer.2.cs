@@ -1091,7 +1091,7 @@ public partial class CharacterContainer : MainViewContainer
 		}
 		int num = (int)args[1];
 		NationData.ENationOfficialState eNationOfficialState = (NationData.ENationOfficialState)varList.GetInt(num++);
-		if (eNationOfficialState >= NationData.ENationOfficialState.Candidate && eNationOfficialState < NationData.ENationOfficialState.Level_16)
+		if (eNationOfficialState >= NationData.ENationOfficialState.NATION_OFFICIAL_nominate && eNationOfficialState < NationData.ENationOfficialState.NATION_OFFICIAL_end_vote)
 		{
 			SetActivityBtnStatus(FunBtnDefine.GuoWangXuanJu, true);
 			if (bPop)

@@ -61,7 +61,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         m_DicFashionWnd.Add(eFashionWndType.Fashion, obj);
 
         obj = this.GetChild("SubUI/Cloth/dic");
-        m_DicFashionWnd.Add(eFashionWndType.DictionGray, obj);
+        m_DicFashionWnd.Add(eFashionWndType.Appearance, obj);
 
         m_helpBtn = this.GetChild("SubUI/Cloth/bag/left/help");
         m_ClothDicBtn = this.GetChild("SubUI/Cloth/bag/left/dic");
@@ -104,10 +104,10 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         m_ClothCbtn = this.GetChild("SubUI/Cloth/cloth");
         m_ObjAppearanceChanged = this.GetChild("SubUI/Cloth/picChanged");
         obj = this.GetChild("SubUI/Cloth/dic/weapon");
-        m_DicFashionWnd.Add(eFashionWndType.DictionWeapon, obj);
+        m_DicFashionWnd.Add(eFashionWndType.Appearance_Weapon, obj);
 
         obj = this.GetChild("SubUI/Cloth/dic/cloth");
-        m_DicFashionWnd.Add(eFashionWndType.DictionCloth, obj);
+        m_DicFashionWnd.Add(eFashionWndType.Appearance_Cloth, obj);
 
         closeDic = this.GetChild("SubUI/Cloth/dic/close");
         m_dicEquipW = this.GetChild("SubUI/Cloth/dic/weaponL");
@@ -139,7 +139,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         m_TabPhantomWeapon = this.GetChild<UIButton>("SubUI/Cloth/phantom/right/btnWeapon");
         m_TabPhantomCloth = this.GetChild<UIButton>("SubUI/Cloth/phantom/right/btnCloth");
         obj = this.GetChild("SubUI/Cloth/phantom");
-        m_DicFashionWnd.Add(eFashionWndType.Combine, obj);
+        m_DicFashionWnd.Add(eFashionWndType.Phantom, obj);
 
         m_BtnCloseCombine = this.GetChild("SubUI/Cloth/phantom/left/btnReturn");
 
@@ -149,9 +149,9 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         m_GridPhantomProp.StartCustom();
 
         obj = this.GetChild("SubUI/Cloth/phantom/right/weapon");
-        m_DicFashionWnd.Add(eFashionWndType.CombineWeapon, obj);
+        m_DicFashionWnd.Add(eFashionWndType.Phantom_Weapon, obj);
         obj = this.GetChild("SubUI/Cloth/phantom/right/cloth");
-        m_DicFashionWnd.Add(eFashionWndType.CombineCloth, obj);
+        m_DicFashionWnd.Add(eFashionWndType.Phantom_Cloth, obj);
 
         m_ObjEffectChooseWnd = this.GetChild("SubUI/Cloth/phantom/right/effectChoose");
         m_PhantamChooseSelect = GetChild("SubUI/Cloth/phantom/right/effectChoose/select");
@@ -178,7 +178,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         m_GridPhantomChoose.StartCustom();
 
         obj = this.GetChild("SubUI/Cloth/phantom/right/unLockEffect");
-        m_DicFashionWnd.Add(eFashionWndType.CombineUnlock, obj);
+        m_DicFashionWnd.Add(eFashionWndType.Phantom_Effect_Unlock, obj);
         m_GridPhantomUnlock = this.GetChild<UIGrid>("SubUI/Cloth/phantom/right/unLockEffect/listView/Grid");
         m_GridPhantomUnlock.BindCustomCallBack(OnGridPhantomUnlockChanged);
         m_GridPhantomUnlock.SelectItem = OnClickGridPhantomUnlockItem;
@@ -189,7 +189,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         m_PhantomUnlockItemSelect = this.GetChild("SubUI/Cloth/phantom/right/unLockEffect/select");
 
         obj = this.GetChild("SubUI/Cloth/phantom/right/rechargeBag");
-        m_DicFashionWnd.Add(eFashionWndType.CombineRecharge, obj);
+        m_DicFashionWnd.Add(eFashionWndType.Phantom_Recharge_Bag, obj);
         m_BtnRechargeConfirm = this.GetChild("SubUI/Cloth/phantom/right/rechargeBag/btnConfirm");
         m_LblAddPhantomTime = this.GetChild<UILabel>("SubUI/Cloth/phantom/right/rechargeBag/lblAddTime");
         // The label starts with the text for an added time of 0 until a recharge item is chosen.

@@ -304,7 +304,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         {
             ZenvaLor.Interface.IGameSceneObj roleObj = ObjectManager.mRole.mDataObject;
             string strMode = ObjectManager.mRole.mstrModel;
-            GetModelRes(roleObj, strMode, ref strWeapon, ref strWing, ref strCloth);
+            GetModelRes(roleObj, strMode, out strWeapon, out strWing, out strCloth);
 
             //*1. 设置父类，大小等状态
             Transform parent = param.parent;

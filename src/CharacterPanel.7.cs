@@ -517,7 +517,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
                     {
                         spRed.gameObject.SetActive(false);
                         int equipIndex = UtilsProp.GetEquipPosition(itemInfo.strEquipType);
-                        if (equipIndex != (int)EquipType.NONE)
+                        if (equipIndex != (int)EQUIPINDEXDEFINE.NONE)
                         {
                             PackItemInfo rEquipInfo = Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(equipIndex);
                             if (rEquipInfo != null)
@@ -604,7 +604,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
             int cost = mUnlockCost * times;
             string text = TextManager.GetString("UI00012", new object[2] { cost.ToString(), times.ToString() });
             PromptType data = PoolManager.PopObject<PromptType>(PoolObjHandleType.PromptType);
-            data.layer = (int)GUIManager.Layer.EFFECT;
+            data.layer = GUILayerManager.LAYER_EFFECT_SHOW;
             data.style = PromptType.Style.CANCEL;
             data.title = string.Empty;
 

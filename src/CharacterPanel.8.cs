@@ -880,7 +880,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 		data.top = false;
 		data.title = TextManager.GetString("rank_title");
 		data.content = TextManager.GetString(UtilTools.StringBuilder("rank_server_callback_", flag));
-		data.style = flag == 1 ? PromptType.Style.RANK_UP : PromptType.Style.RANK_FAILED;
+		data.style = flag == 1 ? PromptType.Style.SUCCESS : PromptType.Style.FAILED;
 		prompt.AddText(data);
 	}
 

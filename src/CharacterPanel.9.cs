@@ -104,13 +104,13 @@ public partial class CharacterPanel : IView, IDataView, IRecord
             switch (idx)
             {
                 case (int)IconType.yangwei:
-                    SetTipsInfo(ref info, ref lb, (int)TaskType.yangwei, lv, info.LiftInfo.yangWeiPropName, info._ywLastTaskLv, info._ywNowLv, info._ywLastAddProp, info._ywNowAddProp);
+                    SetTipsInfo(ref info, ref lb, (int)IconType.yangwei, lv, info.LiftInfo.yangWeiPropName, info._ywLastTaskLv, info._ywNowLv, info._ywLastAddProp, info._ywNowAddProp);
                     break;
                 case (int)IconType.yuanzhu:
-                    SetTipsInfo(ref info, ref lb, (int)TaskType.yuanzhu, lv, info.LiftInfo.yuanZhuPropName, info._yzLastTaskLv, info._yzNowLv, info._yzLastAddProp, info._yzNowAddProp);
+                    SetTipsInfo(ref info, ref lb, (int)IconType.yuanzhu, lv, info.LiftInfo.yuanZhuPropName, info._yzLastTaskLv, info._yzNowLv, info._yzLastAddProp, info._yzNowAddProp);
                     break;
                 case (int)IconType.liangguan:
-                    SetTipsInfo(ref info, ref lb, (int)TaskType.liangguan, lv, info.LiftInfo.liangGuanPropName, info._lgLastTaskLv, info._lgNowLv, info._lgLastAddProp, info._lgNowAddProp);
+                    SetTipsInfo(ref info, ref lb, (int)IconType.liangguan, lv, info.LiftInfo.liangGuanPropName, info._lgLastTaskLv, info._lgNowLv, info._lgLastAddProp, info._lgNowAddProp);
                     break;
                 default:
                     break;
@@ -132,7 +132,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
             addProp = UtilTools.StringBuilder(TextManager.GetUIString(name), TextManager.GetUIString("UI210026"), LastAddProp);
             lb.text = UILabel.ForceBR(UtilTools.StringBuilder(taskNoText, "\n", addProp));
         }
-        else if ((int)info._ShowType == (int)ArmyLifePanel.ShowType.Next)
+        else if ((int)info._ShowType == (int)ArmyLifePanel.ShowType.AllMax)
         {
             taskNoText = UtilTools.StringBuilder(typeName, string.Format(TextManager.GetUIString("UI600026"), nowTaskLv));
             addProp = UtilTools.StringBuilder(TextManager.GetUIString(name), TextManager.GetUIString("UI210026"), nowAddProp);
@@ -266,8 +266,8 @@ public partial class CharacterPanel : IView, IDataView, IRecord
                 string strWeaponFashionId = string.Empty;
                 string strClothFashionId = string.Empty;
                 GetEquipedFashionId(ref strWeaponFashionId, ref strClothFashionId);
-                GameParamConfig.FashionEquipData weaponData = CharacterDataManager.GetAppearanceDataById(strWeaponFashionId);
-                GameParamConfig.FashionEquipData clothData = CharacterDataManager.GetAppearanceDataById(strClothFashionId);
+                CharacterappearanceDataVo weaponData = CharacterDataManager.GetAppearanceDataById(strWeaponFashionId);
+                CharacterappearanceDataVo clothData = CharacterDataManager.GetAppearanceDataById(strClothFashionId);
                 setLeftEquip(m_ClothWbtn.transform, CopyAppearanceData(weaponData), false);
                 setLeftEquip(m_ClothCbtn.transform, CopyAppearanceData(clothData), false);
             }

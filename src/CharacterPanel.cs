@@ -12,6 +12,7 @@ using ZenvaLor.Interface;
 public partial class CharacterPanel : IView,IDataView, IRecord
 {
     public const string m_panelKey = "CharacterPanel";
+    public const string NameFlag = m_panelKey;
     public PackageItemData mCurrentPackageData;
     public IGameSceneObj mPlayer;
     /// <summary>
@@ -501,9 +502,9 @@ public partial class CharacterPanel : IView,IDataView, IRecord
         ClickMainTag((CharacterTagType)iPageIndex);
         // Every custom callback registered here has an UnRegistCustomCallback in OnHide with the
         // same header and handler.
-        CustomSystem.RegistCustomCallback((int)CustomHeader.CLIENT_CUSTOMMSG_PACKAGEQUERYRESULT, OnPackCallback);
+        CustomSystem.RegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_CONTAINER, OnPackCallback);
 
-        CustomSystem.RegistCustomCallback((int)CustomHeader.CLIENT_CUSTOMMSG_MILITARY_RANK_INFO, OnRankCallBack);
+        CustomSystem.RegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_PUBLIC_OFFICE, OnRankCallBack);
         // rankIndex points one step past the role's own rank, so it ranges from 1 to rankMaxCount
         // + 1.
         rankIndex = selfRankIndex + 1;
@@ -516,7 +517,7 @@ public partial class CharacterPanel : IView,IDataView, IRecord
 
         // The result callback is registered before the request is sent, so the reply cannot arrive
         // with no handler. The same order is used for the level-lock request below.
-        CustomSystem.RegistCustomCallback((int)CustomHeader.CLIENT_CUSTOMMSG_APPEARANCE_CHANGE_INFO_RESULT, OnEnterFashinonTab);
+        CustomSystem.RegistCustomCallback(CallbackDefine.SERVER_COSTOMMSG_FACADE, OnEnterFashinonTab);
         GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_FACADE, new object[] { (int)CS_FACADE.CS_FACADE_APPEARANCE_CHANGE_INFO_REQ });
 		// 幻化状态查询
 		RequestPhantomStatus();
@@ -559,15 +560,15 @@ public partial class CharacterPanel : IView,IDataView, IRecord
 
         // The Authority tab sprite is shown only when the JunjieYindao function is unlocked, and
         // only if that sub-page exists.
-        if (mSubUI[(int)CharacterTagType.Authority] != null)
+        if (mSubUI[(int)CharacterTagType.Rank] != null)
         {
             if (FunctionUnLockDataManager.CheckOpenFunction(FunctionType.JunjieYindao))
             {
-                mMainTagSprites[(int)CharacterTagType.Authority].gameObject.SetActive(true);
+                mMainTagSprites[(int)CharacterTagType.Rank].gameObject.SetActive(true);
             }
             else
             {
-                mMainTagSprites[(int)CharacterTagType.Authority].gameObject.SetActive(false);
+                mMainTagSprites[(int)CharacterTagType.Rank].gameObject.SetActive(false);
             }
         }
 
@@ -623,7 +624,7 @@ public partial class CharacterPanel : IView,IDataView, IRecord
     /// int. For example, 1000 - 400 gives 600.
     /// </summary>
     private int CalculateCountDown() {
-        long time = M_time - GameDefine.GameDefine.GetUTCTime();
+        long time = M_time - GameDefine.GetUTCTime();
         return (int)time;
     }
     public override void OnHide()
@@ -647,9 +648,9 @@ public partial class CharacterPanel : IView,IDataView, IRecord
         RecordSystem.UnRegistRecordCallback("capital_rec", this);
         ViewSystem.UnRegistViewCallback(mRoleViewID, this);
         PackageDataManager.Instance.RemovePackDataUpdataCallBack(new PackageDataManager.PackDataUpdataCallBack(OnPackDataUpdataCallBack));
-        CustomSystem.UnRegistCustomCallback((int)CustomHeader.CLIENT_CUSTOMMSG_PACKAGEQUERYRESULT, OnPackCallback);
-        CustomSystem.UnRegistCustomCallback((int)CustomHeader.CLIENT_CUSTOMMSG_MILITARY_RANK_INFO, OnRankCallBack);
-        CustomSystem.UnRegistCustomCallback((int)CustomHeader.CLIENT_CUSTOMMSG_APPEARANCE_CHANGE_INFO_RESULT, OnEnterFashinonTab);
+        CustomSystem.UnRegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_CONTAINER, OnPackCallback);
+        CustomSystem.UnRegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_PUBLIC_OFFICE, OnRankCallBack);
+        CustomSystem.UnRegistCustomCallback(CallbackDefine.SERVER_COSTOMMSG_FACADE, OnEnterFashinonTab);
         CustomSystem.UnRegistCustomCallback((int)CustomHeader.CLIENT_CUSTOMMSG_LEVEL_LOCK, OnRegisLevelChange);
         Instance.Get<RoleEquipmentInfo>().m_OnAddEquipment -= OnRoleEquipInfoAdd;
         Instance.Get<RoleEquipmentInfo>().m_OnRemoveEquipment -= OnRoleEquipInfoRemove;

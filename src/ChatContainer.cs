@@ -56,7 +56,7 @@ public class ChatContainer : MainViewContainer
         mFactionRoom = null;
         mRecordVoiceIng = null;
 
-        CEventSystem.GetInstance().RemoveEvent(ClientEventType.IMSnailVoiceLogin, SetSnailMainAudio);
+        CEventSystem.GetInstance().RemoveEvent((int)ClientEventType.IMSnailVoiceLogin, SetSnailMainAudio);
 
         if (TimerManager.IsHaveTimer(pressRepeatName))
         {
@@ -107,7 +107,7 @@ public class ChatContainer : MainViewContainer
         this.m_picAnimation = this.GetChild<UISprite>("Background");
         this.chatBtn = GetChild("chatbutton");
         this.redpoint = GetChild("redpoint");
-        this.redpoint.SetActive(MainViewRedPointManager.GetRedPoint(RedType.ChatGuildItem));
+        this.redpoint.SetActive(MainViewRedPointManager.GetRedPoint((int)RedType.ChatGuildItem));
 
         this.msprGotye = this.GetChild<UISprite>("BtnGotye");
         this.spRoomAudio = this.GetChild<UISprite>("BtnGotye/ShowRoomType");
@@ -1526,7 +1526,7 @@ public class ChatContainer : MainViewContainer
                         this.m_labelName.text = this.m_chatInfo.realName;
                         m_icon.gameObject.SetActive(true);
                         m_icon.spriteName = ChatDataManager.GetItemTypeSpriteName(m_chatInfo.type);
-                        if (m_chatInfo.messageType == ChatDataManager.MessageType.TextMessage)
+                        if (m_chatInfo.messageType == ChatDataManager.MessageType.NormalMessage)
                         {
                             m_label.text = GetEndOfLineThatFits(m_chatInfo.realText, textMaxSize, m_chatInfo);
                             

@@ -1122,7 +1122,7 @@ public class ChatPanel : IView
     {
         if (sender == m_speechButton.gameObject)
         {
-            if (LanvaVan.Instane.PlayAudioState == LanvaVan.SnailVoiceTime.StartCountDown)
+            if (LanvaVan.Instane.PlayAudioState == AudioMessageState.RECORDING)
             {
                 // Vertical drag is summed from the press. Passing cancalY switches the tip to
                 // "release to cancel", and dragging back restores it. The flag is only flipped on

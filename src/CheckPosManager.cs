@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using rallaria;
 using System;
 
 
@@ -389,7 +388,7 @@ public class CheckPosManager
                 var taskvo = TaskManager.GetTaskById(taskId);
                 if (taskvo.CriteriaType == 6)
                 {
-                    string desc = rallaria.TextManager.GetString("UI280027");
+                    string desc = TextManager.GetString("UI280027");
                     mainPanel.TaskUseItem(itemId, OnUsePropsSure, taskId, desc);    
                 }
                 else

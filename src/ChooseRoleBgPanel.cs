@@ -130,7 +130,7 @@ public class ChooseRoleBgPanel : SubUIObject
         if (tex != null)
         {
             ResourceManager.LoadAsset(path,
-            (object[] args) =>
+            (VarStore args) =>
             {
                 // The asset is unloaded even when no material arrived, so each load is released.
                 if (args[0] != null && tex != null)

@@ -986,7 +986,7 @@ public class ChooseRolePanel : IView
     {   
         if (m_Role != null)
         {
-            if(SystemSetting.ImageQuality == ImageQuality.LOW)
+            if(SystemSetting.ImageQuality == GameQuality.LOW)
             {
                 Transform wing = GetWingTransform(m_Role, Slot.Shoulders);
                 if (wing != null)

@@ -21,7 +21,7 @@ public class ClothPointTipper : RedPointTipper
 
     private void ShowRedPointHandle(bool active)
     {
-        MainViewRedPointManager.SetRedValue(MainViewRedPointManager.FunctionEnum.Character, active);
+        MainViewRedPointManager.SetRedValue((int)RedType.Role, active);
     }
 
     public override void OnClean()

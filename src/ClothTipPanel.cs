@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// 时装提示界面；也给角色界面算时装和幻形的属性列表 (BasePackInfo)
@@ -16,6 +17,8 @@ public class ClothTipPanel : IView
     }
 
     private ClothTipData mData;
+    private GameObject mClose;
+    private UILabel mName;
 
     public ClothTipPanel()
         : base("ClothTipPanel")
@@ -23,10 +26,28 @@ public class ClothTipPanel : IView
         isPop = true;
     }
 
+    public override void OnStart()
+    {
+        mClose = GetChild("close");
+        mName = GetChild<UILabel>("name");
+    }
+
     public override void OnShow(object args)
     {
         base.OnShow(args);
         mData = args as ClothTipData;
+        if (mName != null && mData != null && mData.info != null)
+        {
+            mName.text = TextManager.GetUIString(mData.info.name);
+        }
+    }
+
+    public override void OnClick(GameObject sender, object param)
+    {
+        if (mClose != null && sender == mClose)
+        {
+            Hiding();
+        }
     }
 
     /// <summary>

@@ -267,7 +267,7 @@ public class CreateRolePanel : IView
             return;
 
         // Low image quality strips the shoulder-slot attachment from both models.
-        if (SystemSetting.ImageQuality == ImageQualityLevel.Low)
+        if (SystemSetting.ImageQuality == GameQuality.LOW)
         {
             Transform tWing = GetWingTransform(m_RoleNan, Slot.Shoulders);
             if (tWing != null)

@@ -222,7 +222,7 @@ public class CrossChatMainPanel : IView
                     // 聊天标记
                     m_icon.gameObject.SetActive(true);
                     m_icon.spriteName = ChatDataManager.GetItemTypeSpriteName(m_chatInfo.type);
-                    if (m_chatInfo.messageType == ChatDataManager.MessageType.TextMessage)
+                    if (m_chatInfo.messageType == ChatDataManager.MessageType.NormalMessage)
                     {
                         m_label.text = GetEndOfLineThatFits(m_chatInfo.realText, textMaxSize, m_chatInfo);
                     }
@@ -536,7 +536,7 @@ public class CrossChatMainPanel : IView
         chatBtn = GetChild("ChatUnit/chatbutton");
         redpoint = GetChild("ChatUnit/redpoint");
 
-        redpoint.SetActive(MainViewRedPointManager.GetRedPoint(RedType.ChatGuildItem));
+        redpoint.SetActive(MainViewRedPointManager.GetRedPoint((int)RedType.ChatGuildItem));
 
         // Exactly MAXCOUNT items are created up front and reused; AddAllChatInfoToChatItem never
         // grows the list.

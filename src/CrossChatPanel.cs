@@ -408,7 +408,7 @@ public class CrossChatPanel : IView
                 // A Normal message needs a target name. The sender's own copy is added locally,
                 // taking its name and VIP level from the current player; both stay empty or 0 if
                 // there is no player.
-                if (mType == ChatDataManager.ChatType.Normal)
+                if (mType == ChatDataManager.ChatType.Private)
                 {
                     if (m_inputName.value != string.Empty)
                     {
@@ -710,7 +710,7 @@ public class CrossChatPanel : IView
                     isOutRane = false;
                     // Normal voice needs a target name, and both Normal and Complex record on
                     // channel 2. Other channels use their own ChatType value.
-                    if (mType == ChatDataManager.ChatType.Normal)
+                    if (mType == ChatDataManager.ChatType.Private)
                     {
                         if (!string.IsNullOrEmpty(m_inputName.value))
                         {
@@ -741,7 +741,7 @@ public class CrossChatPanel : IView
             else if (LanvaVan.AudioPlatform)
             {
                 ShowRecrdIng(false, string.Empty);
-                if (mType == ChatDataManager.ChatType.Normal || mType == ChatDataManager.ChatType.Complex)
+                if (mType == ChatDataManager.ChatType.Private || mType == ChatDataManager.ChatType.Complex)
                 {
                     LanvaVan.Instane.SnailAudioMessageEnd(2, isOutRane);
                 }

@@ -609,7 +609,7 @@ public class CrossLeagueWatchMatchPanel : IView
             TimerManager.AddTimerCount("RunnerKeyTimer", secs, RefreshCountDown);
 
         }
-        else if (secs - 1 > 0 && state == GuildCrossData.RoomState.ROOM_STATE_WAITE)
+        else if (secs - 1 > 0 && state == GuildCrossData.RoomState.ROOM_STATE_PREPARE_ING)
         {
             GUIManager.ShowView<CountDownPanel>(CountDownPanel.CountDownData.GetData(secs - 1, false, 2, string.Empty, null));
         } 

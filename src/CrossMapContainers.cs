@@ -264,7 +264,7 @@ public class CrossMapContainers:SubUIObject
             // adding a second timer.
             TimerManager.AddTimerCount(UtilTools.StringBuilder("CrossMapContainers->OnCrossFightCountDownCallBack"), second, RefreshCountDown);
         }
-        else if ((second - 1) > 0 && state == GuildCrossData.RoomState.ROOM_STATE_PREPARE)
+        else if ((second - 1) > 0 && state == GuildCrossData.RoomState.ROOM_STATE_PREPARE_ING)
         {
             GUIManager.ShowView<CountDownPanel>(CountDownPanel.CountDownData.GetData(second - 1, false, secondTypeTable: 2));
         }

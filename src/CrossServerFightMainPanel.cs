@@ -415,7 +415,7 @@ public class CrossServerFightMainPanel : IView
     /// </summary>
     private void NameInputChange()
     {
-        if (mInputName != null && mInputName.value.IsNullOrEmpty() == false)
+        if (mInputName != null && string.IsNullOrEmpty(mInputName.value) == false)
         {
             strNowTeamName = mInputName.value;
             if (mInputName.value.Length > mMaxInputLength)
@@ -428,7 +428,7 @@ public class CrossServerFightMainPanel : IView
     }
     private void NameSubmit()
     {
-        if (mInputName != null && mInputName.value.IsNullOrEmpty() == false)
+        if (mInputName != null && string.IsNullOrEmpty(mInputName.value) == false)
         {
             strNowTeamName = mInputName.value;
             if (mInputName.value.Length > mMaxInputLength)
@@ -1002,7 +1002,7 @@ public class CrossServerFightMainPanel : IView
     }
     private void ShowItemInfo(string itemID)
     {
-        if (itemID.IsNullOrEmpty())
+        if (string.IsNullOrEmpty(itemID))
         {
             return;
         }
@@ -1242,7 +1242,7 @@ public class CrossServerFightMainPanel : IView
     private void SendChat(GameObject go)
     {
         string content = mInput.value;
-        if (content.IsNullOrEmpty())
+        if (string.IsNullOrEmpty(content))
         {
             return;
         }

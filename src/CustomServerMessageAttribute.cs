@@ -1,15 +1,12 @@
 using System;
 
 /// <summary>
-/// Names the custom message a class handles.
+/// Names the custom message whose sub-ids an enum (or a class) lists.
 /// </summary>
-[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+[AttributeUsage(AttributeTargets.Class | AttributeTargets.Enum, AllowMultiple = true)]
 public class CustomServerMessageAttribute : Attribute
 {
-    public CustomHeader header;
-
     public CustomServerMessageAttribute(CustomHeader header)
     {
-        this.header = header;
     }
 }

@@ -322,7 +322,7 @@ public class DeadPromptPanel : IView
             TimerManager.DestroyTimer("DeadPromptPanel");
             // Quitting sends the quick-transfer scene query and closes the panel, the same as
             // pressing the return-to-town button.
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUERY_SCENE, (int)GameMessage.CMDS.CMD_QUICKTRANS);
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUERY_SCENE, (int)SceneCommitType.SSCT_QUERY_SCENE_BACK);
             Hiding();
         }
         else
@@ -433,7 +433,7 @@ public class DeadPromptPanel : IView
         }
         else if (sender == btns[3].gameObject)
         {
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUERY_SCENE, (int)GameMessage.CMDS.CMD_QUICKTRANS);
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUERY_SCENE, (int)SceneCommitType.SSCT_QUERY_SCENE_BACK);
             Hiding();
         }
         //是否求助

@@ -97,7 +97,7 @@ public class DesignationPointTipper {
     /// </summary>
     public void ShowRedPointHandle()
     {
-        MainViewRedPointManager.SetRedValue(MainViewRedPointManager.FunctionEnum.Character, false);
+        MainViewRedPointManager.SetRedValue((int)RedType.Role, false);
         if (GUIManager.HasView<CharacterPanel>() && GUIManager.GetViewRuning<CharacterPanel>("CharacterPanel") != null)
         {
             GUIManager.GetViewRuning<CharacterPanel>("CharacterPanel").setDesignRed(Instance.Get<DesignationPointTipper>().CheckNewDesign());

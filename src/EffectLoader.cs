@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class EffectLoader
 {
-    public class EffectVo : IDisposable, IObject
+    public class EffectVo : IObject, IDisposable
     {
         public float fBornTime;
         public GameObject oEffect;
@@ -155,7 +155,7 @@ public class EffectLoader
         }
     }
 
-    public class CollectVo : IDisposable, IObject
+    public class CollectVo : IObject, IDisposable
     {
         public string strFileName;
         public GameObject oEffect;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenvaLor.Interface;
-using GameFramework;
 using SysUtils;
 using UnityEngine;
 
@@ -919,7 +918,7 @@ public partial class EquipmenetMain : IView, IDataView
         // not start.
         if (mPlayer == null)
         {
-            mPlayer = GameFramework.Instance.Get<Game>().mGameClient.GetCurrentPlayer();
+            mPlayer = Instance.Get<Game>().mGameClient.GetCurrentPlayer();
             if (mPlayer == null)
                 return false;
         }

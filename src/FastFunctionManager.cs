@@ -3,6 +3,14 @@ using System;
 
 public class FastFunctionManager
 {
+    // What SetFunctionOpenOrClose keeps for a function: -1 hidden, 0 shown (a positive value is a
+    // count-down in seconds).
+    public enum FunctionState
+    {
+        NULL = -1,
+        OPEN = 0,
+    }
+
     public enum FunctionType
     {     
         COMPENSATION = 0,//补偿功能 活动 装备。。。
@@ -87,7 +95,7 @@ public class FastFunctionManager
         }
     }
 
-    public static void SetFunctionOpenOrClose(FunctionType type, int result)
+    public static void SetFunctionOpenOrClose(FunctionType type, int result = 0)
     {
         // A positive result is a duration in seconds and is stored as an absolute expiry in
         // seconds since DateTime ticks zero. For example, 300 becomes now plus 300. A zero or

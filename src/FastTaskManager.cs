@@ -185,7 +185,7 @@ public class FastTaskManager {
 									if (string.IsNullOrEmpty (task.scene)) {
 										scene = 0;
 									} else {
-										scene = Expression.Express (task.scene);
+										scene = (int)Expression.Express (task.scene);
 									}
 									// In the quest's own scene the request goes straight to the
 									// server. Elsewhere the player is asked to confirm the move to
@@ -307,7 +307,7 @@ public class FastTaskManager {
 				if(string.IsNullOrEmpty(task.scene)) {
 					scene = 0;
 				}else {
-					scene = Expression.Express(task.scene);
+					scene = (int)Expression.Express(task.scene);
 				} 
 				if(scene == GameSceneManager.sceneID) {
 					GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, new object[] {
@@ -451,7 +451,7 @@ public class FastTaskManager {
 				if(string.IsNullOrEmpty(task.scene)) {
 					scene = 0;
 				}else {
-					scene = Expression.Express(task.scene);
+					scene = (int)Expression.Express(task.scene);
 				} 
 
 				if(scene == GameSceneManager.sceneID) {

@@ -532,7 +532,7 @@ public class FirstPersonCameraControl : MonoBehaviour
 			catch(System.Exception e)
 			{	
 				mCamera.fieldOfView = ViewField;
-                SysUtils.LogSystem.LogError(e.ToString());
+                LogSystem.LogError(e.ToString());
 			}
 		}
 	}

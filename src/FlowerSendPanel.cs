@@ -95,7 +95,7 @@ public class FlowerSendPanel : IView
         {
             // The sender's own flower count is read once at start and is not refreshed while the
             // panel stays open.
-            mPlayer.QueryPropInt64("PlayerFlower", out flowerCount);
+            mPlayer.QueryPropInt64("PlayerFlower", ref flowerCount);
         }
     }
 
@@ -367,7 +367,7 @@ public class FlowerSendPanel : IView
         }
 
         // Only premium-currency rows trigger a recolor; other money kinds are ignored.
-        if (unit.m_flag == (int)MoneyFlag.MIGNOT)
+        if (unit.m_flag == (int)MoneyData.CapitalType.CAPITAL_SILVER)
         {
             SetYuanBaoColor();
         }

@@ -20,6 +20,13 @@ public class FriendApplyRecord : Record<FriendApplyRecord.FriendApplyMemData>
         public int applyType;//申请管理类型 0好友，1帮会
     }
 
+    // applyType values: 0 a friend request, 1 the other kind (the tipper's enemy flag, tab 1).
+    public class ApplyMemType
+    {
+        public const int Friend = 0;
+        public const int Enemy = 1;
+    }
+
     #endregion
 
     public FriendApplyRecord()

@@ -623,7 +623,7 @@ public class FriendsPanel : IView
 		}
 	}
 
-	public void OnSetFriendApplyFlag(bool flag, int type)
+	public void OnSetFriendApplyFlag(bool flag, int type = 0)
 	{
 		if (type == 0)
 		{

@@ -145,7 +145,7 @@ public class FunctionPromptContainer : MainViewContainer
         {
             // The UIMask starts hidden and always gets a BtnCoolDown, so OnHijackHelp and
             // SetHijackCallHelpCD can read the cooldown from it.
-            m_UIMaskHijackCallHelp = GetChild("UIMask", go);
+            m_UIMaskHijackCallHelp = IView.GetChild("UIMask", go);
             if (m_UIMaskHijackCallHelp != null)
             {
                 m_UIMaskHijackCallHelp.SetActive(false);

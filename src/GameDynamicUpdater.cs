@@ -225,7 +225,7 @@ public class GameDynamicUpdater : MonoBehaviour {
 		// not mixed in.
 		if (mdownloader != null) {
 			mdownloader.Clear();
-			mdownloader.AddTaskQueue (mUpdateResList, Config.GetSourceRootPath(), OnUpdateCompleted, OnUpdateProgress, OnUpdateError);
+			mdownloader.AddTaskQueue (mUpdateResList, Config.GetSourceRootPath(), OnUpdateCompleted, OnUpdateProgress, OnUpdateError, null);
 		}
 	} 
 

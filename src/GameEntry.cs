@@ -3,8 +3,6 @@ using UnityEngine;
 using SysUtils;
 using System.Collections;
 using System.Collections.Generic;
-using com.game;
-using com.game.vo;
 using com.dorlemex.chosen.scene.library;
 
 public class GameEntry : MonoBehaviour
@@ -159,7 +157,7 @@ public class GameEntry : MonoBehaviour
 
 		CacheObjects.InitPoolManager();
 		SingleSelectionButton.SetLoadAssetCall(ResourceManager.LoadAsset);
-		com.game.vo.MaterialLoader.SetLoadAssetCall(ResourceManager.LoadAsset);
+		MaterialLoader.SetLoadAssetCall(ResourceManager.LoadAsset);
 		MeshLoader.SetLoadAssetCall(ResourceManager.LoadAsset);
 		SkinMeshLoader.SetLoadAssetCall(ResourceManager.LoadAsset);
 		AnimationProxy.SetLoadAssetCall(ResourceManager.LoadAsset);

@@ -334,11 +334,11 @@ public class GetRecoupPanel : IView {
                         // The all-entry claim sends RECOUP_ALL with m_getType - 2, mapping 2/3 to
                         // the same 0/1 free/paid flag as the single claim.
                         GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_COMPENSATE_REWARD,
-                                                (int)OfflineRecoupPanel.RecoupAllType.RECOUP_ALL, m_getType - 2);
+                                                (int)CompensateType.CompensateType_Max, m_getType - 2);
                     }
                 } else {
                     GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_COMPENSATE_REWARD,
-                                            (int)OfflineRecoupPanel.RecoupAllType.RECOUP_ALL, m_getType - 2);
+                                            (int)CompensateType.CompensateType_Max, m_getType - 2);
                 }
             } else if (m_getType < 6 && m_getType > 3) {
                 if (m_getType == 5) {

@@ -23,9 +23,9 @@ class JoinGiftApplyRecord : Record<GiftData>
     protected override void ReadItemData(int row, GiftData item, ZenvaLor.Interface.IGameObj record)
     {
         int index = 0;
-        record.QueryRecordStringW(m_recordName, row, index++, out item.dataStr);
-        record.QueryRecordString(m_recordName, row, index++, out item.name);
-        record.QueryRecordInt(m_recordName, row, index++, out item.btnType);
+        record.QueryRecordStringW(m_recordName, row, index++, ref item.dataStr);
+        record.QueryRecordString(m_recordName, row, index++, ref item.name);
+        record.QueryRecordInt(m_recordName, row, index++, ref item.btnType);
     }
 
     public enum BtnType
@@ -50,9 +50,9 @@ class ReceiveGiftApplyRecord : Record<GiftData>
     protected override void ReadItemData(int row, GiftData item, ZenvaLor.Interface.IGameObj record)
     {
         int index = 0;
-        record.QueryRecordStringW(m_recordName, row, index++, out item.dataStr);
-        record.QueryRecordString(m_recordName, row, index++, out item.name);
-        record.QueryRecordInt(m_recordName, row, index++, out item.btnType);
+        record.QueryRecordStringW(m_recordName, row, index++, ref item.dataStr);
+        record.QueryRecordString(m_recordName, row, index++, ref item.name);
+        record.QueryRecordInt(m_recordName, row, index++, ref item.btnType);
     }
 
     public enum BtnType
@@ -78,9 +78,9 @@ class SendGiftApplyRecord : Record<GiftData>
     protected override void ReadItemData(int row, GiftData item, ZenvaLor.Interface.IGameObj record)
     {
         int index = 0;
-        record.QueryRecordStringW(m_recordName, row, index++, out item.dataStr);
-        record.QueryRecordString(m_recordName, row, index++, out item.name);
-        record.QueryRecordInt(m_recordName, row, index++, out item.btnType);
+        record.QueryRecordStringW(m_recordName, row, index++, ref item.dataStr);
+        record.QueryRecordString(m_recordName, row, index++, ref item.name);
+        record.QueryRecordInt(m_recordName, row, index++, ref item.btnType);
     }
 }
 
@@ -97,8 +97,8 @@ class OtherGiftApplyRecord : Record<GiftData>
     protected override void ReadItemData(int row, GiftData item, ZenvaLor.Interface.IGameObj record)
     {
         int index = 0;
-        record.QueryRecordStringW(m_recordName, row, index++, out item.dataStr);
-        record.QueryRecordString(m_recordName, row, index++, out item.name);
-        record.QueryRecordInt(m_recordName, row, index++, out item.btnType);
+        record.QueryRecordStringW(m_recordName, row, index++, ref item.dataStr);
+        record.QueryRecordString(m_recordName, row, index++, ref item.name);
+        record.QueryRecordInt(m_recordName, row, index++, ref item.btnType);
     }
 }

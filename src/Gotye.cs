@@ -166,7 +166,7 @@ public class Gotye :  MonoBehaviour
         mstrChannelPassword = string.Empty;
     }
 
-    private void GotyeSpeakChange(bool bValue)
+    private void GotyeSpeakChange(params object[] args)
     {
         if (bInChannel == false)
         {
@@ -219,7 +219,7 @@ public class Gotye :  MonoBehaviour
             LogSystem.Log("GotyeInit::", ex.ToString());
         }
 
-        SystemSetting.speakCallback += GotyeSpeakChange;
+        SystemSetting.speakCallback.AppendCalls(GotyeSpeakChange);
 
     }
 
@@ -238,7 +238,7 @@ public class Gotye :  MonoBehaviour
                 LogSystem.LogWarning("VoiceChannelPlugin exit begin");
                 VoiceChannel.VoiceChannelPlugin.Exit();
                 LogSystem.LogWarning("VoiceChannelPlugin exit end");
-                SystemSetting.speakCallback -= GotyeSpeakChange;
+                SystemSetting.speakCallback.RemoveCalls(GotyeSpeakChange);
                 VoiceChannel.VoiceChannelPlugin.RemoveCallback(name);
                 LogSystem.LogWarning("VoiceChannelPlugin exit end");
                 bInited = false;

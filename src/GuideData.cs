@@ -929,4 +929,40 @@ public class GuideData
         Left = 4,
         Right = 5,
     }
+
+    /// <summary>
+    /// GuideUnit.flag: the unit kind Init gives each element type, MaskUnit 0 to PositionUnit 16.
+    /// </summary>
+    public enum GuideFlag
+    {
+        MASK_NORMAL = 0,
+        MASK_DYNAMIC = 1,
+        TALK_NORMAL = 2,
+        TALK_DYNAMIC = 3,
+        GESTURES_STATIC = 4,
+        GESTURES_DYNAMIC_SINGLE = 5,
+        GESTURES_STATIC_MOVE = 6,
+        GESTURES_DYNAMIC_SINGLE_MOVE = 7,
+        GESTURES_DYNAMIC_THREE = 8,
+        ICON_STATIC = 9,
+        ICON_STATIC_MOVE = 10,
+        ICON_DYNAMIC = 11,
+        GUIDEBOX_PROMPT = 12,
+        FUNCTION_UNLOCK = 13,
+        GUIDE_HAND_SPE = 14,
+        GEUDIE_NPC = 15,
+        POSITION_3D = 16,
+    }
+
+    /// <summary>
+    /// GuideUnit.callbackFlag, the CallBackFlag attribute: what the player must do to go on.
+    /// </summary>
+    public enum CallbackFlag
+    {
+        JOYSTICK_DRAG = 0,
+        BUTTON_CLICK = 1,
+        OBJECT_DRAG = 2,
+        BUTTONCLICK_PRESS = 3,
+        BUTTON_PRESS = 4,
+    }
 }

@@ -72,17 +72,17 @@ public class GuideViewPanel : IView
 
         closedBtn = GetChild<UISprite>("closedBtn");
 
-        guidePromptBox[(int)GuideData.GuideDirection.LEFT_BOTTON] = GetChild("guideLeftBotton");
-        guidePromptBox[(int)GuideData.GuideDirection.LEFT_TOP] = GetChild("guideLeftTop");
-        guidePromptBox[(int)GuideData.GuideDirection.RIGHT_BOTTON] = GetChild("guideRightBotton");
-        guidePromptBox[(int)GuideData.GuideDirection.RIGHT_TOP] = GetChild("guideRightTop");
+        guidePromptBox[(int)GuideData.GuideDirection.LeftBotton] = GetChild("guideLeftBotton");
+        guidePromptBox[(int)GuideData.GuideDirection.LeftTop] = GetChild("guideLeftTop");
+        guidePromptBox[(int)GuideData.GuideDirection.RightBotton] = GetChild("guideRightBotton");
+        guidePromptBox[(int)GuideData.GuideDirection.RightTop] = GetChild("guideRightTop");
         // Middle directions reuse the right-bottom and left-top box objects, so a middle prompt
         // moves and retitles the same object as its side twin and only one of each pair can show
         // at a time.
-        guidePromptBox[(int)GuideData.GuideDirection.MIDDLE_BOTTON] = GetChild("guideRightBotton");
+        guidePromptBox[(int)GuideData.GuideDirection.Left] = GetChild("guideRightBotton");
         // The array holds six slots, one per direction, and HideAllObject and OnDestroy walk all
         // six by index, so a new direction needs a larger array and a new child lookup.
-        guidePromptBox[(int)GuideData.GuideDirection.MIDDLE_TOP] = GetChild("guideLeftTop");
+        guidePromptBox[(int)GuideData.GuideDirection.Right] = GetChild("guideLeftTop");
 
         functionObj = GetChild("Function");
         functionDesc = GetChild<UILabel>("Function/desc");

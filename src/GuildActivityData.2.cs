@@ -123,7 +123,7 @@ public class TowerObject : SubUIObject
         if (go == root)
         {
             // The cooldown manager can swallow the click. It still counts as handled.
-            if (!Instance.Get<ButtonCoolTimerManager>().Click(root))
+            if (!Instance.Get<ButtonCoolTimerManager>().Click(root, 0.5f))
             {
                 return true;
             }

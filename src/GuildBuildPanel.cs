@@ -892,7 +892,7 @@ public class GuildBuildPanel : IView
                 if (mSelectedUIGridItem == (int)GuildAchitectureType.TRADEPLACE)
                 {
                     // Adding 1 converts the zero-based selection to the server's building id.
-                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_TRADE_QUERY);
+                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_TRADE_QUERY);
                 }
                 break;
         }
@@ -965,7 +965,7 @@ public class GuildBuildPanel : IView
                     // its reply refreshes the right-hand part again through GetDevilDemonInfo.
                     if (mSelectedUIGridItem + 1 == (int)BUILDING_TYPE.GUILD_BUILDING_DEMON_POOL)
                     {
-                        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_DP_QUERY_INFO);
+                        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_DP_QUERY_INFO);
                     }
                     OnShowCurrentGuildArchitectureInfo(json.index, json.lv, json.exp);
                     OnShowRightPartParent(mSelectedUIGridItem);
@@ -1107,7 +1107,7 @@ public class GuildBuildPanel : IView
                 }
                 if (mSelectedUIGridItem == (int)GuildAchitectureType.LIBRARYSPAVILION)
                 {
-                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_LEARN, librarySpavilionData.ID);
+                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_LEARN, librarySpavilionData.ID);
                 }
             }
         }
@@ -1257,7 +1257,7 @@ public class GuildBuildPanel : IView
             {
                 if (this.mSelectedUIGridItem == (int)GuildAchitectureType.TRADEPLACE)
                 {
-                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_RESPONSE_DEMAND, WideString.ToWideString(tradePlaceData.demandName), tradePlaceData.itemID);
+                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_TRADE_SEND, WideString.ToWideString(tradePlaceData.demandName), tradePlaceData.itemID);
                 }
             }
         }
@@ -1274,8 +1274,8 @@ public class GuildBuildPanel : IView
         {
             int index = 0;
             index = (int)data.okParam;
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, index, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_TRADE_OVER);
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, index, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_TRADE_QUERY);
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, index, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_TRADE_CANCEL);
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, index, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_TRADE_QUERY);
         }
     }
 
@@ -1578,10 +1578,10 @@ public class GuildBuildPanel : IView
             string itemId = data.okParam as string;
             if (itemId != null)
             {
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_TRADE_REQUEST, itemId);
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_TRADE_WANT, itemId);
                 if (this.mSelectedUIGridItem == (int)GuildAchitectureType.TRADEPLACE)
                 {
-                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_TRADE_QUERY);
+                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_TRADE_QUERY);
                 }
                 if (this.m_singleSelectionButton != null)
                 {
@@ -1833,7 +1833,7 @@ public class GuildBuildPanel : IView
                 tmpLibrarySpavilionlv = curLibrarySpavilionLv;
 
                 // A library upgrade can unlock skills, so the skill list is requested again.
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_QUERY_TECH);
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_QUERY_TECH);
 
                 this.tmpGuildAchitecture[4].lv = (int)this.newestAchitectrueLevel;
                 this.tmpGuildAchitecture[4].exp = curAddNum;
@@ -1893,7 +1893,7 @@ public class GuildBuildPanel : IView
                 this.mGuildAchitectureUIGrid.UpdateCustomData(this.tmpGuildAchitecture[5]);
                 // A pool upgrade reloads the pool config for the new level and asks the server for
                 // fresh boss data.
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_DP_QUERY_INFO);
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_DP_QUERY_INFO);
             }
 
             // The upgrade reply updates the middle panel using the selected building index.
@@ -2402,7 +2402,7 @@ public class GuildBuildPanel : IView
     {
         if (mSelectedUIGridItem == (int)GuildAchitectureType.MINEHOLE)
         {
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_QUERY_MINE_INFO);
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_PLAYER_IS_CAN_GET_MATERIAL);
         }
     }
 
@@ -2675,7 +2675,7 @@ public class GuildBuildPanel : IView
                 this.LibrarySpavilionParent.gameObject.SetActive(false);
                 this.DevilDemonPoolParent.gameObject.SetActive(false);
 
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_TRADE_QUERY);
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_TRADE_QUERY);
 
                 this.tmpTradePlace = this.curTradePlaceLv;
                 GetTradePlaceConfigData();
@@ -2707,7 +2707,7 @@ public class GuildBuildPanel : IView
                 this.LibrarySpavilionParent.gameObject.SetActive(true);
                 this.DevilDemonPoolParent.gameObject.SetActive(false);
 
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_QUERY_TECH);
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_QUERY_TECH);
 
                 this.tmpLibrarySpavilionlv = this.curLibrarySpavilionLv;
             }
@@ -3128,7 +3128,7 @@ public class GuildBuildPanel : IView
             {
                 // Summons at the browsed level, capped at the pool's current level.
                 int callLv = this.tmpDevilDemonPoollv > this.curDevilDemonPoolLv ? this.curDevilDemonPoolLv : this.tmpDevilDemonPoollv;
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_DP_SUMMON_BOSS, callLv);
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_DP_SUMMON_BOSS, callLv);
             }
             else
             {
@@ -3139,7 +3139,7 @@ public class GuildBuildPanel : IView
         {
             // The button is disabled right away so the reward cannot be claimed twice before the
             // reply arrives.
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_DP_GET_AWARD);
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_DP_GET_AWARD);
             UILabel lbl = this.getAwardBtn.transform.FindChild("Label").GetComponent<UILabel>();
             if (lbl != null)
             {
@@ -3199,7 +3199,7 @@ public class GuildBuildPanel : IView
             // The amount is not capped here, so a typed value above the balance is sent as it is.
             if (this.useCount > 0)
             {
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_UPGRADE, GuildPosition, this.useCount);
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_UPGRADE, GuildPosition, this.useCount);
             }
         }
         else if (sender == this.getBtn.gameObject)
@@ -3207,7 +3207,7 @@ public class GuildBuildPanel : IView
             if (mSelectedUIGridItem == (int)GuildAchitectureType.MINEHOLE)
             {
                 this.getBtn.GetComponent<BoxCollider>().enabled = true;
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_GET_MATERIAL);
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_PLAYER_GET_MATERIAL);
             }
         }
         else if (sender == this.mLeftBtn.gameObject)
@@ -3251,7 +3251,7 @@ public class GuildBuildPanel : IView
     /// <param name="data"></param>
     private void OnSureResetTechPoint(PromptType data)
     {
-        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildOperateType.OPERATE_BUILDING_RESET_TECH_POINT);
+        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_RESET_TECH_POINT);
     }
 
     /// <summary>

@@ -656,47 +656,47 @@ public class GuildCrossManager {
         // fields from slot 3.
         int index = 2;
         int ccType = args.GetInt(index);
-        if(ccType == (int)GuildCrossData.C2S_GVGActivity_SubMsg.C2S_GVG_ACT_STATE_PUSH)
+        if(ccType == (int)GuildCrossData.GVGActivityS2CMessage.GVGA_S2C_GAME_STATE)
         {
             OnCrossStatePushCallBack(args);
         }
-        else if(ccType == (int)GuildCrossData.C2S_GVGActivity_SubMsg.C2S_GVG_ACT_INFO)
+        else if(ccType == (int)GuildCrossData.GVGActivityS2CMessage.GVGA_S2C_MAIN_INFO_REPLY)
         {
             OnCrossMainInfoCallBack(args);
         }
-        else if (ccType == (int)GuildCrossData.C2S_GVGActivity_SubMsg.C2S_GVG_ACT_CALL)
+        else if (ccType == (int)GuildCrossData.GVGActivityS2CMessage.GVGA_S2C_CALL_PLAYER)
         {
             OnCrossCallRequestCallBack(args);
         }
-        else if (ccType == (int)GuildCrossData.C2S_GVGActivity_SubMsg.C2S_GVG_ACT_CALL_RESULT)
+        else if (ccType == (int)GuildCrossData.GVGActivityS2CMessage.GVGA_S2C_CALL_RESULT)
         {
             OnCrossCallResultCallBack(args);
         }
-        else if (ccType == (int)GuildCrossData.C2S_GVGActivity_SubMsg.C2S_GVG_ACT_PUSH_STATE)
+        else if (ccType == (int)GuildCrossData.GVGActivityS2CMessage.GVGA_S2C_SIGNUP_INFO_REPLY)
         {
             OnCrossSignUpInfoCallBack(args);
         }
-        else if (ccType == (int)GuildCrossData.C2S_GVGActivity_SubMsg.C2S_GVG_ACT_NOTICE)
+        else if (ccType == (int)GuildCrossData.GVGActivityS2CMessage.GVGA_S2C_SNYC_SIGH_UP)
         {
             OnCrossSyncSignUpCallBack(args);
         }
-        else if (ccType == (int)GuildCrossData.C2S_GVGActivity_SubMsg.C2S_GVG_ACT_ADJUST)
+        else if (ccType == (int)GuildCrossData.GVGActivityS2CMessage.GVGA_S2C_SNYC_ADJUST)
         {
             OnCrossSyncAdjustCallBack(args);
         }
-        else if (ccType == (int)GuildCrossData.C2S_GVGActivity_SubMsg.C2S_GVG_ACT_NEW_GROUP)
+        else if (ccType == (int)GuildCrossData.GVGActivityS2CMessage.GVGA_S2C_OPEN_NEW_GROUP)
         {
             OnCrossNewGroupCallBack(args);
         }
-        else if (ccType == (int)GuildCrossData.C2S_GVGActivity_SubMsg.C2S_GVG_ACT_LOCK_ADJUST)
+        else if (ccType == (int)GuildCrossData.GVGActivityS2CMessage.GVGA_S2C_IS_LOCK_ADJUST)
         {
             OnCrossIsLockAdjust(args);
         }
-        else if (ccType == (int)GuildCrossData.C2S_GVGActivity_SubMsg.C2S_GVG_ACT_EXIT)
+        else if (ccType == (int)GuildCrossData.GVGActivityS2CMessage.GVGA_S2C_EXIT_REPLY)
         {
             OnCrossExitCallBack(args);
         }
-        else if (ccType == (int)GuildCrossData.C2S_GVGActivity_SubMsg.C2S_GVG_ACT_BYE_REWARD)
+        else if (ccType == (int)GuildCrossData.GVGActivityS2CMessage.GVGA_S2C_MATCHING_FAIL_AWARD)
         {
             OnCrossByeRewardCallBack(args);
         }
@@ -942,7 +942,7 @@ public class GuildCrossManager {
     // 跨服公会调整消息同步
     static void OnCrossSyncAdjustCallBack(SysUtils.VarList args)
     {
-        int normalGroupValue = GuildCrossData.GetGuildCrossConst(GuildCrossData.GUILDCROSS_CONST_INT_NORMAL_GROUP_NUMBER);
+        int normalGroupValue = GuildCrossData.GetGuildCrossConst((int)GuildCrossData.GuildCrossConsts.MaxGroupNum);
         string playerName = args.GetWideStr(3);
         int source = args.GetInt(4);
         // -1 on the wire stands for the normal group. It is mapped to the configured group number
@@ -1002,7 +1002,7 @@ public class GuildCrossManager {
     {
         string playerName = args.GetWideStr(3);
         int exitFrom = args.GetInt(4);
-        int normalGroupValue = GuildCrossData.GetGuildCrossConst(GuildCrossData.GUILDCROSS_CONST_INT_NORMAL_GROUP_NUMBER);
+        int normalGroupValue = GuildCrossData.GetGuildCrossConst((int)GuildCrossData.GuildCrossConsts.MaxGroupNum);
         // -1 is mapped to the configured normal group, as in the adjust sync.
         if (exitFrom == -1)
         {
@@ -1337,13 +1337,13 @@ public class GuildCrossManager {
     {
         // Requests all battle data. Like the senders below, it returns the send result, not a
         // server reply, and the reply arrives later through OnGuildCrossSceneDataCallBack.
-        return GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_BATTLE_GVG_LOGIC, (int)GuildCrossData.S2C_GVGLogic_SubMsg.S2C_GVGLOGIC_SUBMSG_DATA);
+        return GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_BATTLE_GVG_LOGIC, (int)GuildCrossData.C2S_GVGLogic_SubMsg.C2S_GVGLOGIC_SUBMSG_REQ_GAME_DATA);
     }
 
     // 发送光辉选择
     public static bool QueryGloryAuraChoose(string id)
     {
-        return GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_BATTLE_GVG_LOGIC, (int)GuildCrossData.C2S_GVGLogic_SubMsg.C2S_GVGLOGIC_SUBMSG_SELECT_AURA, id);
+        return GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_BATTLE_GVG_LOGIC, (int)GuildCrossData.C2S_GVGLogic_SubMsg.C2S_GVGLOGIC_SUBMSG_AURA, id);
     }
 
 
@@ -1360,6 +1360,6 @@ public class GuildCrossManager {
     public static bool SendBattleOrder(string key)
     {
         // The key sent here comes back in the order prompt, where it is looked up as UI text.
-        return GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_BATTLE_GVG_LOGIC, (int)GuildCrossData.C2S_GVGLogic_SubMsg.C2S_GVGLOGIC_SUBMSG_ORDER, key);
+        return GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_BATTLE_GVG_LOGIC, (int)GuildCrossData.C2S_GVGLogic_SubMsg.C2S_GVGLOGIC_SUBMSG_BATTLE_ORDER, key);
     }
 }

@@ -364,7 +364,7 @@ public class GuildPointsInfo : IGuildCrossPanelTab
 		
 		UtilTools.ChangeShader(assemb.fbxObj);
 		
-		Instance.Get<LightShaderConst>().SetLightConst((int)MapData.MapType.GVG);
+		Instance.Get<LightShaderConst>().SetLightConst(2); // the player-model light, as DesignationCtrl's
 		
 		Instance.Get<ActionControl>().DoAction(proxy,  ActionName.AC_STAND3, string.Empty,null);
 	}

@@ -189,7 +189,7 @@ public class HangUpMachine {
     /// Queues the next state, which only runs once OnUpdate has accumulated the given delay. This
     /// assumes bUpdate is still true from the last successful DoAction.
     /// </summary>
-    public void SetCurState(HangUPType type, float delay, bool forced = false) {
+    public void SetCurState(HangUPType type, float delay = 0f, bool forced = false) {
         per_state = cur_state;
         cur_state = type;
         machine_wait_timer = delay;
@@ -332,7 +332,7 @@ public class HangUpManager {
         get { return skill; }
     }
 
-    public static SkillData.PlayerHangUpSetting setting = null;
+    public static SkillData.PlayerHangUpSetting setting;
 
     private static HangUpMachine machine = null;
     #endregion

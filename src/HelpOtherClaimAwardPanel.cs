@@ -78,7 +78,7 @@ public class HelpOtherClaimAwardPanel : IView
         }
         if (Quality != null)
         {
-            ItemInfo itemData = UtilsProp.GetItemInfo((int)itemInfo.itemId, 0);
+            ItemInfo itemData = UtilsProp.GetItemInfo(itemInfo.itemId, 0);
             if (itemData != null)
             {
                 Quality.spriteName = UtilTools.StringBuilder("quality", itemData.iColorLevel);

@@ -263,7 +263,7 @@ public class HorseSkillPanel
             sp.SetDimensions(bgw,bgh);
             // The size is applied again after 0.1 s, in case the label's dimensions are not final
             // yet in this frame.
-            TimerManager.AddTimer("WaitOneFrame", 0.1f, delegate { sp.SetDimensions(bgw, bgh); });
+            TimerManager.AddTimer("WaitOneFrame", 0.1f, delegate () { sp.SetDimensions(bgw, bgh); });
         }
         else
         {   mlabSkillDesLabel.text = string.Empty;

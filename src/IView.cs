@@ -802,6 +802,11 @@ public class IView
 
     }
 
+    // The back key's own handling, for screens whose isCanCloseDirect is SecretBack.
+    public virtual void OnBackBtn()
+    {
+    }
+
     public virtual void OnStartShow(object value)
     {
 

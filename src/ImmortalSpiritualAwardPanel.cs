@@ -110,7 +110,7 @@ public class ImmortalSpiritualAwardPanel : IView
         }
         if (Quality != null)
         {
-            ItemInfo itemData = UtilsProp.GetItemInfo((int)itemInfo.itemId, 0);
+            ItemInfo itemData = UtilsProp.GetItemInfo(itemInfo.itemId, 0);
             if (itemData != null)
             {
                 Quality.spriteName = UtilTools.StringBuilder("quality", itemData.iColorLevel);
@@ -169,7 +169,7 @@ public class ImmortalSpiritualAwardPanel : IView
         }
         if (Quality != null)
         {
-            ItemInfo itemData = UtilsProp.GetItemInfo((int)itemInfo.itemId, 0);
+            ItemInfo itemData = UtilsProp.GetItemInfo(itemInfo.itemId, 0);
             if (itemData != null)
             {
                 Quality.spriteName = UtilTools.StringBuilder("quality", itemData.iColorLevel);
@@ -229,7 +229,7 @@ public class ImmortalSpiritualAwardPanel : IView
         }
         if (Quality != null)
         {
-            ItemInfo itemData = UtilsProp.GetItemInfo((int)itemInfo.itemId, 0);
+            ItemInfo itemData = UtilsProp.GetItemInfo(itemInfo.itemId, 0);
             if (itemData != null)
             {
                 Quality.spriteName = UtilTools.StringBuilder("quality", itemData.iColorLevel);

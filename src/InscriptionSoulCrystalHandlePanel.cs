@@ -76,8 +76,8 @@ public class InscriptionSoulCrystalHandlePanel : IView
         }
 
         // Balances are read once here because the change callbacks only fire on later updates.
-        ownCopperNum = Instance.Get<MoneyData>().GetMoneyValueByType(MoneyUnitKind.MONEYID_COPPER);
-        curSoulCrystalNum = Instance.Get<MoneyData>().GetMoneyValueByType(MoneyUnitKind.MONEYID_INSCRIPTION);
+        ownCopperNum = Instance.Get<MoneyData>().GetMoneyValueByType((int)MoneyData.CapitalType.CAPITAL_COPPER);
+        curSoulCrystalNum = Instance.Get<MoneyData>().GetMoneyValueByType((int)MoneyData.CapitalType.CapitalInscriptionValue);
         
         InitShowData();
     }
@@ -127,7 +127,7 @@ public class InscriptionSoulCrystalHandlePanel : IView
 
             // Arguments are sub-id, container number, item unique id, amount; the server reply
             // arrives as message 624.
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_INSCRIPTION, (int)InscriptionMsgDefine.InscriptionClientMsgToServer.C2S_INSCRIPTION_MSG_USE_INS_VALUE, containerNum, strengthInfoObj.uniqueID, needSoulCrystalNum);
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_INSCRIPTION, (int)InscriptionMsgDefine.InscriptionClientMsgToServer.C2S_INSCIPTION_MSG_USE_INSCRIPTION_VALUE, containerNum, strengthInfoObj.uniqueID, needSoulCrystalNum);
         }
     }
     #endregion

@@ -88,11 +88,11 @@ public class InscriptionStrengPanel : IView
         base.OnShow(arge);
         if (arge == null)
             return;
-        copperMoneyNum = Instance.Get<MoneyData>().GetMoneyValueByType(PropType.PROP_TYPE_COIN);
+        copperMoneyNum = Instance.Get<MoneyData>().GetMoneyValueByType((int)MoneyData.CapitalType.CAPITAL_COPPER);
         Instance.Get<MoneyData>().RegistCallback(OnMoneyDataChanged);
         // Registrations made here are matched by removals in OnDestroy. Opening the panel twice
         // without destroying it registers each callback twice.
-        CustomSystem.RegistCustomCallback(CustomHeader.CLIENT_MSG_INSCRIPTION_ACK, RegistCallBack);
+        CustomSystem.RegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_INSCRIPTION, RegistCallBack);
         object[] args = (object[])arge;
         strengthInfoObj = args[0] as InscriptionBagInfo;
         containerNum = (int)args[1];
@@ -179,7 +179,7 @@ public class InscriptionStrengPanel : IView
         {
             // Only the strengthen notification is handled. Other inscription messages on the same
             // header are ignored here.
-            case InscriptionMsgDefine.InscriptionServerMsgToClient.INSCRIPTION_SERV_2_CLI_STRENGTHEN_NTF: /// 强化成功
+            case InscriptionMsgDefine.InscriptionServerMsgToClient.S2C_INSCRIPTION_MSG_STRENGTH: /// 强化成功
                 OnStrengthenSucced(args, index);
                 break;
         }
@@ -402,7 +402,7 @@ public class InscriptionStrengPanel : IView
             return;
         if (unit == null)
             return;
-        if (unit.m_flag == (uint)PropType.PROP_TYPE_COIN)
+        if (unit.m_flag == (uint)MoneyData.CapitalType.CAPITAL_COPPER)
         {
             copperMoneyNum = (long)unit.DataValue;
         }
@@ -1663,7 +1663,7 @@ public class InscriptionStrengPanel : IView
                 if (mList.Length > 0 && strengthInfoObj != null && count > 0)
                 {
                     GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_INSCRIPTION,
-                                                (int)InscriptionMsgDefine.InscriptionServerMsgToClient.INSCRIPTION_CLI_2_SERV_STRENGTHEN_REQ,
+                                                (int)InscriptionMsgDefine.InscriptionClientMsgToServer.C2S_INSCIPTION_MSG_STRENGTH,
                                                 containerNum,///冲物品的容器
                                                 strengthInfoObj.uniqueID,//uniqueID
                                                 InscriptionContainerManager.VIEWPORT_INSCRIPTION_BAG,//背包ID
@@ -1830,7 +1830,7 @@ public class InscriptionStrengPanel : IView
                 inscriptionDataManagerObj.onViewChangeDelegate.RemoveCalls(on_view_object_property_change_Strengthen);
         }
         Instance.Get<MoneyData>().UnRegistCallback(OnMoneyDataChanged);
-        CustomSystem.UnRegistCustomCallback(CustomHeader.CLIENT_MSG_INSCRIPTION_ACK, RegistCallBack);
+        CustomSystem.UnRegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_INSCRIPTION, RegistCallBack);
         TimerManager.DestroyTimer("ExcuteShowStrengthData");
         ResetInsciptionBagData();
         moneySum = 0;

@@ -709,8 +709,8 @@ public class InscriptionTipPanel : IView
                     if (bigNum >= 8)
                     {
                         bigMaxLvInt = 3;
-                        string lName = maxLvSuitNames[info.suitType];
-                        suitPropList[3].text = string.Format(TextManager.GetUIString("ui_Inscription_034"), (8), strLv) + " " + TextManager.GetUIString(lName);
+                        string lName1 = maxLvSuitNames[info.suitType];
+                        suitPropList[3].text = string.Format(TextManager.GetUIString("ui_Inscription_034"), (8), strLv) + " " + TextManager.GetUIString(lName1);
                     }
                     else if (bigNum >= 6)
                     {

@@ -9,6 +9,13 @@ using TinyBinaryXml;
 /// </summary>
 public class ItemManager
 {
+    // What CreateTeamPanel opens for a team item (TeamOrSignal.type): 1 the call for help, 2 a team.
+    public enum OpenPanelType
+    {
+        OPEN_SIGN = 1,
+        OPEN_TEAM = 2,
+    }
+
     //物品基础信息
     static private Dictionary<string, ItemInfo> mItemDatas = new Dictionary<string, ItemInfo>();
     //物品脚本触发信息

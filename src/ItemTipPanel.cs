@@ -68,6 +68,8 @@ public class ItemTipPanel : IView
     private string[] _equipNames = InscriptionDataManager.GetEquipNamesByJob();
     private FindWayItemCfg findWayItemCfg = new FindWayItemCfg();
 
+    public const string Name = "ItemTipPanel";
+
     public ItemTipPanel()
         : base("ItemTipPanel")
     {
@@ -1061,7 +1063,7 @@ public class ItemTipPanel : IView
         {
             string strSallMessage = TextManager.GetString("UI70028", LabelTool.Quality("[" + mlblItemName.text + "]", mPackItemInfo.quality));
             PromptType pt = PoolManager.PopObject<PromptType>((long)POOLTYPE.POOL_PROMPT_VALUE);
-            pt.layer = (int)SystemPrompt.Layer.LAYER3;
+            pt.layer = GUILayerManager.LAYER_EFFECT_SHOW;
             pt.title = string.Empty;
             pt.content = strSallMessage;
             pt.style = PromptType.Style.CANCEL;
@@ -1161,7 +1163,7 @@ public class ItemTipPanel : IView
                 return;
             }
             PromptType pt = PoolManager.PopObject<PromptType>((long)POOLTYPE.POOL_PROMPT_VALUE);
-            pt.layer = (int)SystemPrompt.Layer.LAYER3;
+            pt.layer = GUILayerManager.LAYER_EFFECT_SHOW;
             pt.title = TextManager.GetUIString("UI50022");
             pt.content = TextManager.GetUIString("UI70027");
             pt.style = PromptType.Style.OK;
@@ -1253,7 +1255,7 @@ public class ItemTipPanel : IView
                 return;
             }
             PromptType pt = PoolManager.PopObject<PromptType>((long)POOLTYPE.POOL_PROMPT_VALUE);
-            pt.layer = (int)SystemPrompt.Layer.LAYER3;
+            pt.layer = GUILayerManager.LAYER_EFFECT_SHOW;
             pt.title = TextManager.GetUIString("UI50022");
             pt.content = TextManager.GetUIString("UI70027");
             pt.style = PromptType.Style.OK;
@@ -1405,7 +1407,7 @@ public class ItemTipPanel : IView
         GUIManager.DestroyView<CharacterPanel>();
         GUIManager.DestroyView<ItemTipPanel>();
         if (!GUIManager.HasView<ChatPanel>())
-            GUIManager.ShowView<ChatPanel>(ChatPanel.Laba);
+            GUIManager.ShowView<ChatPanel>(ChatPanel.TabType.AllServerHorn);
     }
 
     /// <summary>
@@ -1446,7 +1448,7 @@ public class ItemTipPanel : IView
     {
         string strConfirm_Message = TextManager.GetUIString("UI231021");
         PromptType pt = PoolManager.PopObject<PromptType>((long)POOLTYPE.POOL_PROMPT_VALUE);
-        pt.layer = (int)SystemPrompt.Layer.LAYER3;
+        pt.layer = GUILayerManager.LAYER_EFFECT_SHOW;
         pt.title = string.Empty;
         pt.content = strConfirm_Message;
         pt.style = PromptType.Style.CANCEL;

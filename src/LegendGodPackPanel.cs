@@ -732,7 +732,7 @@ public class LegendGodPackPanel : SubUIObject
         if(IsHasHightItem())
         {
             string str = TextManager.GetUIString("ui_cuihun_highQuality");
-            PromptType pop = PoolManager.PopObject<PromptType>((int)UIViewID.SmallSystemPrompt);
+            PromptType pop = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
             pop.layer = (int)GUIManager.SortingLayer.BOTTOM;
             pop.title = string.Empty;
             pop.content = str;

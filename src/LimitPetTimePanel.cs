@@ -115,7 +115,7 @@ public class LimitPetTimePanel : IView
         SecretItemVo secretConfigData = SecretManager.GetDataBySceneId(sceneId);
         if (secretConfigData == null)
             return false;
-        if(secretConfigData.type==(int)SecretTypeSTS.SSTS_LIMIT_PET)
+        if(secretConfigData.type==(int)SecretManager.SecretType.Limit_Pet)
         {
             return true;
         }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using LimitTimePetMsg = PetJunglePanel.LimitTimePetMsg;
 
 /// <summary>
 /// Screen for the limited-time pet offer. The first part shows the six-star pet model, its name,

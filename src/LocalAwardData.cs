@@ -13,4 +13,6 @@ public class LocalAwardData
 	public string strSilver = string.Empty;
 	public string itemList = string.Empty;
 	public string effectList =string.Empty;
+	public int levelSection;
+	public string exp = string.Empty;
 }

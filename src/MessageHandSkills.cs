@@ -1316,14 +1316,14 @@ public class MessageHandSkills
         }
         int hurttype = args.GetInt(nLoopIndex++);
         int attackerNum = args.GetInt(nLoopIndex++);
-        List<WuYingHurt> wuYingList = new List<WuYingHurt>();
+        List<WuYingJing.WuYingHurt> wuYingList = new List<WuYingJing.WuYingHurt>();
         for (int i = 0; i < attackerNum; i++)
         {
             ObjectID busterIdent = args.GetObject(nLoopIndex++);
             CGameObject bbobj = ObjectManager.FindObject(busterIdent);
             if (bbobj != null)
             {
-                WuYingHurt wHurt = new WuYingHurt();
+                WuYingJing.WuYingHurt wHurt = new WuYingJing.WuYingHurt();
                 wHurt.strIdent = info.StrIdent;
                 wHurt.bObj = bbobj;
                 wHurt.skillID = info.SkillID;

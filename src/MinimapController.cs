@@ -891,7 +891,7 @@ public class MinimapController
                         if (info != null)
                         {
                             //不显示门
-                            if (info.iNpcType >= (int)SysObj.SysObjType.GAMEOBJ_DOOR)
+                            if (info.iNpcType >= (int)CNpcObject.NpcType.Door1)
                             {
                                 continue;
                             }

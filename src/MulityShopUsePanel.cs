@@ -313,7 +313,7 @@ public class MulityShopUsePanel : IView
                 string innerText = string.Empty;
                 innerText = TextManager.GetUIString("UIpay000022");
 
-                PromptType ptData = PoolManager.PopObject<PromptType>((int)VIEWID.SystemPrompt);
+                PromptType ptData = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
                 ptData.layer = (int)GUIZORDER.LAYER2;
                 ptData.title = TextManager.GetUIString("UI50022");
                 ptData.content = innerText;

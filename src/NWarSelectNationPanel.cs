@@ -146,7 +146,7 @@ public class NWarSelectNationPanel : IView
         if (prompt != null)
         {
             // 设置提示界面的内容
-            PromptType content = PoolManager.PopObject<PromptType>((int)EClass.SMBat_ClearConfirm);
+            PromptType content = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
             content.layer = 3;
             content.title = TextManager.GetUIString("UI30108");
             content.content = TextManager.GetString("ui_nationWar_020");

@@ -450,7 +450,7 @@ public class OneOnOneFightPanel : IView
         {
             if (!GUIManager.HasView<EquipmenetShopPanel>())
             {
-                GUIManager.ShowView<EquipmenetShopPanel>(PropStoreManagerPanel.PropStoreType.ectypeTimeExchangeShop);
+                GUIManager.ShowView<EquipmenetShopPanel>(EquipmenetShopPanel.SHOP_TYPE.SHOP_TYPE_ONEONONE);
             }
         }
         else if (sender == helpBtn.gameObject)

@@ -6,7 +6,7 @@ public class OpenRecoupData
 {
     public int daynum;
     public int state;
-    public long costMoney;
+    public int costMoney;
     public long exp;
     public long money;
     public int exploit;

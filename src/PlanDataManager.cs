@@ -46,6 +46,30 @@ public class PlanDataManager
         SC_DYNAMIC_ACT_CHARGE_AWARD_AMOUNT = 6,//获取可领取奖励
     }
 
+    /// <summary>
+    /// The sub-commands of ActivePanelPlus's requests and replies (as ActiviStateType_C).
+    /// </summary>
+    public enum ActivityCommand
+    {
+        ACT_GET_INFO = 0,             // 活动列表
+        ACT_UPDATE_ACTIVITY_INFO = 1, // 活动详情
+        ACT_GET_REWARD_INFO = 2,      // 子活动详情
+        ACT_PICK_ITEM = 3,            // 领取奖励
+    }
+
+    // ActivePanelPlus's tab dot: 2 shows the new-badge, as AwardPanel's tabs.
+    public enum TipStateType
+    {
+        TSTATE_NEW_TIP = 2,
+    }
+
+    // The game type of a listed activity (DynamicActType numbers).
+    public enum GameActivityType
+    {
+        ACTIVITY_TYPE_BUY_ITEM = 62,  // 兑换物品
+        ACTIVITY_TYPE_ELEMENT = 71,   // 活跃有礼
+    }
+
     public enum DynamicActType
     {
         DYNAMIC_ACT_TYPE_NONE = 0,
@@ -138,6 +162,13 @@ public class PlanDataManager
         /// The value 29 is out of sequence with the other base types and must be kept as it is.
         /// </summary>
         ACT_BASE_TYPE_RechagePhone = 29, // 充值电话卡
+        // The list queries of the main screen's buttons (CLIENT_CUSTOMMSG_DYNAMIC_ACTIVITY 0, type):
+        // the same numbers as the panels' own queries (CommonRewardPlanPanel 4, LimitGiftBagPanel 6,
+        // ActivePanelPlus 7, ServerGiftPanel 8).
+        CHARGE_REWARD_TYPE = 4,
+        BUY_GIFT_GAG_TYPE = 6,
+        PLAYER_ACTIVITY_TYPE = 7,
+        SERVER_ACTIVITY_TYPE = 8,
     }
     public enum ActBelongType
     {

@@ -729,7 +729,7 @@ public class PupilContainer : SubUIObject
             string str = string.Empty;
             str = TextManager.GetUIString("UIpay000022");
 
-            PromptType data = PoolManager.PopObject<PromptType>((int)PromptTypeEm.PromptType_Second);
+            PromptType data = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
             data.layer = (int)WindowLayer.WINDOW_LAYER_LOCK_3;
             data.title = TextManager.GetUIString("UI50022");
             data.content = str;
@@ -869,7 +869,7 @@ public class PupilContainer : SubUIObject
         string str = string.Empty;
         str = TextManager.GetUIString("UI340103");
 
-        PromptType promptData = PoolManager.PopObject<PromptType>((int)PromptTypeEm.PromptType_Second);
+        PromptType promptData = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
         promptData.layer = (int)WindowLayer.WINDOW_LAYER_LOCK_3;
         promptData.title = TextManager.GetUIString("UI50022");
         promptData.content = str;
@@ -904,7 +904,7 @@ public class PupilContainer : SubUIObject
         string str = string.Empty;
         str = TextManager.GetUIString("UI340104");
 
-        PromptType promptData = PoolManager.PopObject<PromptType>((int)PromptTypeEm.PromptType_Second);
+        PromptType promptData = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
         promptData.layer = (int)WindowLayer.WINDOW_LAYER_LOCK_3;
         promptData.title = TextManager.GetUIString("UI50022");
         promptData.content = str;

@@ -190,7 +190,7 @@ public class RegionMapZoomer : MapZoomer
     /// </summary>
     private void AddFogController()
     {
-        if (SecretManager.GetCurSecretSubType == MapSystem.GameScenario.SecretType.Secret)
+        if (SecretManager.GetCurSecretSubType == SecretManager.SubType.OPEN)
         {
             fogTexture.gameObject.SetActive(true);
             fogTexture.SetDimensions((int)(width * oriScale), (int)(height * oriScale));

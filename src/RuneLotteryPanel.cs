@@ -663,7 +663,7 @@ public class RuneLotteryPanel : IView
 	{
 
 		//检测空格子数量
-		PackageItemData Data = PackageDataManager.Instance.GetPackageItemData((int)PackType.PackType_Item);
+		PackageItemData Data = PackageDataManager.Instance.GetPackageItemData(DataViewRecordNameDefine.VIEWPORT_ITEM_BOX);
 		if (null != Data)
 		{
 			if (Data.FreePackBoxCount < type)

@@ -372,7 +372,7 @@ public class RuneRuMingPanel : IView
             return false;
         }
 
-        itemCount = Instance.Get<MoneyData>().GetMoneyValueByType((MoneyType)MoneyType.MONEY_MONEY);
+        itemCount = Instance.Get<MoneyData>().GetMoneyValueByType((int)MoneyType.MONEY_MONEY);
         if (itemCount < m_iConsumeCopperCount)
         {
             SystemText.ShowMsgTips(TextManager.GetUIString("UI_FengShen_Extract_16"), PromptType.Style.OK);
@@ -1181,7 +1181,7 @@ public class RuneRuMingPanel : IView
             m_lblConsumeItemCount.text = LabelTool.RedString(itemCount.ToString()) + "/" + m_iConsumeItemCount;
         }
 
-        itemCount = Instance.Get<MoneyData>().GetMoneyValueByType((MoneyType)MoneyType.MONEY_MONEY);
+        itemCount = Instance.Get<MoneyData>().GetMoneyValueByType((int)MoneyType.MONEY_MONEY);
         if (itemCount >= m_iConsumeCopperCount)
         {
             m_lblConsumeCopperCount.text = LabelTool.WhiteString(UtilTools.ConvertNumber(itemCount)) + "/" + UtilTools.ConvertNumber(m_iConsumeCopperCount);

@@ -53,7 +53,7 @@ public class SecretAwardEnterPanel : SecretEnterPanel
         SystemText systemText = view as SystemText;
         if (systemText != null)
         {
-            PromptType msg = PoolManager.PopObject<PromptType>((int)MessageID.MSG_FUNCTION_UNITARY_PLATE);
+            PromptType msg = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
             if (msg != null)
             {
                 msg.top = false;
@@ -85,7 +85,7 @@ public class SecretAwardEnterPanel : SecretEnterPanel
         }
         else
         {
-            PromptType msg = PoolManager.PopObject<PromptType>((int)MessageID.MSG_FUNCTION_UNITARY_PLATE);
+            PromptType msg = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
             if (msg != null)
             {
                 msg.layer = 3;

@@ -33,7 +33,7 @@ public class SecretCountDownPanel : IView
         int type = list.GetInt(n++);
         int duration = list.GetInt(n++);
         // The single-boss type hides the button. For other types it keeps whatever state it had.
-        if ((int)SecretUtils.SecretType.SecretSingerBoss == type)
+        if ((int)SecretManager.SecretType.MONSTER_CHALLENGE == type)
         {
             mButton.SetActive(false);
         }

@@ -277,7 +277,7 @@ public class ShopPanel : IView
                 string tip = string.Empty;
                 tip = TextManager.GetUIString("UIpay000022");
 
-                PromptType data = PoolManager.PopObject<PromptType>((int)PoolObject.POOL_OBJ_TYPE.PROMPTTYPE);
+                PromptType data = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
                 data.layer = 3;
                 data.title = TextManager.GetUIString("UI50022");
                 data.content = tip;
@@ -604,7 +604,7 @@ public class ShopPanel : IView
 
     public void OnCallSystemText(IView view, params object[] args)
     {
-        PromptType data = PoolManager.PopObject<PromptType>((int)PoolObject.POOL_OBJ_TYPE.PROMPTTYPE);
+        PromptType data = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
         string s = string.Empty;
         // args[0] is the text key. A null key, or a non-string value (which becomes null through
         // "as"), shows nothing.

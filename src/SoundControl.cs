@@ -3,6 +3,12 @@ using System.Collections.Generic;
 
 public class SoundControl : MonoBehaviour
 {
+	//界面音效(声音表的行)
+	public enum UIAudioName
+	{
+		UIButton = 1,
+	}
+
 	/// <summary>
 	/// 缓存音效最大数量
 	/// </summary>

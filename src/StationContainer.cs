@@ -154,12 +154,12 @@ public class StationContainer : GuildContainer {
         GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, 0);
         // Asks for the guild task queue; the remaining time comes back through OnTaskInfoCallBack.
         GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, (int)QuestMsg.UPDATE_QUEUE_INFO_BY_TYPE, (int)TaskType.Type.GUILD);
-        Main.Instance.Get<TaskRecord>().RegistCallback(UpdateTaskData);
+        Instance.Get<TaskRecord>().RegistCallback(UpdateTaskData);
 
         if (inited) {
             DisplayTaskInfo();
         }
-        Main.Instance.Get<TaskCustomLogic>().TaskInfoCallBack.AppendCalls(OnTaskInfoCallBack);
+        Instance.Get<TaskCustomLogic>().TaskInfoCallBack.AppendCalls(OnTaskInfoCallBack);
     }
     /// <summary>
     /// ///刷新服务器消息堂口建筑
@@ -452,17 +452,17 @@ public class StationContainer : GuildContainer {
         base.OnHide();
         // Reset so that a tap arriving while hidden does not act on stale task state.
         taskState = -1;
-        Main.Instance.Get<TaskRecord>().UnRegistCallback(UpdateTaskData);
+        Instance.Get<TaskRecord>().UnRegistCallback(UpdateTaskData);
         if (taskRewardGrid != null) {
             taskRewardGrid.ClearCustomGrid();
         }
-        Main.Instance.Get<TaskCustomLogic>().TaskInfoCallBack.RemoveCalls(OnTaskInfoCallBack);
+        Instance.Get<TaskCustomLogic>().TaskInfoCallBack.RemoveCalls(OnTaskInfoCallBack);
     }
     #endregion
 
     #region [OnDestroy]
     void OnDestroy() {
-        Main.Instance.Get<TaskRecord>().UnRegistCallback(UpdateTaskData);
+        Instance.Get<TaskRecord>().UnRegistCallback(UpdateTaskData);
         helpTips = null;
         stationTex = null;
         enterStationBtn = null;
@@ -530,13 +530,13 @@ public class StationContainer : GuildContainer {
         // The button is enabled again first, because state 1 below disables it and the state may
         // change between refreshes.
         taskBtn.isEnabled = true;
-        List<TaskItemData> taskItemDataList = Main.Instance.Get<TaskRecord>().GetTaskList(TaskType.Type.GUILD);
+        List<TaskItemData> taskItemDataList = Instance.Get<TaskRecord>().GetTaskList(TaskType.Type.GUILD);
         if (taskItemDataList.Count > 0) {
             // Only the first guild task in the record is shown.
             taskData = taskItemDataList[0];
             TaskVo task = TaskManager.GetTaskById(taskData.taskNo);
             taskTile.text = TaskManager.GetString(task.Title);
-            taskDes.text = Main.Instance.Get<TaskRecord>().GetTaskFormatString(task, taskData);
+            taskDes.text = Instance.Get<TaskRecord>().GetTaskFormatString(task, taskData);
             taskState = taskData.status;
             if (taskData.status == 1) {
                 taskBtnLabel.text = TextManager.GetUIString("UI20407");
@@ -567,7 +567,7 @@ public class StationContainer : GuildContainer {
                         if (i < count) {
                             if (list[i] != null) {
                                 rewardItemList[i].gameObject.SetActive(true);
-                                PackItemInfo itemInfo = Main.Instance.Get<ShowTip>().GetItemInfo(list[i].itemId, list[i].num);
+                                PackItemInfo itemInfo = Instance.Get<ShowTip>().GetItemInfo(list[i].itemId, list[i].num);
                                 ItemObjectShow.SingleItemShow(itemInfo, rewardItemList[i].transform, 0);
                             } else {
                                 rewardItemList[i].gameObject.SetActive(false);

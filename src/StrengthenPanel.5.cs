@@ -198,7 +198,7 @@ public partial class StrengthenPanel : IView
         {
             if (sender.Equals(castButton))
             {
-                if (!IViewCtrl.Instance.Get<ButtonCoolTimerManager>().Click(castButton, BTN_CLICK_INTERVAL))
+                if (!Instance.Get<ButtonCoolTimerManager>().Click(castButton, BTN_CLICK_INTERVAL))
                 {
                     return;
                 }
@@ -223,7 +223,7 @@ public partial class StrengthenPanel : IView
             }
             else if (sender == raiseStarBtn.gameObject)
             {
-                if (!IViewCtrl.Instance.Get<ButtonCoolTimerManager>().Click(raiseStarBtn.gameObject, BTN_CLICK_INTERVAL))
+                if (!Instance.Get<ButtonCoolTimerManager>().Click(raiseStarBtn.gameObject, BTN_CLICK_INTERVAL))
                 {
                     return;
                 }
@@ -281,7 +281,7 @@ public partial class StrengthenPanel : IView
             }
             else if (sender == changeBtn.gameObject)
             {
-                if (!IViewCtrl.Instance.Get<ButtonCoolTimerManager>().Click(changeBtn.gameObject, BTN_CLICK_INTERVAL))
+                if (!Instance.Get<ButtonCoolTimerManager>().Click(changeBtn.gameObject, BTN_CLICK_INTERVAL))
                 {
                     return;
                 }
@@ -365,23 +365,23 @@ public partial class StrengthenPanel : IView
             }
             else if (sender == itemConsumeIcon.gameObject)
             {
-                PackItemInfo itemInfo = IViewCtrl.Instance.Get<ShowTip>().GetItemInfo(bloodCastStone, 1);
+                PackItemInfo itemInfo = Instance.Get<ShowTip>().GetItemInfo(bloodCastStone, 1);
                 if (itemInfo != null)
                 {
-                    IViewCtrl.Instance.Get<ShowTip>().ShowItemTip(itemInfo);
+                    Instance.Get<ShowTip>().ShowItemTip(itemInfo);
                 }
             }
             else if (sender == changeSoulStone)
             {
-                PackItemInfo itemInfo = IViewCtrl.Instance.Get<ShowTip>().GetItemInfo(changeSoulRedData.ConsumItem, 1);
+                PackItemInfo itemInfo = Instance.Get<ShowTip>().GetItemInfo(changeSoulRedData.ConsumItem, 1);
                 if (itemInfo != null)
                 {
-                    IViewCtrl.Instance.Get<ShowTip>().ShowItemTip(itemInfo);
+                    Instance.Get<ShowTip>().ShowItemTip(itemInfo);
                 }
             }
             else if (sender == bloodCastBtn.gameObject)
             {
-                if (!IViewCtrl.Instance.Get<ButtonCoolTimerManager>().Click(bloodCastBtn.gameObject, BTN_CLICK_INTERVAL))
+                if (!Instance.Get<ButtonCoolTimerManager>().Click(bloodCastBtn.gameObject, BTN_CLICK_INTERVAL))
                 {
                     return;
                 }
@@ -412,7 +412,7 @@ public partial class StrengthenPanel : IView
             }
             else if (sender == redCastBtn.gameObject)
             {
-                if (!IViewCtrl.Instance.Get<ButtonCoolTimerManager>().Click(redCastBtn.gameObject, BTN_CLICK_INTERVAL))
+                if (!Instance.Get<ButtonCoolTimerManager>().Click(redCastBtn.gameObject, BTN_CLICK_INTERVAL))
                 {
                     return;
                 }
@@ -624,8 +624,8 @@ public partial class StrengthenPanel : IView
             CustomSystem.UnRegistCustomCallback((int)CustomHeader.CLIENT_CUSTOMMSG_EQUIP_FORGING, ChangeSoulSuccessCallBack);
             PackageDataManager.Instance.RemovePackDataUpdataCallBack(OnPackDataUpdataCallBack);
             PackageDataManager.Instance.RemovePackDataUpdataCallBack(OnRefreshBloodCastStoneConsume);
-            IViewCtrl.Instance.Get<RoleEquipmentInfo>().m_OnAddEquipment -= this.RefreshEquipData;
-            IViewCtrl.Instance.Get<RoleEquipmentInfo>().m_OnViewChange -= OnUpdateRedEquipData;
+            Instance.Get<RoleEquipmentInfo>().m_OnAddEquipment -= this.RefreshEquipData;
+            Instance.Get<RoleEquipmentInfo>().m_OnViewChange -= OnUpdateRedEquipData;
 
             TimerManager.DestroyTimer("CastDelay");
         }
@@ -723,7 +723,7 @@ public partial class StrengthenPanel : IView
         private void RefreshEquipData(int obj_index)
         {
             int index = obj_index;
-            PackItemInfo packInfo = IViewCtrl.Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(index);
+            PackItemInfo packInfo = Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(index);
             if (packInfo == null)
             {
                 return;
@@ -742,7 +742,7 @@ public partial class StrengthenPanel : IView
         private void UpdateEquipData(params object[] args)
         {
             int index = int.Parse(args[0].ToString());
-            PackItemInfo packInfo = IViewCtrl.Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(index);
+            PackItemInfo packInfo = Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(index);
             if (packInfo != null)
             {
                 OnSelectItem(index, packInfo);

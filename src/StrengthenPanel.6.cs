@@ -958,16 +958,16 @@ public partial class StrengthenPanel : IView
             long dCount = PackageDataManager.Instance.GetItemCountByItemId(m_ConsumItemId1);
             if(dCount<m_ConsumeItemCount1)
             {
-                LinkVo link = LinkDataManager.GetLinkByTypeAndConfigID((int)LinkManager.TYPE.ITEM, m_ConsumItemId1);
+                LinkVo link = LinkDataManager.GetLinkByTypeAndConfigID((int)LinkType.ITEM, m_ConsumItemId1);
                 if (link == null) return false;
                 LinkTipPanel.Show(link, m_btnRecast.transform.position, "StrengthenPanel", true);
                 return false;
             }
 
-            dCount = Instance.Get<MoneyData>().GetMoneyValueByType((int)Money_Type.copper);
+            dCount = Instance.Get<MoneyData>().GetMoneyValueByType((int)MoneyData.CapitalType.CAPITAL_COPPER);
             if(dCount < m_ConsumeItemCount2)
             {
-                LinkVo link = LinkDataManager.GetLinkByTypeAndConfigID((int)LinkManager.TYPE.ITEM, refineCopperID);
+                LinkVo link = LinkDataManager.GetLinkByTypeAndConfigID((int)LinkType.ITEM, refineCopperID);
                 if (link == null) return false;
                 LinkTipPanel.Show(link, m_btnRecast.transform.position, "StrengthenPanel", true);
                 return false;

@@ -82,7 +82,7 @@ public partial class StrengthenPanel : IView
 				m_lblConsumeItemCount.text = UtilTools.StringBuilder(LabelTool.RedString(count.ToString()), "/", m_ConsumeItemCount1);
 			}
 
-			count = Instance.Get<MoneyData>().GetMoneyValueByType((int)EnvirableType.Copper);
+			count = Instance.Get<MoneyData>().GetMoneyValueByType((int)MoneyData.CapitalType.CAPITAL_COPPER);
 			if (count >= m_ConsumeItemCount2)
 			{
 				m_lblConsumeCopperCount.text = UtilTools.StringBuilder(UtilTools.ConvertNumber(count), "/", UtilTools.ConvertNumber(m_ConsumeItemCount2));

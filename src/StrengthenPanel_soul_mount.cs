@@ -172,7 +172,7 @@ public partial class StrengthenPanel
                 }
             }
 
-            lb_equipName.text = LabelTool.Quality(TextManager.GetNameString(pInfo.itemId), (AttributeDefine.ColorQualityEnum)pInfo.quality);
+            lb_equipName.text = LabelTool.Quality(TextManager.GetNameString(pInfo.itemId), pInfo.quality);
         }
 
         private void ShowStars(int curStarLv, int maxStarLv, List<UISprite> starList)
@@ -646,7 +646,7 @@ public partial class StrengthenPanel
 			if (args == null || args.Length != 1)
 				return;
 
-			PromptType cf = PoolManager.PopObject<PromptType>((int)MonoObjectPoolType.DATADEFINE_PromptType);
+			PromptType cf = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
 			cf.top = false;
 			cf.content = (string)args[0];
 			cf.style = PromptType.Style.OK;
@@ -740,7 +740,7 @@ public partial class StrengthenPanel
 					string str = TextManager.GetUIString("UI600078");
 					str = String.Format(str, iSoulMountCost.ToString());
 
-					PromptType cf = PoolManager.PopObject<PromptType>((int)MonoObjectPoolType.DATADEFINE_PromptType);
+					PromptType cf = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
 					cf.layer = 3;
 					cf.title = string.Empty;
 					cf.content = str;

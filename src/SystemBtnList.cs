@@ -248,7 +248,7 @@ public class SystemBtnList : IView
             return btn;
         }
 
-        btn = (Instantiate(mbutton) as GameObject).GetComponent<UIButton>();
+        btn = (GameObject.Instantiate(mbutton) as GameObject).GetComponent<UIButton>();
         // The click handler is attached only on creation; cached buttons keep it when they are
         // reused.
         UIEventListener.Get(btn.gameObject).onClick = OnClickHandler;

@@ -354,8 +354,8 @@ public class SystemSettingPanel : IView
         CustomSystem.RegistCustomCallback(22, on_stuck_callback);
 
         // 加速开关
-        CEventSystem.GetInstance().AddEvent(ENGINE_EVENT.ENGINE_Activity_UDPOpen, UdpOpenCallback);
-        CEventSystem.GetInstance().AddEvent(ENGINE_EVENT.ENGINE_Activity_UDPClosed, UdpClosedCallback);
+        CEventSystem.GetInstance().AddEvent(ClientEventType.UdpOpen, UdpOpenCallback);
+        CEventSystem.GetInstance().AddEvent(ClientEventType.UdpClosed, UdpClosedCallback);
 
         SortBtns();
     }
@@ -407,8 +407,8 @@ public class SystemSettingPanel : IView
         CustomSystem.UnRegistCustomCallback(22, on_stuck_callback);
 
         // 加速开关
-        CEventSystem.GetInstance().RemoveEvent(ENGINE_EVENT.ENGINE_Activity_UDPOpen, UdpOpenCallback);
-        CEventSystem.GetInstance().RemoveEvent(ENGINE_EVENT.ENGINE_Activity_UDPClosed, UdpClosedCallback);
+        CEventSystem.GetInstance().RemoveEvent((int)ClientEventType.UdpOpen, UdpOpenCallback);
+        CEventSystem.GetInstance().RemoveEvent((int)ClientEventType.UdpClosed, UdpClosedCallback);
     }
 
     /// <summary>

@@ -35,7 +35,7 @@ public class TaskLogic
             }
             else
             {
-                targetSceneId = (int)GameStage.Expression.Express(taskVo.scene);
+                targetSceneId = (int)Expression.Express(taskVo.scene);
             }
 
             if(targetSceneId == GameSceneManager.sceneID)
@@ -371,7 +371,7 @@ public class TaskLogic
         {
             // The scene expression is evaluated and rendered with no decimals, so the path finder
             // gets an integer scene id as a string.
-            string id = GameStage.Expression.Express(urlValue[0]).ToString("F0"); ;
+            string id = Expression.Express(urlValue[0]).ToString("F0"); ;
             if (TaskCustomLogic.escortPos == Vector3.zero)
             {
                 tempPos.x = UtilTools.FloatParse(urlValue[1]);
@@ -398,7 +398,7 @@ public class TaskLogic
         var urlValue = url.Split(',');
         if (urlValue.Length == 4)
         {
-            string id = GameStage.Expression.Express(urlValue[0]).ToString("F0"); ;
+            string id = Expression.Express(urlValue[0]).ToString("F0"); ;
             tempPos.x = UtilTools.FloatParse(urlValue[1]);
             tempPos.y = UtilTools.FloatParse(urlValue[2]);
             tempPos.z = UtilTools.FloatParse(urlValue[3]);
@@ -418,7 +418,7 @@ public class TaskLogic
         var urlValue = url.Split(',');
         if (urlValue.Length == 4)
         {
-            string id = GameStage.Expression.Express(urlValue[0]).ToString("F0");
+            string id = Expression.Express(urlValue[0]).ToString("F0");
             tempPos.x = UtilTools.FloatParse(urlValue[1]);
             tempPos.y = UtilTools.FloatParse(urlValue[2]);
             tempPos.z = UtilTools.FloatParse(urlValue[3]);
@@ -442,7 +442,7 @@ public class TaskLogic
         var urlValue = url.Split(',');
         if (urlValue.Length == 4)
         {
-            string id = GameStage.Expression.Express(urlValue[0]).ToString("F0");
+            string id = Expression.Express(urlValue[0]).ToString("F0");
             tempPos.x = UtilTools.FloatParse(urlValue[1]);
             tempPos.y = UtilTools.FloatParse(urlValue[2]);
             tempPos.z = UtilTools.FloatParse(urlValue[3]);
@@ -469,7 +469,7 @@ public class TaskLogic
         var urlValue = url.Split(',');
         if (urlValue.Length == 5)
         {
-            string id = GameStage.Expression.Express(urlValue[0]).ToString("F0");
+            string id = Expression.Express(urlValue[0]).ToString("F0");
             tempPos.x = UtilTools.FloatParse(urlValue[1]);
             tempPos.y = UtilTools.FloatParse(urlValue[2]);
             tempPos.z = UtilTools.FloatParse(urlValue[3]);
@@ -490,7 +490,7 @@ public class TaskLogic
         var urlValue = url.Split(',');
         if (urlValue.Length == 5)
         {
-            string id = GameStage.Expression.Express(urlValue[0]).ToString("F0");
+            string id = Expression.Express(urlValue[0]).ToString("F0");
             tempPos.x = UtilTools.FloatParse(urlValue[1]);
             tempPos.y = UtilTools.FloatParse(urlValue[2]);
             tempPos.z = UtilTools.FloatParse(urlValue[3]);
@@ -528,7 +528,7 @@ public class TaskLogic
 
         if (urlValue.Length == 4)
         {
-            string id = GameStage.Expression.Express(urlValue[0]).ToString("F0");
+            string id = Expression.Express(urlValue[0]).ToString("F0");
             tempPos.x = UtilTools.FloatParse(urlValue[1]);
             tempPos.y = UtilTools.FloatParse(urlValue[2]);
             tempPos.z = UtilTools.FloatParse(urlValue[3]);
@@ -553,7 +553,7 @@ public class TaskLogic
 
         if (urlValue.Length == 5)
         {
-            string id = GameStage.Expression.Express(urlValue[0]).ToString("F0");
+            string id = Expression.Express(urlValue[0]).ToString("F0");
             tempPos.x = UtilTools.FloatParse(urlValue[1]);
             tempPos.y = UtilTools.FloatParse(urlValue[2]);
             tempPos.z = UtilTools.FloatParse(urlValue[3]);
@@ -571,7 +571,7 @@ public class TaskLogic
         var urlValue = url.Split(',');
         if (urlValue.Length == 5)
         {
-            string id = GameStage.Expression.Express(urlValue[0]).ToString("F0");
+            string id = Expression.Express(urlValue[0]).ToString("F0");
             tempPos.x = UtilTools.FloatParse(urlValue[1]);
             tempPos.y = UtilTools.FloatParse(urlValue[2]);
             tempPos.z = UtilTools.FloatParse(urlValue[3]);

@@ -209,7 +209,7 @@ public class TaskPanel : IView {
 
         // The callback is registered once here but removed in every OnHide, so after a hide and
         // show the holiday record no longer notifies this panel.
-        this.taskInfo = GameData.Instance.Get<TaskApplyRecord>();
+        this.taskInfo = Instance.Get<TaskApplyRecord>();
         if (this.taskInfo != null)
         {
             this.taskInfo.RegistCallback(OnInfoChanged);
@@ -337,8 +337,8 @@ public class TaskPanel : IView {
         base.OnShow();
 		// The grid rebuild waits for the quest record callback that QueryData triggers; the
 		// callback must be registered before the query so the reply is not missed.
-		GameData.Instance.Get<TaskRecord>().RegistCallback(UpdateGrid);
-		GameData.Instance.Get<TaskRecord>().QueryData();
+		Instance.Get<TaskRecord>().RegistCallback(UpdateGrid);
+		Instance.Get<TaskRecord>().QueryData();
 
         this.InitTaskApplyRecordData();
 	}
@@ -415,7 +415,7 @@ public class TaskPanel : IView {
 		// Stops a pending delayed rebuild so it cannot run against the cleared dictionaries.
 		TimerManager.DestroyTimer(Name);
 
-		GameData.Instance.Get<TaskRecord>().UnRegistCallback(UpdateGrid);
+		Instance.Get<TaskRecord>().UnRegistCallback(UpdateGrid);
 
         if (this.taskInfo != null)
         {
@@ -451,7 +451,7 @@ public class TaskPanel : IView {
         { //刷新
             // When ingots are short, a prompt opens that leads to the shop instead of asking to
             // confirm the refresh cost.
-            if (GameData.Instance.Get<MoneyData>().MIngot < TaskCfgManager.taskInfo.RefreshStarCost)
+            if (Instance.Get<MoneyData>().MIngot < TaskCfgManager.taskInfo.RefreshStarCost)
             {
                 SystemPrompt.ShowMsgBox(TextManager.GetUIString("UI30108"), TextManager.GetString("UIpay000022"), PromptType.Style.CANCEL, ConfirmCostIngot, null, null, null);
             }
@@ -474,7 +474,7 @@ public class TaskPanel : IView {
         }
         else if (sender == this.finishBtn.gameObject)
         { //立即完成
-            if (GameData.Instance.Get<MoneyData>().MIngot < TaskCfgManager.taskInfo.nCompleteCost)
+            if (Instance.Get<MoneyData>().MIngot < TaskCfgManager.taskInfo.nCompleteCost)
             {
                 SystemPrompt.ShowMsgBox(TextManager.GetUIString("UI30108"), TextManager.GetString("UIpay000022"), PromptType.Style.CANCEL, ConfirmCostIngot, null, null, null);
             }
@@ -695,7 +695,7 @@ public class TaskPanel : IView {
 
 	private void InitActivityTaskData() {
 		// 检查固定任务类型
-		List<TaskItemData> taskList = GameData.Instance.Get<TaskRecord>().GetTaskList(TaskType.Type.ACTIVITY);
+		List<TaskItemData> taskList = Instance.Get<TaskRecord>().GetTaskList(TaskType.Type.ACTIVITY);
 		GameObject firstItem = null;
 		if (taskList.Count > 0) {
 			mActivity.gameObject.SetActive(true);
@@ -725,7 +725,7 @@ public class TaskPanel : IView {
 	private void InitMainTaskData() {
 
 		// 检查固定任务类型
-		List<TaskItemData> taskList = GameData.Instance.Get<TaskRecord>().GetTaskList(TaskType.Type.MAIN);
+		List<TaskItemData> taskList = Instance.Get<TaskRecord>().GetTaskList(TaskType.Type.MAIN);
 		if (taskList.Count > 0) {
 			mMain.gameObject.SetActive(true);
 
@@ -746,7 +746,7 @@ public class TaskPanel : IView {
     private void InitNationActivityTaskData()
     {
         // 检查固定任务类型
-        List<TaskItemData> taskList = GameData.Instance.Get<TaskRecord>().GetTaskList(TaskType.Type.NATIONAL_DAY);
+        List<TaskItemData> taskList = Instance.Get<TaskRecord>().GetTaskList(TaskType.Type.NATIONAL_DAY);
         if (taskList.Count > 0)
         {
             this.mNationActivity.gameObject.SetActive(true);
@@ -767,7 +767,7 @@ public class TaskPanel : IView {
     private void InitBranchTaskData()
     {
         // 检查固定任务类型
-        List<TaskItemData> taskList = GameData.Instance.Get<TaskRecord>().GetTaskList(TaskType.Type.BRANCH);
+        List<TaskItemData> taskList = Instance.Get<TaskRecord>().GetTaskList(TaskType.Type.BRANCH);
         GameObject firstItem = null;
         if (taskList.Count > 0)
         {
@@ -836,7 +836,7 @@ public class TaskPanel : IView {
                 taskType = TaskType.Type.MAIN;
                 break;
         }
-        List<TaskItemData> taskList = GameData.Instance.Get<TaskRecord>().GetTaskList(taskType);
+        List<TaskItemData> taskList = Instance.Get<TaskRecord>().GetTaskList(taskType);
         if (taskList.Count > 0)
         {
             foreach (KeyValuePair<GameObject, TaskItemData> pair in this.gameItems)
@@ -961,12 +961,12 @@ public class TaskPanel : IView {
         // static description in the default yellow.
         if (taskInfo.Type == 4)
         {
-            info.text = GameData.Instance.Get<TaskRecord>().GetTaskFormatString(taskInfo, data);
+            info.text = Instance.Get<TaskRecord>().GetTaskFormatString(taskInfo, data);
             this.taskTitle.color = UnityEngine.Color.white;
         }
         else if (taskInfo.Type == 10)
         {
-            info.text = GameData.Instance.Get<TaskRecord>().GetTaskFormatString(taskInfo, data);
+            info.text = Instance.Get<TaskRecord>().GetTaskFormatString(taskInfo, data);
             this.taskTitle.color = UnityEngine.Color.white;
         }
         else
@@ -1000,7 +1000,7 @@ public class TaskPanel : IView {
                     else
                     {
                         string linkValue = UtilTools.GetUrlValue(TaskManager.GetString(task.SimpleDesc));
-                        GameData.Instance.Get<TaskLogic>().StartTask(linkValue, data.taskNo);
+                        Instance.Get<TaskLogic>().StartTask(linkValue, data.taskNo);
                     }
 				}
 			}
@@ -1057,7 +1057,7 @@ public class TaskPanel : IView {
 	private void OnShowTip(GameObject go) { // 设置Tip
 		// Throws if a slot is clicked that never received an award.
 		AwardItem data = equipawards[go];
-		GameData.Instance.Get<ShowTip>().ShowItemTip(data.itemId, data.quality);
+		Instance.Get<ShowTip>().ShowItemTip(data.itemId, data.quality);
 	}
 
 	// 刷新装备图片及数量
@@ -1065,13 +1065,13 @@ public class TaskPanel : IView {
 		PackItemInfo pif = null;
 		// Value awards and item awards pass the amount; equipment passes its quality instead.
 		if (data.isValue) {
-			pif = GameData.Instance.Get<ShowTip>().GetItemInfo(data.itemId, data.num);
+			pif = Instance.Get<ShowTip>().GetItemInfo(data.itemId, data.num);
 		}
 		else {
 			if (data.type == AwardItem.AwardType.Equip) {
-				pif = GameData.Instance.Get<ShowTip>().GetItemInfo(data.itemId, data.quality);
+				pif = Instance.Get<ShowTip>().GetItemInfo(data.itemId, data.quality);
 			} else if (data.type == AwardItem.AwardType.Item) {
-				pif = GameData.Instance.Get<ShowTip>().GetItemInfo(data.itemId, data.num);
+				pif = Instance.Get<ShowTip>().GetItemInfo(data.itemId, data.num);
 			}
 		}
 

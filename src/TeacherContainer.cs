@@ -199,7 +199,7 @@ public class TeacherContainer : SubUIObject
             str = TextManager.GetUIString("UI340113");
 
             // Any SystemPrompt already open is closed first so this confirmation replaces it.
-            PromptType item = PoolManager.PopObject<PromptType>((int)PromptPanelId.MODE_RIGHTOFWIN);
+            PromptType item = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
             item.layer = (int)GameUILayer.GUILayerSystemPrompt;
             item.title = TextManager.GetUIString("UI50022");
             item.content = str;

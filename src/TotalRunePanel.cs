@@ -327,7 +327,7 @@ public class TotalRunePanel : IView
 		RuneTipsPanel tipsPanel = view as RuneTipsPanel;
 		if (tipsPanel != null)
 		{
-			tipsPanel.InitTipsPanel(runeObjInfo, (int)TipsFromView.FROM_TOTALRUNE_VIEW);
+			tipsPanel.InitTipsPanel(runeObjInfo, (int)WingTool.OPENTYPE.JUSTVIEW);
 		}
 	}
 }

@@ -1,5 +1,7 @@
-using UnityEngine;
-
+/// <summary>
+/// Base of the objects a value tween drives (CrossServerFightOverPanel's ValueAdapter and
+/// LabelAdapter).
+/// </summary>
 public class TweenValueAdapter
 {
 }

@@ -1,9 +1,9 @@
-
 /// <summary>
-/// 弹出提示类界面的层级 (IView.uiFlag：2为顶层)
+/// IView.uiFlag depth bands (see IView.AdaptUIDepth): tips in the top band, 2; the voice-chat
+/// notice in a band of its own above it, 4.
 /// </summary>
 public enum UIFlags
 {
     UIFlag_Tips = 2,
-    UIFlag_Gotye = 2,
+    UIFlag_Gotye = 4,
 }

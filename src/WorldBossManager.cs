@@ -240,7 +240,7 @@ public class WorldBossManager
             return;
         }
 
-        PromptType arge = PoolManager.PopObject<PromptType>((int)SystemPromptLayout.CommonHelpPrompt);
+        PromptType arge = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
         arge.layer = 3;
         arge.title = TextManager.GetUIString("UI30108");
         if (isWorldBossOrNianShou == ActivityType.WORLDBOSS)
@@ -286,7 +286,7 @@ public class WorldBossManager
             return;
         }
 
-        PromptType arge = PoolManager.PopObject<PromptType>((int)SystemPromptLayout.CommonHelpPrompt);
+        PromptType arge = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
         arge.layer = 3;
         arge.title = TextManager.GetUIString("UI30108");
         if (result)
@@ -451,7 +451,7 @@ public class WorldBossManager
             return;
         }
 
-        PromptType arge = PoolManager.PopObject<PromptType>((int)SystemPromptLayout.CommonHelpPrompt);
+        PromptType arge = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
         arge.layer = 3;
         arge.title = TextManager.GetUIString("UI30108");
         if (isWorldBossOrNianShou == ActivityType.WORLDBOSS)

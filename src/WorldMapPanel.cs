@@ -481,7 +481,7 @@ public class WorldMapPanel : IView
 
     public void OnCallSystemText(IView view, params object[] args)
     {
-        PromptType temp = PoolManager.PopObject<PromptType>((int)GUITYPE.SYSTEMTEXT);
+        PromptType temp = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
         temp.top = false;
         temp.content = TextManager.GetUIString("Region not Opened");
         temp.style = PromptType.Style.OK;

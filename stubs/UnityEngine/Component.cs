@@ -20,6 +20,8 @@ namespace UnityEngine
 
         public Collider collider { get { return go.GetComponent<Collider>(); } }
 
+        public Renderer renderer { get { return go.GetComponent<Renderer>(); } }
+
         public Animation animation { get { return go.GetComponent<Animation>(); } }
 
         public bool CompareTag(string tag) { return go.CompareTag(tag); }

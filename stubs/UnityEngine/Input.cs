@@ -47,6 +47,7 @@ namespace UnityEngine
         A = 97, D = 100, S = 115, W = 119,
         KeypadEnter = 271,
         UpArrow = 273,
-        DownArrow = 274
+        DownArrow = 274,
+        JoystickButton0 = 330, JoystickButton2 = 332, JoystickButton3 = 333, JoystickButton4 = 334, JoystickButton5 = 335
     }
 }

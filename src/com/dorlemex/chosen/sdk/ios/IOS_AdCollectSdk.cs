@@ -22,7 +22,7 @@ namespace com.dorlemex.chosen.sdk.ios
 		/// <summary>
 		/// Deliberately does nothing; every argument is discarded.
 		/// </summary>
-		public void U3D_adsEvent(global::com.dorlemex.chosen.DataCollectType strEventId, string meitiId, string account, int gameId)
+		public void U3D_adsEvent(global::com.dorlemex.chosen.sdk.DataCollectType strEventId, string meitiId, string account, int gameId)
 		{
 		}
 

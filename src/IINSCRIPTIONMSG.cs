@@ -1,0 +1,10 @@
+/// <summary>
+/// Inscription requests of the strengthen panel (CLIENT_CUSTOMMSG_INSCRIPTION), in the inscription
+/// message numbering (InscriptionMsgDefine.InscriptionClientMsgToServer).
+/// </summary>
+public enum IINSCRIPTIONMSG
+{
+    INSCRIPTION_GET_FLAG = (int)InscriptionMsgDefine.InscriptionClientMsgToServer.C2S_INSCIPTION_MSG_UPDATE,         //取消新标记
+    INSCRIPTION_OPENSUIT = (int)InscriptionMsgDefine.InscriptionClientMsgToServer.C2S_INSCIPTION_MSG_OPEN_PLAYER_SUIT, //开启套装
+    INSCRIPTION_TIP = (int)InscriptionMsgDefine.InscriptionClientMsgToServer.C2S_INSCIPTION_MSG_USE_PLAYER_SUIT,     //切换套装
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Money kinds as MoneyData numbers them (MoneyData.CapitalType, the m_flag of a money row).
+/// </summary>
+public enum MoneyType
+{
+    MONEY_MONEY = (int)MoneyData.CapitalType.CAPITAL_COPPER,     //铜钱
+    Smelt = (int)MoneyData.CapitalType.CAPITAL_SMELT,            //熔炼值
+    BLOODSOUL = (int)MoneyData.CapitalType.CAPITAL_BLOOD_SOUL,   //血魂
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Whether a key binding (VirtualKeyInfo) may be used.
+/// </summary>
+public enum VirtualKeyLock
+{
+    UnLock = 0,
+}
