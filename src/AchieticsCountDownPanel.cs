@@ -47,7 +47,7 @@ public class AchieticsCountDownPanel : IView
     {
         if (count > 0)
         {
-            SoundControl.PlayUIAudio((int)SoundEffect.ACHIETICS_START_COUNT);
+            SoundControl.PlayUIAudio(SoundEffect.ACHIETICS_START_COUNT);
             if (mIcon != null)
             {
                 mIcon.text = count.ToString();

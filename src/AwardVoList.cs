@@ -1,3 +1,4 @@
+using com.dorlemex.chosen.structs;
 
 public class AwardVoList : BaseVoList
 {

@@ -209,7 +209,7 @@ public class LegendGodFightPanel : IView
         {
             switch (oData.GetGodState())
             {
-                case LegendGodTool.ModelNowState.UnActive:
+                case LegendGodTool.ModelNowState.BeforeAct:
                     break;
 
                 case LegendGodTool.ModelNowState.BeforeChange_NoCD:
@@ -293,7 +293,7 @@ public class LegendGodFightPanel : IView
                 {
                     switch (oData.GetGodState())
                     {
-                        case LegendGodTool.ModelNowState.UnActive:
+                        case LegendGodTool.ModelNowState.BeforeAct:
                             break;
 
                         case LegendGodTool.ModelNowState.BeforeChange_NoCD:

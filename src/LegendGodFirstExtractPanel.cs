@@ -288,7 +288,7 @@ public class LegendGodFirstExtractPanel : SubUIObject
             }
         }
 
-        CustomSystem.RegistCustomCallback((int)CustomHeader.SERVER_CUSTOMMSG_SHAPE_CHANGE, OnLegendGodExtractMsgCallback);
+        CustomSystem.RegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_SHAPE_CHANGE, OnLegendGodExtractMsgCallback);
         Instance.Get<MoneyData>().RegistCallback(OnMoneyChanged);
         PackageDataManager.Instance.AddPackDataUpdataCallBack(OnPackDataUpdataCallBack);
         #endregion
@@ -880,7 +880,7 @@ public class LegendGodFirstExtractPanel : SubUIObject
 
     void Clear()
     {
-        CustomSystem.UnRegistCustomCallback((int)CustomHeader.SERVER_CUSTOMMSG_SHAPE_CHANGE, OnLegendGodExtractMsgCallback);
+        CustomSystem.UnRegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_SHAPE_CHANGE, OnLegendGodExtractMsgCallback);
         Instance.Get<MoneyData>().UnRegistCallback(OnMoneyChanged);
         PackageDataManager.Instance.RemovePackDataUpdataCallBack(OnPackDataUpdataCallBack);
         //清除数据区

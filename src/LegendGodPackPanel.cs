@@ -733,7 +733,7 @@ public class LegendGodPackPanel : SubUIObject
         {
             string str = TextManager.GetUIString("ui_cuihun_highQuality");
             PromptType pop = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
-            pop.layer = (int)GUIManager.SortingLayer.BOTTOM;
+            pop.layer = GUILayerManager.LAYER_EFFECT_SHOW;
             pop.title = string.Empty;
             pop.content = str;
             pop.style = PromptType.Style.CANCEL;

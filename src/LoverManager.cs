@@ -261,6 +261,22 @@ public partial class LoverManager {
         }
     }
 
+    /// <summary>
+    /// 婚礼CG动画: the sequence's name, its running time (hundredths of a second) and its place;
+    /// the sequence prefab is loaded from the movie folder and played by OnWeddingLoaded.
+    /// </summary>
+    private static void OnRecivePlayWeddingCG(ref SysUtils.VarList args, ref int p)
+    {
+        string movieName = args.GetString(p++);
+        movieTime = args.GetInt64(p++);
+        moviePos = new Vector3(args.GetFloat(p++), args.GetFloat(p++), args.GetFloat(p++));
+        if (movie != null || string.IsNullOrEmpty(movieName))
+        {
+            return;
+        }
+        ResourceManager.LoadAsset(ResourceDefine.MoviesPath + movieName, OnWeddingLoaded);
+    }
+
     private static void OnWeddingLoaded(VarStore args)
     {
         if (args == null) return;

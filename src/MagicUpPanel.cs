@@ -98,12 +98,12 @@ public class MagicUpPanel : IView
     {
         // Paired with OnUnRegisterMsg in OnDestroy. OnShow registers again each time the panel is
         // shown.
-        CustomSystem.RegistCustomCallback((int)CustomHeader.TALISMAN, OnMessageCallback);
+        CustomSystem.RegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_TALISMAN, OnMessageCallback);
     }
 
     private void OnUnRegisterMsg()
     {
-        CustomSystem.UnRegistCustomCallback((int)CustomHeader.TALISMAN, OnMessageCallback);
+        CustomSystem.UnRegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_TALISMAN, OnMessageCallback);
     }
 
     private void OnPropChangeUpdateUI()
@@ -301,7 +301,7 @@ public class MagicUpPanel : IView
         if (portrait != null)
         {
             // The prompt object is taken from a pool and handed to SystemText.
-            PromptType type = PoolManager.PopObject<PromptType>((int)PromptType.PoolEnum.PromptType);
+            PromptType type = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
             type.top = false;
             type.content = faildtext;
             type.style = PromptType.Style.NONE;

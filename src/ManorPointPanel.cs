@@ -155,7 +155,7 @@ public class ManorPointPanel : IView
 
         // The recall button is shown only when the position value is below the vice-president
         // constant.
-        if (ObjectManager.mRole.miGuildPosition < (int)ZenvaLor.Protocol.GuildMessage.OFFICE_VICE_PRESIDENT)
+        if (ObjectManager.mRole.miGuildPosition < (int)GuildData.GuildPosition.VICE_MASTER)
         {
             mConveneBtn.gameObject.SetActive(true);
         }
@@ -172,7 +172,7 @@ public class ManorPointPanel : IView
 
         // Asks the server for the mine and chariot counts. The reply arrives through
         // ChariotCallBack.
-        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_RES_BATTLE, new object[] { (int)ManorDataManager.ManorWarMsg.CS_SUBMSG_GUILD_RES_QUERY_EXCHANGE_INFO, (int)ManorDataManager.ManorExchangeQuery.MANOR_EXCHANGE_QUERY_NUMBER });
+        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_RES_BATTLE, new object[] { (int)ManorDataManager.ManorMsgType.CHARIOT_INFO, (int)ManorDataManager.ManorWarSendMsg.CS_SUBMSG_CHARIOT_REQUEST_ORE_CHARIOT_NUM });
 
         // The countdown needs corrected server time. If it is not synced yet, the countdown waits
         // for the correction callback.
@@ -216,7 +216,7 @@ public class ManorPointPanel : IView
         }
         else if (sender == mConveneBtn.gameObject)
         {
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_RES_BATTLE, new object[] { (int)ManorDataManager.ManorWarMsg.CS_SUBMSG_GUILD_RES_CALLBACK_CHARIOT });
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_RES_BATTLE, new object[] { (int)ManorDataManager.ManorMsgType.CONVENE });
         }
         else if (sender == mShowPesonalBtn.gameObject)
         {
@@ -620,7 +620,7 @@ public class ManorPointPanel : IView
 
         int type = molist.GetInt(index++);
 
-        if (type == (int)ManorDataManager.ManorWarSubMsg.SC_SUBMSG_CHARIOT)
+        if (type == (int)ManorDataManager.ManorListenType.CHARIOTINFO)
         {
             ManorDataManager.ManorWarListenMsg listenMsg = (ManorDataManager.ManorWarListenMsg)molist.GetInt(index++);
 
@@ -714,7 +714,7 @@ public class ManorPointPanel : IView
 
         int type = molist.GetInt(index++);
 
-        if (type == (int)ManorDataManager.ManorWarListen.MANOR_WAR_LISTEN_POINT_INFO)
+        if (type == (int)ManorDataManager.ManorListenType.GUILDPOINT)
         {
             int Count = molist.GetInt(index++);
             for (int i = 0; i < Count; ++i)

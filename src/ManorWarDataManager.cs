@@ -137,7 +137,7 @@ public class ManorDataManager
             
             string content = string.Empty;
             content = TextManager.GetString("UIGuildWar013", strongName, localName);
-            PromptType data1 = PoolManager.PopObject<PromptType>(PromptType.PROMPT_CLASSNAME);
+            PromptType data1 = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
             data1.layer = (int)PromptLayer.LAYER_NOTICE;
             data1.title = TextManager.GetUIString("UI50022");
             data1.content = content;

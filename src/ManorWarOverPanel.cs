@@ -110,7 +110,7 @@ public class ManorWarOverPanel : IView
         if (sender == mCloseBtn.gameObject)
         {
              // Closing sends the end-battle message rather than hiding the panel here.
-             GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_RES_BATTLE, new object[] { (int)ManorDataManager.ManorWarMsg.CS_SUBMSG_GUILD_RES_END_BATTLE});
+             GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_RES_BATTLE, new object[] { (int)ManorDataManager.ManorMsgType.LEAVE_SCENE});
         }
     }
 

@@ -532,7 +532,7 @@ public class NWMessageHandle
         PromptType data = PoolManager.PopObject<PromptType>(2020);
         data.top = false;
         data.content = text;
-        data.style = kind == 1 ? PromptType.Style.eRewardStype : PromptType.Style.eFailStype;
+        data.style = kind == 1 ? PromptType.Style.SUCCESS : PromptType.Style.FAILED;
 
         SysText.AddText(data);
     }

@@ -292,7 +292,7 @@ public class NWarFinishPanel : IView
         /// 8.胜负结果
         if(ActiveFunctionPrompt.bIsCrossWar)
         {
-            if (cid == (int)NationData.emNationId.esNationId_Qin)
+            if (cid == (int)NationData.Nation.QIN)
             {
                 level = 6 - level;
             }

@@ -85,7 +85,7 @@ public class NWarSelectNationPanel : IView
     void ShowNationLogo()
     {
         // Only the defending nation is checked; the attacker icon is always the other of the two.
-        if (NationData.DefendNation == (int)NationData.emNationId.esNationId_Qin)
+        if (NationData.DefendNation == (int)NationData.Nation.QIN)
         {
             defendNationIcon.spriteName = "qi";
             attackNationIcon1.spriteName = "chu";
@@ -295,7 +295,7 @@ public class NWarSelectNationPanel : IView
     /// </summary>
     void Buff()
     {
-        if (NationData.BuffType == NationData.NationWarBuffType.NONE)
+        if (NationData.BuffType == NationData.NationWarBuffType.NULL)
         {
             AshingBuff(true);
         }

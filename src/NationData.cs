@@ -645,6 +645,27 @@ public class NationData
         NATION_BATTLE_ENEMY = 2,
     }
 
+    //跨服国战: 对阵中的攻方(1)与守方(2)
+    public enum emBattleBlobID
+    {
+        Blob_1 = 1,
+        Blob_2 = 2,
+    }
+
+    //跨服国战阵营
+    public enum emBattleCountry
+    {
+        BattleCountry_1 = 1,
+        BattleCountry_2 = 2,
+    }
+
+    //国战奖励: 0已接受 1未接受 (2未达到条件)
+    public enum emWarAwardAccepted
+    {
+        Accepted = 0,
+        InAccepted = 1,
+    }
+
     public enum NationWarBuffType
     {
         NULL = 0,

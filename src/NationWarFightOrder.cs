@@ -656,7 +656,7 @@ public class CWarSelectNationPanel:IView
     private void Buff()
     {
         //无Buff
-        if (NationData.BuffType == NationData.NationWarBuffType.None)
+        if (NationData.BuffType == NationData.NationWarBuffType.NULL)
         {
             if (atkBuff != null)
             {

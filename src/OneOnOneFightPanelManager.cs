@@ -23,7 +23,7 @@ public class OneOnOneFightPanelManager
         int nFunId = args.GetInt(argsIndex++);
         int nSubFunId = 0;
 
-        if (nFunId == (int)CustomHeader.CLIENT_CUSTOMMSG_ARENA)
+        if (nFunId == CallbackDefine.SERVER_CUSTOMMSG_SVS_WAR)
         {
             nSubFunId = args.GetInt(argsIndex++);
             S2C_OneOnOne_Msg nSubMsgID = (S2C_OneOnOne_Msg)nSubFunId;
@@ -216,7 +216,7 @@ public class OneOnOneFightPanelManager
                     }
             }
         }
-        else if (nFunId == (int)CustomHeader.CLIENT_CUSTOMMSG_SVS_BATTLE)
+        else if (nFunId == CallbackDefine.SERVER_CUSTOMMSG_SVS_WAR_ROOM)
         {
             nSubFunId = args.GetInt(argsIndex++);
             SVSBattleServerSubMsg nSubMsgID = (SVSBattleServerSubMsg)nSubFunId;

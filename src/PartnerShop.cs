@@ -375,7 +375,7 @@ public class PartnerShop : IUiExecutor
             mainTrans.gameObject.SetActive(true);
             mfClickTime = 0;
             // Resetting the click time lets the first gift go out without the throttle delay.
-            CustomSystem.RegistCustomCallback((int)CustomHeader.CUSTOM_RESPONSEMSG_POPULAR, ServerOperationCallBack);
+            CustomSystem.RegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_POPULAR, ServerOperationCallBack);
 
             if (refresh)
             {
@@ -405,7 +405,7 @@ public class PartnerShop : IUiExecutor
                 return;
             }
             mainTrans.gameObject.SetActive(false);
-            CustomSystem.UnRegistCustomCallback((int)CustomHeader.CUSTOM_RESPONSEMSG_POPULAR, ServerOperationCallBack);
+            CustomSystem.UnRegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_POPULAR, ServerOperationCallBack);
 
             MoneyRecord.UnRegistCallback(OnMoneyChanged);
 
@@ -417,7 +417,7 @@ public class PartnerShop : IUiExecutor
             {
                 return;
             }
-            CustomSystem.UnRegistCustomCallback((int)CustomHeader.CUSTOM_RESPONSEMSG_POPULAR, ServerOperationCallBack);
+            CustomSystem.UnRegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_POPULAR, ServerOperationCallBack);
 
             MoneyRecord.UnRegistCallback(OnMoneyChanged);
         }
@@ -441,7 +441,7 @@ public class PartnerShop : IUiExecutor
         {
             int index = 1;
             int retSubMsgId = args.GetInt(index++);
-            if (retSubMsgId == (int)CustomHeader.CUSTOM_RESPONSEMSG_POPULAR)
+            if (retSubMsgId == CallbackDefine.SERVER_CUSTOMMSG_POPULAR)
             {
                 // Any reply with this sub-id clears the throttle, so the next gift click is
                 // accepted at once.

@@ -1327,7 +1327,7 @@ public class PlayerHeadControl : MonoBehaviour
             {
                 this.mbShowNationPost = false;
             }
-            else if (((this.mObj == null) || (this.mObj.mOfficial == NationData.ENationOfficialType.NATION_OFFICIAL_NULL)) || ((this.mObj.mOfficial == NationData.ENationOfficialType.NATION_OFFICIAL_max) || !(this.GetHeadTypeEnabled(PlayerHeadControl.HeadType.NationPos, SystemSetting.ImageQuality))))
+            else if (((this.mObj == null) || (this.mObj.mOfficial == NationData.ENationOfficialType.NATION_OFFICIAL_buyi)) || ((this.mObj.mOfficial == NationData.ENationOfficialType.NATION_OFFICIAL_max) || !(this.GetHeadTypeEnabled(PlayerHeadControl.HeadType.NationPos, SystemSetting.ImageQuality))))
             {
                 this.mbShowNationPost = false;
             }

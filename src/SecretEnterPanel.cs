@@ -50,6 +50,7 @@ public class SecretEnterPanel : IView
         SECRET_SCENE_TREASURE_SHOW, //在选图版块 显示一个宝物位置
         SECRET_SCENE_COUNT_DOWN,
         SECRET_SCENE_END_NOW,
+        SECRET_SCENE_SHOW_AWARD_RESULT, //奖励副本结算
     }
 
 	public SecretEnterPanel () : base(string.Empty)

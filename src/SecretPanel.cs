@@ -268,7 +268,7 @@ public class SecretPanel : IView
         {
             OnRecivePetInfo(args, index);
         }
-        else if (header == (int)CustomHeader.CLIENT_CUSTOMMSG_SCENE_REPLY_RESULT)
+        else if (header == (int)SecretEnterPanel.SecretSecondMsg.SECRET_SCENE_GET_AWARD)
         {
             int key = args.GetInt(index++);
             if (key == (int)ResultType.SAT_CUP_NATION_AWARD)
@@ -284,7 +284,7 @@ public class SecretPanel : IView
                 OnReciveAwardNiBaoTime(args, index);
             }
         }
-        else if (header == (int)CustomHeader.CLIENT_CUSTOMMSG_CLOSE_SCENE_RESULT)
+        else if (header == (int)SecretEnterPanel.SecretSecondMsg.SECRET_SCENE_SHOW_RESULT)
         {
             if (SecretManager.CheckIsSecretScene())
             {
@@ -295,7 +295,7 @@ public class SecretPanel : IView
                 GUIManager.ShowView<SecretOverPanel>(args);
             }
         }
-        else if (header == (int)CustomHeader.CLIENT_CUSTOMMSG_CLOSE_AWARD_RESULT)
+        else if (header == (int)SecretEnterPanel.SecretSecondMsg.SECRET_SCENE_SHOW_AWARD_RESULT)
         {
             if (SecretManager.CheckIsSecretScene())
             {
@@ -318,7 +318,7 @@ public class SecretPanel : IView
                 GUIManager.DestroyView<SecretAwardOverPanel>();
             }
         }
-        else if (header == (int)CustomHeader.CLIENT_CUSTOMMSG_MESSAGE)
+        else if (header == (int)SecretEnterPanel.SecretSecondMsg.SECRET_SCENE_ELITE_POS)
         {
             bossState = args.GetInt(index++);
             if (bossState == (int)ClientFunc.SA_NEW_ELITE_BORN)
@@ -349,7 +349,7 @@ public class SecretPanel : IView
                 SetShowBossLabel(true);
             }
         }
-        else if (header == (int)CustomHeader.CLIENT_CUSTOMMSG_INITCOUNTDOWN_RESULT)
+        else if (header == (int)SecretEnterPanel.SecretSecondMsg.SECRET_SCENE_COUNT_DOWN)
         {
             // Every running countdown is stopped before the countdown panel opens, so the old
             // timers no longer update frames.

@@ -558,7 +558,7 @@ public partial class StrengthenPanel : IView
             // Prompt data is taken from the pool under key 2020, the same key every prompt builder
             // in this class uses.
             PromptType temp = PoolManager.PopObject<PromptType>(2020);
-            temp.layer = PromptType.Layer.NEW;
+            temp.layer = GUILayerManager.LAYER_SYSTEM_PROMPT;
             temp.title = TextManager.GetUIString("UI30108");
             string rString = TextManager.GetUIString("UI170040");
             temp.content = rString;
@@ -580,7 +580,7 @@ public partial class StrengthenPanel : IView
         if (ui != null)
         {
             PromptType temp = PoolManager.PopObject<PromptType>(2020);
-            temp.layer = PromptType.Layer.NEW;
+            temp.layer = GUILayerManager.LAYER_SYSTEM_PROMPT;
             temp.title = TextManager.GetUIString("UI30108");
             string rString = TextManager.GetUIString("UI_ChangeSoulTips");
             temp.content = rString;

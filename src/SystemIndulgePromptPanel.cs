@@ -142,7 +142,7 @@ public class SystemIndulgePromptPanel : IView
                 btnCancel.transform.localPosition = lPosition;
             }
         }
-        else if (m_promptData.style == PromptType.Style.SURE)// sure style
+        else if (m_promptData.style == PromptType.Style.OK)// sure style
         {
             if (labTitle != null)
             {
@@ -273,7 +273,7 @@ public class SystemIndulgePromptPanel : IView
     /// <param name="strTitle"></param>
     /// <param name="strContent"></param>
     /// <param name="funOk"></param>
-    public static void ShowMsgBox(string strTitle, string strContent, PromptType.Style style = PromptType.Style.SURE, PromptType.CallFunction funOk = null, object argsOk = null, PromptType.CallFunction funCancel = null, object argsCancel = null)
+    public static void ShowMsgBox(string strTitle, string strContent, PromptType.Style style = PromptType.Style.OK, PromptType.CallFunction funOk = null, object argsOk = null, PromptType.CallFunction funCancel = null, object argsCancel = null)
     {
         if (!GUIManager.HasView<SystemPrompt>())
             GUIManager.ShowView<SystemPrompt>();

@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { throw NoJava(methodName); }
 
-        public T Call<T>(string methodName, params object[] args) { throw NoJava(methodName); }
-
         public T GetStatic<T>(string fieldName) { throw NoJava(fieldName); }
 
         public void CallStatic(string methodName, params object[] args) { throw NoJava(methodName); }

@@ -39,8 +39,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void CrossFade(string animation) { Play(animation); }
-
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
 
         public void Stop() { foreach (AnimationState s in states) s.playing = false; }
@@ -48,8 +46,6 @@ namespace UnityEngine
         public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.playing = false; }
 
         public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
-
-        public bool isPlaying { get { return states.Exists(s => s.IsPlaying(this)); } }
 
         public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.IsPlaying(this); }
 
@@ -96,14 +92,9 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        string state;
 
-        public float speed { get; set; } = 1f;
-
-        public void Play(string stateName) { parameters["@state"] = stateName; }
-
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
-
-        public void SetFloat(string name, float value) { parameters[name] = value; }
+        // No animation runs; the state is held.
+        public void Play(string stateName) { state = stateName; }
     }
 }

@@ -42,7 +42,14 @@ namespace UnityEngine
 
         public int pixelHeight { get { return (int)(rect.height * Screen.height); } }
 
-        public float aspect { get { return pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; } }
+        float? setAspect;
+
+        // Width over height of the viewport, unless set.
+        public float aspect
+        {
+            get { return setAspect ?? (pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight); }
+            set { setAspect = value; }
+        }
 
         public Matrix4x4 worldToCameraMatrix
         {

@@ -8,7 +8,6 @@ namespace UnityEngine
 
         public bool isTrigger { get; set; }
 
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
     public class BoxCollider : Collider

@@ -10,22 +10,14 @@ namespace UnityEngine
 
         public static void Log(object message) { Write(LogType.Log, message, ""); }
 
-        public static void Log(object message, Object context) { Write(LogType.Log, message, ""); }
-
         public static void LogWarning(object message) { Write(LogType.Warning, message, ""); }
 
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message, ""); }
-
         public static void LogError(object message) { Write(LogType.Error, message, Environment.StackTrace); }
-
-        public static void LogError(object message, Object context) { Write(LogType.Error, message, Environment.StackTrace); }
 
         public static void LogException(Exception exception)
         {
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
         }
-
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
 
         static void Write(LogType type, object message, string stackTrace)
         {

@@ -10,14 +10,6 @@ namespace UnityEngine
 
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
 
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            renderQueue = source.renderQueue;
-            properties = new Dictionary<string, object>(source.properties);
-        }
-
         public Shader shader { get; set; }
 
         public int renderQueue { get; set; } = -1;

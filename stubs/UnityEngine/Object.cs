@@ -58,8 +58,6 @@ namespace UnityEngine
 
         public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
 
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -77,27 +75,14 @@ namespace UnityEngine
             return copy;
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Instantiate(original, null, false, null, null);
-        }
+        public static Object Instantiate(Object original) { return Instantiate(original, null, null); }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Instantiate(original, null, false, position, rotation);
+            return Instantiate(original, position, rotation);
         }
 
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Instantiate(original, parent, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Instantiate(original, parent, instantiateInWorldSpace, null, null);
-        }
-
-        static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
         {
             if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject go = original as GameObject ?? (original as Component)?.gameObject;
@@ -110,17 +95,11 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject clone = EngineLoop.CloneTree(go, map);
             clone.name = go.name + "(Clone)";
-            Transform t = clone.transform;
-            if (parent != null)
+            if (position.HasValue)
             {
-                t.SetParentNoEvents(parent, false);
-                if (worldSpace)
-                {
-                    t.position = go.transform.position;
-                    t.rotation = go.transform.rotation;
-                }
+                clone.transform.position = position.Value;
+                clone.transform.rotation = rotation.Value;
             }
-            if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
             EngineLoop.Activated(clone);
             return map[original];
         }

@@ -1,13 +1,9 @@
-// Stand-in for Unity's ParticleSystem: holds its settings and play state; no particles.
+// Stand-in for Unity's ParticleSystem: holds its settings; no particles are made.
 namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
     {
-        bool playing;
-
         public float duration { get; set; } = 5f;
-
-        public bool loop { get; set; } = true;
 
         public Color startColor { get; set; } = Color.white;
 
@@ -18,13 +14,9 @@ namespace UnityEngine
         // Seconds played.
         public float time { get; set; }
 
-        public bool isPlaying { get { return playing; } }
+        public void Play() { }
 
-        public void Play() { playing = true; }
-
-        public void Play(bool withChildren) { playing = true; }
-
-        public void Stop() { playing = false; }
+        public void Stop() { }
 
         public void Clear() { }
     }

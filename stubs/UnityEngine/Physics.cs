@@ -14,11 +14,8 @@ namespace UnityEngine
     {
         public Vector3 point { get; set; }
 
-        public float distance { get; set; }
-
         public Collider collider { get; set; }
 
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public static class Physics2D

@@ -7,8 +7,6 @@ namespace UnityEngine
 
         public Rect(float x, float y, float width, float height) { mx = x; my = y; mw = width; mh = height; }
 
-        public Rect(Vector2 position, Vector2 size) { mx = position.x; my = position.y; mw = size.x; mh = size.y; }
-
         public float x { get { return mx; } set { mx = value; } }
         public float y { get { return my; } set { my = value; } }
         public float width { get { return mw; } set { mw = value; } }

@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public bool receiveShadows { get; set; } = true;
 
-        public bool isVisible { get { return false; } }
-
         public Material sharedMaterial
         {
             get { return shared.Length > 0 ? shared[0] : null; }

@@ -35,7 +35,6 @@ namespace UnityEngine
 
         public bool isDone { get { return done; } }
 
-        public float progress { get { return done ? 1f : 0f; } }
     }
 
     public class ResourceRequest : AsyncOperation
