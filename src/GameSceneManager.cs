@@ -108,6 +108,11 @@ public class GameSceneManager
         bInPKScene = strSceneType == PK_SCENE;
         bSceneInOutside = GetSceneInOutside(sceneID);
 
+        // Nothing else makes the scene the objects are placed in.
+        if (GameScene.mainScene == null)
+        {
+            new GameScene(true);
+        }
         scene = GameScene.mainScene;
         mfSceneProgress = 1f;
         mbSceneLoaded = true;

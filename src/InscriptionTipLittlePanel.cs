@@ -501,7 +501,7 @@ public class InscriptionTipLittlePanel : IView
         if (obj != null)
         {
             List<InscriptionRecordData> infoList = new List<InscriptionRecordData>();
-            GameRecord subProp = obj.GetGameRecordByName("sub_prop_pack_rec");
+            ZenvaLor.GameRecord subProp = obj.GetGameRecordByName("sub_prop_pack_rec");
             int rowCount = subProp.GetRowCount();
             for (int rowIndex = 0; rowIndex < rowCount; rowIndex++)
             {

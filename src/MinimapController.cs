@@ -337,7 +337,7 @@ public class MinimapController
             this.m_mapMat.mainTextureScale = scale;
             #region FogOfWar
 
-            if (SecretManager.GetCurSecretSubType == SecretManager.SubType.MainScene)
+            if (SecretManager.GetCurSecretSubType == SecretManager.SubType.OPEN)
             {
                 isFogOn = true;
                 Vector3 pos = Vector3.zero;
@@ -899,7 +899,7 @@ public class MinimapController
                             if (cgo.mDead != 1 && cgo.mVisualTrans != null)
                             {
                                 //st图形简易度
-                                if (SystemSetting.ImageQuality <= SystemSetting.QualityLevel.level1)
+                                if (SystemSetting.ImageQuality <= GameQuality.LOW)
                                 {
                                     continue;
                                 }

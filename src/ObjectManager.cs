@@ -102,8 +102,8 @@ public class ObjectManager
     }
 
     /// <summary>
-    /// The player gets a CRoleObject, an NPC a CNpcObject, any other object a CGameObject; each
-    /// is given its data and then on_add_object.
+    /// The player gets a CRoleObject, another player a CPlayerObject, an NPC a CNpcObject, any other
+    /// object a CGameObject; each is given its data and then on_add_object.
     /// </summary>
     public static void on_add_object(VarList args)
     {
@@ -121,6 +121,8 @@ public class ObjectManager
         data.QueryPropInt("Type", ref type);
         if (game.mGameClient.IsPlayer(ident))
             obj = new CRoleObject();
+        else if (type == (int)CGameObject.OBJECT_TYPES_ENUM.TYPE_PLAYER)
+            obj = new CPlayerObject();
         else if (type == (int)CGameObject.OBJECT_TYPES_ENUM.TYPE_NPC)
             obj = new CNpcObject();
         else

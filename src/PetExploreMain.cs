@@ -144,7 +144,7 @@ public class PetExploreMain : IView
 
                 // Only idle (0), fighting and exploring changes matter to this screen; other work
                 // states are ignored.
-                if (petState == 0 || petState == (int)PetFightState.Fight || petState == (int)PetFightState.Exploring)
+                if (petState == 0 || petState == (int)PetFightState.InFight || petState == (int)PetFightState.Exploring)
                 {
                     ChangeExplorePetStatus(strPetId, petState);
                 }
@@ -173,7 +173,7 @@ public class PetExploreMain : IView
         {
             // The local list is patched only when the last shown pet returns to idle; any other
             // change asks the server for the whole list again.
-            if (petItemDic.Count == 1 && petState == (int)PetFightState.Idle)
+            if (petItemDic.Count == 1 && petState == (int)PetFightState.NotInFight)
             {
                 ClearPetHeadInfo();
                 if (petExploreList != null)
@@ -282,7 +282,7 @@ public class PetExploreMain : IView
             iTweenSnail snail = gameobj.AddComponent<iTweenSnail>();
             if (snail != null)
             {
-                snail.StartPlay(from, middle_pos, to, 6, true, ItemFlyComplete, gameobj, nTreasureId);
+                snail.StartPlay(from, middle_pos, to, 6, true, ItemFlyComplete, new object[] { gameobj, nTreasureId });
             }
         }
     }

@@ -1145,7 +1145,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
         }
         // The new value is read from the player object, not from the callback argument.
         // skillPoints therefore always matches the bound property "PetSkillPoint".
-        this.mPlayer.QueryPropInt("PetSkillPoint", out this.skillPoints);
+        this.mPlayer.QueryPropInt("PetSkillPoint", ref this.skillPoints);
         this.UpdateAndShowSkillInfo();
         // Points only regenerate below the VIP cap. At or above the cap the countdown is removed
         // and the label shows "points/cap" with no time.
@@ -1176,7 +1176,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
 
     private void OnBuyCountChanged(ZenvaLor.Interface.IGameSceneObj sceneObj)
     {
-        mPlayer.QueryPropInt("buySkillPointBout", out this.buyPointTime);
+        mPlayer.QueryPropInt("buySkillPointBout", ref this.buyPointTime);
     }
 
     public override void OnTextureLoaded(VarStore store)
@@ -1394,7 +1394,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
             if (name.Equals("Level"))
             {
                 int temp = 0;
-                viewObj.QueryPropInt("Level", out temp);
+                viewObj.QueryPropInt("Level", ref temp);
                 petVo.level = temp;
                 this.UpdateAndShowLevelInfo();
                 this.UpdateAndShowStepInfo();
@@ -1404,7 +1404,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
             else if (name.Equals("StarLevel"))
             {
                 int temp = 0;
-                viewObj.QueryPropInt("StarLevel", out temp);
+                viewObj.QueryPropInt("StarLevel", ref temp);
                 petVo.starLevel = temp;
 
                 this.UpdateAndShowStarInfo();
@@ -1417,7 +1417,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
             else if (name.Equals("StepLevel"))
             {
                 int temp = 0;
-                viewObj.QueryPropInt("StepLevel", out temp);
+                viewObj.QueryPropInt("StepLevel", ref temp);
                 petVo.stepLevel = temp;
 
                 // A step change can lift the skill level cap, so skills are redrawn too.
@@ -1430,7 +1430,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
             else if (name.Equals("Growth"))//重生追加
             {
                 float temp = 0;
-                viewObj.QueryPropFloat("Growth", out temp);
+                viewObj.QueryPropFloat("Growth", ref temp);
                 petVo.mGroupValue = temp;
 
                 // Growth decides the quality prefix and the colour of the reborn pet's name.
@@ -1443,7 +1443,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
             else if (name.Equals("RebirthStarLevel"))//typedD 重生追加- 红星
             {
                 int temp = 0;
-                viewObj.QueryPropInt("RebirthStarLevel", out temp);
+                viewObj.QueryPropInt("RebirthStarLevel", ref temp);
                 petVo.reRedStarLv = temp;
                 // oldRedStar is the index of the star that just turned red. The effect loaded
                 // afterwards attaches to it. For example, a new level of 3 means star index 2.
@@ -1467,9 +1467,9 @@ public class PetTrainPanel : IView, IDataView, IRecord
             // Skill view objects are keyed by their Config id. A new id is added, and an existing
             // one has its level replaced.
             string Key = string.Empty;
-            viewObj.QueryPropString("Config", out Key);
+            viewObj.QueryPropString("Config", ref Key);
             int Value = 0;
-            viewObj.QueryPropInt("Level", out Value);
+            viewObj.QueryPropInt("Level", ref Value);
             // Reborn pets can gain skills through this view, so missing keys are added rather than
             // ignored.
             if (petVo.skilllDic.ContainsKey(Key))
@@ -1508,7 +1508,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
             for (int i = nRow; i < nRow + nRows; i++)
             {
                 int type = -1;
-                mPlayer.QueryRecordInt(strRecordName, i, 1, out type);
+                mPlayer.QueryRecordInt(strRecordName, i, 1, ref type);
 
                 SysUtils.Var recodValue = mPlayer.QueryRecord(CAPITAL_REC, i, 2);
                 // Only Money changes the skill cost label. Gold ingot is kept for the buy-points
@@ -1539,7 +1539,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
         if (strRecordName == CAPITAL_REC)
         {
             int type = -1;
-            mPlayer.QueryRecordInt(strRecordName, nRow, 1, out type);
+            mPlayer.QueryRecordInt(strRecordName, nRow, 1, ref type);
 
             if (type == (int)RecordSystem.RoleCapitals.Money)
             {
@@ -1570,7 +1570,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
         if (strRecordName == CAPITAL_REC)
         {
             int type = -1;
-            mPlayer.QueryRecordInt(strRecordName, nRow, 1, out type);
+            mPlayer.QueryRecordInt(strRecordName, nRow, 1, ref type);
 
             SysUtils.Var recodValue = mPlayer.QueryRecord(CAPITAL_REC, nRow, 2);
             if (type == (int)RecordSystem.RoleCapitals.Money)
@@ -2511,7 +2511,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
     private void UpdateAndShowPropInfo()
     {
         int fightValue = 0;
-        PetConfigManager.GetFightValueByPetInfo(this.petVo, out fightValue);
+        PetConfigManager.GetFightValueByPetInfo(this.petVo, ref fightValue);
         this.fightValueLabel.WriteConstomNumText(fightValue.ToString(), "zdl");
         Vector3 temp = Vector3.zero;
         // The label is centred on the original node position. For example, width 120 moves the
@@ -2519,7 +2519,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
         temp.x = this.fightValueLabel.width / 2;
         this.fightValueLabel.transform.parent.localPosition = oriFightPos - temp;
         PropPack pack = new PropPack();
-        PetConfigManager.GetFightPackageByPetInfo(this.petVo, out pack);
+        PetConfigManager.GetFightPackageByPetInfo(this.petVo, ref pack);
         this.attackLabel.text = UtilTools.StringBuilder(pack.GetPropValue("Attack"));
         this.hitLabel.text = UtilTools.StringBuilder(pack.GetPropValue("Hit"));
         this.critLabel.text = UtilTools.StringBuilder(pack.GetPropValue("Crit"));
@@ -2536,7 +2536,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
         }
 
         PropPack pack2 = new PropPack();
-        PetConfigManager.GetFightAddPackageByPetInfo(this.petVo, out pack2);
+        PetConfigManager.GetFightAddPackageByPetInfo(this.petVo, ref pack2);
         Dictionary<string, PetInfoTipsPanel.ShowAddDataInfo> showDic = new Dictionary<string, PetInfoTipsPanel.ShowAddDataInfo>();
 
         int count = 0;
@@ -2574,7 +2574,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
             if (starInfo != null)
             {
                 PropPack redStarProp = new PropPack();
-                PetConfigManager.GetRedStarPackageByPackId(starInfo.redmasterWorkRedAP, out redStarProp);
+                PetConfigManager.GetRedStarPackageByPackId(starInfo.redmasterWorkRedAP, ref redStarProp);
                 object addhurtRate = redStarProp.GetPropValue("AddHurtRate");
                 if (addhurtRate != null)
                 {
@@ -2637,7 +2637,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
         //重生宠物属性赋值
         ////////////////常驻属性
         PropPack foreverPack = new PropPack();
-        PetConfigManager.GetAddPackageByPetInfo(this.petVo, out foreverPack);
+        PetConfigManager.GetAddPackageByPetInfo(this.petVo, ref foreverPack);
          count = 0;
 
         foreach (string key in foreverPack.Keys)

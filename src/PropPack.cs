@@ -42,6 +42,15 @@ public class PropPack
     }
 
     /// <summary>
+    /// Takes key and its value out of the pack.
+    /// </summary>
+    public void Remove(string key)
+    {
+        if (key != null && mValues.Remove(key))
+            mKeys.Remove(key);
+    }
+
+    /// <summary>
     /// Adds value to what the pack holds under key (0 when it holds nothing).
     /// </summary>
     public void AddPropValue(string key, float value)

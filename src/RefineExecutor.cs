@@ -503,7 +503,7 @@ public partial class StrengthenPanel : IView {
                 }
                 GUIManager.ShowView<EquipmentTipsPanel>();
                 GUIManager.CallViewFunc<EquipmentTipsPanel>(OnCallEquipmentTipsPanel);
-                SoundControl.PlayUIAudio((int)SoundControl.UIAudioInfo.MENU_OPEN_CLOSE);
+                SoundControl.PlayUIAudio((int)SoundControl.UIAudioName.UIButton);
             }
         }
 

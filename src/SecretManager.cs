@@ -99,6 +99,15 @@ public class SecretManager
         /// 地图赛
         /// </summary>
         MapMatch = 14,
+        /// <summary>
+        /// The secret kinds the secret list items (SecretItem) tell apart beside the above: the
+        /// star-rated 福地 award and 地狱 secrets, and the 积分战, 集宝 and 经验 secrets.
+        /// </summary>
+        AWARD_FUDI = 15,
+        HELL = 16,
+        SCORE_FIGHT = 17,
+        JIBAO = 18,
+        EXPERIENCE = 19,
     }
 
     /// <summary>

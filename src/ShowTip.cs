@@ -30,7 +30,7 @@ public class ShowTip
 	/// <summary>
 	/// For equipment and runes num is the quality, and for items it is the stack count.
 	/// </summary>
-	public PackItemInfo GetItemInfo( string id, int num )
+	public PackItemInfo GetItemInfo( string id, int num = 1 )
 	{
 		PackItemInfo info = new PackItemInfo();
 		info.itemId = id;

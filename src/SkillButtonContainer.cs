@@ -423,7 +423,7 @@ public class SkillButtonContainer : MainViewContainer
         //进程保护
         try
         {
-            if (Instance.Get<SkillManager>().isCrossBoss == SkillManager.TaskChangeMode.Normal)
+            if (Instance.Get<SkillManager>().isCrossBoss == SkillManager.TaskChangeMode.Nothing)
             {
                 //把按钮的位置固定回来
                 isResetNormalSkill = true;
@@ -967,7 +967,7 @@ public class SkillButtonContainer : MainViewContainer
         // Only a return to Normal moves buttons back; the stored skills are restored only when the
         // last load was in Normal mode.
         SkillManager.TaskChangeMode mode = (SkillManager.TaskChangeMode)(int)args[0];
-        if (mode == SkillManager.TaskChangeMode.Normal)
+        if (mode == SkillManager.TaskChangeMode.Nothing)
         {
             ResetSkillBtnPos();
             if (isResetNormalSkill)

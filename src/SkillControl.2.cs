@@ -1247,7 +1247,7 @@ public class SkillControl : MonoBehaviour
     {
         // The preview only changes positions when an indicator state is shown. With Show_Nothing,
         // skillPos is left untouched.
-        if(MRolePreEffect.RoleBaseEffectContorl.RoleInstance.SHOWSTATE != MRolePreEffect.RoleBaseEffectContorl.RoleSkillEffectState.Show_Nothing)
+        if(MRolePreEffect.RoleBaseEffectContorl.RoleInstance.SHOWSTATE != MRolePreEffect.RoleBaseEffectContorl.RoleSkillEffectState.Hide)
         {
             SetUseVec(fMoveType);
 
@@ -1289,7 +1289,7 @@ public class SkillControl : MonoBehaviour
     /// </summary>
     void SetDisPosVal(EnumDisplaceType fMoveType = EnumDisplaceType.None, Vector3 initMovePos = new Vector3())
     {
-        if (MRolePreEffect.RoleBaseEffectContorl.RoleInstance.SHOWSTATE != MRolePreEffect.RoleBaseEffectContorl.RoleSkillEffectState.Show_Nothing)
+        if (MRolePreEffect.RoleBaseEffectContorl.RoleInstance.SHOWSTATE != MRolePreEffect.RoleBaseEffectContorl.RoleSkillEffectState.Hide)
         {    
             Vector3 desPos = Vector3.zero;
             if (fMoveType != EnumDisplaceType.BackFront)

@@ -445,6 +445,28 @@ public class SkillData
         GodCombSkill = 6,
         HorseSkill = 7,
         SpecialSkill = 8,
+        //技能面板的页签: 主动, 被动, 一对一被动
+        SKILLTYPE_ACTIVE = 0,
+        SKILLTYPE_PASSIVE = 1,
+        SKILLTYPE_OneOnOne = 2,
+        SKILLTYPE_Count = 3,
+    }
+
+    //被动技能类型(PassiveSkill.type); ST_SVS 是一对一被动技能页签
+    public enum ESkillType
+    {
+        ST_Default = 1,
+        ST_SVS = 2,
+    }
+
+    //被动技能状态, PassivitySkillObject.UnLock: 大于0 引导亮, 大于1 图标亮
+    public enum ESkillState
+    {
+        ST_NotAsequate = 0,             //条件不足
+        ST_NotHaveEnoughEnerygy = 1,    //点数不足
+        ST_LearnedButLimited = 2,       //已学但受限
+        ST_Unlocked = 3,                //可升级
+        ST_Max = 4,                     //满级
     }
     /// <summary>
     /// HP skill level entry, keyed by lv in bloodSkillList. A fresh instance has lv 0 and the fixed

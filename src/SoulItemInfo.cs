@@ -39,4 +39,16 @@ public class SoulItemInfo : ItemInfo
     public string strEffectPath = string.Empty;
     //魂石化合不消耗魂石批次
     public string ConsumSoulItem = string.Empty;
+
+    //魂石阶数(iSoulClass): 从这一阶起, 35级为满 (StrengthenPanel_soul_mount)
+    public enum SoulClass
+    {
+        SOUL_CLASS_NOBLE = 3,
+    }
+
+    //魂石类型(strSoulType)
+    public enum SoulType
+    {
+        SOUL_TYPR_WEAPON = 0,
+    }
 }

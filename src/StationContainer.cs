@@ -171,7 +171,7 @@ public class StationContainer : GuildContainer {
         // index is advanced past the sub-type, so the payload reader starts at position 3.
         var msgType = (GuildBuildMsgDefine.GuildBuildServerMsgToClient)args.GetInt(index++);
         switch (msgType) {
-            case GuildBuildMsgDefine.GuildBuildServerMsgToClient.UPDATE_GUILDBUILD://刷新服务器消息堂口建筑
+            case GuildBuildMsgDefine.GuildBuildServerMsgToClient.GUILD_BUILDING_NONE://刷新服务器消息堂口建筑
                 GetServerMsgRefreshGuildAchitectureInfo(args, index);
                 break;
             default:

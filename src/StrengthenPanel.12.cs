@@ -292,7 +292,7 @@ public partial class StrengthenPanel : IView
         /// </summary>
         public void ShowisMan(StrengthenPanel.RefineClickType clickType)
         {
-            if (clickType == StrengthenPanel.RefineClickType.single)
+            if (clickType == StrengthenPanel.RefineClickType.BeforeRefineBtn)
             {
                 for (int i = 0; i < RoleRefinProInfo.lineSums; i++)
                 {
@@ -333,7 +333,7 @@ public partial class StrengthenPanel : IView
         {
             List<int> list = new List<int>();
             list.Clear();
-            if (clickType == StrengthenPanel.RefineClickType.single)
+            if (clickType == StrengthenPanel.RefineClickType.BeforeRefineBtn)
             {
                 for (int i = 0; i < RoleRefinProInfo.lineSums; i++)
                 {

@@ -543,13 +543,13 @@ public partial class StrengthenPanel : IView
                         // link is shown and no money prompt appears.
                         if (b_stoneRequired)
                         {
-                            linkData = LinkDataManager.GetLinkByTypeAndConfigID((int)LinkDataManager.FindByConfigIdType.Item_ConfigID, "Item2010001");
+                            linkData = LinkDataManager.GetLinkByTypeAndConfigID((int)LinkType.ITEM, "Item2010001");
                         }
                         else if (!b_stoneRequired && b_moneyRequired)
                         {
                             // For a money shortage, a system text prompt is queued as well as the
                             // link.
-                            linkData = LinkDataManager.GetLinkByTypeAndConfigID((int)LinkDataManager.FindByConfigIdType.Item_ConfigID, refineCopperID);
+                            linkData = LinkDataManager.GetLinkByTypeAndConfigID((int)LinkType.ITEM, refineCopperID);
                             if (!GUIManager.HasView<SystemText>())
                             {
                                 GUIManager.ShowView<SystemText>();
@@ -632,7 +632,7 @@ public partial class StrengthenPanel : IView
 
             // Stage number and stars are shown only for Gorgeous quality. For any other quality,
             // both are hidden.
-            if (packinfo.quality == (int)ItemQuality.Gorgeous)
+            if (packinfo.quality == (int)ItemQuality.orange)
             {
                 Transform scriptTransform = m_itemSlot.FindChild("script");
                 if (scriptTransform != null)

@@ -83,7 +83,7 @@ public partial class StrengthenPanel : IView
 						canNotCastPart.SetActive(false);
 						canCastPart.SetActive(true);
 						canCastRedtPart.SetActive(false);
-						originalEquipInfo.OnRefresh(index, castData.MaterialEquip, castData.MaterialColor);
+						originalEquipInfo.OnRefresh(index, castData.MaterialEquip, castData.MaterialColor, false);
 						outEquipInfo.OnRefresh(index, castData.OutputEquip, castData.OutputColor, true);
 						int itemCountByItemId = PackageDataManager.Instance.GetItemCountByItemId(castData.Accessory);
 						cosumeItemInfo.OnRefresh(castData.Accessory, castData.AccessoryCount, itemCountByItemId);
@@ -166,7 +166,7 @@ public partial class StrengthenPanel : IView
 						castParent.SetActive(false);
 						parent.SetActive(false);
 						redEquipParent.SetActive(true);
-						OnShowAdvanceData(packinfo, equipIndex, castData.MaterialEquip, castData.MaterialColor, oldTran);
+						OnShowAdvanceData(packinfo, equipIndex, castData.MaterialEquip, castData.MaterialColor, oldTran, false);
 						OnShowAdvanceData(packinfo, equipIndex, castData.OutputEquip, castData.OutputColor, newTran, true);
 						OnShowChangeSoulData(packinfo, equipIndex);
 						if (luckyLbl != null)
@@ -432,7 +432,7 @@ public partial class StrengthenPanel : IView
 					}
 				}
 				OnUpdateSmeltValue(castConfigData.SmeltPoint, Instance.Get<MoneyData>().MSmelt);
-				OnShowCastProp(info, castConfigData.MaterialEquip, castConfigData.MaterialColor, equipIndex);
+				OnShowCastProp(info, castConfigData.MaterialEquip, castConfigData.MaterialColor, equipIndex, false);
 				// isMax is set between the two calls, so only the new-side property view runs with
 				// it set.
 				isMax = true;
@@ -836,7 +836,7 @@ public partial class StrengthenPanel : IView
 			}
 			// Properties are refreshed even when no config row is found for the next star; only
 			// the cost rows depend on that row.
-			OnShowInfuseSoulProp(info, info.itemId, info.quality, equipIndex);
+			OnShowInfuseSoulProp(info, info.itemId, info.quality, equipIndex, false);
 			OnShowInfuseSoulProp(info, info.itemId, info.quality, equipIndex, true);
 		}
 	}

@@ -764,7 +764,7 @@ public partial class StrengthenPanel : IView
                 {
                     // A pending soul change asks for confirmation first. OK runs the cast
                     // executor's confirm handler before the panel closes.
-                    if (cop.changeSoulState == CastExecutor.CHANGESOULSTATE.CHANGE)
+                    if (cop.changeSoulState == CastExecutor.ChangeSoulState.OnClickChangeSoul)
                     {
                         if (GUIManager.HasView<SystemPrompt>() == false)
                             GUIManager.ShowView<SystemPrompt>();

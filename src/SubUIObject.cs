@@ -153,4 +153,10 @@ public class SubUIObject
             return child.gameObject;
         }
     }
+
+    // A child of another object (the container's parts), found as IView finds it.
+    protected GameObject GetChild(string name, GameObject go)
+    {
+        return IView.GetChild(name, go);
+    }
 }

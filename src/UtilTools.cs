@@ -48,15 +48,26 @@ public class UtilTools
     }
 
     /// <summary>
-    /// Whole numbers of a comma list, e.g. a map collision "1,0,1"; unreadable pieces are 0.
+    /// A grid of whole numbers, e.g. a map collision "1,1,1;0,1,0": rows split by ';', numbers
+    /// by ','; short rows are padded with 0, unreadable pieces are 0.
     /// </summary>
-    public static int[] ParseInts(string str)
+    public static int[,] ParseInts(string str)
     {
-        string[] parts = Split(str, ',');
-        int[] values = new int[parts.Length];
-        for (int i = 0; i < parts.Length; i++)
+        string[] rows = Split(str, ';', StringSplitOptions.RemoveEmptyEntries);
+        string[][] parts = new string[rows.Length][];
+        int cols = 0;
+        for (int i = 0; i < rows.Length; i++)
         {
-            values[i] = IntParse(parts[i], 0);
+            parts[i] = Split(rows[i], ',');
+            cols = Math.Max(cols, parts[i].Length);
+        }
+        int[,] values = new int[rows.Length, cols];
+        for (int i = 0; i < rows.Length; i++)
+        {
+            for (int j = 0; j < parts[i].Length; j++)
+            {
+                values[i, j] = IntParse(parts[i][j].Trim(), 0);
+            }
         }
         return values;
     }
@@ -212,6 +223,19 @@ public class UtilTools
     {
         int value;
         return int.TryParse(str, NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : iDefault;
+    }
+
+    /// <summary>
+    /// A configuration number that may have decimals, made whole as type says.
+    /// </summary>
+    public static int IntParse(string str, LIST_CONST.IntParseType type)
+    {
+        double value;
+        if (!double.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+        {
+            return 0;
+        }
+        return (int)Math.Round(value, MidpointRounding.AwayFromZero);
     }
 
     public static int StrToInt(string str)

@@ -55,7 +55,7 @@ public class WeChatDataManager
         mWeChatData.Clear();
         // The callback runs only when args is non-null. This method does not fill the table; it
         // stays empty until ParseWeChatData runs.
-        ResourceManager.LoadAsset(UtilTools.StringBuilder(ResourceDefine.XMLPath, "share_award"), (object[] args) =>
+        ResourceManager.LoadAsset(UtilTools.StringBuilder(ResourceDefine.XMLPath, "share_award"), (VarStore args) =>
         {
             if (args != null)
             {

@@ -165,7 +165,7 @@ public class WingTool
 			int count = currentPack.Keys.Count;
 			string[] array = new string[count];
 			int num = 0;
-			using (Dictionary<string, float>.KeyCollection.Enumerator enumerator = currentPack.Keys.GetEnumerator())
+			using (var enumerator = currentPack.Keys.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{

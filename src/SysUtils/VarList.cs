@@ -70,6 +70,18 @@ namespace SysUtils
                 mValues.Add(src.mValues[i].Clone());
         }
 
+        /// <summary>
+        /// Appends the values of src from index start up to (not including) end.
+        /// </summary>
+        public void Copy(VarList src, int start, int end)
+        {
+            if (src == null)
+                return;
+            end = Math.Min(end, src.mValues.Count);
+            for (int i = Math.Max(start, 0); i < end; i++)
+                mValues.Add(src.mValues[i].Clone());
+        }
+
         public void AddVar(Var value)
         {
             mValues.Add(value != null ? value : new Var());

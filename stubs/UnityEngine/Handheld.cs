@@ -10,14 +10,7 @@ namespace UnityEngine
 
     public enum FullScreenMovieControlMode { CancelOnInput = 2 }
 
-    public sealed class TouchScreenKeyboard
-    {
-        public string text { get; set; } = "";
-
-        public bool active { get; set; }
-
-        public bool done { get { return true; } }
-    }
+    public sealed class TouchScreenKeyboard { }
 
     public static class StackTraceUtility
     {

@@ -13,8 +13,6 @@ namespace UnityEngine
 
         int mask;
 
-        public int value { get { return mask; } set { mask = value; } }
-
         public static implicit operator int(LayerMask m) { return m.mask; }
 
         public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }

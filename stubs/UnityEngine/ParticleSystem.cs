@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
     {
-        public float duration { get; set; } = 5f;
 
         public Color startColor { get; set; } = Color.white;
 
