@@ -126,6 +126,22 @@ public class ActionControl : MonoBehaviour
         return (mActions.Count > 0);
     }
 
+    /// <summary>
+    /// Loads one animation clip by its asset path and hands it to callback (null when missing).
+    /// </summary>
+    public void LoadAnimClip(string strPath, System.Action<AnimationClip> callback)
+    {
+        ResourceManager.LoadAsset(strPath, (VarStore args) =>
+        {
+            AnimationClip clip = args.GetParams(0) as AnimationClip;
+            args.Collect();
+            if (callback != null)
+            {
+                callback(clip);
+            }
+        }, null);
+    }
+
     public ActionInfo GetActionInfo(string strAction)
     {
         if (string.IsNullOrEmpty(strAction))

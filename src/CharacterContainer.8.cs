@@ -561,6 +561,18 @@ public partial class CharacterContainer : MainViewContainer
     }
 
     /// <summary>
+    /// Positions of the values in config PkLimitLv, and their count.
+    /// </summary>
+    public enum PkLimitDefine
+    {
+        PKLIMIT_DEFINE_SAVELV,
+        PKLIMIT_DEFINE_UNITKILLVALUE,
+        PKLIMIT_DEFINE_MAXKILLVALUE,
+        PKLIMIT_DEFINE_UNITSECOND,
+        PKLIMIT_DEFINE_MAX,
+    }
+
+    /// <summary>
     /// 显示pk限制界面
     /// </summary>
     /// <param name="view"></param>

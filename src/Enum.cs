@@ -226,6 +226,7 @@ public enum CustomKeyCode
 	Skill9 = 12,
 	Skill10 = 13,
 	Skill11 = 14,
+	Potion = 15,
 	Button1 = 30,
 	Button2 = 31,
 	Button3 = 32

@@ -8,4 +8,5 @@ public enum EnumUseType
 	/// </summary>
 	None,
 	Position,
+	Click,
 }

@@ -237,8 +237,10 @@ class LimitTimePetActivatePanel:IView
         base.OnDestroy();
     }
 
-    public override void OnTextureLoaded(string strFileName, Material mat)
+    public override void OnTextureLoaded(VarStore store)
     {
+        Material mat = store[1] as Material;
+        store.Collect();
         if (effectTexture != null && mat != null)
         {
             effectTexture.material = mat;

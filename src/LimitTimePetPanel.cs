@@ -159,7 +159,7 @@ public class LimitTimePetPanel : IView {
         SetGoldNums();
         Vector3 effectPos = Vector3.zero;
         effectPos.x = effectPos.y = effectPos.z = 200f;
-        GUIManager.InstantiateUIEffect(firstScene.transform, "xianling_UI", effectPos, Vector3.zero);
+        UtilTools.InstantiateUIEffect(firstScene.transform, "xianling_UI", effectPos, Vector3.zero);
         //注册背包数据回调, 在页面显示时检测背包数据回调，在隐藏时去掉，这样能保证页面的持续更新包括重建该页面
         PackageDataManager.Instance.AddPackDataUpdataCallBack(OnPackDataUpdataCallBack);
         // The reply handler is registered before the query is sent, so the reply cannot arrive
@@ -172,7 +172,7 @@ public class LimitTimePetPanel : IView {
         lbGoldNums.text = Instance.Get<MoneyData>().MIngot.ToString();
     }
     #region 背包数据更新处理
-    public void OnPackDataUpdataCallBack(string sPackViewID, UpdataType updataType, string obj_index, string name) {
+    public void OnPackDataUpdataCallBack(int sPackViewID, UpdataType updataType, int obj_index, string name) {
         switch (updataType) {
             case UpdataType.ADD:
             case UpdataType.CHANAGE:
@@ -182,7 +182,7 @@ public class LimitTimePetPanel : IView {
                 if (m_uidList.Count != 0) {
                     PackageItemData temppackageData = PackageDataManager.Instance.GetPackageItemData(sPackViewID);
                     if (temppackageData != null) {
-                        PackItemInfo tempinfo = temppackageData.GetPackItemByIndex(int.Parse(obj_index));
+                        PackItemInfo tempinfo = temppackageData.GetPackItemByIndex(obj_index);
                         if (tempinfo != null) {
                             // 将接收到的UID从UID列表中去掉
                             for (int i = 0; i < m_uidList.Count; i++) {
@@ -215,7 +215,10 @@ public class LimitTimePetPanel : IView {
         }
     }
     #endregion
-    public override void OnTextureLoaded(string strFileName, Material mat) {
+    public override void OnTextureLoaded(VarStore store) {
+        string strFileName = store[0] as string;
+        Material mat = store[1] as Material;
+        store.Collect();
         //保留代码，资源成功加载后直接赋值，表现与原本一致
         if (mat == null || string.IsNullOrEmpty(strFileName))
             return;
@@ -613,7 +616,7 @@ public class LimitTimePetPanel : IView {
             effectRotation.x = 45f;
             effectRotation.y = 3f;
 
-            GUIManager.InstantiateUIEffect(Stars.transform, "UI_zhandouli", effectPos, effectRotation);
+            UtilTools.InstantiateUIEffect(Stars.transform, "UI_zhandouli", effectPos, effectRotation);
         }
     }
     #endregion
@@ -637,7 +640,7 @@ public class LimitTimePetPanel : IView {
         //添加光效
         Vector3 effectPos = Vector3.zero;
         effectPos.x = effectPos.y = effectPos.z = 200f;
-        GUIManager.InstantiateUIEffect(m_UIPrefab.transform, "lianhua_UI", effectPos, Vector3.zero);
+        UtilTools.InstantiateUIEffect(m_UIPrefab.transform, "lianhua_UI", effectPos, Vector3.zero);
         SoundControl.PlayUIAudio(UIPlaySound.SoundMode.system_remind_item_18);
         // The fragment item appears 1 s after the lotus effect and sound start.
         TimerManager.AddDelayTimer(limitPet_show_petSuiPian, 1, ShowPetSuiPianUp, itemId, nums);
@@ -656,7 +659,7 @@ public class LimitTimePetPanel : IView {
 
         if (itemId.StartsWith("Equip")) {
             EquipItemInfo equipInfo = itemData as EquipItemInfo;
-            petSuiPianItemInfo.iconPath = equipInfo.GetEquipPhotoPath();
+            petSuiPianItemInfo.iconPath = ItemManager.GetEquipPhotoPath(equipInfo);
         } else {
             petSuiPianItemInfo.iconPath = ResourceDefine.IconItemPath + itemData.strPhoto;
         }

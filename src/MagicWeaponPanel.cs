@@ -1217,7 +1217,7 @@ public class MagicWeaponPanel
         {
             return;
         }
-        fLbItemName.text = LabelTool.Quality(TextManager.GetNameString(fItemId), itemInfo.iColorLevel, false);
+        fLbItemName.text = LabelTool.Quality(TextManager.GetNameString(fItemId), itemInfo.iColorLevel);
         int itemCountByItemId = PackageDataManager.Instance.GetItemCountByItemId(fItemId);
         int num = fNeedNums;
         string text = itemCountByItemId.ToString();
@@ -3128,7 +3128,7 @@ public class MagicWeaponPanel
                         {
                             if (effect)
                             {
-                                NGUITools.AdjustParticlesToUI(effect, scaleFactor, 0);
+                                NGUITools.AdjustParticlesToUI(effect, scaleFactor);
                                 UtilTools.SetModelEffectRenderQueneByUI(effect, 2);
                             }
                         };

@@ -82,12 +82,12 @@ public class MapContainer : MainViewContainer
     {
         // The minimap gets the click first; the war map only sees clicks the minimap did not
         // consume.
-        if (m_minimapController != null && m_minimapController.OnClick(go))
+        if (m_minimapController != null && m_minimapController.OnClick(go, null))
             return true;
 
         if (nWarMap != null)
         {
-            if (nWarMap.OnClick(go))
+            if (nWarMap.OnClick(go, null))
                 return true;
         }
         return false;

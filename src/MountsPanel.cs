@@ -784,7 +784,7 @@ public class MountsPanel : IView
                             mCurRemoteRideVo.stepLevel);
                         if (!GUIManager.HasView<TuiHuaRidePanel>())
                         {
-                            GUIManager.ShowView<TuiHuaRidePanel>(info, mCurRemoteRideVo);
+                            GUIManager.ShowView<TuiHuaRidePanel>(new object[] { info, mCurRemoteRideVo });
                         }
                     }
                 }

@@ -468,7 +468,7 @@ public class NationInfoInformation : NationInfoSubUI
 		ChangeCampMsgDefine.ChangeCampServerMsgToClient operationCode = (ChangeCampMsgDefine.ChangeCampServerMsgToClient)args.GetInt(index++);
 		switch(operationCode)
 		{
-			case ChangeCampMsgDefine.ChangeCampServerMsgToClient.NCTC_NATION_INFO:
+			case ChangeCampMsgDefine.ChangeCampServerMsgToClient.SC_CHANGE_NATION_CONDITION_STATE:
 			GetChangeCampData(args,index);
 			break;
 		}

@@ -175,7 +175,7 @@ public class PetSecretSceneUI : IView {
     /// </summary>
     void ConfirmQuitScene(PromptType data) {
         GameCommand.SendCustom((uint)CustomHeader.CLIENT_CUSTOMMSG_CROSS_SECRET_SCENE_ROOM, 
-            (int)CrossSecretPropManager.SecretSceneRequest.QUIT_SCENE);
+            (int)PetSecretMsgDefine.InnerRoomC2S.C2R_CSSWAR_LEAVE_ROOM);
     }
 
     public override void OnClick(GameObject sender, object param) {

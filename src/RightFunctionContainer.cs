@@ -230,7 +230,7 @@ public class RightFunctionContainer : MainViewContainer
         {
             if (!GUIManager.HasView<CharacterPanel>())
             {
-                GUIManager.ShowView<CharacterPanel>((int)CharacterPanel.Tab.Pack);
+                GUIManager.ShowView<CharacterPanel>((int)CharacterPanel.CharacterTagType.Pack);
             }
             return true;
         }

@@ -355,7 +355,7 @@ public class SecretPassControl : MonoBehaviour
     {
         if (mDirArrow != null)
         {
-            mDirArrow.FinishTrack();
+            mDirArrow.FinishTrack(true);
             mDirArrow = null;
         }
     }

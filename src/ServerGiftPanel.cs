@@ -398,7 +398,7 @@ public class ServerGiftPanel : IView
                 PaymentConfigData paydata = PaymentManager.Platform.GetPaymentDataById(info.mPriceStr);
                 if (paydata != null)
                 {
-                    PaymentManager.Platform.PayActivity(PaySubType.CS_MSG_PAY_GIFT, mRightInfoDic.GetKey(idx), paydata.ProductID, paydata.ID, paydata.Name);
+                    PaymentManager.Platform.PayActivity(PaySubType.CS_MSG_PAY_GIFT, mRightInfoDic.GetKey(idx), paydata.ProductID, paydata.ID, paydata.Name, 1);
                 }
                 break;
             case GetAwardState.ACT_AWARD_STATE_CAN:

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using com.game.vo;
 using System.Text;
 using com.dorlemex.chosen.structs;
 using UnityEngine;

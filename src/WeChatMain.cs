@@ -42,8 +42,14 @@ public class WeChatMain : IView
 
     //数据解析
 
-    public override void OnConfigLoaded(string strFileName, TextAsset text)
+    public override void OnConfigLoaded(VarStore store)
     {
+        TextAsset text = store[1] as TextAsset;
+        store.Collect();
+        if (text == null)
+        {
+            return;
+        }
         // Parsing replaces the shared table, so this view's data also overwrites any earlier
         // parse.
         WeChatDataManager.ParseWeChatData(text.bytes);
@@ -222,7 +228,7 @@ public class WeChatMain : IView
         Transform GameSlot = item.transform.FindChild("GameSlot");
         if (GameSlot != null)
         {
-            ItemObjectShow.SingleItemShow(displayItem,GameSlot,ItemObjectShow.ALIGN_TYPE.ATL_LEFT);
+            ItemObjectShow.SingleItemShow(displayItem,GameSlot);
         }
     }
 
@@ -241,7 +247,7 @@ public class WeChatMain : IView
                 {
                     GUIManager.ShowView<SystemText>();
                 }
-                GUIManager.CallViewFunc<SystemText>((view) =>
+                GUIManager.CallViewFunc<SystemText>((view, args) =>
                 {
                     SystemText systemText = view as SystemText;
                     if (systemText != null)

@@ -195,7 +195,7 @@ public class WorldBossAccountPanel : IView
         SetKillerInfo(data);
         if (!string.IsNullOrEmpty(data.normalAward))
         {
-            List<object> args = MailPanel.GetAttachmentsInfo(data.normalAward);
+            List<object> args = MailPanel.GetAttachmentsInfo(string.Empty, data.normalAward);
             for (int i = 0; i < args.Count; i++)
             {
                 // Each reward icon is a copy of the template icon under ItemIcon. The copies are
@@ -237,7 +237,7 @@ public class WorldBossAccountPanel : IView
 
         if (!string.IsNullOrEmpty(data.rankAward))
         {
-            List<object> args = MailPanel.GetAttachmentsInfo(data.rankAward);
+            List<object> args = MailPanel.GetAttachmentsInfo(string.Empty, data.rankAward);
             for (int i = 0; i < args.Count; i++)
             {
                 GameObject obj = Object.Instantiate(mIconObj) as GameObject;

@@ -67,7 +67,7 @@ public class WorldMapPanel : IView
         isHideMainView = true;
         bEarlyZ = true;
         // Opens as a pop-up window; the mask is sized to the 1030 by 580 frame.
-        uiFlag = (GUIManager.GUIFLAG_TYPE.FLAG_POPWINDOW | GUIManager.GUIFLAG_TYPE.FLAG_CLOSEEXIST);
+        uiFlag = 2;
         Vector3 size = Vector3.zero;
         size.x = 1030;
         size.y = 580;

@@ -233,6 +233,9 @@ public class UIGrid : NGUIGrid
 
     public object GetSelected() { return GetCustomDataItem(miSelectIndex); }
 
+    /// <summary>The object of the row at index, or null.</summary>
+    public GameObject GetSelected(int index) { Transform t = GetCustomTransItem(index); return t != null ? t.gameObject : null; }
+
     public UIGridItem GetSelectedGridItem() { return GetCustomGridItem(miSelectIndex); }
 
     public int GetSelectedIndex() { return miSelectIndex; }

@@ -10,6 +10,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool self = true;
         internal bool dontDestroy;
+        internal bool asset;    // a loaded prefab (Prefab.cs): outside the scene
         string objectTag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
@@ -61,7 +62,7 @@ namespace UnityEngine
         {
             get
             {
-                if (!self || destroyed) return false;
+                if (!self || destroyed || asset) return false;
                 Transform p = transform.parent_;
                 return p == null || p.go.activeInHierarchy;
             }

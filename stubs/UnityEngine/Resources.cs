@@ -1,6 +1,7 @@
 // Stand-in for Unity's Resources: assets under Assets/Resources by path without extension. A
-// text or bytes file loads as a TextAsset; other assets (prefabs, textures) are not available
-// and load as null.
+// text or bytes file loads as a TextAsset; a prefab (P.prefab.json, see Prefab.cs) as its
+// GameObject, or the component of the type asked for on its root; other assets (textures) are
+// not available and load as null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,12 +19,21 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
+            if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return LoadPrefab(path, systemTypeInstance);
             string file = FindFile(Application.dataPath + "/Resources", path);
-            if (file == null || Array.IndexOf(textExtensions, Path.GetExtension(file).ToLowerInvariant()) < 0) return null;
+            if (file == null || Array.IndexOf(textExtensions, Path.GetExtension(file).ToLowerInvariant()) < 0) return LoadPrefab(path, systemTypeInstance);
             if (!loaded.TryGetValue(file, out TextAsset asset) || !asset)
                 loaded[file] = asset = new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
             return asset;
+        }
+
+        static Object LoadPrefab(string path, Type type)
+        {
+            if (!type.IsAssignableFrom(typeof(GameObject)) && !typeof(Component).IsAssignableFrom(type)) return null;
+            string file = FindFile(Application.dataPath + "/Resources", path + ".prefab");
+            GameObject prefab = file != null && file.EndsWith(".prefab.json", StringComparison.OrdinalIgnoreCase) ? Prefab.Load(file) : null;
+            if (prefab == null || type.IsInstanceOfType(prefab)) return prefab;
+            return prefab.GetComponent(type);
         }
 
         public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
