@@ -1,6 +1,7 @@
 // Stand-in for Unity's WWW: downloads by URL. File URLs ("file://", any case, also the
-// Android form "jar:file://<apk>!/assets/...", read from StreamingAssets) are read from disk at
-// once; other URLs are not served and end with an error.
+// Android form "jar:file://<apk>!/assets/...", read from StreamingAssets) are read from disk;
+// other URLs are not served and end with an error. As in Unity, a download is done at the
+// earliest on the frame after the one that started it.
 using System;
 using System.IO;
 using System.Web;
@@ -13,6 +14,7 @@ namespace UnityEngine
         byte[] data;
         string failure;
         AssetBundle bundle;
+        readonly int startFrame = Time.frameCount;
 
         public WWW(string url)
         {
@@ -29,9 +31,9 @@ namespace UnityEngine
 
         public string url { get { return address; } }
 
-        public bool isDone { get { return true; } }
+        public bool isDone { get { return Time.frameCount > startFrame; } }
 
-        public float progress { get { return 1f; } }
+        public float progress { get { return isDone ? 1f : 0f; } }
 
         public string error { get { return failure; } }
 
