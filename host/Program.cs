@@ -1,7 +1,10 @@
-// The start of the program, in Unity's place. The game's first scene holds one object,
-// "EntryGuide", carrying the EntryGuide component; its Start begins the game. This creates that
-// object and runs frames until the game quits or the frame count given on the command line runs
-// out (none or 0: no limit). Application.dataPath is the repository's Assets/ folder.
+// The start of the program, in Unity's place. The game's first scene holds the UI root with its
+// camera, the scene camera, and one object, "EntryGuide", carrying the EntryGuide component,
+// whose Start begins the game; the game's controls (sound, effects, actions, skills, heads) are
+// the login scene's, which stands once the game has made its "Game" object. This makes those
+// objects from their prefabs under Assets/Resources/Start and runs frames until the game quits
+// or the frame count given on the command line runs out (none or 0: no limit).
+// Application.dataPath is the repository's Assets/ folder.
 using System;
 using UnityEngine;
 
@@ -16,8 +19,29 @@ static class Program
             return 2;
         }
         EngineLoop.Init(null, null);
+        foreach (string name in new[] { "UIRoot", "CameraMain" })
+        {
+            UnityEngine.Object.Instantiate(Resources.Load("Start/" + name)).name = name;
+        }
         new GameObject("EntryGuide").AddComponent<EntryGuide>();
+        new GameObject("LoginScene").AddComponent<LoginScene>();
         EngineLoop.Run(frames, true);
         return 0;
+    }
+}
+
+/// <summary>
+/// Makes the login scene's objects on the first frame the game's "Game" object stands.
+/// </summary>
+class LoginScene : MonoBehaviour
+{
+    void Update()
+    {
+        if (GameObject.Find("Game") == null)
+        {
+            return;
+        }
+        UnityEngine.Object.Instantiate(Resources.Load("Start/GameControl")).name = "GameControl";
+        Destroy(gameObject);
     }
 }

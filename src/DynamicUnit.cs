@@ -129,6 +129,8 @@ public class DynamicUnit : GameObjectUnit
         mLoadPending = false;
         if (string.IsNullOrEmpty(mRes))
         {
+            // No model to load: the unit gets its empty instance at once.
+            OnInsLoaded(null);
             return;
         }
         if (thridPardResourManager != null)

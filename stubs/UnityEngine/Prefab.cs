@@ -14,6 +14,8 @@
 // its component of the member's type ("A/B:UILabel" names the type).
 // A loaded prefab is a template outside the scene: not active there, its scripts get no messages;
 // Object.Instantiate copies it into the scene, with the values Unity would serialize.
+// A data asset (ScriptableObject) is P.asset.json: { "type": "GameConfigList", "list": [ ... ] },
+// its keys set as a component's; a JSON object gives a plain [Serializable] class its fields.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -52,6 +54,37 @@ namespace UnityEngine
             }
             loaded[file] = root;
             return root;
+        }
+
+        // The data asset of a file, read anew each time (its readers empty a table they drop), or
+        // null when it can't be read.
+        internal static ScriptableObject LoadAsset(string file)
+        {
+            ScriptableObject asset;
+            try
+            {
+                using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
+                {
+                    string typeName = Str(doc.RootElement, "type");
+                    Type type = FindType(typeName);
+                    if (type == null || !typeof(ScriptableObject).IsAssignableFrom(type))
+                    {
+                        Debug.LogError("The asset '" + file + "' names a type that is not there: " + typeName);
+                        return null;
+                    }
+                    asset = (ScriptableObject)Activator.CreateInstance(type, true);
+                    string name = Path.GetFileName(file);
+                    asset.name = name.Substring(0, name.Length - ".asset.json".Length);
+                    foreach (JsonProperty m in doc.RootElement.EnumerateObject())
+                        if (m.Name != "type") SetMember(asset, m.Name, m.Value, null, file);
+                }
+            }
+            catch (Exception e) when (e is JsonException || e is IOException || e is InvalidOperationException)
+            {
+                Debug.LogError("The asset '" + file + "' can't be read: " + e.Message);
+                return null;
+            }
+            return asset;
         }
 
         // Makes the object and its children; the member values are set once the whole tree is
@@ -104,10 +137,15 @@ namespace UnityEngine
             return e.TryGetProperty(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : null;
         }
 
-        // A component type by simple or full name in the loaded assemblies.
+        // A component or data asset type by simple or full name in the loaded assemblies and the
+        // ones they reference (as in a Unity player, every script assembly is there from the start).
         static Type FindType(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
+            if (types.TryGetValue(name, out Type known)) return known;
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (AssemblyName r in a.GetReferencedAssemblies())
+                    try { Assembly.Load(r); } catch (Exception) { }
             Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
             if (!types.TryGetValue(name, out Type found) && assemblies.Length != scannedAssemblies)
             {
@@ -119,7 +157,7 @@ namespace UnityEngine
                     catch (ReflectionTypeLoadException ex) { all = ex.Types; }
                     foreach (Type t in all)
                     {
-                        if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract) continue;
+                        if (t == null || !(typeof(Component).IsAssignableFrom(t) || typeof(ScriptableObject).IsAssignableFrom(t)) || t.IsAbstract) continue;
                         if (!types.ContainsKey(t.Name)) types[t.Name] = t;
                         if (t.FullName != t.Name) types[t.FullName] = t;
                     }
@@ -129,7 +167,7 @@ namespace UnityEngine
             return found;
         }
 
-        static void SetMember(Component comp, string name, JsonElement value, GameObject root, string file)
+        static void SetMember(object comp, string name, JsonElement value, GameObject root, string file)
         {
             const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             string error = "no such field or property";
@@ -155,7 +193,7 @@ namespace UnityEngine
             {
                 error = (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e).Message;
             }
-            Debug.LogError("The prefab '" + file + "' can't set " + comp.name + "." + comp.GetType().Name + "." + name + ": " + error);
+            Debug.LogError("The asset '" + file + "' can't set " + (comp is Component c ? c.name + "." : "") + comp.GetType().Name + "." + name + ": " + error);
         }
 
         // The value of a JSON element as the member's type.
@@ -181,6 +219,12 @@ namespace UnityEngine
                 var list = (IList)Activator.CreateInstance(type);
                 foreach (JsonElement item in v.EnumerateArray()) list.Add(Convert(item, type.GetGenericArguments()[0], root));
                 return list;
+            }
+            if (v.ValueKind == JsonValueKind.Object)
+            {
+                object o = Activator.CreateInstance(type, true);
+                foreach (JsonProperty m in v.EnumerateObject()) SetMember(o, m.Name, m.Value, root, "");
+                return o;
             }
             float[] n = Numbers(v);
             float N(int i) { return i < n.Length ? n[i] : 0f; }

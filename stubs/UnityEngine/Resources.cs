@@ -1,7 +1,7 @@
 // Stand-in for Unity's Resources: assets under Assets/Resources by path without extension. A
 // text or bytes file loads as a TextAsset; a prefab (P.prefab.json, see Prefab.cs) as its
-// GameObject, or the component of the type asked for on its root; other assets (textures) are
-// not available and load as null.
+// GameObject, or the component of the type asked for on its root; a data asset (P.asset.json) as
+// its ScriptableObject; other assets (textures) are not available and load as null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,11 +29,20 @@ namespace UnityEngine
 
         static Object LoadPrefab(string path, Type type)
         {
-            if (!type.IsAssignableFrom(typeof(GameObject)) && !typeof(Component).IsAssignableFrom(type)) return null;
-            string file = FindFile(Application.dataPath + "/Resources", path + ".prefab");
-            GameObject prefab = file != null && file.EndsWith(".prefab.json", StringComparison.OrdinalIgnoreCase) ? Prefab.Load(file) : null;
-            if (prefab == null || type.IsInstanceOfType(prefab)) return prefab;
-            return prefab.GetComponent(type);
+            string root = Application.dataPath + "/Resources";
+            if (type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type))
+            {
+                string file = FindFile(root, path + ".prefab");
+                GameObject prefab = file != null && file.EndsWith(".prefab.json", StringComparison.OrdinalIgnoreCase) ? Prefab.Load(file) : null;
+                if (prefab != null) return type.IsInstanceOfType(prefab) ? prefab : prefab.GetComponent(type);
+            }
+            if (type.IsAssignableFrom(typeof(ScriptableObject)) || typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                string file = FindFile(root, path + ".asset");
+                ScriptableObject asset = file != null && file.EndsWith(".asset.json", StringComparison.OrdinalIgnoreCase) ? Prefab.LoadAsset(file) : null;
+                if (type.IsInstanceOfType(asset)) return asset;
+            }
+            return null;
         }
 
         public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
