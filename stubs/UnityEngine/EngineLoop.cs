@@ -36,7 +36,7 @@ namespace UnityEngine
         public static void Init(string dataPath, string persistentDataPath)
         {
             foreach (GameObject go in objects.ToArray())
-                if (go.transform.parent_ == null) DestroyNow(go);
+                if (!go.destroyed && go.transform.parent_ == null) DestroyNow(go);
             objects.Clear();
             behaviours.Clear();
             starting.Clear();
