@@ -8,7 +8,7 @@
 using System;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
     static int Main(string[] args)
     {
@@ -19,14 +19,22 @@ static class Program
             return 2;
         }
         EngineLoop.Init(null, null);
+        FirstScene();
+        EngineLoop.Run(frames, true);
+        return 0;
+    }
+
+    /// <summary>
+    /// Makes the first scene's objects; the game starts with the next frame.
+    /// </summary>
+    public static void FirstScene()
+    {
         foreach (string name in new[] { "UIRoot", "CameraMain" })
         {
             UnityEngine.Object.Instantiate(Resources.Load("Start/" + name)).name = name;
         }
         new GameObject("EntryGuide").AddComponent<EntryGuide>();
         new GameObject("LoginScene").AddComponent<LoginScene>();
-        EngineLoop.Run(frames, true);
-        return 0;
     }
 }
 
