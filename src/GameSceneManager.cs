@@ -114,6 +114,10 @@ public class GameSceneManager
             new GameScene(true);
         }
         scene = GameScene.mainScene;
+        // The bags (views 17-20) and the worn equipment (view 1) listen for the views the server
+        // sends after the scene; both only register, so a second entry changes nothing.
+        PackageDataManager.Instance.Init();
+        Instance.Get<RoleEquipmentInfo>().Init();
         mfSceneProgress = 1f;
         mbSceneLoaded = true;
         LogSystem.LogWarning("GameSceneManager enter scene ", mstrSceneID, " ", strSceneType, " ", mode);

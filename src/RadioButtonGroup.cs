@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The buttons directly below this object, of which one at a time is selected: the selected one
-/// shows its pressed look. Clicking a button or setting SelectedIndex selects it and raises
-/// GroupChangeEvent with the button.
+/// The buttons its layout names, else those directly below this object, of which one at a time
+/// is selected: the selected one shows its pressed look. Clicking a button or setting
+/// SelectedIndex selects it and raises GroupChangeEvent with the button.
 /// </summary>
 public class RadioButtonGroup : MonoBehaviour
 {
@@ -13,7 +13,7 @@ public class RadioButtonGroup : MonoBehaviour
     public RadioButtonDelagate GroupChangeEvent;
 
     /// <summary>
-    /// The buttons in child order, filled by Init.
+    /// The buttons in order: as the layout gives them, else filled by Init in child order.
     /// </summary>
     public List<UIButton> list = new List<UIButton>();
 
@@ -37,15 +37,25 @@ public class RadioButtonGroup : MonoBehaviour
 
     public void Init()
     {
-        list.Clear();
-        Transform trans = transform;
-        for (int i = 0; i < trans.childCount; i++)
+        // A layout may name its buttons (ShopUIPanel's sit deeper, in buttongroup/Planel/Table);
+        // else they are the buttons directly below.
+        if (list.Count == 0)
         {
-            UIButton button = trans.GetChild(i).GetComponent<UIButton>();
-            if (button != null)
+            Transform trans = transform;
+            for (int i = 0; i < trans.childCount; i++)
             {
-                list.Add(button);
-                UIEventListener.Get(button.gameObject).onClick = OnButtonClick;
+                UIButton button = trans.GetChild(i).GetComponent<UIButton>();
+                if (button != null)
+                {
+                    list.Add(button);
+                }
+            }
+        }
+        for (int i = 0; i < list.Count; i++)
+        {
+            if (list[i] != null)
+            {
+                UIEventListener.Get(list[i].gameObject).onClick = OnButtonClick;
             }
         }
         Reset();

@@ -138,9 +138,30 @@ public class Session
         Send(ar);
     }
 
+    /// <summary>
+    /// The table without rows, then its rows as added: the client's record listeners learn rows
+    /// from on_record_add_row (the game's own have no on_record_table work).
+    /// </summary>
     void SendRecord(ObjectID ident, ServerData.RecordData rec, NetTarget kind, int viewId, int index)
     {
-        StoreArchive ar = Begin(NetMsgId.SC_RECORD_TABLE);
+        StoreArchive ar = BeginRecord(NetMsgId.SC_RECORD_TABLE, ident, rec.Name, kind, viewId, index);
+        ar.WriteInt(rec.Cols);
+        ar.WriteInt(0);
+        Send(ar);
+        if (rec.Rows.Count == 0)
+            return;
+        ar = BeginRecord(NetMsgId.SC_RECORD_ADD_ROW, ident, rec.Name, kind, viewId, index);
+        ar.WriteInt(0);
+        ar.WriteInt(rec.Rows.Count);
+        foreach (Var[] row in rec.Rows)
+            foreach (Var v in row)
+                ar.WriteVar(v);
+        Send(ar);
+    }
+
+    StoreArchive BeginRecord(NetMsgId id, ObjectID ident, string name, NetTarget kind, int viewId, int index)
+    {
+        StoreArchive ar = Begin(id);
         if (kind == NetTarget.ViewObj)
         {
             ar.WriteInt((int)NetTarget.ViewObj);
@@ -149,13 +170,8 @@ public class Session
         }
         else
             WriteTarget(ar, ident);
-        ar.WriteString(rec.Name);
-        ar.WriteInt(rec.Cols);
-        ar.WriteInt(rec.Rows.Count);
-        foreach (Var[] row in rec.Rows)
-            foreach (Var v in row)
-                ar.WriteVar(v);
-        Send(ar);
+        ar.WriteString(name);
+        return ar;
     }
 
     void SendObject(ServerData.ObjectData obj)

@@ -36,11 +36,12 @@ public class UIGrid : NGUIGrid
     /// <summary>The callback that draws a row from its data.</summary>
     public void BindCustomCallBack(OnUpdateDataRow callback) { mUpdateRow = callback; }
 
-    /// <summary>Starts the data-bound mode with no data.</summary>
+    /// <summary>Starts the data-bound mode: rows for the data it holds (callers add data before
+    /// or after, and clear it with ClearCustomGrid).</summary>
     public void StartCustom()
     {
         FindTemplate();
-        ClearCustomGrid();
+        UpdateCustomView();
     }
 
     void FindTemplate()
