@@ -108,6 +108,7 @@ public class ChooseRolePanel : IView
         isEffect = false;
         isDefault = true;
         isSound = false;
+        bClosedOnSenceChange = true;
     }
 
     #region UGUI回调

@@ -24,6 +24,7 @@ public class CreateRolePanel : IView
     {
         this.isEffect = false;
         this.isSound = false;
+        this.bClosedOnSenceChange = true;
     }
 
     public static string FBX = "FBX";

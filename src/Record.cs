@@ -45,7 +45,8 @@ public class Record<T> : IRecord
     }
 
     /// <summary>
-    /// Reads every row again, without callbacks.
+    /// Reads every row again, each told to the callbacks as added (a screen registers its
+    /// callback, then queries to fill itself).
     /// </summary>
     public void QueryData()
     {
@@ -59,6 +60,7 @@ public class Record<T> : IRecord
             T item = Activator.CreateInstance<T>();
             ReadItemData(i, item, obj);
             m_data.Add(item);
+            SendCallFunc(RecordMode.ADD, this, item, i);
         }
     }
 

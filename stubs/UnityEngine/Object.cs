@@ -79,7 +79,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Instantiate(original, position, rotation);
+            return Instantiate(original, (Vector3?)position, (Quaternion?)rotation);
         }
 
         static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)

@@ -1,0 +1,89 @@
+using UnityEngine;
+using Xunit;
+
+// The character job: the role button of the main screen's function menu opens the character
+// screen (CharacterPanel) with the role's name from the server's properties, the equipment it
+// wears (view 1) and its bag tab: the item box (view 17) and the bag (view 18) of the server's
+// data. A touch on an item opens its tip (EquipmentTipsPanel for equipment, else ItemTipPanel);
+// the close buttons close the tip and the screen.
+[Collection("Game")]
+public class CharacterTests
+{
+    const string Main = "PlayerMainViewPanel/CharacterUnit/";
+    const string Panel = "CharacterPanel/";
+    const string EquipTip = "EquipmentTipsPanel/TipPanelObj/";
+    readonly GameSession game;
+
+    public CharacterTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Label(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    void Open()
+    {
+        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+        game.Click(Main + "tab/TabControlPanel/Btn/Role");
+        Assert.True(game.Until(() => GameSession.Shown("CharacterPanel"), 60));
+    }
+
+    void Close()
+    {
+        game.Click(Panel + "UIFrame/CloseButton");
+        Assert.False(GameSession.Shown("CharacterPanel"));
+        if (GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+    }
+
+    [Fact]
+    public void TheRoleButtonShowsTheRoleItsEquipmentAndItsBag()
+    {
+        Open();
+        Assert.Equal("Hero", Label(Panel + "RoleInfo/Name"));
+
+        // The worn sword (view 1, slot 1).
+        game.Click(Panel + "RoleInfo/Equipments/Slot1");
+        Assert.Equal("[26C9FF]青铜剑[-]", Label(EquipTip + "Content/LabelItemName"));
+        game.Click(EquipTip + "CloseBtn");
+        Assert.False(GameSession.Shown("EquipmentTipsPanel"));
+
+        // The bag (view 18): a sword and a jewel; the sword's tip.
+        game.Click(Panel + "Tags/Pack/Button");
+        game.Click(Panel + "SubUI/Pack/Tags/PowerBox");
+        Assert.Equal("2", Label(Panel + "SubUI/Pack/Amount/Label0"));
+        game.Click(Panel + "SubUI/Pack/ContainerPanel/Grid/0");
+        Assert.Equal("[FF26FF]精钢剑[-]", Label(EquipTip + "Content/LabelItemName"));
+        game.Click(EquipTip + "CloseBtn");
+        Assert.False(GameSession.Shown("EquipmentTipsPanel"));
+
+        Close();
+    }
+
+    [Fact]
+    public void AnItemOfTheItemBoxShowsItsTipWithItsButtons()
+    {
+        Open();
+        // The pack tab opens on the item box (view 17): one stack of pills.
+        game.Click(Panel + "Tags/Pack/Button");
+        Assert.Equal("1", Label(Panel + "SubUI/Pack/Amount/Label0"));
+        game.Click(Panel + "SubUI/Pack/ContainerPanel/Grid/0");
+        Assert.Equal("[80FF00]小还丹[-]", Label("ItemTipPanel/UIFrame/Name"));
+        Assert.Equal("使用", Label("ItemTipPanel/Buttons/use/Label"));
+        Assert.Equal("出售", Label("ItemTipPanel/Buttons/sell/Label"));
+        game.Click("ItemTipPanel/UIFrame/CloseButton");
+        Assert.False(GameSession.Shown("ItemTipPanel"));
+
+        Close();
+    }
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+using Xunit;
+
+// The chat job: the chat button of the main screen (ChatUnit) opens the chat screen (ChatPanel);
+// a typed line goes to the server as the chat message (201: channel, 0, text), and a chat line
+// the server sends (2: channel, kind, text, name, nation, stream, job, level, time, vip) shows
+// on the chat screen and on the main screen.
+[Collection("Game")]
+public class ChatTests
+{
+    const string Panel = "ChatPanel/component/";
+    readonly GameSession game;
+
+    public ChatTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    // Whether a shown line under the object at path reads text.
+    static bool ShowsLine(string path, string text)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null)
+        {
+            return false;
+        }
+        foreach (SymbolLabel label in go.GetComponentsInChildren<SymbolLabel>())
+        {
+            if (label.gameObject.activeInHierarchy && label.text == text)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    [Fact]
+    public void ALineTypedGoesToTheServerAndALineFromItShows()
+    {
+        game.Click("PlayerMainViewPanel/ChatUnit/chatbutton");
+        Assert.True(game.Until(() => GameSession.Shown("ChatPanel"), 60));
+
+        GameObject.Find(Panel + "BottomLeft/offset/Input").GetComponent<UIInput>().value = "hello world";
+        game.Click(Panel + "BottomRight/offset/SendButton");
+        Assert.NotNull(game.ServerSaid("custom 201 i:8 i:0 w:hello world", 150));
+
+        game.Server("custom 2 i:2 i:0 w:greetings w:Aria w:Qin s: i:1 i:20 l:0 i:0");
+        Assert.True(game.Until(() => ShowsLine(Panel + "ChatScrollView/Grid", "greetings"), 150));
+
+        game.Click(Panel + "CloseButton");
+        Assert.True(game.Until(() => !GameSession.Shown("ChatPanel"), 60));
+        Assert.True(game.Until(() => ShowsLine("PlayerMainViewPanel/ChatUnit/ScrollView/Grid", "greetings"), 60));
+    }
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+using Xunit;
+
+// The friends job: the friends screen lists the role's friend record (friend_rec: Aria); on the
+// add-friend tab the player searches a name, the server answers in the recommend record, and the
+// row's action card adds that player as a friend (custom 202, sub-message 1, with the name).
+[Collection("Game")]
+public class FriendsTests
+{
+    readonly GameSession game;
+
+    public FriendsTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    const string Main = "PlayerMainViewPanel/CharacterUnit/";
+
+    static string Text(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        return go != null ? go.GetComponent<UILabel>().text : null;
+    }
+
+    [Fact]
+    public void TheFriendsScreenListsFriendsAndAddsOneByName()
+    {
+        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+        game.Click(Main + "tab/TabControlPanel/Btn/Friend");
+        Assert.True(game.Until(() => GameSession.Shown("FriendsPanel/RightPart/DragPanel/UIGird/0"), 300), "the friends screen opens");
+        // Columns: id, name, level, nation, job, sex, power, guild, online.
+        Assert.Equal("Aria    [DEBC55]Lv.28[-]", Text("FriendsPanel/RightPart/DragPanel/UIGird/0/Name"));
+
+        game.Click("FriendsPanel/LeftPart/ScrollView/UIGird/3");
+        Assert.NotNull(game.ServerSaid("custom 202 i:8 i:0", 100));
+        GameObject.Find("FriendsPanel/RightPart/Search/Input").GetComponent<UIInput>().value = "Brandt";
+        game.Click("FriendsPanel/RightPart/Search/btnSearch");
+        Assert.NotNull(game.ServerSaid("custom 202 i:8 w:Brandt", 100));
+        game.Server("recadd friend_recommend_rec s:20002 w:Brandt i:25 i:1 i:1 i:1 i:800 w:");
+        Assert.True(game.Until(() => Text("FriendsPanel/RightPart/DragPanel2/UIGird/0/Name") == "Brandt", 300), "the search finds Brandt");
+
+        game.Click("FriendsPanel/RightPart/DragPanel2/UIGird/0/BtnAction");
+        Assert.True(game.Until(() => GameSession.Shown("SystemBtnList/Main"), 300), "the action card opens");
+        GameObject add = null;
+        foreach (UIButton button in GameObject.Find("SystemBtnList/Main/Grid").GetComponentsInChildren<UIButton>())
+        {
+            if (button.GetComponentInChildren<UILabel>().text == TextManager.GetString("UI50021"))
+            {
+                add = button.gameObject;
+            }
+        }
+        Assert.True(UICamera.Click(add), "click add friend");
+        Assert.NotNull(game.ServerSaid("custom 202 i:1 w:Brandt i:0", 100));
+
+        game.Server("recclear friend_recommend_rec");
+        game.Click("FriendsPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => GameObject.Find("FriendsPanel") == null, 100), "the friends screen closes");
+        if (GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+    }
+}

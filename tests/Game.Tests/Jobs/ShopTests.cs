@@ -1,0 +1,77 @@
+using UnityEngine;
+using Xunit;
+
+// The shop job: the main screen's first-purchase button opens ShopUIMain, its shop button the shop
+// (ShopUIPanel) with the lists of shop_item_full.xml; the first item tab lists item 1 at its first
+// price (PriceRule "10,20"), its buy button opens the quantity panel (MulityShopUsePanel), and
+// confirming sends the shop's buy request (custom 1002, Shop.PayWay.Ingot, the item, the count)
+// when the role's ingots (capital_rec's CapitalSilver row) cover the cost.
+[Collection("Game")]
+public class ShopTests
+{
+    const string Main = "PlayerMainViewPanel/CharacterUnit/";
+    const string Row = "ShopUIPanel/ViewPanel/ItemView/Grid/0/";
+
+    readonly GameSession game;
+
+    public ShopTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    /// <summary>From the main screen to the quantity panel of the first item.</summary>
+    void OpenFirstItem()
+    {
+        if (GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+        game.Click(Main + "Enable/FunctionBtn/view/Btn/FirstBuy");
+        Assert.True(game.Until(() => GameSession.Shown("ShopUIMain"), 300));
+        game.Click("ShopUIMain/FunBtn1");
+        Assert.True(game.Until(() => GameSession.Shown("ShopUIPanel"), 300));
+        game.Click("ShopUIPanel/buttongroup/Planel/Table/FunBtn2");
+        Assert.Equal("10", Text(Row + "Price"));
+        game.Click(Row + "BuyBtn");
+        Assert.True(game.Until(() => GameSession.Shown("MulityShopUsePanel"), 300));
+        Assert.Equal("10", Text("MulityShopUsePanel/Input2/Number"));
+    }
+
+    void CloseShop()
+    {
+        game.Click("ShopUIPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => !GameSession.Shown("ShopUIPanel") && GameSession.Shown("PlayerMainViewPanel"), 300));
+    }
+
+    [Fact]
+    public void AnItemIsListedWithItsPriceAndBuyingItSendsTheRequest()
+    {
+        OpenFirstItem();
+        game.Click("MulityShopUsePanel/sure");
+        Assert.NotNull(game.ServerSaid("custom 1002 i:5 s:1 i:1", 300));
+        Assert.False(GameSession.Shown("MulityShopUsePanel"));
+        CloseShop();
+    }
+
+    [Fact]
+    public void ShortOfIngotsTheBuyOffersATopUpAndSendsNothing()
+    {
+        game.Server("recset capital_rec 1 2 l:5");
+        Assert.True(game.Until(() => Instance.Get<MoneyData>().MIngot == 5, 300));
+        OpenFirstItem();
+        game.Click("MulityShopUsePanel/sure");
+        Assert.True(GameSession.Shown("SystemPrompt"));
+        Assert.Null(game.ServerSaid("custom 1002 i:5", 60));
+        game.Click("SystemPrompt/cancel");
+        game.Click("MulityShopUsePanel/cancel");
+        CloseShop();
+        game.Server("recset capital_rec 1 2 l:500");
+        Assert.True(game.Until(() => Instance.Get<MoneyData>().MIngot == 500, 300));
+    }
+}

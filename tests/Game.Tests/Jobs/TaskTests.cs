@@ -1,0 +1,50 @@
+using UnityEngine;
+using Xunit;
+
+// The task job: the main screen's task button (in the head's function menu) opens the task screen
+// (TaskPanel). It lists the role's tasks of the server's QuestRecord by their group (main, branch)
+// with their titles from the quest table and shows the main task's details; a touched task shows
+// its own; the close button closes the screen.
+[Collection("Game")]
+public class TaskTests
+{
+    const string Main = "PlayerMainViewPanel/CharacterUnit/";
+    const string Table = "TaskPanel/SubPanel/Table/";
+
+    readonly GameSession game;
+
+    public TaskTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheTaskButtonListsTheRolesTasksAndShowsATouchedOne()
+    {
+        game.Click(Main + "Icon/role/Head");
+        game.Frames(15);
+        game.Click(Main + "tab/TabControlPanel/Btn/Task");
+        Assert.True(game.Until(() => GameSession.Shown(Table + "Branch/tween/item(Clone)"), 100));
+
+        Assert.Equal("Report to the Elder", Text(Table + "Main/tween/item(Clone)/label"));
+        Assert.Equal("Lost Supplies", Text(Table + "Branch/tween/item(Clone)/label"));
+        Assert.Equal("Report to the Elder", Text("TaskPanel/main/taskTitle"));
+
+        game.Click(Table + "Branch/tween/item(Clone)");
+        Assert.Equal("Lost Supplies", Text("TaskPanel/main/taskTitle"));
+        Assert.StartsWith("A merchant lost his supplies", Text("TaskPanel/main/info"));
+
+        game.Click("TaskPanel/close");
+        Assert.True(game.Until(() => !GameSession.Shown("TaskPanel"), 100));
+        if (GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+    }
+}
