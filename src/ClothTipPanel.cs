@@ -55,7 +55,7 @@ public class ClothTipPanel : IView
     /// </summary>
     public static List<object> GetFashionProp(string strPackage)
     {
-        return PackInfos(PropManager.GetFashionPropPack(strPackage));
+        return UtilsProp.PackInfos(PropManager.GetFashionPropPack(strPackage));
     }
 
     /// <summary>
@@ -63,27 +63,6 @@ public class ClothTipPanel : IView
     /// </summary>
     public static List<object> GetFashionPhantomProp(string strPackage)
     {
-        return PackInfos(PropManager.GetFashionPhantomPropPack(strPackage));
-    }
-
-    static List<object> PackInfos(PropPack pack)
-    {
-        List<object> list = new List<object>();
-        if (pack == null)
-        {
-            return list;
-        }
-        foreach (string key in pack.Keys)
-        {
-            float value = pack.GetPropValue(key);
-            if (value > 0f)
-            {
-                BasePackInfo info = new BasePackInfo();
-                info.ValueName = key;
-                info.ValueNum = value.ToString();
-                list.Add(info);
-            }
-        }
-        return list;
+        return UtilsProp.PackInfos(PropManager.GetFashionPhantomPropPack(strPackage));
     }
 }

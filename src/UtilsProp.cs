@@ -281,7 +281,10 @@ public class UtilsProp
         }
     }
 
-    static List<object> PackInfos(PropPack pack)
+    /// <summary>
+    /// The pack's properties above 0, as BasePackInfo rows.
+    /// </summary>
+    public static List<object> PackInfos(PropPack pack)
     {
         List<object> list = new List<object>();
         if (pack == null)
