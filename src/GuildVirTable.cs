@@ -4,7 +4,7 @@ using SysUtils;
 /// <summary>
 /// The guild list as the server's virtual table "GuildList": each page that
 /// GuildDataManager.QueryGuildList asks for comes as a virtual record message
-/// (CallbackDefine.SERVER_CUSTOMMSG_VIRTUALREC_ADD): slot 1 the table name, slot 2 the row count,
+/// (CallbackDefine.SERVER_CUSTOMMSG_VIRTUALREC_ADD): slot 2 the table name, slot 3 the row count,
 /// then nine values a row (rank, name, level, captain, captain level, max members, members,
 /// applied, declaration). The one registered callback gets (TableMode, List of GuildListUnit).
 /// </summary>
@@ -50,7 +50,8 @@ public class GuildVirTable
 
     void OnRecordAdd(VarList args)
     {
-        int index = 1;
+        // Slot 0 is the count, slot 1 the header (CustomSystem).
+        int index = 2;
         if (args.GetString(index++) != TableName)
         {
             return;

@@ -15,7 +15,8 @@
 // A loaded prefab is a template outside the scene: not active there, its scripts get no messages;
 // Object.Instantiate copies it into the scene, with the values Unity would serialize.
 // A data asset (ScriptableObject) is P.asset.json: { "type": "GameConfigList", "list": [ ... ] },
-// its keys set as a component's; a JSON object gives a plain [Serializable] class its fields.
+// its keys set as a component's; a JSON object gives a plain [Serializable] class its fields and
+// a Dictionary<string, T> its entries (PropPack's mValues).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -219,6 +220,12 @@ namespace UnityEngine
                 var list = (IList)Activator.CreateInstance(type);
                 foreach (JsonElement item in v.EnumerateArray()) list.Add(Convert(item, type.GetGenericArguments()[0], root));
                 return list;
+            }
+            if (v.ValueKind == JsonValueKind.Object && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            {
+                var d = (IDictionary)Activator.CreateInstance(type);
+                foreach (JsonProperty m in v.EnumerateObject()) d[m.Name] = Convert(m.Value, type.GetGenericArguments()[1], root);
+                return d;
             }
             if (v.ValueKind == JsonValueKind.Object)
             {

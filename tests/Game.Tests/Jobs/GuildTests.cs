@@ -1,0 +1,97 @@
+using UnityEngine;
+using Xunit;
+
+// The guild job: the main screen's Guild button opens the guild list for a role without a guild
+// (GuildName empty). The list asks the server for page 0 (custom 203, sub-message 1), shows the
+// rows of the virtual table "GuildList" the server answers (custom 3), and a row's apply button
+// sends the application (custom 203, sub-message 3, with the name); the server's answer (custom
+// 403, SC_GUILD_APPLY_RESULT) turns the button into "cancel". With a GuildName the same button
+// opens the guild's own screen, which shows the guild info the server answers (SC_GUILD_GUILD_INFO).
+[Collection("Game")]
+public class GuildTests
+{
+    readonly GameSession game;
+
+    public GuildTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    const string Main = "PlayerMainViewPanel/CharacterUnit/";
+    const string Rows = "GuildListPanel/ScrollView/UIGrid/";
+
+    static string Text(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        return go != null ? go.GetComponent<UILabel>().text : null;
+    }
+
+    void TouchGuildButton()
+    {
+        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+        game.Click(Main + "tab/TabControlPanel/Btn/Guid");
+    }
+
+    void CloseMenu()
+    {
+        if (GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+    }
+
+    [Fact]
+    public void TheGuildListShowsTheServersGuildsAndApplies()
+    {
+        TouchGuildButton();
+        Assert.True(game.Until(() => GameSession.Shown("GuildListPanel"), 300), "the guild list opens");
+        Assert.NotNull(game.ServerSaid("custom 203 i:1 i:0", 100));
+        // Rows: rank, name, level, captain, captain level, max members, members, applied, declaration.
+        game.Server("custom 3 s:GuildList i:2 i:1 w:Dragons i:3 w:Bob i:40 i:30 i:12 i:0 w:Fight i:5 w:Owls i:1 w:Ann i:20 i:30 i:3 i:0 w:");
+        Assert.True(game.Until(() => Text(Rows + "1/Name") != null, 300), "the list shows two guilds");
+        Assert.Equal("Dragons  Lv.3", Text(Rows + "0/Name"));
+        Assert.Equal("12/30", Text(Rows + "0/Num"));
+        Assert.Equal("<5", Text(Rows + "1/RankNum"));
+
+        game.Click(Rows + "0/Apply");
+        Assert.NotNull(game.ServerSaid("custom 203 i:3 w:Dragons", 100));
+        game.Server("custom 403 i:2 i:1 w:Dragons");
+        Assert.True(game.Until(() => Text(Rows + "0/Apply/Label") == TextManager.GetUIString("UI20309"), 300), "the apply button offers to cancel");
+
+        game.Click("GuildListPanel/back/closeBtn");
+        Assert.True(game.Until(() => !GameSession.Shown("GuildListPanel"), 100), "the guild list closes");
+        CloseMenu();
+    }
+
+    [Fact]
+    public void ARoleInAGuildSeesItsGuildsInfo()
+    {
+        game.Server("prop GuildName w:Dragons");
+        try
+        {
+            Assert.True(game.Until(() => ObjectManager.mRole.GuildName == "Dragons", 100), "the role joins the guild");
+            TouchGuildButton();
+            Assert.True(game.Until(() => GameSession.Shown("GuildInfoPanel"), 300), "the guild screen opens");
+            Assert.NotNull(game.ServerSaid("custom 203 i:7", 100));
+            // Name, captain, level, members, max members, exp, max exp, notice, contribution, max
+            // contribution, applicants, own position, rank, declaration.
+            game.Server("custom 403 i:6 w:Dragons w:Hero i:3 i:12 i:30 i:300 i:1200 w:Welcome i:50 i:100 i:0 i:0 i:1 w:Fight");
+            Assert.True(game.Until(() => Text("GuildInfoPanel/infoContainer/labname") == "Dragons", 300), "the guild's name shows");
+            Assert.Equal("12/30", Text("GuildInfoPanel/infoContainer/memberlab"));
+
+            game.Click("GuildInfoPanel/back/closeBtn");
+            Assert.True(game.Until(() => !GameSession.Shown("GuildInfoPanel"), 100), "the guild screen closes");
+        }
+        finally
+        {
+            game.Server("prop GuildName w:");
+            game.Until(() => ObjectManager.mRole.GuildName == "", 100);
+            CloseMenu();
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using UnityEngine;
+using Xunit;
+
+// The mount job: the main screen's Mount button opens the mount screen (MountsPanel), which lists
+// the mounts of the ride table with the role's (the server's ride view 11: "Ride10001" at level 5,
+// ridden) and shows the selected one's fight value and its level's properties from the ride
+// attribute packs; its rest button asks the server to rest it (custom 221 i:1 with its view index).
+[Collection("Game")]
+public class MountTests
+{
+    const string Main = "PlayerMainViewPanel/CharacterUnit/";
+
+    readonly GameSession game;
+
+    public MountTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheMountScreenShowsTheRolesMount()
+    {
+        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+        game.Click(Main + "tab/TabControlPanel/Btn/Mount");
+        Assert.True(game.Until(() => GameSession.Shown("MountsPanel"), 300), "the mount screen opens");
+        Assert.Contains("踏雪", Text("MountsPanel/LeftPart/Tab/UIGrid/0/Name"));
+        Assert.Equal("lv5", Text("MountsPanel/LeftPart/Tab/UIGrid/0/Level/LevelLabel"));
+        Assert.Equal("zdl5zdl5zdl0", Text("MountsPanel/MainPart/FightValue/FightValueLabel"));
+        Assert.Contains("500", Text("MountsPanel/NewRightPart/SubUI/HorseInfoPanel/ThisLevelProps/LevelInfo"));
+
+        game.Click("MountsPanel/MainPart/RestBtn");
+        Assert.NotNull(game.ServerSaid("custom 221 i:1 i:1", 100));
+
+        game.Click("MountsPanel/CloseButton");
+        Assert.True(game.Until(() => GameObject.Find("MountsPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the mount screen closes");
+        if (GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+    }
+}

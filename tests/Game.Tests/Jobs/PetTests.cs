@@ -1,0 +1,63 @@
+using UnityEngine;
+using Xunit;
+
+// The pet job: the main screen's Pet button opens the pet screen (PetPanel), which lists the pets of
+// the pet table (pet_main) with the role's own first (the server's pet view 12: "Pet10001" at
+// level 12) and shows the selected pet's details: an owned pet's fight value from its level's fight
+// pack, an unowned one's activation cost. Selecting an owned pet asks the server for its details
+// (custom 233 i:4 with its unique id).
+[Collection("Game")]
+public class PetTests
+{
+    const string Main = "PlayerMainViewPanel/CharacterUnit/";
+    const string Grid = "PetPanel/Main/LeftPart/Tab/UIGrid/";
+    const string Mid = "PetPanel/Main/MainPart/";
+
+    readonly GameSession game;
+
+    public PetTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void ThePetScreenListsThePetsAndShowsATouchedOne()
+    {
+        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+        game.Click(Main + "tab/TabControlPanel/Btn/Pet");
+        Assert.True(game.Until(() => GameSession.Shown("PetPanel"), 300), "the pet screen opens");
+        Assert.NotNull(game.ServerSaid("custom 233 i:4 s:800-1", 100));
+        Assert.Contains("灵狐", Text(Grid + "0/Name"));
+        Assert.Equal("lv1lv2", Text(Grid + "0/Level/LevelLabel"));
+        Assert.Contains("火麒麟", Text(Grid + "1/Name"));
+        Assert.False(GameSession.Shown(Grid + "1/Level"));
+
+        game.Click(Grid + "1");
+        Assert.True(GameSession.Shown(Mid + "ActivateBtn"));
+        Assert.False(GameSession.Shown(Mid + "FightValue"));
+
+        game.Click(Grid + "0");
+        Assert.NotNull(game.ServerSaid("custom 233 i:4 s:800-1", 100));
+        Assert.True(GameSession.Shown(Grid + "0/Select"));
+        Assert.Contains("灵狐", Text(Grid + "0/Name"));
+        Assert.True(GameSession.Shown(Mid + "FightValue"));
+        Assert.Equal("zdl3zdl8zdl0", Text(Mid + "FightValue/FightValueLabel"));
+
+        game.Click("PetPanel/Main/CloseButton");
+        Assert.True(game.Until(() => GameObject.Find("PetPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the pet screen closes");
+        if (GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+    }
+}

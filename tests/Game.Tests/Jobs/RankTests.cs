@@ -1,0 +1,49 @@
+using UnityEngine;
+using Xunit;
+
+// The ranking job: the main screen's rank button (in the function menu the head opens) opens
+// RankPanel on its first board (RankInfo.xml: level_rank), which asks the server for the board's
+// first page (custom 101: query 1, type 21, board, start, count); the server's answer (custom 201:
+// type, board, length, rows and columns, then each row: place, place, name, job, sex, nation,
+// level, online) fills the list.
+[Collection("Game")]
+public class RankTests
+{
+    const string Main = "PlayerMainViewPanel/CharacterUnit/";
+    const string Rows = "RankPanel/scrollView/grid/";
+
+    readonly GameSession game;
+
+    public RankTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    [Fact]
+    public void TheBoardListsTheServersRows()
+    {
+        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+        game.Click(Main + "tab/TabControlPanel/Btn/List");
+        Assert.True(game.Until(() => GameSession.Shown("RankPanel"), 300));
+        Assert.NotNull(game.ServerSaid("custom 101 i:1 i:21 s:level_rank i:1 i:10", 300));
+
+        game.Server("custom 201 i:1 i:21 s:level_rank i:100 i:0 i:2 i:8"
+            + " i:1 i:1 w:Rival i:1 i:1 i:1 i:45 i:1 i:2 i:2 w:Second i:2 i:0 i:2 i:44 i:0");
+        Assert.True(game.Until(() => GameSession.Shown(Rows + "1"), 300));
+        Assert.Equal("Rival", GameObject.Find(Rows + "0/name").GetComponent<UILabel>().text);
+        Assert.Equal("Lv 45", GameObject.Find(Rows + "0/level").GetComponent<UILabel>().text);
+        Assert.Equal("Second", GameObject.Find(Rows + "1/name").GetComponent<UILabel>().text);
+
+        game.Click("RankPanel/back/closeBtn");
+        Assert.True(game.Until(() => !GameSession.Shown("RankPanel"), 300));
+        if (GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+    }
+}

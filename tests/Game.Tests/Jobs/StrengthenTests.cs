@@ -1,0 +1,90 @@
+using UnityEngine;
+using Xunit;
+
+// The strengthen job: the Strengthen button of the main screen's function menu opens
+// StrengthenPanel on its strengthen tab with the worn equipment (view 1: the sword in slot 1). The
+// chosen piece shows its strengthen level (the server's EquStrengthenRec), the next level and the
+// cost of the next level (equip_strengthen) against the role's copper; the strengthen button sends
+// custom 301 (type 0, slot), and too little copper is said on screen and sends nothing.
+[Collection("Game")]
+public class StrengthenTests
+{
+    const string Main = "PlayerMainViewPanel/CharacterUnit/";
+    const string Page = "StrengthenPanel/StrengthenInfo/Page1/";
+    readonly GameSession game;
+
+    public StrengthenTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Label(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    void Open()
+    {
+        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+        game.Click(Main + "tab/TabControlPanel/Btn/Strengthen");
+        Assert.True(game.Until(() => GameSession.Shown("StrengthenPanel"), 60));
+        game.Click("StrengthenPanel/CharacterProp/item1");
+        Assert.Equal("[26C9FF]青铜剑[-]", Label(Page + "Labels/itemName"));
+    }
+
+    void Close()
+    {
+        game.Click("StrengthenPanel/UIFrame/CloseButton");
+        Assert.False(GameSession.Shown("StrengthenPanel"));
+        if (GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+    }
+
+    [Fact]
+    public void TheStrengthenButtonShowsTheSwordsLevelAndCostAndSendsTheRequest()
+    {
+        Open();
+        Assert.Equal("+3", Label(Page + "Labels/strengthenLabelObj/strengthenLvNum"));
+        Assert.Equal("+4", Label(Page + "Labels/strengthenLabelObj/strengthenLvToNum"));
+        Assert.Equal("[FFFFFF]10000/4000", Label(Page + "Cost/costNum"));
+
+        game.Click(Page + "StrengthenBtn");
+        Assert.NotNull(game.ServerSaid("custom 301 i:0 i:1", 60));
+
+        // The server's answer: the slot's new level, and the cost of the one after it.
+        game.Server("recset EquStrengthenRec 0 1 i:4");
+        Assert.True(game.Until(() => Label(Page + "Labels/strengthenLabelObj/strengthenLvNum") == "+4", 60));
+        Assert.Equal("[FFFFFF]10000/5000", Label(Page + "Cost/costNum"));
+        game.Server("recset EquStrengthenRec 0 1 i:3");
+        Assert.True(game.Until(() => Label(Page + "Labels/strengthenLabelObj/strengthenLvNum") == "+3", 60));
+
+        Close();
+    }
+
+    [Fact]
+    public void TooLittleCopperIsSaidAndNothingIsSent()
+    {
+        Open();
+        game.Server("recset capital_rec 0 2 l:100");
+        Assert.True(game.Until(() => Label(Page + "Cost/costNum") == "[FF0000]100[FFFFFF]/4000", 60));
+
+        game.Click(Page + "StrengthenBtn");
+        Assert.True(game.Until(() =>
+        {
+            GameObject tips = GameObject.Find("SystemText");
+            return tips != null && System.Array.Exists(tips.GetComponentsInChildren<UILabel>(), l => l.text == "铜钱不足");
+        }, 30));
+        Assert.Null(game.ServerSaid("custom 301", 30));
+
+        game.Server("recset capital_rec 0 2 l:10000");
+        Assert.True(game.Until(() => Label(Page + "Cost/costNum") == "[FFFFFF]10000/4000", 60));
+        Close();
+    }
+}

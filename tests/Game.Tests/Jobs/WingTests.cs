@@ -1,0 +1,72 @@
+using UnityEngine;
+using Xunit;
+
+// The wing job: the main screen's wing button (in the head's function menu) opens the wing screen
+// (WingPanel). It shows the role's wing from the server's wing box (view 15: the wing's Config and
+// StarLevel) with its name from WingMain and its strength level from the wing record
+// (wing_system_rec row 0); the strengthen button opens WingStrengthenPanel, whose button asks the
+// server to strengthen the wing with two items of the bag; a level the server sets shows on the
+// wing screen; the close buttons close both screens.
+[Collection("Game")]
+public class WingTests
+{
+    const string Main = "PlayerMainViewPanel/CharacterUnit/";
+    const string Role = "WingPanel/LeftPart/RoleInfo/";
+    const string Info = "WingPanel/Containers/PropExecutor/Table/InfoPart/";
+
+    readonly GameSession game;
+
+    public WingTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    static string Sprite(string path)
+    {
+        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
+    }
+
+    [Fact]
+    public void TheWingButtonShowsTheRolesWingAndAsksToStrengthenIt()
+    {
+        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+        game.Click(Main + "tab/TabControlPanel/Btn/Wing");
+        Assert.True(game.Until(() => GameSession.Shown("WingPanel"), 100));
+
+        Assert.Equal("[F9BB02]Wing of Dawn[-]", Text(Info + "WingName"));
+        Assert.Equal("[F9BB02]3[-]", Text(Info + "WingLevel"));
+        Assert.Equal("shenglixingxing", Sprite(Role + "Stars/Star_1"));
+        Assert.Equal("shenglixingxing2", Sprite(Role + "Stars/Star_2"));
+
+        game.Click(Role + "OverPanel/StrengthenBtn");
+        Assert.True(game.Until(() => GameSession.Shown("WingStrengthenPanel"), 100));
+        Assert.Equal("40/100", Text("WingStrengthenPanel/PropPart/ExpPart/Exp"));
+        game.Click("WingStrengthenPanel/StrengthenPart/Btns/StrenBtn");
+        // CLIENT_CUSTOMMSG_WING_SYSTEM, strengthen, two items (sent two seconds after the touch)
+        Assert.NotNull(game.ServerSaid("custom 312 i:1 i:2", 300));
+
+        game.Server("recset wing_system_rec 0 0 i:4");
+        Assert.True(game.Until(() => Text(Info + "WingLevel") == "[F9BB02]4[-]", 100));
+        game.Server("recset wing_system_rec 0 0 i:3");
+        Assert.True(game.Until(() => Text(Info + "WingLevel") == "[F9BB02]3[-]", 100));
+
+        game.Click("WingStrengthenPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => !GameSession.Shown("WingStrengthenPanel"), 100));
+        game.Click("WingPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => !GameSession.Shown("WingPanel") && GameSession.Shown("PlayerMainViewPanel"), 100));
+        if (GameSession.Shown(Main + "tab/TabControlPanel"))
+        {
+            game.Click(Main + "Icon/role/Head");
+            game.Frames(15);
+        }
+    }
+}
