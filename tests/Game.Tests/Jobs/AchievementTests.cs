@@ -9,7 +9,6 @@ using Xunit;
 [Collection("Game")]
 public class AchievementTests
 {
-    const string Main = "PlayerMainViewPanel/CharacterUnit/";
     const string Rows = "AchievementPanel/Controll/scrollView/grid/";
 
     readonly GameSession game;
@@ -22,12 +21,7 @@ public class AchievementTests
     [Fact]
     public void TheListShowsTheServersAchievements()
     {
-        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
-        game.Click(Main + "tab/TabControlPanel/Btn/Achievement");
+        game.MenuButton("Achievement");
         Assert.True(game.Until(() => GameSession.Shown("AchievementPanel"), 300));
         Assert.NotNull(game.ServerSaid("custom 242 i:1 i:1", 300));
 
@@ -39,10 +33,6 @@ public class AchievementTests
 
         game.Click("AchievementPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => !GameSession.Shown("AchievementPanel"), 300));
-        if (GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
+        game.CloseMenu();
     }
 }

@@ -9,7 +9,6 @@ using Xunit;
 [Collection("Game")]
 public class CharacterTests
 {
-    const string Main = "PlayerMainViewPanel/CharacterUnit/";
     const string Panel = "CharacterPanel/";
     const string EquipTip = "EquipmentTipsPanel/TipPanelObj/";
     readonly GameSession game;
@@ -26,12 +25,7 @@ public class CharacterTests
 
     void Open()
     {
-        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
-        game.Click(Main + "tab/TabControlPanel/Btn/Role");
+        game.MenuButton("Role");
         Assert.True(game.Until(() => GameSession.Shown("CharacterPanel"), 60));
     }
 
@@ -39,11 +33,7 @@ public class CharacterTests
     {
         game.Click(Panel + "UIFrame/CloseButton");
         Assert.False(GameSession.Shown("CharacterPanel"));
-        if (GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
+        game.CloseMenu();
     }
 
     [Fact]

@@ -14,8 +14,6 @@ public class FriendsTests
         this.game = game;
     }
 
-    const string Main = "PlayerMainViewPanel/CharacterUnit/";
-
     static string Text(string path)
     {
         GameObject go = GameObject.Find(path);
@@ -25,12 +23,7 @@ public class FriendsTests
     [Fact]
     public void TheFriendsScreenListsFriendsAndAddsOneByName()
     {
-        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
-        game.Click(Main + "tab/TabControlPanel/Btn/Friend");
+        game.MenuButton("Friend");
         Assert.True(game.Until(() => GameSession.Shown("FriendsPanel/RightPart/DragPanel/UIGird/0"), 300), "the friends screen opens");
         // Columns: id, name, level, nation, job, sex, power, guild, online.
         Assert.Equal("Aria    [DEBC55]Lv.28[-]", Text("FriendsPanel/RightPart/DragPanel/UIGird/0/Name"));
@@ -59,10 +52,6 @@ public class FriendsTests
         game.Server("recclear friend_recommend_rec");
         game.Click("FriendsPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => GameObject.Find("FriendsPanel") == null, 100), "the friends screen closes");
-        if (GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
+        game.CloseMenu();
     }
 }

@@ -118,6 +118,30 @@ public class GameSession : IDisposable
         Frames(2);
     }
 
+    const string Menu = "PlayerMainViewPanel/CharacterUnit/tab/TabControlPanel";
+
+    /// <summary>A touch on a button of the main screen's function menu, which a touch on the
+    /// head opens first when it is closed (it slides in over 15 frames).</summary>
+    public void MenuButton(string name)
+    {
+        if (!Shown(Menu))
+        {
+            Click("PlayerMainViewPanel/CharacterUnit/Icon/role/Head");
+            Frames(15);
+        }
+        Click(Menu + "/Btn/" + name);
+    }
+
+    /// <summary>Closes the function menu when it is open, as a test leaves the main screen.</summary>
+    public void CloseMenu()
+    {
+        if (Shown(Menu))
+        {
+            Click("PlayerMainViewPanel/CharacterUnit/Icon/role/Head");
+            Frames(15);
+        }
+    }
+
     /// <summary>A line typed on the server's console (README: prop, recadd, custom, ...).</summary>
     public void Server(string command)
     {

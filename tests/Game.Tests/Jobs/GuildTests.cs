@@ -16,8 +16,6 @@ public class GuildTests
     {
         this.game = game;
     }
-
-    const string Main = "PlayerMainViewPanel/CharacterUnit/";
     const string Rows = "GuildListPanel/ScrollView/UIGrid/";
 
     static string Text(string path)
@@ -28,21 +26,7 @@ public class GuildTests
 
     void TouchGuildButton()
     {
-        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
-        game.Click(Main + "tab/TabControlPanel/Btn/Guid");
-    }
-
-    void CloseMenu()
-    {
-        if (GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
+        game.MenuButton("Guid");
     }
 
     [Fact]
@@ -65,7 +49,7 @@ public class GuildTests
 
         game.Click("GuildListPanel/back/closeBtn");
         Assert.True(game.Until(() => !GameSession.Shown("GuildListPanel"), 100), "the guild list closes");
-        CloseMenu();
+        game.CloseMenu();
     }
 
     [Fact]
@@ -91,7 +75,7 @@ public class GuildTests
         {
             game.Server("prop GuildName w:");
             game.Until(() => ObjectManager.mRole.GuildName == "", 100);
-            CloseMenu();
+            game.CloseMenu();
         }
     }
 }

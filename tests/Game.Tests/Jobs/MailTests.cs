@@ -14,8 +14,6 @@ public class MailTests
         this.game = game;
     }
 
-    const string Main = "PlayerMainViewPanel/CharacterUnit/";
-
     static string Text(string path)
     {
         GameObject go = GameObject.Find(path);
@@ -25,12 +23,7 @@ public class MailTests
     [Fact]
     public void TheMailScreenListsMailsAndShowsATouchedOne()
     {
-        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
-        game.Click(Main + "tab/TabControlPanel/Btn/Post");
+        game.MenuButton("Post");
         Assert.NotNull(game.ServerSaid("custom 204 i:2 i:1 i:10", 300));
         game.Server("custom 448 i:1 i:2 i:2");
         game.Server("custom 448 i:2 i:2 i:7 s:m1 s:System l:1420070400 s:Welcome i:0 i:0 i:0 s:m2 s:System l:1420156800 s:Reward i:0 i:0 i:0");
@@ -45,10 +38,6 @@ public class MailTests
 
         game.Click("MailPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => GameObject.Find("MailPanel") == null, 100), "the mail screen closes");
-        if (GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
+        game.CloseMenu();
     }
 }

@@ -8,7 +8,6 @@ using Xunit;
 [Collection("Game")]
 public class MountTests
 {
-    const string Main = "PlayerMainViewPanel/CharacterUnit/";
 
     readonly GameSession game;
 
@@ -25,12 +24,7 @@ public class MountTests
     [Fact]
     public void TheMountScreenShowsTheRolesMount()
     {
-        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
-        game.Click(Main + "tab/TabControlPanel/Btn/Mount");
+        game.MenuButton("Mount");
         Assert.True(game.Until(() => GameSession.Shown("MountsPanel"), 300), "the mount screen opens");
         Assert.Contains("踏雪", Text("MountsPanel/LeftPart/Tab/UIGrid/0/Name"));
         Assert.Equal("lv5", Text("MountsPanel/LeftPart/Tab/UIGrid/0/Level/LevelLabel"));
@@ -42,10 +36,6 @@ public class MountTests
 
         game.Click("MountsPanel/CloseButton");
         Assert.True(game.Until(() => GameObject.Find("MountsPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the mount screen closes");
-        if (GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
+        game.CloseMenu();
     }
 }

@@ -9,7 +9,6 @@ using Xunit;
 [Collection("Game")]
 public class NationTests
 {
-    const string Main = "PlayerMainViewPanel/CharacterUnit/";
     const string Info = "NationInfoPanel/FunctionPanels/InfoPanel/";
 
     readonly GameSession game;
@@ -27,12 +26,7 @@ public class NationTests
     [Fact]
     public void TheNationButtonShowsTheRolesNationAndTheServersAnswer()
     {
-        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
-        game.Click(Main + "tab/TabControlPanel/Btn/Nation");
+        game.MenuButton("Nation");
         Assert.True(game.Until(() => GameSession.Shown("NationInfoPanel/FunctionPanels/taskPanel"), 100));
         // CLIENT_CUSTOMMSG_QUEST_MSG, the nation tasks' counts
         Assert.NotNull(game.ServerSaid("custom 801 i:23", 100));
@@ -50,10 +44,6 @@ public class NationTests
 
         game.Click("NationInfoPanel/back/closeBtn");
         Assert.True(game.Until(() => !GameSession.Shown("NationInfoPanel") && GameSession.Shown("PlayerMainViewPanel"), 100));
-        if (GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
+        game.CloseMenu();
     }
 }

@@ -9,7 +9,6 @@ using Xunit;
 [Collection("Game")]
 public class PetTests
 {
-    const string Main = "PlayerMainViewPanel/CharacterUnit/";
     const string Grid = "PetPanel/Main/LeftPart/Tab/UIGrid/";
     const string Mid = "PetPanel/Main/MainPart/";
 
@@ -28,12 +27,7 @@ public class PetTests
     [Fact]
     public void ThePetScreenListsThePetsAndShowsATouchedOne()
     {
-        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
-        game.Click(Main + "tab/TabControlPanel/Btn/Pet");
+        game.MenuButton("Pet");
         Assert.True(game.Until(() => GameSession.Shown("PetPanel"), 300), "the pet screen opens");
         Assert.NotNull(game.ServerSaid("custom 233 i:4 s:800-1", 100));
         Assert.Contains("灵狐", Text(Grid + "0/Name"));
@@ -54,10 +48,6 @@ public class PetTests
 
         game.Click("PetPanel/Main/CloseButton");
         Assert.True(game.Until(() => GameObject.Find("PetPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the pet screen closes");
-        if (GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
+        game.CloseMenu();
     }
 }

@@ -9,7 +9,6 @@ using Xunit;
 [Collection("Game")]
 public class RankTests
 {
-    const string Main = "PlayerMainViewPanel/CharacterUnit/";
     const string Rows = "RankPanel/scrollView/grid/";
 
     readonly GameSession game;
@@ -22,12 +21,7 @@ public class RankTests
     [Fact]
     public void TheBoardListsTheServersRows()
     {
-        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
-        game.Click(Main + "tab/TabControlPanel/Btn/List");
+        game.MenuButton("List");
         Assert.True(game.Until(() => GameSession.Shown("RankPanel"), 300));
         Assert.NotNull(game.ServerSaid("custom 101 i:1 i:21 s:level_rank i:1 i:10", 300));
 
@@ -40,10 +34,6 @@ public class RankTests
 
         game.Click("RankPanel/back/closeBtn");
         Assert.True(game.Until(() => !GameSession.Shown("RankPanel"), 300));
-        if (GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
+        game.CloseMenu();
     }
 }

@@ -8,7 +8,6 @@ using Xunit;
 [Collection("Game")]
 public class SettingsTests
 {
-    const string Main = "PlayerMainViewPanel/CharacterUnit/";
     const string Music = "SystemSettingPanel/SystemOBJ/MusicToggle";
 
     readonly GameSession game;
@@ -21,12 +20,7 @@ public class SettingsTests
     /// <summary>Opens the settings from the main screen's menu; the music toggle's value.</summary>
     bool Open()
     {
-        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
-        game.Click(Main + "tab/TabControlPanel/Btn/Set");
+        game.MenuButton("Set");
         Assert.True(game.Until(() => GameSession.Shown("SystemSettingPanel"), 300));
         game.Frames(2);
         return GameObject.Find(Music).GetComponent<UIToggle>().value;
@@ -52,10 +46,6 @@ public class SettingsTests
         game.Click(Music);
         Assert.Equal(music, SystemSetting.Music);
         Close();
-        if (GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
+        game.CloseMenu();
     }
 }

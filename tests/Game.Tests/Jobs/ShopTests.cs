@@ -27,11 +27,7 @@ public class ShopTests
     /// <summary>From the main screen to the quantity panel of the first item.</summary>
     void OpenFirstItem()
     {
-        if (GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
+        game.CloseMenu();
         game.Click(Main + "Enable/FunctionBtn/view/Btn/FirstBuy");
         Assert.True(game.Until(() => GameSession.Shown("ShopUIMain"), 300));
         game.Click("ShopUIMain/FunBtn1");

@@ -9,7 +9,6 @@ using Xunit;
 [Collection("Game")]
 public class SkillTests
 {
-    const string Main = "PlayerMainViewPanel/CharacterUnit/";
     const string Left = "SkillPanel/initiative/left/";
     const string Skill = "SkillPanel/initiative/right/skill/name";
 
@@ -28,9 +27,7 @@ public class SkillTests
     [Fact]
     public void TheSkillButtonListsTheRolesSkillsAndShowsATouchedOne()
     {
-        game.Click(Main + "Icon/role/Head");
-        game.Frames(15);
-        game.Click(Main + "tab/TabControlPanel/Btn/Spell");
+        game.MenuButton("Spell");
         Assert.True(game.Until(() => GameSession.Shown("SkillPanel"), 100));
 
         Assert.Equal("Iron Wind Art", Text(Left + "Skill1/name"));
@@ -46,10 +43,6 @@ public class SkillTests
 
         game.Click("SkillPanel/back/closeBtn");
         Assert.True(game.Until(() => !GameSession.Shown("SkillPanel"), 100));
-        if (GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
+        game.CloseMenu();
     }
 }

@@ -9,7 +9,6 @@ using Xunit;
 [Collection("Game")]
 public class StrengthenTests
 {
-    const string Main = "PlayerMainViewPanel/CharacterUnit/";
     const string Page = "StrengthenPanel/StrengthenInfo/Page1/";
     readonly GameSession game;
 
@@ -25,12 +24,7 @@ public class StrengthenTests
 
     void Open()
     {
-        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
-        game.Click(Main + "tab/TabControlPanel/Btn/Strengthen");
+        game.MenuButton("Strengthen");
         Assert.True(game.Until(() => GameSession.Shown("StrengthenPanel"), 60));
         game.Click("StrengthenPanel/CharacterProp/item1");
         Assert.Equal("[26C9FF]青铜剑[-]", Label(Page + "Labels/itemName"));
@@ -40,11 +34,7 @@ public class StrengthenTests
     {
         game.Click("StrengthenPanel/UIFrame/CloseButton");
         Assert.False(GameSession.Shown("StrengthenPanel"));
-        if (GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
+        game.CloseMenu();
     }
 
     [Fact]

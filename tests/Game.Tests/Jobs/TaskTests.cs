@@ -8,7 +8,6 @@ using Xunit;
 [Collection("Game")]
 public class TaskTests
 {
-    const string Main = "PlayerMainViewPanel/CharacterUnit/";
     const string Table = "TaskPanel/SubPanel/Table/";
 
     readonly GameSession game;
@@ -26,9 +25,7 @@ public class TaskTests
     [Fact]
     public void TheTaskButtonListsTheRolesTasksAndShowsATouchedOne()
     {
-        game.Click(Main + "Icon/role/Head");
-        game.Frames(15);
-        game.Click(Main + "tab/TabControlPanel/Btn/Task");
+        game.MenuButton("Task");
         Assert.True(game.Until(() => GameSession.Shown(Table + "Branch/tween/item(Clone)"), 100));
 
         Assert.Equal("Report to the Elder", Text(Table + "Main/tween/item(Clone)/label"));
@@ -41,10 +38,6 @@ public class TaskTests
 
         game.Click("TaskPanel/close");
         Assert.True(game.Until(() => !GameSession.Shown("TaskPanel"), 100));
-        if (GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
+        game.CloseMenu();
     }
 }

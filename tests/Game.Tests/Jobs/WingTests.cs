@@ -10,7 +10,6 @@ using Xunit;
 [Collection("Game")]
 public class WingTests
 {
-    const string Main = "PlayerMainViewPanel/CharacterUnit/";
     const string Role = "WingPanel/LeftPart/RoleInfo/";
     const string Info = "WingPanel/Containers/PropExecutor/Table/InfoPart/";
 
@@ -34,12 +33,7 @@ public class WingTests
     [Fact]
     public void TheWingButtonShowsTheRolesWingAndAsksToStrengthenIt()
     {
-        if (!GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
-        game.Click(Main + "tab/TabControlPanel/Btn/Wing");
+        game.MenuButton("Wing");
         Assert.True(game.Until(() => GameSession.Shown("WingPanel"), 100));
 
         Assert.Equal("[F9BB02]Wing of Dawn[-]", Text(Info + "WingName"));
@@ -63,10 +57,6 @@ public class WingTests
         Assert.True(game.Until(() => !GameSession.Shown("WingStrengthenPanel"), 100));
         game.Click("WingPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => !GameSession.Shown("WingPanel") && GameSession.Shown("PlayerMainViewPanel"), 100));
-        if (GameSession.Shown(Main + "tab/TabControlPanel"))
-        {
-            game.Click(Main + "Icon/role/Head");
-            game.Frames(15);
-        }
+        game.CloseMenu();
     }
 }
