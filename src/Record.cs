@@ -113,17 +113,7 @@ public class Record<T> : IRecord
     {
         Clear();
         SendCallFunc(RecordMode.CLEAR, this, default(T), -1);
-        IGameObj obj = GetRecordObj();
-        if (obj == null)
-            return;
-        int rows = obj.GetRecordRows(m_recordName);
-        for (int i = 0; i < rows; i++)
-        {
-            T item = Activator.CreateInstance<T>();
-            ReadItemData(i, item, obj);
-            m_data.Add(item);
-            SendCallFunc(RecordMode.ADD, this, item, i);
-        }
+        QueryData();
     }
 
     public virtual void on_record_add_row(string strRecordName, int nRow, int nRows)
