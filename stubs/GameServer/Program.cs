@@ -2,7 +2,8 @@
 // the role list, role creation, deletion and choice, sends the scene and the player's object with
 // its properties, records and views from data.json, logs every request it gets (custom messages
 // with their arguments), and sends the property changes, record rows and custom messages typed on
-// its standard input (see Help).
+// its standard input (see Help), and puts objects in the player's view, moves them and takes them
+// out again as its console tells it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -29,6 +30,10 @@ public static class Program
         "  recdel <record> <row>                remove a row\n" +
         "  recclear <record>                    remove every row\n" +
         "  custom <header> <value>...           send a custom message\n" +
+        "  add <object> <x> <z> <name>=<value>... put an object (NPC, monster, role) in view\n" +
+        "  remove <object>                      take an object out of view\n" +
+        "  objprop <object> <name> <value>      set a property of an object in view\n" +
+        "  move <object> <x> <z>                move an object in view (or the player) there\n" +
         "  quit\n" +
         "values: i:30 l:1000 f:1.5 d:1.5 s:text w:text o:1-2 b:1";
 
@@ -148,6 +153,44 @@ public static class Program
         throw new ArgumentException("no record " + name);
     }
 
+    /// <summary>
+    /// An object in view by its id: one the console added, or a player's own.
+    /// </summary>
+    static ServerData.ObjectData FindObject(ServerData.ObjectData player, string ident)
+    {
+        ObjectID id = ObjectID.FromString(ident);
+        if (player.Ident == id)
+            return player;
+        foreach (ServerData.ObjectData obj in sData.Npcs)
+            if (obj.Ident == id)
+                return obj;
+        throw new ArgumentException("no object " + ident + " in view");
+    }
+
+    /// <summary>
+    /// The object of an add command, kept among the objects in view (in place of one with its id).
+    /// </summary>
+    static ServerData.ObjectData AddObject(string[] parts)
+    {
+        ServerData.ObjectData obj = new ServerData.ObjectData();
+        obj.Ident = ObjectID.FromString(parts[1]);
+        obj.Position[0] = float.Parse(parts[2], CultureInfo.InvariantCulture);
+        obj.Position[2] = float.Parse(parts[3], CultureInfo.InvariantCulture);
+        for (int i = 4; i < parts.Length; i++)
+        {
+            int eq = parts[i].IndexOf('=');
+            if (eq <= 0)
+                throw new ArgumentException("property must be name=type:text, got " + parts[i]);
+            SetProp(obj.Props, parts[i].Substring(0, eq), ServerData.ParseValue(parts[i].Substring(eq + 1)));
+        }
+        lock (sLock)
+        {
+            sData.Npcs.RemoveAll(o => o.Ident == obj.Ident);
+            sData.Npcs.Add(obj);
+        }
+        return obj;
+    }
+
     static void SetProp(List<ServerData.Prop> props, string name, Var value)
     {
         foreach (ServerData.Prop p in props)
@@ -173,6 +216,12 @@ public static class Program
         lock (sLock)
             sessions = new List<Session>(sSessions);
         int sent = 0;
+        ServerData.ObjectData added = cmd == "add" ? AddObject(parts) : null;
+        if (cmd == "remove")
+        {
+            lock (sLock)
+                sData.Npcs.RemoveAll(o => o.Ident == ObjectID.FromString(parts[1]));
+        }
         foreach (Session s in sessions)
         {
             ServerData.RoleData role = s.Role;
@@ -260,6 +309,44 @@ public static class Program
                             list.AddVar(v);
                         ar = Session.Begin(NetMsgId.SC_CUSTOM);
                         ar.WriteVarList(list);
+                        break;
+                    }
+                case "add":
+                    s.SendObject(added);
+                    sent++;
+                    continue;
+                case "remove":
+                    ar = Session.Begin(NetMsgId.SC_REMOVE_OBJECT);
+                    ar.WriteObject(ObjectID.FromString(parts[1]));
+                    break;
+                case "objprop":
+                    {
+                        string[] p4 = line.Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+                        ServerData.ObjectData target = FindObject(player, p4[1]);
+                        Var value = ServerData.ParseValue(p4[3]);
+                        SetProp(target.Props, p4[2], value);
+                        ar = Session.Begin(NetMsgId.SC_PROPERTY);
+                        Session.WriteTarget(ar, target.Ident);
+                        ar.WriteInt(1);
+                        ar.WriteString(p4[2]);
+                        ar.WriteVar(value);
+                        break;
+                    }
+                case "move":
+                    {
+                        ServerData.ObjectData target = FindObject(player, parts[1]);
+                        target.Position[0] = float.Parse(parts[2], CultureInfo.InvariantCulture);
+                        target.Position[2] = float.Parse(parts[3], CultureInfo.InvariantCulture);
+                        float speed = 5;
+                        foreach (ServerData.Prop p in target.Props)
+                            if (p.Name == "MoveSpeed")
+                                speed = p.Value.GetFloat();
+                        ar = Session.Begin(NetMsgId.SC_MOVING);
+                        ar.WriteObject(target.Ident);
+                        for (int i = 0; i < 4; i++)
+                            ar.WriteFloat(target.Position[i]);
+                        ar.WriteFloat(speed);
+                        ar.WriteInt(0);
                         break;
                     }
                 default:

@@ -174,7 +174,7 @@ public class Session
         return ar;
     }
 
-    void SendObject(ServerData.ObjectData obj)
+    public void SendObject(ServerData.ObjectData obj)
     {
         StoreArchive ar = Begin(NetMsgId.SC_ADD_OBJECT);
         ar.WriteObject(obj.Ident);
