@@ -68,13 +68,14 @@ namespace UnityEngine
         }
 
         // Frames until Application.Quit or maxFrames (0 or less: no limit); realTime keeps pace
-        // with the clock. Returns the frames run.
-        public static int Run(int maxFrames, bool realTime)
+        // with the clock; betweenFrames, when given, runs before each frame. Returns the frames run.
+        public static int Run(int maxFrames, bool realTime, Action betweenFrames = null)
         {
             int n = 0;
             var clock = Stopwatch.StartNew();
             while (!QuitRequested && (maxFrames <= 0 || n < maxFrames))
             {
+                betweenFrames?.Invoke();
                 Frame();
                 n++;
                 if (realTime)
