@@ -99,6 +99,19 @@ static class Commands
             Console.WriteLine("no active object at " + path);
             return;
         }
+        // a touch's handler that throws is logged, and the frames go on, as in Unity
+        try
+        {
+            Run(command, words, path, go);
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
+    }
+
+    static void Run(string command, string[] words, string path, GameObject go)
+    {
         switch (words.Length > 0 ? words[0] : "")
         {
             case "":
