@@ -95,16 +95,17 @@ public class TextManager
 
     /// <summary>
     /// The text of the key with the arguments put in its {0}, {1}...; when they do not fit the
-    /// text, the text alone.
+    /// text, the text alone. An argument that is itself a key of the texts is put in as its text
+    /// (the screens pass keys such as "ui_DataNums_3").
     /// </summary>
     public static string GetString(string key, params object[] args)
     {
-        return Format(Find(STRING, key), args);
+        return GetString(key, true, args);
     }
 
     /// <summary>
-    /// As GetString; with bQueryArgs, an argument that is itself a key of the texts is replaced by
-    /// its text first (the server names items and places by their keys).
+    /// As GetString; bQueryArgs says whether an argument that is itself a key of the texts is
+    /// replaced by its text first (the server names items and places by their keys).
     /// </summary>
     public static string GetString(string key, bool bQueryArgs, params object[] args)
     {
@@ -119,7 +120,7 @@ public class TextManager
             }
             args = queried;
         }
-        return GetString(key, args);
+        return Format(Find(STRING, key), args);
     }
 
     /// <summary>
