@@ -1,0 +1,46 @@
+using UnityEngine;
+using Xunit;
+
+// The activities job: the main screen's daily button (MenuCfg's RiChang) opens the activity screen
+// (ActivePanel), which asks the server for its chests and its list (custom 228 5 and 2) and lists
+// the activities of the server's answer (custom 427, sub-type 3: type, done, total, left, state) that
+// daily_activity holds: the count left and the points. An activity's enter button goes to its screen
+// (type 5: strengthening) and the activity screen closes.
+[Collection("Game")]
+public class ActivePanelTests
+{
+    const string Row = "ActivePanel/activityContail/scrollView/grid/0/";
+
+    readonly GameSession game;
+
+    public ActivePanelTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheDailyButtonListsTheServersActivitiesAndEntersOne()
+    {
+        game.CloseMenu();
+        game.Click("PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/view/Btn/DailyButton");
+        Assert.True(game.Until(() => GameSession.Shown("ActivePanel"), 300), "the activity screen opens");
+        Assert.NotNull(game.ServerSaid("custom 228 i:5", 100));
+        Assert.NotNull(game.ServerSaid("custom 228 i:2", 100));
+
+        game.Server("custom 427 i:3 i:5 i:2 i:5 i:3 i:1");
+        Assert.True(game.Until(() => GameSession.Shown(Row + "title"), 100), "the list shows");
+        Assert.Contains("装备强化", Text(Row + "title"));
+        Assert.Equal("次数 3/5", Text(Row + "num"));
+        Assert.Contains("活跃度 20/50", Text(Row + "activeValue"));
+
+        game.Click(Row + "enter5");
+        Assert.True(game.Until(() => GameSession.Shown("StrengthenPanel") && !GameSession.Shown("ActivePanel"), 300), "the activity's screen opens");
+        game.Click("StrengthenPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => !GameSession.Shown("StrengthenPanel") && GameSession.Shown("PlayerMainViewPanel"), 300));
+    }
+}
