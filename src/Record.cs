@@ -20,6 +20,8 @@ public class Record<T> : IRecord
         m_recordName = recordName;
         m_bRole = bRole;
         RecordSystem.RegistRecordCallback(m_recordName, this);
+        // A copy made after its record came holds the rows already there.
+        QueryData();
     }
 
     public List<T> Data
