@@ -61,6 +61,7 @@ public class DynamicUnit : GameObjectUnit
     string mRes;
     bool mLoadPending;
     bool mLoadInCall;
+    bool mActivePending;
     bool mReleased;
 
     bool mRotateWhileMoving = true;
@@ -160,6 +161,7 @@ public class DynamicUnit : GameObjectUnit
         insTrans = go.transform;
         ApplyTransform();
         go.SetActive(mShown);
+        mActivePending = true;
         PlayBornEffect();
         if (!mLoadInCall && createInsListener != null)
         {
@@ -512,6 +514,16 @@ public class DynamicUnit : GameObjectUnit
         if (mLoadPending)
         {
             RequestIns();
+        }
+        // A new instance is shown (activeListener(true)) on the frame it stands, once the creator
+        // has set the listeners; later changes come from the culling.
+        if (mActivePending && ins != null)
+        {
+            mActivePending = false;
+            if (mShown && activeListener != null)
+            {
+                activeListener(true);
+            }
         }
         if (mEasing)
         {

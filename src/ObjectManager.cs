@@ -102,8 +102,8 @@ public class ObjectManager
     }
 
     /// <summary>
-    /// The player gets a CRoleObject, another player a CPlayerObject, an NPC a CNpcObject, any other
-    /// object a CGameObject; each is given its data and then on_add_object.
+    /// The player gets a CRoleObject, another player a CPlayerObject, an NPC a CNpcObject with its
+    /// NPC table row, any other object a CGameObject; each is given its data and then on_add_object.
     /// </summary>
     public static void on_add_object(VarList args)
     {
@@ -124,7 +124,16 @@ public class ObjectManager
         else if (type == (int)CGameObject.OBJECT_TYPES_ENUM.TYPE_PLAYER)
             obj = new CPlayerObject();
         else if (type == (int)CGameObject.OBJECT_TYPES_ENUM.TYPE_NPC)
-            obj = new CNpcObject();
+        {
+            // An NPC's row of the NPC tables, by its Script and Config properties.
+            CNpcObject npc = new CNpcObject();
+            string script = string.Empty;
+            string config = string.Empty;
+            data.QueryPropString("Script", ref script);
+            data.QueryPropString("Config", ref config);
+            npc.mNpcInfo = NPCManager.GetObjectInfo(script, config);
+            obj = npc;
+        }
         else
             obj = new CGameObject();
         obj.mstrIdent = ident;

@@ -34,6 +34,8 @@ public static class Program
         "  remove <object>                      take an object out of view\n" +
         "  objprop <object> <name> <value>      set a property of an object in view\n" +
         "  move <object> <x> <z>                move an object in view (or the player) there\n" +
+        "  scene <id> <x> <z> <name>=<value>... switch the player to scene id (its ID and Resource),\n" +
+        "                                       at x z, with those scene properties; no objects in view\n" +
         "  quit\n" +
         "values: i:30 l:1000 f:1.5 d:1.5 s:text w:text o:1-2 b:1";
 
@@ -191,6 +193,27 @@ public static class Program
         return obj;
     }
 
+    /// <summary>
+    /// The scene of a scene command: its ID and Resource, the properties given, and no objects in
+    /// view.
+    /// </summary>
+    static void SwitchScene(string[] parts)
+    {
+        lock (sLock)
+        {
+            SetProp(sData.Scene.Props, "ID", Var.FromString(parts[1]));
+            SetProp(sData.Scene.Props, "Resource", Var.FromString(parts[1]));
+            for (int i = 4; i < parts.Length; i++)
+            {
+                int eq = parts[i].IndexOf('=');
+                if (eq <= 0)
+                    throw new ArgumentException("property must be name=type:text, got " + parts[i]);
+                SetProp(sData.Scene.Props, parts[i].Substring(0, eq), ServerData.ParseValue(parts[i].Substring(eq + 1)));
+            }
+            sData.Npcs.Clear();
+        }
+    }
+
     static void SetProp(List<ServerData.Prop> props, string name, Var value)
     {
         foreach (ServerData.Prop p in props)
@@ -217,6 +240,8 @@ public static class Program
             sessions = new List<Session>(sSessions);
         int sent = 0;
         ServerData.ObjectData added = cmd == "add" ? AddObject(parts) : null;
+        if (cmd == "scene")
+            SwitchScene(parts);
         if (cmd == "remove")
         {
             lock (sLock)
@@ -313,6 +338,12 @@ public static class Program
                     }
                 case "add":
                     s.SendObject(added);
+                    sent++;
+                    continue;
+                case "scene":
+                    player.Position[0] = float.Parse(parts[2], CultureInfo.InvariantCulture);
+                    player.Position[2] = float.Parse(parts[3], CultureInfo.InvariantCulture);
+                    s.SwitchScene();
                     sent++;
                     continue;
                 case "remove":

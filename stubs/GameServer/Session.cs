@@ -193,13 +193,8 @@ public class Session
     {
         ServerData data = Program.Data;
         Role = role;
-        StoreArchive ar = Begin(NetMsgId.SC_ENTRY_SCENE);
-        ar.WriteObject(data.Scene.Ident);
-        ar.WriteObject(role.Object.Ident);
-        WriteProps(ar, data.Scene.Props);
-        Send(ar);
-        foreach (ServerData.RecordData rec in data.Scene.Records)
-            SendRecord(data.Scene.Ident, rec, NetTarget.SceneObj, 0, 0);
+        SendScene();
+        StoreArchive ar;
         foreach (ServerData.ViewData view in role.Views)
         {
             ar = Begin(NetMsgId.SC_CREATE_VIEW);
@@ -222,6 +217,32 @@ public class Session
         SendObject(role.Object);
         foreach (ServerData.ObjectData npc in data.Npcs)
             SendObject(npc);
+    }
+
+    /// <summary>
+    /// The scene with its records, as the player enters it.
+    /// </summary>
+    void SendScene()
+    {
+        ServerData data = Program.Data;
+        StoreArchive ar = Begin(NetMsgId.SC_ENTRY_SCENE);
+        ar.WriteObject(data.Scene.Ident);
+        ar.WriteObject(Role.Object.Ident);
+        WriteProps(ar, data.Scene.Props);
+        Send(ar);
+        foreach (ServerData.RecordData rec in data.Scene.Records)
+            SendRecord(data.Scene.Ident, rec, NetTarget.SceneObj, 0, 0);
+    }
+
+    /// <summary>
+    /// Out of the scene and into the scene of the data now, with the player's object; the views
+    /// stay the player's.
+    /// </summary>
+    public void SwitchScene()
+    {
+        Send(Begin(NetMsgId.SC_EXIT_SCENE));
+        SendScene();
+        SendObject(Role.Object);
     }
 
     void Handle(LoadArchive ar)
