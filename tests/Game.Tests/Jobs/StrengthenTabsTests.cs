@@ -52,4 +52,42 @@ public class StrengthenTabsTests
         Assert.NotNull(game.ServerSaid("custom 304 i:1 i:2 i:1 i:1", 60));
         Close();
     }
+
+    // Casting: the worn necklace (slot 2, orange) and the piece it casts into (equip_forging), the
+    // pills and smelting points it takes against those in the bag and capital_rec; the cast
+    // button sends custom 308 (1 cast, the necklace's slot). The sword (blue) can't be cast.
+    [Fact]
+    public void TheCastTabCastsTheWornNecklace()
+    {
+        Open("Cast");
+        const string Cast = "StrengthenPanel/CastMount/";
+        Assert.True(GameSession.Shown(Cast + "CanNotCastPart"));
+        game.Click("StrengthenPanel/CharacterProp/item2");
+        Assert.True(GameSession.Shown(Cast + "CanCastPart"));
+        Assert.Equal("[FFC926]玄铁项链[-]", Label(Cast + "CanCastPart/OriginalEquip/EquipName"));
+        Assert.Equal("[FFC926]赤炎项链[-]", Label(Cast + "CanCastPart/OutEquip/EquipName"));
+        Assert.Equal("5/2", Label(Cast + "CanCastPart/ItemConsume/ConsumeLabel"));
+        Assert.Equal("300/100", Label(Cast + "CanCastPart/CorpperConsume/ConsumeLabel"));
+        Assert.Equal("成功率：50%", Label(Cast + "CanCastPart/LuckyLabel"));
+
+        game.Click(Cast + "CanCastPart/CastBtn");
+        Assert.NotNull(game.ServerSaid("custom 308 i:1 i:2", 60));
+        Close();
+    }
+
+    // Refining: the tab picks the first piece that can be refined, the orange necklace (slot 2),
+    // with its name and strengthen level; the refine button sends custom 309 (1 the higher grade,
+    // the necklace's slot).
+    [Fact]
+    public void TheRefineTabRefinesTheWornNecklace()
+    {
+        Open("Refine");
+        const string Refine = "StrengthenPanel/RefineMount/CanRefinetPart/";
+        Assert.True(GameSession.Shown(Refine));
+        Assert.Equal("[FFC926]玄铁项链[-]", Label(Refine + "OriginalEquip/Labels/itemName2"));
+
+        game.Click(Refine + "RefineBtn");
+        Assert.NotNull(game.ServerSaid("custom 309 i:1 i:2", 60));
+        Close();
+    }
 }
