@@ -34,6 +34,7 @@ public static class Program
         "  remove <object>                      take an object out of view\n" +
         "  objprop <object> <name> <value>      set a property of an object in view\n" +
         "  move <object> <x> <z>                move an object in view (or the player) there\n" +
+        "  viewprop <view> <index> <name> <value> set a property of an item in a view of the player\n" +
         "  quit\n" +
         "values: i:30 l:1000 f:1.5 d:1.5 s:text w:text o:1-2 b:1";
 
@@ -347,6 +348,26 @@ public static class Program
                             ar.WriteFloat(target.Position[i]);
                         ar.WriteFloat(speed);
                         ar.WriteInt(0);
+                        break;
+                    }
+                case "viewprop":
+                    {
+                        string[] p5 = line.Split(new[] { ' ' }, 5, StringSplitOptions.RemoveEmptyEntries);
+                        int viewId = int.Parse(p5[1], CultureInfo.InvariantCulture);
+                        int index = int.Parse(p5[2], CultureInfo.InvariantCulture);
+                        ServerData.ViewData view = role.Views.Find(v => v.Id == viewId);
+                        ServerData.ItemData item = view == null ? null : view.Items.Find(i => i.Index == index);
+                        if (item == null)
+                            throw new ArgumentException("no item " + index + " in view " + viewId);
+                        Var value = ServerData.ParseValue(p5[4]);
+                        SetProp(item.Props, p5[3], value);
+                        ar = Session.Begin(NetMsgId.SC_PROPERTY);
+                        ar.WriteInt((int)NetTarget.ViewObj);
+                        ar.WriteInt(viewId);
+                        ar.WriteInt(index);
+                        ar.WriteInt(1);
+                        ar.WriteString(p5[3]);
+                        ar.WriteVar(value);
                         break;
                     }
                 default:
