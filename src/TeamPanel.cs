@@ -158,7 +158,7 @@ public class TeamPanel : IView
 
         if (grid != null)
         {
-            grid.AddCustomDataList(m_list);
+            grid.UpdateCustomDataListAll(m_list);
         }
     }
 
