@@ -1,0 +1,102 @@
+using UnityEngine;
+using Xunit;
+
+// The settings' sub-screens and the small screens the others open. The settings' language button
+// opens SelectLanguagePanel with the languages of Local/Config/Language, the current one checked;
+// a touched other language asks first, then is kept for the next start. A screen's help button
+// opens HelpPanel with its GuideHelp text. A pet without its activation items offers the ways to
+// get them (LinkTipPanel, from the Link table), whose touched way opens its screen and closes the
+// pet screen. The server's revive countdown (custom 2011, R2C_NVNWAR_WAIT_FOR_REVIVE) shows
+// CountDownPanel, which closes itself at zero.
+[Collection("Game")]
+public class SettingsSubScreenTests
+{
+    readonly GameSession game;
+
+    public SettingsSubScreenTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheLanguageButtonKeepsTheChosenLanguage()
+    {
+        const string Rows = "SelectLanguagePanel/scrollView/grid/";
+        game.MenuButton("Set");
+        Assert.True(game.Until(() => GameSession.Shown("SystemSettingPanel"), 300));
+        game.Click("SystemSettingPanel/BtnPanel/ScrollView/GiftBtn");
+        Assert.True(game.Until(() => GameSession.Shown(Rows + "1"), 100), "the languages show");
+        Assert.Null(GameObject.Find("SystemSettingPanel"));
+        Assert.Equal("简体中文", Text(Rows + "0/Label"));
+        Assert.True(GameObject.Find(Rows + "0/Toggle").GetComponent<UIToggle>().value);
+        Assert.Equal("繁體中文", Text(Rows + "1/Label"));
+
+        game.Click(Rows + "1");
+        Assert.True(GameObject.Find(Rows + "1/Toggle").GetComponent<UIToggle>().value);
+        Assert.Equal("切换为繁體中文后将重新启动游戏，确定吗？", Text("SystemPrompt/content"));
+        game.Click("SystemPrompt/sure");
+        Assert.True(game.Until(() => PlayerPrefs.GetString("GameLanguage", "") == "Taiwan", 30), "the language is kept");
+        PlayerPrefs.SetString("GameLanguage", "China");
+
+        // The language screen took the settings' place: closing it goes back to the main screen.
+        game.Click("SelectLanguagePanel/CloseButton");
+        Assert.True(game.Until(() => !GameSession.Shown("SelectLanguagePanel") && GameSession.Shown("PlayerMainViewPanel"), 100));
+        game.CloseMenu();
+    }
+
+    [Fact]
+    public void AHelpButtonShowsItsText()
+    {
+        game.MenuButton("Nation");
+        Assert.True(game.Until(() => GameSession.Shown("NationInfoPanel"), 100));
+        game.Click("NationInfoPanel/VerticalTab/tab1");
+        game.Click("NationInfoPanel/FunctionPanels/InfoPanel/help");
+        Assert.True(game.Until(() => GameSession.Shown("HelpPanel"), 100), "the help opens");
+        Assert.Equal("国家说明", Text("HelpPanel/back4/title"));
+        Assert.Equal("国家由国王治理，国民可参与选举、国战与国家活动。", Text("HelpPanel/panel/content"));
+
+        game.Click("HelpPanel/closeBtn");
+        Assert.True(game.Until(() => !GameSession.Shown("HelpPanel"), 100));
+        game.Click("NationInfoPanel/back/closeBtn");
+        Assert.True(game.Until(() => !GameSession.Shown("NationInfoPanel"), 100));
+        game.CloseMenu();
+    }
+
+    [Fact]
+    public void TheWaysToGetAnItemOpenTheirScreen()
+    {
+        const string Ways = "LinkTipPanel/BgFrame/MainPart/LinkScrollView/UIGrid/";
+        game.MenuButton("Pet");
+        Assert.True(game.Until(() => GameSession.Shown("PetPanel"), 300));
+        // The second pet is not owned, and the bag holds too few of its activation items.
+        game.Click("PetPanel/Main/LeftPart/Tab/UIGrid/1");
+        game.Click("PetPanel/Main/MainPart/ActivateBtn");
+        Assert.True(game.Until(() => GameSession.Shown("LinkTipPanel"), 100), "the ways show");
+        Assert.Equal("获取途径", Text("LinkTipPanel/BgFrame/MainPart/TitleLabel"));
+        Assert.Equal("商城购买", Text(Ways + "0/Des"));
+        Assert.Equal("", Text(Ways + "0/DesON"));
+        Assert.Equal("击败世界首领", Text(Ways + "1/Des"));
+        Assert.Equal("60级开启", Text(Ways + "1/DesON"));
+
+        game.Click(Ways + "0");
+        Assert.True(game.Until(() => GameSession.Shown("ShopUIPanel") && !GameSession.Shown("LinkTipPanel"), 300), "the shop opens");
+        Assert.False(GameSession.Shown("PetPanel"));
+        game.Click("ShopUIPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => !GameSession.Shown("ShopUIPanel") && GameSession.Shown("PlayerMainViewPanel"), 300));
+        game.CloseMenu();
+    }
+
+    [Fact]
+    public void TheReviveCountdownCountsToZero()
+    {
+        game.Server("custom 2011 i:9 i:2");
+        Assert.True(game.Until(() => GameSession.Shown("CountDownPanel"), 100), "the countdown shows");
+        Assert.Equal("CD2", GameObject.Find("CountDownPanel/Num").GetComponent<UINumLabel>().text);
+        Assert.True(game.Until(() => !GameSession.Shown("CountDownPanel"), 120), "the countdown closes at zero");
+    }
+}
