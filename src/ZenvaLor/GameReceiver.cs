@@ -422,6 +422,14 @@ namespace ZenvaLor
                         Call("on_custom", args);
                         break;
                     }
+                case NetMsgId.SC_FROM_GMCC:
+                    {
+                        VarList list = null;
+                        if (!ar.ReadVarList(ref list))
+                            return;
+                        Call("on_from_gmcc", list);
+                        break;
+                    }
             }
         }
 

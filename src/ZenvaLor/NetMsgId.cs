@@ -60,5 +60,7 @@ namespace ZenvaLor
         SC_MOVING = 118,
         // VarList: header, arguments
         SC_CUSTOM = 119,
+        // VarList: function name, sender's name, data (wide strings): a message of the GM service
+        SC_FROM_GMCC = 120,
     }
 }

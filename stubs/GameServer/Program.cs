@@ -30,6 +30,7 @@ public static class Program
         "  recdel <record> <row>                remove a row\n" +
         "  recclear <record>                    remove every row\n" +
         "  custom <header> <value>...           send a custom message\n" +
+        "  gmcc <function> <sender> <text>      send a GM service message (text to the line's end)\n" +
         "  add <object> <x> <z> <name>=<value>... put an object (NPC, monster, role) in view\n" +
         "  remove <object>                      take an object out of view\n" +
         "  objprop <object> <name> <value>      set a property of an object in view\n" +
@@ -308,6 +309,17 @@ public static class Program
                         foreach (Var v in ParseValues(parts, 2))
                             list.AddVar(v);
                         ar = Session.Begin(NetMsgId.SC_CUSTOM);
+                        ar.WriteVarList(list);
+                        break;
+                    }
+                case "gmcc":
+                    {
+                        string[] p4 = line.Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+                        VarList list = new VarList();
+                        list.AddWideStr(p4[1]);
+                        list.AddWideStr(p4[2]);
+                        list.AddWideStr(p4[3]);
+                        ar = Session.Begin(NetMsgId.SC_FROM_GMCC);
                         ar.WriteVarList(list);
                         break;
                     }

@@ -7,7 +7,9 @@ using Xunit;
 // opens HelpPanel with its GuideHelp text. A pet without its activation items offers the ways to
 // get them (LinkTipPanel, from the Link table), whose touched way opens its screen and closes the
 // pet screen. The server's revive countdown (custom 2011, R2C_NVNWAR_WAIT_FOR_REVIVE) shows
-// CountDownPanel, which closes itself at zero.
+// CountDownPanel, which closes itself at zero. A message of the GM service (the server's gmcc)
+// opens GMCCPanel with the topics it names; a touched topic is sent to the GM (custom 2) and the
+// GM's answers show as the conversation's bubbles.
 [Collection("Game")]
 public class SettingsSubScreenTests
 {
@@ -98,5 +100,31 @@ public class SettingsSubScreenTests
         Assert.True(game.Until(() => GameSession.Shown("CountDownPanel"), 100), "the countdown shows");
         Assert.Equal("CD2", GameObject.Find("CountDownPanel/Num").GetComponent<UINumLabel>().text);
         Assert.True(game.Until(() => !GameSession.Shown("CountDownPanel"), 120), "the countdown closes at zero");
+    }
+
+    [Fact]
+    public void TheGMServiceTalksWithThePlayer()
+    {
+        const string Start = "GMCCPanel/UIRaid/StartUI/";
+        game.Server("gmcc GMCC_MSG GM #EXTE#regardRes#1#游戏问题;充值问题;漏洞反馈;投诉#满意;一般;不满意");
+        Assert.True(game.Until(() => GameSession.Shown(Start + "GameButton"), 100), "the GM service opens");
+        Assert.Equal("游戏问题", Text(Start + "GameButton/Label"));
+        Assert.Equal("投诉", Text(Start + "ComplainButton/Label"));
+
+        game.Click(Start + "GameButton");
+        Assert.NotNull(game.ServerSaid("custom 2 i:0 w:#EXTE#con#游戏问题", 100));
+        Assert.True(GameSession.Shown("GMCCPanel/UIRaid/ConversationUI"));
+        game.Server("gmcc GMCC_MSG Ann 请描述你遇到的问题");
+        Transform table = GameObject.Find("GMCCPanel/UIRaid/ConversationUI/SavedConversation/Table").transform;
+        Assert.True(game.Until(() => table.childCount == 3, 100), "the GM's answer shows");
+        UIGridItem bubble = table.GetChild(2).GetComponent<UIGridItem>();
+        Assert.Equal("[GM] Ann", ((UILabel)bubble.mScripts[0]).text);
+        Assert.Equal("请描述你遇到的问题", ((UILabel)bubble.mScripts[2]).text);
+
+        // The close button goes back to the topics first, then closes.
+        game.Click("GMCCPanel/UIFrame/CloseButton");
+        Assert.True(GameSession.Shown(Start + "GameButton"));
+        game.Click("GMCCPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => !GameSession.Shown("GMCCPanel") && GameSession.Shown("PlayerMainViewPanel"), 100));
     }
 }
