@@ -1,0 +1,102 @@
+using UnityEngine;
+using Xunit;
+
+// The prompts the server opens: a finished achievement (system info 8) shows its name
+// (AchievementMainPrompt) until its tween ends; new items (custom 607, 1) list the items
+// (NewItemsPrompt); the anti-addiction notice (custom 32, 2: seconds online) tells the time online
+// (SystemIndulgePromptPanel); a claimed achievement award (custom 440, 2) shows its items one by
+// one (AchievementPrompt); and the main screen's award icon, shown while the role has pending
+// gifts (eai_gift_rec), lists them (SpecialItemsPrompt), and claiming one after the confirmation
+// sends its id (custom 552 i:0) and waits for the server's answer (custom 1102).
+[Collection("Game")]
+public class PromptTests
+{
+    readonly GameSession game;
+
+    public PromptTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void AFinishedAchievementIsAnnouncedUntilItsTweenEnds()
+    {
+        game.Server("custom 1 i:8 s: s:101");
+        Assert.True(game.Until(() => GameSession.Shown("AchievementMainPrompt"), 300));
+        Assert.Equal("初出茅庐", Text("AchievementMainPrompt/offset/Contain/Title"));
+        Assert.True(game.Until(() => GameObject.Find("AchievementMainPrompt") == null, 150), "the prompt closes");
+    }
+
+    [Fact]
+    public void NewItemsAreListedAndTheSureButtonCloses()
+    {
+        game.Server("custom 607 i:1 i:1 s:Item10001 s:900-9 i:3 i:0 s:Box10001 i:1");
+        Assert.True(game.Until(() => GameSession.Shown("NewItemsPrompt"), 300));
+        Assert.Equal("3", Text("NewItemsPrompt/RoleView/Grid/0/num"));
+        Assert.False(GameSession.Shown("NewItemsPrompt/open"));
+        game.Click("NewItemsPrompt/sure");
+        Assert.True(game.Until(() => GameObject.Find("NewItemsPrompt") == null, 100));
+    }
+
+    [Fact]
+    public void TheTimeOnlineIsToldAndTheNoticeCloses()
+    {
+        game.Server("custom 32 i:2 i:5430");
+        Assert.True(game.Until(() => GameSession.Shown("SystemIndulgePromptPanel"), 300));
+        Assert.Equal("您已在线1小时30分钟，请注意休息", Text("SystemIndulgePromptPanel/content"));
+        Assert.Equal("提示", Text("SystemIndulgePromptPanel/back4/title"));
+        game.Click("SystemIndulgePromptPanel/sure");
+        Assert.True(game.Until(() => GameObject.Find("SystemIndulgePromptPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100));
+    }
+
+    [Fact]
+    public void AClaimedAchievementAwardShowsItsItems()
+    {
+        const string Rows = "AchievementPanel/Controll/scrollView/grid/";
+        game.MenuButton("Achievement");
+        Assert.True(game.Until(() => GameSession.Shown("AchievementPanel"), 300));
+        game.Server("custom 440 i:1 i:0 i:1 i:1 i:1 s:101 i:1 i:10 i:10 i:2 s:1");
+        Assert.True(game.Until(() => GameSession.Shown(Rows + "0"), 300));
+        game.Click(Rows + "0/getBtn");
+        Assert.NotNull(game.ServerSaid("custom 242 i:2 s:101", 100));
+
+        game.Server("custom 440 i:2 i:0 s: s:Item10001:2");
+        Assert.True(game.Until(() => GameSession.Shown("AchievementPrompt"), 300));
+        Assert.Equal("2", Text("AchievementPrompt/Sprite/Solt0/num"));
+        Assert.True(game.Until(() => GameObject.Find("AchievementPrompt") == null, 100), "the prompt closes");
+
+        game.Click("AchievementPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => !GameSession.Shown("AchievementPanel"), 300));
+        game.CloseMenu();
+    }
+
+    [Fact]
+    public void APendingGiftIsListedAndClaimed()
+    {
+        const string Row = "SpecialItemsPrompt/RoleView/Grid/0/";
+        game.Click("PlayerMainViewPanel/Pack/AwardPack");
+        Assert.True(game.Until(() => GameSession.Shown("SpecialItemsPrompt"), 300));
+        Assert.Equal("小还丹", Text(Row + "name"));
+        Assert.Equal("2", Text(Row + "icon/num"));
+
+        game.Click(Row + "getBtn");
+        Assert.True(game.Until(() => GameSession.Shown("SystemPrompt"), 100));
+        Assert.Equal("确定领取这件物品吗？", Text("SystemPrompt/content"));
+        game.Click("SystemPrompt/sure");
+        Assert.NotNull(game.ServerSaid("custom 552 i:0 i:7", 100));
+        Assert.True(game.Until(() => GameSession.Shown("SpecialItemsWaitPanel"), 100));
+
+        game.Server("recdel eai_gift_rec 0");
+        game.Server("custom 1102 i:0");
+        Assert.True(game.Until(() => GameObject.Find("SpecialItemsWaitPanel") == null, 100), "the wait ends");
+        Assert.False(GameSession.Shown(Row));
+        Assert.False(GameSession.Shown("PlayerMainViewPanel/Pack/AwardPack"));
+        game.Click("SpecialItemsPrompt/close");
+        Assert.True(game.Until(() => GameObject.Find("SpecialItemsPrompt") == null, 100));
+    }
+}
