@@ -32,7 +32,11 @@ public class AwardTests
     void OpenAwards()
     {
         game.CloseMenu();
+        // The benefits button slides its buttons out over a second; a touch elsewhere slides them
+        // back in.
         game.Click(Btn + "BenefitsButton");
+        game.Frames(35);
+        Assert.True(GameSession.Shown(Btn + "ChildBtnPanel/BtnGroup/RewardButton"));
         game.Click(Btn + "ChildBtnPanel/BtnGroup/RewardButton");
         Assert.True(game.Until(() => GameSession.Shown("AwardPanel"), 300), "the award screen opens");
         Assert.NotNull(game.ServerSaid("custom 107 i:0 i:1", 100));
@@ -46,7 +50,6 @@ public class AwardTests
     {
         game.Click("AwardPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => GameObject.Find("AwardPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100));
-        game.Click(Btn + "BenefitsButton");
     }
 
     [Fact]
