@@ -1,9 +1,9 @@
 using UnityEngine;
 using Xunit;
 
-// The pet activation, rebirth and looks job, on the pet screen (PetPanel): the activate button of a
-// pet the role has not got ("Pet10002", 10 of the bag's item needed, 5 there) says there is no way
-// to get more; the server's activation answer (custom 434 i:1) opens the activation screen
+// The pet activation, rebirth and looks job, on the pet screen (PetPanel): a pet the role has not
+// got ("Pet10002") shows the bag's count of its item against the 10 needed (too few, its activate
+// button shows the ways to get more: SettingsSubScreenTests); the server's activation answer (custom 434 i:1) opens the activation screen
 // (PetActivatePanel) with that pet's name and fight values, which a touch on its backdrop closes.
 // A pet the server raises to the rebirth condition (level 60, 5 stars, step 5) gets the rebirth
 // button: the rebirth screen (PetRelifePanel) shows it before and after and asks the server for the
@@ -35,13 +35,10 @@ public class PetActivateTests
         Assert.True(game.Until(() => GameSession.Shown("PetPanel"), 300), "the pet screen opens");
         game.Click(Grid + "1");
         Assert.Contains("5/10", Text(Mid + "ActivateConsume"));
-        game.Click(Mid + "ActivateBtn");
-        Assert.True(game.Until(() => GameSession.Shown("SystemText"), 100), "the alert shows");
-        Assert.Equal("暂无获取途径", Text("SystemText/normalText"));
         game.Server("custom 434 i:1");
         Assert.True(game.Until(() => GameSession.Shown("PetActivatePanel"), 100), "the activation screen opens");
         Assert.Contains("火麒麟", Text("PetActivatePanel/LeftPart/PetNameLabel"));
-        Assert.Equal("攻击：0", Text("PetActivatePanel/RightPart/AtkPropLabel"));
+        Assert.Equal("攻击+0", Text("PetActivatePanel/RightPart/AtkPropLabel"));
         game.Click("PetActivatePanel/Bg");
         Assert.True(game.Until(() => GameObject.Find("PetActivatePanel") == null, 100), "the activation screen closes");
 
