@@ -34,6 +34,8 @@ public static class Program
         "  remove <object>                      take an object out of view\n" +
         "  objprop <object> <name> <value>      set a property of an object in view\n" +
         "  move <object> <x> <z>                move an object in view (or the player) there\n" +
+        "  viewadd <view> <index> <object> <name>=<value>... put an item in a view of the player\n" +
+        "  viewremove <view> <index>            take the item out of a view of the player\n" +
         "  scene <id> <x> <z> <name>=<value>... switch the player to scene id (its ID and Resource),\n" +
         "                                       at x z, with those scene properties; no objects in view\n" +
         "  quit\n" +
@@ -153,6 +155,15 @@ public static class Program
             if (rec.Name == name)
                 return rec;
         throw new ArgumentException("no record " + name);
+    }
+
+    static ServerData.ViewData FindView(ServerData.RoleData role, string id)
+    {
+        int viewId = int.Parse(id, CultureInfo.InvariantCulture);
+        foreach (ServerData.ViewData view in role.Views)
+            if (view.Id == viewId)
+                return view;
+        throw new ArgumentException("no view " + id);
     }
 
     /// <summary>
@@ -340,6 +351,38 @@ public static class Program
                     s.SendObject(added);
                     sent++;
                     continue;
+                case "viewadd":
+                    {
+                        ServerData.ViewData view = FindView(role, parts[1]);
+                        ServerData.ItemData item = new ServerData.ItemData();
+                        item.Index = int.Parse(parts[2], CultureInfo.InvariantCulture);
+                        item.Ident = ObjectID.FromString(parts[3]);
+                        for (int i = 4; i < parts.Length; i++)
+                        {
+                            int eq = parts[i].IndexOf('=');
+                            if (eq <= 0)
+                                throw new ArgumentException("property must be name=type:text, got " + parts[i]);
+                            SetProp(item.Props, parts[i].Substring(0, eq), ServerData.ParseValue(parts[i].Substring(eq + 1)));
+                        }
+                        view.Items.RemoveAll(it => it.Index == item.Index);
+                        view.Items.Add(item);
+                        ar = Session.Begin(NetMsgId.SC_VIEW_ADD);
+                        ar.WriteInt(view.Id);
+                        ar.WriteInt(item.Index);
+                        ar.WriteObject(item.Ident);
+                        Session.WriteProps(ar, item.Props);
+                        break;
+                    }
+                case "viewremove":
+                    {
+                        ServerData.ViewData view = FindView(role, parts[1]);
+                        int index = int.Parse(parts[2], CultureInfo.InvariantCulture);
+                        view.Items.RemoveAll(it => it.Index == index);
+                        ar = Session.Begin(NetMsgId.SC_VIEW_REMOVE);
+                        ar.WriteInt(view.Id);
+                        ar.WriteInt(index);
+                        break;
+                    }
                 case "scene":
                     player.Position[0] = float.Parse(parts[2], CultureInfo.InvariantCulture);
                     player.Position[2] = float.Parse(parts[3], CultureInfo.InvariantCulture);

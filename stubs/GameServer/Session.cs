@@ -41,7 +41,7 @@ public class Session
         ar.WriteObject(ident);
     }
 
-    static void WriteProps(StoreArchive ar, List<ServerData.Prop> props)
+    public static void WriteProps(StoreArchive ar, List<ServerData.Prop> props)
     {
         ar.WriteInt(props.Count);
         foreach (ServerData.Prop p in props)

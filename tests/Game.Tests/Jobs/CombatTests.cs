@@ -1,0 +1,102 @@
+using UnityEngine;
+using Xunit;
+
+// The combat job. A monster the server puts in view (a BattleNpc of the NPC table) is the target of
+// the main screen's skill buttons: a touch casts the shortcut's skill at it (custom 701 with the
+// skill and the target). The server's target (the player's LastObject) shows in the target frame
+// with its name and HP; its skill message (1401, a hit) floats the hurt over the monster and its
+// HP property moves the frame's HP. A buff in the player's buffer view (8) is listed by a touch on
+// the head's buffs (BuffIntroductionPanel); the server's skill unlock message (1001 3) shows the
+// new skill (SkillUnLockEffectPanel), which a touch closes.
+[Collection("Game")]
+public class CombatTests
+{
+    const string Target = "PlayerMainViewPanel/ThirdRoleUnit/Role";
+
+    readonly GameSession game;
+
+    public CombatTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    /// <summary>Whether a hurt text of the head panel shows text.</summary>
+    static bool HurtShown(string text)
+    {
+        foreach (TextHurtLabel hurt in GameObject.Find("PlayerHeadPanel/TextContent").GetComponentsInChildren<TextHurtLabel>())
+        {
+            UILabel label = hurt.GetComponentInChildren<UILabel>();
+            if (label != null && label.text == text)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    [Fact]
+    public void ASkillButtonCastsAtTheMonsterAndTheServersHitShows()
+    {
+        Vector3 at = ObjectManager.mRole.Position + new Vector3(2, 0, 0);
+        game.Server(string.Format("add 300-2 {0} {1} Type=i:4 Name=w:Wolf Config=s:mon_wolf Script=s:BattleNpc Resource=s:mon_wolf HP=l:300 MaxHP=l:300 Level=i:12 Nation=i:99", at.x, at.z));
+        SysUtils.ObjectID wolf = SysUtils.ObjectID.FromString("300-2");
+        Assert.True(game.Until(() => ObjectManager.FindObject(wolf) != null && ObjectManager.FindObject(wolf).FBX != null, 30), "the monster stands in view");
+
+        game.Click("PlayerMainViewPanel/SkillControlPanel/offset/attackBtn2");
+        string cast = game.ServerSaid("custom 701 s:110101", 30);
+        Assert.NotNull(cast);
+        Assert.Contains("o:300-2", cast);
+
+        game.Server("prop LastObject o:300-2");
+        Assert.True(game.Until(() => GameSession.Shown(Target), 30), "the target frame shows the monster");
+        Assert.Equal("Wolf", Text(Target + "/Name"));
+        Assert.Equal("300/300", Text(Target + "/hp/HP"));
+
+        game.Server("custom 1401 i:3 i:16777216 l:1 o:300-2 i:120 o:100-1");
+        game.Server("objprop 300-2 HP l:180");
+        Assert.True(game.Until(() => HurtShown("#-#1#2#0"), 30), "the hurt floats over the monster");
+        Assert.True(game.Until(() => Text(Target + "/hp/HP") == "180/300", 30), "the frame follows the monster's HP");
+
+        game.Server("objprop 300-2 Dead i:1");
+        game.Server("remove 300-2");
+        game.Server("prop LastObject o:0-0");
+        Assert.True(game.Until(() => ObjectManager.FindObject(wolf) == null && !GameSession.Shown(Target), 30), "the monster and the frame go");
+    }
+
+    [Fact]
+    public void ATouchOnTheHeadsBuffsListsTheRolesBuffs()
+    {
+        game.Server("viewadd 8 1 900-1 Config=s:buff_bless LifeTime=i:600000 AddTime=l:1");
+        Assert.True(game.Until(() => Instance.Get<BufferManager>().roleBufferList.Count == 1, 30), "the role has the buff");
+
+        game.Click("PlayerMainViewPanel/CharacterUnit/Enable/hp/role/BuffMenuClick");
+        Assert.True(GameSession.Shown("BuffIntroductionPanel/offset/AssistScroll/Grid/0"), "the buff list opens");
+        Assert.Equal("Blessing of the Elder", Text("BuffIntroductionPanel/offset/AssistScroll/Grid/0/Name"));
+        Assert.Equal("buff_bless", GameObject.Find("BuffIntroductionPanel/offset/AssistScroll/Grid/0/Icon").GetComponent<UISprite>().spriteName);
+
+        game.Click("PlayerMainViewPanel/CharacterUnit/Enable/hp/role/BuffMenuClick");
+        Assert.True(game.Until(() => GameObject.Find("BuffIntroductionPanel") == null, 10), "the buff list closes");
+        game.Server("viewremove 8 1");
+        Assert.True(game.Until(() => Instance.Get<BufferManager>().roleBufferList.Count == 0, 30), "the buff goes");
+    }
+
+    [Fact]
+    public void TheServersSkillUnlockShowsTheNewSkill()
+    {
+        game.Server("custom 1001 i:3 i:1 s:110401 i:1");
+        Assert.True(game.Until(() => GameSession.Shown("SkillUnLockEffectPanel/unLockSkill/desc"), 120), "the new skill shows");
+        Assert.Equal("Thunder Leap", Text("SkillUnLockEffectPanel/unLockSkill/name"));
+        Assert.Equal("Leap at a foe in a flash of thunder.", Text("SkillUnLockEffectPanel/unLockSkill/desc"));
+        Assert.Equal("skill_110401", GameObject.Find("SkillUnLockEffectPanel/unLockSkill/skill/icon").GetComponent<UISprite>().spriteName);
+
+        // A touch moves on once the words have stood a second.
+        game.Frames(35);
+        game.Click("SkillUnLockEffectPanel/unLockSkill/back");
+        Assert.True(game.Until(() => !GameSession.Shown("SkillUnLockEffectPanel"), 60), "the panel closes");
+    }
+}
