@@ -1,0 +1,47 @@
+using UnityEngine;
+using Xunit;
+
+// The death job. The server's death message (custom 419: the revive choices, the time, the killer)
+// opens the death prompt (DeadPromptPanel) with who slew the role, the choices' words, their
+// buttons and the countdown; the revive button asks to revive (custom 211 1) and the server's
+// answer (420 1) closes it. The server's revive countdown (2022 2) opens DeadCountDownPanel, which
+// counts down and closes itself.
+[Collection("Game")]
+public class DeathTests
+{
+    readonly GameSession game;
+
+    public DeathTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheDeathMessageOpensThePromptWhoseButtonAsksToRevive()
+    {
+        game.Server("prop Dead i:1");
+        game.Server("custom 419 s:1,3 l:1420070400 i:1 s:mon_wolf l:10 l:0 i:0 l:0");
+        Assert.True(game.Until(() => GameSession.Shown("DeadPromptPanel/nearly"), 30), "the death prompt opens");
+        Assert.EndsWith("you were slain by Grey Wolf.", Text("DeadPromptPanel/killedContent"));
+        Assert.Equal("Revive nearby: rise at the nearest safe place.\nBack to town: rise in the town of your nation.\n", Text("DeadPromptPanel/content"));
+        Assert.True(GameSession.Shown("DeadPromptPanel/quit"));
+        Assert.False(GameSession.Shown("DeadPromptPanel/place"));
+        Assert.True(game.Until(() => Text("DeadPromptPanel/Countdown").StartsWith("Back to town in "), 40), "the countdown runs");
+
+        game.Click("DeadPromptPanel/nearly");
+        Assert.NotNull(game.ServerSaid("custom 211 i:1", 30));
+        game.Server("prop Dead i:0");
+        game.Server("custom 420 i:1");
+        Assert.True(game.Until(() => !GameSession.Shown("DeadPromptPanel"), 30), "the revive closes the prompt");
+        Assert.False(ObjectManager.mRole.Dead);
+
+        game.Server("custom 2022 i:2 i:2");
+        Assert.True(game.Until(() => GameSession.Shown("DeadCountDownPanel/Label") && Text("DeadCountDownPanel/Label") == "CD1", 40), "the revive countdown counts");
+        Assert.True(game.Until(() => !GameSession.Shown("DeadCountDownPanel"), 40), "the countdown closes at its end");
+    }
+}
