@@ -30,6 +30,7 @@ public static class Program
         "  recdel <record> <row>                remove a row\n" +
         "  recclear <record>                    remove every row\n" +
         "  custom <header> <value>...           send a custom message\n" +
+        "  gmcc <function> <sender> <text>      send a GM service message (text to the line's end)\n" +
         "  add <object> <x> <z> <name>=<value>... put an object (NPC, monster, role) in view\n" +
         "  remove <object>                      take an object out of view\n" +
         "  objprop <object> <name> <value>      set a property of an object in view\n" +
@@ -38,6 +39,7 @@ public static class Program
         "  viewremove <view> <index>            take the item out of a view of the player\n" +
         "  scene <id> <x> <z> <name>=<value>... switch the player to scene id (its ID and Resource),\n" +
         "                                       at x z, with those scene properties; no objects in view\n" +
+        "  viewprop <view> <index> <name> <value> set a property of an item in a view of the player\n" +
         "  quit\n" +
         "values: i:30 l:1000 f:1.5 d:1.5 s:text w:text o:1-2 b:1";
 
@@ -347,6 +349,17 @@ public static class Program
                         ar.WriteVarList(list);
                         break;
                     }
+                case "gmcc":
+                    {
+                        string[] p4 = line.Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+                        VarList list = new VarList();
+                        list.AddWideStr(p4[1]);
+                        list.AddWideStr(p4[2]);
+                        list.AddWideStr(p4[3]);
+                        ar = Session.Begin(NetMsgId.SC_FROM_GMCC);
+                        ar.WriteVarList(list);
+                        break;
+                    }
                 case "add":
                     s.SendObject(added);
                     sent++;
@@ -421,6 +434,26 @@ public static class Program
                             ar.WriteFloat(target.Position[i]);
                         ar.WriteFloat(speed);
                         ar.WriteInt(0);
+                        break;
+                    }
+                case "viewprop":
+                    {
+                        string[] p5 = line.Split(new[] { ' ' }, 5, StringSplitOptions.RemoveEmptyEntries);
+                        int viewId = int.Parse(p5[1], CultureInfo.InvariantCulture);
+                        int index = int.Parse(p5[2], CultureInfo.InvariantCulture);
+                        ServerData.ViewData view = role.Views.Find(v => v.Id == viewId);
+                        ServerData.ItemData item = view == null ? null : view.Items.Find(i => i.Index == index);
+                        if (item == null)
+                            throw new ArgumentException("no item " + index + " in view " + viewId);
+                        Var value = ServerData.ParseValue(p5[4]);
+                        SetProp(item.Props, p5[3], value);
+                        ar = Session.Begin(NetMsgId.SC_PROPERTY);
+                        ar.WriteInt((int)NetTarget.ViewObj);
+                        ar.WriteInt(viewId);
+                        ar.WriteInt(index);
+                        ar.WriteInt(1);
+                        ar.WriteString(p5[3]);
+                        ar.WriteVar(value);
                         break;
                     }
                 default:
