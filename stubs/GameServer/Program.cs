@@ -34,6 +34,8 @@ public static class Program
         "  remove <object>                      take an object out of view\n" +
         "  objprop <object> <name> <value>      set a property of an object in view\n" +
         "  move <object> <x> <z>                move an object in view (or the player) there\n" +
+        "  viewadd <view> <index> <object> <name>=<value>... put an item in a view of the player\n" +
+        "  viewdel <view> <index>               take the item at index out of a view\n" +
         "  quit\n" +
         "values: i:30 l:1000 f:1.5 d:1.5 s:text w:text o:1-2 b:1";
 
@@ -347,6 +349,39 @@ public static class Program
                             ar.WriteFloat(target.Position[i]);
                         ar.WriteFloat(speed);
                         ar.WriteInt(0);
+                        break;
+                    }
+                case "viewadd":
+                    {
+                        ServerData.ViewData view = role.Views.Find(v => v.Id == int.Parse(parts[1], CultureInfo.InvariantCulture));
+                        ServerData.ItemData item = new ServerData.ItemData { Index = int.Parse(parts[2], CultureInfo.InvariantCulture), Ident = ObjectID.FromString(parts[3]) };
+                        for (int i = 4; i < parts.Length; i++)
+                        {
+                            int eq = parts[i].IndexOf('=');
+                            SetProp(item.Props, parts[i].Substring(0, eq), ServerData.ParseValue(parts[i].Substring(eq + 1)));
+                        }
+                        view.Items.RemoveAll(o => o.Index == item.Index);
+                        view.Items.Add(item);
+                        ar = Session.Begin(NetMsgId.SC_VIEW_ADD);
+                        ar.WriteInt(view.Id);
+                        ar.WriteInt(item.Index);
+                        ar.WriteObject(item.Ident);
+                        ar.WriteInt(item.Props.Count);
+                        foreach (ServerData.Prop p in item.Props)
+                        {
+                            ar.WriteString(p.Name);
+                            ar.WriteVar(p.Value);
+                        }
+                        break;
+                    }
+                case "viewdel":
+                    {
+                        int viewId = int.Parse(parts[1], CultureInfo.InvariantCulture);
+                        int index = int.Parse(parts[2], CultureInfo.InvariantCulture);
+                        role.Views.Find(v => v.Id == viewId).Items.RemoveAll(o => o.Index == index);
+                        ar = Session.Begin(NetMsgId.SC_VIEW_REMOVE);
+                        ar.WriteInt(viewId);
+                        ar.WriteInt(index);
                         break;
                     }
                 default:

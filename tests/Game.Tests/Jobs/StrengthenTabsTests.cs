@@ -90,4 +90,43 @@ public class StrengthenTabsTests
         Assert.NotNull(game.ServerSaid("custom 309 i:1 i:2", 60));
         Close();
     }
+
+    // Souls: a wolf soul comes into the bag (view 18); the soul tab shows it for the sword with
+    // its stats (SoulBasePack), and mounting it asks for the fee (Soul_charge) and sends custom
+    // 305 (1 mount, the soul's bag slot, the sword's slot).
+    [Fact]
+    public void TheSoulTabMountsTheBagsSoulOnTheSword()
+    {
+        game.Server("viewadd 18 3 500-3 Config=s:Soul10001 Script=s:Soul UniqueID=s:500-3 Amount=i:1 ColorLevel=i:2");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Soul10001") == 1, 60));
+        Open("Soul");
+        const string Soul = "StrengthenPanel/SoulMount/";
+        Assert.Equal("[FFFFFF]狼魂:[-][FDC726][最大攻击+40]", Label(Soul + "SoulBtnPanel/InfoLabel/PropLabel"));
+        Assert.Equal("挂载", Label(Soul + "SoulBtnPanel/FunBtn/Label"));
+
+        game.Click(Soul + "SoulBtnPanel/FunBtn");
+        Assert.Equal("挂载需要花费1000铜钱，是否挂载？", Label("SystemPrompt/content"));
+        game.Click("SystemPrompt/sure");
+        Assert.NotNull(game.ServerSaid("custom 305 i:1 i:3 i:1", 60));
+        Close();
+        game.Server("viewdel 18 3");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Soul10001") == 0, 60));
+    }
+
+    // Inscriptions: the tab asks the server for its setup (custom 325 i:8) and shows the role's
+    // soul crystals (capital_rec, currency 13) and its empty inscription bag.
+    [Fact]
+    public void TheInscriptionTabShowsTheSoulCrystalsAndAsksForItsSetup()
+    {
+        game.Server("recadd capital_rec s:CapitalInscriptionValue i:13 l:250");
+        Assert.True(game.Until(() => Instance.Get<MoneyData>().MSoulCrystal == 250, 60));
+        Open("Inscription");
+        const string Inscription = "StrengthenPanel/InscriptionParent/";
+        Assert.NotNull(game.ServerSaid("custom 325 i:8", 60));
+        Assert.Equal("250", Label(Inscription + "SoulCrystalParent/SoulCrystal/Num"));
+        Assert.StartsWith("0/", Label(Inscription + "BottomParent/num"));
+        Assert.False(GameSession.Shown("StrengthenPanel/CharacterProp/item1"));
+        Close();
+        game.Server("recdel capital_rec 3");
+    }
 }
