@@ -1,0 +1,49 @@
+using UnityEngine;
+using Xunit;
+
+// The equipment jobs: smelting (EquipmenetMain, from the Forge button of the main screen's
+// function menu) with the choice of the bag's equipment (ChooseEquipmentPanel).
+[Collection("Game")]
+public class EquipmentTests
+{
+    readonly GameSession game;
+
+    public EquipmentTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Label(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    // The smelting screen shows the role's smelting points (capital_rec); a slot opens the choice
+    // of the bag's equipment, the chosen sword fills the first slot, and smelting it (a piece of
+    // the role's level, so the screen asks first) sends custom 303 (1 smelt, the sword's id).
+    [Fact]
+    public void TheForgeIconSmeltsTheChosenSwordOfTheBag()
+    {
+        game.MenuButton("Forge");
+        Assert.True(game.Until(() => GameSession.Shown("EquipmenetMain"), 60));
+        Assert.Equal("300", Label("EquipmenetMain/SoulVaule/vaule"));
+
+        game.Click("EquipmenetMain/BtnList/btn0");
+        Assert.True(game.Until(() => GameSession.Shown("ChooseEquipmentPanel"), 60));
+        Assert.Equal("[FF26FF]精钢剑[-]", Label("ChooseEquipmentPanel/EquipView/Grid/0/Content/Name"));
+        game.Click("ChooseEquipmentPanel/EquipView/Grid/0");
+        Assert.True(GameSession.Shown("ChooseEquipmentPanel/EquipView/Grid/0/Content/Choice/checkBox_top"));
+        game.Click("ChooseEquipmentPanel/SureBtn");
+        Assert.False(GameSession.Shown("ChooseEquipmentPanel"));
+        Assert.Equal("Lv.30", Label("EquipmenetMain/BtnList/btn0/labelLv"));
+
+        game.Click("EquipmenetMain/SureCreate1");
+        Assert.Equal("融炼等级不低于自己的装备，确定融炼吗？", Label("SystemPrompt/content"));
+        game.Click("SystemPrompt/sure");
+        Assert.NotNull(game.ServerSaid("custom 303 i:1 s:500-1", 60));
+
+        game.Click("EquipmenetMain/CloseButton");
+        Assert.False(GameSession.Shown("EquipmenetMain"));
+        game.CloseMenu();
+    }
+}
