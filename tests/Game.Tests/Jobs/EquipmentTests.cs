@@ -46,4 +46,35 @@ public class EquipmentTests
         Assert.False(GameSession.Shown("EquipmenetMain"));
         game.CloseMenu();
     }
+
+    // The power check: the button of the character screen's attributes opens CheckAblityPanel in
+    // its place, which asks the server (custom 507); the server's answer (custom 1004: the role's,
+    // the mount's, the skills', the rank's, the gems' and the souls' power) fills a row for each
+    // unlocked function, against its standard and full marks (PowerTest).
+    [Fact]
+    public void ThePowerCheckShowsEachFunctionsPowerAgainstItsMarks()
+    {
+        game.MenuButton("Role");
+        Assert.True(game.Until(() => GameSession.Shown("CharacterPanel"), 60));
+        game.Click("CharacterPanel/Tags/Info/Button");
+        game.Click("CharacterPanel/SubUI/Attribution/StrengtnAblity");
+        Assert.False(GameSession.Shown("CharacterPanel"));
+        Assert.True(GameSession.Shown("CheckAblityPanel"));
+        Assert.NotNull(game.ServerSaid("custom 507", 60));
+
+        game.Server("custom 1004 i:1200 i:300 i:400 i:0 i:600 i:700");
+        Assert.True(game.Until(() => GameSession.Shown("CheckAblityPanel/AblityScroll/Grid/0"), 60));
+        const string Row = "CheckAblityPanel/AblityScroll/Grid/";
+        Assert.Equal("装备", Label(Row + "0/Type"));
+        Assert.Equal("2000", Label(Row + "0/Standard"));
+        Assert.Equal("1200/5000", Label(Row + "0/Full"));
+        Assert.Equal("宝石镶嵌", Label(Row + "1/Type"));
+        Assert.Equal("600/1000", Label(Row + "1/Full"));
+        Assert.Equal("器魂", Label(Row + "2/Type"));
+        Assert.Equal("坐骑", Label(Row + "4/Type"));
+
+        game.Click("CheckAblityPanel/CloseBtn");
+        Assert.False(GameSession.Shown("CheckAblityPanel"));
+        game.CloseMenu();
+    }
 }
