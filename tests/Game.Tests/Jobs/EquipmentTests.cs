@@ -77,4 +77,27 @@ public class EquipmentTests
         Assert.False(GameSession.Shown("CheckAblityPanel"));
         game.CloseMenu();
     }
+
+    // Quick equipping: a sword stronger than the worn one comes into the bag (view 18, slot 3) and
+    // FastEquipPanel offers it; its button sends the container request (custom 3: 5 wear, from the
+    // bag's slot 3 to the role's slot 1) and the offer goes.
+    [Fact]
+    public void ABetterSwordComingIntoTheBagIsOfferedAndWorn()
+    {
+        game.Server("viewadd 18 3 500-4 Config=s:Equip10005 Script=s:Equipment UniqueID=s:500-4 Amount=i:1 ColorLevel=i:4 BattleAbility=i:900");
+        Assert.True(game.Until(() => GameSession.Shown("FastEquipPanel/FastEquipView") && Label("FastEquipPanel/FastEquipView/offset/name") == "[FFC926]玄铁剑[-]", 60));
+        Assert.Equal("装备", Label("FastEquipPanel/FastEquipView/offset/equipBtn/name"));
+
+        game.Click("FastEquipPanel/FastEquipView/offset/equipBtn");
+        Assert.NotNull(game.ServerSaid("custom 3 i:5 i:18 i:3 i:1 i:1", 60));
+        // The offers queued behind it (a soul that came into the bag before) are closed.
+        for (int i = 0; i < 5 && GameSession.Shown("FastEquipPanel/FastEquipView"); i++)
+        {
+            Assert.NotEqual("[FFC926]玄铁剑[-]", Label("FastEquipPanel/FastEquipView/offset/name"));
+            game.Click("FastEquipPanel/FastEquipView/offset/fast_closedBtn");
+        }
+        Assert.False(GameSession.Shown("FastEquipPanel/FastEquipView"));
+        game.Server("viewdel 18 3");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Equip10005") == 0, 60));
+    }
 }
