@@ -1,0 +1,87 @@
+using UnityEngine;
+using Xunit;
+
+// The mounts' sub-screens job, from the mount screen (MountsPanel). The server rests the role's mount
+// (RideActived 0), which shows the degenerate button: the degenerate screen (TuiHuaRidePanel) shows
+// the items and ingots the mount's levels give back and takes it back to its first level for them
+// (custom 221 i:5 with its view index). The blood button opens the blood screen (MountsBloodPanel)
+// with the five bloods (ride_xuemai_main); a blood the server adds (blood_system_rec) opens its
+// training part, whose button asks to raise it (custom 320 i:1 with the blood and one stone). The
+// role's second mount, the ancestor dragon (infused, RideInjectionState 1), has the infuse button:
+// the infuse screen (InfuseSoulPanel) asks for its state (custom 221 i:11), shows the server's
+// (custom 421 i:8: 30 of 100, 2 hours) and infuses (custom 221 i:10). The server then rides the
+// first mount again.
+[Collection("Game")]
+public class MountTrainTests
+{
+    const string Main = "MountsPanel/MainPart/";
+
+    readonly GameSession game;
+
+    public MountTrainTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheMountScreenDegeneratesTrainsBloodAndInfusesAMount()
+    {
+        game.MenuButton("Mount");
+        Assert.True(game.Until(() => GameSession.Shown("MountsPanel"), 300), "the mount screen opens");
+        game.Server("viewprop 11 1 RideActived i:0");
+        Assert.True(game.Until(() => GameSession.Shown(Main + "DegenerateBtn"), 100), "the degenerate button shows");
+        game.Click(Main + "DegenerateBtn");
+        Assert.True(game.Until(() => GameSession.Shown("TuiHuaRidePanel"), 100), "the degenerate screen opens");
+        Assert.Equal("x16", Text("TuiHuaRidePanel/GameObject (1)/Item0/nums"));
+        Assert.Equal("小还丹", Text("TuiHuaRidePanel/GameObject (1)/Item0/name"));
+        Assert.Equal("[FFFFFF]x60[-]", Text("TuiHuaRidePanel/GameObject/rightYuanBaoNums"));
+        game.Click("TuiHuaRidePanel/GameObject/sure (1)");
+        Assert.Equal("花费60元宝把坐骑退回初始状态？", Text("SystemPrompt/content"));
+        game.Click("SystemPrompt/sure");
+        Assert.NotNull(game.ServerSaid("custom 221 i:5 i:1 i:2", 100));
+        game.Click("TuiHuaRidePanel/close");
+        Assert.True(game.Until(() => GameObject.Find("TuiHuaRidePanel") == null, 100), "the degenerate screen closes");
+
+        game.Click(Main + "BloodBtn");
+        Assert.True(game.Until(() => GameSession.Shown("MountsBloodPanel"), 100), "the blood screen opens");
+        Assert.Equal("青龙血脉", Text("MountsBloodPanel/LeftPart/BloodInfo/SlotItems/SlotItem1/BloodName"));
+        Assert.False(GameSession.Shown("MountsBloodPanel/TrainPanel"));
+        game.Server("recadd blood_system_rec i:1 i:1 i:0 i:10 i:1");
+        game.Frames(10);
+        game.Click("MountsBloodPanel/LeftPart/BloodInfo/SlotItems/SlotItem1");
+        Assert.True(GameSession.Shown("MountsBloodPanel/TrainPanel"), "the blood's training part shows");
+        Assert.Equal("青龙血脉", Text("MountsBloodPanel/TrainPanel/QualityUpExecutor/Title"));
+        game.Click("MountsBloodPanel/TrainPanel/QualityUpExecutor/Panel/StrengthBtn");
+        Assert.NotNull(game.ServerSaid("custom 320 i:1 i:1 i:0", 100));
+        game.Click("MountsBloodPanel/TrainPanel/UIFrame/CloseButton");
+        game.Server("recdel blood_system_rec 0");
+        game.Click("MountsBloodPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => GameObject.Find("MountsBloodPanel") == null, 100), "the blood screen closes");
+
+        game.Click("MountsPanel/LeftPart/Tab/UIGrid/1");
+        Assert.True(game.Until(() => GameSession.Shown(Main + "InfuseSoulBtn"), 100), "the infuse button shows");
+        game.Click(Main + "InfuseSoulBtn");
+        Assert.True(game.Until(() => GameSession.Shown("InfuseSoulPanel"), 100), "the infuse screen opens");
+        Assert.NotNull(game.ServerSaid("custom 221 i:11 s:Ride2210001", 100));
+        game.Server("custom 421 i:8 i:30 i:7200");
+        Assert.True(game.Until(() => Text("InfuseSoulPanel/Controller/Progress/Label") == "30/100", 100), "the infused amount shows");
+        Assert.Equal("注灵剩余2小时", Text("InfuseSoulPanel/Controller/LabelDesc"));
+        Assert.Equal("5", Text("InfuseSoulPanel/Controller/Slot/Label"));
+        game.Click("InfuseSoulPanel/Controller/OKBtn");
+        Assert.NotNull(game.ServerSaid("custom 221 i:10 s:Ride2210001", 100));
+        game.Click("InfuseSoulPanel/Bg/CloseBtn");
+        Assert.True(game.Until(() => GameObject.Find("InfuseSoulPanel") == null, 100), "the infuse screen closes");
+        game.Click("MountsPanel/LeftPart/Tab/UIGrid/0");
+
+        game.Server("viewprop 11 1 RideActived i:1");
+        Assert.True(game.Until(() => GameSession.Shown(Main + "RestBtn"), 100), "the mount is ridden again");
+        game.Click("MountsPanel/CloseButton");
+        Assert.True(game.Until(() => GameObject.Find("MountsPanel") == null, 100), "the mount screen closes");
+        game.CloseMenu();
+    }
+}
