@@ -8,7 +8,9 @@ using Xunit;
 // button takes the couple's gift (custom 264 i:5). A wedding's stage (custom 464 i:7) shows the red
 // pack icon, which opens LoverRedPack for a guest: an empty amount is refused, an amount goes to
 // the server (custom 264 i:7). The server's greeting (custom 30) and parade gift (custom 1 i:15)
-// show their panels, which close by themselves or on OK.
+// show their panels, which close by themselves or on OK. The matchmaker's icon (CanDrink 5) wants a
+// team of two of both sexes, then opens LoverPrompt, whose chosen wedding goes to the server
+// (custom 264 i:0, partner, kind) on OK.
 [Collection("Game")]
 public class LoverTests
 {
@@ -90,5 +92,34 @@ public class LoverTests
         Assert.Equal("2", Text("LoversParadeGiftBagPanel/Controller/GiftBagPanel/Grid/0/stackNumber"));
         game.Click("LoversParadeGiftBagPanel/Controller/OKBtn");
         Assert.True(game.Until(() => GameObject.Find("LoversParadeGiftBagPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 60), "the parade gift closes");
+    }
+
+    [Fact]
+    public void ATeamOfTwoAsksForAWedding()
+    {
+        game.Server("prop CanDrink i:5");
+        Assert.True(game.Until(() => GameSession.Shown("PlayerMainViewPanel/TaskUnit/useItem"), 100), "the matchmaker's icon shows");
+        game.Click("PlayerMainViewPanel/TaskUnit/useItem");
+        Assert.True(game.Until(() => GameSession.Shown("SystemText/normalText") && Text("SystemText/normalText") == "需要与一位异性组成两人队伍", 60), "no team, no wedding");
+
+        game.Server("recadd team_rec s:10001 w:Hero i:30 i:1 i:1 i:1 i:1200 i:0 i:1 i:1001 f:10 f:10 i:1000 w: i:1000 i:0 i:0 i:0 i:1");
+        game.Server("recadd team_rec s:20001 w:Aria i:28 i:1 i:2 i:2 i:900 i:0 i:0 i:1001 f:12 f:10 i:800 w: i:900 i:0 i:0 i:0 i:1");
+        game.Frames(10);
+        game.Click("PlayerMainViewPanel/TaskUnit/useItem");
+        Assert.True(game.Until(() => GameSession.Shown("LoverPrompt"), 60), "the wedding prompt opens");
+        Assert.Equal("Hero", Text("LoverPrompt/maleName"));
+        Assert.Equal("Aria", Text("LoverPrompt/ladyName"));
+        game.Click("LoverPrompt/SelectedButton");
+        game.Click("LoverPrompt/child/btns/Advanced");
+        Assert.Equal("高级婚礼", Text("LoverPrompt/SelectedButton/Label"));
+        game.Click("LoverPrompt/sure");
+        Assert.True(game.Until(() => GameSession.Shown("SystemPrompt") && !GameSession.Shown("LoverPrompt"), 60), "the wedding is asked");
+        Assert.Equal("举办高级婚礼？", Text("SystemPrompt/content"));
+        game.Click("SystemPrompt/sure");
+        Assert.NotNull(game.ServerSaid("custom 264 i:0 w:Aria i:1", 100));
+
+        game.Server("recclear team_rec");
+        game.Server("prop CanDrink i:0");
+        Assert.True(game.Until(() => !GameSession.Shown("PlayerMainViewPanel/TaskUnit/useItem"), 100));
     }
 }
