@@ -213,6 +213,8 @@ public class Game : MonoBehaviour, ISockCallee
         ReChooseRoleClear();
         GUIManager.DestroyAllView();
         ConnectStage.ConnectGameServer();
+        // The role list, not the role just left (the re-entry that ends a fight server's visit).
+        ConnectStage.mbNeedReConnect = false;
     }
 
     /// <summary>
