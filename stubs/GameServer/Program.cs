@@ -35,6 +35,9 @@ public static class Program
         "  remove <object>                      take an object out of view\n" +
         "  objprop <object> <name> <value>      set a property of an object in view\n" +
         "  move <object> <x> <z>                move an object in view (or the player) there\n" +
+        "  scene <id> <x> <z> <name>=<value>... switch the player to scene id (its ID and Resource),\n" +
+        "                                       at x z, with those scene properties; no objects in view\n" +
+        "  viewprop <view> <index> <name> <value> set a property of an item in a view of the player\n" +
         "  quit\n" +
         "values: i:30 l:1000 f:1.5 d:1.5 s:text w:text o:1-2 b:1";
 
@@ -192,6 +195,27 @@ public static class Program
         return obj;
     }
 
+    /// <summary>
+    /// The scene of a scene command: its ID and Resource, the properties given, and no objects in
+    /// view.
+    /// </summary>
+    static void SwitchScene(string[] parts)
+    {
+        lock (sLock)
+        {
+            SetProp(sData.Scene.Props, "ID", Var.FromString(parts[1]));
+            SetProp(sData.Scene.Props, "Resource", Var.FromString(parts[1]));
+            for (int i = 4; i < parts.Length; i++)
+            {
+                int eq = parts[i].IndexOf('=');
+                if (eq <= 0)
+                    throw new ArgumentException("property must be name=type:text, got " + parts[i]);
+                SetProp(sData.Scene.Props, parts[i].Substring(0, eq), ServerData.ParseValue(parts[i].Substring(eq + 1)));
+            }
+            sData.Npcs.Clear();
+        }
+    }
+
     static void SetProp(List<ServerData.Prop> props, string name, Var value)
     {
         foreach (ServerData.Prop p in props)
@@ -218,6 +242,8 @@ public static class Program
             sessions = new List<Session>(sSessions);
         int sent = 0;
         ServerData.ObjectData added = cmd == "add" ? AddObject(parts) : null;
+        if (cmd == "scene")
+            SwitchScene(parts);
         if (cmd == "remove")
         {
             lock (sLock)
@@ -327,6 +353,12 @@ public static class Program
                     s.SendObject(added);
                     sent++;
                     continue;
+                case "scene":
+                    player.Position[0] = float.Parse(parts[2], CultureInfo.InvariantCulture);
+                    player.Position[2] = float.Parse(parts[3], CultureInfo.InvariantCulture);
+                    s.SwitchScene();
+                    sent++;
+                    continue;
                 case "remove":
                     ar = Session.Begin(NetMsgId.SC_REMOVE_OBJECT);
                     ar.WriteObject(ObjectID.FromString(parts[1]));
@@ -359,6 +391,26 @@ public static class Program
                             ar.WriteFloat(target.Position[i]);
                         ar.WriteFloat(speed);
                         ar.WriteInt(0);
+                        break;
+                    }
+                case "viewprop":
+                    {
+                        string[] p5 = line.Split(new[] { ' ' }, 5, StringSplitOptions.RemoveEmptyEntries);
+                        int viewId = int.Parse(p5[1], CultureInfo.InvariantCulture);
+                        int index = int.Parse(p5[2], CultureInfo.InvariantCulture);
+                        ServerData.ViewData view = role.Views.Find(v => v.Id == viewId);
+                        ServerData.ItemData item = view == null ? null : view.Items.Find(i => i.Index == index);
+                        if (item == null)
+                            throw new ArgumentException("no item " + index + " in view " + viewId);
+                        Var value = ServerData.ParseValue(p5[4]);
+                        SetProp(item.Props, p5[3], value);
+                        ar = Session.Begin(NetMsgId.SC_PROPERTY);
+                        ar.WriteInt((int)NetTarget.ViewObj);
+                        ar.WriteInt(viewId);
+                        ar.WriteInt(index);
+                        ar.WriteInt(1);
+                        ar.WriteString(p5[3]);
+                        ar.WriteVar(value);
                         break;
                     }
                 default:
