@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// 离线奖励: what the role got while offline (experience, money, items), who killed it and whom it
@@ -50,8 +51,23 @@ public class OfflineRewardPanel : IView
         public List<FightUnit> killInfos = new List<FightUnit>();       //击杀了谁
     }
 
+    GameObject mClose;
+
     public OfflineRewardPanel() : base("OfflineRewardPanel")
     {
         isPop = true;
+    }
+
+    public override void OnStart()
+    {
+        mClose = GetChild("close");
+    }
+
+    public override void OnClick(GameObject sender, object param)
+    {
+        if (mClose != null && sender == mClose)
+        {
+            Hiding();
+        }
     }
 }
