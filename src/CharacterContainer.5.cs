@@ -209,6 +209,7 @@ public partial class CharacterContainer : MainViewContainer
 		GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_STATE_BANQUET, CharacterRedLen);
         #endregion
         #region 活性窗
+        CustomSystem.RegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_FREESHOP_LOGIN_PC, OnRegistScanQRCodeCallBack);
         Config.GameAddress gs = Config.GetUpdaterAddress();
         // The free-shop login message is sent only for these three updater address ids.
         if(gs.strID == "InAddr_PCQD" || gs.strID == "QaAddr_PCQD" || gs.strID == "OutAddr_PCQD")

@@ -65,6 +65,7 @@ public partial class CharacterContainer : MainViewContainer
         CustomSystem.UnRegistCustomCallback((ushort)CustomCallEvent.OPENLIMITTIMEPETCLICK, OnOpenLimitTimePet);
         CustomSystem.UnRegistCustomCallback((ushort)CustomCallEvent.RESPONDACTIVITYLISTEN, RespondActivityListen);
         CustomSystem.UnRegistCustomCallback((ushort)CustomCallEvent.RESPONDACTIVITYLISTEN, LimitGiftBagCallBack);
+        CustomSystem.UnRegistCustomCallback(CallbackDefine.SERVER_CUSTOMMSG_FREESHOP_LOGIN_PC, OnRegistScanQRCodeCallBack);
         // The PK-limit callback is only removed when PK limit is enabled, which assumes it was
         // registered under the same condition.
         if (Config.IsOpenPkLimit())
