@@ -9,6 +9,10 @@ using Xunit;
 // top-up instead. The preview button lists the prizes of Figuresign.xml for the role's job
 // (LotteryPreview). The server's buy prompt (custom 1903: type, price, bought, most) opens
 // SystemShopPrompt, whose sure button sends the purchase (custom 1003 with the type and the rest).
+// The server's first-login message (custom 1106, 1: open) opens ShopRightMain for a role that has
+// paid before (PayAlready): the next VIP level's gifts (the shop's VIP pack, vip_item.xml), perks
+// and worth, and the top-up it still needs (vip_rule.xml); its back button asks for the gift bag
+// offer (custom 107 i:0 i:6).
 [Collection("Game")]
 public class ActivityShopTests
 {
@@ -81,5 +85,26 @@ public class ActivityShopTests
         game.Click("SystemShopPrompt/sure");
         Assert.NotNull(game.ServerSaid("custom 1003 i:4 i:7", 100));
         Assert.True(game.Until(() => GameObject.Find("SystemShopPrompt") == null, 100));
+    }
+
+    [Fact]
+    public void AFirstLoginAfterPayingShowsTheNextVipLevel()
+    {
+        game.Server("prop PayAlready i:1");
+        game.Frames(5);
+        game.Server("custom 1106 i:1");
+        Assert.True(game.Until(() => GameSession.Shown("ShopRightMain"), 300), "the VIP screen opens");
+        Assert.True(game.Until(() => GameSession.Shown("ShopRightMain/RewardView/Grid/1"), 100), "the gifts show");
+        Assert.Equal("3", Text("ShopRightMain/RewardView/Grid/0/GameSlot/Num"));
+        Assert.Equal("60", Text("ShopRightMain/moneyCost"));
+        Assert.Equal("每日多领一次体力", Text("ShopRightMain/GameObject/Label0"));
+        Assert.False(GameSession.Shown("ShopRightMain/GameObject/Label2"));
+        Assert.Equal("zdl9zdl8", Text("ShopRightMain/price"));
+
+        game.Click("ShopRightMain/backbtn");
+        Assert.NotNull(game.ServerSaid("custom 107 i:0 i:6", 100));
+        Assert.True(game.Until(() => GameObject.Find("ShopRightMain") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the VIP screen closes");
+        game.Server("prop PayAlready i:0");
+        Assert.True(game.Until(() => GameSession.Shown(Btn + "FirstBuy"), 100));
     }
 }
