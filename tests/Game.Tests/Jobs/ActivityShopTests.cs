@@ -57,7 +57,7 @@ public class ActivityShopTests
         Assert.Equal("1260", Text(Legend + "Gold/GoldCost"));
         game.Click(Legend + "ChallengeBtn");
         Assert.True(game.Until(() => GameSession.Shown("SystemPrompt"), 100), "a top-up is offered");
-        Assert.Equal("元宝不足，是否前往充值？", Text("SystemPrompt/content"));
+        Assert.Equal("元宝不足，是否前往商城购买？", Text("SystemPrompt/content"));
         Assert.Null(game.ServerSaid("custom 271 i:2", 30));
         game.Click("SystemPrompt/cancel");
 

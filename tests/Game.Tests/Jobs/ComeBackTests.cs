@@ -36,7 +36,7 @@ public class ComeBackTests
         Assert.True(game.Until(() => GameSession.Shown("ComeBackPanel"), 300));
         Assert.True(game.Until(() => GameSession.Shown(Friend + "Name"), 100));
         Assert.Equal("Aria", Text(Friend + "Name"));
-        Assert.Equal("法师", Text(Friend + "Job"));
+        Assert.Equal("术士", Text(Friend + "Job"));
         Assert.Equal("好友1人", Text("ComeBackPanel/DownPanel/FriendOnlineCount"));
         game.Click(Friend + "CallBtn");
         Assert.NotNull(game.ServerSaid("custom 202 i:17 w:Aria", 100));
@@ -98,7 +98,7 @@ public class ComeBackTests
 
         game.Click("GetRecoupPanel/GetBtn");
         Assert.True(game.Until(() => GameSession.Shown("SystemPrompt"), 100));
-        Assert.Equal("元宝不足，是否前往充值？", Text("SystemPrompt/content"));
+        Assert.Equal("元宝不足，是否前往商城购买？", Text("SystemPrompt/content"));
         Assert.Null(game.ServerSaid("custom 241", 30));
         game.Click("SystemPrompt/cancel");
         game.Click("GetRecoupPanel/CloseBtn");
