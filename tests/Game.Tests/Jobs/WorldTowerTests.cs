@@ -5,7 +5,10 @@ using Xunit;
 // which asks for the role's floors (custom 260 i:1) and shows the server's answer (custom 459 sub 1:
 // floor 7, best 12); its reward button lists the rewards of the five floors from 6 that WorldTower
 // holds (WorldTowerDicPanel), and the challenge button asks to enter the tower (custom 260 i:2 i:0)
-// and closes the tower screen.
+// and closes the tower screen. In the tower's scene (SceneFuncType TowerScene) the main screen shows
+// the tower's time panel (WorldTowerTimePanel) with the floor and the time the server gives (459
+// sub 5); a won floor opens the result (WorldTowerOverPanel, sub 3) with its reward, whose return
+// button asks to leave (custom 260 i:5); a floor's reward notice (sub 4) opens WorldTowerRewardPanel.
 [Collection("Game")]
 public class WorldTowerTests
 {
@@ -51,5 +54,33 @@ public class WorldTowerTests
         game.Click("WorldTowerPanel/challengeBtn");
         Assert.NotNull(game.ServerSaid("custom 260 i:2 i:0", 100));
         Assert.True(game.Until(() => GameObject.Find("WorldTowerPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the tower closes");
+    }
+
+    [Fact]
+    public void InTheTowerTheFloorTimeAndResultShow()
+    {
+        game.CloseMenu();
+        game.Server("scene 1003 10 10 SceneFuncType=s:TowerScene");
+        Assert.True(game.Until(() => GameSession.Shown("WorldTowerTimePanel"), 300), "the tower's time panel shows");
+        game.Server("custom 459 i:5 i:65000 i:3");
+        Assert.True(game.Until(() => Text("WorldTowerTimePanel/back/level") == "第3层", 100), "the floor shows");
+        Assert.True(game.Until(() => Text("WorldTowerTimePanel/TimeLeft/alonetime") != "", 60), "the time shows");
+
+        game.Server("custom 459 i:3 i:1 s:Item10001 i:2");
+        Assert.True(game.Until(() => GameSession.Shown("WorldTowerOverPanel"), 100), "the result shows");
+        Assert.Equal("2", Text("WorldTowerOverPanel/Bg/ScrollBg/reward1/Num"));
+        Assert.False(GameSession.Shown("WorldTowerOverPanel/Bg/ScrollBg/reward2"));
+        game.Click("WorldTowerOverPanel/Bg/ScrollBg/returnBtn");
+        Assert.NotNull(game.ServerSaid("custom 260 i:5", 100));
+        Assert.True(game.Until(() => GameObject.Find("WorldTowerOverPanel") == null, 100), "the result closes");
+
+        game.Server("custom 459 i:4 i:3");
+        Assert.True(game.Until(() => GameSession.Shown("WorldTowerRewardPanel"), 100), "the reward notice shows");
+        game.Click("WorldTowerRewardPanel/close");
+        Assert.True(game.Until(() => !GameSession.Shown("WorldTowerRewardPanel"), 100));
+
+        // Nothing in the program closes the tower's time panel (it is not closed on a scene change).
+        game.Server("scene 1001 10 10 SceneFuncType=s:");
+        Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null && GameSession.Shown("PlayerMainViewPanel"), 300), "back in the first scene");
     }
 }
