@@ -20,6 +20,7 @@ public static class Program
     static ServerData sData;
     static readonly List<Session> sSessions = new List<Session>();
     static uint sNextSerial = 1000;
+    static List<ServerData.Prop> sFirstSceneProps;
 
     const string Help =
         "commands (to every player in the game):\n" +
@@ -40,7 +41,6 @@ public static class Program
         "  scene <id> <x> <z> <name>=<value>... switch the player to scene id (its ID and Resource),\n" +
         "                                       at x z, with those scene properties; no objects in view\n" +
         "  viewprop <view> <index> <name> <value> set a property of an item in a view of the player\n" +
-        "  viewdel <view> <index>               take the item at index out of a view\n" +
         "  quit\n" +
         "values: i:30 l:1000 f:1.5 d:1.5 s:text w:text o:1-2 b:1";
 
@@ -63,6 +63,9 @@ public static class Program
         try
         {
             sData = ServerData.Load(dataPath);
+            sFirstSceneProps = new List<ServerData.Prop>();
+            foreach (ServerData.Prop p in sData.Scene.Props)
+                sFirstSceneProps.Add(new ServerData.Prop { Name = p.Name, Value = p.Value });
         }
         catch (Exception e)
         {
@@ -208,13 +211,16 @@ public static class Program
     }
 
     /// <summary>
-    /// The scene of a scene command: its ID and Resource, the properties given, and no objects in
-    /// view.
+    /// The scene of a scene command: the data file's scene properties with its ID and Resource and
+    /// the properties given (none of the scene before), and no objects in view.
     /// </summary>
     static void SwitchScene(string[] parts)
     {
         lock (sLock)
         {
+            sData.Scene.Props = new List<ServerData.Prop>();
+            foreach (ServerData.Prop p in sFirstSceneProps)
+                sData.Scene.Props.Add(new ServerData.Prop { Name = p.Name, Value = p.Value });
             SetProp(sData.Scene.Props, "ID", Var.FromString(parts[1]));
             SetProp(sData.Scene.Props, "Resource", Var.FromString(parts[1]));
             for (int i = 4; i < parts.Length; i++)
@@ -455,32 +461,6 @@ public static class Program
                         ar.WriteInt(1);
                         ar.WriteString(p5[3]);
                         ar.WriteVar(value);
-                case "viewadd":
-                        ServerData.ViewData view = role.Views.Find(v => v.Id == int.Parse(parts[1], CultureInfo.InvariantCulture));
-                        ServerData.ItemData item = new ServerData.ItemData { Index = int.Parse(parts[2], CultureInfo.InvariantCulture), Ident = ObjectID.FromString(parts[3]) };
-                        for (int i = 4; i < parts.Length; i++)
-                        {
-                            int eq = parts[i].IndexOf('=');
-                            SetProp(item.Props, parts[i].Substring(0, eq), ServerData.ParseValue(parts[i].Substring(eq + 1)));
-                        }
-                        view.Items.RemoveAll(o => o.Index == item.Index);
-                        view.Items.Add(item);
-                        ar = Session.Begin(NetMsgId.SC_VIEW_ADD);
-                        ar.WriteInt(view.Id);
-                        ar.WriteInt(item.Index);
-                        ar.WriteObject(item.Ident);
-                        ar.WriteInt(item.Props.Count);
-                        foreach (ServerData.Prop p in item.Props)
-                            ar.WriteString(p.Name);
-                            ar.WriteVar(p.Value);
-                        }
-                        break;
-                    }
-                case "viewdel":
-                        int viewId = int.Parse(parts[1], CultureInfo.InvariantCulture);
-                        int index = int.Parse(parts[2], CultureInfo.InvariantCulture);
-                        role.Views.Find(v => v.Id == viewId).Items.RemoveAll(o => o.Index == index);
-                        ar = Session.Begin(NetMsgId.SC_VIEW_REMOVE);
                         break;
                     }
                 default:

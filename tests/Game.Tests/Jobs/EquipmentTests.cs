@@ -97,7 +97,7 @@ public class EquipmentTests
             game.Click("FastEquipPanel/FastEquipView/offset/fast_closedBtn");
         }
         Assert.False(GameSession.Shown("FastEquipPanel/FastEquipView"));
-        game.Server("viewdel 18 3");
+        game.Server("viewremove 18 3");
         Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Equip10005") == 0, 60));
     }
 }

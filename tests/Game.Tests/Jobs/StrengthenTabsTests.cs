@@ -109,7 +109,7 @@ public class StrengthenTabsTests
         game.Click("SystemPrompt/sure");
         Assert.NotNull(game.ServerSaid("custom 305 i:1 i:3 i:1", 60));
         Close();
-        game.Server("viewdel 18 3");
+        game.Server("viewremove 18 3");
         Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Soul10001") == 0, 60));
     }
 

@@ -36,7 +36,7 @@ public class WanLingTests
         Assert.Equal("灵兽图一", Text(View + "wanlingPropView/tabGrid/0/Label"));
         Assert.Contains("灵狐", Text(View + "ModelInfo0/petName"));
         Assert.Contains("火麒麟", Text(View + "ModelInfo1/petName"));
-        Assert.Equal("[777777]<敏捷：10>[-]", Text(View + "StepUpInfo/step_1_pow"));
+        Assert.Equal("[777777]<敏捷+10>[-]", Text(View + "StepUpInfo/step_1_pow"));
         game.Server("custom 434 i:26 i:3 i:2 i:6 i:0 i:9 i:0");
         game.Frames(10);
         game.Click(View + "Award/upBtn");
