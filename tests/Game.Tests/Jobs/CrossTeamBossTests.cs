@@ -63,7 +63,7 @@ public class CrossTeamBossTests
         }
         finally
         {
-            game.Server("scene 1001 10 10");
+            game.Server("scene 1001 10 10 SceneFuncType=s:");
             game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null && !GameSession.Shown("CrossTeamBossMainPanel"), 200);
         }
     }

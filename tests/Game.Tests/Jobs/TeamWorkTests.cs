@@ -60,8 +60,9 @@ public class TeamWorkTests
         }
         finally
         {
-            game.Server("scene 1001 10 10");
+            game.Server("scene 1001 10 10 SceneFuncType=s:");
             game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null && GameObject.Find("TeamWorkTimePanel") == null, 200);
+            
         }
     }
 }
