@@ -4,7 +4,12 @@ using Xunit;
 // The guild cross war. The league's state from the server (custom 2015 sub-message 2) shows the
 // main screen's war button to a role in a guild, which opens the war screen (GuildCrossPanel) on
 // its match tab: it asks for the league (custom 1127 i:1 and i:15) and shows the round; the
-// honours button opens the guild halos (GuildHaloPanel, rows of GloryAuraConfig).
+// honours button opens the guild halos (GuildHaloPanel, rows of GloryAuraConfig). In the war's
+// scene (SceneFuncType GuildWarScene) the fight view (CrossGuildFightPanel) stands; the boss's
+// birth (custom 2004 sub-message 3) shows its notice (CrossBossPromptPanel), and the war's
+// statistics (sub-message 9) show the result (CrossGuildOverPanel: both sides, the win), whose
+// close tells the server the war is over (custom 1104 i:5) and which the server closes (sub-message
+// 19).
 [Collection("Game")]
 public class GuildCrossTests
 {
@@ -56,6 +61,39 @@ public class GuildCrossTests
             game.Server("custom 2015 i:2 i:0 i:0 i:0 i:0");
             game.Server("prop GuildName w:");
             game.Until(() => ObjectManager.mRole.GuildName == "" && !GameSession.Shown(Button), 100);
+        }
+    }
+
+    [Fact]
+    public void TheWarsSceneShowsTheBossNoticeAndTheResult()
+    {
+        const string Over = "CrossGuildOverPanel/";
+        game.Server("scene 2005 10 10 SceneFuncType=s:GuildWarScene");
+        try
+        {
+            Assert.True(game.Until(() => GameSession.Shown("CrossGuildFightPanel"), 200), "the fight view stands in the war's scene");
+            game.Server("custom 2004 i:3");
+            Assert.True(game.Until(() => GameSession.Shown("CrossBossPromptPanel"), 100), "the boss's notice shows");
+            game.Click("CrossBossPromptPanel/close");
+            Assert.True(game.Until(() => !GameSession.Shown("CrossBossPromptPanel"), 100), "the boss's notice closes");
+
+            // Sides: camp, result, bases and turrets in one int; name, kills, deaths, score, turret HP.
+            game.Server("custom 2004 i:9 i:0 i:2 i:66051 w:Dragons i:10 i:4 i:300 l:3000 l:12000 i:16974080 w:Owls i:4 i:10 i:100 l:0 l:12000 i:1 w:Hero i:0 i:5 i:1 i:20");
+            Assert.True(game.Until(() => GameSession.Shown("CrossGuildOverPanel"), 100), "the result shows");
+            Assert.True(GameSession.Shown(Over + "win"));
+            Assert.Equal("剩余据点2 剩余炮塔3", GameObject.Find(Over + "bluelabel").GetComponent<UILabel>().text);
+            Assert.Equal("我方：Dragons", GameObject.Find(Over + "blueMember/bluegrid/0/Name").GetComponent<UILabel>().text);
+            Assert.Equal("敌方：Owls", GameObject.Find(Over + "redMember/redgrid/0/Name").GetComponent<UILabel>().text);
+            Assert.Equal("[00FF00]Hero[-]", GameObject.Find(Over + "blueMember/bluegrid/1/Name").GetComponent<UILabel>().text);
+            game.Click(Over + "close");
+            Assert.NotNull(game.ServerSaid("custom 1104 i:5", 100));
+            game.Server("custom 2004 i:19");
+            Assert.True(game.Until(() => GameObject.Find("CrossGuildOverPanel") == null, 100), "the server closes the result");
+        }
+        finally
+        {
+            game.Server("scene 1001 10 10 SceneFuncType=s:");
+            game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null, 200);
         }
     }
 }
