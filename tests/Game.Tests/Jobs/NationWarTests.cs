@@ -1,0 +1,134 @@
+using UnityEngine;
+using Xunit;
+
+// The nation war jobs. The activity screen's nation war (daily_activity type 57) opens
+// NWarSelectNationPanel, whose flag counts follow the server's pillar information (custom 407,
+// SC_NATION_BATTLE_RESOURSE_INFO) and whose enter button asks to join (custom 208 i:3); when the
+// server has announced a cross-server war (custom 437, the nation war's flag) it opens
+// CWarSelectNationPanel instead, which asks for the two sides (custom 1125 i:2, 1126 i:1), shows the
+// server's answer (custom 2012 i:1) and enters with the chosen buff (custom 1125 i:1). The server's
+// messages open the rest: a kill streak (the property ContinueKillNum) NWLianZPanel, a transfer
+// (custom 1407) NWTranslatePanel and its answer (custom 705), the war's settlement (custom 407 i:9)
+// NWarEffectPromptPanel's leave prompt and NWarFinishPanel with the role's figures and awards, and
+// a kill (custom 1201, SC_GUIDE_BATTLE_kill_tips) NationWarPromptText.
+[Collection("Game")]
+public class NationWarTests
+{
+    const string Activities = "ActivePanel/activityContail/scrollView/grid/";
+
+    readonly GameSession game;
+
+    public NationWarTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    /// <summary>Opens the activity screen with the nation war listed and touches its enter button.</summary>
+    void EnterTheNationWarActivity()
+    {
+        game.CloseMenu();
+        game.Click("PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/view/Btn/DailyButton");
+        Assert.True(game.Until(() => GameSession.Shown("ActivePanel"), 300), "the activity screen opens");
+        game.Server("custom 427 i:3 i:57 i:0 i:1 i:1 i:1");
+        Assert.True(game.Until(() => GameSession.Shown(Activities + "0/enter57"), 100), "the nation war is listed");
+        game.Click(Activities + "0/enter57");
+    }
+
+    [Fact]
+    public void TheNationWarIsEnteredFromTheActivities()
+    {
+        const string Select = "NWarSelectNationPanel/";
+        EnterTheNationWarActivity();
+        Assert.True(game.Until(() => GameSession.Shown(Select + "component/EnterButton"), 100), "the war's entry opens");
+        Assert.Equal("5", Text(Select + "min/defendFlagCount"));
+        // SC_NATION_BATTLE_RESOURSE_INFO: attackers' and defenders' flags; per pillar type, hp, max hp, ...
+        game.Server("custom 407 i:12 i:2 i:3 i:1 i:40 i:100 i:0 i:0 i:0");
+        Assert.True(game.Until(() => Text(Select + "min/attackFlagCount") == "2", 100));
+        Assert.Equal("3", Text(Select + "min/defendFlagCount"));
+        Assert.Equal(0.4f, GameObject.Find(Select + "min/flagPer").GetComponent<UISlider>().value, 3);
+
+        game.Click(Select + "component/EnterButton");
+        // NationBattleCommand_GoIn with the defending nation (none announced)
+        Assert.NotNull(game.ServerSaid("custom 208 i:3 i:-1", 100));
+        Assert.True(game.Until(() => !GameSession.Shown("NWarSelectNationPanel") && GameSession.Shown("PlayerMainViewPanel"), 100));
+    }
+
+    [Fact]
+    public void ACrossServerWarShowsBothSides()
+    {
+        const string Team = "CWarSelectNationPanel/team/";
+        // SC_WORLD_BOSS_ACTIVE_CURR_TYPE: the nation war, cross-server
+        game.Server("custom 437 i:4 i:5 i:1");
+        game.Frames(10);
+        EnterTheNationWarActivity();
+        Assert.True(game.Until(() => GameSession.Shown("CWarSelectNationPanel"), 100), "the cross-server entry opens");
+        Assert.NotNull(game.ServerSaid("custom 1125 i:2", 100));
+        Assert.NotNull(game.ServerSaid("custom 1126 i:1", 100));
+        // camp; per side server, points, big wins, wins, draws, losses, big losses
+        game.Server("custom 2012 i:1 i:1 i:1 i:120 i:2 i:1 i:1 i:0 i:0 i:2 i:90 i:0 i:1 i:0 i:2 i:1");
+        Assert.True(game.Until(() => Text(Team + "defend/point") == "积分：120", 100), "the sides show");
+        Assert.Equal("胜率：75%", Text(Team + "defend/winrate"));
+        Assert.Equal("大败：1", Text(Team + "attack/biglose"));
+
+        game.Click("CWarSelectNationPanel/component/attackBuff");
+        Assert.True(GameSession.Shown("CWarSelectNationPanel/component/attackStd"));
+        game.Click("CWarSelectNationPanel/component/EnterButton");
+        // the attack buff
+        Assert.NotNull(game.ServerSaid("custom 1125 i:1 i:1", 100));
+        Assert.True(game.Until(() => !GameSession.Shown("CWarSelectNationPanel") && GameSession.Shown("PlayerMainViewPanel"), 100));
+        game.Server("custom 437 i:4 i:5 i:0");
+        game.Frames(10);
+    }
+
+    [Fact]
+    public void TheServersWarMessagesShowTheirScreens()
+    {
+        game.Server("prop ContinueKillNum i:3");
+        Assert.True(game.Until(() => GameSession.Shown("NWLianZPanel/root/offset/NumLabel"), 100), "the kill streak shows");
+        Assert.Equal("}3", GameObject.Find("NWLianZPanel/root/offset/NumLabel").GetComponent<UINumLabel>().text);
+        game.Server("prop ContinueKillNum i:0");
+        Assert.True(game.Until(() => !GameSession.Shown("NWLianZPanel"), 100), "the kill streak ends");
+
+        game.Server("custom 1201 i:4 i:1 w:Ann i:2 i:0");
+        Assert.True(game.Until(() =>
+        {
+            GameObject tips = GameObject.Find("NationWarPromptText");
+            return tips != null && System.Array.Exists(tips.GetComponentsInChildren<UILabel>(), l => l.text == "青龙国的Ann击败了白虎国的Ann");
+        }, 100), "the kill is told");
+
+        // milliseconds until the transfer
+        game.Server("custom 1407 i:9000");
+        Assert.True(game.Until(() => GameSession.Shown("NWTranslatePanel"), 100), "the transfer asks");
+        Assert.Equal("9秒后将传送至国战战场，是否前往？", Text("NWTranslatePanel/content"));
+        game.Click("NWTranslatePanel/sure");
+        Assert.NotNull(game.ServerSaid("custom 705 i:1", 100));
+        Assert.True(game.Until(() => !GameSession.Shown("NWTranslatePanel"), 100));
+    }
+
+    [Fact]
+    public void TheWarsSettlementShowsTheRolesFiguresAndAwards()
+    {
+        const string Finish = "NWarFinishPanel/";
+        // SC_NATION_BATTLE_PLAYER_ACCOUNT_INFO: kills, deaths, crystals, total, grade, copper, exp,
+        // merit, nation, result, kill state, kill merit, items
+        game.Server("custom 407 i:9 i:12 i:3 i:4 i:40 i:2 i:500 i:800 i:60 i:1 i:1 i:0 i:0 s:Item10001:2");
+        Assert.True(game.Until(() => GameSession.Shown(Finish + "bigWin"), 100), "the settlement shows");
+        Assert.True(GameSession.Shown("NWarEffectPromptPanel/leavePrompt"));
+        // Its parts come one after another, the awards last.
+        Assert.True(game.Until(() => GameSession.Shown(Finish + "box/EquipPanel/grid/3"), 300), "the four awards show");
+        Assert.Equal("12", Text(Finish + "Unit2/killsCount"));
+        Assert.Equal("3", Text(Finish + "Unit3/deadCount"));
+        Assert.Equal("4", Text(Finish + "Unit4/contribCount"));
+        Assert.Equal("yi", GameObject.Find(Finish + "evaluation").GetComponent<UISprite>().spriteName);
+
+        // A touch closes it once the last award's effect has played.
+        Assert.True(game.Until(() => !GameSession.Shown(Finish + "box/EquipPanel/grid/effect"), 100));
+        game.Click(Finish + "back2");
+        Assert.True(game.Until(() => !GameSession.Shown("NWarFinishPanel") && GameSession.Shown("PlayerMainViewPanel"), 100));
+    }
+}
