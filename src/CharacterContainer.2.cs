@@ -161,13 +161,13 @@ public partial class CharacterContainer : MainViewContainer
 				}
 				else if (mode == SceneMode.CVCWar)
 				{
-					// The CVC balance panel is always rebuilt and never reused, so it reopens with
+					// The CVC fight panel is always rebuilt and never reused, so it reopens with
 					// fresh state on each display.
-					if (GUIManager.HasView<CVCBalancePanel>())
+					if (GUIManager.HasView<CVCWarFight>())
 					{
-						GUIManager.DestroyView<CVCBalancePanel>();
+						GUIManager.DestroyView<CVCWarFight>();
 					}
-					GUIManager.ShowView<CVCBalancePanel>();
+					GUIManager.ShowView<CVCWarFight>();
 				}
 				else if (mode == SceneMode.MonsterChallenge)
 				{
