@@ -9,7 +9,9 @@ using Xunit;
 // pet screen. The server's revive countdown (custom 2011, R2C_NVNWAR_WAIT_FOR_REVIVE) shows
 // CountDownPanel, which closes itself at zero. A message of the GM service (the server's gmcc)
 // opens GMCCPanel with the topics it names; a touched topic is sent to the GM (custom 2) and the
-// GM's answers show as the conversation's bubbles.
+// GM's answers show as the conversation's bubbles. In a scene whose mode AutoBroadcastInfo lists
+// (the nation war's, 14) the main screen shows AutoBroadcastPanel, whose orders are sent (custom
+// 114 i:1 with the order's index).
 [Collection("Game")]
 public class SettingsSubScreenTests
 {
@@ -126,5 +128,23 @@ public class SettingsSubScreenTests
         Assert.True(GameSession.Shown(Start + "GameButton"));
         game.Click("GMCCPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => !GameSession.Shown("GMCCPanel") && GameSession.Shown("PlayerMainViewPanel"), 100));
+    }
+
+    [Fact]
+    public void TheWarsOrdersAreBroadcast()
+    {
+        const string Node = "AutoBroadcastPanel/offest/node/";
+        game.Server("scene 1004 10 10 SceneMode=i:14 SceneFuncType=s:NationBattleScene");
+        Assert.True(game.Until(() => GameSession.Shown(Node + "OrderButton"), 300), "the orders' button shows");
+        game.Click(Node + "OrderButton");
+        Assert.True(GameSession.Shown(Node + "gridNode/scrollView/grid/2"), "the orders show");
+        Assert.Equal("全军进攻！", Text(Node + "gridNode/scrollView/grid/0/Label"));
+
+        game.Click(Node + "gridNode/scrollView/grid/1");
+        Assert.NotNull(game.ServerSaid("custom 114 i:1 i:1", 100));
+        Assert.True(game.Until(() => !GameSession.Shown(Node + "gridNode"), 30), "the orders close");
+
+        game.Server("scene 1001 10 10 SceneMode=i:1 SceneFuncType=s:");
+        Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && GameSession.Shown("PlayerMainViewPanel"), 300), "back in the first scene");
     }
 }
