@@ -346,6 +346,7 @@ public class CRoleObject : CGameObject
             ActiveFunctionPrompt.Init();
             TeacherAndPupilRela.Init();
 			GameDefine.Init();
+			CallNationalActivity.Init();
 			
 
 			string strName	= string.Empty;

@@ -7,7 +7,10 @@ using Xunit;
 // an empty name and sends a typed one (custom 232 i:22 with the cart and the name). The banquet's
 // quick meal (custom 466 i:2) opens ReceiveFoodPanel, which tells the server it plays (custom 266
 // i:2) and shows the time and score; the meal's end (custom 466 i:7) shows ReceiveFoodFinishPanel
-// with the score and the award. A partner's accepted drink (custom 443 i:16 i:2) plays DrinkPanel,
+// with the score and the award. While the banquet's second game runs (custom 466 i:12, game 3),
+// the role at a table (TableLocation) of its nation's city (scene 2) gets the banquet's icon,
+// which opens ChooseFoodPanel: it tells the server it plays (custom 266 i:5), shows the server's
+// round (custom 466 i:5) and sends the touched plate's answer (custom 266 i:6). A partner's accepted drink (custom 443 i:16 i:2) plays DrinkPanel,
 // which closes when its effect ends.
 [Collection("Game")]
 public class NationalActivityTests
@@ -86,5 +89,35 @@ public class NationalActivityTests
         game.Server("custom 443 i:16 i:2");
         Assert.True(game.Until(() => GameSession.Shown("DrinkPanel/offset/DrinkEffectLeft"), 100), "the drink plays");
         Assert.True(game.Until(() => !GameSession.Shown("DrinkPanel"), 100), "the drink ends");
+    }
+
+    [Fact]
+    public void TheBanquetsSecondGameIsPlayedAtATable()
+    {
+        const string Icon = "PlayerMainViewPanel/TaskUnit/useItem";
+        // SUB_MSG_QUERY_ACTIVITY: on, game 3
+        game.Server("custom 466 i:12 i:1 i:3");
+        game.Server("scene 2 12 12 SceneMode=i:1 SceneFuncType=s:");
+        Assert.True(game.Until(() => GameSceneManager.sceneID == 2 && GameSession.Shown(Icon), 300), "the banquet's icon shows at the table");
+        game.Click(Icon);
+        Assert.True(game.Until(() => GameSession.Shown("ChooseFoodPanel"), 100), "the game opens");
+        Assert.NotNull(game.ServerSaid("custom 266 i:5", 100));
+        // SUB_MSG_PLAY_EATING_EXACTLY: seconds, score, answered, the food asked, the two plates
+        game.Server("custom 466 i:5 i:30 i:2 i:0 i:7 i:7 i:3");
+        Assert.True(game.Until(() => Text("ChooseFoodPanel/Score/Label") == "积分：2", 100), "the round shows");
+        Assert.Equal("7", GameObject.Find("ChooseFoodPanel/Sprite/foodKind").GetComponent<UISprite>().spriteName);
+        Assert.True(GameSession.Shown("ChooseFoodPanel/plate1/cover"));
+
+        game.Click("ChooseFoodPanel/plate1");
+        Assert.NotNull(game.ServerSaid("custom 266 i:6 i:1", 100));
+        Assert.Equal("积分：3", Text("ChooseFoodPanel/Score/Label"));
+        Assert.False(GameSession.Shown("ChooseFoodPanel/plate1/cover"));
+
+        game.Click("ChooseFoodPanel/close");
+        Assert.True(game.Until(() => !GameSession.Shown("ChooseFoodPanel"), 100));
+        game.Server("custom 466 i:12 i:0 i:0");
+        Assert.True(game.Until(() => !GameSession.Shown(Icon), 100), "the icon goes when the game ends");
+        game.Server("scene 1001 10 10");
+        Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && GameSession.Shown("PlayerMainViewPanel"), 300), "back in the first scene");
     }
 }
