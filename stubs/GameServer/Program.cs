@@ -394,6 +394,7 @@ public static class Program
                         break;
                     }
                 case "viewremove":
+                case "viewdel":
                     {
                         ServerData.ViewData view = FindView(role, parts[1]);
                         int index = int.Parse(parts[2], CultureInfo.InvariantCulture);
