@@ -8,7 +8,9 @@ using Xunit;
 // prompt (ActivityPrompt, a window that replaces the activity screens) with its count, which asks
 // for the fire's state (custom 801 i:16 i:6), and the prompt's sure button takes the task (custom
 // 801 i:1 i:6); the escort opens its prompt too (custom 801 i:16 i:9), which closes back to the
-// main screen.
+// main screen. The treasure hunt's countdown (custom 461 i:2 with the seconds left, while the role
+// hunts: DigTreasureState) shows ActivityCountDown, whose quit button asks before it stops the next
+// hunt (custom 262 i:11 i:0), and the hunt's end (custom 461 i:8) closes it.
 [Collection("Game")]
 public class ActivityTests
 {
@@ -72,5 +74,28 @@ public class ActivityTests
         Assert.NotNull(game.ServerSaid("custom 801 i:16 i:9", 100));
         game.Click("ActivityPrompt/close");
         Assert.True(game.Until(() => GameObject.Find("ActivityPrompt") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the prompt closes");
+    }
+
+    [Fact]
+    public void TheTreasureHuntCountsDownAndItsQuitStopsTheNextHunt()
+    {
+        const string Offset = "ActivityCountDown/offset/";
+        game.Server("prop DigTreasureState i:1");
+        game.Frames(5);
+        game.Server("custom 461 i:2 i:5");
+        Assert.True(game.Until(() => GameSession.Shown("ActivityCountDown"), 300), "the countdown shows");
+        Assert.Equal("正在自动寻宝", Text(Offset + "lblActivityDes"));
+        Assert.Equal("寻宝剩余时间", Text(Offset + "lblLeftTimeDes"));
+        Assert.True(game.Until(() => Text(Offset + "lblLeftTime") == "[FF0000]00:00:04[-]", 100), "it counts down");
+
+        game.Click(Offset + "btnQuit");
+        Assert.True(game.Until(() => GameSession.Shown("SystemPrompt"), 100));
+        Assert.Equal("确定不再自动进入下一个藏宝地吗？", Text("SystemPrompt/content"));
+        game.Click("SystemPrompt/sure");
+        Assert.NotNull(game.ServerSaid("custom 262 i:11 i:0", 100));
+
+        game.Server("custom 461 i:8");
+        Assert.True(game.Until(() => GameObject.Find("ActivityCountDown") == null, 100), "the countdown closes");
+        game.Server("prop DigTreasureState i:0");
     }
 }
