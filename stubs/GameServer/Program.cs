@@ -455,32 +455,16 @@ public static class Program
                         ar.WriteInt(1);
                         ar.WriteString(p5[3]);
                         ar.WriteVar(value);
-                case "viewadd":
-                        ServerData.ViewData view = role.Views.Find(v => v.Id == int.Parse(parts[1], CultureInfo.InvariantCulture));
-                        ServerData.ItemData item = new ServerData.ItemData { Index = int.Parse(parts[2], CultureInfo.InvariantCulture), Ident = ObjectID.FromString(parts[3]) };
-                        for (int i = 4; i < parts.Length; i++)
-                        {
-                            int eq = parts[i].IndexOf('=');
-                            SetProp(item.Props, parts[i].Substring(0, eq), ServerData.ParseValue(parts[i].Substring(eq + 1)));
-                        }
-                        view.Items.RemoveAll(o => o.Index == item.Index);
-                        view.Items.Add(item);
-                        ar = Session.Begin(NetMsgId.SC_VIEW_ADD);
-                        ar.WriteInt(view.Id);
-                        ar.WriteInt(item.Index);
-                        ar.WriteObject(item.Ident);
-                        ar.WriteInt(item.Props.Count);
-                        foreach (ServerData.Prop p in item.Props)
-                            ar.WriteString(p.Name);
-                            ar.WriteVar(p.Value);
-                        }
                         break;
                     }
                 case "viewdel":
+                    {
                         int viewId = int.Parse(parts[1], CultureInfo.InvariantCulture);
                         int index = int.Parse(parts[2], CultureInfo.InvariantCulture);
                         role.Views.Find(v => v.Id == viewId).Items.RemoveAll(o => o.Index == index);
                         ar = Session.Begin(NetMsgId.SC_VIEW_REMOVE);
+                        ar.WriteInt(viewId);
+                        ar.WriteInt(index);
                         break;
                     }
                 default:
