@@ -37,7 +37,7 @@ public class ComeBackTests
         Assert.True(game.Until(() => GameSession.Shown(Friend + "Name"), 100));
         Assert.Equal("Aria", Text(Friend + "Name"));
         Assert.Equal("术士", Text(Friend + "Job"));
-        Assert.Equal("好友1人", Text("ComeBackPanel/DownPanel/FriendOnlineCount"));
+        Assert.Equal("好友数量：1", Text("ComeBackPanel/DownPanel/FriendOnlineCount"));
         game.Click(Friend + "CallBtn");
         Assert.NotNull(game.ServerSaid("custom 202 i:17 w:Aria", 100));
         game.Server("custom 475 i:2");
