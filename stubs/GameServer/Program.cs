@@ -394,7 +394,6 @@ public static class Program
                         break;
                     }
                 case "viewremove":
-                case "viewdel":
                     {
                         ServerData.ViewData view = FindView(role, parts[1]);
                         int index = int.Parse(parts[2], CultureInfo.InvariantCulture);
