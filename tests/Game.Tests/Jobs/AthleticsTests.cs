@@ -10,7 +10,8 @@ using Xunit;
 // 20), the award button the rank rewards of rank_reward (AthieticsAwardPanel). In the arena's scene
 // (SceneFuncType ArenaScene) the main screen shows AthieticsWindowPanel: the server's countdown
 // (1801 sub 6, AthieticsCountDownPanel), the fight's clock (sub 7), whose quit button asks to
-// leave (custom 901 i:9), and the result (sub 8, AthieticsResultPanel).
+// leave (custom 901 i:9), and the result (sub 8, AthieticsResultPanel). Nothing closes the window
+// and the result: the test leaves them through the role screen.
 [Collection("Game")]
 public class AthleticsTests
 {
@@ -122,12 +123,10 @@ public class AthleticsTests
             game.Server("scene 1001 10 10");
             game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null && GameSession.Shown("PlayerMainViewPanel"), 300);
         }
-        // Nothing closes the result but another full screen (and nothing the arena's empty window).
+        // Nothing closes the arena's window and its result.
         Assert.True(GameSession.Shown("AthieticsResultPanel"));
-        game.MenuButton("List");
-        Assert.True(game.Until(() => GameSession.Shown("RankPanel") && !GameSession.Shown("AthieticsResultPanel"), 300), "another screen puts the result away");
-        game.Click("RankPanel/back/closeBtn");
-        Assert.True(game.Until(() => !GameSession.Shown("RankPanel"), 300));
-        game.CloseMenu();
+        ChallengeTests.ReenterAsHero(game);
+        Assert.Null(GameObject.Find("AthieticsResultPanel"));
+        Assert.Null(GameObject.Find("AthieticsWindowPanel"));
     }
 }

@@ -52,17 +52,27 @@ public class ChallengeTests
 
         game.Server("scene 1001 10 10");
         Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null, 300), "back in the first scene");
+        ReenterAsHero(game);
+        Assert.Null(GameObject.Find("ChallengeOverPanel"));
+    }
+
+    /// <summary>
+    /// The settings' role button, then Hero again from the role screen: the way out of the screens
+    /// that nothing closes (the role screen destroys every screen).
+    /// </summary>
+    public static void ReenterAsHero(GameSession game)
+    {
+        const string Roles = "ChooseRolePanel/LeftPanel/RoleView/Grid/";
         game.MenuButton("Set");
         Assert.True(game.Until(() => GameSession.Shown("SystemSettingPanel"), 300));
         game.Click("SystemSettingPanel/BtnPanel/ScrollView/RoleBtn");
-        Assert.True(game.Until(() => GameSession.Shown("ChooseRolePanel/LeftPanel/RoleView/Grid/0"), 600), "the role screen opens");
-        Assert.Null(GameObject.Find("ChallengeOverPanel"));
+        Assert.True(game.Until(() => GameSession.Shown(Roles + "0"), 600), "the role screen opens");
         game.Frames(100);
-        for (int i = 0; GameObject.Find("ChooseRolePanel/LeftPanel/RoleView/Grid/" + i) != null; i++)
+        for (int i = 0; GameObject.Find(Roles + i) != null; i++)
         {
-            if (Text("ChooseRolePanel/LeftPanel/RoleView/Grid/" + i + "/Name") == "Hero")
+            if (Text(Roles + i + "/Name") == "Hero")
             {
-                game.Click("ChooseRolePanel/LeftPanel/RoleView/Grid/" + i);
+                game.Click(Roles + i);
             }
         }
         game.Frames(100);
