@@ -1,0 +1,37 @@
+using UnityEngine;
+using Xunit;
+
+// The legend gods job. The main screen's legend god frame (LeftTab/LegendGodFrame, shown once the
+// shape change function is open) opens the legend god fight screen (LegendGodFightPanel) with the
+// role's gods (the server's view 22: "God10001", ready), whose button sends one to fight (custom 324
+// i:1 with its id) and hides the screen.
+[Collection("Game")]
+public class LegendGodTests
+{
+    const string Row = "LegendGodFightPanel/LeftPart/FightList/UIGrid/0/";
+
+    readonly GameSession game;
+
+    public LegendGodTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheLegendGodFrameSendsAGodToFight()
+    {
+        Assert.True(GameSession.Shown("PlayerMainViewPanel/LeftTab/LegendGodFrame"), "the legend god frame shows");
+        game.Click("PlayerMainViewPanel/LeftTab/LegendGodFrame");
+        Assert.True(game.Until(() => GameSession.Shown("LegendGodFightPanel"), 100), "the legend god fight screen opens");
+        Assert.Equal("待命", Text(Row + "State"));
+        Assert.Equal("出战", Text(Row + "OpeButton/Label"));
+        game.Click(Row + "OpeButton");
+        Assert.NotNull(game.ServerSaid("custom 324 i:1 s:God10001", 100));
+        Assert.True(game.Until(() => !GameSession.Shown("LegendGodFightPanel"), 100), "the legend god fight screen closes");
+    }
+}
