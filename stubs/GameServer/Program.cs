@@ -30,11 +30,17 @@ public static class Program
         "  recdel <record> <row>                remove a row\n" +
         "  recclear <record>                    remove every row\n" +
         "  custom <header> <value>...           send a custom message\n" +
+        "  gmcc <function> <sender> <text>      send a GM service message (text to the line's end)\n" +
         "  add <object> <x> <z> <name>=<value>... put an object (NPC, monster, role) in view\n" +
         "  remove <object>                      take an object out of view\n" +
         "  objprop <object> <name> <value>      set a property of an object in view\n" +
         "  move <object> <x> <z>                move an object in view (or the player) there\n" +
+        "  viewadd <view> <index> <object> <name>=<value>... put an item in a view of the player\n" +
+        "  viewremove <view> <index>            take the item out of a view of the player\n" +
+        "  scene <id> <x> <z> <name>=<value>... switch the player to scene id (its ID and Resource),\n" +
+        "                                       at x z, with those scene properties; no objects in view\n" +
         "  viewprop <view> <index> <name> <value> set a property of an item in a view of the player\n" +
+        "  viewdel <view> <index>               take the item at index out of a view\n" +
         "  quit\n" +
         "values: i:30 l:1000 f:1.5 d:1.5 s:text w:text o:1-2 b:1";
 
@@ -154,6 +160,15 @@ public static class Program
         throw new ArgumentException("no record " + name);
     }
 
+    static ServerData.ViewData FindView(ServerData.RoleData role, string id)
+    {
+        int viewId = int.Parse(id, CultureInfo.InvariantCulture);
+        foreach (ServerData.ViewData view in role.Views)
+            if (view.Id == viewId)
+                return view;
+        throw new ArgumentException("no view " + id);
+    }
+
     /// <summary>
     /// An object in view by its id: one the console added, or a player's own.
     /// </summary>
@@ -192,6 +207,27 @@ public static class Program
         return obj;
     }
 
+    /// <summary>
+    /// The scene of a scene command: its ID and Resource, the properties given, and no objects in
+    /// view.
+    /// </summary>
+    static void SwitchScene(string[] parts)
+    {
+        lock (sLock)
+        {
+            SetProp(sData.Scene.Props, "ID", Var.FromString(parts[1]));
+            SetProp(sData.Scene.Props, "Resource", Var.FromString(parts[1]));
+            for (int i = 4; i < parts.Length; i++)
+            {
+                int eq = parts[i].IndexOf('=');
+                if (eq <= 0)
+                    throw new ArgumentException("property must be name=type:text, got " + parts[i]);
+                SetProp(sData.Scene.Props, parts[i].Substring(0, eq), ServerData.ParseValue(parts[i].Substring(eq + 1)));
+            }
+            sData.Npcs.Clear();
+        }
+    }
+
     static void SetProp(List<ServerData.Prop> props, string name, Var value)
     {
         foreach (ServerData.Prop p in props)
@@ -218,6 +254,8 @@ public static class Program
             sessions = new List<Session>(sSessions);
         int sent = 0;
         ServerData.ObjectData added = cmd == "add" ? AddObject(parts) : null;
+        if (cmd == "scene")
+            SwitchScene(parts);
         if (cmd == "remove")
         {
             lock (sLock)
@@ -312,8 +350,57 @@ public static class Program
                         ar.WriteVarList(list);
                         break;
                     }
+                case "gmcc":
+                    {
+                        string[] p4 = line.Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+                        VarList list = new VarList();
+                        list.AddWideStr(p4[1]);
+                        list.AddWideStr(p4[2]);
+                        list.AddWideStr(p4[3]);
+                        ar = Session.Begin(NetMsgId.SC_FROM_GMCC);
+                        ar.WriteVarList(list);
+                        break;
+                    }
                 case "add":
                     s.SendObject(added);
+                    sent++;
+                    continue;
+                case "viewadd":
+                    {
+                        ServerData.ViewData view = FindView(role, parts[1]);
+                        ServerData.ItemData item = new ServerData.ItemData();
+                        item.Index = int.Parse(parts[2], CultureInfo.InvariantCulture);
+                        item.Ident = ObjectID.FromString(parts[3]);
+                        for (int i = 4; i < parts.Length; i++)
+                        {
+                            int eq = parts[i].IndexOf('=');
+                            if (eq <= 0)
+                                throw new ArgumentException("property must be name=type:text, got " + parts[i]);
+                            SetProp(item.Props, parts[i].Substring(0, eq), ServerData.ParseValue(parts[i].Substring(eq + 1)));
+                        }
+                        view.Items.RemoveAll(it => it.Index == item.Index);
+                        view.Items.Add(item);
+                        ar = Session.Begin(NetMsgId.SC_VIEW_ADD);
+                        ar.WriteInt(view.Id);
+                        ar.WriteInt(item.Index);
+                        ar.WriteObject(item.Ident);
+                        Session.WriteProps(ar, item.Props);
+                        break;
+                    }
+                case "viewremove":
+                    {
+                        ServerData.ViewData view = FindView(role, parts[1]);
+                        int index = int.Parse(parts[2], CultureInfo.InvariantCulture);
+                        view.Items.RemoveAll(it => it.Index == index);
+                        ar = Session.Begin(NetMsgId.SC_VIEW_REMOVE);
+                        ar.WriteInt(view.Id);
+                        ar.WriteInt(index);
+                        break;
+                    }
+                case "scene":
+                    player.Position[0] = float.Parse(parts[2], CultureInfo.InvariantCulture);
+                    player.Position[2] = float.Parse(parts[3], CultureInfo.InvariantCulture);
+                    s.SwitchScene();
                     sent++;
                     continue;
                 case "remove":
@@ -368,6 +455,16 @@ public static class Program
                         ar.WriteInt(1);
                         ar.WriteString(p5[3]);
                         ar.WriteVar(value);
+                        break;
+                    }
+                case "viewdel":
+                    {
+                        ServerData.ViewData view = FindView(role, parts[1]);
+                        int index = int.Parse(parts[2], CultureInfo.InvariantCulture);
+                        view.Items.RemoveAll(it => it.Index == index);
+                        ar = Session.Begin(NetMsgId.SC_VIEW_REMOVE);
+                        ar.WriteInt(view.Id);
+                        ar.WriteInt(index);
                         break;
                     }
                 default:
