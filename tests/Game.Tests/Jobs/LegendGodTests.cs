@@ -1,7 +1,10 @@
 using UnityEngine;
 using Xunit;
 
-// The legend gods job. The main screen's legend god frame (LeftTab/LegendGodFrame, shown once the
+// The legend gods job. The function menu's shape change button opens the legend god screen
+// (LegendGodPanel): the god list (legendGodBaseInfo) with the role's god from the server's view 22
+// ("God10001" at level 3) selected, its name, level and fight value; its change button sends it to
+// fight (custom 324 i:1 with its id). The main screen's legend god frame (LeftTab/LegendGodFrame, shown once the
 // shape change function is open) opens the legend god fight screen (LegendGodFightPanel) with the
 // role's gods (the server's view 22: "God10001", ready), whose button sends one to fight (custom 324
 // i:1 with its id) and hides the screen.
@@ -20,6 +23,22 @@ public class LegendGodTests
     static string Text(string path)
     {
         return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheLegendGodScreenShowsTheRolesGodAndSendsItToFight()
+    {
+        game.MenuButton("Change");
+        Assert.True(game.Until(() => GameSession.Shown("LegendGodPanel"), 100), "the legend god screen opens");
+        Assert.Equal("[FFC926]杨戬[-]", Text("LegendGodPanel/GodHeadNode/firstHeadNode/Grid/0/Name"));
+        Assert.Equal("Lv.3", Text("LegendGodPanel/PropNode/firstNode/firstPropNode/lvNode/lv"));
+        Assert.Equal("g8g0g0", Text("LegendGodPanel/PropNode/firstNode/firstPropNode/lvNode/BattlePower"));
+        Assert.True(GameSession.Shown("LegendGodPanel/ModelInfo/ChangeNode/Change"), "the change button shows");
+        game.Click("LegendGodPanel/ModelInfo/ChangeNode/Change");
+        Assert.NotNull(game.ServerSaid("custom 324 i:1 s:God10001", 100));
+        game.Click("LegendGodPanel/CloseBtn");
+        Assert.True(game.Until(() => GameObject.Find("LegendGodPanel") == null, 100), "the legend god screen closes");
+        game.CloseMenu();
     }
 
     [Fact]
