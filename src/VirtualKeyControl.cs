@@ -163,13 +163,14 @@ public class VirtualKeyControl
 
 	/// <summary>
 	/// Linear scan over the bound objects. If several objects share a key code, the first in map
-	/// order wins. Returns null when none match, including for -1.
+	/// order wins; a destroyed one (a main screen made again) is passed over. Returns null when
+	/// none match, including for -1.
 	/// </summary>
 	public UnityEngine.GameObject GetGoByKeyCode(int keyCode)
 	{
 		for (int i = this._goMap.Count, j = 0; j < i; j++)
 		{
-			if (this._goMap[this._goMap.GetKey(j)] == keyCode)
+			if (this._goMap.GetKey(j) != null && this._goMap[this._goMap.GetKey(j)] == keyCode)
 			{
 				return this._goMap.GetKey(j);
 			}
