@@ -1,0 +1,131 @@
+using UnityEngine;
+using Xunit;
+
+// The cross-server fight jobs. The activity screen's cross-server fight (daily_activity type 27)
+// opens CrossServerFightMainPanel, which asks for the sign-up state and the role's team (custom
+// 1101 i:2, 1131 i:1): the solo button signs up for the first field of CrossServerFight (custom 1101
+// i:0 i:1), shows the match's time when the server accepts (custom 2002 sub 0) and cancels (custom
+// 1101 i:3, 2002 sub 2); a team costs CrossServerFightCreatTeamCost ingots, which the role lacks. In
+// the fight's scene (SceneFuncType BattleWarScene) the main screen shows CrossServerFightWindowPanel,
+// which counts the start down (custom 2003 sub 5 state 0, CrossServerFightCountPanel), runs the
+// fight's clock (state 1) and shows the role's kills (sub 2); the fight's end (sub 4) shows both
+// teams in CrossServerFightOverPanel, which leaves (custom 1102 i:3) and closes when its time has run
+// out. In the treasure match's scene (DigTreasureWarScene) MapMatchCrossServerPanel shows the time the
+// server gives (custom 2014 sub 3), and its quit asks and stops the next entry (custom 1110 i:5).
+// Nothing closes the scenes' panels: the test leaves them through the role screen.
+[Collection("Game")]
+public class CrossServerFightTests
+{
+    const string Control = "CrossServerFightMainPanel/Control/";
+
+    readonly GameSession game;
+
+    public CrossServerFightTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    static string Sprite(string path)
+    {
+        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
+    }
+
+    [Fact]
+    public void TheFightSignsUpAndATeamWantsIngots()
+    {
+        game.CloseMenu();
+        game.Click("PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/view/Btn/DailyButton");
+        Assert.True(game.Until(() => GameSession.Shown("ActivePanel"), 300), "the activity screen opens");
+        game.Server("custom 427 i:3 i:27 i:0 i:1 i:1 i:1");
+        Assert.True(game.Until(() => GameSession.Shown("ActivePanel/activityContail/scrollView/grid/0/enter27"), 100), "the fight is listed");
+        game.Click("ActivePanel/activityContail/scrollView/grid/0/enter27");
+        Assert.True(game.Until(() => GameSession.Shown("CrossServerFightMainPanel"), 300), "the fight opens");
+        Assert.NotNull(game.ServerSaid("custom 1131 i:1 i:0", 100));
+        Assert.NotNull(game.ServerSaid("custom 1101 i:2", 100));
+
+        game.Frames(35);
+        game.Click(Control + "objAlongPanel/root/aloneBtn");
+        Assert.NotNull(game.ServerSaid("custom 1101 i:0 i:1", 100));
+        // solo, a minute to the match
+        game.Server("custom 2002 i:0 i:0 l:60000");
+        Assert.True(game.Until(() => Sprite(Control + "objAlongPanel/root/aloneBtn/Icon") == "pipeizhong", 100), "the match is on");
+        game.Frames(35);
+        game.Click(Control + "objAlongPanel/root/aloneBtn");
+        Assert.NotNull(game.ServerSaid("custom 1101 i:3", 100));
+        game.Server("custom 2002 i:2 i:0");
+        Assert.True(game.Until(() => Sprite(Control + "objAlongPanel/root/aloneBtn/Icon") == "gerenpipei", 100), "the match is off");
+
+        game.Click(Control + "CreateBtn");
+        Assert.True(GameSession.Shown(Control + "CreatPanel"), "the team's creation opens");
+        Assert.Equal("1000", Text(Control + "CreatPanel/moneyBack/Moneyvaule"));
+        game.Click(Control + "CreatPanel/SureBtn");
+        Assert.True(game.Until(() => GameSession.Shown("SystemText/normalText") && Text("SystemText/normalText") == "元宝不足", 60), "the team wants ingots");
+        game.Click(Control + "CreatPanel/CloseButton");
+        Assert.False(GameSession.Shown(Control + "CreatPanel"));
+
+        game.Click("CrossServerFightMainPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => !GameSession.Shown("CrossServerFightMainPanel") && GameSession.Shown("ActivePanel"), 100), "the fight closes back to the activities");
+        game.Click("ActivePanel/close");
+        Assert.True(game.Until(() => !GameSession.Shown("ActivePanel") && GameSession.Shown("PlayerMainViewPanel"), 100));
+    }
+
+    [Fact]
+    public void TheFightsAndTheTreasureMatchsScenesShowTheirPanels()
+    {
+        const string Window = "CrossServerFightWindowPanel/";
+        game.CloseMenu();
+        game.Server("scene 1009 10 10 SceneFuncType=s:BattleWarScene");
+        try
+        {
+            Assert.True(game.Until(() => GameSession.Shown("CrossServerFightWindowPanel"), 300), "the fight's window shows");
+            Assert.NotNull(game.ServerSaid("custom 1102 i:4", 100));
+            // preparing, 5 seconds
+            game.Server("custom 2003 i:5 i:0 l:5000");
+            Assert.True(game.Until(() => GameSession.Shown("CrossServerFightCountPanel"), 100), "the start is counted down");
+            Assert.True(game.Until(() => Text("CrossServerFightCountPanel/effect/Label") == "4", 60), "it counts");
+            game.Server("custom 2003 i:5 i:1 l:300000");
+            Assert.True(game.Until(() => GameObject.Find("CrossServerFightCountPanel") == null, 100), "the fight starts");
+            Assert.True(game.Until(() => Text(Window + "offset_center/offset/back/labTime") == "04:59", 60), "the fight's clock runs");
+            game.Server("custom 2003 i:2 i:4 i:2");
+            Assert.True(game.Until(() => Text(Window + "offset_left/offset/labKill") == "4", 100), "the role's kills show");
+            Assert.Equal("2", Text(Window + "offset_left/offset/labDead"));
+
+            // both teams' names, icons and servers, the winning camp, 3 s to leave, each team's members
+            game.Server("custom 2003 i:4 w:Dragons w:Tigers s: s: i:1 i:2 i:1 i:3000 i:1 w:Hero i:1 i:1 i:4 i:30 i:1 w:Rival i:1 i:1 i:2 i:20");
+            Assert.True(game.Until(() => GameSession.Shown("CrossServerFightOverPanel/TeamInfo/Red/Member/1"), 100), "the fight's end shows");
+            Assert.True(GameSession.Shown("CrossServerFightOverPanel/win"));
+            Assert.Equal("Hero", Text("CrossServerFightOverPanel/TeamInfo/Blue/Member/1/lblName"));
+            Assert.Equal("积分30 击杀4", Text("CrossServerFightOverPanel/TeamInfo/Blue/Member/1/lblInfo"));
+            Assert.Equal("Rival", Text("CrossServerFightOverPanel/TeamInfo/Red/Member/1/lblName"));
+            Assert.StartsWith("Dragons(", Text("CrossServerFightOverPanel/TeamInfo/Blue/lblTeamName"));
+            Assert.True(game.Until(() => Text("CrossServerFightOverPanel/LeaveBtn") == "2秒后离开", 60), "the time to leave runs");
+            game.Click("CrossServerFightOverPanel/LeaveBtn");
+            Assert.NotNull(game.ServerSaid("custom 1102 i:3", 100));
+            Assert.True(game.Until(() => !GameSession.Shown("CrossServerFightOverPanel"), 150), "the end closes when its time has run out");
+
+            game.Server("scene 1010 10 10 SceneFuncType=s:DigTreasureWarScene");
+            Assert.True(game.Until(() => GameSession.Shown("MapMatchCrossServerPanel"), 300), "the treasure match's panel shows");
+            game.Server("custom 2014 i:3 i:0 l:300000 i:0 i:0 i:0");
+            Assert.True(game.Until(() => Text("MapMatchCrossServerPanel/TimeLeft/alonetime") == "04:59", 100), "the match's time runs");
+            game.Click("MapMatchCrossServerPanel/quit");
+            Assert.True(game.Until(() => GameSession.Shown("SystemPrompt"), 60), "quitting is asked");
+            Assert.Equal("确定不再自动进入下一个藏宝地吗？", Text("SystemPrompt/content"));
+            game.Click("SystemPrompt/sure");
+            // the room's state made the dig a cross-server one
+            Assert.NotNull(game.ServerSaid("custom 1110 i:5 i:0", 100));
+        }
+        finally
+        {
+            game.Server("scene 1001 10 10");
+            game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null, 300);
+        }
+        ChallengeTests.ReenterAsHero(game);
+        Assert.Null(GameObject.Find("CrossServerFightWindowPanel"));
+        Assert.Null(GameObject.Find("MapMatchCrossServerPanel"));
+    }
+}
