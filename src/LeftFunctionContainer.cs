@@ -366,6 +366,9 @@ public class LeftFunctionContainer : MainViewContainer
         {
             petVoDic = pDataManager.mLegendGodViewInfo;
         }
+        // Each scene's role entry comes here again: the earlier subscriptions go first, as OnShow
+        // does for its own, so a destroyed container leaves none behind.
+        Instance.Get<LegendGodDataManager>().RemoveOnFightLegendGodCallback(OnFightLegendGodCallBack);
         Instance.Get<LegendGodDataManager>().AddOnFightLegendGodCallback(OnFightLegendGodCallBack);
         GameDefine.CorrectionTime.AppendCalls(DisplayLegendGodFight);
 
@@ -385,6 +388,7 @@ public class LeftFunctionContainer : MainViewContainer
         //------
 
         //----宠物-------------
+        Instance.Get<PetDataManager>().RemoveOnFightPetCallback(OnFightPetCallback);
         Instance.Get<PetDataManager>().AddOnFightPetCallback(OnFightPetCallback);
         GameDefine.CorrectionTime.AppendCalls(DisplayPetFight);
         PetDataManager petdataManager = Instance.Get<PetDataManager>();
