@@ -123,6 +123,12 @@ public class Game : MonoBehaviour, ISockCallee
 
     static void on_exit_scene(VarList args)
     {
+        // The main screen's parts leave the scene as they entered it with the role (OnRoleEnter).
+        PlayerMainViewPanel panel = GUIManager.GetViewRuning<PlayerMainViewPanel>("PlayerMainViewPanel");
+        if (panel != null)
+        {
+            panel.OnSceneExit();
+        }
         ObjectManager.Clear();
         GameSceneManager.on_exit_scene(args);
     }

@@ -70,7 +70,7 @@ public class HelpTests
         Assert.NotNull(game.ServerSaid("custom 307 w:Aria", 100));
         Assert.True(game.Until(() => GameObject.Find("AskForHelpPanel") == null && !GameSession.Shown(Prompt + "help"), 60), "the calls for help close");
 
-        game.Server("scene 1001 10 10");
+        game.Server("scene 1001 10 10 Nation=i:0");
         Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null && GameSession.Shown("PlayerMainViewPanel"), 150), "back in the first scene");
     }
 
