@@ -1,0 +1,57 @@
+using UnityEngine;
+using Xunit;
+
+// The server gift job: the server's list of server activities (custom 205 i:0, type 8) shows the
+// benefits' server gift button, which opens ServerGiftPanel; it asks for the activities (custom
+// 107 i:0 i:8), then for the server gift's (kind 84) rewards (custom 107 i:2), whose three
+// thresholds fill the stars (a touched star tells its own), then for its state (custom 107 i:1), whose description and count of
+// packs bought on the server show.
+[Collection("Game")]
+public class ServerGiftTests
+{
+    const string Btn = "PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/view/Btn/";
+    const string Slider = "ServerGiftPanel/MidNode/ServerValueNode/Slider/";
+
+    readonly GameSession game;
+
+    public ServerGiftTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheServerGiftShowsTheServersPurchases()
+    {
+        game.Server("custom 205 i:0 i:8 i:1 i:900");
+        game.Frames(5);
+        game.CloseMenu();
+        game.Click(Btn + "BenefitsButton");
+        game.Frames(35);
+        Assert.True(GameSession.Shown(Btn + "ChildBtnPanel/BtnGroup/ServerGift"), "the server gift button shows");
+        game.Click(Btn + "ChildBtnPanel/BtnGroup/ServerGift");
+        Assert.True(game.Until(() => GameSession.Shown("ServerGiftPanel"), 100), "the server gift opens");
+        Assert.NotNull(game.ServerSaid("custom 107 i:0 i:8", 100));
+
+        game.Server("custom 205 i:0 i:8 i:1 i:900 w:全服礼包 i:0 i:84");
+        Assert.NotNull(game.ServerSaid("custom 107 i:2 i:900", 100));
+        game.Server("custom 205 i:2 i:900 i:3 i:1 s:a i:100 i:0 s:Item10001 s: i:0 i:2 s:b i:200 i:0 s:Item10001 s: i:0 i:3 s:c i:400 i:0 s:Item10001 s: i:0");
+        Assert.NotNull(game.ServerSaid("custom 107 i:1 i:900", 100));
+        game.Click(Slider + "sliderNode/star2");
+        Assert.True(GameSession.Shown(Slider + "sliderNode/star2/des"), "a star tells its threshold");
+        Assert.Equal("全服购买200份可领取", Text(Slider + "sliderNode/star2/des"));
+        Assert.Equal("zdl4zdl0zdl0", GameObject.Find(Slider + "sliderNode/star3/limit3").GetComponent<UINumLabel>().text);
+
+        game.Server("custom 205 i:1 i:900 i:8 i:84 i:0 i:0 i:1 s:全服礼包 s:全服限购礼包 i:2026 i:12 i:1 i:0 i:0 i:2099 i:1 i:1 i:0 i:0 i:0 i:1 i:0 i:150");
+        Assert.True(game.Until(() => Text("ServerGiftPanel/LeftNode/ActiveDes") == "全服限购礼包", 100), "the activity shows");
+        Assert.Equal("zdl1zdl5zdl0", GameObject.Find(Slider + "giftRightName/allNums").GetComponent<UINumLabel>().text);
+
+        game.Click("ServerGiftPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => GameObject.Find("ServerGiftPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the server gift closes");
+        game.Server("custom 205 i:0 i:8 i:0");
+    }
+}
