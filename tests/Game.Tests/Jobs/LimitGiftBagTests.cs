@@ -1,0 +1,61 @@
+using UnityEngine;
+using Xunit;
+
+// The limited gift pack job: the server's state of a gift pack activity (custom 205 i:1 with kind
+// 6, ending later) shows the benefits' limited gift button, which opens LimitGiftBagPanel; it asks
+// for the gift packs (custom 107 i:0 i:6), the server's list asks for each pack's state and reward
+// (custom 107 i:1 / i:2), and the featured pack shows its name, its items (Item10001 x5) and its
+// price before and after (648, the pay rule's 6); buying asks first, then goes to the server's pay
+// request (custom 111, gift, the pack, 1).
+[Collection("Game")]
+public class LimitGiftBagTests
+{
+    const string Btn = "PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/view/Btn/";
+    const string Left = "LimitGiftBagPanel/Container/LeftParent/";
+    const string State = "custom 205 i:1 i:600 i:6 i:0 i:6 i:0 i:1 s:限时礼包 s:x i:2026 i:12 i:1 i:0 i:0 i:2099 i:1 i:1 i:0 i:0";
+
+    readonly GameSession game;
+
+    public LimitGiftBagTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheLimitedGiftPackShowsItsOfferAndIsBought()
+    {
+        game.Server(State);
+        game.Frames(5);
+        game.CloseMenu();
+        game.Click(Btn + "BenefitsButton");
+        game.Frames(35);
+        Assert.True(GameSession.Shown(Btn + "ChildBtnPanel/BtnGroup/LimitGiftBag"), "the limited gift button shows");
+        game.Click(Btn + "ChildBtnPanel/BtnGroup/LimitGiftBag");
+        Assert.True(game.Until(() => GameSession.Shown("LimitGiftBagPanel"), 100), "the limited gift opens");
+        Assert.NotNull(game.ServerSaid("custom 107 i:0 i:6", 100));
+
+        game.Server("custom 205 i:0 i:6 i:1 i:600 w:限时礼包 i:6 i:0");
+        Assert.NotNull(game.ServerSaid("custom 107 i:2 i:600", 100));
+        game.Server("custom 205 i:2 i:600 i:1 i:1 s:a i:648 i:0 s:Item10001:5 s:10000");
+        game.Server(State);
+        Assert.True(game.Until(() => Text(Left + "name") == "限时礼包", 100), "the featured pack shows");
+        Assert.Equal("648", Text(Left + "Btn/money1"));
+        Assert.Equal("6", Text(Left + "Btn/money2"));
+        Assert.Equal("5", Text(Left + "RewardView/Grid/0/GameSlot/stackNumber"));
+
+        game.Click(Left + "Btn");
+        Assert.True(GameSession.Shown("LimitGiftBagPanel/Container/BuyPanel"), "the purchase is asked");
+        Assert.Equal("购买限时礼包？", Text("LimitGiftBagPanel/Container/BuyPanel/Desc"));
+        game.Click("LimitGiftBagPanel/Container/BuyPanel/SureBtn");
+        Assert.NotNull(game.ServerSaid("custom 111 i:1 i:600 i:1", 100));
+        Assert.False(GameSession.Shown("LimitGiftBagPanel/Container/BuyPanel"));
+
+        game.Click("LimitGiftBagPanel/back/closeBtn");
+        Assert.True(game.Until(() => GameObject.Find("LimitGiftBagPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the limited gift closes");
+    }
+}
