@@ -38,7 +38,6 @@ public static class Program
         "  move <object> <x> <z>                move an object in view (or the player) there\n" +
         "  viewadd <view> <index> <object> <name>=<value>... put an item in a view of the player\n" +
         "  viewremove <view> <index>            take the item out of a view of the player\n" +
-        "  viewdel <view> <index>               take the item at index out of a view\n" +
         "  scene <id> <x> <z> <name>=<value>... switch the player to scene id (its ID and Resource),\n" +
         "                                       at x z, with those scene properties; no objects in view\n" +
         "  viewprop <view> <index> <name> <value> set a property of an item in a view of the player\n" +
@@ -395,7 +394,6 @@ public static class Program
                         break;
                     }
                 case "viewremove":
-                case "viewdel":
                     {
                         ServerData.ViewData view = FindView(role, parts[1]);
                         int index = int.Parse(parts[2], CultureInfo.InvariantCulture);

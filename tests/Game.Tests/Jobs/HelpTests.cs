@@ -101,5 +101,8 @@ public class HelpTests
         game.Click("InvitePanel/BG/Close");
         Assert.True(game.Until(() => GameObject.Find("InvitePanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the invitation closes");
         game.Server("custom 473 i:1 i:0");
+        // The benefits button slides its buttons back in.
+        game.Click(Btn + "BenefitsButton");
+        game.Frames(35);
     }
 }

@@ -57,5 +57,8 @@ public class LimitGiftBagTests
 
         game.Click("LimitGiftBagPanel/back/closeBtn");
         Assert.True(game.Until(() => GameObject.Find("LimitGiftBagPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the limited gift closes");
+        // The benefits button slides its buttons back in.
+        game.Click(Btn + "BenefitsButton");
+        game.Frames(35);
     }
 }

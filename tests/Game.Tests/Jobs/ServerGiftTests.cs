@@ -53,5 +53,8 @@ public class ServerGiftTests
         game.Click("ServerGiftPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => GameObject.Find("ServerGiftPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the server gift closes");
         game.Server("custom 205 i:0 i:8 i:0");
+        // The benefits button slides its buttons back in.
+        game.Click(Btn + "BenefitsButton");
+        game.Frames(35);
     }
 }
