@@ -1,8 +1,9 @@
 using UnityEngine;
 using Xunit;
 
-// Using items from the bag: the buttons of an item's tip (ItemTipPanel, from the character
-// screen's bag) open the multiple use (MulityUsePanel) and the gem upgrade (GemUpgradePanel).
+// Using items: the buttons of an item's tip (ItemTipPanel, from the character screen's bag) open
+// the multiple use (MulityUsePanel) and the gem upgrade (GemUpgradePanel); the server's quick use
+// offer (FastUseItemPanel) and the temporary bag (TempPackPanel) of the main screen.
 [Collection("Game")]
 public class ItemUseTests
 {
@@ -88,5 +89,42 @@ public class ItemUseTests
         game.Click(Gem + "UIFrame/CloseButton");
         Assert.False(GameSession.Shown("GemUpgradePanel"));
         ClosePack();
+    }
+
+    // Quick use: the server offers the item box's pill (custom 607: 2 quick use, its config, its
+    // id, one of it); FastUseItemPanel shows it and its use button sends custom 302 (6 use, the
+    // pill's id, one, the item box) and the offer goes.
+    [Fact]
+    public void TheServersQuickUseOfferUsesThePill()
+    {
+        game.Server("custom 607 i:2 s:Item10001 s:502-1 i:1");
+        Assert.True(game.Until(() => GameSession.Shown("FastUseItemPanel"), 60));
+        Assert.Equal("[80FF00]小还丹[-]", Label("FastUseItemPanel/FastEquipView/offset/name"));
+        Assert.Equal("使用", Label("FastUseItemPanel/FastEquipView/offset/equipBtn/name"));
+
+        game.Click("FastUseItemPanel/FastEquipView/offset/equipBtn");
+        Assert.NotNull(game.ServerSaid("custom 302 i:6 s:502-1 i:1 i:17", 60));
+        Assert.False(GameSession.Shown("FastUseItemPanel"));
+    }
+
+    // The temporary bag (view 13): an item coming into it shows the main screen's temporary bag
+    // icon, which opens TempPackPanel with the item and the bag's count; receiving sends custom
+    // 207 (5 receive all), and the bag emptied by the server closes the screen and the icon.
+    [Fact]
+    public void TheTemporaryBagShowsItsItemAndReceivesIt()
+    {
+        const string Icon = "PlayerMainViewPanel/Pack/TempPack";
+        game.Server("viewadd 13 1 130-1 Config=s:Item10001 Script=s:ConsumeItem UniqueID=s:130-1 Amount=i:2 ColorLevel=i:1");
+        Assert.True(game.Until(() => GameSession.Shown(Icon), 60));
+        game.Click(Icon);
+        Assert.True(GameSession.Shown("TempPackPanel"));
+        Assert.Equal("1", Label("TempPackPanel/UIFrame/Amount/CAmount"));
+        Assert.Equal("10", Label("TempPackPanel/UIFrame/Amount/AAmount"));
+        Assert.Equal("2", Label("TempPackPanel/ItemsDisplay/Grid/0/Icon/Number"));
+
+        game.Click("TempPackPanel/UIFrame/ReceieveButton");
+        Assert.NotNull(game.ServerSaid("custom 207 i:5", 60));
+        game.Server("viewdel 13 1");
+        Assert.True(game.Until(() => !GameSession.Shown("TempPackPanel") && !GameSession.Shown(Icon), 60));
     }
 }
