@@ -749,9 +749,9 @@ public class ShopUIPanel : IView
 		// so the tab 1 handler can merge them again later.
 		mPlusList.AddRange(mItem1List);
 		bMergedGiftItem = true;
-		// The grid is redrawn only when radio index 2 is the tab on screen. Otherwise the merged
-		// list waits until that tab is picked.
-		if (radioButtonGroup != null && radioButtonGroup.SelectedIndex == 2)
+		// The grid is redrawn only when the gift pack tab (radio index 1) is on screen. Otherwise
+		// the merged list waits until that tab is picked.
+		if (radioButtonGroup != null && radioButtonGroup.SelectedIndex == 1)
 		{
 			itemGrid.ClearCustomGrid();
 			itemGrid.AddCustomDataList(mPlusList);

@@ -3,7 +3,8 @@ using Xunit;
 
 // Using items: the buttons of an item's tip (ItemTipPanel, from the character screen's bag) open
 // the multiple use (MulityUsePanel) and the gem upgrade (GemUpgradePanel); the server's quick use
-// offer (FastUseItemPanel) and the temporary bag (TempPackPanel) of the main screen.
+// offer (FastUseItemPanel), the temporary bag (TempPackPanel) of the main screen, the shop's gift
+// packs (PackageGiftPanel) and the league war's rewards (CommItemPanel).
 [Collection("Game")]
 public class ItemUseTests
 {
@@ -126,5 +127,53 @@ public class ItemUseTests
         Assert.NotNull(game.ServerSaid("custom 207 i:5", 60));
         game.Server("viewdel 13 1");
         Assert.True(game.Until(() => !GameSession.Shown("TempPackPanel") && !GameSession.Shown(Icon), 60));
+    }
+
+    // Gift packs: the shop's first item tab lists the packs the server offers (custom 1902: 1
+    // the pack list) before its items; a touch on a pack's picture opens PackageGiftPanel with
+    // the items it holds.
+    [Fact]
+    public void AGiftPackOfTheShopShowsTheItemsItHolds()
+    {
+        game.CloseMenu();
+        game.Click("PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/view/Btn/FirstBuy");
+        Assert.True(game.Until(() => GameSession.Shown("ShopUIMain"), 300));
+        game.Click("ShopUIMain/FunBtn1");
+        Assert.True(game.Until(() => GameSession.Shown("ShopUIPanel"), 300));
+        game.Click("ShopUIPanel/buttongroup/Planel/Table/FunBtn2");
+        game.Server("custom 1902 i:1 i:1 s:Gift1 w:新手礼包 i:1 i:100 w:新手的礼包 i:3 w:Item10001:2,Jewel10001:1 s:0 s:0 i:0");
+        const string Row = "ShopUIPanel/ViewPanel/ItemView/Grid/0/";
+        Assert.True(game.Until(() => Label(Row + "Name") == "新手礼包", 60));
+        Assert.Equal("100", Label(Row + "Price"));
+
+        game.Click(Row + "GameSlot");
+        Assert.True(GameSession.Shown("PackageGiftPanel"));
+        Assert.Equal("礼包内容", Label("PackageGiftPanel/Bg/back4/Label"));
+        Assert.Equal("[80FF00]小还丹[-]", Label("PackageGiftPanel/ScrollView/Grid/0/Name"));
+        Assert.Equal("[26C9FF]红宝石[-]", Label("PackageGiftPanel/ScrollView/Grid/1/Name"));
+        game.Click("PackageGiftPanel/closeBtn");
+        Assert.False(GameSession.Shown("PackageGiftPanel"));
+
+        game.Click("ShopUIPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => !GameSession.Shown("ShopUIPanel") && GameSession.Shown("PlayerMainViewPanel"), 300));
+    }
+
+    // The statue's rewards: the server's message of the league war (custom 2015: 17 the rewards
+    // shown, "id:count" pairs) opens CommItemPanel with each item and its count; a touch on an
+    // item opens its tip.
+    [Fact]
+    public void TheLeagueWarsRewardsShowEachItemAndItsTip()
+    {
+        game.Server("custom 2015 i:17 w:Item10001:2,Jewel10001:1");
+        Assert.True(game.Until(() => GameSession.Shown("CommItemPanel"), 60));
+        Assert.Equal("雕像奖励", Label("CommItemPanel/TileName"));
+        Assert.Equal("2", Label("CommItemPanel/Grid/0/Count"));
+        Assert.Equal("1", Label("CommItemPanel/Grid/1/Count"));
+
+        game.Click("CommItemPanel/Grid/0/Icon");
+        Assert.Equal("[80FF00]小还丹[-]", Label("ItemTipPanel/UIFrame/Name"));
+        game.Click("ItemTipPanel/UIFrame/CloseButton");
+        game.Click("CommItemPanel/Sprite");
+        Assert.False(GameSession.Shown("CommItemPanel"));
     }
 }
