@@ -2,9 +2,10 @@ using UnityEngine;
 using Xunit;
 
 // Using items: the buttons of an item's tip (ItemTipPanel, from the character screen's bag) open
-// the multiple use (MulityUsePanel) and the gem upgrade (GemUpgradePanel); the server's quick use
-// offer (FastUseItemPanel), the temporary bag (TempPackPanel) of the main screen, the shop's gift
-// packs (PackageGiftPanel) and the league war's rewards (CommItemPanel).
+// the multiple use (MulityUsePanel), the merge (MergeItemPanel) and the gem upgrade
+// (GemUpgradePanel); the server's quick use offer (FastUseItemPanel), the temporary bag
+// (TempPackPanel) of the main screen, the shop's gift packs (PackageGiftPanel) and the league
+// war's rewards (CommItemPanel).
 [Collection("Game")]
 public class ItemUseTests
 {
@@ -175,5 +176,34 @@ public class ItemUseTests
         game.Click("ItemTipPanel/UIFrame/CloseButton");
         game.Click("CommItemPanel/Sprite");
         Assert.False(GameSession.Shown("CommItemPanel"));
+    }
+
+    // Ten sword pieces come into the item box; their tip's combine button opens MergeItemPanel
+    // with the pieces against the five one sword takes (PartItemClient) and its copper; one more
+    // sword is chosen and the merge sends custom 302 (8 merge, the pieces' id, 2, the item box).
+    [Fact]
+    public void TheCombineButtonMergesPiecesIntoASword()
+    {
+        game.Server("viewadd 17 2 502-3 Config=s:Part10001 Script=s:Material UniqueID=s:502-3 Amount=i:10 ColorLevel=i:1");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Part10001") == 10, 60));
+        OpenPack();
+        game.Click(Pack + "ContainerPanel/Grid/1");
+        game.Click("ItemTipPanel/Buttons/combine");
+        Assert.False(GameSession.Shown("ItemTipPanel"));
+        const string Merge = "MergeItemPanel/controll/";
+        Assert.True(GameSession.Shown("MergeItemPanel"));
+        Assert.Equal("10/5", Label(Merge + "labNum"));
+        Assert.Equal("1", Label(Merge + "labValue"));
+        Assert.Equal("花费200铜钱", Label(Merge + "labMoney"));
+        game.Click(Merge + "addBtn");
+        Assert.Equal("2", Label(Merge + "labValue"));
+        Assert.Equal("花费400铜钱", Label(Merge + "labMoney"));
+
+        game.Click(Merge + "sure");
+        Assert.NotNull(game.ServerSaid("custom 302 i:8 s:502-3 i:2 i:17", 60));
+        Assert.False(GameSession.Shown("MergeItemPanel"));
+        ClosePack();
+        game.Server("viewdel 17 2");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Part10001") == 0, 60));
     }
 }
