@@ -24,8 +24,9 @@ public class UtilsProp
     const int COLOR_GRADES = 5;
 
     /// <summary>
-    /// The configuration of an item: equipment, or any other item of the item table; null when
-    /// there is none. The quality is the one the caller shows it in.
+    /// The configuration of an item: equipment, a soul (its callers read it as SoulItemInfo), or
+    /// any other item of the item table; null when there is none. The quality is the one the
+    /// caller shows it in.
     /// </summary>
     public static ItemInfo GetItemInfo(string itemId, int quality = 0)
     {
@@ -34,6 +35,10 @@ public class UtilsProp
             return null;
         }
         ItemInfo info = ItemManager.GetEquipItemInfo(itemId);
+        if (info == null)
+        {
+            info = ItemManager.GetSoulItemInfo(itemId);
+        }
         if (info == null)
         {
             info = ItemManager.GetItemInfo(itemId);

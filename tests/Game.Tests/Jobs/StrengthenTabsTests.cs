@@ -129,4 +129,42 @@ public class StrengthenTabsTests
         Close();
         game.Server("recdel capital_rec 3");
     }
+
+    // Feeding souls: with a wolf soul mounted on the sword (EquStrengthenRec's soul column) and
+    // two in the bag, the soul tab's slot offers to devour; MainDevourPanel shows the mounted
+    // soul and the one it grows into (Soul, SoulBasePack) with its progress, the auto choice
+    // picks the bag's souls with their copper, and devouring sends custom 305 (3 devour, the
+    // sword's slot, the souls' id and count).
+    [Fact]
+    public void TheSoulTabFeedsTheBagsSoulsToTheMountedSoul()
+    {
+        game.Server("viewadd 18 3 500-3 Config=s:Soul10001 Script=s:Soul UniqueID=s:500-3 Amount=i:2 ColorLevel=i:2");
+        game.Server("recset EquStrengthenRec 0 2 s:Soul10001");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Soul10001") == 2
+            && Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(1) == "Soul10001", 60));
+        Open("Soul");
+        const string Soul = "StrengthenPanel/SoulMount/";
+        game.Click(Soul + "SoulSlotsPanel/soulSlot");
+        Assert.Equal("吞噬", Label(Soul + "SoulBtnPanel/FunBtn/Label"));
+        game.Click(Soul + "SoulBtnPanel/FunBtn");
+
+        const string Devour = "MainDevourPanel/DevourPanel/";
+        Assert.True(GameSession.Shown("MainDevourPanel"));
+        Assert.Equal("狼魂", Label(Devour + "Slots/mainSlotItem/Name"));
+        Assert.Equal("最大攻击+40", Label(Devour + "Slots/mainSlotItem/Prop"));
+        Assert.Equal("狼王魂", Label(Devour + "Slots/mainSlotItem2/Name"));
+        Assert.Equal("最大攻击+90", Label(Devour + "Slots/mainSlotItem2/Prop"));
+        Assert.Equal("0 / 2", Label(Devour + "ExpBar/LabelExp"));
+        game.Click(Devour + "filterBtn");
+        Assert.Equal("10000/500", Label(Devour + "cost"));
+        game.Click(Devour + "devourBtn");
+        Assert.NotNull(game.ServerSaid("custom 305 i:3 i:1 s:500-3 i:2", 60));
+
+        game.Click("MainDevourPanel/UIFrame/closeBtn");
+        Assert.False(GameSession.Shown("MainDevourPanel"));
+        Close();
+        game.Server("recset EquStrengthenRec 0 2 s:");
+        game.Server("viewdel 18 3");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Soul10001") == 0, 60));
+    }
 }
