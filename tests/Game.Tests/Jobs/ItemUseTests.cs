@@ -61,7 +61,7 @@ public class ItemUseTests
         Assert.False(GameSession.Shown("MulityUsePanel"));
 
         ClosePack();
-        game.Server("viewdel 17 2");
+        game.Server("viewremove 17 2");
         Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Item10002") == 0, 60));
     }
 
@@ -126,7 +126,7 @@ public class ItemUseTests
 
         game.Click("TempPackPanel/UIFrame/ReceieveButton");
         Assert.NotNull(game.ServerSaid("custom 207 i:5", 60));
-        game.Server("viewdel 13 1");
+        game.Server("viewremove 13 1");
         Assert.True(game.Until(() => !GameSession.Shown("TempPackPanel") && !GameSession.Shown(Icon), 60));
     }
 
@@ -203,7 +203,7 @@ public class ItemUseTests
         Assert.NotNull(game.ServerSaid("custom 302 i:8 s:502-3 i:2 i:17", 60));
         Assert.False(GameSession.Shown("MergeItemPanel"));
         ClosePack();
-        game.Server("viewdel 17 2");
+        game.Server("viewremove 17 2");
         Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Part10001") == 0, 60));
     }
 }
