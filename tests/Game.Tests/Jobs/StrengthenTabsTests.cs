@@ -167,4 +167,33 @@ public class StrengthenTabsTests
         game.Server("viewremove 18 3");
         Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Soul10001") == 0, 60));
     }
+
+    // Breaking inscriptions down: the tab's soul crystal button opens InscriptionSoulCrystalPanel
+    // with the role's crystals; breaking down with nothing chosen sends nothing; its automatic
+    // toggle opens InscriptionAutoDecomposePanel, where the main inscriptions are chosen and
+    // confirming sends custom 325 (7 automatic break down, 1 the main ones).
+    [Fact]
+    public void TheSoulCrystalsScreenSetsTheAutomaticBreakDown()
+    {
+        game.Server("recadd capital_rec s:CapitalInscriptionValue i:13 l:250");
+        Assert.True(game.Until(() => Instance.Get<MoneyData>().MSoulCrystal == 250, 60));
+        Open("Inscription");
+        game.Click("StrengthenPanel/InscriptionParent/SoulCrystalParent/OKBtn");
+        const string Crystal = "InscriptionSoulCrystalPanel/";
+        Assert.True(GameSession.Shown("InscriptionSoulCrystalPanel"));
+        Assert.Equal("250", Label(Crystal + "SoulCrystalData/lbl1"));
+        game.Click(Crystal + "BottomParent/DecomposeBtn");
+        Assert.Null(game.ServerSaid("custom 325 i:5", 30));
+
+        game.Click(Crystal + "BottomParent/AutoDecomposeToggle");
+        Assert.True(GameSession.Shown("InscriptionAutoDecomposePanel"));
+        game.Click("InscriptionAutoDecomposePanel/AutoDecomposeDesc/Toggle1");
+        game.Click("InscriptionAutoDecomposePanel/AutoDecomposeDesc/SureBtn");
+        Assert.NotNull(game.ServerSaid("custom 325 i:7 i:1", 60));
+        Assert.False(GameSession.Shown("InscriptionAutoDecomposePanel"));
+        game.Click(Crystal + "UIFrame/closeBtn");
+        Assert.False(GameSession.Shown("InscriptionSoulCrystalPanel"));
+        Close();
+        game.Server("recdel capital_rec 3");
+    }
 }
