@@ -196,4 +196,23 @@ public class StrengthenTabsTests
         Close();
         game.Server("recdel capital_rec 3");
     }
+
+    // Inscription suits: the tab's suit button opens InscriptionSuitPanel on the base level, each
+    // family's 2, 4 and 6 piece stats from its pack (inscription_suit, Inscription_pack).
+    [Fact]
+    public void TheSuitButtonShowsEachFamilysSuitStats()
+    {
+        Open("Inscription");
+        game.Click("StrengthenPanel/InscriptionParent/BottomParent/Btn");
+        const string Suit = "InscriptionSuitPanel/container/";
+        Assert.True(GameSession.Shown("InscriptionSuitPanel"));
+        Assert.Equal("2件+0  最大攻击+5%", Label(Suit + "hundun/desc1"));
+        Assert.Equal("6件+0  最大攻击+15%", Label(Suit + "hundun/desc3"));
+        Assert.Equal("4件+0  最大攻击+10%", Label(Suit + "taowu/desc2"));
+        Assert.True(GameSession.Shown(Suit + "RightBtn"));
+        Assert.False(GameSession.Shown(Suit + "LeftBtn"));
+        game.Click("InscriptionSuitPanel/Bg/closeBtn");
+        Assert.False(GameSession.Shown("InscriptionSuitPanel"));
+        Close();
+    }
 }
