@@ -2,7 +2,8 @@ using UnityEngine;
 using Xunit;
 
 // The runes of the wing screen: its rune tab's preview button opens TotalRunePanel, which lists
-// the runes of the role's job (FuwenMain) by quality, each quality under its title.
+// the runes of the role's job (FuwenMain) by quality, each quality under its title; a rune opens
+// its tip (RuneTipsPanel).
 [Collection("Game")]
 public class WingRuneTests
 {
@@ -32,6 +33,15 @@ public class WingRuneTests
         Assert.True(GameSession.Shown(Table + "3/ItemTable/000"));
         // The other job's rune of quality 4 is not listed.
         Assert.Null(GameObject.Find(Table + "4/ItemTable/001"));
+
+        // A rune of the preview opens its tip (RuneTipsPanel) to look at: its name and the job
+        // that wears it.
+        game.Click(Table + "3/ItemTable/000");
+        Assert.True(GameSession.Shown("RuneTipsPanel"));
+        Assert.Equal("[FF26FF]力量符文[-]", Label("RuneTipsPanel/BgFrame/RuneName"));
+        Assert.Equal(LabelTool.GreenString(TextManager.GetString("Job1")), Label("RuneTipsPanel/BgFrame/JobLabel"));
+        game.Click("RuneTipsPanel/BgFrame/CloseButton");
+        Assert.False(GameSession.Shown("RuneTipsPanel"));
 
         game.Click("TotalRunePanel/Close");
         Assert.False(GameSession.Shown("TotalRunePanel"));
