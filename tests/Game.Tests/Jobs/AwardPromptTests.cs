@@ -45,7 +45,7 @@ public class AwardPromptTests
 
         game.Click("CreateRolePanel/CreatRole/LeftPart/Gift");
         Assert.True(game.Until(() => GameSession.Shown("AwardPrompt"), 300), "the gifts show");
-        Assert.Equal("新角色礼包", Text("AwardPrompt/back4/Label"));
+        Assert.Equal("礼包内容", Text("AwardPrompt/back4/Label"));
         Assert.Equal("小还丹", Text("AwardPrompt/Item0/Name"));
         Assert.Equal("5", Text("AwardPrompt/Item0/Icon/Num"));
         Assert.Equal("红宝石", Text("AwardPrompt/Item1/Name"));
