@@ -1,5 +1,5 @@
 // Stand-in for Unity's physics: colliders hold their shapes, but there is no physics world, so
-// rays and points hit nothing.
+// rays hit nothing; a point finds the 2D polygon colliders of the scene that it lies in.
 namespace UnityEngine
 {
     public static class Physics
@@ -20,7 +20,13 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Collider2D OverlapPoint(Vector2 point) { return null; }
+        /// <summary>The first enabled polygon collider of the scene whose shape holds the world point, or null.</summary>
+        public static Collider2D OverlapPoint(Vector2 point)
+        {
+            foreach (PolygonCollider2D c in Object.FindObjectsOfType<PolygonCollider2D>())
+                if (c.enabled && c.OverlapPoint(point)) return c;
+            return null;
+        }
 
     }
 
@@ -35,6 +41,22 @@ namespace UnityEngine
         public Vector2[] GetPath(int index) { return paths[index]; }
 
         public void SetPath(int index, Vector2[] points) { paths[index] = points; }
+
+        /// <summary>The first path.</summary>
+        public Vector2[] points { get { return paths[0]; } set { paths[0] = value; } }
+
+        /// <summary>Whether the world point lies inside the paths (even-odd rule), in the collider's plane.</summary>
+        public bool OverlapPoint(Vector2 point)
+        {
+            Vector3 p = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z));
+            bool inside = false;
+            foreach (Vector2[] path in paths)
+                for (int i = 0, j = path.Length - 1; i < path.Length; j = i++)
+                    if ((path[i].y > p.y) != (path[j].y > p.y)
+                        && p.x < (path[j].x - path[i].x) * (p.y - path[i].y) / (path[j].y - path[i].y) + path[i].x)
+                        inside = !inside;
+            return inside;
+        }
     }
 
     public sealed class MeshCollider : Collider
