@@ -7,5 +7,7 @@ public class HangUpPropmtPanel : IView
     public HangUpPropmtPanel() : base("HangUpPropmtPanel")
     {
         isSound = false;
+        // An overlay over the main screen: it hides no window (the auto seeking notice shows beside it).
+        isDefault = true;
     }
 }

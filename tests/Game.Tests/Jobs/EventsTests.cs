@@ -13,7 +13,14 @@ using Xunit;
 // The character screen's rank page opens the rank's salary (FengLuAwardPanel: the rewards of
 // public_office_rewards for the role's rank, 1 here), whose claim is sent (custom 224 4) and which the
 // server's claimed mark (PublicOfficeEveryDayAward 1) closes; the rankings' nation guard board
-// shows its award button, which opens the guard award (GuardRankAwardPanel).
+// shows its award button, which opens the guard award (GuardRankAwardPanel). The server's treasure
+// map (custom 461 sub 0: a piece of TreasurySeeking_ItemId and who laid it) opens the map
+// (TreasurySeekingPanel): the team's members, the map's rewards of TreasurySeekingCfg, the laid
+// pieces (a member's piece: sub 1); the role's own piece can be taken back (custom 262 3 slot;
+// the server's sub 3 empties the slot), the map is put together (custom 262 2), the team is talked
+// to (custom 201 5 0 text); a member who is not the captain gets the auto seeking notice
+// (AutoSeekingPrompt) a second after the server's hunt position (sub 13), and the role hunts on its
+// own (HangUpPropmtPanel); the hunt's end (sub 8) closes them and stops the hunt.
 [Collection("Game")]
 public class EventsTests
 {
@@ -141,5 +148,46 @@ public class EventsTests
         game.Click("RankPanel/back/closeBtn");
         Assert.True(game.Until(() => !GameSession.Shown("RankPanel"), 300));
         game.CloseMenu();
+    }
+
+    [Fact]
+    public void TheTreasureMapShowsTheTeamsPiecesAndTheAutoSeekingNotice()
+    {
+        const string Ui = "TreasurySeekingPanel/UI/";
+        const string Aria = "s:20001 w:Aria i:28 i:1 i:2 i:2 i:900 i:0 i:1 i:1001 f:12 f:10 i:800 w: i:900 i:0 i:0 i:0 i:1";
+        const string Hero = "s:10001 w:Hero i:30 i:1 i:1 i:1 i:1200 i:0 i:0 i:1001 f:10 f:10 i:1000 w: i:1000 i:0 i:0 i:0 i:1";
+        game.CloseMenu();
+        game.Server("recadd team_rec " + Aria);
+        game.Server("recadd team_rec " + Hero);
+        game.Frames(10);
+        game.Server("custom 461 i:0 s:Treasure10001 s:Aria");
+        Assert.True(game.Until(() => GameSession.Shown("TreasurySeekingPanel"), 300), "the treasure map opens");
+        Assert.Equal("Aria", Text(Ui + "spriteTeam/member1/Label"));
+        Assert.Equal("Hero", Text(Ui + "spriteTeam/member2/Label"));
+        Assert.True(GameSession.Shown(Ui + "spriteOperatorGroup/btnAdd1/texture"), "the captain's piece lies");
+        Assert.True(GameSession.Shown(Ui + "RewardScrollView/UIGrid/1"), "the map's rewards show");
+        Assert.True(GameSession.Shown(Ui + "RewardScrollViewCaptain/UIGrid/0"));
+
+        game.Server("custom 461 i:1 s:Treasure10002 w:Hero");
+        Assert.True(game.Until(() => GameSession.Shown(Ui + "spriteOperatorGroup/btnAdd2/texture"), 100), "the role's piece lies");
+        game.Click(Ui + "spriteOperatorGroup/btnAdd2");
+        game.Click(Ui + "spriteOperatorGroup/btnRemove2");
+        Assert.NotNull(game.ServerSaid("custom 262 i:3 i:2", 100));
+        game.Server("custom 461 i:3 i:2 i:0");
+        Assert.True(game.Until(() => !GameSession.Shown(Ui + "spriteOperatorGroup/btnAdd2/texture"), 100), "the piece is taken back");
+        game.Click(Ui + "spriteOperatorGroup/btnCombine");
+        Assert.NotNull(game.ServerSaid("custom 262 i:2", 100));
+        GameObject.Find(Ui + "controlInput/inputMsg").GetComponent<UIInput>().value = "hi";
+        game.Click(Ui + "controlInput/btnSendMsg");
+        Assert.NotNull(game.ServerSaid("custom 201 i:5 i:0 w:hi", 100));
+
+        game.Server("custom 461 i:13 f:12 f:14");
+        Assert.True(game.Until(() => GameSession.Shown("AutoSeekingPrompt"), 100), "the auto seeking notice shows");
+        Assert.True(GameSession.Shown("HangUpPropmtPanel"), "the role hunts on its own");
+        game.Server("custom 461 i:8");
+        Assert.True(game.Until(() => GameObject.Find("TreasurySeekingPanel") == null && GameObject.Find("AutoSeekingPrompt") == null
+            && GameObject.Find("HangUpPropmtPanel") == null, 100), "the hunt's end closes them and the hunt on its own");
+        game.Server("recclear team_rec");
+        Assert.True(game.Until(() => GameSession.Shown("PlayerMainViewPanel"), 100));
     }
 }
