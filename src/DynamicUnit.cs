@@ -39,7 +39,17 @@ public class DynamicUnit : GameObjectUnit
     public Vector3 tryMoveTarget;       // TryMove 的结果
     public float speed = 5f;
     public bool moving;
-    public bool isCollider = true;      // 阻挡其他对象
+    bool mIsCollider = true;
+    // 阻挡其他对象 (from the moment it is set)
+    public bool isCollider
+    {
+        get { return mIsCollider; }
+        set
+        {
+            mIsCollider = value;
+            UpdateCollider();
+        }
+    }
     public bool dontComputeCollision;   // 不受其他对象阻挡
     public float collisionSize = 0.2f;
     public int[,] grids;                // 自定义阻挡 (SetCustomCollision)

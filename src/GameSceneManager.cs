@@ -5,7 +5,8 @@ using ZenvaLor.Interface;
 /// <summary>
 /// The scene the player is in. The server's on_entry_scene names the scene object; its
 /// properties (ID, Resource, Nation, SceneMode, SceneFuncType) and its row of the scene config
-/// (by Resource: scene type, music, walk grid) set the fields here. on_exit_scene clears them.
+/// (by Resource: scene type, music, walk grid) set the fields here; the scene's walk grid is read
+/// from its data file (StreamingAssets/Scene/Resource.bytes). on_exit_scene clears them.
 /// mSceneChanged is called on both.
 /// </summary>
 public class GameSceneManager
@@ -114,6 +115,12 @@ public class GameSceneManager
             new GameScene(true);
         }
         scene = GameScene.mainScene;
+        // The walk grid of the scene's data file, as the scene loader reads it (a scene without
+        // one is open ground).
+        LibLoader.AppDataLoader loader = new LibLoader.AppDataLoader();
+        loader.asset = new Asset();
+        loader.asset.assetPath = UtilTools.StringBuilder(Application.streamingAssetsPath, "/Scene/", string.IsNullOrEmpty(strResource) ? strId : strResource, ".bytes");
+        scene.mapPath = loader.scene.mapPath;
         // The bags (views 17-20) and the worn equipment (view 1) listen for the views the server
         // sends after the scene; both only register, so a second entry changes nothing.
         PackageDataManager.Instance.Init();

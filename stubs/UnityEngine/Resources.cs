@@ -1,7 +1,9 @@
 // Stand-in for Unity's Resources: assets under Assets/Resources by path without extension. A
 // text or bytes file loads as a TextAsset; a prefab (P.prefab.json, see Prefab.cs) as its
 // GameObject, or the component of the type asked for on its root; a data asset (P.asset.json) as
-// its ScriptableObject; other assets (textures) are not available and load as null.
+// its ScriptableObject; art's blank placeholders: a texture's (P.tex.json, { "width": 512,
+// "height": 512 }) as a blank Texture2D of that size, a material's (P.mat.json, the same) as a
+// Material with such a texture; other assets are not available and load as null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,6 +38,16 @@ namespace UnityEngine
                 GameObject prefab = file != null && file.EndsWith(".prefab.json", StringComparison.OrdinalIgnoreCase) ? Prefab.Load(file) : null;
                 if (prefab != null) return type.IsInstanceOfType(prefab) ? prefab : prefab.GetComponent(type);
             }
+            if (type.IsAssignableFrom(typeof(Material)))
+            {
+                Texture2D tex = Placeholder(root, path, ".mat");
+                if (tex != null) return new Material((Shader)null) { name = tex.name, mainTexture = tex };
+            }
+            if (type.IsAssignableFrom(typeof(Texture2D)))
+            {
+                Texture2D tex = Placeholder(root, path, ".tex");
+                if (tex != null) return tex;
+            }
             if (type.IsAssignableFrom(typeof(ScriptableObject)) || typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 string file = FindFile(root, path + ".asset");
@@ -43,6 +55,20 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(asset)) return asset;
             }
             return null;
+        }
+
+        // The blank texture of the placeholder file P.kind.json, or null.
+        static Texture2D Placeholder(string root, string path, string kind)
+        {
+            string file = FindFile(root, path + kind);
+            if (file == null || !file.EndsWith(kind + ".json", StringComparison.OrdinalIgnoreCase)) return null;
+            using (System.Text.Json.JsonDocument doc = System.Text.Json.JsonDocument.Parse(File.ReadAllText(file)))
+            {
+                System.Text.Json.JsonElement e;
+                int w = doc.RootElement.TryGetProperty("width", out e) ? e.GetInt32() : 512;
+                int h = doc.RootElement.TryGetProperty("height", out e) ? e.GetInt32() : 512;
+                return new Texture2D(w, h) { name = Path.GetFileName(path) };
+            }
         }
 
         public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }

@@ -1,6 +1,7 @@
 // Stand-in for the Virtual Controls kit's analog joystick. A press on the left half of the screen
 // puts the stick down where it lands; dragging from there sets AxisX and AxisY (-1 to 1, a full
-// deflection at rangeMax pixels); letting go returns them to 0. Joysticks are found by name.
+// deflection at rangeMax pixels); letting go returns them to 0. A touch on the joystick's own
+// object (UICamera's OnPress and OnDrag) works the same way. Joysticks are found by name.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -21,6 +22,8 @@ public class VCAnalogJoystickBase : MonoBehaviour
 
     private bool pressed;
     private Vector3 pressPosition;
+    private bool touched;
+    private Vector2 touchDrag;
 
     public float AxisX { get; private set; }
     public float AxisY { get; private set; }
@@ -85,11 +88,34 @@ public class VCAnalogJoystickBase : MonoBehaviour
             AxisX = drag.x;
             AxisY = drag.y;
         }
-        else
+        else if (!touched)
         {
             pressed = false;
             AxisX = 0f;
             AxisY = 0f;
         }
+    }
+
+    private void OnPress(bool isPressed)
+    {
+        touched = isPressed;
+        touchDrag = Vector2.zero;
+        if (!isPressed)
+        {
+            AxisX = 0f;
+            AxisY = 0f;
+        }
+    }
+
+    private void OnDrag(Vector2 delta)
+    {
+        touchDrag += delta;
+        Vector2 drag = touchDrag / Mathf.Max(rangeMax, 1f);
+        if (drag.magnitude > 1f)
+        {
+            drag.Normalize();
+        }
+        AxisX = drag.x;
+        AxisY = drag.y;
     }
 }
