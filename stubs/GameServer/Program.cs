@@ -20,6 +20,7 @@ public static class Program
     static ServerData sData;
     static readonly List<Session> sSessions = new List<Session>();
     static uint sNextSerial = 1000;
+    static List<ServerData.Prop> sFirstSceneProps;
 
     const string Help =
         "commands (to every player in the game):\n" +
@@ -62,6 +63,9 @@ public static class Program
         try
         {
             sData = ServerData.Load(dataPath);
+            sFirstSceneProps = new List<ServerData.Prop>();
+            foreach (ServerData.Prop p in sData.Scene.Props)
+                sFirstSceneProps.Add(new ServerData.Prop { Name = p.Name, Value = p.Value });
         }
         catch (Exception e)
         {
@@ -207,13 +211,16 @@ public static class Program
     }
 
     /// <summary>
-    /// The scene of a scene command: its ID and Resource, the properties given, and no objects in
-    /// view.
+    /// The scene of a scene command: the data file's scene properties with its ID and Resource and
+    /// the properties given (none of the scene before), and no objects in view.
     /// </summary>
     static void SwitchScene(string[] parts)
     {
         lock (sLock)
         {
+            sData.Scene.Props = new List<ServerData.Prop>();
+            foreach (ServerData.Prop p in sFirstSceneProps)
+                sData.Scene.Props.Add(new ServerData.Prop { Name = p.Name, Value = p.Value });
             SetProp(sData.Scene.Props, "ID", Var.FromString(parts[1]));
             SetProp(sData.Scene.Props, "Resource", Var.FromString(parts[1]));
             for (int i = 4; i < parts.Length; i++)

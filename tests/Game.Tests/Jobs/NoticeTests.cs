@@ -43,16 +43,16 @@ public class NoticeTests
         Assert.True(game.Until(() => GameSession.Shown(Orders + "OrderButton"), 60), "the order panel opens in the scene");
         game.Click(Orders + "OrderButton");
         Assert.True(GameSession.Shown(Orders + "gridNode/scrollView/grid/1"), "the orders show");
-        Assert.Equal("Hold the line!", GameObject.Find(Orders + "gridNode/scrollView/grid/1/Label").GetComponent<UILabel>().text);
+        Assert.Equal("回防大本营！", GameObject.Find(Orders + "gridNode/scrollView/grid/1/Label").GetComponent<UILabel>().text);
         game.Click(Orders + "gridNode/scrollView/grid/1");
         Assert.NotNull(game.ServerSaid("custom 114 i:1 i:1", 10));
         Assert.True(game.Until(() => !GameSession.Shown(Orders + "gridNode"), 10), "the orders close");
 
         game.Server("custom 215 i:1 w:Raven i:3 i:1");
-        Assert.True(game.Until(() => Notice("[Raven]:Hold the line!") != null, 40), "the broadcast runs on the screen");
-        float x = Notice("[Raven]:Hold the line!").localPosition.x;
+        Assert.True(game.Until(() => Notice("[Raven]:回防大本营！") != null, 40), "the broadcast runs on the screen");
+        float x = Notice("[Raven]:回防大本营！").localPosition.x;
         game.Frames(10);
-        Assert.True(Notice("[Raven]:Hold the line!").localPosition.x < x, "it runs to the left");
+        Assert.True(Notice("[Raven]:回防大本营！").localPosition.x < x, "it runs to the left");
 
         game.Server("scene 1001 10 10 SceneFuncType=s:");
         Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && NationData.GetSceneMode() == SceneMode.Normal && ObjectManager.mRole != null, 100), "back in the first scene");
