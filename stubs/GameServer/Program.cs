@@ -38,8 +38,9 @@ public static class Program
         "  move <object> <x> <z>                move an object in view (or the player) there\n" +
         "  viewadd <view> <index> <object> <name>=<value>... put an item in a view of the player\n" +
         "  viewremove <view> <index>            take the item out of a view of the player\n" +
-        "  scene <id> <x> <z> <name>=<value>... switch the player to scene id (its ID and Resource),\n" +
-        "                                       at x z, with those scene properties; no objects in view\n" +
+        "  scene <id> <x> <z> <name>=<value>... switch the player to scene id at x z: the data file's\n" +
+        "                                       scene with that ID and Resource and those properties;\n" +
+        "                                       no objects in view\n" +
         "  viewprop <view> <index> <name> <value> set a property of an item in a view of the player\n" +
         "  quit\n" +
         "values: i:30 l:1000 f:1.5 d:1.5 s:text w:text o:1-2 b:1";
