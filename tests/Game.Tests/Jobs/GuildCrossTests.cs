@@ -3,7 +3,8 @@ using Xunit;
 
 // The guild cross war. The league's state from the server (custom 2015 sub-message 2) shows the
 // main screen's war button to a role in a guild, which opens the war screen (GuildCrossPanel) on
-// its match tab: it asks for the league (custom 1127 i:1 and i:15) and shows the round; the
+// its match tab: it asks for the league (custom 1127 i:1 and i:15) and shows the round (the
+// activity screen's war row, type 28, opens it too, and its close goes back there); the
 // honours button opens the guild halos (GuildHaloPanel, rows of GloryAuraConfig). In the war's
 // scene (SceneFuncType GuildWarScene) the fight view (CrossGuildFightPanel) stands; the boss's
 // birth (custom 2004 sub-message 3) shows its notice (CrossBossPromptPanel), and the war's
@@ -61,6 +62,36 @@ public class GuildCrossTests
             game.Server("custom 2015 i:2 i:0 i:0 i:0 i:0");
             game.Server("prop GuildName w:");
             game.Until(() => ObjectManager.mRole.GuildName == "" && !GameSession.Shown(Button), 100);
+        }
+    }
+
+    [Fact]
+    public void TheActivityScreensWarRowOpensTheWar()
+    {
+        const string Row = "ActivePanel/activityContail/scrollView/grid/0/";
+        game.CloseMenu();
+        game.Server("prop GuildName w:Dragons");
+        try
+        {
+            Assert.True(game.Until(() => ObjectManager.mRole.GuildName == "Dragons", 100), "the role joins the guild");
+            game.Click("PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/view/Btn/DailyButton");
+            Assert.True(game.Until(() => GameSession.Shown("ActivePanel"), 300), "the activity screen opens");
+            game.Server("custom 427 i:3 i:28 i:0 i:1 i:1 i:1");
+            Assert.True(game.Until(() => GameSession.Shown(Row + "enter28"), 100), "the war's row shows");
+            Assert.Contains("公会争霸", Text(Row + "title"));
+            game.Click(Row + "enter28");
+            Assert.True(game.Until(() => GameSession.Shown("GuildCrossPanel"), 300), "the war screen opens");
+            Assert.NotNull(game.ServerSaid("custom 1127 i:1", 100));
+
+            game.Click("GuildCrossPanel/UIFrame/CloseButton");
+            Assert.True(game.Until(() => GameObject.Find("GuildCrossPanel") == null && GameSession.Shown("ActivePanel"), 300), "back on the activity screen");
+            game.Click("ActivePanel/close");
+            Assert.True(game.Until(() => !GameSession.Shown("ActivePanel") && GameSession.Shown("PlayerMainViewPanel"), 300), "the activity screen closes");
+        }
+        finally
+        {
+            game.Server("prop GuildName w:");
+            game.Until(() => ObjectManager.mRole.GuildName == "", 100);
         }
     }
 
