@@ -5,7 +5,11 @@ using Xunit;
 // main screen's war button to a role in a guild, which opens the war screen (GuildCrossPanel) on
 // its match tab: it asks for the league (custom 1127 i:1 and i:15) and shows the round (the
 // activity screen's war row, type 28, opens it too, and its close goes back there); the
-// honours button opens the guild halos (GuildHaloPanel, rows of GloryAuraConfig). In the war's
+// honours button opens the guild halos (GuildHaloPanel, rows of GloryAuraConfig). Its grouping tab
+// (GuildAllocate) asks for the members (custom 1127 i:4) and lists the server's reserve (custom 2015
+// sub-message 4); while the line-up is open (state 6) its call button opens the call list
+// (GuildFriendListPanel: custom 1127 i:10, the members of sub-message 10 by fight value), whose
+// confirm sends the chosen (custom 1127 i:11) and closes. In the war's
 // scene (SceneFuncType GuildWarScene) the fight view (CrossGuildFightPanel) stands; the boss's
 // birth (custom 2004 sub-message 3) shows its notice (CrossBossPromptPanel), and the war's
 // statistics (sub-message 9) show the result (CrossGuildOverPanel: both sides, the win), whose
@@ -53,6 +57,53 @@ public class GuildCrossTests
             Assert.Equal("军团光环", Text("GuildHaloPanel/RightPart/DragPanel/UIGird/0/Title"));
             game.Click("GuildHaloPanel/UIFrame/CloseButton");
             Assert.True(game.Until(() => !GameSession.Shown("GuildHaloPanel"), 100), "the halos close");
+
+            game.Click("GuildCrossPanel/UIFrame/CloseButton");
+            Assert.True(game.Until(() => GameObject.Find("GuildCrossPanel") == null, 100), "the war screen closes");
+        }
+        finally
+        {
+            game.Server("custom 2015 i:2 i:0 i:0 i:0 i:0");
+            game.Server("prop GuildName w:");
+            game.Until(() => ObjectManager.mRole.GuildName == "" && !GameSession.Shown(Button), 100);
+        }
+    }
+
+    [Fact]
+    public void TheGroupingTabListsTheMembersAndCallsFriends()
+    {
+        const string Group = "GuildCrossPanel/Containers/GroupPart/";
+        const string Friends = "GuildFriendListPanel/RightPart/DragPanel/UIGird/";
+        game.Server("prop GuildName w:Dragons");
+        try
+        {
+            Assert.True(game.Until(() => ObjectManager.mRole.GuildName == "Dragons", 100), "the role joins the guild");
+            game.Server("custom 2015 i:2 i:3 i:6 i:600 i:0");
+            Assert.True(game.Until(() => GameSession.Shown(Button), 100), "the war button shows");
+            game.Click(Button);
+            Assert.True(game.Until(() => GameSession.Shown("GuildCrossPanel"), 100), "the war screen opens");
+            game.Click("GuildCrossPanel/Tabs/GroupTab");
+            Assert.True(game.Until(() => GameSession.Shown(Group + "Members"), 100), "the grouping tab shows");
+            Assert.NotNull(game.ServerSaid("custom 1127 i:4", 100));
+            // The lock holder, the reserve (name, job, sex, level, fight value) and the fighters.
+            game.Server("custom 2015 i:4 w: i:1 s:Ann i:1 i:1 i:40 i:5000 i:0");
+            Assert.True(game.Until(() => Text(Group + "Groups/UIScrollview/Grid/0/Name") == "Ann", 100), "the reserve shows");
+            Assert.Equal("预备成员：1人", Text(Group + "Groups/PreMemberList"));
+            Assert.Equal("参战成员：0/20", Text(Group + "Members/JoinMemberList"));
+
+            game.Click(Group + "CallBtn");
+            Assert.True(game.Until(() => GameSession.Shown("GuildFriendListPanel"), 100), "the call list opens");
+            Assert.NotNull(game.ServerSaid("custom 1127 i:10", 100));
+            // Members: name, job, sex, level, guild position, fight value; the strongest first.
+            game.Server("custom 2015 i:10 i:2 w:Bob i:1 i:1 i:40 i:3 i:3000 w:Cat i:2 i:2 i:45 i:1 i:8000");
+            Assert.True(game.Until(() => Text(Friends + "0/Name") == "Cat", 100), "the members show");
+            Assert.Equal("战力：8000", Text(Friends + "0/Battle"));
+            Assert.Equal("Bob", Text(Friends + "1/Name"));
+            game.Click(Friends + "0");
+            Assert.True(GameSession.Shown(Friends + "0/Lock"));
+            game.Click("GuildFriendListPanel/UIFrame/BtnPartner");
+            Assert.NotNull(game.ServerSaid("custom 1127 i:11 i:1 w:Cat", 100));
+            Assert.True(game.Until(() => !GameSession.Shown("GuildFriendListPanel"), 100), "the call list closes");
 
             game.Click("GuildCrossPanel/UIFrame/CloseButton");
             Assert.True(game.Until(() => GameObject.Find("GuildCrossPanel") == null, 100), "the war screen closes");
