@@ -10,7 +10,10 @@ using Xunit;
 // sub-message 4); while the line-up is open (state 6) its call button opens the call list
 // (GuildFriendListPanel: custom 1127 i:10, the members of sub-message 10 by fight value), whose
 // confirm sends the chosen (custom 1127 i:11) and closes. In the war's
-// scene (SceneFuncType GuildWarScene) the fight view (CrossGuildFightPanel) stands; the boss's
+// scene (SceneFuncType GuildWarScene) the fight view (CrossGuildFightPanel) stands with its minimap
+// (CrossMapContainers, the scene's CrossMapConfig row): it asks for the fight (custom 1104 i:2) and
+// shows the role's kills (custom 2004 sub-message 6), both sides' turrets (28) and the players (4);
+// a touch on the map opens the big map (CrossGuildMapPanel) with the same marks. The boss's
 // birth (custom 2004 sub-message 3) shows its notice (CrossBossPromptPanel), and the war's
 // statistics (sub-message 9) show the result (CrossGuildOverPanel: both sides, the win), whose
 // close tells the server the war is over (custom 1104 i:5) and which the server closes (sub-message
@@ -147,13 +150,34 @@ public class GuildCrossTests
     }
 
     [Fact]
-    public void TheWarsSceneShowsTheBossNoticeAndTheResult()
+    public void TheWarsSceneShowsTheMinimapTheBossNoticeAndTheResult()
     {
         const string Over = "CrossGuildOverPanel/";
+        const string Map = "CrossGuildFightPanel/MapFrame/offest/";
         game.Server("scene 2005 10 10 SceneFuncType=s:GuildWarScene");
         try
         {
             Assert.True(game.Until(() => GameSession.Shown("CrossGuildFightPanel"), 200), "the fight view stands in the war's scene");
+            Assert.True(GameSession.Shown(Map + "map"), "its minimap shows");
+            Assert.NotNull(game.ServerSaid("custom 1104 i:2", 100));
+            // The role's kills and deaths; both sides' turrets (camp, blue now and full, red now and full).
+            game.Server("custom 2004 i:6 i:3 i:1");
+            game.Server("custom 2004 i:28 i:0 l:3000 l:12000 i:0 l:6000 l:12000");
+            Assert.True(game.Until(() => Text(Map + "person_kill") == "3", 100), "the kills show");
+            Assert.Equal("1", Text(Map + "person_killed"));
+            Assert.Equal("3000", Text(Map + "TurretTotalHP/Blue/hp"));
+            Assert.Equal(0.25f, GameObject.Find(Map + "TurretTotalHP/Blue").GetComponent<UISlider>().value, 3);
+            Assert.Equal("6000", Text(Map + "TurretTotalHP/Red/hp"));
+            // A player at 10, 10 (dead 0, camp 1; x and z in tenths).
+            game.Server("custom 2004 i:4 s:Ann i:1 i:6553700");
+            Assert.True(game.Until(() => GameSession.Shown(Map + "data/clone(Clone)"), 100), "the player's mark shows");
+
+            game.Click(Map + "map");
+            Assert.True(game.Until(() => GameSession.Shown("CrossGuildMapPanel"), 100), "the big map opens");
+            Assert.True(GameSession.Shown("CrossGuildMapPanel/offest/data/clone(Clone)"), "the player's mark shows on the big map");
+            game.Click("CrossGuildMapPanel/closed");
+            Assert.True(game.Until(() => !GameSession.Shown("CrossGuildMapPanel"), 100), "the big map closes");
+
             game.Server("custom 2004 i:3");
             Assert.True(game.Until(() => GameSession.Shown("CrossBossPromptPanel"), 100), "the boss's notice shows");
             game.Click("CrossBossPromptPanel/close");
