@@ -17,7 +17,10 @@ using Xunit;
 // birth (custom 2004 sub-message 3) shows its notice (CrossBossPromptPanel), and the war's
 // statistics (sub-message 9) show the result (CrossGuildOverPanel: both sides, the win), whose
 // close tells the server the war is over (custom 1104 i:5) and which the server closes (sub-message
-// 19).
+// 19). The guild screen's activity tab (ActivityContainer) lists today's activities of Guild.xml and
+// asks for the boss dungeon (custom 278 i:0); the server's running dungeon (custom 477 sub-message 0)
+// shows its progress and reward button, which opens the rewards of each difficulty
+// (GuidBattleAwardPanel, guild_pve_boss_award).
 [Collection("Game")]
 public class GuildCrossTests
 {
@@ -116,6 +119,52 @@ public class GuildCrossTests
             game.Server("custom 2015 i:2 i:0 i:0 i:0 i:0");
             game.Server("prop GuildName w:");
             game.Until(() => ObjectManager.mRole.GuildName == "" && !GameSession.Shown(Button), 100);
+        }
+    }
+
+    [Fact]
+    public void TheGuildsBossDungeonRowShowsItsRewards()
+    {
+        const string Row = "GuildInfoPanel/ActivityContainer/ScrollView/Grid/0/";
+        const string Award = "GuidBattleAwardPanel/award/Grid/0/";
+        game.Server("prop GuildName w:Dragons");
+        try
+        {
+            Assert.True(game.Until(() => ObjectManager.mRole.GuildName == "Dragons", 100), "the role joins the guild");
+            game.MenuButton("Guid");
+            Assert.True(game.Until(() => GameSession.Shown("GuildInfoPanel"), 300), "the guild screen opens");
+            game.Server("custom 403 i:6 w:Dragons w:Hero i:3 i:12 i:30 i:300 i:1200 w:Welcome i:50 i:100 i:0 i:0 i:1 w:Fight");
+            Assert.True(game.Until(() => Text("GuildInfoPanel/infoContainer/labname") == "Dragons", 300), "the guild's name shows");
+
+            game.Click("GuildInfoPanel/tab/tab4");
+            Assert.True(game.Until(() => Text(Row + "Title") == "军团副本", 100), "the activity tab lists today's dungeon");
+            Assert.NotNull(game.ServerSaid("custom 278 i:0", 100));
+            Assert.False(GameSession.Shown(Row + "btnAward"));
+            // The dungeon: entries left, running, difficulty, bosses beaten of all.
+            game.Server("custom 477 i:0 i:2 i:1 i:1 i:4 i:10");
+            Assert.True(game.Until(() => GameSession.Shown(Row + "btnAward"), 100), "the running dungeon shows its reward button");
+            Assert.Equal("进度：4/10", Text(Row + "Progress"));
+            Assert.Equal("推荐战力：20000", Text(Row + "Notice"));
+
+            game.Click(Row + "btnAward");
+            Assert.True(game.Until(() => GameSession.Shown("GuidBattleAwardPanel"), 100), "the rewards open");
+            Assert.Equal("难度一", Text("GuidBattleAwardPanel/diff/Grid/0/Label"));
+            Assert.True(GameSession.Shown("GuidBattleAwardPanel/diff/Grid/0/Select"));
+            Assert.Equal("魔将", Text(Award + "BossName"));
+            Assert.Equal("2", Text(Award + "Grid/0/Count"));
+            game.Click("GuidBattleAwardPanel/UIFrame/CloseButton");
+            Assert.True(game.Until(() => GameObject.Find("GuidBattleAwardPanel") == null, 100), "the rewards close");
+
+            game.Server("custom 477 i:0 i:0 i:0 i:0 i:0 i:0");
+            Assert.True(game.Until(() => !GameSession.Shown(Row + "btnAward"), 100), "the dungeon stops");
+            game.Click("GuildInfoPanel/back/closeBtn");
+            Assert.True(game.Until(() => !GameSession.Shown("GuildInfoPanel"), 100), "the guild screen closes");
+        }
+        finally
+        {
+            game.Server("prop GuildName w:");
+            game.Until(() => ObjectManager.mRole.GuildName == "", 100);
+            game.CloseMenu();
         }
     }
 
