@@ -1,0 +1,209 @@
+using UnityEngine;
+using Xunit;
+
+// Using items: the buttons of an item's tip (ItemTipPanel, from the character screen's bag) open
+// the multiple use (MulityUsePanel), the merge (MergeItemPanel) and the gem upgrade
+// (GemUpgradePanel); the server's quick use offer (FastUseItemPanel), the temporary bag
+// (TempPackPanel) of the main screen, the shop's gift packs (PackageGiftPanel) and the league
+// war's rewards (CommItemPanel).
+[Collection("Game")]
+public class ItemUseTests
+{
+    const string Pack = "CharacterPanel/SubUI/Pack/";
+    readonly GameSession game;
+
+    public ItemUseTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Label(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    void OpenPack()
+    {
+        game.MenuButton("Role");
+        Assert.True(game.Until(() => GameSession.Shown("CharacterPanel"), 60));
+        game.Click("CharacterPanel/Tags/Pack/Button");
+    }
+
+    void ClosePack()
+    {
+        game.Click("CharacterPanel/UIFrame/CloseButton");
+        Assert.False(GameSession.Shown("CharacterPanel"));
+        game.CloseMenu();
+    }
+
+    // A stack of 8 purses comes into the item box (view 17); its tip's multiple use button opens
+    // MulityUsePanel on the whole stack, one less is chosen, and the use sends custom 302 (7 use,
+    // the purse's id, the count, its view).
+    [Fact]
+    public void TheMultipleUseButtonUsesTheChosenCountOfAStack()
+    {
+        game.Server("viewadd 17 2 502-2 Config=s:Item10002 Script=s:ToolItem UniqueID=s:502-2 Amount=i:8 ColorLevel=i:1");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Item10002") == 8, 60));
+        OpenPack();
+        game.Click(Pack + "ContainerPanel/Grid/1");
+        Assert.Equal("[80FF00]铜钱袋[-]", Label("ItemTipPanel/UIFrame/Name"));
+        Assert.Equal("多功能使用", Label("ItemTipPanel/Buttons/muse/Label"));
+
+        game.Click("ItemTipPanel/Buttons/muse");
+        Assert.False(GameSession.Shown("ItemTipPanel"));
+        Assert.True(GameSession.Shown("MulityUsePanel"));
+        Assert.Equal("8", Label("MulityUsePanel/Item/Number"));
+        Assert.Equal("8", Label("MulityUsePanel/Input/Number"));
+        game.Click("MulityUsePanel/Input/Minus");
+        Assert.Equal("7", Label("MulityUsePanel/Input/Number"));
+        game.Click("MulityUsePanel/sure");
+        Assert.NotNull(game.ServerSaid("custom 302 i:7 s:502-2 i:7 i:17", 60));
+        Assert.False(GameSession.Shown("MulityUsePanel"));
+
+        ClosePack();
+        game.Server("viewremove 17 2");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Item10002") == 0, 60));
+    }
+
+    // The bag's three rubies: their tip's combine button opens GemUpgradePanel on the ruby and
+    // the gem it becomes (Jewel) with their stats (JewelBasePack), the three rubies it takes and
+    // its copper; combining sends custom 304 (5 combine in the bag, the rubies' id, 3 used).
+    [Fact]
+    public void TheCombineButtonUpgradesTheBagsRubies()
+    {
+        OpenPack();
+        game.Click(Pack + "Tags/PowerBox");
+        game.Click(Pack + "ContainerPanel/Grid/1");
+        Assert.Equal("合成", Label("ItemTipPanel/Buttons/combine/Label"));
+        game.Click("ItemTipPanel/Buttons/combine");
+        Assert.False(GameSession.Shown("ItemTipPanel"));
+        const string Gem = "GemUpgradePanel/";
+        Assert.True(GameSession.Shown("GemUpgradePanel"));
+        Assert.Equal("[26C9FF]红宝石[-]", Label(Gem + "PreparePart/propLabel/itemName"));
+        Assert.Equal("最小攻击+30", Label(Gem + "PreparePart/propLabel/itemProp"));
+        Assert.Equal("[FF26FF]紫宝石[-]", Label(Gem + "FinalPart/propLabel/itemName"));
+        Assert.Equal("最小攻击+80", Label(Gem + "FinalPart/propLabel/itemProp"));
+        Assert.Equal("[FFFFFF]3/3", Label(Gem + "RequirePart/Gem/gemCostLabel"));
+        Assert.Equal("[FFFFFF]10000/1000", Label(Gem + "RequirePart/Coin/coinCostLabel"));
+
+        game.Click(Gem + "compoundBtn");
+        Assert.NotNull(game.ServerSaid("custom 304 i:5 s:500-2 i:3", 60));
+        game.Click(Gem + "UIFrame/CloseButton");
+        Assert.False(GameSession.Shown("GemUpgradePanel"));
+        ClosePack();
+    }
+
+    // Quick use: the server offers the item box's pill (custom 607: 2 quick use, its config, its
+    // id, one of it); FastUseItemPanel shows it and its use button sends custom 302 (6 use, the
+    // pill's id, one, the item box) and the offer goes.
+    [Fact]
+    public void TheServersQuickUseOfferUsesThePill()
+    {
+        game.Server("custom 607 i:2 s:Item10001 s:502-1 i:1");
+        Assert.True(game.Until(() => GameSession.Shown("FastUseItemPanel"), 60));
+        Assert.Equal("[80FF00]小还丹[-]", Label("FastUseItemPanel/FastEquipView/offset/name"));
+        Assert.Equal("使用", Label("FastUseItemPanel/FastEquipView/offset/equipBtn/name"));
+
+        game.Click("FastUseItemPanel/FastEquipView/offset/equipBtn");
+        Assert.NotNull(game.ServerSaid("custom 302 i:6 s:502-1 i:1 i:17", 60));
+        Assert.False(GameSession.Shown("FastUseItemPanel"));
+    }
+
+    // The temporary bag (view 13): an item coming into it shows the main screen's temporary bag
+    // icon, which opens TempPackPanel with the item and the bag's count; receiving sends custom
+    // 207 (5 receive all), and the bag emptied by the server closes the screen and the icon.
+    [Fact]
+    public void TheTemporaryBagShowsItsItemAndReceivesIt()
+    {
+        const string Icon = "PlayerMainViewPanel/Pack/TempPack";
+        game.Server("viewadd 13 1 130-1 Config=s:Item10001 Script=s:ConsumeItem UniqueID=s:130-1 Amount=i:2 ColorLevel=i:1");
+        Assert.True(game.Until(() => GameSession.Shown(Icon), 60));
+        game.Click(Icon);
+        Assert.True(GameSession.Shown("TempPackPanel"));
+        Assert.Equal("1", Label("TempPackPanel/UIFrame/Amount/CAmount"));
+        Assert.Equal("10", Label("TempPackPanel/UIFrame/Amount/AAmount"));
+        Assert.Equal("2", Label("TempPackPanel/ItemsDisplay/Grid/0/Icon/Number"));
+
+        game.Click("TempPackPanel/UIFrame/ReceieveButton");
+        Assert.NotNull(game.ServerSaid("custom 207 i:5", 60));
+        game.Server("viewremove 13 1");
+        Assert.True(game.Until(() => !GameSession.Shown("TempPackPanel") && !GameSession.Shown(Icon), 60));
+    }
+
+    // Gift packs: the shop's first item tab lists the packs the server offers (custom 1902: 1
+    // the pack list) before its items; a touch on a pack's picture opens PackageGiftPanel with
+    // the items it holds.
+    [Fact]
+    public void AGiftPackOfTheShopShowsTheItemsItHolds()
+    {
+        game.CloseMenu();
+        game.Click("PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/view/Btn/FirstBuy");
+        Assert.True(game.Until(() => GameSession.Shown("ShopUIMain"), 300));
+        game.Click("ShopUIMain/FunBtn1");
+        Assert.True(game.Until(() => GameSession.Shown("ShopUIPanel"), 300));
+        game.Click("ShopUIPanel/buttongroup/Planel/Table/FunBtn2");
+        game.Server("custom 1902 i:1 i:1 s:Gift1 w:新手礼包 i:1 i:100 w:新手的礼包 i:3 w:Item10001:2,Jewel10001:1 s:0 s:0 i:0");
+        const string Row = "ShopUIPanel/ViewPanel/ItemView/Grid/0/";
+        Assert.True(game.Until(() => Label(Row + "Name") == "新手礼包", 60));
+        Assert.Equal("100", Label(Row + "Price"));
+
+        game.Click(Row + "GameSlot");
+        Assert.True(GameSession.Shown("PackageGiftPanel"));
+        Assert.Equal("礼包内容", Label("PackageGiftPanel/Bg/back4/Label"));
+        Assert.Equal("[80FF00]小还丹[-]", Label("PackageGiftPanel/ScrollView/Grid/0/Name"));
+        Assert.Equal("[26C9FF]红宝石[-]", Label("PackageGiftPanel/ScrollView/Grid/1/Name"));
+        game.Click("PackageGiftPanel/closeBtn");
+        Assert.False(GameSession.Shown("PackageGiftPanel"));
+
+        game.Click("ShopUIPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => !GameSession.Shown("ShopUIPanel") && GameSession.Shown("PlayerMainViewPanel"), 300));
+    }
+
+    // The statue's rewards: the server's message of the league war (custom 2015: 17 the rewards
+    // shown, "id:count" pairs) opens CommItemPanel with each item and its count; a touch on an
+    // item opens its tip.
+    [Fact]
+    public void TheLeagueWarsRewardsShowEachItemAndItsTip()
+    {
+        game.Server("custom 2015 i:17 w:Item10001:2,Jewel10001:1");
+        Assert.True(game.Until(() => GameSession.Shown("CommItemPanel"), 60));
+        Assert.Equal("雕像奖励", Label("CommItemPanel/TileName"));
+        Assert.Equal("2", Label("CommItemPanel/Grid/0/Count"));
+        Assert.Equal("1", Label("CommItemPanel/Grid/1/Count"));
+
+        game.Click("CommItemPanel/Grid/0/Icon");
+        Assert.Equal("[80FF00]小还丹[-]", Label("ItemTipPanel/UIFrame/Name"));
+        game.Click("ItemTipPanel/UIFrame/CloseButton");
+        game.Click("CommItemPanel/Sprite");
+        Assert.False(GameSession.Shown("CommItemPanel"));
+    }
+
+    // Ten sword pieces come into the item box; their tip's combine button opens MergeItemPanel
+    // with the pieces against the five one sword takes (PartItemClient) and its copper; one more
+    // sword is chosen and the merge sends custom 302 (8 merge, the pieces' id, 2, the item box).
+    [Fact]
+    public void TheCombineButtonMergesPiecesIntoASword()
+    {
+        game.Server("viewadd 17 2 502-3 Config=s:Part10001 Script=s:Material UniqueID=s:502-3 Amount=i:10 ColorLevel=i:1");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Part10001") == 10, 60));
+        OpenPack();
+        game.Click(Pack + "ContainerPanel/Grid/1");
+        game.Click("ItemTipPanel/Buttons/combine");
+        Assert.False(GameSession.Shown("ItemTipPanel"));
+        const string Merge = "MergeItemPanel/controll/";
+        Assert.True(GameSession.Shown("MergeItemPanel"));
+        Assert.Equal("10/5", Label(Merge + "labNum"));
+        Assert.Equal("1", Label(Merge + "labValue"));
+        Assert.Equal("花费200铜钱", Label(Merge + "labMoney"));
+        game.Click(Merge + "addBtn");
+        Assert.Equal("2", Label(Merge + "labValue"));
+        Assert.Equal("花费400铜钱", Label(Merge + "labMoney"));
+
+        game.Click(Merge + "sure");
+        Assert.NotNull(game.ServerSaid("custom 302 i:8 s:502-3 i:2 i:17", 60));
+        Assert.False(GameSession.Shown("MergeItemPanel"));
+        ClosePack();
+        game.Server("viewremove 17 2");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Part10001") == 0, 60));
+    }
+}
