@@ -129,4 +129,90 @@ public class StrengthenTabsTests
         Close();
         game.Server("recdel capital_rec 3");
     }
+
+    // Feeding souls: with a wolf soul mounted on the sword (EquStrengthenRec's soul column) and
+    // two in the bag, the soul tab's slot offers to devour; MainDevourPanel shows the mounted
+    // soul and the one it grows into (Soul, SoulBasePack) with its progress, the auto choice
+    // picks the bag's souls with their copper, and devouring sends custom 305 (3 devour, the
+    // sword's slot, the souls' id and count).
+    [Fact]
+    public void TheSoulTabFeedsTheBagsSoulsToTheMountedSoul()
+    {
+        game.Server("viewadd 18 3 500-3 Config=s:Soul10001 Script=s:Soul UniqueID=s:500-3 Amount=i:2 ColorLevel=i:2");
+        game.Server("recset EquStrengthenRec 0 2 s:Soul10001");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Soul10001") == 2
+            && Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(1) == "Soul10001", 60));
+        Open("Soul");
+        const string Soul = "StrengthenPanel/SoulMount/";
+        game.Click(Soul + "SoulSlotsPanel/soulSlot");
+        Assert.Equal("吞噬", Label(Soul + "SoulBtnPanel/FunBtn/Label"));
+        game.Click(Soul + "SoulBtnPanel/FunBtn");
+
+        const string Devour = "MainDevourPanel/DevourPanel/";
+        Assert.True(GameSession.Shown("MainDevourPanel"));
+        Assert.Equal("狼魂", Label(Devour + "Slots/mainSlotItem/Name"));
+        Assert.Equal("最大攻击+40", Label(Devour + "Slots/mainSlotItem/Prop"));
+        Assert.Equal("狼王魂", Label(Devour + "Slots/mainSlotItem2/Name"));
+        Assert.Equal("最大攻击+90", Label(Devour + "Slots/mainSlotItem2/Prop"));
+        Assert.Equal("0 / 2", Label(Devour + "ExpBar/LabelExp"));
+        game.Click(Devour + "filterBtn");
+        Assert.Equal("10000/500", Label(Devour + "cost"));
+        game.Click(Devour + "devourBtn");
+        Assert.NotNull(game.ServerSaid("custom 305 i:3 i:1 s:500-3 i:2", 60));
+
+        game.Click("MainDevourPanel/UIFrame/closeBtn");
+        Assert.False(GameSession.Shown("MainDevourPanel"));
+        Close();
+        game.Server("recset EquStrengthenRec 0 2 s:");
+        game.Server("viewremove 18 3");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Soul10001") == 0, 60));
+    }
+
+    // Breaking inscriptions down: the tab's soul crystal button opens InscriptionSoulCrystalPanel
+    // with the role's crystals; breaking down with nothing chosen sends nothing; its automatic
+    // toggle opens InscriptionAutoDecomposePanel, where the main inscriptions are chosen and
+    // confirming sends custom 325 (7 automatic break down, 1 the main ones).
+    [Fact]
+    public void TheSoulCrystalsScreenSetsTheAutomaticBreakDown()
+    {
+        game.Server("recadd capital_rec s:CapitalInscriptionValue i:13 l:250");
+        Assert.True(game.Until(() => Instance.Get<MoneyData>().MSoulCrystal == 250, 60));
+        Open("Inscription");
+        game.Click("StrengthenPanel/InscriptionParent/SoulCrystalParent/OKBtn");
+        const string Crystal = "InscriptionSoulCrystalPanel/";
+        Assert.True(GameSession.Shown("InscriptionSoulCrystalPanel"));
+        Assert.Equal("250", Label(Crystal + "SoulCrystalData/lbl1"));
+        game.Click(Crystal + "BottomParent/DecomposeBtn");
+        Assert.Null(game.ServerSaid("custom 325 i:5", 30));
+
+        game.Click(Crystal + "BottomParent/AutoDecomposeToggle");
+        Assert.True(GameSession.Shown("InscriptionAutoDecomposePanel"));
+        game.Click("InscriptionAutoDecomposePanel/AutoDecomposeDesc/Toggle1");
+        game.Click("InscriptionAutoDecomposePanel/AutoDecomposeDesc/SureBtn");
+        Assert.NotNull(game.ServerSaid("custom 325 i:7 i:1", 60));
+        Assert.False(GameSession.Shown("InscriptionAutoDecomposePanel"));
+        game.Click(Crystal + "UIFrame/closeBtn");
+        Assert.False(GameSession.Shown("InscriptionSoulCrystalPanel"));
+        Close();
+        game.Server("recdel capital_rec 3");
+    }
+
+    // Inscription suits: the tab's suit button opens InscriptionSuitPanel on the base level, each
+    // family's 2, 4 and 6 piece stats from its pack (inscription_suit, Inscription_pack).
+    [Fact]
+    public void TheSuitButtonShowsEachFamilysSuitStats()
+    {
+        Open("Inscription");
+        game.Click("StrengthenPanel/InscriptionParent/BottomParent/Btn");
+        const string Suit = "InscriptionSuitPanel/container/";
+        Assert.True(GameSession.Shown("InscriptionSuitPanel"));
+        Assert.Equal("2件+0  最大攻击+5%", Label(Suit + "hundun/desc1"));
+        Assert.Equal("6件+0  最大攻击+15%", Label(Suit + "hundun/desc3"));
+        Assert.Equal("4件+0  最大攻击+10%", Label(Suit + "taowu/desc2"));
+        Assert.True(GameSession.Shown(Suit + "RightBtn"));
+        Assert.False(GameSession.Shown(Suit + "LeftBtn"));
+        game.Click("InscriptionSuitPanel/Bg/closeBtn");
+        Assert.False(GameSession.Shown("InscriptionSuitPanel"));
+        Close();
+    }
 }
