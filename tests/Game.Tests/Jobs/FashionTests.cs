@@ -1,0 +1,49 @@
+using UnityEngine;
+using Xunit;
+
+// The character screen's fashion tab: the server's fashions (custom 424, mode 6) in its weapon and
+// cloth bags (Fashion), and a touched fashion's tip (ClothTipPanel).
+[Collection("Game")]
+public class FashionTests
+{
+    readonly GameSession game;
+
+    public FashionTests(GameSession game)
+    {
+        this.game = game;
+    }
+
+    static string Label(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    // The fashion tab asks for the role's fashions (custom 225 i:6); the server's answer (none worn
+    // or locked, two owned) fills the weapon bag and the cloth bag in their quality's colours, and
+    // a touched weapon fashion opens its tip with its name, which closes again.
+    [Fact]
+    public void TheFashionTabShowsTheOwnedFashionsAndATouchedOnesTip()
+    {
+        const string Panel = "CharacterPanel/";
+        const string Bag = Panel + "SubUI/Cloth/bag/right/";
+        game.MenuButton("Role");
+        Assert.True(game.Until(() => GameSession.Shown("CharacterPanel"), 60));
+        game.Click(Panel + "Tags/Cloth/Button");
+        Assert.NotNull(game.ServerSaid("custom 225 i:6", 60));
+        game.Server("custom 424 i:6 s: s: i:0 s: s: s: s: i:2 s:Fashion10001 s:Fashion20001");
+        Assert.True(game.Until(() => GameSession.Shown(Bag + "weapon/Sprite/listView/Grid/0"), 60));
+        Assert.Equal("[FF26FF]流光剑[-]", Label(Bag + "weapon/Sprite/listView/Grid/0/Name"));
+        Assert.Equal("[26C9FF]云纹袍[-]", Label(Bag + "cloth/Sprite/listView/Grid/0/Name"));
+
+        game.Click(Bag + "weapon/Sprite/listView/Grid/0/Icon");
+        Assert.True(game.Until(() => GameSession.Shown("ClothTipPanel"), 60));
+        Assert.Equal("流光剑", Label("ClothTipPanel/name"));
+        game.Click("ClothTipPanel/close");
+        Assert.False(GameSession.Shown("ClothTipPanel"));
+
+        game.Click(Panel + "Tags/Info/Button");
+        game.Click(Panel + "UIFrame/CloseButton");
+        Assert.False(GameSession.Shown("CharacterPanel"));
+        game.CloseMenu();
+    }
+}
