@@ -114,7 +114,7 @@ public class StrengthenTabsTests
     }
 
     // Inscriptions: the tab asks the server for its setup (custom 325 i:8) and shows the role's
-    // soul crystals (capital_rec, currency 13) and its empty inscription bag.
+    // soul crystals (capital_rec, currency 13) and its inscription bag's count (view 25).
     [Fact]
     public void TheInscriptionTabShowsTheSoulCrystalsAndAsksForItsSetup()
     {
@@ -124,7 +124,7 @@ public class StrengthenTabsTests
         const string Inscription = "StrengthenPanel/InscriptionParent/";
         Assert.NotNull(game.ServerSaid("custom 325 i:8", 60));
         Assert.Equal("250", Label(Inscription + "SoulCrystalParent/SoulCrystal/Num"));
-        Assert.StartsWith("0/", Label(Inscription + "BottomParent/num"));
+        Assert.Equal("2/50", Label(Inscription + "BottomParent/num"));
         Assert.False(GameSession.Shown("StrengthenPanel/CharacterProp/item1"));
         Close();
         game.Server("recdel capital_rec 3");
@@ -214,5 +214,79 @@ public class StrengthenTabsTests
         game.Click("InscriptionSuitPanel/Bg/closeBtn");
         Assert.False(GameSession.Shown("InscriptionSuitPanel"));
         Close();
+    }
+
+    // Inscriptions' tips and strengthening: the role wears a chaos inscription +3 (view 24) and
+    // has two in the bag (view 25). The bag's chaos inscription of the same part opens its tip
+    // (InscriptionTipPanel) beside the worn one's (InscriptionTipLittlePanel), each with its
+    // main stat grown by its level and its extra stats (sub_prop_pack_rec, Inscription_pack,
+    // add_grow_pack). Its strengthen button opens InscriptionStrengPanel: the bag's other
+    // inscription is fed to it (strength_config: its experience and copper) and strengthening
+    // sends custom 325 (2 strengthen, bag 25, its id, bag 25, one, the fed one's id); the
+    // server's answer (custom 624, 0) is taken. Pouring soul crystals (InscriptionSoulCrystalHandlePanel)
+    // fills the level: the crystals and copper (open_suit_consume) it takes, and custom 325
+    // (6 pour, bag 25, its id, the crystals).
+    [Fact]
+    public void AnInscriptionsTipStrengthensItWithTheBagsOther()
+    {
+        game.Server("recadd capital_rec s:CapitalInscriptionValue i:13 l:250");
+        Assert.True(game.Until(() => Instance.Get<MoneyData>().MSoulCrystal == 250, 60));
+        Open("Inscription");
+        const string Bag = "StrengthenPanel/InscriptionParent/ContainerPanel/Grid/";
+        game.Click(Bag + "1");
+        Assert.True(GameSession.Shown("InscriptionTipPanel"));
+        Assert.True(GameSession.Shown("InscriptionTipLittlePanel"));
+        Assert.Equal("混沌铭文  +0", Label("InscriptionTipPanel/name"));
+        Assert.Equal("部位：武器", Label("InscriptionTipPanel/desc1"));
+        Assert.Equal("最大攻击", Label("InscriptionTipPanel/PropTable/BasePropLabel/name"));
+        Assert.Equal("+100", Label("InscriptionTipPanel/PropTable/BasePropLabel/Prop1"));
+        Assert.Equal("防御", Label("InscriptionTipPanel/PropTable/RandomPropLabel/name2"));
+        Assert.Equal("+30", Label("InscriptionTipPanel/PropTable/RandomPropLabel/Prop2"));
+        Assert.Equal("铭刻", Label("InscriptionTipPanel/Buttons/Button1/Label"));
+        Assert.Equal("2件+0 最大攻击+5%", Label("InscriptionTipPanel/PropTable/SuitPropLabel/Prop1"));
+        Assert.Equal("混沌铭文·刃  +3", Label("InscriptionTipLittlePanel/name"));
+        Assert.Equal("+130", Label("InscriptionTipLittlePanel/PropTable/BasePropLabel/Prop1"));
+        Assert.Equal("最小攻击", Label("InscriptionTipLittlePanel/PropTable/RandomPropLabel/name1"));
+        Assert.Equal("+65", Label("InscriptionTipLittlePanel/PropTable/RandomPropLabel/Prop1"));
+        Assert.Equal("卸下", Label("InscriptionTipLittlePanel/Buttons/Button1/Label"));
+
+        game.Click("InscriptionTipPanel/Buttons/Button2");
+        const string Streng = "InscriptionStrengPanel/";
+        Assert.True(GameSession.Shown("InscriptionStrengPanel"));
+        Assert.False(GameSession.Shown("InscriptionTipPanel"));
+        Assert.False(GameSession.Shown("InscriptionTipLittlePanel"));
+        Assert.Equal("0", Label(Streng + "lbl1"));
+        Assert.Equal("20/200", Label(Streng + "Progress/Label"));
+        Assert.Equal("+100", Label(Streng + "Labels/baseValProp1"));
+        // Strengthening with nothing fed says so and sends nothing.
+        game.Click(Streng + "bottomParent/StrengthBtn");
+        Assert.Null(game.ServerSaid("custom 325 i:2", 10));
+
+        game.Click(Streng + "ContainerPanel/Grid/0/quan");
+        Assert.Equal("120/200", Label(Streng + "Progress/Label"));
+        Assert.Equal("400", Label(Streng + "bottomParent/cost"));
+        Assert.True(GameSession.Shown("InscriptionTipLittlePanel"));
+        Assert.False(GameSession.Shown("InscriptionTipLittlePanel/Buttons/Button1"));
+        Assert.Equal("穷奇铭文  +1", Label("InscriptionTipLittlePanel/name"));
+        game.Click(Streng + "bottomParent/StrengthBtn");
+        Assert.False(GameSession.Shown("InscriptionTipLittlePanel"));
+        Assert.NotNull(game.ServerSaid("custom 325 i:2 i:25 s:512-1 i:25 i:1 s:512-2", 60));
+        game.Server("custom 624 i:0 i:0 i:120");
+        Assert.True(game.Until(() => !GameSession.Shown(Streng + "bottomParent/cost"), 60));
+        Assert.Equal("120/200", Label(Streng + "Progress/Label"));
+
+        game.Click(Streng + "bottomParent/UseBtn");
+        const string Pour = "InscriptionSoulCrystalHandlePanel/SoulCrystalData/";
+        Assert.True(GameSession.Shown("InscriptionSoulCrystalHandlePanel"));
+        Assert.Equal("250/180", Label(Pour + "lbl1"));
+        Assert.Equal("10000/3600", Label(Pour + "lbl2"));
+        game.Click(Pour + "SureBtn");
+        Assert.NotNull(game.ServerSaid("custom 325 i:6 i:25 s:512-1 i:180", 60));
+        game.Click("InscriptionSoulCrystalHandlePanel/UIFrame/closeBtn");
+        Assert.False(GameSession.Shown("InscriptionSoulCrystalHandlePanel"));
+        game.Click(Streng + "UIFrame/closeBtn");
+        Assert.False(GameSession.Shown("InscriptionStrengPanel"));
+        Close();
+        game.Server("recdel capital_rec 3");
     }
 }
