@@ -1,9 +1,11 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 // The runes of the wing screen: its rune tab's preview button opens TotalRunePanel, which lists
 // the runes of the role's job (FuwenMain) by quality, each quality under its title; a rune opens
-// its tip (RuneTipsPanel).
+// its tip (RuneTipsPanel); a worn rune's tip opens its strengthening (RuneStrengthenPanel) and
+// its ruming (RuneRuMingPanel).
 [Collection("Game")]
 public class WingRuneTests
 {
@@ -17,6 +19,31 @@ public class WingRuneTests
     static string Label(string path)
     {
         return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    /// <summary>The function buttons of the rune tip, by their words.</summary>
+    static List<GameObject> TipButtons()
+    {
+        List<GameObject> buttons = new List<GameObject>();
+        foreach (Transform child in GameObject.Find("RuneTipsPanel/BgFrame/ObjParent").transform)
+        {
+            if (child.name == "TabBtn" && child.gameObject.activeInHierarchy)
+            {
+                buttons.Add(child.gameObject);
+            }
+        }
+        return buttons;
+    }
+
+    void Touch(GameObject button)
+    {
+        Assert.True(UICamera.Click(button));
+        game.Frames(2);
+    }
+
+    static string ButtonText(GameObject button)
+    {
+        return button.transform.Find("Label").GetComponent<UILabel>().text;
     }
 
     [Fact]
@@ -48,5 +75,84 @@ public class WingRuneTests
         game.Click("WingPanel/UIFrame/CloseButton");
         Assert.False(GameSession.Shown("WingPanel"));
         game.CloseMenu();
+    }
+
+    // A worn gold rune (the wing box's place 2, view 15; its strength in wing_system_rec): its slot
+    // of the wing's rune tab opens its tip (RuneTipsPanel, worn mode) with its stats at its level
+    // (fuwen_proptery_pack), its ruming stats and the worn rune's buttons. Strengthen opens
+    // RuneStrengthenPanel; ruming opens RuneRuMingPanel on that rune with its ruming grade and
+    // stat and what a roll takes (RuneRumingConsume): rolling sends custom 312 (17 ruming, the
+    // place); the server's better roll (custom 312, 17) is offered to be saved, the screen stays
+    // open until it is, saving sends custom 312 (18, the place) and the server's answer (custom 312,
+    // 18) offers the next roll; too little copper for it is said and nothing is sent.
+    [Fact]
+    public void AWornRunesTipOpensItsStrengtheningAndRuming()
+    {
+        game.Server("viewadd 15 2 510-2 Config=s:Fuwen10002 ColorLevel=i:6 UniqueID=s:510-2 BasePackage=i:5000 RandomPackage=i:0 BattleAbility=i:120 BaptisePackId=i:51013 BaptiseType=i:3");
+        game.Server("recadd wing_system_rec i:0 i:0");
+        game.Server("recadd wing_system_rec i:5 i:0");
+        Assert.True(game.Until(() => Instance.Get<WingDataManager>().GetRuneObjInfoByIndex(2) != null
+            && Instance.Get<WingDataManager>().GetRuneRecordByIndex(2) != null, 60));
+        game.MenuButton("Wing");
+        Assert.True(game.Until(() => GameSession.Shown("WingPanel"), 100));
+        game.Click("WingPanel/Tabs/RuneTab");
+        const string Slot = "WingPanel/LeftPart/RuneInfo/SlotItems/SlotItem1";
+        game.Click(Slot);
+        Assert.True(GameSession.Shown("RuneTipsPanel"));
+        Assert.Equal("敏捷符文", Label("RuneTipsPanel/BgFrame/RuneName"));
+        Assert.Equal("最大攻击+150", Label("RuneTipsPanel/BgFrame/PropTable/BasePropLabel/Prop1"));
+        List<GameObject> buttons = TipButtons();
+        Assert.Equal(new[] { "强化等级", "入命", "卸下符文", "展示" }, buttons.ConvertAll(ButtonText));
+
+        Touch(buttons[0]);
+        Assert.False(GameSession.Shown("RuneTipsPanel"));
+        Assert.True(GameSession.Shown("RuneStrengthenPanel"));
+        game.Click("RuneStrengthenPanel/close");
+        Assert.False(GameSession.Shown("RuneStrengthenPanel"));
+
+        game.Click(Slot);
+        Touch(TipButtons()[1]);
+        const string Ruming = "RuneRuMingPanel/RightPart/Ruming/";
+        Assert.True(GameSession.Shown("RuneRuMingPanel"));
+        Assert.Equal(LabelTool.Quality("·三阶", 3), Label("RuneRuMingPanel/GridRuneInfo/UIGrid/0/lblQuality"));
+        Assert.Equal(LabelTool.Quality("天枢位·三阶", 3), Label(Ruming + "lblName"));
+        Assert.Equal(LabelTool.Quality("最小攻击+40", 3), Label(Ruming + "lblProp"));
+        Assert.Equal("[FFFFFF]5[-]/1", Label(Ruming + "Consumes/lblItemCount"));
+        Assert.Equal("[FFFFFF]10,000[-]/2,000", Label(Ruming + "Consumes/lblCopperCount"));
+        game.Click(Ruming + "BtnRuMing");
+        Assert.NotNull(game.ServerSaid("custom 312 i:17 i:2", 60));
+
+        game.Server("custom 312 i:17 i:1 i:4 i:51024 i:2");
+        Assert.True(game.Until(() => GameSession.Shown(Ruming + "BtnSaveRuMing"), 200));
+        Assert.Equal(LabelTool.Quality("天枢位·四阶", 4), Label(Ruming + "lblName"));
+        Assert.Equal(LabelTool.Quality("最小攻击+80", 4), Label(Ruming + "lblProp"));
+        Assert.False(GameSession.Shown(Ruming + "BtnRuMing"));
+        game.Click("RuneRuMingPanel/RightPart/BtnClose");
+        Assert.True(GameSession.Shown("RuneRuMingPanel"));
+        game.Click(Ruming + "BtnSaveRuMing");
+        Assert.NotNull(game.ServerSaid("custom 312 i:18 i:2", 60));
+        game.Server("custom 312 i:18");
+        Assert.True(game.Until(() => GameSession.Shown(Ruming + "BtnRuMing"), 60));
+        Assert.False(GameSession.Shown(Ruming + "BtnSaveRuMing"));
+
+        // Too little copper for the next roll is said, and nothing is sent.
+        game.Server("recset capital_rec 0 2 l:100");
+        Assert.True(game.Until(() => Instance.Get<MoneyData>().GetMoneyValueByType((int)MoneyType.MONEY_MONEY) == 100, 60));
+        game.Click(Ruming + "BtnRuMing");
+        Assert.True(game.Until(() => GameSession.Shown("SystemText/normalText") && Label("SystemText/normalText") == "铜钱不足", 30));
+        Assert.Null(game.ServerSaid("custom 312 i:17", 30));
+        game.Server("recset capital_rec 0 2 l:10000");
+        Assert.True(game.Until(() => Instance.Get<MoneyData>().GetMoneyValueByType((int)MoneyType.MONEY_MONEY) == 10000, 60));
+        game.Click("RuneRuMingPanel/RightPart/BtnClose");
+        Assert.False(GameSession.Shown("RuneRuMingPanel"));
+
+        game.Click("WingPanel/UIFrame/CloseButton");
+        Assert.False(GameSession.Shown("WingPanel"));
+        game.CloseMenu();
+        game.Server("viewremove 15 2");
+        game.Server("recdel wing_system_rec 2");
+        game.Server("recdel wing_system_rec 1");
+        Assert.True(game.Until(() => Instance.Get<WingDataManager>().GetRuneObjInfoByIndex(2) == null
+            && Instance.Get<WingDataManager>().GetRuneRecordByIndex(1) == null, 60));
     }
 }
