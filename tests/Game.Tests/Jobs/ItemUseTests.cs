@@ -149,7 +149,7 @@ public class ItemUseTests
 
         game.Click(Row + "GameSlot");
         Assert.True(GameSession.Shown("PackageGiftPanel"));
-        Assert.Equal("新角色礼包", Label("PackageGiftPanel/Bg/back4/Label"));
+        Assert.Equal("礼包内容", Label("PackageGiftPanel/Bg/back4/Label"));
         Assert.Equal("[80FF00]小还丹[-]", Label("PackageGiftPanel/ScrollView/Grid/0/Name"));
         Assert.Equal("[26C9FF]红宝石[-]", Label("PackageGiftPanel/ScrollView/Grid/1/Name"));
         game.Click("PackageGiftPanel/closeBtn");
