@@ -3,13 +3,24 @@ using Xunit;
 
 // The guild cross war. The league's state from the server (custom 2015 sub-message 2) shows the
 // main screen's war button to a role in a guild, which opens the war screen (GuildCrossPanel) on
-// its match tab: it asks for the league (custom 1127 i:1 and i:15) and shows the round; the
-// honours button opens the guild halos (GuildHaloPanel, rows of GloryAuraConfig). In the war's
-// scene (SceneFuncType GuildWarScene) the fight view (CrossGuildFightPanel) stands; the boss's
+// its match tab: it asks for the league (custom 1127 i:1 and i:15) and shows the round (the
+// activity screen's war row, type 28, opens it too, and its close goes back there); the
+// honours button opens the guild halos (GuildHaloPanel, rows of GloryAuraConfig). Its grouping tab
+// (GuildAllocate) asks for the members (custom 1127 i:4) and lists the server's reserve (custom 2015
+// sub-message 4); while the line-up is open (state 6) its call button opens the call list
+// (GuildFriendListPanel: custom 1127 i:10, the members of sub-message 10 by fight value), whose
+// confirm sends the chosen (custom 1127 i:11) and closes. In the war's
+// scene (SceneFuncType GuildWarScene) the fight view (CrossGuildFightPanel) stands with its minimap
+// (CrossMapContainers, the scene's CrossMapConfig row): it asks for the fight (custom 1104 i:2) and
+// shows the role's kills (custom 2004 sub-message 6), both sides' turrets (28) and the players (4);
+// a touch on the map opens the big map (CrossGuildMapPanel) with the same marks. The boss's
 // birth (custom 2004 sub-message 3) shows its notice (CrossBossPromptPanel), and the war's
 // statistics (sub-message 9) show the result (CrossGuildOverPanel: both sides, the win), whose
 // close tells the server the war is over (custom 1104 i:5) and which the server closes (sub-message
-// 19).
+// 19). The guild screen's activity tab (ActivityContainer) lists today's activities of Guild.xml and
+// asks for the boss dungeon (custom 278 i:0); the server's running dungeon (custom 477 sub-message 0)
+// shows its progress and reward button, which opens the rewards of each difficulty
+// (GuidBattleAwardPanel, guild_pve_boss_award).
 [Collection("Game")]
 public class GuildCrossTests
 {
@@ -65,13 +76,157 @@ public class GuildCrossTests
     }
 
     [Fact]
-    public void TheWarsSceneShowsTheBossNoticeAndTheResult()
+    public void TheGroupingTabListsTheMembersAndCallsFriends()
+    {
+        const string Group = "GuildCrossPanel/Containers/GroupPart/";
+        const string Friends = "GuildFriendListPanel/RightPart/DragPanel/UIGird/";
+        game.Server("prop GuildName w:Dragons");
+        try
+        {
+            Assert.True(game.Until(() => ObjectManager.mRole.GuildName == "Dragons", 100), "the role joins the guild");
+            game.Server("custom 2015 i:2 i:3 i:6 i:600 i:0");
+            Assert.True(game.Until(() => GameSession.Shown(Button), 100), "the war button shows");
+            game.Click(Button);
+            Assert.True(game.Until(() => GameSession.Shown("GuildCrossPanel"), 100), "the war screen opens");
+            game.Click("GuildCrossPanel/Tabs/GroupTab");
+            Assert.True(game.Until(() => GameSession.Shown(Group + "Members"), 100), "the grouping tab shows");
+            Assert.NotNull(game.ServerSaid("custom 1127 i:4", 100));
+            // The lock holder, the reserve (name, job, sex, level, fight value) and the fighters.
+            game.Server("custom 2015 i:4 w: i:1 s:Ann i:1 i:1 i:40 i:5000 i:0");
+            Assert.True(game.Until(() => Text(Group + "Groups/UIScrollview/Grid/0/Name") == "Ann", 100), "the reserve shows");
+            Assert.Equal("预备成员：1人", Text(Group + "Groups/PreMemberList"));
+            Assert.Equal("参战成员：0/20", Text(Group + "Members/JoinMemberList"));
+
+            game.Click(Group + "CallBtn");
+            Assert.True(game.Until(() => GameSession.Shown("GuildFriendListPanel"), 100), "the call list opens");
+            Assert.NotNull(game.ServerSaid("custom 1127 i:10", 100));
+            // Members: name, job, sex, level, guild position, fight value; the strongest first.
+            game.Server("custom 2015 i:10 i:2 w:Bob i:1 i:1 i:40 i:3 i:3000 w:Cat i:2 i:2 i:45 i:1 i:8000");
+            Assert.True(game.Until(() => Text(Friends + "0/Name") == "Cat", 100), "the members show");
+            Assert.Equal("战力：8000", Text(Friends + "0/Battle"));
+            Assert.Equal("Bob", Text(Friends + "1/Name"));
+            game.Click(Friends + "0");
+            Assert.True(GameSession.Shown(Friends + "0/Lock"));
+            game.Click("GuildFriendListPanel/UIFrame/BtnPartner");
+            Assert.NotNull(game.ServerSaid("custom 1127 i:11 i:1 w:Cat", 100));
+            Assert.True(game.Until(() => !GameSession.Shown("GuildFriendListPanel"), 100), "the call list closes");
+
+            game.Click("GuildCrossPanel/UIFrame/CloseButton");
+            Assert.True(game.Until(() => GameObject.Find("GuildCrossPanel") == null, 100), "the war screen closes");
+        }
+        finally
+        {
+            game.Server("custom 2015 i:2 i:0 i:0 i:0 i:0");
+            game.Server("prop GuildName w:");
+            game.Until(() => ObjectManager.mRole.GuildName == "" && !GameSession.Shown(Button), 100);
+        }
+    }
+
+    [Fact]
+    public void TheGuildsBossDungeonRowShowsItsRewards()
+    {
+        const string Row = "GuildInfoPanel/ActivityContainer/ScrollView/Grid/0/";
+        const string Award = "GuidBattleAwardPanel/award/Grid/0/";
+        game.Server("prop GuildName w:Dragons");
+        try
+        {
+            Assert.True(game.Until(() => ObjectManager.mRole.GuildName == "Dragons", 100), "the role joins the guild");
+            game.MenuButton("Guid");
+            Assert.True(game.Until(() => GameSession.Shown("GuildInfoPanel"), 300), "the guild screen opens");
+            game.Server("custom 403 i:6 w:Dragons w:Hero i:3 i:12 i:30 i:300 i:1200 w:Welcome i:50 i:100 i:0 i:0 i:1 w:Fight");
+            Assert.True(game.Until(() => Text("GuildInfoPanel/infoContainer/labname") == "Dragons", 300), "the guild's name shows");
+
+            game.Click("GuildInfoPanel/tab/tab4");
+            Assert.True(game.Until(() => Text(Row + "Title") == "军团副本", 100), "the activity tab lists today's dungeon");
+            Assert.NotNull(game.ServerSaid("custom 278 i:0", 100));
+            Assert.False(GameSession.Shown(Row + "btnAward"));
+            // The dungeon: entries left, running, difficulty, bosses beaten of all.
+            game.Server("custom 477 i:0 i:2 i:1 i:1 i:4 i:10");
+            Assert.True(game.Until(() => GameSession.Shown(Row + "btnAward"), 100), "the running dungeon shows its reward button");
+            Assert.Equal("进度：4/10", Text(Row + "Progress"));
+            Assert.Equal("推荐战力：20000", Text(Row + "Notice"));
+
+            game.Click(Row + "btnAward");
+            Assert.True(game.Until(() => GameSession.Shown("GuidBattleAwardPanel"), 100), "the rewards open");
+            Assert.Equal("难度一", Text("GuidBattleAwardPanel/diff/Grid/0/Label"));
+            Assert.True(GameSession.Shown("GuidBattleAwardPanel/diff/Grid/0/Select"));
+            Assert.Equal("魔将", Text(Award + "BossName"));
+            Assert.Equal("2", Text(Award + "Grid/0/Count"));
+            game.Click("GuidBattleAwardPanel/UIFrame/CloseButton");
+            Assert.True(game.Until(() => GameObject.Find("GuidBattleAwardPanel") == null, 100), "the rewards close");
+
+            game.Server("custom 477 i:0 i:0 i:0 i:0 i:0 i:0");
+            Assert.True(game.Until(() => !GameSession.Shown(Row + "btnAward"), 100), "the dungeon stops");
+            game.Click("GuildInfoPanel/back/closeBtn");
+            Assert.True(game.Until(() => !GameSession.Shown("GuildInfoPanel"), 100), "the guild screen closes");
+        }
+        finally
+        {
+            game.Server("prop GuildName w:");
+            game.Until(() => ObjectManager.mRole.GuildName == "", 100);
+            game.CloseMenu();
+        }
+    }
+
+    [Fact]
+    public void TheActivityScreensWarRowOpensTheWar()
+    {
+        const string Row = "ActivePanel/activityContail/scrollView/grid/0/";
+        game.CloseMenu();
+        game.Server("prop GuildName w:Dragons");
+        try
+        {
+            Assert.True(game.Until(() => ObjectManager.mRole.GuildName == "Dragons", 100), "the role joins the guild");
+            game.Click("PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/view/Btn/DailyButton");
+            Assert.True(game.Until(() => GameSession.Shown("ActivePanel"), 300), "the activity screen opens");
+            game.Server("custom 427 i:3 i:28 i:0 i:1 i:1 i:1");
+            Assert.True(game.Until(() => GameSession.Shown(Row + "enter28"), 100), "the war's row shows");
+            Assert.Contains("公会争霸", Text(Row + "title"));
+            game.Click(Row + "enter28");
+            Assert.True(game.Until(() => GameSession.Shown("GuildCrossPanel"), 300), "the war screen opens");
+            Assert.NotNull(game.ServerSaid("custom 1127 i:1", 100));
+
+            game.Click("GuildCrossPanel/UIFrame/CloseButton");
+            Assert.True(game.Until(() => GameObject.Find("GuildCrossPanel") == null && GameSession.Shown("ActivePanel"), 300), "back on the activity screen");
+            game.Click("ActivePanel/close");
+            Assert.True(game.Until(() => !GameSession.Shown("ActivePanel") && GameSession.Shown("PlayerMainViewPanel"), 300), "the activity screen closes");
+        }
+        finally
+        {
+            game.Server("prop GuildName w:");
+            game.Until(() => ObjectManager.mRole.GuildName == "", 100);
+        }
+    }
+
+    [Fact]
+    public void TheWarsSceneShowsTheMinimapTheBossNoticeAndTheResult()
     {
         const string Over = "CrossGuildOverPanel/";
+        const string Map = "CrossGuildFightPanel/MapFrame/offest/";
         game.Server("scene 2005 10 10 SceneFuncType=s:GuildWarScene");
         try
         {
             Assert.True(game.Until(() => GameSession.Shown("CrossGuildFightPanel"), 200), "the fight view stands in the war's scene");
+            Assert.True(GameSession.Shown(Map + "map"), "its minimap shows");
+            Assert.NotNull(game.ServerSaid("custom 1104 i:2", 100));
+            // The role's kills and deaths; both sides' turrets (camp, blue now and full, red now and full).
+            game.Server("custom 2004 i:6 i:3 i:1");
+            game.Server("custom 2004 i:28 i:0 l:3000 l:12000 i:0 l:6000 l:12000");
+            Assert.True(game.Until(() => Text(Map + "person_kill") == "3", 100), "the kills show");
+            Assert.Equal("1", Text(Map + "person_killed"));
+            Assert.Equal("3000", Text(Map + "TurretTotalHP/Blue/hp"));
+            Assert.Equal(0.25f, GameObject.Find(Map + "TurretTotalHP/Blue").GetComponent<UISlider>().value, 3);
+            Assert.Equal("6000", Text(Map + "TurretTotalHP/Red/hp"));
+            // A player at 10, 10 (dead 0, camp 1; x and z in tenths).
+            game.Server("custom 2004 i:4 s:Ann i:1 i:6553700");
+            Assert.True(game.Until(() => GameSession.Shown(Map + "data/clone(Clone)"), 100), "the player's mark shows");
+
+            game.Click(Map + "map");
+            Assert.True(game.Until(() => GameSession.Shown("CrossGuildMapPanel"), 100), "the big map opens");
+            Assert.True(GameSession.Shown("CrossGuildMapPanel/offest/data/clone(Clone)"), "the player's mark shows on the big map");
+            game.Click("CrossGuildMapPanel/closed");
+            Assert.True(game.Until(() => !GameSession.Shown("CrossGuildMapPanel"), 100), "the big map closes");
+
             game.Server("custom 2004 i:3");
             Assert.True(game.Until(() => GameSession.Shown("CrossBossPromptPanel"), 100), "the boss's notice shows");
             game.Click("CrossBossPromptPanel/close");
