@@ -79,6 +79,8 @@ public class PromptTests
     public void APendingGiftIsListedAndClaimed()
     {
         const string Row = "SpecialItemsPrompt/RoleView/Grid/0/";
+        // The gift record comes with the role's entry, which an earlier test may have just redone.
+        Assert.True(game.Until(() => GameSession.Shown("PlayerMainViewPanel/Pack/AwardPack"), 100));
         game.Click("PlayerMainViewPanel/Pack/AwardPack");
         Assert.True(game.Until(() => GameSession.Shown("SpecialItemsPrompt"), 300));
         Assert.Equal("小还丹", Text(Row + "name"));
