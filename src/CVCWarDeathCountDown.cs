@@ -51,14 +51,14 @@ public class CVCWarDeathCountDown : CrossServerFightCountPanel
         ServerDeadInfo info = new ServerDeadInfo();
         info.time = nLeftTime;
         info.visible = true;
-        if (GUIManager.HasView<CVCWarDeathCountDown>())
-            GUIManager.DestroyView<CVCWarDeathCountDown>();
+        if (GUIManager.HasView<CrossServerFightDeadCountPanel>())
+            GUIManager.DestroyView<CrossServerFightDeadCountPanel>();
         GUIManager.ShowView<CVCWarDeathCountDown>(info);
     }
 
     public static void EndCountDown()
     {
-        if (GUIManager.HasView<CVCWarDeathCountDown>())
-            GUIManager.DestroyView<CVCWarDeathCountDown>();
+        if (GUIManager.HasView<CrossServerFightDeadCountPanel>())
+            GUIManager.DestroyView<CrossServerFightDeadCountPanel>();
     }
 }

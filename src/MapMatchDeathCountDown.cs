@@ -74,8 +74,8 @@ public class MapMatchDeathCountDown : CrossServerFightCountPanel
         info.time = nLeftTime;
         info.visible = true;
         // Any running instance is destroyed first, so a new death always starts a fresh countdown.
-        if (GUIManager.HasView<MapMatchDeathCountDown>())
-            GUIManager.DestroyView<MapMatchDeathCountDown>();
+        if (GUIManager.HasView<CrossServerFightDeadCountPanel>())
+            GUIManager.DestroyView<CrossServerFightDeadCountPanel>();
         GUIManager.ShowView<MapMatchDeathCountDown>(info);
     }
 

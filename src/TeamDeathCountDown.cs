@@ -59,8 +59,8 @@ public class TeamDeathCountDown : CrossServerFightCountPanel
         ServerDeadInfo info = new ServerDeadInfo();
         info.time = nLeftTime;
         info.visible = true;
-        if (GUIManager.HasView<TeamDeathCountDown>())
-            GUIManager.DestroyView<TeamDeathCountDown>();
+        if (GUIManager.HasView<CrossServerFightDeadCountPanel>())
+            GUIManager.DestroyView<CrossServerFightDeadCountPanel>();
         GUIManager.ShowView<TeamDeathCountDown>(info);
     }
 
