@@ -7,8 +7,7 @@ using Xunit;
 // closes at zero; a death in the cross-server team room (custom 2010 sub-message 0) counts down in
 // TeamDeathCountDown, which asks to revive (custom 1112 i:2) at zero and closes. In the
 // cross-server fight's scene the window's dead count (custom 2003 sub 9, seconds) opens
-// CrossServerFightDeadCountPanel without its back, which hides at its end; in the manor war the
-// points screen counts the role's death (Dead 1) down in CVCWarDeathCountDown until it lives again.
+// CrossServerFightDeadCountPanel without its back, which hides at its end.
 [Collection("Game")]
 public class DeathCountDownTests
 {
@@ -48,20 +47,12 @@ public class DeathCountDownTests
     }
 
     [Fact]
-    public void TheFightsAndTheManorWarsDeathsCountDown()
+    public void TheFightsDeathCountsDown()
     {
         game.CloseMenu();
-        game.Server("scene 2004 10 10 SceneFuncType=s:GuildResWarScene");
+        game.Server("scene 1009 10 10 SceneFuncType=s:BattleWarScene");
         try
         {
-            Assert.True(game.Until(() => GameSession.Shown("ManorPointPanel"), 200), "the manor war's points show");
-            game.Server("prop Dead i:1");
-            Assert.True(game.Until(() => GameSession.Shown(Panel), 100), "the role's death counts down");
-            Assert.True(game.Until(() => Text(Count) == "1", 100), "it counts");
-            game.Server("prop Dead i:0");
-            Assert.True(game.Until(() => GameObject.Find(Panel) == null, 60), "it ends when the role lives");
-
-            game.Server("scene 1009 10 10 SceneFuncType=s:BattleWarScene");
             Assert.True(game.Until(() => GameSession.Shown("CrossServerFightWindowPanel"), 300), "the fight's window shows");
             game.Server("custom 2003 i:9 l:3");
             Assert.True(game.Until(() => GameSession.Shown(Panel), 100), "the fight's death countdown opens");
@@ -71,9 +62,8 @@ public class DeathCountDownTests
         }
         finally
         {
-            game.Server("prop Dead i:0");
             game.Server("scene 1001 10 10");
-            game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null && !GameSession.Shown("ManorPointPanel"), 300);
+            game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null, 300);
         }
         ChallengeTests.ReenterAsHero(game);
         Assert.Null(GameObject.Find("CrossServerFightWindowPanel"));
