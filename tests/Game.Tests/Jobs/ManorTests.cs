@@ -5,7 +5,8 @@ using Xunit;
 // level the activity table (Guild) asks sees the manor war button on the main screen, which opens
 // the manor choice (ManorChoosePanel): it asks for the manors (custom 274 i:8) and switches the
 // nation shown. In the manor war scene (SceneFuncType GuildResWarScene) the points screen
-// (ManorPointPanel) shows the guilds' points the server sends (custom 472 sub-message 0), and the
+// (ManorPointPanel) shows the guilds' points the server sends (custom 472 sub-message 0) and counts
+// the role's death down (Dead 1, CVCWarDeathCountDown), and the
 // war's end (sub-message 1) shows the result (ManorWarOverPanel), whose close sends the leave
 // (custom 274 i:4); nothing in the program closes the result, which stays after the scene.
 [Collection("Game")]
@@ -55,6 +56,12 @@ public class ManorTests
             Assert.Contains("Dragons", Text(Points + "Guild0/GuildName"));
             Assert.Contains("300", Text(Points + "Guild0/GuildPoint"));
             Assert.Contains("Owls", Text(Points + "Guild1/GuildName"));
+            // The role's death counts down (CVCWarDeathCountDown, on the shared countdown layout)
+            // until it lives again.
+            game.Server("prop Dead i:1");
+            Assert.True(game.Until(() => GameSession.Shown("CrossServerFightDeadCountPanel"), 100), "the role's death counts down");
+            game.Server("prop Dead i:0");
+            Assert.True(game.Until(() => GameObject.Find("CrossServerFightDeadCountPanel") == null, 60), "it ends when the role lives");
 
             game.Server("custom 472 i:1 s:Dragons i:2004 i:500 i:60");
             Assert.True(game.Until(() => GameSession.Shown("ManorWarOverPanel"), 100), "the war's result shows");
@@ -66,6 +73,7 @@ public class ManorTests
         }
         finally
         {
+            game.Server("prop Dead i:0");
             game.Server("custom 472 i:3");
             game.Server("scene 1001 10 10 SceneFuncType=s:");
             game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null && !GameSession.Shown("ManorPointPanel"), 200);

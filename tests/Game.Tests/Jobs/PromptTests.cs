@@ -79,8 +79,11 @@ public class PromptTests
     public void APendingGiftIsListedAndClaimed()
     {
         const string Row = "SpecialItemsPrompt/RoleView/Grid/0/";
-        // The gift record comes with the role's entry, which an earlier test may have just redone.
-        Assert.True(game.Until(() => GameSession.Shown("PlayerMainViewPanel/Pack/AwardPack"), 100));
+        // The gift button shows when the role enters a scene with gifts in the record
+        // (TempPackContainer.Init); after a role's re-entry the rows may come after it, so the test
+        // enters the scene anew.
+        game.Server("scene 1001 10 10");
+        Assert.True(game.Until(() => GameSession.Shown("PlayerMainViewPanel/Pack/AwardPack"), 200));
         game.Click("PlayerMainViewPanel/Pack/AwardPack");
         Assert.True(game.Until(() => GameSession.Shown("SpecialItemsPrompt"), 300));
         Assert.Equal("小还丹", Text(Row + "name"));
