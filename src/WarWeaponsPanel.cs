@@ -26,6 +26,7 @@ public class WarWeaponsPanel : IView
     public override void OnDestroy()
     {
         closeBtn = null;
+        base.OnDestroy();
     }
 
     public override void OnClick(GameObject sender, object param)
