@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The operated activities job: the benefits button's ActivePoint opens ActivePanelPlus, which asks
 // for the activity list (custom 107 ACT_GET_INFO 7), asks for the first listed activity's details
@@ -17,11 +18,6 @@ public class ActivePanelPlusTests
     public ActivePanelPlusTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

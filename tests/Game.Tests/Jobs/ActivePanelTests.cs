@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The activities job: the main screen's daily button (MenuCfg's RiChang) opens the activity screen
 // (ActivePanel), which asks the server for its chests and its list (custom 228 5 and 2) and lists
@@ -16,11 +17,6 @@ public class ActivePanelTests
     public ActivePanelTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

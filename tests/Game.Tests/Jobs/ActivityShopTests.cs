@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The activity shop: the main screen's shop button (unlocked at the role's level) opens ShopPanel,
 // which shows the role's money and asks for both challenges' state (custom 271 i:1, rare 0 and
@@ -25,11 +26,6 @@ public class ActivityShopTests
     public ActivityShopTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

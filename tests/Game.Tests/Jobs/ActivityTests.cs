@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The activities: the main screen's activity button opens ActivityPanel with the main activities of
 // Activity.xml (a level lock shown for those above the role's level) and asks the server for the
@@ -22,11 +23,6 @@ public class ActivityTests
     public ActivityTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     void OpenActivities()

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The arena jobs. The activity screen's arena (daily_activity type 19) opens AthleticsPanel, which
 // asks for the role's standing and three rivals (custom 901 i:1, i:3) and shows the server's answers
@@ -22,11 +23,6 @@ public class AthleticsTests
     public AthleticsTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The new role's gifts: on the role creation (CreateRolePanel, reached from the settings' role
 // button and the role screen's add button), the gift button shows the gifts of Create.xml
@@ -15,11 +16,6 @@ public class AwardPromptTests
     public AwardPromptTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The awards job: the main screen's benefits button slides out its buttons, whose award button
 // opens the award screen (AwardPanel). It asks the server for its activities (custom 107 i:0 i:1),
@@ -22,11 +23,6 @@ public class AwardTests
     public AwardTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     void OpenAwards()

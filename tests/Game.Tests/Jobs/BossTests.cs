@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The bosses' jobs. The activity screen's outside boss row (type 50) opens the outside bosses
 // (OutSideBossPanel): the boss scenes and the role's nation's scenes of OutsideBoss, highest level
@@ -19,11 +20,6 @@ public class BossTests
     public BossTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

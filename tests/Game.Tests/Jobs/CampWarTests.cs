@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The camp war jobs. The activity screen's camp war (daily_activity type 30) opens CVCWarEnter with
 // the role's tickets (CVC_SurplusTicket); it asks for the war's state (custom 1105 i:1), its match
@@ -16,11 +17,6 @@ public class CampWarTests
     public CampWarTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The monster challenge job: in the challenge's scene (SceneFuncType TreasureScene) the main screen
 // shows ChallengePanel with its clock and the kills the server counts (custom 470 sub 3: bosses,
@@ -18,11 +19,6 @@ public class ChallengeTests
     public ChallengeTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

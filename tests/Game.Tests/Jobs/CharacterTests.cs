@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The character job: the role button of the main screen's function menu opens the character
 // screen (CharacterPanel) with the role's name from the server's properties, the equipment it
@@ -16,11 +17,6 @@ public class CharacterTests
     public CharacterTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     void Open()
@@ -40,20 +36,20 @@ public class CharacterTests
     public void TheRoleButtonShowsTheRoleItsEquipmentAndItsBag()
     {
         Open();
-        Assert.Equal("Hero", Label(Panel + "RoleInfo/Name"));
+        Assert.Equal("Hero", Text(Panel + "RoleInfo/Name"));
 
         // The worn sword (view 1, slot 1).
         game.Click(Panel + "RoleInfo/Equipments/Slot1");
-        Assert.Equal("[26C9FF]青铜剑[-]", Label(EquipTip + "Content/LabelItemName"));
+        Assert.Equal("[26C9FF]青铜剑[-]", Text(EquipTip + "Content/LabelItemName"));
         game.Click(EquipTip + "CloseBtn");
         Assert.False(GameSession.Shown("EquipmentTipsPanel"));
 
         // The bag (view 18): a sword and a jewel; the sword's tip.
         game.Click(Panel + "Tags/Pack/Button");
         game.Click(Panel + "SubUI/Pack/Tags/PowerBox");
-        Assert.Equal("2", Label(Panel + "SubUI/Pack/Amount/Label0"));
+        Assert.Equal("2", Text(Panel + "SubUI/Pack/Amount/Label0"));
         game.Click(Panel + "SubUI/Pack/ContainerPanel/Grid/0");
-        Assert.Equal("[FF26FF]精钢剑[-]", Label(EquipTip + "Content/LabelItemName"));
+        Assert.Equal("[FF26FF]精钢剑[-]", Text(EquipTip + "Content/LabelItemName"));
         game.Click(EquipTip + "CloseBtn");
         Assert.False(GameSession.Shown("EquipmentTipsPanel"));
 
@@ -66,11 +62,11 @@ public class CharacterTests
         Open();
         // The pack tab opens on the item box (view 17): one stack of pills.
         game.Click(Panel + "Tags/Pack/Button");
-        Assert.Equal("1", Label(Panel + "SubUI/Pack/Amount/Label0"));
+        Assert.Equal("1", Text(Panel + "SubUI/Pack/Amount/Label0"));
         game.Click(Panel + "SubUI/Pack/ContainerPanel/Grid/0");
-        Assert.Equal("[80FF00]小还丹[-]", Label("ItemTipPanel/UIFrame/Name"));
-        Assert.Equal("使用", Label("ItemTipPanel/Buttons/use/Label"));
-        Assert.Equal("出售", Label("ItemTipPanel/Buttons/sell/Label"));
+        Assert.Equal("[80FF00]小还丹[-]", Text("ItemTipPanel/UIFrame/Name"));
+        Assert.Equal("使用", Text("ItemTipPanel/Buttons/use/Label"));
+        Assert.Equal("出售", Text("ItemTipPanel/Buttons/sell/Label"));
         game.Click("ItemTipPanel/UIFrame/CloseButton");
         Assert.False(GameSession.Shown("ItemTipPanel"));
 

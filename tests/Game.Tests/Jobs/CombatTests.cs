@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The combat job. A monster the server puts in view (a BattleNpc of the NPC table) is the target of
 // the main screen's skill buttons: a touch casts the shortcut's skill at it (custom 701 with the
@@ -18,11 +19,6 @@ public class CombatTests
     public CombatTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     /// <summary>Whether a hurt text of the head panel shows text.</summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // Coming back and offline: the server's come-back message (custom 475 i:1) opens ComeBackPanel with
 // the role's friends (friend_rec), a touched friend is asked back (custom 202 i:17 with the name)
@@ -21,11 +22,6 @@ public class ComeBackTests
     public ComeBackTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The cross-server fight jobs. The activity screen's cross-server fight (daily_activity type 27)
 // opens CrossServerFightMainPanel, which asks for the sign-up state and the role's team (custom
@@ -23,11 +24,6 @@ public class CrossServerFightTests
     public CrossServerFightTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     static string Sprite(string path)

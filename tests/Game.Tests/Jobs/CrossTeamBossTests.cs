@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The cross-server team boss job: in the guild team dungeon (a scene whose SceneFuncType is
 // GuildTeamPVEScene) the boss screen (CrossTeamBossMainPanel) opens on its skill tab: the skill
@@ -22,12 +23,6 @@ public class CrossTeamBossTests
         this.game = game;
     }
 
-    static string Text(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go != null ? go.GetComponent<UILabel>().text : null;
-    }
-
     [Fact]
     public void TheGuildTeamDungeonChoosesASkillAndShowsItsBoss()
     {
@@ -38,9 +33,9 @@ public class CrossTeamBossTests
             Assert.True(GameSession.Shown("CrossTeamBossMainPanel"));
             Assert.NotNull(game.ServerSaid("custom 278 i:9", 100));
             game.Server("custom 477 i:9 i:1 s:pve_skill_1 i:2");
-            Assert.True(game.Until(() => Text(Skills + "0/Count") == "已选2次", 100), "the skills show with their counts");
-            Assert.Equal("怒火(2)", Text(Skills + "0/Skill0/Label"));
-            Assert.Equal("坚守(0)", Text(Skills + "0/Skill1/Label"));
+            Assert.True(game.Until(() => TextOrNull(Skills + "0/Count") == "已选2次", 100), "the skills show with their counts");
+            Assert.Equal("怒火(2)", TextOrNull(Skills + "0/Skill0/Label"));
+            Assert.Equal("坚守(0)", TextOrNull(Skills + "0/Skill1/Label"));
             game.Click(Skills + "0/Skill0");
             Assert.NotNull(game.ServerSaid("custom 278 i:4 s:pve_skill_1", 100));
             Assert.True(game.Until(() => GameObject.Find("CrossTeamSkillPanel") == null, 100), "the skill choice closes");
@@ -48,14 +43,14 @@ public class CrossTeamBossTests
 
             game.Click(Main + "Anchor/Root/panel/Fuben/Help");
             Assert.True(game.Until(() => GameSession.Shown("CrossTeamBossInfoPanel"), 100), "the boss's details open");
-            Assert.Equal("魔将", Text("CrossTeamBossInfoPanel/UIFrame/MiddleBossPic/lblBossName"));
+            Assert.Equal("魔将", TextOrNull("CrossTeamBossInfoPanel/UIFrame/MiddleBossPic/lblBossName"));
             Assert.True(GameSession.Shown("CrossTeamBossInfoPanel/UIFrame/MiddleBossPic/EquipPanel/grid/0"));
             game.Click("CrossTeamBossInfoPanel/UIFrame/CloseButton");
             Assert.True(game.Until(() => GameObject.Find("CrossTeamBossInfoPanel") == null, 100), "the boss's details close");
 
             game.Server("custom 477 i:11 i:3 i:3600");
-            Assert.True(game.Until(() => Text(Main + "AnchorRight/TimeLeft/lblonline") == "3", 100), "the players online show");
-            Assert.Equal("1200", Text(Main + "AnchorRight/TimeLeft/aveFightValue"));
+            Assert.True(game.Until(() => TextOrNull(Main + "AnchorRight/TimeLeft/lblonline") == "3", 100), "the players online show");
+            Assert.Equal("1200", TextOrNull(Main + "AnchorRight/TimeLeft/aveFightValue"));
             game.Click(Main + "AnchorRight/quit");
             Assert.True(game.Until(() => GameSession.Shown("SystemPrompt"), 60), "leaving is asked");
             game.Click("SystemPrompt/sure");

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The daily activities' awards: on the activity screen (ActivePanel), touching an activity's
 // rewards shows them (DailyActivityAwardPanel, from the awardthing of daily_activity); the server's
@@ -17,11 +18,6 @@ public class DailyAwardTests
     public DailyAwardTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

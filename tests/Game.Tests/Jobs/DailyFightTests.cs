@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The daily fight job: in the daily fight's scene (SceneFuncType PersonalBattleScene) the main
 // screen shows DailyFightPanel, which asks for the fight's end (custom 708 i:8) and counts down to
@@ -19,11 +20,6 @@ public class DailyFightTests
     public DailyFightTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The death countdowns, which share one layout (CrossServerFightDeadCountPanel). A death in the
 // treasure match (custom 2014 sub-message 0, with CVCWarReviveTime seconds; or custom 461
@@ -21,27 +22,21 @@ public class DeathCountDownTests
         this.game = game;
     }
 
-    static string Text(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go != null ? go.GetComponent<UILabel>().text : null;
-    }
-
     [Fact]
     public void TheMatchsAndTheTeamsDeathsCountDownToTheRevive()
     {
         game.Server("custom 2014 i:0");
         Assert.True(game.Until(() => GameSession.Shown(Panel), 100), "the match's death countdown opens");
         Assert.True(GameSession.Shown(Panel + "/back"));
-        Assert.True(game.Until(() => Text(Count) == "2", 100), "it counts the revive time down");
+        Assert.True(game.Until(() => TextOrNull(Count) == "2", 100), "it counts the revive time down");
         // the server's own time, in milliseconds, starts it again
         game.Server("custom 461 i:14 i:5000");
-        Assert.True(game.Until(() => Text(Count) == "4", 100), "the server's time restarts it");
+        Assert.True(game.Until(() => TextOrNull(Count) == "4", 100), "the server's time restarts it");
         Assert.True(game.Until(() => GameObject.Find(Panel) == null, 200), "it closes at zero");
 
         game.Server("custom 2010 i:0");
         Assert.True(game.Until(() => GameSession.Shown(Panel), 100), "the team's death countdown opens");
-        Assert.True(game.Until(() => Text(Count) == "1", 100), "it counts down");
+        Assert.True(game.Until(() => TextOrNull(Count) == "1", 100), "it counts down");
         Assert.NotNull(game.ServerSaid("custom 1112 i:2", 100));
         Assert.True(game.Until(() => GameObject.Find(Panel) == null, 30), "it closes with the revive");
     }
@@ -57,7 +52,7 @@ public class DeathCountDownTests
             game.Server("custom 2003 i:9 l:3");
             Assert.True(game.Until(() => GameSession.Shown(Panel), 100), "the fight's death countdown opens");
             Assert.False(GameSession.Shown(Panel + "/back"));
-            Assert.True(game.Until(() => Text(Count) == "1", 100), "it counts down");
+            Assert.True(game.Until(() => TextOrNull(Count) == "1", 100), "it counts down");
             Assert.True(game.Until(() => !GameSession.Shown(Panel), 100), "it hides at its end");
         }
         finally

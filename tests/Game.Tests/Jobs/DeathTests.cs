@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The death job. The server's death message (custom 419: the revive choices, the time, the killer)
 // opens the death prompt (DeadPromptPanel) with who slew the role, the choices' words, their
@@ -14,11 +15,6 @@ public class DeathTests
     public DeathTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

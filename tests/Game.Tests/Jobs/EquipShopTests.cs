@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The equipment shop (EquipmenetShopPanel, from the smelting screen's shop button): the smelting
 // shop's goods from the server (custom 105 asks, custom 204 answers) bought; the exchange shop's
@@ -13,11 +14,6 @@ public class EquipShopTests
     public EquipShopTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     const string Shop = "EquipmenetShopPanel/";
@@ -48,21 +44,21 @@ public class EquipShopTests
     {
         OpenShop();
         Assert.NotNull(game.ServerSaid("custom 105 i:3 i:1", 60));
-        Assert.Equal("熔炼商店", Label(Shop + "Title"));
+        Assert.Equal("熔炼商店", Text(Shop + "Title"));
 
         game.Server("custom 204 i:2 i:1 i:0 i:0 i:0 i:2 i:0 s:Equip10005 i:4 i:1 i:500 i:0 f:100 i:0 i:0 i:1 s:Item10001 i:1 i:5 i:50 i:0 f:80 i:0 i:0");
         Assert.True(game.Until(() => GameSession.Shown(Shop + "RoleView/Grid/1"), 60));
-        Assert.Equal("300", Label(Shop + "smatBack/Smatvaule"));
-        Assert.Equal("[FFC926]玄铁剑[-]", Label(Shop + "RoleView/Grid/0/Name"));
-        Assert.Equal("500", Label(Shop + "RoleView/Grid/0/Price"));
+        Assert.Equal("300", Text(Shop + "smatBack/Smatvaule"));
+        Assert.Equal("[FFC926]玄铁剑[-]", Text(Shop + "RoleView/Grid/0/Name"));
+        Assert.Equal("500", Text(Shop + "RoleView/Grid/0/Price"));
         Assert.False(GameSession.Shown(Shop + "RoleView/Grid/0/Discount"));
-        Assert.Equal("40", Label(Shop + "RoleView/Grid/1/Price"));
-        Assert.Equal("8折", Label(Shop + "RoleView/Grid/1/Discount/labDiscount"));
+        Assert.Equal("40", Text(Shop + "RoleView/Grid/1/Price"));
+        Assert.Equal("8折", Text(Shop + "RoleView/Grid/1/Discount/labDiscount"));
 
         game.Click(Shop + "RoleView/Grid/1");
         Assert.True(GameSession.Shown(Shop + "BuyPanel"));
-        Assert.Equal("恢复少量生命。", Label(Shop + "BuyPanel/content"));
-        Assert.Equal("无", Label(Shop + "BuyPanel/NeedLevel"));
+        Assert.Equal("恢复少量生命。", Text(Shop + "BuyPanel/content"));
+        Assert.Equal("无", Text(Shop + "BuyPanel/NeedLevel"));
         game.Click(Shop + "BuyPanel/btnBuy");
         Assert.NotNull(game.ServerSaid("custom 105 i:2 i:1 i:1", 60));
         Assert.False(GameSession.Shown(Shop + "BuyPanel"));
@@ -86,23 +82,23 @@ public class EquipShopTests
         Assert.NotNull(game.ServerSaid("custom 105 i:3 i:6", 60));
         game.Server("custom 204 i:2 i:6 i:0 i:0 i:0 i:2 i:0 i:0 i:1 i:0 i:0 i:0 i:0 i:0 i:0 i:0 i:1 i:2 i:0 i:0 i:0 i:0 i:0 i:0");
         Assert.True(game.Until(() => GameSession.Shown(Shop + "ExchangeView/Grid/1"), 60));
-        Assert.Equal("精钢剑", Label(Shop + "ExchangeView/Grid/0/Introduce"));
-        Assert.Equal("材料兑换", Label(Shop + "ExchangeView/Grid/0/Cost"));
-        Assert.Equal("紫宝石", Label(Shop + "ExchangeView/Grid/1/Introduce"));
-        Assert.Equal("2颗红宝石换一颗紫宝石", Label(Shop + "ExchangeView/Grid/1/Cost"));
+        Assert.Equal("精钢剑", Text(Shop + "ExchangeView/Grid/0/Introduce"));
+        Assert.Equal("材料兑换", Text(Shop + "ExchangeView/Grid/0/Cost"));
+        Assert.Equal("紫宝石", Text(Shop + "ExchangeView/Grid/1/Introduce"));
+        Assert.Equal("2颗红宝石换一颗紫宝石", Text(Shop + "ExchangeView/Grid/1/Cost"));
 
         game.Click(Shop + "ExchangeView/Grid/1/Button2");
         const string Pick = Shop + "ExchangeType2BuyPlane/";
         Assert.True(GameSession.Shown(Pick + "Pack/ContainerPanel/Grid/0"));
-        Assert.Equal("[26C9FF]红宝石[-]", Label(Pick + "Pack/ContainerPanel/Grid/0/Name"));
+        Assert.Equal("[26C9FF]红宝石[-]", Text(Pick + "Pack/ContainerPanel/Grid/0/Name"));
         game.Click(Pick + "Pack/ContainerPanel/Grid/0/icon");
         Assert.True(game.Until(() => GameSession.Shown("MulityItemExchangeUsePanel"), 60));
-        Assert.Equal("1", Label("MulityItemExchangeUsePanel/Input/Number"));
+        Assert.Equal("1", Text("MulityItemExchangeUsePanel/Input/Number"));
         game.Click("MulityItemExchangeUsePanel/Input/Plus2");
-        Assert.Equal("2", Label("MulityItemExchangeUsePanel/Input/Number"));
+        Assert.Equal("2", Text("MulityItemExchangeUsePanel/Input/Number"));
         game.Click("MulityItemExchangeUsePanel/sure");
         Assert.False(GameSession.Shown("MulityItemExchangeUsePanel"));
-        Assert.Equal("2/2", Label(Pick + "count"));
+        Assert.Equal("2/2", Text(Pick + "count"));
         Assert.True(GameSession.Shown(Pick + "Pack2/ContainerPanel/Grid/0"));
 
         game.Click(Pick + "ButtonOK");

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The equipment jobs: smelting (EquipmenetMain, from the Forge button of the main screen's
 // function menu) with the choice of the bag's equipment (ChooseEquipmentPanel).
@@ -13,11 +14,6 @@ public class EquipmentTests
         this.game = game;
     }
 
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
-
     // The smelting screen shows the role's smelting points (capital_rec); a slot opens the choice
     // of the bag's equipment, the chosen sword fills the first slot, and smelting it (a piece of
     // the role's level, so the screen asks first) sends custom 303 (1 smelt, the sword's id).
@@ -26,19 +22,19 @@ public class EquipmentTests
     {
         game.MenuButton("Forge");
         Assert.True(game.Until(() => GameSession.Shown("EquipmenetMain"), 60));
-        Assert.Equal("300", Label("EquipmenetMain/SoulVaule/vaule"));
+        Assert.Equal("300", Text("EquipmenetMain/SoulVaule/vaule"));
 
         game.Click("EquipmenetMain/BtnList/btn0");
         Assert.True(game.Until(() => GameSession.Shown("ChooseEquipmentPanel"), 60));
-        Assert.Equal("[FF26FF]精钢剑[-]", Label("ChooseEquipmentPanel/EquipView/Grid/0/Content/Name"));
+        Assert.Equal("[FF26FF]精钢剑[-]", Text("ChooseEquipmentPanel/EquipView/Grid/0/Content/Name"));
         game.Click("ChooseEquipmentPanel/EquipView/Grid/0");
         Assert.True(GameSession.Shown("ChooseEquipmentPanel/EquipView/Grid/0/Content/Choice/checkBox_top"));
         game.Click("ChooseEquipmentPanel/SureBtn");
         Assert.False(GameSession.Shown("ChooseEquipmentPanel"));
-        Assert.Equal("Lv.30", Label("EquipmenetMain/BtnList/btn0/labelLv"));
+        Assert.Equal("Lv.30", Text("EquipmenetMain/BtnList/btn0/labelLv"));
 
         game.Click("EquipmenetMain/SureCreate1");
-        Assert.Equal("融炼等级不低于自己的装备，确定融炼吗？", Label("SystemPrompt/content"));
+        Assert.Equal("融炼等级不低于自己的装备，确定融炼吗？", Text("SystemPrompt/content"));
         game.Click("SystemPrompt/sure");
         Assert.NotNull(game.ServerSaid("custom 303 i:1 s:500-1", 60));
 
@@ -65,13 +61,13 @@ public class EquipmentTests
         game.Server("custom 1004 i:1200 i:300 i:400 i:0 i:600 i:700");
         Assert.True(game.Until(() => GameSession.Shown("CheckAblityPanel/AblityScroll/Grid/0"), 60));
         const string Row = "CheckAblityPanel/AblityScroll/Grid/";
-        Assert.Equal("装备", Label(Row + "0/Type"));
-        Assert.Equal("2000", Label(Row + "0/Standard"));
-        Assert.Equal("1200/5000", Label(Row + "0/Full"));
-        Assert.Equal("宝石镶嵌", Label(Row + "1/Type"));
-        Assert.Equal("600/1000", Label(Row + "1/Full"));
-        Assert.Equal("器魂", Label(Row + "2/Type"));
-        Assert.Equal("坐骑", Label(Row + "4/Type"));
+        Assert.Equal("装备", Text(Row + "0/Type"));
+        Assert.Equal("2000", Text(Row + "0/Standard"));
+        Assert.Equal("1200/5000", Text(Row + "0/Full"));
+        Assert.Equal("宝石镶嵌", Text(Row + "1/Type"));
+        Assert.Equal("600/1000", Text(Row + "1/Full"));
+        Assert.Equal("器魂", Text(Row + "2/Type"));
+        Assert.Equal("坐骑", Text(Row + "4/Type"));
 
         game.Click("CheckAblityPanel/CloseBtn");
         Assert.False(GameSession.Shown("CheckAblityPanel"));
@@ -85,15 +81,15 @@ public class EquipmentTests
     public void ABetterSwordComingIntoTheBagIsOfferedAndWorn()
     {
         game.Server("viewadd 18 3 500-4 Config=s:Equip10005 Script=s:Equipment UniqueID=s:500-4 Amount=i:1 ColorLevel=i:4 BattleAbility=i:900");
-        Assert.True(game.Until(() => GameSession.Shown("FastEquipPanel/FastEquipView") && Label("FastEquipPanel/FastEquipView/offset/name") == "[FFC926]玄铁剑[-]", 60));
-        Assert.Equal("装备", Label("FastEquipPanel/FastEquipView/offset/equipBtn/name"));
+        Assert.True(game.Until(() => GameSession.Shown("FastEquipPanel/FastEquipView") && Text("FastEquipPanel/FastEquipView/offset/name") == "[FFC926]玄铁剑[-]", 60));
+        Assert.Equal("装备", Text("FastEquipPanel/FastEquipView/offset/equipBtn/name"));
 
         game.Click("FastEquipPanel/FastEquipView/offset/equipBtn");
         Assert.NotNull(game.ServerSaid("custom 3 i:5 i:18 i:3 i:1 i:1", 60));
         // The offers queued behind it (a soul that came into the bag before) are closed.
         for (int i = 0; i < 5 && GameSession.Shown("FastEquipPanel/FastEquipView"); i++)
         {
-            Assert.NotEqual("[FFC926]玄铁剑[-]", Label("FastEquipPanel/FastEquipView/offset/name"));
+            Assert.NotEqual("[FFC926]玄铁剑[-]", Text("FastEquipPanel/FastEquipView/offset/name"));
             game.Click("FastEquipPanel/FastEquipView/offset/fast_closedBtn");
         }
         Assert.False(GameSession.Shown("FastEquipPanel/FastEquipView"));

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The small events. In the capital (scene 2) the server's start of the monkey game (custom 460
 // sub 3: how many monkeys of each kind) opens the game (CutMonkeysPanel), which asks to start
@@ -29,11 +30,6 @@ public class EventsTests
     public EventsTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     static bool Says(string text)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The character screen's fashion tab: the server's fashions (custom 424, mode 6) in its weapon and
 // cloth bags (Fashion), and a touched fashion's tip (ClothTipPanel).
@@ -11,11 +12,6 @@ public class FashionTests
     public FashionTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     // The fashion tab asks for the role's fashions (custom 225 i:6); the server's answer (none worn
@@ -32,12 +28,12 @@ public class FashionTests
         Assert.NotNull(game.ServerSaid("custom 225 i:6", 60));
         game.Server("custom 424 i:6 s: s: i:0 s: s: s: s: i:2 s:Fashion10001 s:Fashion20001");
         Assert.True(game.Until(() => GameSession.Shown(Bag + "weapon/Sprite/listView/Grid/0"), 60));
-        Assert.Equal("[FF26FF]流光剑[-]", Label(Bag + "weapon/Sprite/listView/Grid/0/Name"));
-        Assert.Equal("[26C9FF]云纹袍[-]", Label(Bag + "cloth/Sprite/listView/Grid/0/Name"));
+        Assert.Equal("[FF26FF]流光剑[-]", Text(Bag + "weapon/Sprite/listView/Grid/0/Name"));
+        Assert.Equal("[26C9FF]云纹袍[-]", Text(Bag + "cloth/Sprite/listView/Grid/0/Name"));
 
         game.Click(Bag + "weapon/Sprite/listView/Grid/0/Icon");
         Assert.True(game.Until(() => GameSession.Shown("ClothTipPanel"), 60));
-        Assert.Equal("流光剑", Label("ClothTipPanel/name"));
+        Assert.Equal("流光剑", Text("ClothTipPanel/name"));
         game.Click("ClothTipPanel/close");
         Assert.False(GameSession.Shown("ClothTipPanel"));
 

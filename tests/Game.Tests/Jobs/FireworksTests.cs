@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The fireworks job: the server's fireworks state (custom 460 i:0, state 2) shows the fireworks
 // prompt on the main screen for a role of level 20 or more; it asks the server (custom 261 i:0),
@@ -15,11 +16,6 @@ public class FireworksTests
     public FireworksTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

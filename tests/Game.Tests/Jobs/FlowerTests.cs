@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The flower jobs. Sending: a friend's action card (FriendsPanel) asks the server whether flowers
 // may be sent (custom 318 i:3); its answer (custom 618 i:1, the friend's flowers this
@@ -18,11 +19,6 @@ public class FlowerTests
     public FlowerTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

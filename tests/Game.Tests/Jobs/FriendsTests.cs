@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The friends job: the friends screen lists the role's friend record (friend_rec: Aria); on the
 // add-friend tab the player searches a name, the server answers in the recommend record, and the
@@ -14,19 +15,13 @@ public class FriendsTests
         this.game = game;
     }
 
-    static string Text(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go != null ? go.GetComponent<UILabel>().text : null;
-    }
-
     [Fact]
     public void TheFriendsScreenListsFriendsAndAddsOneByName()
     {
         game.MenuButton("Friend");
         Assert.True(game.Until(() => GameSession.Shown("FriendsPanel/RightPart/DragPanel/UIGird/0"), 300), "the friends screen opens");
         // Columns: id, name, level, nation, job, sex, power, guild, online.
-        Assert.Equal("Aria    [DEBC55]Lv.28[-]", Text("FriendsPanel/RightPart/DragPanel/UIGird/0/Name"));
+        Assert.Equal("Aria    [DEBC55]Lv.28[-]", TextOrNull("FriendsPanel/RightPart/DragPanel/UIGird/0/Name"));
 
         game.Click("FriendsPanel/LeftPart/ScrollView/UIGird/3");
         Assert.NotNull(game.ServerSaid("custom 202 i:8 i:0", 100));
@@ -34,7 +29,7 @@ public class FriendsTests
         game.Click("FriendsPanel/RightPart/Search/btnSearch");
         Assert.NotNull(game.ServerSaid("custom 202 i:8 w:Brandt", 100));
         game.Server("recadd friend_recommend_rec s:20002 w:Brandt i:25 i:1 i:1 i:1 i:800 w:");
-        Assert.True(game.Until(() => Text("FriendsPanel/RightPart/DragPanel2/UIGird/0/Name") == "Brandt", 300), "the search finds Brandt");
+        Assert.True(game.Until(() => TextOrNull("FriendsPanel/RightPart/DragPanel2/UIGird/0/Name") == "Brandt", 300), "the search finds Brandt");
 
         game.Click("FriendsPanel/RightPart/DragPanel2/UIGird/0/BtnAction");
         Assert.True(game.Until(() => GameSession.Shown("SystemBtnList/Main"), 300), "the action card opens");

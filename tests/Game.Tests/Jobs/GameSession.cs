@@ -111,6 +111,19 @@ public class GameSession : IDisposable
         return go != null && go.activeInHierarchy;
     }
 
+    /// <summary>The text of the label at path; a missing object throws, failing the test.</summary>
+    public static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    /// <summary>The text of the label at path, or null while nothing is there.</summary>
+    public static string TextOrNull(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        return go != null ? go.GetComponent<UILabel>().text : null;
+    }
+
     /// <summary>A touch on the object at path, then two frames.</summary>
     public void Click(string path)
     {

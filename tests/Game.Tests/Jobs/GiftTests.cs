@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The guild gift job: the server's gift notice (custom 458 i:6 i:1) shows the gift button among the
 // main screen's prompts; it opens GiftPanel on the received tab, which lists the role's received
@@ -17,11 +18,6 @@ public class GiftTests
     public GiftTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The guild buildings. The guild screen's station tab (StationContainer) asks for the buildings
 // (custom 272 i:0) and shows each one's level and progress from the server's answer (custom 471
@@ -25,12 +26,6 @@ public class GuildBuildTests
         this.game = game;
     }
 
-    static string Text(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go != null ? go.GetComponent<UILabel>().text : null;
-    }
-
     [Fact]
     public void TheStationTabShowsTheBuildingsAndABuildingTakesADonation()
     {
@@ -41,26 +36,26 @@ public class GuildBuildTests
             game.MenuButton("Guid");
             Assert.True(game.Until(() => GameSession.Shown("GuildInfoPanel"), 300), "the guild screen opens");
             game.Server(Info);
-            Assert.True(game.Until(() => Text("GuildInfoPanel/infoContainer/labname") == "Dragons", 300), "the guild's name shows");
+            Assert.True(game.Until(() => TextOrNull("GuildInfoPanel/infoContainer/labname") == "Dragons", 300), "the guild's name shows");
 
             game.Click("GuildInfoPanel/tab/tab6");
             Assert.True(game.Until(() => GameSession.Shown("GuildInfoPanel/StationContainer"), 100), "the station tab shows");
             Assert.NotNull(game.ServerSaid("custom 272 i:0", 100));
             game.Server("custom 471 i:0 l:500 l:2000 " + Buildings);
-            Assert.True(game.Until(() => Text(Station + "Hall/LabelLv") == "Lv2", 100), "the buildings' levels show");
-            Assert.Equal("300/1200", Text(Station + "Hall/Progress/Label"));
-            Assert.Equal("Lv1", Text(Station + "DevilDemonPool/LabelLv"));
+            Assert.True(game.Until(() => TextOrNull(Station + "Hall/LabelLv") == "Lv2", 100), "the buildings' levels show");
+            Assert.Equal("300/1200", TextOrNull(Station + "Hall/Progress/Label"));
+            Assert.Equal("Lv1", TextOrNull(Station + "DevilDemonPool/LabelLv"));
 
             game.Click(Station + "Hall/Sprite");
             Assert.True(game.Until(() => GameSession.Shown("GuildBuildPanel"), 100), "the building screen opens");
-            Assert.Equal("议事厅", Text(Build + "ScrollView/Grid/0/Name"));
-            Assert.Equal("Lv2", Text(Build + "ScrollView/Grid/0/Lv"));
-            Assert.Equal("妖魔池", Text(Build + "ScrollView/Grid/5/Name"));
+            Assert.Equal("议事厅", TextOrNull(Build + "ScrollView/Grid/0/Name"));
+            Assert.Equal("Lv2", TextOrNull(Build + "ScrollView/Grid/0/Lv"));
+            Assert.Equal("妖魔池", TextOrNull(Build + "ScrollView/Grid/5/Name"));
             Assert.True(GameSession.Shown(Build + "Containers/RightPart/HallParent"));
-            Assert.Equal("500", Text(Build + "Containers/MidPart/Input/MySelfParent/LabelMyNumb"));
+            Assert.Equal("500", TextOrNull(Build + "Containers/MidPart/Input/MySelfParent/LabelMyNumb"));
             game.Click(Build + "Containers/MidPart/Input/Plus");
             game.Click(Build + "Containers/MidPart/Input/Plus");
-            Assert.Equal("2", Text(Build + "Containers/MidPart/Input/Number"));
+            Assert.Equal("2", TextOrNull(Build + "Containers/MidPart/Input/Number"));
             game.Click(Build + "Containers/MidPart/Input/sure");
             Assert.NotNull(game.ServerSaid("custom 272 i:1 i:1 i:0 l:2", 100));
             game.Click(Build + "UIFrame/CloseBtn");
@@ -90,9 +85,9 @@ public class GuildBuildTests
             Assert.True(game.Until(() => GameSession.Shown("GuildBuildLeftPanel"), 100), "the boss strip opens");
             Assert.NotNull(game.ServerSaid("custom 272 i:6 i:12", 100));
             game.Server("custom 471 i:6 i:12 f:20 f:30 i:-1 i:90");
-            Assert.True(game.Until(() => (Text(Strip + "lbl4") ?? "").StartsWith("00:01:"), 100), "the time until the boss comes back shows");
+            Assert.True(game.Until(() => (TextOrNull(Strip + "lbl4") ?? "").StartsWith("00:01:"), 100), "the time until the boss comes back shows");
             game.Server("custom 471 i:6 i:16 i:3 i:1");
-            Assert.True(game.Until(() => Text(Strip + "lbl6") == "3", 100), "the role's rank shows");
+            Assert.True(game.Until(() => TextOrNull(Strip + "lbl6") == "3", 100), "the role's rank shows");
             game.Server("custom 471 i:6 i:17");
             Assert.True(game.Until(() => GameObject.Find("GuildBuildLeftPanel") == null, 100), "the boss's death closes the strip");
         }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The guild cross war. The league's state from the server (custom 2015 sub-message 2) shows the
 // main screen's war button to a role in a guild, which opens the war screen (GuildCrossPanel) on
@@ -34,12 +35,6 @@ public class GuildCrossTests
         this.game = game;
     }
 
-    static string Text(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go != null ? go.GetComponent<UILabel>().text : null;
-    }
-
     [Fact]
     public void TheWarButtonOpensTheLeagueAndItsHalos()
     {
@@ -54,13 +49,13 @@ public class GuildCrossTests
             Assert.NotNull(game.ServerSaid("custom 1127 i:1", 100));
             Assert.NotNull(game.ServerSaid("custom 1127 i:15", 100));
             Assert.True(GameSession.Shown(Match + "Progress"));
-            Assert.Equal("第1轮", Text("GuildCrossPanel/UIFrame/Wheel"));
+            Assert.Equal("第1轮", TextOrNull("GuildCrossPanel/UIFrame/Wheel"));
 
             game.Click(Match + "RightPart/RulePart/HonorBtn");
             Assert.True(game.Until(() => GameSession.Shown("GuildHaloPanel"), 100), "the halos open");
-            Assert.Equal("战意", Text("GuildHaloPanel/RightPart/DragPanel/UIGird/0/Name1"));
-            Assert.Equal("坚壁", Text("GuildHaloPanel/RightPart/DragPanel/UIGird/0/Name2"));
-            Assert.Equal("军团光环", Text("GuildHaloPanel/RightPart/DragPanel/UIGird/0/Title"));
+            Assert.Equal("战意", TextOrNull("GuildHaloPanel/RightPart/DragPanel/UIGird/0/Name1"));
+            Assert.Equal("坚壁", TextOrNull("GuildHaloPanel/RightPart/DragPanel/UIGird/0/Name2"));
+            Assert.Equal("军团光环", TextOrNull("GuildHaloPanel/RightPart/DragPanel/UIGird/0/Title"));
             game.Click("GuildHaloPanel/UIFrame/CloseButton");
             Assert.True(game.Until(() => !GameSession.Shown("GuildHaloPanel"), 100), "the halos close");
 
@@ -93,18 +88,18 @@ public class GuildCrossTests
             Assert.NotNull(game.ServerSaid("custom 1127 i:4", 100));
             // The lock holder, the reserve (name, job, sex, level, fight value) and the fighters.
             game.Server("custom 2015 i:4 w: i:1 s:Ann i:1 i:1 i:40 i:5000 i:0");
-            Assert.True(game.Until(() => Text(Group + "Groups/UIScrollview/Grid/0/Name") == "Ann", 100), "the reserve shows");
-            Assert.Equal("预备成员：1人", Text(Group + "Groups/PreMemberList"));
-            Assert.Equal("参战成员：0/20", Text(Group + "Members/JoinMemberList"));
+            Assert.True(game.Until(() => TextOrNull(Group + "Groups/UIScrollview/Grid/0/Name") == "Ann", 100), "the reserve shows");
+            Assert.Equal("预备成员：1人", TextOrNull(Group + "Groups/PreMemberList"));
+            Assert.Equal("参战成员：0/20", TextOrNull(Group + "Members/JoinMemberList"));
 
             game.Click(Group + "CallBtn");
             Assert.True(game.Until(() => GameSession.Shown("GuildFriendListPanel"), 100), "the call list opens");
             Assert.NotNull(game.ServerSaid("custom 1127 i:10", 100));
             // Members: name, job, sex, level, guild position, fight value; the strongest first.
             game.Server("custom 2015 i:10 i:2 w:Bob i:1 i:1 i:40 i:3 i:3000 w:Cat i:2 i:2 i:45 i:1 i:8000");
-            Assert.True(game.Until(() => Text(Friends + "0/Name") == "Cat", 100), "the members show");
-            Assert.Equal("战力：8000", Text(Friends + "0/Battle"));
-            Assert.Equal("Bob", Text(Friends + "1/Name"));
+            Assert.True(game.Until(() => TextOrNull(Friends + "0/Name") == "Cat", 100), "the members show");
+            Assert.Equal("战力：8000", TextOrNull(Friends + "0/Battle"));
+            Assert.Equal("Bob", TextOrNull(Friends + "1/Name"));
             game.Click(Friends + "0");
             Assert.True(GameSession.Shown(Friends + "0/Lock"));
             game.Click("GuildFriendListPanel/UIFrame/BtnPartner");
@@ -134,24 +129,24 @@ public class GuildCrossTests
             game.MenuButton("Guid");
             Assert.True(game.Until(() => GameSession.Shown("GuildInfoPanel"), 300), "the guild screen opens");
             game.Server("custom 403 i:6 w:Dragons w:Hero i:3 i:12 i:30 i:300 i:1200 w:Welcome i:50 i:100 i:0 i:0 i:1 w:Fight");
-            Assert.True(game.Until(() => Text("GuildInfoPanel/infoContainer/labname") == "Dragons", 300), "the guild's name shows");
+            Assert.True(game.Until(() => TextOrNull("GuildInfoPanel/infoContainer/labname") == "Dragons", 300), "the guild's name shows");
 
             game.Click("GuildInfoPanel/tab/tab4");
-            Assert.True(game.Until(() => Text(Row + "Title") == "军团副本", 100), "the activity tab lists today's dungeon");
+            Assert.True(game.Until(() => TextOrNull(Row + "Title") == "军团副本", 100), "the activity tab lists today's dungeon");
             Assert.NotNull(game.ServerSaid("custom 278 i:0", 100));
             Assert.False(GameSession.Shown(Row + "btnAward"));
             // The dungeon: entries left, running, difficulty, bosses beaten of all.
             game.Server("custom 477 i:0 i:2 i:1 i:1 i:4 i:10");
             Assert.True(game.Until(() => GameSession.Shown(Row + "btnAward"), 100), "the running dungeon shows its reward button");
-            Assert.Equal("进度：4/10", Text(Row + "Progress"));
-            Assert.Equal("推荐战力：20000", Text(Row + "Notice"));
+            Assert.Equal("进度：4/10", TextOrNull(Row + "Progress"));
+            Assert.Equal("推荐战力：20000", TextOrNull(Row + "Notice"));
 
             game.Click(Row + "btnAward");
             Assert.True(game.Until(() => GameSession.Shown("GuidBattleAwardPanel"), 100), "the rewards open");
-            Assert.Equal("难度一", Text("GuidBattleAwardPanel/diff/Grid/0/Label"));
+            Assert.Equal("难度一", TextOrNull("GuidBattleAwardPanel/diff/Grid/0/Label"));
             Assert.True(GameSession.Shown("GuidBattleAwardPanel/diff/Grid/0/Select"));
-            Assert.Equal("魔将", Text(Award + "BossName"));
-            Assert.Equal("2", Text(Award + "Grid/0/Count"));
+            Assert.Equal("魔将", TextOrNull(Award + "BossName"));
+            Assert.Equal("2", TextOrNull(Award + "Grid/0/Count"));
             game.Click("GuidBattleAwardPanel/UIFrame/CloseButton");
             Assert.True(game.Until(() => GameObject.Find("GuidBattleAwardPanel") == null, 100), "the rewards close");
 
@@ -181,7 +176,7 @@ public class GuildCrossTests
             Assert.True(game.Until(() => GameSession.Shown("ActivePanel"), 300), "the activity screen opens");
             game.Server("custom 427 i:3 i:28 i:0 i:1 i:1 i:1");
             Assert.True(game.Until(() => GameSession.Shown(Row + "enter28"), 100), "the war's row shows");
-            Assert.Contains("公会争霸", Text(Row + "title"));
+            Assert.Contains("公会争霸", TextOrNull(Row + "title"));
             game.Click(Row + "enter28");
             Assert.True(game.Until(() => GameSession.Shown("GuildCrossPanel"), 300), "the war screen opens");
             Assert.NotNull(game.ServerSaid("custom 1127 i:1", 100));
@@ -212,11 +207,11 @@ public class GuildCrossTests
             // The role's kills and deaths; both sides' turrets (camp, blue now and full, red now and full).
             game.Server("custom 2004 i:6 i:3 i:1");
             game.Server("custom 2004 i:28 i:0 l:3000 l:12000 i:0 l:6000 l:12000");
-            Assert.True(game.Until(() => Text(Map + "person_kill") == "3", 100), "the kills show");
-            Assert.Equal("1", Text(Map + "person_killed"));
-            Assert.Equal("3000", Text(Map + "TurretTotalHP/Blue/hp"));
+            Assert.True(game.Until(() => TextOrNull(Map + "person_kill") == "3", 100), "the kills show");
+            Assert.Equal("1", TextOrNull(Map + "person_killed"));
+            Assert.Equal("3000", TextOrNull(Map + "TurretTotalHP/Blue/hp"));
             Assert.Equal(0.25f, GameObject.Find(Map + "TurretTotalHP/Blue").GetComponent<UISlider>().value, 3);
-            Assert.Equal("6000", Text(Map + "TurretTotalHP/Red/hp"));
+            Assert.Equal("6000", TextOrNull(Map + "TurretTotalHP/Red/hp"));
             // A player at 10, 10 (dead 0, camp 1; x and z in tenths).
             game.Server("custom 2004 i:4 s:Ann i:1 i:6553700");
             Assert.True(game.Until(() => GameSession.Shown(Map + "data/clone(Clone)"), 100), "the player's mark shows");

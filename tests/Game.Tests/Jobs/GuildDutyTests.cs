@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The guild duties. On the guild screen of a role in a guild, the donate button opens the donation
 // screen (GuildDonatePanel): it asks for the guild info and the donation log (custom 203 i:7, i:23),
@@ -26,12 +27,6 @@ public class GuildDutyTests
         this.game = game;
     }
 
-    static string Text(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go != null ? go.GetComponent<UILabel>().text : null;
-    }
-
     [Fact]
     public void AGuildMemberDonatesAndVotesOnTheImpeachment()
     {
@@ -44,7 +39,7 @@ public class GuildDutyTests
             Assert.NotNull(game.ServerSaid("custom 203 i:26", 100));
             game.Server(Info);
             game.Server("custom 403 i:26 i:1 i:3");
-            Assert.True(game.Until(() => Text("GuildInfoPanel/infoContainer/labname") == "Dragons", 300), "the guild's name shows");
+            Assert.True(game.Until(() => TextOrNull("GuildInfoPanel/infoContainer/labname") == "Dragons", 300), "the guild's name shows");
 
             game.Click("GuildInfoPanel/infoContainer/donate");
             Assert.True(game.Until(() => GameSession.Shown("GuildDonatePanel"), 100), "the donation screen opens");
@@ -52,28 +47,28 @@ public class GuildDutyTests
             Assert.NotNull(game.ServerSaid("custom 203 i:23", 100));
             game.Server("custom 403 i:23 i:1 i:4 l:1577836800 w:Aria,1000");
             game.Server(Info);
-            Assert.True(game.Until(() => Text(Donate + "center/exp") == "300/1200", 100), "the guild's experience shows");
-            Assert.Contains("Aria", Text(Donate + "up/donateDesc"));
-            Assert.Equal("捐献1000铜钱", Text(Donate + "down/ScrollView/Grid/0/Cost"));
+            Assert.True(game.Until(() => TextOrNull(Donate + "center/exp") == "300/1200", 100), "the guild's experience shows");
+            Assert.Contains("Aria", TextOrNull(Donate + "up/donateDesc"));
+            Assert.Equal("捐献1000铜钱", TextOrNull(Donate + "down/ScrollView/Grid/0/Cost"));
             game.Click(Donate + "down/ScrollView/Grid/0/Donate");
             Assert.NotNull(game.ServerSaid("custom 203 i:14 i:1", 100));
             game.Server("custom 403 i:14 i:1 i:3 i:320 i:1200 i:60 i:100");
-            Assert.True(game.Until(() => Text(Donate + "center/exp") == "320/1200", 100), "the donation shows");
+            Assert.True(game.Until(() => TextOrNull(Donate + "center/exp") == "320/1200", 100), "the donation shows");
             Assert.False(GameObject.Find(Donate + "down/ScrollView/Grid/1/Donate").GetComponent<UIButton>().isEnabled);
             game.Click(Donate + "back/closeBtn");
             Assert.True(game.Until(() => GameSession.Shown("GuildInfoPanel") && !GameSession.Shown("GuildDonatePanel"), 100), "back to the guild screen");
             Assert.NotNull(game.ServerSaid("custom 203 i:26", 100));
             game.Server("custom 403 i:26 i:1 i:3");
             game.Server(Info.Replace("i:12 i:30", "i:13 i:30"));
-            Assert.True(game.Until(() => Text("GuildInfoPanel/infoContainer/memberlab") == "13/30", 300), "the guild shows again");
+            Assert.True(game.Until(() => TextOrNull("GuildInfoPanel/infoContainer/memberlab") == "13/30", 300), "the guild shows again");
 
             game.Click("GuildInfoPanel/infoContainer/Impeach");
             Assert.True(game.Until(() => GameSession.Shown("GuildImpeachPanel"), 100), "the impeachment screen opens");
             Assert.NotNull(game.ServerSaid("custom 203 i:28", 100));
             game.Server("custom 403 i:34 w:Bob w:Ann i:5 i:3600 i:20 i:0");
             Assert.True(game.Until(() => GameSession.Shown(Impeach + "responseBtn"), 100), "the impeachment shows");
-            Assert.Equal("Bob", Text(Impeach + "initiatorLbl"));
-            Assert.Equal("5/20", Text(Impeach + "responseNumLbl"));
+            Assert.Equal("Bob", TextOrNull(Impeach + "initiatorLbl"));
+            Assert.Equal("5/20", TextOrNull(Impeach + "responseNumLbl"));
             game.Click(Impeach + "responseBtn");
             Assert.NotNull(game.ServerSaid("custom 203 i:30", 100));
             game.Server("custom 403 i:38");
@@ -124,11 +119,11 @@ public class GuildDutyTests
         Assert.True(game.Until(() => GameSession.Shown("GuildItemsPanel"), 100), "the guild gifts open");
         Assert.NotNull(game.ServerSaid("custom 254 i:0", 100));
         game.Server("custom 453 i:0 i:1 i:7 w:Aria s:Item10001,2 i:3 i:0");
-        Assert.True(game.Until(() => Text(Rows + "0/State") == "可领取", 100), "the gift shows");
+        Assert.True(game.Until(() => TextOrNull(Rows + "0/State") == "可领取", 100), "the gift shows");
         game.Click(Rows + "0");
         Assert.NotNull(game.ServerSaid("custom 254 i:1 i:7", 100));
         game.Server("custom 453 i:1 i:1 i:7 s:Item10001,2");
-        Assert.True(game.Until(() => Text(Rows + "0/State") == "已领取", 100), "the gift is claimed");
+        Assert.True(game.Until(() => TextOrNull(Rows + "0/State") == "已领取", 100), "the gift is claimed");
         game.Click("GuildItemsPanel/close");
         Assert.True(game.Until(() => !GameSession.Shown("GuildItemsPanel"), 100), "the guild gifts close");
         // The gifts took the chat's place.

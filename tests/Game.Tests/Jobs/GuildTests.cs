@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The guild job: the main screen's Guild button opens the guild list for a role without a guild
 // (GuildName empty). The list asks the server for page 0 (custom 203, sub-message 1), shows the
@@ -18,12 +19,6 @@ public class GuildTests
     }
     const string Rows = "GuildListPanel/ScrollView/UIGrid/";
 
-    static string Text(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go != null ? go.GetComponent<UILabel>().text : null;
-    }
-
     void TouchGuildButton()
     {
         game.MenuButton("Guid");
@@ -37,15 +32,15 @@ public class GuildTests
         Assert.NotNull(game.ServerSaid("custom 203 i:1 i:0", 100));
         // Rows: rank, name, level, captain, captain level, max members, members, applied, declaration.
         game.Server("custom 3 s:GuildList i:2 i:1 w:Dragons i:3 w:Bob i:40 i:30 i:12 i:0 w:Fight i:5 w:Owls i:1 w:Ann i:20 i:30 i:3 i:0 w:");
-        Assert.True(game.Until(() => Text(Rows + "1/Name") != null, 300), "the list shows two guilds");
-        Assert.Equal("Dragons  Lv.3", Text(Rows + "0/Name"));
-        Assert.Equal("12/30", Text(Rows + "0/Num"));
-        Assert.Equal("<5", Text(Rows + "1/RankNum"));
+        Assert.True(game.Until(() => TextOrNull(Rows + "1/Name") != null, 300), "the list shows two guilds");
+        Assert.Equal("Dragons  Lv.3", TextOrNull(Rows + "0/Name"));
+        Assert.Equal("12/30", TextOrNull(Rows + "0/Num"));
+        Assert.Equal("<5", TextOrNull(Rows + "1/RankNum"));
 
         game.Click(Rows + "0/Apply");
         Assert.NotNull(game.ServerSaid("custom 203 i:3 w:Dragons", 100));
         game.Server("custom 403 i:2 i:1 w:Dragons");
-        Assert.True(game.Until(() => Text(Rows + "0/Apply/Label") == TextManager.GetUIString("UI20309"), 300), "the apply button offers to cancel");
+        Assert.True(game.Until(() => TextOrNull(Rows + "0/Apply/Label") == TextManager.GetUIString("UI20309"), 300), "the apply button offers to cancel");
 
         game.Click("GuildListPanel/back/closeBtn");
         Assert.True(game.Until(() => !GameSession.Shown("GuildListPanel"), 100), "the guild list closes");
@@ -65,8 +60,8 @@ public class GuildTests
             // Name, captain, level, members, max members, exp, max exp, notice, contribution, max
             // contribution, applicants, own position, rank, declaration.
             game.Server("custom 403 i:6 w:Dragons w:Hero i:3 i:12 i:30 i:300 i:1200 w:Welcome i:50 i:100 i:0 i:0 i:1 w:Fight");
-            Assert.True(game.Until(() => Text("GuildInfoPanel/infoContainer/labname") == "Dragons", 300), "the guild's name shows");
-            Assert.Equal("12/30", Text("GuildInfoPanel/infoContainer/memberlab"));
+            Assert.True(game.Until(() => TextOrNull("GuildInfoPanel/infoContainer/labname") == "Dragons", 300), "the guild's name shows");
+            Assert.Equal("12/30", TextOrNull("GuildInfoPanel/infoContainer/memberlab"));
 
             game.Click("GuildInfoPanel/back/closeBtn");
             Assert.True(game.Until(() => !GameSession.Shown("GuildInfoPanel"), 100), "the guild screen closes");

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The help and invitation jobs. A friend's call for help at the banquet (custom 466 i:11) shows the
 // main screen's helpfriends prompt, which opens HelpFriendsPanel: it asks for the drunk friends
@@ -22,11 +23,6 @@ public class HelpTests
     public HelpTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     static bool Says(string text)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // Using items: the buttons of an item's tip (ItemTipPanel, from the character screen's bag) open
 // the multiple use (MulityUsePanel), the merge (MergeItemPanel) and the gem upgrade
@@ -15,11 +16,6 @@ public class ItemUseTests
     public ItemUseTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     void OpenPack()
@@ -46,16 +42,16 @@ public class ItemUseTests
         Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Item10002") == 8, 60));
         OpenPack();
         game.Click(Pack + "ContainerPanel/Grid/1");
-        Assert.Equal("[80FF00]铜钱袋[-]", Label("ItemTipPanel/UIFrame/Name"));
-        Assert.Equal("多功能使用", Label("ItemTipPanel/Buttons/muse/Label"));
+        Assert.Equal("[80FF00]铜钱袋[-]", Text("ItemTipPanel/UIFrame/Name"));
+        Assert.Equal("多功能使用", Text("ItemTipPanel/Buttons/muse/Label"));
 
         game.Click("ItemTipPanel/Buttons/muse");
         Assert.False(GameSession.Shown("ItemTipPanel"));
         Assert.True(GameSession.Shown("MulityUsePanel"));
-        Assert.Equal("8", Label("MulityUsePanel/Item/Number"));
-        Assert.Equal("8", Label("MulityUsePanel/Input/Number"));
+        Assert.Equal("8", Text("MulityUsePanel/Item/Number"));
+        Assert.Equal("8", Text("MulityUsePanel/Input/Number"));
         game.Click("MulityUsePanel/Input/Minus");
-        Assert.Equal("7", Label("MulityUsePanel/Input/Number"));
+        Assert.Equal("7", Text("MulityUsePanel/Input/Number"));
         game.Click("MulityUsePanel/sure");
         Assert.NotNull(game.ServerSaid("custom 302 i:7 s:502-2 i:7 i:17", 60));
         Assert.False(GameSession.Shown("MulityUsePanel"));
@@ -74,17 +70,17 @@ public class ItemUseTests
         OpenPack();
         game.Click(Pack + "Tags/PowerBox");
         game.Click(Pack + "ContainerPanel/Grid/1");
-        Assert.Equal("合成", Label("ItemTipPanel/Buttons/combine/Label"));
+        Assert.Equal("合成", Text("ItemTipPanel/Buttons/combine/Label"));
         game.Click("ItemTipPanel/Buttons/combine");
         Assert.False(GameSession.Shown("ItemTipPanel"));
         const string Gem = "GemUpgradePanel/";
         Assert.True(GameSession.Shown("GemUpgradePanel"));
-        Assert.Equal("[26C9FF]红宝石[-]", Label(Gem + "PreparePart/propLabel/itemName"));
-        Assert.Equal("最小攻击+30", Label(Gem + "PreparePart/propLabel/itemProp"));
-        Assert.Equal("[FF26FF]紫宝石[-]", Label(Gem + "FinalPart/propLabel/itemName"));
-        Assert.Equal("最小攻击+80", Label(Gem + "FinalPart/propLabel/itemProp"));
-        Assert.Equal("[FFFFFF]3/3", Label(Gem + "RequirePart/Gem/gemCostLabel"));
-        Assert.Equal("[FFFFFF]10000/1000", Label(Gem + "RequirePart/Coin/coinCostLabel"));
+        Assert.Equal("[26C9FF]红宝石[-]", Text(Gem + "PreparePart/propLabel/itemName"));
+        Assert.Equal("最小攻击+30", Text(Gem + "PreparePart/propLabel/itemProp"));
+        Assert.Equal("[FF26FF]紫宝石[-]", Text(Gem + "FinalPart/propLabel/itemName"));
+        Assert.Equal("最小攻击+80", Text(Gem + "FinalPart/propLabel/itemProp"));
+        Assert.Equal("[FFFFFF]3/3", Text(Gem + "RequirePart/Gem/gemCostLabel"));
+        Assert.Equal("[FFFFFF]10000/1000", Text(Gem + "RequirePart/Coin/coinCostLabel"));
 
         game.Click(Gem + "compoundBtn");
         Assert.NotNull(game.ServerSaid("custom 304 i:5 s:500-2 i:3", 60));
@@ -101,8 +97,8 @@ public class ItemUseTests
     {
         game.Server("custom 607 i:2 s:Item10001 s:502-1 i:1");
         Assert.True(game.Until(() => GameSession.Shown("FastUseItemPanel"), 60));
-        Assert.Equal("[80FF00]小还丹[-]", Label("FastUseItemPanel/FastEquipView/offset/name"));
-        Assert.Equal("使用", Label("FastUseItemPanel/FastEquipView/offset/equipBtn/name"));
+        Assert.Equal("[80FF00]小还丹[-]", Text("FastUseItemPanel/FastEquipView/offset/name"));
+        Assert.Equal("使用", Text("FastUseItemPanel/FastEquipView/offset/equipBtn/name"));
 
         game.Click("FastUseItemPanel/FastEquipView/offset/equipBtn");
         Assert.NotNull(game.ServerSaid("custom 302 i:6 s:502-1 i:1 i:17", 60));
@@ -120,9 +116,9 @@ public class ItemUseTests
         Assert.True(game.Until(() => GameSession.Shown(Icon), 60));
         game.Click(Icon);
         Assert.True(GameSession.Shown("TempPackPanel"));
-        Assert.Equal("1", Label("TempPackPanel/UIFrame/Amount/CAmount"));
-        Assert.Equal("10", Label("TempPackPanel/UIFrame/Amount/AAmount"));
-        Assert.Equal("2", Label("TempPackPanel/ItemsDisplay/Grid/0/Icon/Number"));
+        Assert.Equal("1", Text("TempPackPanel/UIFrame/Amount/CAmount"));
+        Assert.Equal("10", Text("TempPackPanel/UIFrame/Amount/AAmount"));
+        Assert.Equal("2", Text("TempPackPanel/ItemsDisplay/Grid/0/Icon/Number"));
 
         game.Click("TempPackPanel/UIFrame/ReceieveButton");
         Assert.NotNull(game.ServerSaid("custom 207 i:5", 60));
@@ -144,14 +140,14 @@ public class ItemUseTests
         game.Click("ShopUIPanel/buttongroup/Planel/Table/FunBtn2");
         game.Server("custom 1902 i:1 i:1 s:Gift1 w:新手礼包 i:1 i:100 w:新手的礼包 i:3 w:Item10001:2,Jewel10001:1 s:0 s:0 i:0");
         const string Row = "ShopUIPanel/ViewPanel/ItemView/Grid/0/";
-        Assert.True(game.Until(() => Label(Row + "Name") == "新手礼包", 60));
-        Assert.Equal("100", Label(Row + "Price"));
+        Assert.True(game.Until(() => Text(Row + "Name") == "新手礼包", 60));
+        Assert.Equal("100", Text(Row + "Price"));
 
         game.Click(Row + "GameSlot");
         Assert.True(GameSession.Shown("PackageGiftPanel"));
-        Assert.Equal("礼包内容", Label("PackageGiftPanel/Bg/back4/Label"));
-        Assert.Equal("[80FF00]小还丹[-]", Label("PackageGiftPanel/ScrollView/Grid/0/Name"));
-        Assert.Equal("[26C9FF]红宝石[-]", Label("PackageGiftPanel/ScrollView/Grid/1/Name"));
+        Assert.Equal("礼包内容", Text("PackageGiftPanel/Bg/back4/Label"));
+        Assert.Equal("[80FF00]小还丹[-]", Text("PackageGiftPanel/ScrollView/Grid/0/Name"));
+        Assert.Equal("[26C9FF]红宝石[-]", Text("PackageGiftPanel/ScrollView/Grid/1/Name"));
         game.Click("PackageGiftPanel/closeBtn");
         Assert.False(GameSession.Shown("PackageGiftPanel"));
 
@@ -167,12 +163,12 @@ public class ItemUseTests
     {
         game.Server("custom 2015 i:17 w:Item10001:2,Jewel10001:1");
         Assert.True(game.Until(() => GameSession.Shown("CommItemPanel"), 60));
-        Assert.Equal("雕像奖励", Label("CommItemPanel/TileName"));
-        Assert.Equal("2", Label("CommItemPanel/Grid/0/Count"));
-        Assert.Equal("1", Label("CommItemPanel/Grid/1/Count"));
+        Assert.Equal("雕像奖励", Text("CommItemPanel/TileName"));
+        Assert.Equal("2", Text("CommItemPanel/Grid/0/Count"));
+        Assert.Equal("1", Text("CommItemPanel/Grid/1/Count"));
 
         game.Click("CommItemPanel/Grid/0/Icon");
-        Assert.Equal("[80FF00]小还丹[-]", Label("ItemTipPanel/UIFrame/Name"));
+        Assert.Equal("[80FF00]小还丹[-]", Text("ItemTipPanel/UIFrame/Name"));
         game.Click("ItemTipPanel/UIFrame/CloseButton");
         game.Click("CommItemPanel/Sprite");
         Assert.False(GameSession.Shown("CommItemPanel"));
@@ -192,12 +188,12 @@ public class ItemUseTests
         Assert.False(GameSession.Shown("ItemTipPanel"));
         const string Merge = "MergeItemPanel/controll/";
         Assert.True(GameSession.Shown("MergeItemPanel"));
-        Assert.Equal("10/5", Label(Merge + "labNum"));
-        Assert.Equal("1", Label(Merge + "labValue"));
-        Assert.Equal("花费200铜钱", Label(Merge + "labMoney"));
+        Assert.Equal("10/5", Text(Merge + "labNum"));
+        Assert.Equal("1", Text(Merge + "labValue"));
+        Assert.Equal("花费200铜钱", Text(Merge + "labMoney"));
         game.Click(Merge + "addBtn");
-        Assert.Equal("2", Label(Merge + "labValue"));
-        Assert.Equal("花费400铜钱", Label(Merge + "labMoney"));
+        Assert.Equal("2", Text(Merge + "labValue"));
+        Assert.Equal("花费400铜钱", Text(Merge + "labMoney"));
 
         game.Click(Merge + "sure");
         Assert.NotNull(game.ServerSaid("custom 302 i:8 s:502-3 i:2 i:17", 60));

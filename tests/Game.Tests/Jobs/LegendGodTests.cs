@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The legend gods job. The function menu's shape change button opens the legend god screen
 // (LegendGodPanel): the god list (legendGodBaseInfo) with the role's god from the server's view 22
@@ -18,11 +19,6 @@ public class LegendGodTests
     public LegendGodTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

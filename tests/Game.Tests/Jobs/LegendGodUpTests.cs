@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The legend god activation job: on the legend god screen (LegendGodPanel) a god the role hasn't
 // got ("God10002", 5 of Item10001 to activate, the bag's 5) shows the activate button, which opens
@@ -16,11 +17,6 @@ public class LegendGodUpTests
     public LegendGodUpTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

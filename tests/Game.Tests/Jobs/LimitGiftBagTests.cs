@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The limited gift pack job: the server's state of a gift pack activity (custom 205 i:1 with kind
 // 6, ending later) shows the benefits' limited gift button, which opens LimitGiftBagPanel; it asks
@@ -19,11 +20,6 @@ public class LimitGiftBagTests
     public LimitGiftBagTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The limited pets' scene: in a scene of the pet limit kind (SceneFuncType PetLimitScene) the main
 // screen shows the time a pet may be carried there (LimitPetTimePanel: heXieLimitPet_MaxTime, 30
@@ -12,11 +13,6 @@ public class LimitPetTimeTests
     public LimitPetTimeTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

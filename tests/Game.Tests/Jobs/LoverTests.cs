@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The lovers' jobs. The function menu's Lover button opens LoversPanel, which asks the server for
 // the couple (custom 264 i:9) and shows the role's partner, intimacy level and progress from the
@@ -21,11 +22,6 @@ public class LoverTests
     public LoverTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

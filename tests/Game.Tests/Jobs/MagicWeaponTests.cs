@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The magic weapon job: with a magic weapon worn (the server's equipment view 1, slot 11) the
 // character screen (CharacterPanel) has the magic weapon tab (MagicWeaponPanel in SubUI/FaBao): it
@@ -17,11 +18,6 @@ public class MagicWeaponTests
     public MagicWeaponTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The mail job: the mail screen asks the server for the mail count and the first page of mails
 // (custom 204), the server answers on custom 448 with two mails, the list shows them, and a touched
@@ -14,12 +15,6 @@ public class MailTests
         this.game = game;
     }
 
-    static string Text(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go != null ? go.GetComponent<UILabel>().text : null;
-    }
-
     [Fact]
     public void TheMailScreenListsMailsAndShowsATouchedOne()
     {
@@ -27,13 +22,13 @@ public class MailTests
         Assert.NotNull(game.ServerSaid("custom 204 i:2 i:1 i:10", 300));
         game.Server("custom 448 i:1 i:2 i:2");
         game.Server("custom 448 i:2 i:2 i:7 s:m1 s:System l:1420070400 s:Welcome i:0 i:0 i:0 s:m2 s:System l:1420156800 s:Reward i:0 i:0 i:0");
-        Assert.True(game.Until(() => Text("MailPanel/MailsList/Panel/Grid/1/Title") == "Reward", 300), "the mails are listed");
-        Assert.Equal("Welcome", Text("MailPanel/MailsList/Panel/Grid/0/Title"));
+        Assert.True(game.Until(() => TextOrNull("MailPanel/MailsList/Panel/Grid/1/Title") == "Reward", 300), "the mails are listed");
+        Assert.Equal("Welcome", TextOrNull("MailPanel/MailsList/Panel/Grid/0/Title"));
 
         game.Click("MailPanel/MailsList/Panel/Grid/1");
         Assert.NotNull(game.ServerSaid("custom 204 i:7 s:m2", 100));
         game.Server("custom 448 i:7 i:1 s:m2 s:System l:0 l:1420156800 i:0 s:Reward s:Thanks_for_playing! s: s: i:1 i:0");
-        Assert.True(game.Until(() => Text("MailPanel/MailInfo/Text") == "Thanks_for_playing!", 300), "the mail's text is shown");
+        Assert.True(game.Until(() => TextOrNull("MailPanel/MailInfo/Text") == "Thanks_for_playing!", 300), "the mail's text is shown");
         Assert.True(GameSession.Shown("MailPanel/MailInfo"));
 
         game.Click("MailPanel/UIFrame/CloseButton");

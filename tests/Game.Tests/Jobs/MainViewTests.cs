@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The main screen job: entering the game opens the main screen (PlayerMainViewPanel) over the
 // scene, and its role part (CharacterUnit) shows the role's name and level from the server's
@@ -15,22 +16,17 @@ public class MainViewTests
         this.game = game;
     }
 
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
-
     [Fact]
     public void TheMainScreenShowsTheRoleAndFollowsItsLevel()
     {
         Assert.Null(GameObject.Find("ChooseRolePanel"));
-        Assert.Equal("Hero", Label(Role + "Enable/hp/role/PlayerName"));
-        Assert.Equal("30", Label(Role + "Icon/role/Level"));
+        Assert.Equal("Hero", Text(Role + "Enable/hp/role/PlayerName"));
+        Assert.Equal("30", Text(Role + "Icon/role/Level"));
 
         game.Server("prop Level i:31");
-        Assert.True(game.Until(() => Label(Role + "Icon/role/Level") == "31", 150));
+        Assert.True(game.Until(() => Text(Role + "Icon/role/Level") == "31", 150));
 
         game.Server("prop Level i:30");
-        Assert.True(game.Until(() => Label(Role + "Icon/role/Level") == "30", 150));
+        Assert.True(game.Until(() => Text(Role + "Icon/role/Level") == "30", 150));
     }
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The manor jobs. When the manor war starts (custom 472 sub-message 2) a role in a guild of the
 // level the activity table (Guild) asks sees the manor war button on the main screen, which opens
@@ -21,12 +22,6 @@ public class ManorTests
         this.game = game;
     }
 
-    static string Text(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go != null ? go.GetComponent<UILabel>().text : null;
-    }
-
     [Fact]
     public void TheManorWarIsChosenFoughtAndEnded()
     {
@@ -41,7 +36,7 @@ public class ManorTests
             game.Click(Button);
             Assert.True(game.Until(() => GameSession.Shown("ManorChoosePanel"), 100), "the manor choice opens");
             Assert.NotNull(game.ServerSaid("custom 274 i:8", 100));
-            Assert.Equal("选择要争夺的庄园", Text("ManorChoosePanel/Backpanel/infoPanel/info"));
+            Assert.Equal("选择要争夺的庄园", TextOrNull("ManorChoosePanel/Backpanel/infoPanel/info"));
             Assert.Equal("btn_queding_up", GameObject.Find("ManorChoosePanel/MapPanel/QiBtn").GetComponent<UISprite>().spriteName);
             game.Click("ManorChoosePanel/MapPanel/ChuBtn");
             Assert.Equal("btn_queding_up", GameObject.Find("ManorChoosePanel/MapPanel/ChuBtn").GetComponent<UISprite>().spriteName);
@@ -52,10 +47,10 @@ public class ManorTests
             game.Server("scene 2004 10 10 SceneFuncType=s:GuildResWarScene");
             Assert.True(game.Until(() => GameSession.Shown("ManorPointPanel"), 200), "the points screen opens in the manor war");
             game.Server("custom 472 i:0 i:2 s:Owls i:1 i:100 s:Dragons i:1 i:300");
-            Assert.True(game.Until(() => Text(Points + "Guild0/GuildName") != "", 100), "the guilds' points show");
-            Assert.Contains("Dragons", Text(Points + "Guild0/GuildName"));
-            Assert.Contains("300", Text(Points + "Guild0/GuildPoint"));
-            Assert.Contains("Owls", Text(Points + "Guild1/GuildName"));
+            Assert.True(game.Until(() => TextOrNull(Points + "Guild0/GuildName") != "", 100), "the guilds' points show");
+            Assert.Contains("Dragons", TextOrNull(Points + "Guild0/GuildName"));
+            Assert.Contains("300", TextOrNull(Points + "Guild0/GuildPoint"));
+            Assert.Contains("Owls", TextOrNull(Points + "Guild1/GuildName"));
             // The role's death counts down (CVCWarDeathCountDown, on the shared countdown layout)
             // until it lives again.
             game.Server("prop Dead i:1");
@@ -65,9 +60,9 @@ public class ManorTests
 
             game.Server("custom 472 i:1 s:Dragons i:2004 i:500 i:60");
             Assert.True(game.Until(() => GameSession.Shown("ManorWarOverPanel"), 100), "the war's result shows");
-            Assert.Equal("Dragons", Text("ManorWarOverPanel/finish/general/GuildName"));
-            Assert.Equal("500", Text("ManorWarOverPanel/finish/general/Exp/labNum"));
-            Assert.Equal("60", Text("ManorWarOverPanel/finish/general/GX/labNum"));
+            Assert.Equal("Dragons", TextOrNull("ManorWarOverPanel/finish/general/GuildName"));
+            Assert.Equal("500", TextOrNull("ManorWarOverPanel/finish/general/Exp/labNum"));
+            Assert.Equal("60", TextOrNull("ManorWarOverPanel/finish/general/GX/labNum"));
             game.Click("ManorWarOverPanel/close");
             Assert.NotNull(game.ServerSaid("custom 274 i:4", 100));
         }

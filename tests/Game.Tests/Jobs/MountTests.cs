@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The mount job: the main screen's Mount button opens the mount screen (MountsPanel), which lists
 // the mounts of the ride table with the role's (the server's ride view 11: "Ride10001" at level 5,
@@ -14,11 +15,6 @@ public class MountTests
     public MountTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The mounts' sub-screens job, from the mount screen (MountsPanel). The server rests the role's mount
 // (RideActived 0), which shows the degenerate button: the degenerate screen (TuiHuaRidePanel) shows
@@ -21,11 +22,6 @@ public class MountTrainTests
     public MountTrainTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The nation and camp jobs. The king election: the server's election state (custom 433,
 // SC_NATION_OFFICIAL_MODULE_state_info, applying) shows the main screen's election button, which
@@ -23,11 +24,6 @@ public class NationCampTests
     public NationCampTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

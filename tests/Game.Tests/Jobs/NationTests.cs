@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The nation job: the main screen's nation button (in the head's function menu) opens the nation
 // screen (NationInfoPanel) on its tasks tab, which asks the server for the nation tasks' counts;
@@ -16,11 +17,6 @@ public class NationTests
     public NationTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

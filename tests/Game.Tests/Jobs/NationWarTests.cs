@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The nation war jobs. The activity screen's nation war (daily_activity type 57) opens
 // NWarSelectNationPanel, whose flag counts follow the server's pillar information (custom 407,
@@ -21,11 +22,6 @@ public class NationWarTests
     public NationWarTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     /// <summary>Opens the activity screen with the nation war listed and touches its enter button.</summary>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The national activities. The nation screen's cart button opens DistributeCarPanel, which asks
 // for the carts (custom 232 i:23) and shows the server's answer (custom 433 i:26): the points, the
@@ -20,11 +21,6 @@ public class NationalActivityTests
     public NationalActivityTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

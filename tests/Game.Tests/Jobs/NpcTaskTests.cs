@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The NPC and task dialogue job. The server puts an NPC in the player's view (add, with the
 // Script and Config of its NPC table row): it becomes a unit of the scene with its model. A branch
@@ -22,11 +23,6 @@ public class NpcTaskTests
     public NpcTaskTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     /// <summary>The tracker's row whose text starts so, or null.</summary>

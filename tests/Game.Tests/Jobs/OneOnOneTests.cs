@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The one-on-one jobs. The activity screen's peak showdown (daily_activity type 52) opens
 // OneOnOneFightPanel, which asks for the role's state and last pets (custom 1107 i:0, i:6) and the
@@ -20,11 +21,6 @@ public class OneOnOneTests
     public OneOnOneTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

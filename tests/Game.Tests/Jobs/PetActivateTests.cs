@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The pet activation, rebirth and looks job, on the pet screen (PetPanel): a pet the role has not
 // got ("Pet10002") shows the bag's count of its item against the 10 needed (too few, its activate
@@ -21,11 +22,6 @@ public class PetActivateTests
     public PetActivateTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

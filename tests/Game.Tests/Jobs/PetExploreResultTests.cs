@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // A hunt's result: on the explore screen (PetExploreMain, opened from the main screen's explore
 // icon as in PetExploreTests) the server's hunt message (custom 467 i:1 with the treasure) flies the
@@ -18,11 +19,6 @@ public class PetExploreResultTests
     public PetExploreResultTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The pets' exploring. The role's CanDrink 6 shows the main screen's explore icon (TaskUnit's
 // GuildDrink), which opens the explore screen (PetExploreMain): it asks for the exploring pets
@@ -24,11 +25,6 @@ public class PetExploreTests
     public PetExploreTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

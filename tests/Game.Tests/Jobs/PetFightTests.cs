@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The pets-in-fight job: the main screen's pet frame (LeftTab/PetFrame, shown once the pets' fight
 // function is open) opens the pet fight screen (PetFightPanel) with the role's pets: "Pet10001"
@@ -16,11 +17,6 @@ public class PetFightTests
     public PetFightTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // Claiming another role's hunt rewards: the server's message (custom 467 i:4 with the role, its
 // pet's id, the pet and the rewards) opens HelpOtherClaimAwardPanel: whose pet came back and the
@@ -16,11 +17,6 @@ public class PetHelpClaimTests
     public PetHelpClaimTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

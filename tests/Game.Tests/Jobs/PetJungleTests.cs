@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The pet jungle job: the server's limited pet message (custom 206 i:1 i:1) shows the main screen's
 // limited pet button, which opens the jungle screen (PetJunglePanel); it asks for the jungle's state
@@ -18,11 +19,6 @@ public class PetJungleTests
     public PetJungleTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

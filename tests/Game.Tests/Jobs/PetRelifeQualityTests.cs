@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // A reborn pet's growth qualities: the reborn pet (RebirthType 1) on the training screen
 // (PetTrainPanel) shows its refine button, which opens the refine part (PetRefineryPanel, whose
@@ -16,11 +17,6 @@ public class PetRelifeQualityTests
     public PetRelifeQualityTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

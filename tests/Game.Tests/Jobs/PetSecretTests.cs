@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The pet secret realm's jobs. The activity screen's realm row (type 4) opens the realm's lobby
 // (PetSecretMainUI): its description, the level range of the role's map (30-79 at level 30), the
@@ -24,11 +25,6 @@ public class PetSecretTests
     public PetSecretTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

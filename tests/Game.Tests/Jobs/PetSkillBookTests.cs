@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The skill book job: a reborn pet ("Pet10001", RebirthType 1) with three skills in the pet skill
 // view (14) shows its second reborn skill on the training screen (PetTrainPanel); its relearn button
@@ -18,11 +19,6 @@ public class PetSkillBookTests
     public PetSkillBookTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

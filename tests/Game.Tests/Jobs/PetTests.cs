@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The pet job: the main screen's Pet button opens the pet screen (PetPanel), which lists the pets of
 // the pet table (pet_main) with the role's own first (the server's pet view 12: "Pet10001" at
@@ -17,11 +18,6 @@ public class PetTests
     public PetTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The pet training job: on the pet screen (PetPanel) the train button opens the training screen
 // (PetTrainPanel) with the selected pet (the server's "Pet10001" at level 12, 5 of the level's item
@@ -16,11 +17,6 @@ public class PetTrainTests
     public PetTrainTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The plans and charge rewards: the benefits button's buttons open the seven-day window
 // (SevenDayPanel, shown when the server says so: custom 451 i:0), the plans (PlanPanel, unlocked at
@@ -20,11 +21,6 @@ public class PlanTests
     public PlanTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     /// <summary>Slides out the benefits button's buttons and touches one; its window opens and

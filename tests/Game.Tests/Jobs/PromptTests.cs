@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The prompts the server opens: a finished achievement (system info 8) shows its name
 // (AchievementMainPrompt) until its tween ends; new items (custom 607, 1) list the items
@@ -16,11 +17,6 @@ public class PromptTests
     public PromptTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

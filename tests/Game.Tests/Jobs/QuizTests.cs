@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The quiz job: the server's answer message (custom 454, 1: a question) opens the quiz
 // (AnswerPanel) with the question of answer_Client.xml and its four answers from Answer.txt in a
@@ -16,11 +17,6 @@ public class QuizTests
     public QuizTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The red pack jobs. The shop's red pack button opens RedPackPanel to send: the kinds of
 // red_packet_type priced by count (10 small ones, 100 ingots); a kind the role's ingots (500)
@@ -19,11 +20,6 @@ public class RedPackTests
     public RedPackTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     void OpenSend()

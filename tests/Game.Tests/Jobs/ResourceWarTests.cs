@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The resource war jobs. The activity screen's crystal war (daily_activity type 54) opens
 // CrossResourceWarFightPanel, which asks for the war's state (custom 1129 i:1) and shows the server's
@@ -20,11 +21,6 @@ public class ResourceWarTests
     public ResourceWarTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

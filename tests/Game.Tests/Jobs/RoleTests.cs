@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The roles' jobs. The settings' role button goes back to the role screen (ChooseRolePanel), whose
 // add button opens CreateRolePanel: a job and a sex, then its name page, which draws a name at
@@ -18,11 +19,6 @@ public class RoleTests
     public RoleTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     void ToTheRoleScreen()

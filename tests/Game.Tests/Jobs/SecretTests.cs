@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The secret realm's jobs. The activity screen's secret row (type 3) opens the secrets' map
 // (SecretMapPanel), which asks for the open scenes (custom 218 1 1); the answer (custom 418 sub 1)
@@ -35,11 +36,6 @@ public class SecretTests
     public SecretTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     static bool Says(string text)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The server gift job: the server's list of server activities (custom 205 i:0, type 8) shows the
 // benefits' server gift button, which opens ServerGiftPanel; it asks for the activities (custom
@@ -17,11 +18,6 @@ public class ServerGiftTests
     public ServerGiftTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

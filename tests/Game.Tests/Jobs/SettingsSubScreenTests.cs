@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The settings' sub-screens and the small screens the others open. The settings' language button
 // opens SelectLanguagePanel with the languages of Local/Config/Language, the current one checked;
@@ -20,11 +21,6 @@ public class SettingsSubScreenTests
     public SettingsSubScreenTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

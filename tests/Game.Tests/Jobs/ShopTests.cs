@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The shop job: the main screen's first-purchase button opens ShopUIMain, its shop button the shop
 // (ShopUIPanel) with the lists of shop_item_full.xml; the first item tab lists item 1 at its first
@@ -17,11 +18,6 @@ public class ShopTests
     public ShopTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     /// <summary>From the main screen to the quantity panel of the first item.</summary>

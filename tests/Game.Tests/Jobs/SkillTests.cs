@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The skill job: the main screen's skill button (in the head's function menu) opens the skill
 // screen (SkillPanel). It lists the four techniques of the role's job (SkillInfo.xml) with the
@@ -17,11 +18,6 @@ public class SkillTests
     public SkillTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

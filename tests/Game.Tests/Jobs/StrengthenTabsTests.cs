@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The other tabs of the strengthen screen (StrengthenPanel), opened by the Strengthen button of the
 // main screen's function menu, each on the worn sword (view 1, slot 1): its values from the
@@ -12,11 +13,6 @@ public class StrengthenTabsTests
     public StrengthenTabsTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     void Open(string tab)
@@ -43,10 +39,10 @@ public class StrengthenTabsTests
         Open("Gems");
         const string Gem = "StrengthenPanel/GemMount/";
         Assert.True(GameSession.Shown(Gem + "GemSlotsPanel"));
-        Assert.Equal("[26C9FF]青铜剑[-]", Label(Gem + "GemSlotsPanel/EquipName"));
-        Assert.Equal("红宝石 最小攻击+30 ", Label(Gem + "ActionPanel/InfoLabel/PropLabel"));
-        Assert.Equal("镶嵌", Label(Gem + "ActionPanel/FunBtn_2/Label"));
-        Assert.Equal("花费：500", Label(Gem + "ActionPanel/CostLabel/coinNum"));
+        Assert.Equal("[26C9FF]青铜剑[-]", Text(Gem + "GemSlotsPanel/EquipName"));
+        Assert.Equal("红宝石 最小攻击+30 ", Text(Gem + "ActionPanel/InfoLabel/PropLabel"));
+        Assert.Equal("镶嵌", Text(Gem + "ActionPanel/FunBtn_2/Label"));
+        Assert.Equal("花费：500", Text(Gem + "ActionPanel/CostLabel/coinNum"));
 
         game.Click(Gem + "ActionPanel/FunBtn_2");
         Assert.NotNull(game.ServerSaid("custom 304 i:1 i:2 i:1 i:1", 60));
@@ -64,11 +60,11 @@ public class StrengthenTabsTests
         Assert.True(GameSession.Shown(Cast + "CanNotCastPart"));
         game.Click("StrengthenPanel/CharacterProp/item2");
         Assert.True(GameSession.Shown(Cast + "CanCastPart"));
-        Assert.Equal("[FFC926]玄铁项链[-]", Label(Cast + "CanCastPart/OriginalEquip/EquipName"));
-        Assert.Equal("[FFC926]赤炎项链[-]", Label(Cast + "CanCastPart/OutEquip/EquipName"));
-        Assert.Equal("5/2", Label(Cast + "CanCastPart/ItemConsume/ConsumeLabel"));
-        Assert.Equal("300/100", Label(Cast + "CanCastPart/CorpperConsume/ConsumeLabel"));
-        Assert.Equal("成功率：50%", Label(Cast + "CanCastPart/LuckyLabel"));
+        Assert.Equal("[FFC926]玄铁项链[-]", Text(Cast + "CanCastPart/OriginalEquip/EquipName"));
+        Assert.Equal("[FFC926]赤炎项链[-]", Text(Cast + "CanCastPart/OutEquip/EquipName"));
+        Assert.Equal("5/2", Text(Cast + "CanCastPart/ItemConsume/ConsumeLabel"));
+        Assert.Equal("300/100", Text(Cast + "CanCastPart/CorpperConsume/ConsumeLabel"));
+        Assert.Equal("成功率：50%", Text(Cast + "CanCastPart/LuckyLabel"));
 
         game.Click(Cast + "CanCastPart/CastBtn");
         Assert.NotNull(game.ServerSaid("custom 308 i:1 i:2", 60));
@@ -84,7 +80,7 @@ public class StrengthenTabsTests
         Open("Refine");
         const string Refine = "StrengthenPanel/RefineMount/CanRefinetPart/";
         Assert.True(GameSession.Shown(Refine));
-        Assert.Equal("[FFC926]玄铁项链[-]", Label(Refine + "OriginalEquip/Labels/itemName2"));
+        Assert.Equal("[FFC926]玄铁项链[-]", Text(Refine + "OriginalEquip/Labels/itemName2"));
 
         game.Click(Refine + "RefineBtn");
         Assert.NotNull(game.ServerSaid("custom 309 i:1 i:2", 60));
@@ -101,11 +97,11 @@ public class StrengthenTabsTests
         Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Soul10001") == 1, 60));
         Open("Soul");
         const string Soul = "StrengthenPanel/SoulMount/";
-        Assert.Equal("[FFFFFF]狼魂:[-][FDC726][最大攻击+40]", Label(Soul + "SoulBtnPanel/InfoLabel/PropLabel"));
-        Assert.Equal("挂载", Label(Soul + "SoulBtnPanel/FunBtn/Label"));
+        Assert.Equal("[FFFFFF]狼魂:[-][FDC726][最大攻击+40]", Text(Soul + "SoulBtnPanel/InfoLabel/PropLabel"));
+        Assert.Equal("挂载", Text(Soul + "SoulBtnPanel/FunBtn/Label"));
 
         game.Click(Soul + "SoulBtnPanel/FunBtn");
-        Assert.Equal("挂载需要花费1000铜钱，是否挂载？", Label("SystemPrompt/content"));
+        Assert.Equal("挂载需要花费1000铜钱，是否挂载？", Text("SystemPrompt/content"));
         game.Click("SystemPrompt/sure");
         Assert.NotNull(game.ServerSaid("custom 305 i:1 i:3 i:1", 60));
         Close();
@@ -123,8 +119,8 @@ public class StrengthenTabsTests
         Open("Inscription");
         const string Inscription = "StrengthenPanel/InscriptionParent/";
         Assert.NotNull(game.ServerSaid("custom 325 i:8", 60));
-        Assert.Equal("250", Label(Inscription + "SoulCrystalParent/SoulCrystal/Num"));
-        Assert.Equal("2/50", Label(Inscription + "BottomParent/num"));
+        Assert.Equal("250", Text(Inscription + "SoulCrystalParent/SoulCrystal/Num"));
+        Assert.Equal("2/50", Text(Inscription + "BottomParent/num"));
         Assert.False(GameSession.Shown("StrengthenPanel/CharacterProp/item1"));
         Close();
         game.Server("recdel capital_rec 3");
@@ -145,18 +141,18 @@ public class StrengthenTabsTests
         Open("Soul");
         const string Soul = "StrengthenPanel/SoulMount/";
         game.Click(Soul + "SoulSlotsPanel/soulSlot");
-        Assert.Equal("吞噬", Label(Soul + "SoulBtnPanel/FunBtn/Label"));
+        Assert.Equal("吞噬", Text(Soul + "SoulBtnPanel/FunBtn/Label"));
         game.Click(Soul + "SoulBtnPanel/FunBtn");
 
         const string Devour = "MainDevourPanel/DevourPanel/";
         Assert.True(GameSession.Shown("MainDevourPanel"));
-        Assert.Equal("狼魂", Label(Devour + "Slots/mainSlotItem/Name"));
-        Assert.Equal("最大攻击+40", Label(Devour + "Slots/mainSlotItem/Prop"));
-        Assert.Equal("狼王魂", Label(Devour + "Slots/mainSlotItem2/Name"));
-        Assert.Equal("最大攻击+90", Label(Devour + "Slots/mainSlotItem2/Prop"));
-        Assert.Equal("0 / 2", Label(Devour + "ExpBar/LabelExp"));
+        Assert.Equal("狼魂", Text(Devour + "Slots/mainSlotItem/Name"));
+        Assert.Equal("最大攻击+40", Text(Devour + "Slots/mainSlotItem/Prop"));
+        Assert.Equal("狼王魂", Text(Devour + "Slots/mainSlotItem2/Name"));
+        Assert.Equal("最大攻击+90", Text(Devour + "Slots/mainSlotItem2/Prop"));
+        Assert.Equal("0 / 2", Text(Devour + "ExpBar/LabelExp"));
         game.Click(Devour + "filterBtn");
-        Assert.Equal("10000/500", Label(Devour + "cost"));
+        Assert.Equal("10000/500", Text(Devour + "cost"));
         game.Click(Devour + "devourBtn");
         Assert.NotNull(game.ServerSaid("custom 305 i:3 i:1 s:500-3 i:2", 60));
 
@@ -181,7 +177,7 @@ public class StrengthenTabsTests
         game.Click("StrengthenPanel/InscriptionParent/SoulCrystalParent/OKBtn");
         const string Crystal = "InscriptionSoulCrystalPanel/";
         Assert.True(GameSession.Shown("InscriptionSoulCrystalPanel"));
-        Assert.Equal("250", Label(Crystal + "SoulCrystalData/lbl1"));
+        Assert.Equal("250", Text(Crystal + "SoulCrystalData/lbl1"));
         game.Click(Crystal + "BottomParent/DecomposeBtn");
         Assert.Null(game.ServerSaid("custom 325 i:5", 30));
 
@@ -206,9 +202,9 @@ public class StrengthenTabsTests
         game.Click("StrengthenPanel/InscriptionParent/BottomParent/Btn");
         const string Suit = "InscriptionSuitPanel/container/";
         Assert.True(GameSession.Shown("InscriptionSuitPanel"));
-        Assert.Equal("2件+0  最大攻击+5%", Label(Suit + "hundun/desc1"));
-        Assert.Equal("6件+0  最大攻击+15%", Label(Suit + "hundun/desc3"));
-        Assert.Equal("4件+0  最大攻击+10%", Label(Suit + "taowu/desc2"));
+        Assert.Equal("2件+0  最大攻击+5%", Text(Suit + "hundun/desc1"));
+        Assert.Equal("6件+0  最大攻击+15%", Text(Suit + "hundun/desc3"));
+        Assert.Equal("4件+0  最大攻击+10%", Text(Suit + "taowu/desc2"));
         Assert.True(GameSession.Shown(Suit + "RightBtn"));
         Assert.False(GameSession.Shown(Suit + "LeftBtn"));
         game.Click("InscriptionSuitPanel/Bg/closeBtn");
@@ -236,50 +232,50 @@ public class StrengthenTabsTests
         game.Click(Bag + "1");
         Assert.True(GameSession.Shown("InscriptionTipPanel"));
         Assert.True(GameSession.Shown("InscriptionTipLittlePanel"));
-        Assert.Equal("混沌铭文  +0", Label("InscriptionTipPanel/name"));
-        Assert.Equal("部位：武器", Label("InscriptionTipPanel/desc1"));
-        Assert.Equal("最大攻击", Label("InscriptionTipPanel/PropTable/BasePropLabel/name"));
-        Assert.Equal("+100", Label("InscriptionTipPanel/PropTable/BasePropLabel/Prop1"));
-        Assert.Equal("防御", Label("InscriptionTipPanel/PropTable/RandomPropLabel/name2"));
-        Assert.Equal("+30", Label("InscriptionTipPanel/PropTable/RandomPropLabel/Prop2"));
-        Assert.Equal("铭刻", Label("InscriptionTipPanel/Buttons/Button1/Label"));
-        Assert.Equal("2件+0 最大攻击+5%", Label("InscriptionTipPanel/PropTable/SuitPropLabel/Prop1"));
-        Assert.Equal("混沌铭文·刃  +3", Label("InscriptionTipLittlePanel/name"));
-        Assert.Equal("+130", Label("InscriptionTipLittlePanel/PropTable/BasePropLabel/Prop1"));
-        Assert.Equal("最小攻击", Label("InscriptionTipLittlePanel/PropTable/RandomPropLabel/name1"));
-        Assert.Equal("+65", Label("InscriptionTipLittlePanel/PropTable/RandomPropLabel/Prop1"));
-        Assert.Equal("卸下", Label("InscriptionTipLittlePanel/Buttons/Button1/Label"));
+        Assert.Equal("混沌铭文  +0", Text("InscriptionTipPanel/name"));
+        Assert.Equal("部位：武器", Text("InscriptionTipPanel/desc1"));
+        Assert.Equal("最大攻击", Text("InscriptionTipPanel/PropTable/BasePropLabel/name"));
+        Assert.Equal("+100", Text("InscriptionTipPanel/PropTable/BasePropLabel/Prop1"));
+        Assert.Equal("防御", Text("InscriptionTipPanel/PropTable/RandomPropLabel/name2"));
+        Assert.Equal("+30", Text("InscriptionTipPanel/PropTable/RandomPropLabel/Prop2"));
+        Assert.Equal("铭刻", Text("InscriptionTipPanel/Buttons/Button1/Label"));
+        Assert.Equal("2件+0 最大攻击+5%", Text("InscriptionTipPanel/PropTable/SuitPropLabel/Prop1"));
+        Assert.Equal("混沌铭文·刃  +3", Text("InscriptionTipLittlePanel/name"));
+        Assert.Equal("+130", Text("InscriptionTipLittlePanel/PropTable/BasePropLabel/Prop1"));
+        Assert.Equal("最小攻击", Text("InscriptionTipLittlePanel/PropTable/RandomPropLabel/name1"));
+        Assert.Equal("+65", Text("InscriptionTipLittlePanel/PropTable/RandomPropLabel/Prop1"));
+        Assert.Equal("卸下", Text("InscriptionTipLittlePanel/Buttons/Button1/Label"));
 
         game.Click("InscriptionTipPanel/Buttons/Button2");
         const string Streng = "InscriptionStrengPanel/";
         Assert.True(GameSession.Shown("InscriptionStrengPanel"));
         Assert.False(GameSession.Shown("InscriptionTipPanel"));
         Assert.False(GameSession.Shown("InscriptionTipLittlePanel"));
-        Assert.Equal("0", Label(Streng + "lbl1"));
-        Assert.Equal("20/200", Label(Streng + "Progress/Label"));
-        Assert.Equal("+100", Label(Streng + "Labels/baseValProp1"));
+        Assert.Equal("0", Text(Streng + "lbl1"));
+        Assert.Equal("20/200", Text(Streng + "Progress/Label"));
+        Assert.Equal("+100", Text(Streng + "Labels/baseValProp1"));
         // Strengthening with nothing fed says so and sends nothing.
         game.Click(Streng + "bottomParent/StrengthBtn");
         Assert.Null(game.ServerSaid("custom 325 i:2", 10));
 
         game.Click(Streng + "ContainerPanel/Grid/0/quan");
-        Assert.Equal("120/200", Label(Streng + "Progress/Label"));
-        Assert.Equal("400", Label(Streng + "bottomParent/cost"));
+        Assert.Equal("120/200", Text(Streng + "Progress/Label"));
+        Assert.Equal("400", Text(Streng + "bottomParent/cost"));
         Assert.True(GameSession.Shown("InscriptionTipLittlePanel"));
         Assert.False(GameSession.Shown("InscriptionTipLittlePanel/Buttons/Button1"));
-        Assert.Equal("穷奇铭文  +1", Label("InscriptionTipLittlePanel/name"));
+        Assert.Equal("穷奇铭文  +1", Text("InscriptionTipLittlePanel/name"));
         game.Click(Streng + "bottomParent/StrengthBtn");
         Assert.False(GameSession.Shown("InscriptionTipLittlePanel"));
         Assert.NotNull(game.ServerSaid("custom 325 i:2 i:25 s:512-1 i:25 i:1 s:512-2", 60));
         game.Server("custom 624 i:0 i:0 i:120");
         Assert.True(game.Until(() => !GameSession.Shown(Streng + "bottomParent/cost"), 60));
-        Assert.Equal("120/200", Label(Streng + "Progress/Label"));
+        Assert.Equal("120/200", Text(Streng + "Progress/Label"));
 
         game.Click(Streng + "bottomParent/UseBtn");
         const string Pour = "InscriptionSoulCrystalHandlePanel/SoulCrystalData/";
         Assert.True(GameSession.Shown("InscriptionSoulCrystalHandlePanel"));
-        Assert.Equal("250/180", Label(Pour + "lbl1"));
-        Assert.Equal("10000/3600", Label(Pour + "lbl2"));
+        Assert.Equal("250/180", Text(Pour + "lbl1"));
+        Assert.Equal("10000/3600", Text(Pour + "lbl2"));
         game.Click(Pour + "SureBtn");
         Assert.NotNull(game.ServerSaid("custom 325 i:6 i:25 s:512-1 i:180", 60));
         game.Click("InscriptionSoulCrystalHandlePanel/UIFrame/closeBtn");

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The strengthen job: the Strengthen button of the main screen's function menu opens
 // StrengthenPanel on its strengthen tab with the worn equipment (view 1: the sword in slot 1). The
@@ -17,17 +18,12 @@ public class StrengthenTests
         this.game = game;
     }
 
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
-
     void Open()
     {
         game.MenuButton("Strengthen");
         Assert.True(game.Until(() => GameSession.Shown("StrengthenPanel"), 60));
         game.Click("StrengthenPanel/CharacterProp/item1");
-        Assert.Equal("[26C9FF]青铜剑[-]", Label(Page + "Labels/itemName"));
+        Assert.Equal("[26C9FF]青铜剑[-]", Text(Page + "Labels/itemName"));
     }
 
     void Close()
@@ -41,19 +37,19 @@ public class StrengthenTests
     public void TheStrengthenButtonShowsTheSwordsLevelAndCostAndSendsTheRequest()
     {
         Open();
-        Assert.Equal("+3", Label(Page + "Labels/strengthenLabelObj/strengthenLvNum"));
-        Assert.Equal("+4", Label(Page + "Labels/strengthenLabelObj/strengthenLvToNum"));
-        Assert.Equal("[FFFFFF]10000/4000", Label(Page + "Cost/costNum"));
+        Assert.Equal("+3", Text(Page + "Labels/strengthenLabelObj/strengthenLvNum"));
+        Assert.Equal("+4", Text(Page + "Labels/strengthenLabelObj/strengthenLvToNum"));
+        Assert.Equal("[FFFFFF]10000/4000", Text(Page + "Cost/costNum"));
 
         game.Click(Page + "StrengthenBtn");
         Assert.NotNull(game.ServerSaid("custom 301 i:0 i:1", 60));
 
         // The server's answer: the slot's new level, and the cost of the one after it.
         game.Server("recset EquStrengthenRec 0 1 i:4");
-        Assert.True(game.Until(() => Label(Page + "Labels/strengthenLabelObj/strengthenLvNum") == "+4", 60));
-        Assert.Equal("[FFFFFF]10000/5000", Label(Page + "Cost/costNum"));
+        Assert.True(game.Until(() => Text(Page + "Labels/strengthenLabelObj/strengthenLvNum") == "+4", 60));
+        Assert.Equal("[FFFFFF]10000/5000", Text(Page + "Cost/costNum"));
         game.Server("recset EquStrengthenRec 0 1 i:3");
-        Assert.True(game.Until(() => Label(Page + "Labels/strengthenLabelObj/strengthenLvNum") == "+3", 60));
+        Assert.True(game.Until(() => Text(Page + "Labels/strengthenLabelObj/strengthenLvNum") == "+3", 60));
 
         Close();
     }
@@ -63,7 +59,7 @@ public class StrengthenTests
     {
         Open();
         game.Server("recset capital_rec 0 2 l:100");
-        Assert.True(game.Until(() => Label(Page + "Cost/costNum") == "[FF0000]100[FFFFFF]/4000", 60));
+        Assert.True(game.Until(() => Text(Page + "Cost/costNum") == "[FF0000]100[FFFFFF]/4000", 60));
 
         game.Click(Page + "StrengthenBtn");
         Assert.True(game.Until(() =>
@@ -74,7 +70,7 @@ public class StrengthenTests
         Assert.Null(game.ServerSaid("custom 301", 30));
 
         game.Server("recset capital_rec 0 2 l:10000");
-        Assert.True(game.Until(() => Label(Page + "Cost/costNum") == "[FFFFFF]10000/4000", 60));
+        Assert.True(game.Until(() => Text(Page + "Cost/costNum") == "[FFFFFF]10000/4000", 60));
         Close();
     }
 }

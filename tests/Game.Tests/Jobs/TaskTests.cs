@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The task job: the main screen's task button (in the head's function menu) opens the task screen
 // (TaskPanel). It lists the role's tasks of the server's QuestRecord by their group (main, branch)
@@ -15,11 +16,6 @@ public class TaskTests
     public TaskTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The teacher and pupil jobs, for a role that is a teacher (MasterAprtc 2). The server's prompts
 // (custom 465) show the main screen's teacher buttons: the applications' one (465 i:2 i:0) opens
@@ -21,11 +22,6 @@ public class TeacherTests
     public TeacherTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The team jobs. A team item of the bag (view 20: "Team10001", item type 376) is used from its tip
 // and opens the team dungeon screen (CreateTeamPanel), which asks the server for its counts (custom
@@ -23,12 +24,6 @@ public class TeamTests
         this.game = game;
     }
 
-    static string Text(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go != null ? go.GetComponent<UILabel>().text : null;
-    }
-
     [Fact]
     public void ATeamItemCreatesATeamInvitesAndLeaves()
     {
@@ -42,9 +37,9 @@ public class TeamTests
         Assert.True(game.Until(() => GameSession.Shown("CreateTeamPanel"), 100), "the team dungeon screen opens");
         Assert.False(GameSession.Shown("CharacterPanel"));
         Assert.NotNull(game.ServerSaid("custom 402 i:8 i:2 s:Team10001", 100));
-        Assert.Equal("30", Text(Create + "Tip/TextBg/LevelD"));
+        Assert.Equal("30", TextOrNull(Create + "Tip/TextBg/LevelD"));
         game.Server("custom 447 i:8 i:0 i:3 i:5 i:0 i:0 i:1");
-        Assert.True(game.Until(() => Text(Create + "Tip/TextBg/WeekD") == "3/5", 100), "the server's counts show");
+        Assert.True(game.Until(() => TextOrNull(Create + "Tip/TextBg/WeekD") == "3/5", 100), "the server's counts show");
 
         // Invite: no team yet, so the team is created first; then the call in the chat.
         game.Click(Create + "Team/sendMsg");
@@ -61,8 +56,8 @@ public class TeamTests
         Assert.True(game.Until(() => GameSession.Shown("TeamAssistPanel"), 100), "the help list opens");
         Assert.NotNull(game.ServerSaid("custom 215 i:9 i:1", 100));
         game.Server("custom 449 i:9 i:3 s:Bob i:3 i:1500");
-        Assert.True(game.Until(() => Text("TeamAssistPanel/AssistScroll/Grid/0/Name") == "Bob", 100), "Bob asks to help");
-        Assert.Equal("1500", Text("TeamAssistPanel/AssistScroll/Grid/0/Ability"));
+        Assert.True(game.Until(() => TextOrNull("TeamAssistPanel/AssistScroll/Grid/0/Name") == "Bob", 100), "Bob asks to help");
+        Assert.Equal("1500", TextOrNull("TeamAssistPanel/AssistScroll/Grid/0/Ability"));
         game.Click("TeamAssistPanel/AssistScroll/Grid/0/YesBtn");
         Assert.NotNull(game.ServerSaid("custom 214 i:1 w:Bob i:1", 100));
         Assert.True(game.Until(() => !GameSession.Shown("TeamAssistPanel"), 100), "the help list closes with its last row");
@@ -93,7 +88,7 @@ public class TeamTests
         game.Click(Tab + "team/btnCreateControl");
         Assert.True(game.Until(() => GameSession.Shown("TeamPanel"), 100), "the team screen opens");
         // No team: the role's own row, which offers to create one.
-        Assert.StartsWith("Hero", Text(Rows + "0/Name"));
+        Assert.StartsWith("Hero", TextOrNull(Rows + "0/Name"));
         Assert.False(GameSession.Shown(Rows + "1"));
         game.Click(Rows + "0/Create");
         Assert.NotNull(game.ServerSaid("custom 215 i:1", 100));
@@ -101,12 +96,12 @@ public class TeamTests
         game.Server("recadd team_rec " + Aria);
         game.Server("recadd team_rec " + Hero);
         Assert.True(game.Until(() => GameSession.Shown(Rows + "1"), 100), "the team's two members show");
-        Assert.StartsWith("Hero", Text(Rows + "0/Name"));
-        Assert.StartsWith("Aria", Text(Rows + "1/Name"));
+        Assert.StartsWith("Hero", TextOrNull(Rows + "0/Name"));
+        Assert.StartsWith("Aria", TextOrNull(Rows + "1/Name"));
         Assert.True(GameSession.Shown(Rows + "0/Captain"));
         Assert.False(GameSession.Shown(Rows + "1/Captain"));
         Assert.False(GameSession.Shown(Rows + "0/Create"));
-        Assert.Equal("Aria", Text(Tab + "team/List/Item(Clone)/Name"));
+        Assert.Equal("Aria", TextOrNull(Tab + "team/List/Item(Clone)/Name"));
 
         game.Click(Rows + "0/Leave");
         Assert.NotNull(game.ServerSaid("custom 215 i:4", 100));

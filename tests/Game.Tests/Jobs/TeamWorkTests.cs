@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The team work job: in a team dungeon (a scene whose SceneFuncType is TeamScene) the main screen
 // shows its time strip (TeamWorkTimePanel) with the time the server gives (custom 447
@@ -17,12 +18,6 @@ public class TeamWorkTests
         this.game = game;
     }
 
-    static string Text(string path)
-    {
-        GameObject go = GameObject.Find(path);
-        return go != null ? go.GetComponent<UILabel>().text : null;
-    }
-
     [Fact]
     public void ATeamDungeonShowsItsTimeAndItsEnd()
     {
@@ -31,7 +26,7 @@ public class TeamWorkTests
         {
             Assert.True(game.Until(() => GameSession.Shown("TeamWorkTimePanel"), 200), "the dungeon's time strip shows");
             game.Server("custom 447 i:5 i:600");
-            Assert.True(game.Until(() => Text("TeamWorkTimePanel/TimeLeft/alonetime") == "09:59", 100), "the time left counts down");
+            Assert.True(game.Until(() => TextOrNull("TeamWorkTimePanel/TimeLeft/alonetime") == "09:59", 100), "the time left counts down");
             game.Click("TeamWorkTimePanel/quit");
             Assert.True(game.Until(() => GameSession.Shown("SystemPrompt"), 60), "leaving is asked");
             game.Click("SystemPrompt/sure");
@@ -49,9 +44,9 @@ public class TeamWorkTests
             // A win: its time, kills and rewards.
             game.Server("custom 447 i:4 i:1 i:300 i:20 i:3 i:5 i:120 i:4 s:Item10001 i:2 s:Jewel10001 i:1");
             Assert.True(game.Until(() => GameSession.Shown("TeamWorkWinPanel"), 100), "the win screen shows");
-            Assert.Equal("05:00", Text("TeamWorkWinPanel/Background/Time"));
-            Assert.Equal("20", Text("TeamWorkWinPanel/Background/NormalNum"));
-            Assert.Equal("3/5", Text("TeamWorkWinPanel/Background/MainNum"));
+            Assert.Equal("05:00", TextOrNull("TeamWorkWinPanel/Background/Time"));
+            Assert.Equal("20", TextOrNull("TeamWorkWinPanel/Background/NormalNum"));
+            Assert.Equal("3/5", TextOrNull("TeamWorkWinPanel/Background/MainNum"));
             Assert.True(game.Until(() => GameSession.Shown("TeamWorkWinPanel/RewardScroll/Grid/1"), 100), "the rewards show");
             game.Click("TeamWorkWinPanel/CloseBtn");
             Assert.NotNull(game.ServerSaid("custom 402 i:2", 100));

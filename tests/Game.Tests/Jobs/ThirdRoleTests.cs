@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // Another role's view: on the nation war kill board of RankPanel (custom 201 answers its page), a
 // row's look button opens ThirdRoleViewPanel, whose tabs ask the server for that role (custom 14
@@ -16,11 +17,6 @@ public class ThirdRoleTests
     public ThirdRoleTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

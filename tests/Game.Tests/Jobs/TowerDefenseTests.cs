@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The tower defence job. In the guild's defence scene (SceneFuncType GuildDefendScene) the main
 // screen shows the defence (TowerDefensePanel), which asks for the defence, the role's gold and
@@ -21,11 +22,6 @@ public class TowerDefenseTests
     public TowerDefenseTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The walking job. A drag on the joystick (VCAnalogJoystickBase "stick" of the UI root) walks the
 // role and the client sends its moves (move 1 ..., then move 0 when let go). The minimap's map
@@ -20,11 +21,6 @@ public class WalkTests
     public WalkTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     static float Distance(float x, float z)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The WanLing job: on the pet screen (PetPanel) the WanLing button opens the WanLing screen
 // (WanLingPetViewPanel): the tabs of the pet groups (pet_group), the three pets of the first with
@@ -18,11 +19,6 @@ public class WanLingTests
     public WanLingTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

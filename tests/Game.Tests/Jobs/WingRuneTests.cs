@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The runes of the wing screen: its rune tab's preview button opens TotalRunePanel, which lists
 // the runes of the role's job (FuwenMain) by quality, each quality under its title; a rune opens
@@ -14,11 +15,6 @@ public class WingRuneTests
     public WingRuneTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     /// <summary>The function buttons of the rune tip, by their words.</summary>
@@ -55,8 +51,8 @@ public class WingRuneTests
         game.Click("WingPanel/LeftPart/RuneInfo/PreviewBtn");
         Assert.True(GameSession.Shown("TotalRunePanel"));
         const string Table = "TotalRunePanel/BackFrame/ScrollView/QualityTable/";
-        Assert.True(game.Until(() => GameSession.Shown(Table + "4/ItemTable/000") && Label(Table + "4/Title") == "紫色符文", 30));
-        Assert.Equal("蓝色符文", Label(Table + "3/Title"));
+        Assert.True(game.Until(() => GameSession.Shown(Table + "4/ItemTable/000") && Text(Table + "4/Title") == "紫色符文", 30));
+        Assert.Equal("蓝色符文", Text(Table + "3/Title"));
         Assert.True(GameSession.Shown(Table + "3/ItemTable/000"));
         // The other job's rune of quality 4 is not listed.
         Assert.Null(GameObject.Find(Table + "4/ItemTable/001"));
@@ -65,8 +61,8 @@ public class WingRuneTests
         // that wears it.
         game.Click(Table + "3/ItemTable/000");
         Assert.True(GameSession.Shown("RuneTipsPanel"));
-        Assert.Equal("[FF26FF]力量符文[-]", Label("RuneTipsPanel/BgFrame/RuneName"));
-        Assert.Equal(LabelTool.GreenString(TextManager.GetString("Job1")), Label("RuneTipsPanel/BgFrame/JobLabel"));
+        Assert.Equal("[FF26FF]力量符文[-]", Text("RuneTipsPanel/BgFrame/RuneName"));
+        Assert.Equal(LabelTool.GreenString(TextManager.GetString("Job1")), Text("RuneTipsPanel/BgFrame/JobLabel"));
         game.Click("RuneTipsPanel/BgFrame/CloseButton");
         Assert.False(GameSession.Shown("RuneTipsPanel"));
 
@@ -99,8 +95,8 @@ public class WingRuneTests
         const string Slot = "WingPanel/LeftPart/RuneInfo/SlotItems/SlotItem1";
         game.Click(Slot);
         Assert.True(GameSession.Shown("RuneTipsPanel"));
-        Assert.Equal("敏捷符文", Label("RuneTipsPanel/BgFrame/RuneName"));
-        Assert.Equal("最大攻击+150", Label("RuneTipsPanel/BgFrame/PropTable/BasePropLabel/Prop1"));
+        Assert.Equal("敏捷符文", Text("RuneTipsPanel/BgFrame/RuneName"));
+        Assert.Equal("最大攻击+150", Text("RuneTipsPanel/BgFrame/PropTable/BasePropLabel/Prop1"));
         List<GameObject> buttons = TipButtons();
         Assert.Equal(new[] { "强化等级", "入命", "卸下符文", "展示" }, buttons.ConvertAll(ButtonText));
 
@@ -114,18 +110,18 @@ public class WingRuneTests
         Touch(TipButtons()[1]);
         const string Ruming = "RuneRuMingPanel/RightPart/Ruming/";
         Assert.True(GameSession.Shown("RuneRuMingPanel"));
-        Assert.Equal(LabelTool.Quality("·三阶", 3), Label("RuneRuMingPanel/GridRuneInfo/UIGrid/0/lblQuality"));
-        Assert.Equal(LabelTool.Quality("天枢位·三阶", 3), Label(Ruming + "lblName"));
-        Assert.Equal(LabelTool.Quality("最小攻击+40", 3), Label(Ruming + "lblProp"));
-        Assert.Equal("[FFFFFF]5[-]/1", Label(Ruming + "Consumes/lblItemCount"));
-        Assert.Equal("[FFFFFF]10,000[-]/2,000", Label(Ruming + "Consumes/lblCopperCount"));
+        Assert.Equal(LabelTool.Quality("·三阶", 3), Text("RuneRuMingPanel/GridRuneInfo/UIGrid/0/lblQuality"));
+        Assert.Equal(LabelTool.Quality("天枢位·三阶", 3), Text(Ruming + "lblName"));
+        Assert.Equal(LabelTool.Quality("最小攻击+40", 3), Text(Ruming + "lblProp"));
+        Assert.Equal("[FFFFFF]5[-]/1", Text(Ruming + "Consumes/lblItemCount"));
+        Assert.Equal("[FFFFFF]10,000[-]/2,000", Text(Ruming + "Consumes/lblCopperCount"));
         game.Click(Ruming + "BtnRuMing");
         Assert.NotNull(game.ServerSaid("custom 312 i:17 i:2", 60));
 
         game.Server("custom 312 i:17 i:1 i:4 i:51024 i:2");
         Assert.True(game.Until(() => GameSession.Shown(Ruming + "BtnSaveRuMing"), 200));
-        Assert.Equal(LabelTool.Quality("天枢位·四阶", 4), Label(Ruming + "lblName"));
-        Assert.Equal(LabelTool.Quality("最小攻击+80", 4), Label(Ruming + "lblProp"));
+        Assert.Equal(LabelTool.Quality("天枢位·四阶", 4), Text(Ruming + "lblName"));
+        Assert.Equal(LabelTool.Quality("最小攻击+80", 4), Text(Ruming + "lblProp"));
         Assert.False(GameSession.Shown(Ruming + "BtnRuMing"));
         game.Click("RuneRuMingPanel/RightPart/BtnClose");
         Assert.True(GameSession.Shown("RuneRuMingPanel"));
@@ -139,7 +135,7 @@ public class WingRuneTests
         game.Server("recset capital_rec 0 2 l:100");
         Assert.True(game.Until(() => Instance.Get<MoneyData>().GetMoneyValueByType((int)MoneyType.MONEY_MONEY) == 100, 60));
         game.Click(Ruming + "BtnRuMing");
-        Assert.True(game.Until(() => GameSession.Shown("SystemText/normalText") && Label("SystemText/normalText") == "铜钱不足", 30));
+        Assert.True(game.Until(() => GameSession.Shown("SystemText/normalText") && Text("SystemText/normalText") == "铜钱不足", 30));
         Assert.Null(game.ServerSaid("custom 312 i:17", 30));
         game.Server("recset capital_rec 0 2 l:10000");
         Assert.True(game.Until(() => Instance.Get<MoneyData>().GetMoneyValueByType((int)MoneyType.MONEY_MONEY) == 10000, 60));

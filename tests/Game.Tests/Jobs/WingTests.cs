@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The wing job: the main screen's wing button (in the head's function menu) opens the wing screen
 // (WingPanel). It shows the role's wing from the server's wing box (view 15: the wing's Config and
@@ -18,11 +19,6 @@ public class WingTests
     public WingTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     static string Sprite(string path)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The world tower job: the activity screen's tower row (type 24) opens the tower (WorldTowerPanel),
 // which asks for the role's floors (custom 260 i:1) and shows the server's answer (custom 459 sub 1:
@@ -19,11 +20,6 @@ public class WorldTowerTests
     public WorldTowerTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]

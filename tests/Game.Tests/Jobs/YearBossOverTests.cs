@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 // The year boss's end. The server's boss activity (custom 437 sub 0) names the year boss (type 2);
 // in its scene (YearBossScene) the main screen shows the damage ranks (NianShouRankPanel), and the
@@ -14,11 +15,6 @@ public class YearBossOverTests
     public YearBossOverTests(GameSession game)
     {
         this.game = game;
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
     [Fact]
