@@ -1,7 +1,7 @@
 // Stand-in for Unity's WWW: downloads by URL. File URLs ("file://", any case, also the
 // Android form "jar:file://<apk>!/assets/...", read from StreamingAssets) are read from disk;
-// other URLs are not served and end with an error. As in Unity, a download is done at the
-// earliest on the frame after the one that started it.
+// posted data goes to http addresses on this machine; other URLs are not served and end with an
+// error. As in Unity, a download is done at the earliest on the frame after the one that started it.
 using System;
 using System.IO;
 using System.Web;
@@ -15,6 +15,7 @@ namespace UnityEngine
         string failure;
         AssetBundle bundle;
         readonly int startFrame = Time.frameCount;
+        System.Threading.Tasks.Task posting;
 
         public WWW(string url)
         {
@@ -27,11 +28,37 @@ namespace UnityEngine
 
         public WWW(string url, WWWForm form) : this(url) { }
 
-        public WWW(string url, byte[] postData) : this(url) { }
+        public WWW(string url, byte[] postData) : this(url)
+        {
+            Uri u;
+            if (Uri.TryCreate(url, UriKind.Absolute, out u) && u.Scheme == Uri.UriSchemeHttp && u.IsLoopback)
+            {
+                failure = null;
+                posting = Post(u, postData ?? new byte[0]);
+            }
+        }
+
+        // Posts the bytes to an address on this machine; the answer's bytes, or the failure.
+        async System.Threading.Tasks.Task Post(Uri u, byte[] postData)
+        {
+            try
+            {
+                using (var client = new System.Net.Http.HttpClient())
+                using (var answer = await client.PostAsync(u, new System.Net.Http.ByteArrayContent(postData)))
+                {
+                    if (answer.IsSuccessStatusCode) data = await answer.Content.ReadAsByteArrayAsync();
+                    else failure = (int)answer.StatusCode + " " + answer.ReasonPhrase;
+                }
+            }
+            catch (Exception e)
+            {
+                failure = e.Message;
+            }
+        }
 
         public string url { get { return address; } }
 
-        public bool isDone { get { return Time.frameCount > startFrame; } }
+        public bool isDone { get { return Time.frameCount > startFrame && (posting == null || posting.IsCompleted); } }
 
         public float progress { get { return isDone ? 1f : 0f; } }
 
