@@ -308,6 +308,8 @@ public class StartGuide : MonoBehaviour
 
         //评价链接的模式
         SetAppStoreCommentModel();
+        //全球排行榜的地址
+        RankManager.global_rank_addr = Config.GetUpdaterConfig("GlobalRankUrl", "Value");
         // ConfigData is marked loaded only after the parsed values have been applied. Because of
         // this, the resource update cannot start before those settings exist.
         ConfigDownLoadOk(ConfigEnum.ConfigData);

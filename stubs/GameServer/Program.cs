@@ -87,6 +87,7 @@ public static class Program
             return 1;
         }
         Log("listening on 127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+        GlobalRank.Start();
         Thread accept = new Thread(() => AcceptLoop(listener));
         accept.IsBackground = true;
         accept.Start();
