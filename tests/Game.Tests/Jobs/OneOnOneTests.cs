@@ -9,8 +9,9 @@ using static GameSession;
 // match button signs up with the chosen pets (custom 1107 i:1), shows the match's time when the
 // server accepts (2007 sub 1) and cancels (custom 1107 i:2, 2007 sub 2). The help button shows the
 // game's help (OneOnOneHelpPanel, GuideHelp), a rank's badge its daily award (OneOnOneAwardResPanel),
-// the rank button the board (OneOnOneCrossServerFightRankPanel, its home-server tab) and the pet
-// slot the role's pets (OneOnOnePetChoosePanel), whose choice shows in the slot.
+// the rank button the board (OneOnOneCrossServerFightRankPanel: its cross-server tab from the global
+// rank service's data with the role's place, then its home-server tab) and the pet slot the role's
+// pets (OneOnOnePetChoosePanel), whose choice shows in the slot.
 [Collection("Game")]
 public class OneOnOneTests
 {
@@ -75,10 +76,19 @@ public class OneOnOneTests
         game.Click(Fight + "Mid/rankBtn");
         Assert.True(game.Until(() => GameSession.Shown("OneOnOneCrossServerFightRankPanel"), 100), "the board opens");
         Assert.NotNull(game.ServerSaid("custom 1107 i:7", 100));
+        // the cross-server tab first: the global rank service's board (globalrank.json) and the
+        // role's place on it
+        Assert.NotNull(game.ServerSaid("global rank /global_player_svs_rank/ i:0 i:5 s:global_player_svs_rank i:1 i:10 -> i:1 i:4", 100));
+        Assert.True(game.Until(() => GameSession.Shown("OneOnOneCrossServerFightRankPanel/Controll/scrollView/grid/3"), 100), "the cross-server board shows");
+        Assert.Equal("Blade", Text("OneOnOneCrossServerFightRankPanel/Controll/scrollView/grid/0/name"));
+        Assert.Equal("积分：2600", Text("OneOnOneCrossServerFightRankPanel/Controll/scrollView/grid/0/score"));
+        Assert.Equal("Local", Text("OneOnOneCrossServerFightRankPanel/Controll/scrollView/grid/0/server"));
+        Assert.Equal("Hero", Text("OneOnOneCrossServerFightRankPanel/Controll/scrollView/grid/2/name"));
+        Assert.True(game.Until(() => Text("OneOnOneCrossServerFightRankPanel/Controll/labRanking") == TextManager.GetString("UIBattlefield042", 3), 100), "the role's place shows");
         game.Click("OneOnOneCrossServerFightRankPanel/Controll/RadioButton/local");
         Assert.NotNull(game.ServerSaid("custom 101 i:1 i:21 s:player_svs_exp_list i:1 i:10", 100));
         game.Server("custom 201 i:1 i:21 s:player_svs_exp_list i:1 i:0 i:1 i:9 i:0 i:0 s:u7 w:Ace i:1500 i:1 i:60 i:1 i:1");
-        Assert.True(game.Until(() => GameSession.Shown("OneOnOneCrossServerFightRankPanel/Controll/scrollView/grid/0"), 100), "the home server's board shows");
+        Assert.True(game.Until(() => TextOrNull("OneOnOneCrossServerFightRankPanel/Controll/scrollView/grid/0/name") == "Ace", 100), "the home server's board shows");
         Assert.Equal("Ace", Text("OneOnOneCrossServerFightRankPanel/Controll/scrollView/grid/0/name"));
         Assert.Equal("积分：1500", Text("OneOnOneCrossServerFightRankPanel/Controll/scrollView/grid/0/score"));
         Assert.Equal("60级", Text("OneOnOneCrossServerFightRankPanel/Controll/scrollView/grid/0/levelText"));
