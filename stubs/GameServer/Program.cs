@@ -36,7 +36,8 @@ public static class Program
         "  remove <object>                      take an object out of view\n" +
         "  objprop <object> <name> <value>      set a property of an object in view\n" +
         "  move <object> <x> <z>                move an object in view (or the player) there\n" +
-        "  viewadd <view> <index> <object> <name>=<value>... put an item in a view of the player\n" +
+        "  viewadd <view> <index> <object> <name>=<value>... [@<record> <cols> <cell>...]...\n" +
+        "                                       put an item with its records in a view of the player\n" +
         "  viewremove <view> <index>            take the item out of a view of the player\n" +
         "  scene <id> <x> <z> <name>=<value>... switch the player to scene id at x z: the data file's\n" +
         "                                       scene with that ID and Resource and those properties;\n" +
@@ -380,6 +381,21 @@ public static class Program
                         item.Ident = ObjectID.FromString(parts[3]);
                         for (int i = 4; i < parts.Length; i++)
                         {
+                            if (parts[i].StartsWith("@"))
+                            {
+                                // @<record> <cols> <cell>...: a record of the item, its cells row by row
+                                ServerData.RecordData rec = new ServerData.RecordData { Name = parts[i].Substring(1), Cols = int.Parse(parts[i + 1], CultureInfo.InvariantCulture) };
+                                int first = i + 2;
+                                for (i = first; i < parts.Length && !parts[i].StartsWith("@"); i++)
+                                {
+                                    if ((i - first) % rec.Cols == 0)
+                                        rec.Rows.Add(new Var[rec.Cols]);
+                                    rec.Rows[rec.Rows.Count - 1][(i - first) % rec.Cols] = ServerData.ParseValue(parts[i]);
+                                }
+                                item.Records.Add(rec);
+                                i--;
+                                continue;
+                            }
                             int eq = parts[i].IndexOf('=');
                             if (eq <= 0)
                                 throw new ArgumentException("property must be name=type:text, got " + parts[i]);
@@ -392,7 +408,11 @@ public static class Program
                         ar.WriteInt(item.Index);
                         ar.WriteObject(item.Ident);
                         Session.WriteProps(ar, item.Props);
-                        break;
+                        s.Send(ar);
+                        foreach (ServerData.RecordData rec in item.Records)
+                            s.SendRecord(item.Ident, rec, NetTarget.ViewObj, view.Id, item.Index);
+                        sent++;
+                        continue;
                     }
                 case "viewremove":
                     {

@@ -142,7 +142,7 @@ public class Session
     /// The table without rows, then its rows as added: the client's record listeners learn rows
     /// from on_record_add_row (the game's own have no on_record_table work).
     /// </summary>
-    void SendRecord(ObjectID ident, ServerData.RecordData rec, NetTarget kind, int viewId, int index)
+    public void SendRecord(ObjectID ident, ServerData.RecordData rec, NetTarget kind, int viewId, int index)
     {
         StoreArchive ar = BeginRecord(NetMsgId.SC_RECORD_TABLE, ident, rec.Name, kind, viewId, index);
         ar.WriteInt(rec.Cols);
