@@ -270,12 +270,13 @@ public class MountManager
             RideQualityInfo[] list = RideQualityInfos.list;
             if (list != null)
             {
-                // The key combines quality with RideID.GetHashCode(), so it matches list[i].key
-                // only if that key was built the same way; RideID must not be null here.
+                // The key combines quality with RideID.GetHashCode(), which differs from run to
+                // run, so each row's key is built the same way from its own RideID and quality;
+                // RideID must not be null here.
                 int nKey = GameConfigManager.GenerateKey(quality, RideID.GetHashCode());
                 for (int i = 0; i < list.Length; i++)
                 {
-                    if (list[i].key == nKey)
+                    if (GameConfigManager.GenerateKey(list[i].QualityLevel, list[i].RideID.GetHashCode()) == nKey)
                     {
                         fInfo = list[i];
                         return true;
