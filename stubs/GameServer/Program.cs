@@ -39,7 +39,8 @@ public static class Program
         "  viewadd <view> <index> <object> <name>=<value>... put an item in a view of the player\n" +
         "  viewremove <view> <index>            take the item out of a view of the player\n" +
         "  scene <id> <x> <z> <name>=<value>... switch the player to scene id at x z: the data file's\n" +
-        "                                       scene with that ID and Resource and those properties;\n" +
+        "                                       scene with that ID and Resource, its own name (scenes)\n" +
+        "                                       and those properties;\n" +
         "                                       no objects in view\n" +
         "  viewprop <view> <index> <name> <value> set a property of an item in a view of the player\n" +
         "  quit\n" +
@@ -212,8 +213,9 @@ public static class Program
     }
 
     /// <summary>
-    /// The scene of a scene command: the data file's scene properties with its ID and Resource and
-    /// the properties given (none of the scene before), and no objects in view.
+    /// The scene of a scene command: the data file's scene properties with its ID and Resource, the
+    /// name and properties of its own scene in the data file, and the properties given (none of
+    /// the scene before), and no objects in view.
     /// </summary>
     static void SwitchScene(string[] parts)
     {
@@ -221,7 +223,20 @@ public static class Program
         {
             sData.Scene.Props = new List<ServerData.Prop>();
             foreach (ServerData.Prop p in sFirstSceneProps)
-                sData.Scene.Props.Add(new ServerData.Prop { Name = p.Name, Value = p.Value });
+            {
+                if (p.Name != "Name")
+                    sData.Scene.Props.Add(new ServerData.Prop { Name = p.Name, Value = p.Value });
+            }
+            // A scene of the data file (the first, or one of its scenes with that ID) has its own
+            // properties and name; another has no name.
+            List<List<ServerData.Prop>> scenes = new List<List<ServerData.Prop>> { sFirstSceneProps };
+            scenes.AddRange(sData.Scenes);
+            List<ServerData.Prop> own = scenes.Find(sc => sc.Exists(p => p.Name == "ID" && p.Value.GetString() == parts[1]));
+            if (own != null)
+            {
+                foreach (ServerData.Prop p in own)
+                    SetProp(sData.Scene.Props, p.Name, p.Value);
+            }
             SetProp(sData.Scene.Props, "ID", Var.FromString(parts[1]));
             SetProp(sData.Scene.Props, "Resource", Var.FromString(parts[1]));
             for (int i = 4; i < parts.Length; i++)

@@ -62,6 +62,8 @@ public class ServerData
 
     public int Port = 2001;
     public ObjectData Scene;
+    // The other scenes a scene command switches to, each its own properties (ID, Name, ...).
+    public List<List<Prop>> Scenes = new List<List<Prop>>();
     public List<ObjectData> Npcs = new List<ObjectData>();
     public List<RoleData> Roles = new List<RoleData>();
 
@@ -173,6 +175,11 @@ public class ServerData
             if (root.TryGetProperty("port", out e))
                 data.Port = e.GetInt32();
             data.Scene = ReadObject(root.GetProperty("scene"));
+            if (root.TryGetProperty("scenes", out e))
+            {
+                foreach (JsonElement je in e.EnumerateArray())
+                    data.Scenes.Add(ReadProps(je));
+            }
             if (root.TryGetProperty("npcs", out e))
             {
                 foreach (JsonElement je in e.EnumerateArray())
