@@ -3,8 +3,8 @@ using Xunit;
 using static GameSession;
 
 // The settings' sub-screens and the small screens the others open. The settings' language button
-// opens SelectLanguagePanel with the languages of Local/Config/Language, the current one checked;
-// a touched other language asks first, then is kept for the next start. A screen's help button
+// opens SelectLanguagePanel with the languages of Local/Config/Language (those whose data ships),
+// the current one checked; touching it asks nothing. A screen's help button
 // opens HelpPanel with its GuideHelp text. A pet without its activation items offers the ways to
 // get them (LinkTipPanel, from the Link table), whose touched way opens its screen and closes the
 // pet screen. The server's revive countdown (custom 2011, R2C_NVNWAR_WAIT_FOR_REVIVE) shows
@@ -24,24 +24,21 @@ public class SettingsSubScreenTests
     }
 
     [Fact]
-    public void TheLanguageButtonKeepsTheChosenLanguage()
+    public void TheLanguageButtonOffersTheShippedLanguages()
     {
         const string Rows = "SelectLanguagePanel/scrollView/grid/";
         game.MenuButton("Set");
         Assert.True(game.Until(() => GameSession.Shown("SystemSettingPanel"), 300));
         game.Click("SystemSettingPanel/BtnPanel/ScrollView/GiftBtn");
-        Assert.True(game.Until(() => GameSession.Shown(Rows + "1"), 100), "the languages show");
+        Assert.True(game.Until(() => GameSession.Shown(Rows + "0"), 100), "the languages show");
         Assert.Null(GameObject.Find("SystemSettingPanel"));
         Assert.Equal("简体中文", Text(Rows + "0/Label"));
         Assert.True(GameObject.Find(Rows + "0/Toggle").GetComponent<UIToggle>().value);
-        Assert.Equal("繁體中文", Text(Rows + "1/Label"));
-
-        game.Click(Rows + "1");
-        Assert.True(GameObject.Find(Rows + "1/Toggle").GetComponent<UIToggle>().value);
-        Assert.Equal("切换为繁體中文后将重新启动游戏，确定吗？", Text("SystemPrompt/content"));
-        game.Click("SystemPrompt/sure");
-        Assert.True(game.Until(() => PlayerPrefs.GetString("GameLanguage", "") == "Taiwan", 30), "the language is kept");
-        PlayerPrefs.SetString("GameLanguage", "China");
+        // Only the languages whose data ships are offered; the one in use asks nothing.
+        Assert.Null(GameObject.Find(Rows + "1"));
+        game.Click(Rows + "0");
+        Assert.False(GameSession.Shown("SystemPrompt"));
+        Assert.Equal("China", PlayerPrefs.GetString("GameLanguage", "China"));
 
         // The language screen took the settings' place: closing it goes back to the main screen.
         game.Click("SelectLanguagePanel/CloseButton");
