@@ -52,6 +52,11 @@ public class OfflineRewardPanel : IView
     }
 
     GameObject mClose;
+    UILabel mExp;
+    UILabel mMoney;
+    UIGrid mRewardGrid;
+    UIGrid mKilledGrid;
+    UIGrid mKillGrid;
 
     public OfflineRewardPanel() : base("OfflineRewardPanel")
     {
@@ -61,6 +66,58 @@ public class OfflineRewardPanel : IView
     public override void OnStart()
     {
         mClose = GetChild("close");
+        mExp = GetChild<UILabel>("Exp");
+        mMoney = GetChild<UILabel>("Money");
+        mRewardGrid = GetChild<UIGrid>("Reward/Grid");
+        mRewardGrid.BindCustomCallBack(OnUpdateItemRow);
+        mRewardGrid.StartCustom();
+        mKilledGrid = GetChild<UIGrid>("Killed/Grid");
+        mKilledGrid.BindCustomCallBack(OnUpdateFightRow);
+        mKilledGrid.StartCustom();
+        mKillGrid = GetChild<UIGrid>("Kill/Grid");
+        mKillGrid.BindCustomCallBack(OnUpdateFightRow);
+        mKillGrid.StartCustom();
+    }
+
+    public override void OnShow(object arge)
+    {
+        base.OnShow(arge);
+        OfflineInfo info = arge as OfflineInfo;
+        if (info == null)
+        {
+            return;
+        }
+        mExp.text = info.reward.exp.ToString();
+        mMoney.text = info.reward.money.ToString();
+        mRewardGrid.UpdateCustomDataList(info.reward.rewardItems.ConvertAll<object>(x => x));
+        mKilledGrid.UpdateCustomDataList(info.killedInfos.ConvertAll<object>(x => x));
+        mKillGrid.UpdateCustomDataList(info.killInfos.ConvertAll<object>(x => x));
+    }
+
+    //物品: 装备带品质, 其它带数量
+    void OnUpdateItemRow(UIGridItem item)
+    {
+        offItemInfo info = item.oData as offItemInfo;
+        if (info != null)
+        {
+            ItemObjectShow.SingleItemShow(Instance.Get<ShowTip>().GetItemInfo(info.id, info.bEquip ? info.color : info.count), item.transform);
+        }
+    }
+
+    //mScripts: 名字, 次数, 物品列表
+    void OnUpdateFightRow(UIGridItem item)
+    {
+        FightUnit unit = item.oData as FightUnit;
+        if (unit == null || item.mScripts == null)
+        {
+            return;
+        }
+        ((UILabel)item.mScripts[0]).text = unit.name;
+        ((UILabel)item.mScripts[1]).text = unit.count.ToString();
+        UIGrid items = (UIGrid)item.mScripts[2];
+        items.BindCustomCallBack(OnUpdateItemRow);
+        items.StartCustom();
+        items.UpdateCustomDataList(unit.items.ConvertAll<object>(x => x));
     }
 
     public override void OnClick(GameObject sender, object param)

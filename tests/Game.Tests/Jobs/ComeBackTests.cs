@@ -5,12 +5,13 @@ using static GameSession;
 // Coming back and offline: the server's come-back message (custom 475 i:1) opens ComeBackPanel with
 // the role's friends (friend_rec), a touched friend is asked back (custom 202 i:17 with the name)
 // and the server's success (custom 475 i:2) closes it; the offline reward message (custom 410)
-// opens OfflineRewardPanel; the compensation's prompt button, shown when the server says so
-// (custom 439 i:0 i:1), opens OfflineRecoupPanel, which asks for the list (custom 240) and shows
-// the answer (custom 439 i:1: type, times, experience, money, ...); a row's free or paid recovery
-// opens GetRecoupPanel with half or all of it, whose get button claims it (custom 241 with the type
-// and the way) unless the ingots don't cover the price, and the server's success (custom 439 i:2
-// i:0) closes both and the prompt button.
+// opens OfflineRewardPanel with its experience, money and items, who killed the role and whom it
+// killed; the compensation's prompt button, shown when the server says so (custom 439 i:0 i:1),
+// opens OfflineRecoupPanel, which asks for the list (custom 240) and shows the answer (custom 439
+// i:1: type, times, experience, money, ...); a row's free or paid recovery opens GetRecoupPanel
+// with half or all of it, whose get button claims it (custom 241 with the type and the way) unless
+// the ingots don't cover the price, and the server's success (custom 439 i:2 i:0) closes both and
+// the prompt button.
 [Collection("Game")]
 public class ComeBackTests
 {
@@ -41,10 +42,21 @@ public class ComeBackTests
     }
 
     [Fact]
-    public void TheOfflineRewardOpensAndCloses()
+    public void TheOfflineRewardShowsWhatWasGotAndWhoFought()
     {
-        game.Server("custom 410 i:100 i:200 i:0 i:0 i:0");
-        Assert.True(game.Until(() => GameSession.Shown("OfflineRewardPanel"), 300));
+        // Experience, money, two items (a sword of quality 3 before five pills), killed twice by
+        // Wolf, who took a pill, and Bandit killed four times.
+        game.Server("custom 410 i:1500 i:300 i:2 s:Item10001 i:5 s:Equip10001 i:3 i:1 w:Wolf i:2 i:1 s:Item10001 i:1 i:1 w:Bandit i:4");
+        Assert.True(game.Until(() => GameSession.Shown("OfflineRewardPanel/Reward/Grid/1"), 300));
+        Assert.Equal("1500", Text("OfflineRewardPanel/Exp"));
+        Assert.Equal("300", Text("OfflineRewardPanel/Money"));
+        Assert.Equal("quality3", GameObject.Find("OfflineRewardPanel/Reward/Grid/0/Quality").GetComponent<UISprite>().spriteName);
+        Assert.Equal("5", Text("OfflineRewardPanel/Reward/Grid/1/Num"));
+        Assert.Equal("Wolf", Text("OfflineRewardPanel/Killed/Grid/0/Name"));
+        Assert.Equal("2", Text("OfflineRewardPanel/Killed/Grid/0/Count"));
+        Assert.True(GameSession.Shown("OfflineRewardPanel/Killed/Grid/0/Items/0/Tex"));
+        Assert.Equal("Bandit", Text("OfflineRewardPanel/Kill/Grid/0/Name"));
+        Assert.Equal("4", Text("OfflineRewardPanel/Kill/Grid/0/Count"));
         game.Click("OfflineRewardPanel/close");
         Assert.True(game.Until(() => GameObject.Find("OfflineRewardPanel") == null, 100));
     }
