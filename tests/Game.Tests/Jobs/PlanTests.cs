@@ -1,9 +1,11 @@
+using System;
 using UnityEngine;
 using Xunit;
 using static GameSession;
 
 // The plans and charge rewards: the benefits button's buttons open the seven-day window
-// (SevenDayPanel, shown when the server says so: custom 451 i:0), the plans (PlanPanel, unlocked at
+// (SevenDayPanel, shown when the server says so: custom 451 i:0; it asks for the role's creation
+// time, custom 251 i:1, and shows the day's login, top-up and gift awards), the plans (PlanPanel, unlocked at
 // the role's level) and the charge rewards (RewardChargePanel, shown while the server's charge
 // activity runs: the list answer custom 205 i:0 i:4 makes the client ask for the activity, custom
 // 107 i:1, whose end time the answer custom 205 i:1 gives); the throne welfare's prompt button,
@@ -23,26 +25,51 @@ public class PlanTests
         this.game = game;
     }
 
-    /// <summary>Slides out the benefits button's buttons and touches one; its window opens and
-    /// closes with its close button.</summary>
-    void OpenAndClose(string button, string view)
+    /// <summary>Slides out the benefits button's buttons and touches one; its window opens.</summary>
+    void Open(string button, string view)
     {
         game.CloseMenu();
         game.Click(Btn + "BenefitsButton");
         game.Frames(35);
         game.Click(Group + button);
         Assert.True(game.Until(() => GameSession.Shown(view), 300), view + " opens");
+    }
+
+    /// <summary>The window closes with its close button.</summary>
+    void Close(string view)
+    {
         game.Click(view + "/close");
         Assert.True(game.Until(() => GameObject.Find(view) == null && GameSession.Shown("PlayerMainViewPanel"), 100), view + " closes");
+    }
+
+    void OpenAndClose(string button, string view)
+    {
+        Open(button, view);
+        Close(view);
     }
 
     [Fact]
     public void TheSevenDaysButtonShowsWhenTheServerSaysAndOpensItsWindow()
     {
+        const string Seven = "SevenDayPanel/";
         Assert.False(GameSession.Shown(Group + "SevenDay"));
         game.Server("custom 451 i:0");
         Assert.True(game.Until(() => GameSession.Shown(Group + "SevenDay"), 100));
-        OpenAndClose("SevenDay", "SevenDayPanel");
+        Open("SevenDay", "SevenDayPanel");
+        Assert.NotNull(game.ServerSaid("custom 251 i:1", 100));
+        // A role made two days ago is on the third day (SevenLogin, SevenPay, SevenGift), five of
+        // the seven days left; nothing in the role's seven_days_award_record: nothing to claim.
+        game.Server("custom 451 i:1 l:" + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 2 * 86400 - 60));
+        Assert.True(game.Until(() => TextOrNull(Seven + "LastDays") == "5", 100), "the third day shows");
+        Assert.Contains("小还丹", Text(Seven + "Login/name1"));
+        Assert.Equal("10", Text(Seven + "Login/item1/Num"));
+        Assert.Equal("0/200", Text(Seven + "Recharge/Recharge"));
+        Assert.Equal("50", Text(Seven + "Gift/Discount"));
+        Assert.False(GameObject.Find(Seven + "Login/Button").GetComponent<UIButton>().isEnabled);
+        game.Click(Seven + "Days/7");
+        Assert.Equal("200", Text(Seven + "Gift/Discount"));
+        Assert.Equal("800", Text(Seven + "Gift/Original"));
+        Close("SevenDayPanel");
     }
 
     [Fact]
