@@ -79,13 +79,33 @@ public class PlanTests
     }
 
     [Fact]
-    public void TheChargeRewardsButtonShowsWhileTheActivityRuns()
+    public void TheChargeRewardsButtonShowsWhileTheActivityRunsAndItsRewardIsClaimed()
     {
-        game.Server("custom 205 i:0 i:4 i:1 i:601");
-        Assert.NotNull(game.ServerSaid("custom 107 i:1 i:601", 100));
-        game.Server("custom 205 i:1 i:601 i:4 i:0 i:4 i:0 i:1 s:charge s: i:2026 i:1 i:1 i:0 i:0 i:2099 i:12 i:31 i:23 i:59");
+        const string State = "custom 205 i:1 i:501 i:4 i:0 i:4 i:0 i:1 s:<China>首充大礼</China> s: i:2026 i:1 i:1 i:0 i:0 i:2099 i:12 i:31 i:23 i:59";
+        const string Row = "RewardChargePanel/Grid/0/";
+        game.Server("custom 205 i:0 i:4 i:1 i:501");
+        Assert.NotNull(game.ServerSaid("custom 107 i:1 i:501", 100));
+        game.Server(State);
         Assert.True(game.Until(() => GameSession.Shown(Group + "RewardCharge"), 100), "the button shows");
-        OpenAndClose("RewardCharge", "RewardChargePanel");
+        // The window asks for the charge activity, its state and its rewards; the role's
+        // dynamic_act_award_record (501/1) makes the first one claimable.
+        Open("RewardCharge", "RewardChargePanel");
+        Assert.NotNull(game.ServerSaid("custom 107 i:0 i:4", 100));
+        game.Server("custom 205 i:0 i:4 i:1 i:501 w:x i:4 i:30");
+        game.Server(State);
+        Assert.NotNull(game.ServerSaid("custom 107 i:2 i:501", 100));
+        game.Server("custom 205 i:2 i:501 i:2 i:1 s:<China>充值6元</China> i:6 i:6 s:Item10001:5,Jewel10001:1 s:0 i:2 s:<China>充值100元</China> i:6 i:100 s:Jewel10002:2 s:0");
+        Assert.True(game.Until(() => TextOrNull(Row + "Condition") == "充值6元", 100), "the rewards show");
+        Assert.Equal("首充大礼", Text("RewardChargePanel/Name"));
+        Assert.Equal("5", Text(Row + "Items/0/Num"));
+        Assert.Equal("6/100", Text("RewardChargePanel/Grid/1/Progress"));
+        Assert.False(GameObject.Find("RewardChargePanel/Grid/1/Button").GetComponent<UIButton>().isEnabled);
+        game.Click(Row + "Button");
+        Assert.NotNull(game.ServerSaid("custom 107 i:3 i:501 i:1", 100));
+        game.Server("recset dynamic_act_award_record 0 2 i:2");
+        Assert.True(game.Until(() => Text(Row + "Button/Label") == "已领取", 100), "the reward is claimed");
+        game.Server("recset dynamic_act_award_record 0 2 i:3");
+        Close("RewardChargePanel");
         game.Server("custom 205 i:0 i:4 i:0");
         Assert.True(game.Until(() => !GameSession.Shown(Group + "RewardCharge"), 100), "the button goes");
     }
