@@ -76,11 +76,13 @@ public class WingRuneTests
     // A worn gold rune (the wing box's place 2, view 15; its strength in wing_system_rec): its slot
     // of the wing's rune tab opens its tip (RuneTipsPanel, worn mode) with its stats at its level
     // (fuwen_proptery_pack), its ruming stats and the worn rune's buttons. Strengthen opens
-    // RuneStrengthenPanel; ruming opens RuneRuMingPanel on that rune with its ruming grade and
-    // stat and what a roll takes (RuneRumingConsume): rolling sends custom 312 (17 ruming, the
-    // place); the server's better roll (custom 312, 17) is offered to be saved, the screen stays
-    // open until it is, saving sends custom 312 (18, the place) and the server's answer (custom 312,
-    // 18) offers the next roll; too little copper for it is said and nothing is sent.
+    // RuneStrengthenPanel with the rune's level, experience and stats now and next (FuwenLevel):
+    // strengthening sends custom 312 (1, the place) and the server's answer (613) shows the new
+    // level; a next level above the wing's strength level sends nothing. Ruming opens
+    // RuneRuMingPanel on that rune with its ruming grade and stat and what a roll takes
+    // (RuneRumingConsume): rolling sends custom 312 (17 ruming, the place); the server's better roll
+    // (custom 312, 17) is offered to be saved, the screen stays open until it is, saving sends
+    // custom 312 (18, the place) and the server's answer (custom 312, 18) offers the next roll; too little copper for it is said and nothing is sent.
     [Fact]
     public void AWornRunesTipOpensItsStrengtheningAndRuming()
     {
@@ -103,6 +105,20 @@ public class WingRuneTests
         Touch(buttons[0]);
         Assert.False(GameSession.Shown("RuneTipsPanel"));
         Assert.True(GameSession.Shown("RuneStrengthenPanel"));
+        Assert.Equal("+5", Text("RuneStrengthenPanel/Level"));
+        Assert.Equal("0/600", Text("RuneStrengthenPanel/Exp"));
+        Assert.Equal("最大攻击+150", Text("RuneStrengthenPanel/CurProps/Prop1"));
+        Assert.Equal("最大攻击+160", Text("RuneStrengthenPanel/NextProps/Prop1"));
+        game.Click("RuneStrengthenPanel/StrengthenBtn");
+        Assert.NotNull(game.ServerSaid("custom 312 i:1 i:2", 60));
+        game.Server("recset wing_system_rec 2 0 i:6");
+        game.Server("custom 613 i:1 i:0");
+        Assert.True(game.Until(() => Text("RuneStrengthenPanel/Level") == "+6", 60));
+        Assert.Equal("最大攻击+170", Text("RuneStrengthenPanel/NextProps/Prop1"));
+        // The next level asks for a wing strength level (4) above the role's (3): nothing is sent.
+        Assert.Equal(LabelTool.RedString("+4"), Text("RuneStrengthenPanel/NeedWingLevel"));
+        game.Click("RuneStrengthenPanel/StrengthenBtn");
+        Assert.Null(game.ServerSaid("custom 312 i:1", 30));
         game.Click("RuneStrengthenPanel/close");
         Assert.False(GameSession.Shown("RuneStrengthenPanel"));
 
