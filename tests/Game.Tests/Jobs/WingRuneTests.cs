@@ -82,7 +82,8 @@ public class WingRuneTests
     // RuneRuMingPanel on that rune with its ruming grade and stat and what a roll takes
     // (RuneRumingConsume): rolling sends custom 312 (17 ruming, the place); the server's better roll
     // (custom 312, 17) is offered to be saved, the screen stays open until it is, saving sends
-    // custom 312 (18, the place) and the server's answer (custom 312, 18) offers the next roll; too little copper for it is said and nothing is sent.
+    // custom 312 (18, the place) and the server's answer (custom 312, 18) offers the next roll; too
+    // little copper for it is said and nothing is sent.
     [Fact]
     public void AWornRunesTipOpensItsStrengtheningAndRuming()
     {

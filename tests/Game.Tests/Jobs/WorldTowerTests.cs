@@ -9,7 +9,8 @@ using static GameSession;
 // and closes the tower screen. In the tower's scene (SceneFuncType TowerScene) the main screen shows
 // the tower's time panel (WorldTowerTimePanel) with the floor and the time the server gives (459
 // sub 5); a won floor opens the result (WorldTowerOverPanel, sub 3) with its reward, whose return
-// button asks to leave (custom 260 i:5); a floor's reward notice (sub 4) opens WorldTowerRewardPanel.
+// button asks to leave (custom 260 i:5); a floor's reward notice (sub 4) opens
+// WorldTowerRewardPanel with the floor and its reward (WorldTowerAuto).
 [Collection("Game")]
 public class WorldTowerTests
 {
@@ -72,6 +73,10 @@ public class WorldTowerTests
 
         game.Server("custom 459 i:4 i:3");
         Assert.True(game.Until(() => GameSession.Shown("WorldTowerRewardPanel"), 100), "the reward notice shows");
+        Assert.Equal("第3层", Text("WorldTowerRewardPanel/level"));
+        Assert.Equal("3", Text("WorldTowerRewardPanel/reward1/Num"));
+        Assert.Equal("2", Text("WorldTowerRewardPanel/reward2/Num"));
+        Assert.False(GameSession.Shown("WorldTowerRewardPanel/reward3"));
         game.Click("WorldTowerRewardPanel/close");
         Assert.True(game.Until(() => !GameSession.Shown("WorldTowerRewardPanel"), 100));
 
