@@ -8,7 +8,8 @@ using static GameSession;
 // role's ingots (500) can't pay asks to go to the shop; one it can pay opens SendFlowerPromptPanel,
 // whose OK sends the flowers (custom 318 i:1, offer, name); the server's 619 closes the screen.
 // The rank award: the flower boards of RankPanel ask for the role's week count (custom 318 i:2 i:3)
-// and show it; their award button opens FlowerRankAwardPanel on the board's page.
+// and show it; their award button opens FlowerRankAwardPanel on the board's page, with the board's
+// rank rewards (send_flower_rank_reward, get_flower_rank_reward).
 [Collection("Game")]
 public class FlowerTests
 {
@@ -82,6 +83,19 @@ public class FlowerTests
         game.Click("RankPanel/FlowerBtn");
         Assert.True(game.Until(() => GameSession.Shown("FlowerRankAwardPanel/Send"), 100), "the send board's award opens");
         Assert.False(GameSession.Shown("FlowerRankAwardPanel/Get"));
+        const string Rows = "FlowerRankAwardPanel/scrollView/grid/";
+        Assert.Equal("paiming1", GameObject.Find(Rows + "0/paiming").GetComponent<UISprite>().spriteName);
+        Assert.Equal("5", Text(Rows + "0/reward2/Num"));
+        Assert.Equal("2-10", Text(Rows + "1/rank"));
+        game.Click("FlowerRankAwardPanel/close");
+        Assert.True(game.Until(() => !GameSession.Shown("FlowerRankAwardPanel"), 100));
+
+        // The receive board's award: its own rewards.
+        game.Click("RankPanel/TabScrollView/VerticalTab/tab9");
+        Assert.NotNull(game.ServerSaid("custom 318 i:2 i:2", 100));
+        game.Click("RankPanel/FlowerBtn");
+        Assert.True(game.Until(() => GameSession.Shown("FlowerRankAwardPanel/Get"), 100), "the receive board's award opens");
+        Assert.Equal("3", Text(Rows + "1/reward1/Num"));
         game.Click("FlowerRankAwardPanel/close");
         Assert.True(game.Until(() => !GameSession.Shown("FlowerRankAwardPanel"), 100));
 
