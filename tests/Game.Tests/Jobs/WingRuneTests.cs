@@ -100,6 +100,9 @@ public class WingRuneTests
         Assert.True(GameSession.Shown("RuneTipsPanel"));
         Assert.Equal("敏捷符文", Text("RuneTipsPanel/BgFrame/RuneName"));
         Assert.Equal("最大攻击+150", Text("RuneTipsPanel/BgFrame/PropTable/BasePropLabel/Prop1"));
+        // Its suit's two-piece effect at the suit level of its strength (FuwenSoul, FuwenSoulLevel),
+        // greyed while one piece is worn.
+        Assert.Equal(WingTool.GetUnEquipRuneColor("生命+200"), Text("RuneTipsPanel/BgFrame/PropTable/SuitPropLabel/SuitInfo/SuitEffect/SuitEffect"));
         List<GameObject> buttons = TipButtons();
         Assert.Equal(new[] { "强化等级", "入命", "卸下符文", "展示" }, buttons.ConvertAll(ButtonText));
 
