@@ -14,7 +14,8 @@ using static GameSession;
 // The character screen's rank page opens the rank's salary (FengLuAwardPanel: the rewards of
 // public_office_rewards for the role's rank, 1 here), whose claim is sent (custom 224 4) and which the
 // server's claimed mark (PublicOfficeEveryDayAward 1) closes; the rankings' nation guard board
-// shows its award button, which opens the guard award (GuardRankAwardPanel). The server's treasure
+// shows its award button, which opens the guard award (GuardRankAwardPanel: the rank rewards of
+// nation_guard_rank_reward for the role's level, a row a rank range). The server's treasure
 // map (custom 461 sub 0: a piece of TreasurySeeking_ItemId and who laid it) opens the map
 // (TreasurySeekingPanel): the team's members, the map's rewards of TreasurySeekingCfg, the laid
 // pieces (a member's piece: sub 1); the role's own piece can be taken back (custom 262 3 slot;
@@ -139,6 +140,12 @@ public class EventsTests
         Assert.True(game.Until(() => GameSession.Shown("RankPanel/AwardBtn"), 100), "the guard board shows its award button");
         game.Click("RankPanel/AwardBtn");
         Assert.True(game.Until(() => GameSession.Shown("GuardRankAwardPanel"), 100), "the guard award opens");
+        Assert.NotNull(game.ServerSaid("s:nation_guard_rank", 100));
+        const string Awards = "GuardRankAwardPanel/scrollView/grid/";
+        Assert.True(game.Until(() => GameSession.Shown(Awards + "1"), 100), "the guard board's rewards show");
+        Assert.Equal("5000", Text(Awards + "0/reward1/Num"));
+        Assert.Equal("4-20", Text(Awards + "1/rank"));
+        Assert.Null(GameObject.Find(Awards + "2"));
         game.Click("GuardRankAwardPanel/close");
         Assert.True(game.Until(() => !GameSession.Shown("GuardRankAwardPanel"), 100));
         game.Click("RankPanel/back/closeBtn");

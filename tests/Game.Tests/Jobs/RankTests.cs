@@ -5,7 +5,7 @@ using Xunit;
 // RankPanel on its first board (RankInfo.xml: level_rank), which asks the server for the board's
 // first page (custom 101: query 1, type 21, board, start, count); the server's answer (custom 201:
 // type, board, length, rows and columns, then each row: place, place, name, job, sex, nation,
-// level, online) fills the list; the nation guard board's award button shows its rank rewards.
+// level, online) fills the list.
 [Collection("Game")]
 public class RankTests
 {
@@ -31,19 +31,6 @@ public class RankTests
         Assert.Equal("Rival", GameObject.Find(Rows + "0/name").GetComponent<UILabel>().text);
         Assert.Equal("Lv 45", GameObject.Find(Rows + "0/level").GetComponent<UILabel>().text);
         Assert.Equal("Second", GameObject.Find(Rows + "1/name").GetComponent<UILabel>().text);
-
-        // The nation guard board (tab 6) shows the award button, which opens the board's rank
-        // rewards for the role's level (GuardRankAwardPanel, nation_guard_rank_reward).
-        game.Click("RankPanel/TabScrollView/VerticalTab/tab6");
-        Assert.NotNull(game.ServerSaid("s:nation_guard_rank", 100));
-        game.Click("RankPanel/AwardBtn");
-        const string Awards = "GuardRankAwardPanel/scrollView/grid/";
-        Assert.True(game.Until(() => GameSession.Shown(Awards + "1"), 100), "the guard board's rewards show");
-        Assert.Equal("5000", GameObject.Find(Awards + "0/reward1/Num").GetComponent<UILabel>().text);
-        Assert.Equal("4-20", GameObject.Find(Awards + "1/rank").GetComponent<UILabel>().text);
-        Assert.Null(GameObject.Find(Awards + "2"));
-        game.Click("GuardRankAwardPanel/close");
-        Assert.True(game.Until(() => !GameSession.Shown("GuardRankAwardPanel"), 100));
 
         game.Click("RankPanel/back/closeBtn");
         Assert.True(game.Until(() => !GameSession.Shown("RankPanel"), 300));
