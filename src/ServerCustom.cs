@@ -1827,7 +1827,7 @@ public class ServerCustom
             {
                 vipLevel = args.GetInt(index++);
             }
-            ChatDataManager.AddSpeechInfos(eType, messageType, strSpeechName, strContent, strCountryName, roleLevel, roleJob, iSpeakerIndex, streamID, time, vipLevel);
+            ChatDataManager.AddSpeechInfos(eType, messageType, strSpeechName, strContent, strCountryName, vipLevel, roleJob, iSpeakerIndex, streamID, time, roleLevel);
         }
     }
 

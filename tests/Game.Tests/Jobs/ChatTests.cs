@@ -4,7 +4,7 @@ using Xunit;
 // The chat job: the chat button of the main screen (ChatUnit) opens the chat screen (ChatPanel);
 // a typed line goes to the server as the chat message (201: channel, 0, text), and a chat line
 // the server sends (2: channel, kind, text, name, nation, stream, job, level, time, vip) shows
-// on the chat screen and on the main screen.
+// on the chat screen, with the speaker's VIP badge, and on the main screen.
 [Collection("Game")]
 public class ChatTests
 {
@@ -44,8 +44,11 @@ public class ChatTests
         game.Click(Panel + "BottomRight/offset/SendButton");
         Assert.NotNull(game.ServerSaid("custom 201 i:8 i:0 w:hello world", 150));
 
-        game.Server("custom 2 i:2 i:0 w:greetings w:Aria w:Qin s: i:1 i:20 l:0 i:0");
+        // a speaker of level 33 with VIP 1: the badge shows the VIP level
+        game.Server("custom 2 i:2 i:0 w:greetings w:Aria w:Qin s: i:1 i:33 l:0 i:1");
         Assert.True(game.Until(() => ShowsLine(Panel + "ChatScrollView/Grid", "greetings"), 150));
+        Assert.Contains(GameObject.Find(Panel + "ChatScrollView/Grid").GetComponentsInChildren<UINumLabel>(),
+            l => l.name == "LabVip" && l.gameObject.activeInHierarchy && l.text == "vip1");
 
         game.Click(Panel + "CloseButton");
         Assert.True(game.Until(() => !GameSession.Shown("ChatPanel"), 60));
