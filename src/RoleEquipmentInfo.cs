@@ -1348,7 +1348,7 @@ public class RoleEquipmentInfo : IDisposable, IDataView, IRecord
       }
 
       /// <summary>
-      /// Rows from nRow up to nRows - 1 are read and inserted or overwritten by their slot index.
+      /// The nRows rows from nRow are read and inserted or overwritten by their slot index.
       /// </summary>
       public void on_record_add_row(string strRecordName, int nRow, int nRows)
       {
@@ -1357,7 +1357,7 @@ public class RoleEquipmentInfo : IDisposable, IDataView, IRecord
           {
               return;
           }
-          for (int i = nRow; i < nRows; i++)
+          for (int i = nRow; i < nRow + nRows; i++)
           {
               ItemExtraProp itemData = new ItemExtraProp();
               gameObj.QueryRecordInt(str_recordTable, i, 0, ref itemData.index);

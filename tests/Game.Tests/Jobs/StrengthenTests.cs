@@ -5,8 +5,9 @@ using static GameSession;
 // The strengthen job: the Strengthen button of the main screen's function menu opens
 // StrengthenPanel on its strengthen tab with the worn equipment (view 1: the sword in slot 1). The
 // chosen piece shows its strengthen level (the server's EquStrengthenRec), the next level and the
-// cost of the next level (equip_strengthen) against the role's copper; the strengthen button sends
-// custom 301 (type 0, slot), and too little copper is said on screen and sends nothing.
+// cost of the next level (equip_strengthen) against the role's copper, also for a row the server
+// adds later; the strengthen button sends custom 301 (type 0, slot), and too little copper is said
+// on screen and sends nothing.
 [Collection("Game")]
 public class StrengthenTests
 {
@@ -50,6 +51,17 @@ public class StrengthenTests
         Assert.Equal("[FFFFFF]10000/5000", Text(Page + "Cost/costNum"));
         game.Server("recset EquStrengthenRec 0 1 i:3");
         Assert.True(game.Until(() => Text(Page + "Labels/strengthenLabelObj/strengthenLvNum") == "+3", 60));
+
+        // A row the server adds later (the necklace in slot 2) is read too.
+        game.Server("recadd EquStrengthenRec i:2 i:2 s: i:0 s: s: s: s: s: i:0");
+        Assert.True(game.Until(() =>
+        {
+            game.Click("StrengthenPanel/CharacterProp/item2");
+            return Text(Page + "Labels/strengthenLabelObj/strengthenLvNum") == "+2";
+        }, 30));
+        game.Server("recset EquStrengthenRec 1 1 i:0");
+        game.Server("recdel EquStrengthenRec 1");
+        game.Frames(5);
 
         Close();
     }
