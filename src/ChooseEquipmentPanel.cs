@@ -175,10 +175,10 @@ public class ChooseEquipmentPanel : IView, IDataView
         PackageItemData packageData = PackageDataManager.Instance.GetPackageItemData(mViewID);
         if (packageData == null)
             return;
-        int max = packageData.mAllAmount;
+        int max = packageData.mCapactity;
         for (int i = 0; i < max; i++)
         {
-            // View objects are looked up by a 1-based index, from 1 to mAllAmount.
+            // View objects are looked up by a 1-based index, from 1 to the bag's capacity.
             IGameViewObj GameViewObj = mEquipView.GetViewObjByIdent(i + 1);
             if (GameViewObj != null)
             {

@@ -16,10 +16,13 @@ public class EquipmentTests
 
     // The smelting screen shows the role's smelting points (capital_rec); a slot opens the choice
     // of the bag's equipment, the chosen sword fills the first slot, and smelting it (a piece of
-    // the role's level, so the screen asks first) sends custom 303 (1 smelt, the sword's id).
+    // the role's level, so the screen asks first) sends custom 303 (1 smelt, the sword's id). The
+    // choice walks the whole bag: a piece in a slot past the bag's item count is offered too.
     [Fact]
     public void TheForgeIconSmeltsTheChosenSwordOfTheBag()
     {
+        game.Server("viewadd 18 5 500-5 Config=s:Equip10002 Script=s:Equipment UniqueID=s:500-5 Amount=i:1 ColorLevel=i:4 BattleAbility=i:100");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Equip10002") == 2, 60));
         game.MenuButton("Forge");
         Assert.True(game.Until(() => GameSession.Shown("EquipmenetMain"), 60));
         Assert.Equal("300", Text("EquipmenetMain/SoulVaule/vaule"));
@@ -27,6 +30,7 @@ public class EquipmentTests
         game.Click("EquipmenetMain/BtnList/btn0");
         Assert.True(game.Until(() => GameSession.Shown("ChooseEquipmentPanel"), 60));
         Assert.Equal("[FF26FF]精钢剑[-]", Text("ChooseEquipmentPanel/EquipView/Grid/0/Content/Name"));
+        Assert.Equal("[FFC926]精钢剑[-]", Text("ChooseEquipmentPanel/EquipView/Grid/1/Content/Name"));
         game.Click("ChooseEquipmentPanel/EquipView/Grid/0");
         Assert.True(GameSession.Shown("ChooseEquipmentPanel/EquipView/Grid/0/Content/Choice/checkBox_top"));
         game.Click("ChooseEquipmentPanel/SureBtn");
@@ -41,6 +45,8 @@ public class EquipmentTests
         game.Click("EquipmenetMain/CloseButton");
         Assert.False(GameSession.Shown("EquipmenetMain"));
         game.CloseMenu();
+        game.Server("viewremove 18 5");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Equip10002") == 1, 60));
     }
 
     // The power check: the button of the character screen's attributes opens CheckAblityPanel in
