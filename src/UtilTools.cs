@@ -222,7 +222,7 @@ public class UtilTools
     public static int IntParse(string str, int iDefault = 0)
     {
         int value;
-        return int.TryParse(str, NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : iDefault;
+        return int.TryParse(str, NumberStyles.Integer | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value) ? value : iDefault;
     }
 
     /// <summary>

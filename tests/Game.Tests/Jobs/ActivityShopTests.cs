@@ -7,8 +7,8 @@ using static GameSession;
 // legendary 1); the answers (custom 470 i:1) show the gifts held. Adding a legendary challenge
 // prices it (280 ingots) and the challenge button sends it (custom 271 i:2 i:1 with the count);
 // five of them (at a tenth off, 1260) are more than the role's 500 ingots, and the button offers a
-// top-up instead. The preview button lists the prizes of Figuresign.xml for the role's job
-// (LotteryPreview). The server's buy prompt (custom 1903: type, price, bought, most) opens
+// top-up instead; rare challenges (100,000 copper each) past the role's copper are not sent. The
+// preview button lists the prizes of Figuresign.xml for the role's job (LotteryPreview). The server's buy prompt (custom 1903: type, price, bought, most) opens
 // SystemShopPrompt, whose sure button sends the purchase (custom 1003 with the type and the rest).
 // The server's first-login message (custom 1106, 1: open) opens ShopRightMain for a role that has
 // paid before (PayAlready): the next VIP level's gifts (the shop's VIP pack, vip_item.xml), perks
@@ -56,6 +56,14 @@ public class ActivityShopTests
         Assert.Equal("元宝不足，是否前往商城购买？", Text("SystemPrompt/content"));
         Assert.Null(game.ServerSaid("custom 271 i:2", 30));
         game.Click("SystemPrompt/cancel");
+
+        // Five rare challenges, two of them the gifts held, cost 300,000 copper, more than the
+        // role's 10,000: nothing is sent.
+        game.Click(Meet + "Immortal/Immortal0/AddBtn");
+        game.Click(Meet + "Immortal/Immortal0/AddBtn");
+        Assert.Equal("300,000", Text(Meet + "Immortal/Immortal0/Gold/GoldCost"));
+        game.Click(Meet + "Immortal/Immortal0/ChallengeBtn");
+        Assert.Null(game.ServerSaid("custom 271 i:2", 30));
 
         game.Click("ShopPanel/UIFrame/PreviewButton");
         Assert.True(game.Until(() => GameSession.Shown("LotteryPreview/ItemsDisplay/Panel/Grid/1"), 300), "the prizes show");
