@@ -1,8 +1,9 @@
 // Stand-in for NGUI's UICamera: the UI's event source. With no screen to touch, a touch is a call:
-// Click, Press, Drag and Drop act on a GameObject the way a finger on it would. Each event goes to
-// the object's scripts by name (OnPress, OnSelect, OnClick, OnDragStart, OnDrag, OnDragEnd,
-// OnDrop, through SendMessage, which reaches UIEventListener, UIButton, UIToggle, ...) and then to
-// the handler the game set with SetNotifyUIEvent.
+// Click, Press, Drag and Drop act on a GameObject the way a finger on it would, and selectedObject
+// selects one (an input) as a touch does. Each event goes to the object's scripts by name
+// (OnPress, OnSelect, OnClick, OnDragStart, OnDrag, OnDragEnd, OnDrop, through SendMessage, which
+// reaches UIEventListener, UIButton, UIToggle, ...) and then to the handler the game set with
+// SetNotifyUIEvent.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -93,6 +94,23 @@ public class UICamera : MonoBehaviour
         lastHit = hit;
     }
 
+    /// <summary>
+    /// The selected object (an input being typed in). Setting it sends OnSelect(false) to the
+    /// object selected before and OnSelect(true) to the new one.
+    /// </summary>
+    public static GameObject selectedObject
+    {
+        get { return mSelected; }
+        set
+        {
+            if (mSelected == value) return;
+            GameObject old = mSelected;
+            mSelected = value;
+            if (old != null) Notify(old, "OnSelect", false);
+            if (value != null) Notify(value, "OnSelect", true);
+        }
+    }
+
     /// <summary>A press and release on go. False when go can't be touched.</summary>
     public static bool Click(GameObject go)
     {
@@ -129,13 +147,7 @@ public class UICamera : MonoBehaviour
             mCurrentCamera = cam;
             Hover(go);
             Notify(go, "OnPress", true);
-            if (mSelected != go)
-            {
-                GameObject old = mSelected;
-                mSelected = go;
-                if (old != null) Notify(old, "OnSelect", false);
-                Notify(go, "OnSelect", true);
-            }
+            selectedObject = go;
             return true;
         }
 
