@@ -591,7 +591,7 @@ public class CrossChatMainPanel : IView
         CEventSystem.GetInstance().AddEvent(ClientEventType.IMShowSnailVoiceUI, ShowRecordingUI);
 
         // Hides the recording indicator at start through the same event path used later.
-        CEventSystem.GetInstance().DispatchEvent(ClientEventType.IMShowSnailVoiceUI, false);
+        CEventSystem.GetInstance().DispatchEvent(ClientEventType.IMShowSnailVoiceUI, false, string.Empty);
         // Snaps the room selector shut with zero duration so it does not animate on open.
         ShowChildRoomType(false, true);
         UIEventListener.Get(mAllRoom.gameObject).onClick = OnClickRoom;
