@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UISpriteAnimation: plays the sprites of its UISprite's atlas whose names start
 // with namePrefix (in name order) as frames, framesPerSecond a second, over the frames of the game
-// loop. A pass that does not loop ends on its last frame and calls the game's m_callBack.
+// loop; without an atlas (no art) the sprite's own sprite is its one frame. A pass that does not
+// loop ends on its last frame and calls the game's m_callBack.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -45,6 +46,7 @@ public class UISpriteAnimation : MonoBehaviour
     {
         mFrames.Clear();
         if (mSprite == null) mSprite = GetComponent<UISprite>();
+        if (mSprite != null && mSprite.atlas == null) mFrames.Add(mSprite.spriteName);
         if (mSprite == null || mSprite.atlas == null) return;
         foreach (UIAtlas.UISpriteData sd in mSprite.atlas.spriteList)
             if (sd != null && sd.name.StartsWith(mPrefix, System.StringComparison.Ordinal)) mFrames.Add(sd.name);
