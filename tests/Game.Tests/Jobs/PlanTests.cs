@@ -5,13 +5,17 @@ using static GameSession;
 
 // The plans and charge rewards: the benefits button's buttons open the seven-day window
 // (SevenDayPanel, shown when the server says so: custom 451 i:0; it asks for the role's creation
-// time, custom 251 i:1, and shows the day's login, top-up and gift awards), the plans (PlanPanel, unlocked at
-// the role's level) and the charge rewards (RewardChargePanel, shown while the server's charge
-// activity runs: the list answer custom 205 i:0 i:4 makes the client ask for the activity, custom
-// 107 i:1, whose end time the answer custom 205 i:1 gives); the throne welfare's prompt button,
-// shown when the server says so (custom 433 i:14 i:1), opens KingWelfarePrompt, which asks for the
-// welfare (custom 232 i:16), shows the answer's count and share (custom 433 i:13) and claims it
-// (custom 232 i:18).
+// time, custom 251 i:1, whose answer custom 451 i:1 puts it on the role's day of the SevenLogin,
+// SevenPay and SevenGift tables), the plans (PlanPanel, unlocked at the role's level: it asks for
+// the recoverable days, custom 270 i:1, lists the answer custom 469 and recovers a day through
+// GetRecoupPanel, custom 270 i:1 with the day and the way, closed by custom 439 i:2 i:0) and the
+// charge rewards (RewardChargePanel, shown while the server's charge activity runs: the list
+// answer custom 205 i:0 i:4 makes the client ask for the activity, custom 107 i:1, whose end time
+// the answer custom 205 i:1 gives; the window asks again, lists the rewards, custom 205 i:2, and
+// claims one, custom 107 i:3, as dynamic_act_award_record allows); the throne welfare's prompt
+// button, shown when the server says so (custom 433 i:14 i:1), opens KingWelfarePrompt, which asks
+// for the welfare (custom 232 i:16), shows the answer's count and share (custom 433 i:13) and
+// claims it (custom 232 i:18).
 [Collection("Game")]
 public class PlanTests
 {
@@ -42,12 +46,6 @@ public class PlanTests
         Assert.True(game.Until(() => GameObject.Find(view) == null && GameSession.Shown("PlayerMainViewPanel"), 100), view + " closes");
     }
 
-    void OpenAndClose(string button, string view)
-    {
-        Open(button, view);
-        Close(view);
-    }
-
     [Fact]
     public void TheSevenDaysButtonShowsWhenTheServerSaysAndOpensItsWindow()
     {
@@ -73,9 +71,24 @@ public class PlanTests
     }
 
     [Fact]
-    public void ThePlansButtonOpensThePlans()
+    public void ThePlansListTheRecoverableDaysAndOneIsRecovered()
     {
-        OpenAndClose("serverActivity", "PlanPanel");
+        Open("serverActivity", "PlanPanel");
+        Assert.NotNull(game.ServerSaid("custom 270 i:1", 100));
+        // Day 1 can be recovered (state 3) for 100 ingots, day 2 no more.
+        game.Server("custom 469 i:2 i:1 i:3 i:100 l:5000 l:3000 i:0 i:0 i:0 i:2 i:2 i:200 l:8000 l:0 i:10 i:0 i:0");
+        Assert.True(game.Until(() => TextOrNull("PlanPanel/Grid/1/Day") == "2", 100), "the days show");
+        Assert.Equal("5,000", Text("PlanPanel/Grid/0/Exp"));
+        Assert.Equal("100", Text("PlanPanel/Grid/0/Cost"));
+        Assert.False(GameObject.Find("PlanPanel/Grid/1/FreeBtn").GetComponent<UIButton>().isEnabled);
+        game.Click("PlanPanel/Grid/0/FreeBtn");
+        Assert.True(game.Until(() => GameSession.Shown("GetRecoupPanel"), 300), "the day's recovery opens");
+        Assert.Equal("可找回：2,500", Text("GetRecoupPanel/GetRecScroll/Grid/0/Label"));
+        game.Click("GetRecoupPanel/GetBtn");
+        Assert.NotNull(game.ServerSaid("custom 270 i:1 i:1 i:0", 100));
+        game.Server("custom 439 i:2 i:0");
+        Assert.True(game.Until(() => GameObject.Find("GetRecoupPanel") == null, 100), "the recovery closes");
+        Close("PlanPanel");
     }
 
     [Fact]
