@@ -56,7 +56,7 @@ public class PlanTests
         Open("SevenDay", "SevenDayPanel");
         Assert.NotNull(game.ServerSaid("custom 251 i:1", 100));
         // A role made two days ago is on the third day (SevenLogin, SevenPay, SevenGift), five of
-        // the seven days left; nothing in the role's seven_days_award_record: nothing to claim.
+        // the seven days left; the role's seven_days_award_record has no row for it: nothing to claim.
         game.Server("custom 451 i:1 l:" + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 2 * 86400 - 60));
         Assert.True(game.Until(() => TextOrNull(Seven + "LastDays") == "5", 100), "the third day shows");
         Assert.Contains("小还丹", Text(Seven + "Login/name1"));
@@ -67,6 +67,15 @@ public class PlanTests
         game.Click(Seven + "Days/7");
         Assert.Equal("200", Text(Seven + "Gift/Discount"));
         Assert.Equal("800", Text(Seven + "Gift/Original"));
+        // The first day's login award is claimable in the record: its claim is sent and the
+        // server's answer marks it claimed.
+        game.Click(Seven + "Days/1");
+        game.Click(Seven + "Login/Button");
+        Assert.NotNull(game.ServerSaid("custom 251 i:0 i:0 i:1", 100));
+        game.Server("recset seven_days_award_record 0 2 i:2");
+        game.Server("custom 451 i:2 i:0 i:1 i:0");
+        Assert.True(game.Until(() => Text(Seven + "Login/Button/Label") == "已领取", 100), "the award is claimed");
+        game.Server("recset seven_days_award_record 0 2 i:3");
         Close("SevenDayPanel");
     }
 
