@@ -14,6 +14,7 @@ public class CrossLeagueWatchMatchPanel : IView
     private UILabel mRightServerName;
     private UIGrid mRightGrid;
     private UILabel mMatchTime;
+    private UILabel mWatchCount;
 
     private GameObject mQuitWatchBtn;
 
@@ -81,6 +82,7 @@ public class CrossLeagueWatchMatchPanel : IView
         mRightServerName = GetChild<UILabel>("RightPart/namebg/ServerName");
         mRightGrid = GetChild<UIGrid>("RightPart/UIScrollView/UIGrid");
         mMatchTime = GetChild<UILabel>("TopPart/MatchTime");
+        mWatchCount = GetChild<UILabel>("BottomPart/MapFrame/offest/lblWatchCount");
         mLeftKillNUmLab = GetChild<UINumLabel>("TopPart/Left/KillNum/Label");
         mLeftKillBossNumLab = GetChild<UINumLabel>("TopPart/Left/KillBossNum/Label");
         mLeftTowerNumLab = GetChild<UINumLabel>("TopPart/Left/TowerNum/Label");
@@ -393,12 +395,24 @@ public class CrossLeagueWatchMatchPanel : IView
     {
         GuildCrossManager.crossLeagueWatchMatchInfoCallBack.AppendCalls(OnServerMsgCallBack);
         GuildCrossManager.crossFightCountDownCallBack.AppendCalls(OnCrossFightCountDownCallBack);
+        GuildCrossManager.crossLeagueWatchNumberShowCallBack.AppendCalls(OnWatchCountCallBack);
     }
 
     private void OnUnRegisterMsg()
     {
         GuildCrossManager.crossLeagueWatchMatchInfoCallBack.RemoveCalls(OnServerMsgCallBack);
         GuildCrossManager.crossFightCountDownCallBack.RemoveCalls(OnCrossFightCountDownCallBack);
+        GuildCrossManager.crossLeagueWatchNumberShowCallBack.RemoveCalls(OnWatchCountCallBack);
+    }
+
+    // The spectator count (sub-type 8) at slot 3, as the fight view's map shows it.
+    private void OnWatchCountCallBack(params object[] args)
+    {
+        VarList data = args[0] as VarList;
+        if (data != null)
+        {
+            mWatchCount.text = data.GetInt(3).ToString();
+        }
     }
 
     public override void OnClick(GameObject sender, object param)

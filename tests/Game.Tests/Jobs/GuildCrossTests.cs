@@ -246,4 +246,52 @@ public class GuildCrossTests
             game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null, 200);
         }
     }
+
+    // Watching a league match: the server's watch mode (custom 2016 sub-message 4 with 1) opens
+    // CrossLeagueWatchMatchPanel, which asks for the match (custom 1128 i:1 and i:2) and shows the
+    // spectators (sub-message 8), both guilds' counts (1), their members (2) and a death's revive
+    // time (6); a member's portrait asks to follow them (custom 1128 i:4 with the name) and the
+    // quit button leaves the watch (custom 1128 i:7). Out of watch mode, the war's fight view
+    // takes its place; nothing closes that view, so this test runs after the war's scene test (xunit
+    // orders a class's tests by their ids' hashes), which needs the view closed.
+    [Fact]
+    public void TheWatchModeShowsTheLeagueMatch()
+    {
+        const string Watch = "CrossLeagueWatchMatchPanel/";
+        game.Server("custom 2016 i:4 i:1");
+        try
+        {
+            Assert.True(game.Until(() => GameSession.Shown("CrossLeagueWatchMatchPanel"), 100), "the watch screen opens");
+            Assert.NotNull(game.ServerSaid("custom 1128 i:1", 100));
+            Assert.NotNull(game.ServerSaid("custom 1128 i:2", 100));
+            game.Server("custom 2016 i:8 i:37");
+            // Each guild: name, server, kills, turrets, bosses, camp.
+            game.Server("custom 2016 i:1 s:Dragons i:1 i:12 i:3 i:1 i:1 s:Owls i:2 i:7 i:2 i:0 i:2");
+            // Each side's members: name, sex, job, full and current HP.
+            game.Server("custom 2016 i:2 i:2 s:1_1_Ann i:1 i:1 i:1000 i:800 s:Bob i:2 i:3 i:1000 i:1000 i:1 s:Cat i:2 i:2 i:1000 i:0");
+            Assert.True(game.Until(() => TextOrNull(Watch + "RightPart/UIScrollView/UIGrid/0/Name") == "[00FFFF]Cat[-]", 100), "the members show");
+            Assert.Equal("37", Text(Watch + "BottomPart/MapFrame/offest/lblWatchCount"));
+            Assert.Equal("gzr_1gzr_2", Text(Watch + "TopPart/Left/KillNum/Label"));
+            Assert.Equal("gzb_2", Text(Watch + "TopPart/Right/TowerNum/Label"));
+            Assert.Equal("[ff0000]Ann[-]", Text(Watch + "LeftPart/UIScrollView/UIGrid/0/Name"));
+            Assert.Equal(0.8f, GameObject.Find(Watch + "LeftPart/UIScrollView/UIGrid/0/Hp").GetComponent<UISlider>().value, 3);
+            game.Server("custom 2016 i:6 s:Bob i:10");
+            Assert.True(game.Until(() => TextOrNull(Watch + "LeftPart/UIScrollView/UIGrid/1/ReliveTime") == "10", 100), "the dead member's revive time shows");
+
+            game.Click(Watch + "LeftPart/UIScrollView/UIGrid/0/Icon");
+            Assert.NotNull(game.ServerSaid("custom 1128 i:4 w:1_1_Ann", 100));
+            game.Click(Watch + "TopPart/QuitBtn");
+            Assert.NotNull(game.ServerSaid("custom 1128 i:7", 100));
+
+            game.Server("custom 2016 i:4 i:0");
+            game.Server("scene 2005 10 10 SceneFuncType=s:GuildWarScene");
+            Assert.True(game.Until(() => GameSession.Shown("CrossGuildFightPanel") && GameObject.Find("CrossLeagueWatchMatchPanel") == null, 200), "the fight view takes the watch screen's place");
+        }
+        finally
+        {
+            game.Server("custom 2016 i:4 i:0");
+            game.Server("scene 1001 10 10 SceneFuncType=s:");
+            game.Until(() => GameSceneManager.sceneID == 1001 && GameSession.Shown("PlayerMainViewPanel"), 200);
+        }
+    }
 }
