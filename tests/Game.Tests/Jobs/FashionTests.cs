@@ -15,8 +15,10 @@ public class FashionTests
     }
 
     // The fashion tab asks for the role's fashions (custom 225 i:6); the server's answer (none worn
-    // or locked, two owned) fills the weapon bag and the cloth bag in their quality's colours, and
-    // a touched weapon fashion opens its tip with its name, which closes again.
+    // or locked, two owned) fills the weapon bag and the cloth bag in their quality's colours; a
+    // touched weapon fashion opens its tip with its name and stats (fashion_base_pack, its phantom
+    // pack's beside), whose dress button (nothing worn: mode 1) asks for it (custom 225 i:2), and
+    // the server's answer (424 mode 2) closes the tip.
     [Fact]
     public void TheFashionTabShowsTheOwnedFashionsAndATouchedOnesTip()
     {
@@ -34,8 +36,13 @@ public class FashionTests
         game.Click(Bag + "weapon/Sprite/listView/Grid/0/Icon");
         Assert.True(game.Until(() => GameSession.Shown("ClothTipPanel"), 60));
         Assert.Equal("流光剑", Text("ClothTipPanel/name"));
-        game.Click("ClothTipPanel/close");
-        Assert.False(GameSession.Shown("ClothTipPanel"));
+        Assert.Equal("[FFC300]攻击[-]    [00FF00]+60[-][777777]幻化属性：+20[-]", Text("ClothTipPanel/Props/Prop1"));
+        Assert.False(GameSession.Shown("ClothTipPanel/Left"));
+        Assert.Equal("穿戴", Text("ClothTipPanel/btn/Label"));
+        game.Click("ClothTipPanel/btn");
+        Assert.NotNull(game.ServerSaid("custom 225 i:2 s:Fashion10001", 60));
+        game.Server("custom 424 i:2 i:1 s:Fashion10001");
+        Assert.True(game.Until(() => !GameSession.Shown("ClothTipPanel"), 60));
 
         game.Click(Panel + "Tags/Info/Button");
         game.Click(Panel + "UIFrame/CloseButton");
