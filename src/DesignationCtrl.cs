@@ -315,6 +315,7 @@ public class DesignationCtrl
         {
             return;
         }
+        m_designationGrid.ClearCustomGrid();
         m_designationGrid.AddCustomDataList(vList);
     }
 

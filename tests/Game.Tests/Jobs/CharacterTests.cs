@@ -6,7 +6,7 @@ using static GameSession;
 // screen (CharacterPanel) with the role's name from the server's properties, the equipment it
 // wears (view 1) and its bag tab: the item box (view 17) and the bag (view 18) of the server's
 // data. A touch on an item opens its tip (EquipmentTipsPanel for equipment, else ItemTipPanel);
-// the close buttons close the tip and the screen.
+// the title tab lists the titles (custom 553); the close buttons close the tip and the screen.
 [Collection("Game")]
 public class CharacterTests
 {
@@ -52,6 +52,15 @@ public class CharacterTests
         Assert.Equal("[FF26FF]精钢剑[-]", Text(EquipTip + "Content/LabelItemName"));
         game.Click(EquipTip + "CloseBtn");
         Assert.False(GameSession.Shown("EquipmentTipsPanel"));
+
+        // The title tab asks for the titles and lists those of Designation (none earned: greyed);
+        // its chooser asks to show the rank's title.
+        game.Click(Panel + "Tags/Designation/Button");
+        Assert.NotNull(game.ServerSaid("custom 553 i:4", 30));
+        Assert.Equal("chenghao101", GameObject.Find(Panel + "SubUI/Designation/bg1/listView/Grid/0/Icon").GetComponent<UISprite>().spriteName);
+        game.Click(Panel + "SubUI/Designation/bg2/choose");
+        game.Click(Panel + "SubUI/Designation/bg2/choose/child/btns/rank");
+        Assert.NotNull(game.ServerSaid("custom 553 i:3 i:1", 30));
 
         Close();
     }
