@@ -6,7 +6,8 @@ using static GameSession;
 // opens CrossServerFightMainPanel, which asks for the sign-up state and the role's team (custom
 // 1101 i:2, 1131 i:1): the solo button signs up for the first field of CrossServerFight (custom 1101
 // i:0 i:1), shows the match's time when the server accepts (custom 2002 sub 0) and cancels (custom
-// 1101 i:3, 2002 sub 2); a team costs CrossServerFightCreatTeamCost ingots, which the role lacks. In
+// 1101 i:3, 2002 sub 2); a team costs CrossServerFightCreatTeamCost ingots, which the role lacks
+// until the server gives them: then its name and chosen badge and border are sent (custom 1131 i:2). In
 // the fight's scene (SceneFuncType BattleWarScene) the main screen shows CrossServerFightWindowPanel,
 // which counts the start down (custom 2003 sub 5 state 0, CrossServerFightCountPanel), runs the
 // fight's clock (state 1) and shows the role's kills (sub 2); the fight's end (sub 4) shows both
@@ -59,8 +60,23 @@ public class CrossServerFightTests
         game.Click(Control + "CreateBtn");
         Assert.True(GameSession.Shown(Control + "CreatPanel"), "the team's creation opens");
         Assert.Equal("1000", Text(Control + "CreatPanel/moneyBack/Moneyvaule"));
+        // the icon choice lists CrossServerFightCreatIcon's badges and borders
+        game.Click(Control + "CreatPanel/Icon");
+        Assert.True(GameSession.Shown(Control + "CreatPanel/IconPanel/Badge/UIGrid/2"), "the badges are listed");
+        game.Click(Control + "CreatPanel/IconPanel/Badge/UIGrid/2");
+        game.Click(Control + "CreatPanel/IconPanel/Border/UIGrid/1");
+        Assert.True(GameSession.Shown(Control + "CreatPanel/IconPanel/Border/UIGrid/1/Select"), "the border is chosen");
+        game.Click(Control + "CreatPanel/Icon");
         game.Click(Control + "CreatPanel/SureBtn");
         Assert.True(game.Until(() => GameSession.Shown("SystemText/normalText") && Text("SystemText/normalText") == "元宝不足", 60), "the team wants ingots");
+        // with the ingots the team is asked for with its name and the chosen icons
+        game.Server("recset capital_rec 1 2 l:5000");
+        Assert.True(game.Until(() => Instance.Get<MoneyData>().MIngot == 5000, 300));
+        GameObject.Find(Control + "CreatPanel/NameInput").GetComponent<UIInput>().value = "Dragons";
+        game.Click(Control + "CreatPanel/SureBtn");
+        Assert.NotNull(game.ServerSaid("custom 1131 i:2 i:0 w:Dragons s:badge3,border2", 100));
+        game.Server("recset capital_rec 1 2 l:500");
+        Assert.True(game.Until(() => Instance.Get<MoneyData>().MIngot == 500, 300));
         game.Click(Control + "CreatPanel/CloseButton");
         Assert.False(GameSession.Shown(Control + "CreatPanel"));
 
