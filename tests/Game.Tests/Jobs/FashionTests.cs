@@ -14,11 +14,12 @@ public class FashionTests
         this.game = game;
     }
 
-    // The fashion tab asks for the role's fashions (custom 225 i:6); the server's answer (none worn
-    // or locked, two owned) fills the weapon bag and the cloth bag in their quality's colours; a
-    // touched weapon fashion opens its tip with its name and stats (fashion_base_pack, its phantom
-    // pack's beside), whose dress button (nothing worn: mode 1) asks for it (custom 225 i:2), and
-    // the server's answer (424 mode 2) closes the tip.
+    // The fashion tab asks for the role's fashions (custom 225 i:6); the server's answer (the plain
+    // looks, none worn or locked, two owned) fills the weapon bag and the cloth bag in their
+    // quality's colours; a touched weapon fashion opens its tip with its name and stats
+    // (fashion_base_pack, its phantom pack's beside), whose dress button (nothing worn: mode 1)
+    // asks for it (custom 225 i:2), and the server's answer (424 mode 2) closes the tip; then the
+    // appearance button's collection bonuses and the looks screen's save (custom 225 i:1 i:4).
     [Fact]
     public void TheFashionTabShowsTheOwnedFashionsAndATouchedOnesTip()
     {
@@ -28,7 +29,7 @@ public class FashionTests
         Assert.True(game.Until(() => GameSession.Shown("CharacterPanel"), 60));
         game.Click(Panel + "Tags/Cloth/Button");
         Assert.NotNull(game.ServerSaid("custom 225 i:6", 60));
-        game.Server("custom 424 i:6 s: s: i:0 s: s: s: s: i:2 s:Fashion10001 s:Fashion20001");
+        game.Server("custom 424 i:6 s:weapon_10001_1 s:cloth_1 i:0 s: s: s: s: i:2 s:Fashion10001 s:Fashion20001");
         Assert.True(game.Until(() => GameSession.Shown(Bag + "weapon/Sprite/listView/Grid/0"), 60));
         Assert.Equal("[FF26FF]流光剑[-]", Text(Bag + "weapon/Sprite/listView/Grid/0/Name"));
         Assert.Equal("[26C9FF]云纹袍[-]", Text(Bag + "cloth/Sprite/listView/Grid/0/Name"));
@@ -43,6 +44,25 @@ public class FashionTests
         Assert.NotNull(game.ServerSaid("custom 225 i:2 s:Fashion10001", 60));
         game.Server("custom 424 i:2 i:1 s:Fashion10001");
         Assert.True(game.Until(() => !GameSession.Shown("ClothTipPanel"), 60));
+
+        // The collection bonuses (one weapon fashion owned: the first weapon bonus not reached),
+        // closed by a touch.
+        game.Click(Panel + "RoleInfo/btnAppearanceProp");
+        Transform bonuses = GameObject.Find(Panel + "RoleInfo/SoulDescriptionPanel/Panel/Container").transform;
+        Assert.Equal("[777777]收集2件武器外观[-] [777777]攻击+100[-]", bonuses.GetChild(2).GetComponent<UILabel>().text);
+        game.Click(Panel + "RoleInfo/SoulDescriptionPanel");
+        Assert.True(game.Until(() => !GameSession.Shown(Panel + "RoleInfo/SoulDescriptionPanel"), 30));
+
+        // The looks (CharacterAppearance): the swords owned by level, then the fashions; an owned
+        // weapon and cloth look chosen and saved send their models.
+        const string Looks = Panel + "SubUI/Cloth/dic/";
+        game.Click(Panel + "SubUI/Cloth/bag/left/dic");
+        Assert.Equal("流光剑", Text(Looks + "weapon/Sprite/listView/Grid/3/Name"));
+        Assert.Equal("quality0", GameObject.Find(Looks + "weapon/Sprite/listView/Grid/4/Border").GetComponent<UISprite>().spriteName);
+        game.Click(Looks + "weapon/Sprite/listView/Grid/3");
+        game.Click(Looks + "cloth/Sprite/listView/Grid/0");
+        game.Click(Looks + "btnSave");
+        Assert.NotNull(game.ServerSaid("custom 225 i:1 i:4 s:fashion_10001_1 s:fashion_20001_1", 60));
 
         game.Click(Panel + "Tags/Info/Button");
         game.Click(Panel + "UIFrame/CloseButton");
