@@ -721,6 +721,7 @@ public partial class CharacterPanel : IView,IDataView, IRecord
         }
         ClearSwitchBtns();
         ModelDisplayAssembler.Destroy(m_panelKey);
+        SoulDescriptionTip.Clean(m_panelKey);
         // The displays are disposed and nulled here because ShowPageView builds new ones on each
         // show.
         if (m_roleEquipmentDisplay != null)
