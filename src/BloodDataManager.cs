@@ -75,10 +75,8 @@ public class BloodDataManager : IDataView, IRecord
         if (nRecordRowCount <= 0) return;
         for (int nCounter = 0; nCounter < nRecordRowCount; nCounter++)
         {
-            // Each call already walks from nCounter to the last row, so row r is read (r + 1)
-            // times, and delegates fire once per call. With 3 rows, rows are read 1 + 2 + 3 = 6
-            // times.
-            this.on_record_add_row(BloodTool.BLOOD_SYSTEM_RECORD_NAME, nCounter, nRecordRowCount);
+            // Each call reads the one row nCounter, and delegates fire once per row.
+            this.on_record_add_row(BloodTool.BLOOD_SYSTEM_RECORD_NAME, nCounter, 1);
         }
     }
 
@@ -109,7 +107,7 @@ public class BloodDataManager : IDataView, IRecord
         {
             // Column 0 holds the slot index and is the dictionary key, so row positions never
             // serve as keys. A slot that has moved to another row updates its existing entry.
-            for (int i = nRow; i < nRows; ++i)
+            for (int i = nRow; i < nRow + nRows; ++i)
             {
                 int idx = 0;
                 pPlayer.QueryRecordInt(strRecordName, i, 0, ref idx);
@@ -148,7 +146,7 @@ public class BloodDataManager : IDataView, IRecord
             // This record fills only battleAbility into the same BloodInfoVo. It may create the
             // entry before the main record arrives, leaving its other fields at defaults. It
             // raises no delegate.
-            for (int i = nRow; i < nRows; ++i)
+            for (int i = nRow; i < nRow + nRows; ++i)
             {
                 int idx = 0;
                 pPlayer.QueryRecordInt(strRecordName, i, 0, ref idx);

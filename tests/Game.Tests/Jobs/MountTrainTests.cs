@@ -7,15 +7,16 @@ using static GameSession;
 // the items and ingots the mount's levels give back and takes it back to its first level for them
 // (custom 221 i:5 with its view index). The blood button opens the blood screen (MountsBloodPanel)
 // with the five bloods (ride_xuemai_main); a blood the server adds (blood_system_rec) opens its
-// training part, whose button asks to raise it (custom 320 i:1 with the blood and one stone). The
-// role's second mount, the ancestor dragon (infused, RideInjectionState 1), has the infuse button:
-// the infuse screen (InfuseSoulPanel) asks for its state (custom 221 i:11), shows the server's
-// (custom 421 i:8: 30 of 100, 2 hours) and infuses (custom 221 i:10). The server then rides the
-// first mount again.
+// training part, with its stars and experience (ride_equip_color), whose button asks to raise it
+// (custom 320 i:1 with the blood and one stone). The role's second mount, the ancestor dragon
+// (infused, RideInjectionState 1), has the infuse button: the infuse screen (InfuseSoulPanel) asks
+// for its state (custom 221 i:11), shows the server's (custom 421 i:8: 30 of 100, 2 hours) and
+// infuses (custom 221 i:10). The server then rides the first mount again.
 [Collection("Game")]
 public class MountTrainTests
 {
     const string Main = "MountsPanel/MainPart/";
+    const string Blood = "MountsBloodPanel/TrainPanel/QualityUpExecutor/Bloods/Grid/BloodItem_1/Stars/";
 
     readonly GameSession game;
 
@@ -47,11 +48,15 @@ public class MountTrainTests
         Assert.True(game.Until(() => GameSession.Shown("MountsBloodPanel"), 100), "the blood screen opens");
         Assert.Equal("青龙血脉", Text("MountsBloodPanel/LeftPart/BloodInfo/SlotItems/SlotItem1/BloodName"));
         Assert.False(GameSession.Shown("MountsBloodPanel/TrainPanel"));
-        game.Server("recadd blood_system_rec i:1 i:1 i:0 i:10 i:1");
+        game.Server("recadd blood_system_rec i:1 i:1 i:2 i:150 i:1");
         game.Frames(10);
         game.Click("MountsBloodPanel/LeftPart/BloodInfo/SlotItems/SlotItem1");
         Assert.True(GameSession.Shown("MountsBloodPanel/TrainPanel"), "the blood's training part shows");
         Assert.Equal("青龙血脉", Text("MountsBloodPanel/TrainPanel/QualityUpExecutor/Title"));
+        // its third star of four (ride_equip_color) lit, and the experience that star takes
+        Assert.Equal(Color.white, GameObject.Find(Blood + "Star_2").GetComponent<UISprite>().color);
+        Assert.Equal(Color.black, GameObject.Find(Blood + "Star_3").GetComponent<UISprite>().color);
+        Assert.Equal("150/300", Text("MountsBloodPanel/TrainPanel/QualityUpExecutor/Panel/StrengthBtn/ExpLabel"));
         game.Click("MountsBloodPanel/TrainPanel/QualityUpExecutor/Panel/StrengthBtn");
         Assert.NotNull(game.ServerSaid("custom 320 i:1 i:1 i:0", 100));
         game.Click("MountsBloodPanel/TrainPanel/UIFrame/CloseButton");
