@@ -7,12 +7,15 @@ using static GameSession;
 // StarLevel) with its name from WingMain and its strength level from the wing record
 // (wing_system_rec row 0); the strengthen button opens WingStrengthenPanel, whose button asks the
 // server to strengthen the wing with two items of the bag; a level the server sets shows on the
-// wing screen; the close buttons close both screens.
+// wing screen. The fly-up tab shows the flying wings (WingFlyUp), the middle one chosen, with its
+// top properties (WingidUpgradeInfo, immortal_devil_pack), and asks to fly it up (custom 312 i:5);
+// the close buttons close both screens.
 [Collection("Game")]
 public class WingTests
 {
     const string Role = "WingPanel/LeftPart/RoleInfo/";
     const string Info = "WingPanel/Containers/PropExecutor/Table/InfoPart/";
+    const string Choose = "WingPanel/Containers/WingFlyUpExecutor/WingChoose/UIControl/";
 
     readonly GameSession game;
 
@@ -51,6 +54,17 @@ public class WingTests
 
         game.Click("WingStrengthenPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => !GameSession.Shown("WingStrengthenPanel"), 100));
+
+        game.Click("WingPanel/Tabs/FlyUpTab");
+        Assert.True(game.Until(() => GameSession.Shown(Choose + "WingWnd/wingData/skill/0/bg")
+            && Sprite(Choose + "WingWnd/wingData/skill/0/bg") == "feisheng_jineng_mo", 100), "the middle wing is chosen");
+        game.Click(Choose + "WingWnd/wingData/btnProp");
+        Assert.Equal("生命", Text(Choose + "PropWnd/ScrollViewFlyUpProp/UIGrid/0/name"));
+        Assert.Equal("+1200", Text(Choose + "PropWnd/ScrollViewFlyUpProp/UIGrid/0/add"));
+        game.Click(Choose + "PropWnd/btnClose");
+        game.Click(Choose + "WingWnd/btnFlyUp");
+        // CLIENT_CUSTOMMSG_WING_SYSTEM, choose (5) the second flying wing
+        Assert.NotNull(game.ServerSaid("custom 312 i:5 i:2", 100));
         game.Click("WingPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => !GameSession.Shown("WingPanel") && GameSession.Shown("PlayerMainViewPanel"), 100));
         game.CloseMenu();
