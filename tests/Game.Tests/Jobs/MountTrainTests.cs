@@ -48,6 +48,8 @@ public class MountTrainTests
         Assert.True(game.Until(() => GameSession.Shown("MountsBloodPanel"), 100), "the blood screen opens");
         Assert.Equal("青龙血脉", Text("MountsBloodPanel/LeftPart/BloodInfo/SlotItems/SlotItem1/BloodName"));
         Assert.False(GameSession.Shown("MountsBloodPanel/TrainPanel"));
+        // the first blood comes as the record's second row (read from nRow for nRows rows)
+        game.Server("recadd blood_system_rec i:3 i:1 i:0 i:40 i:2");
         game.Server("recadd blood_system_rec i:1 i:1 i:2 i:150 i:1");
         game.Frames(10);
         game.Click("MountsBloodPanel/LeftPart/BloodInfo/SlotItems/SlotItem1");
@@ -60,6 +62,7 @@ public class MountTrainTests
         game.Click("MountsBloodPanel/TrainPanel/QualityUpExecutor/Panel/StrengthBtn");
         Assert.NotNull(game.ServerSaid("custom 320 i:1 i:1 i:0", 100));
         game.Click("MountsBloodPanel/TrainPanel/UIFrame/CloseButton");
+        game.Server("recdel blood_system_rec 0");
         game.Server("recdel blood_system_rec 0");
         game.Click("MountsBloodPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => GameObject.Find("MountsBloodPanel") == null, 100), "the blood screen closes");
