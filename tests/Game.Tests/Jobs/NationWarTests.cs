@@ -11,7 +11,8 @@ using static GameSession;
 // messages open the rest: a kill streak (the property ContinueKillNum) NWLianZPanel, a transfer
 // (custom 1407) NWTranslatePanel and its answer (custom 705), the war's settlement (custom 407 i:9)
 // NWarEffectPromptPanel's leave prompt and NWarFinishPanel with the role's figures and awards, and
-// a kill (custom 1201, SC_GUIDE_BATTLE_kill_tips) NationWarPromptText.
+// a kill (custom 1201, SC_GUIDE_BATTLE_kill_tips) NationWarPromptText. In the war's scene the
+// main screen's war map places the officials the server names (custom 407 i:21).
 [Collection("Game")]
 public class NationWarTests
 {
@@ -126,5 +127,27 @@ public class NationWarTests
         Assert.True(game.Until(() => !GameSession.Shown(Finish + "box/EquipPanel/grid/effect"), 100));
         game.Click(Finish + "back2");
         Assert.True(game.Until(() => !GameSession.Shown("NWarFinishPanel") && GameSession.Shown("PlayerMainViewPanel"), 100));
+    }
+
+    [Fact]
+    public void TheWarMapShowsTheOfficials()
+    {
+        const string Officials = "PlayerMainViewPanel/MapUnit/NationMap/offest/officialObject/";
+        game.Server("scene 1004 10 10 SceneMode=i:14 SceneFuncType=s:NationBattleScene");
+        Assert.True(game.Until(() => GameSession.Shown("PlayerMainViewPanel/MapUnit/NationMap/offest/officialObject"), 300), "the war map shows");
+        // SC_NATION_BATTLE_LOOKUP_OFFICIAL_POS_INFO: a value the map passes over, then per official
+        // its type (5 the king, 1 tu), x and y
+        game.Server("custom 407 i:21 i:2 i:5 i:10 i:-20 i:1 i:30 i:40");
+        Assert.True(game.Until(() => GameSession.Shown(Officials + "king"), 100), "the king shows");
+        Assert.Equal(new Vector3(10, -20, 0), GameObject.Find(Officials + "king").transform.localPosition);
+        Assert.True(GameSession.Shown(Officials + "tu"));
+        Assert.False(GameSession.Shown(Officials + "ma"));
+
+        game.Server("scene 1001 10 10 SceneMode=i:1 SceneFuncType=s:");
+        Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && GameSession.Shown("PlayerMainViewPanel"), 300), "back in the first scene");
+        // The war's scene folded the activity buttons away: the player unfolds them again.
+        const string Pop = "PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/up";
+        game.Click(Pop);
+        Assert.True(game.Until(() => GameObject.Find(Pop).transform.localEulerAngles.y < 1, 60), "the activity buttons unfold");
     }
 }

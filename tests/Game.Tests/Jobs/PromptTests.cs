@@ -8,7 +8,10 @@ using static GameSession;
 // (SystemIndulgePromptPanel); a claimed achievement award (custom 440, 2) shows its items one by
 // one (AchievementPrompt); and the main screen's award icon, shown while the role has pending
 // gifts (eai_gift_rec), lists them (SpecialItemsPrompt), and claiming one after the confirmation
-// sends its id (custom 552 i:0) and waits for the server's answer (custom 1102).
+// sends its id (custom 552 i:0) and waits for the server's answer (custom 1102). The main screen's
+// prompt bar shows the buttons the server opens: the black store's (custom 207) opens the black
+// store (custom 105 i:3 i:5) and goes; the treasure team's (custom 461 i:5) asks to dig (custom
+// 262 i:4).
 [Collection("Game")]
 public class PromptTests
 {
@@ -99,5 +102,28 @@ public class PromptTests
         Assert.False(GameSession.Shown("PlayerMainViewPanel/Pack/AwardPack"));
         game.Click("SpecialItemsPrompt/close");
         Assert.True(game.Until(() => GameObject.Find("SpecialItemsPrompt") == null, 100));
+    }
+
+    [Fact]
+    public void ThePromptBarsBlackStoreAndTreasureTeamSendTheirRequests()
+    {
+        const string Bar = "PlayerMainViewPanel/FunctionPromptUnit/";
+        game.Server("custom 207");
+        Assert.True(game.Until(() => GameSession.Shown(Bar + "blackstore"), 100), "the black store's prompt shows");
+        game.Click(Bar + "blackstore");
+        Assert.True(game.Until(() => GameSession.Shown("EquipmenetShopPanel"), 100));
+        Assert.NotNull(game.ServerSaid("custom 105 i:3 i:5", 100));
+        Assert.Equal("黑市", Text("EquipmenetShopPanel/Title"));
+        Assert.False(GameSession.Shown(Bar + "blackstore"));
+        game.Click("EquipmenetShopPanel/BG/CloseButton");
+        Assert.True(game.Until(() => !GameSession.Shown("EquipmenetShopPanel"), 100));
+
+        game.Server("custom 461 i:5");
+        Assert.True(game.Until(() => GameSession.Shown(Bar + "treasurySeeking"), 100), "the treasure team's prompt shows");
+        game.Click(Bar + "treasurySeeking");
+        Assert.NotNull(game.ServerSaid("custom 262 i:4", 100));
+        // the treasure hunt's end takes the prompt away
+        game.Server("custom 461 i:8");
+        Assert.True(game.Until(() => !GameSession.Shown(Bar + "treasurySeeking"), 100));
     }
 }
