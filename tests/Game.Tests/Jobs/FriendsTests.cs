@@ -4,7 +4,9 @@ using static GameSession;
 
 // The friends job: the friends screen lists the role's friend record (friend_rec: Aria); on the
 // add-friend tab the player searches a name, the server answers in the recommend record, and the
-// row's action card adds that player as a friend (custom 202, sub-message 1, with the name).
+// row's action card adds that player as a friend (custom 202, sub-message 1, with the name). A pupil
+// (MasterAprtc 1) sees on the teacher and pupil tab its mentor's card from the server's answer
+// (custom 465 i:3), and the card's contact button opens the mentor's action card.
 [Collection("Game")]
 public class FriendsTests
 {
@@ -48,5 +50,30 @@ public class FriendsTests
         game.Click("FriendsPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => GameObject.Find("FriendsPanel") == null, 100), "the friends screen closes");
         game.CloseMenu();
+    }
+
+    [Fact]
+    public void APupilSeesItsMentorsCard()
+    {
+        const string Card = "FriendsPanel/RightPart/TeacherPupilView/normal/Pupil/Item/";
+        game.Server("prop MasterAprtc i:1");
+        game.MenuButton("Friend");
+        Assert.True(game.Until(() => GameSession.Shown("FriendsPanel/LeftPart/ScrollView/UIGird/1"), 300), "the friends screen opens");
+        game.Click("FriendsPanel/LeftPart/ScrollView/UIGird/1");
+        Assert.NotNull(game.ServerSaid("custom 265 i:5", 100));
+        // Id, name, level, nation, job, sex, power, guild, offline time (0: online).
+        game.Server("custom 465 i:3 s:30002 w:Mentor i:45 i:1 i:1 i:1 i:900 s: l:0");
+        Assert.True(game.Until(() => TextOrNull(Card + "name") == "Mentor", 100), "the mentor's card shows");
+        Assert.Equal("Lv.45", Text(Card + "Lv"));
+        Assert.Equal("900", Text(Card + "power"));
+
+        game.Click(Card + "contact");
+        Assert.True(game.Until(() => GameSession.Shown("SystemBtnList/Main"), 100), "the mentor's action card opens");
+        Assert.Equal("Mentor", Text("SystemBtnList/Main/Info/Country"));
+        game.Click("SystemBtnList/Main/CloseBtn");
+        game.Click("FriendsPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => GameObject.Find("FriendsPanel") == null, 100), "the friends screen closes");
+        game.CloseMenu();
+        game.Server("prop MasterAprtc i:0");
     }
 }

@@ -7,7 +7,8 @@ using static GameSession;
 // rows of the virtual table "GuildList" the server answers (custom 3), and a row's apply button
 // sends the application (custom 203, sub-message 3, with the name); the server's answer (custom
 // 403, SC_GUILD_APPLY_RESULT) turns the button into "cancel". With a GuildName the same button
-// opens the guild's own screen, which shows the guild info the server answers (SC_GUILD_GUILD_INFO).
+// opens the guild's own screen, which shows the guild info the server answers (SC_GUILD_GUILD_INFO),
+// and its log button the guild's log the server answers (SC_GUILD_LOG).
 [Collection("Game")]
 public class GuildTests
 {
@@ -18,6 +19,7 @@ public class GuildTests
         this.game = game;
     }
     const string Rows = "GuildListPanel/ScrollView/UIGrid/";
+    const string Log = "GuildInfoPanel/infoContainer/GuildLog/ScrollView/Grid/";
 
     void TouchGuildButton()
     {
@@ -62,6 +64,17 @@ public class GuildTests
             game.Server("custom 403 i:6 w:Dragons w:Hero i:3 i:12 i:30 i:300 i:1200 w:Welcome i:50 i:100 i:0 i:0 i:1 w:Fight");
             Assert.True(game.Until(() => TextOrNull("GuildInfoPanel/infoContainer/labname") == "Dragons", 300), "the guild's name shows");
             Assert.Equal("12/30", TextOrNull("GuildInfoPanel/infoContainer/memberlab"));
+
+            // The log asks for its first page (custom 203 i:22 i:-1) and lists the answer's entries
+            // (SC_GUILD_LOG: page, count, then type, time and text each): a join and a promotion.
+            game.Click("GuildInfoPanel/infoContainer/log");
+            Assert.NotNull(game.ServerSaid("custom 203 i:22 i:-1", 100));
+            game.Server("custom 403 i:22 i:0 i:2 i:1 l:1765000000 w:Aria i:9 l:1765003600 w:Aria,2");
+            Assert.True(game.Until(() => TextOrNull(Log + "1/Label") != null, 100), "the log lists two entries");
+            Assert.EndsWith(" Aria加入了军团", Text(Log + "0/Label"));
+            Assert.EndsWith(" Aria升为长老", Text(Log + "1/Label"));
+            game.Click("GuildInfoPanel/infoContainer/GuildLog/BG/ClosedBtn");
+            Assert.False(GameSession.Shown("GuildInfoPanel/infoContainer/GuildLog"));
 
             game.Click("GuildInfoPanel/back/closeBtn");
             Assert.True(game.Until(() => !GameSession.Shown("GuildInfoPanel"), 100), "the guild screen closes");
