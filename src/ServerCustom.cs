@@ -1732,12 +1732,12 @@ public class ServerCustom
                 // A horn index of -1 means no horn entry, and the line is dropped.
                 if (iHornIndex != -1)
                 {
-                    ChatDataManager.AddHistoryWithAllServerHorn(eType, strOrgName, strSpeechMessage, strOrg, vipLevel, iRoleJob, iSpeakerIndex, strStreamID, time, iHornIndex, iRoleLevel, string.Empty, string.Empty);
+                    ChatDataManager.AddHistoryWithAllServerHorn(eType, strOrgName, strSpeechMessage, strOrg, iRoleLevel, iRoleJob, iSpeakerIndex, strStreamID, time, iHornIndex, vipLevel, string.Empty, string.Empty);
                 }
             }
             else
             {
-                ChatDataManager.AddHistoryInfos(eType, strOrgName, strSpeechMessage, strOrg, vipLevel, iRoleJob, iSpeakerIndex, strStreamID, time, iRoleLevel, string.Empty, string.Empty);
+                ChatDataManager.AddHistoryInfos(eType, strOrgName, strSpeechMessage, strOrg, iRoleLevel, iRoleJob, iSpeakerIndex, strStreamID, time, vipLevel, string.Empty, string.Empty);
             }
         }
     }
@@ -1827,7 +1827,7 @@ public class ServerCustom
             {
                 vipLevel = args.GetInt(index++);
             }
-            ChatDataManager.AddSpeechInfos(eType, messageType, strSpeechName, strContent, strCountryName, vipLevel, roleJob, iSpeakerIndex, streamID, time, roleLevel);
+            ChatDataManager.AddSpeechInfos(eType, messageType, strSpeechName, strContent, strCountryName, roleLevel, roleJob, iSpeakerIndex, streamID, time, vipLevel);
         }
     }
 

@@ -3,8 +3,9 @@ using Xunit;
 
 // The chat job: the chat button of the main screen (ChatUnit) opens the chat screen (ChatPanel);
 // a typed line goes to the server as the chat message (201: channel, 0, text), and a chat line
-// the server sends (2: channel, kind, text, name, nation, stream, job, level, time, vip) shows
-// on the chat screen, with the speaker's VIP badge, and on the main screen.
+// the server sends (2: channel, kind, text, name, guild, stream, country title, VIP, time, and for
+// a whisper, world or all-camp line the nation) shows on the chat screen, with the speaker's VIP
+// badge, and on the main screen; a whisper names the sender's nation.
 [Collection("Game")]
 public class ChatTests
 {
@@ -44,14 +45,19 @@ public class ChatTests
         game.Click(Panel + "BottomRight/offset/SendButton");
         Assert.NotNull(game.ServerSaid("custom 201 i:8 i:0 w:hello world", 150));
 
-        // a speaker of level 33 with VIP 1: the badge shows the VIP level
-        game.Server("custom 2 i:2 i:0 w:greetings w:Aria w:Qin s: i:1 i:33 l:0 i:1");
+        // a world line: the badge shows the slot after the country title
+        game.Server("custom 2 i:2 i:0 w:greetings w:Aria w:Qin s: i:1 i:3 l:0 i:1");
         Assert.True(game.Until(() => ShowsLine(Panel + "ChatScrollView/Grid", "greetings"), 150));
         Assert.Contains(GameObject.Find(Panel + "ChatScrollView/Grid").GetComponentsInChildren<UINumLabel>(),
-            l => l.name == "LabVip" && l.gameObject.activeInHierarchy && l.text == "vip1");
+            l => l.name == "LabVip" && l.gameObject.activeInHierarchy && l.text == "vip3");
 
         game.Click(Panel + "CloseButton");
         Assert.True(game.Until(() => !GameSession.Shown("ChatPanel"), 60));
         Assert.True(game.Until(() => ShowsLine("PlayerMainViewPanel/ChatUnit/ScrollView/Grid", "greetings"), 60));
+
+        // a whisper names the sender's nation from the last slot (2), whatever the slot before the time
+        game.Server("custom 2 i:0 i:0 w:hi w:Yara w: s: i:0 i:52 l:0 i:2");
+        Assert.True(game.Until(() => System.Array.Exists(GameObject.Find("PlayerMainViewPanel/ChatUnit/ScrollView/Grid").GetComponentsInChildren<UILabel>(),
+            l => l.name == "LabelName" && l.gameObject.activeInHierarchy && l.text == "[[url=0,Yara]Yara[/url]]（白虎国）"), 150));
     }
 }
