@@ -473,6 +473,7 @@ public class CRoleObject : CGameObject
 			{
 				redTipManager.Initialize();
 			}
+			Instance.Get<DesignationPointTipper>().Init();
 
             if (Config.isServerReconnect)
             {

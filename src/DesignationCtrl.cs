@@ -282,15 +282,15 @@ public class DesignationCtrl
         }
         for (int i = 0; i < allDesignMap.Count; i++)
         {
+            // Skipped so the worn title, already added at the top, does not appear twice.
+            if (allDesignMap[i].Equals(curDesignationID.ToString()))
+            {
+                continue;
+            }
             // An id is earned when it appears as a key in the tipper's record data, whatever its
             // value.
             if (designationList.Contains(UtilTools.IntParse(allDesignMap[i])))
             {
-                // Skipped so the worn title, already added at the top, does not appear twice.
-                if (allDesignMap[i].Equals(curDesignationID.ToString()))
-                {
-                    continue;
-                }
                 DesignationInfo info = new DesignationInfo();
                 info.id = allDesignMap[i];
                 info.available = true;

@@ -6,7 +6,8 @@ using static GameSession;
 // screen (CharacterPanel) with the role's name from the server's properties, the equipment it
 // wears (view 1) and its bag tab: the item box (view 17) and the bag (view 18) of the server's
 // data. A touch on an item opens its tip (EquipmentTipsPanel for equipment, else ItemTipPanel);
-// the title tab lists the titles (custom 553); the close buttons close the tip and the screen.
+// the title tab lists the titles (custom 553), an earned one (title_rec) is worn and the worn one
+// is listed once, first, and taken off; the close buttons close the tip and the screen.
 [Collection("Game")]
 public class CharacterTests
 {
@@ -53,13 +54,25 @@ public class CharacterTests
         game.Click(EquipTip + "CloseBtn");
         Assert.False(GameSession.Shown("EquipmentTipsPanel"));
 
-        // The title tab asks for the titles and lists those of Designation (none earned: greyed);
-        // its chooser asks to show the rank's title.
+        // The title tab asks for the titles and lists those of Designation, the earned 101
+        // (title_rec) first and wearable; the worn one (CurTitle) comes first, once, to take off.
+        // Its chooser asks to show the rank's title.
+        const string Titles = Panel + "SubUI/Designation/";
         game.Click(Panel + "Tags/Designation/Button");
         Assert.NotNull(game.ServerSaid("custom 553 i:4", 30));
-        Assert.Equal("chenghao101", GameObject.Find(Panel + "SubUI/Designation/bg1/listView/Grid/0/Icon").GetComponent<UISprite>().spriteName);
-        game.Click(Panel + "SubUI/Designation/bg2/choose");
-        game.Click(Panel + "SubUI/Designation/bg2/choose/child/btns/rank");
+        Assert.Equal("chenghao101", GameObject.Find(Titles + "bg1/listView/Grid/0/Icon").GetComponent<UISprite>().spriteName);
+        game.Click(Titles + "bg2/PutOn");
+        Assert.NotNull(game.ServerSaid("custom 553 i:1 i:101", 30));
+        game.Server("prop CurTitle i:302");
+        Assert.True(game.Until(() => Text(Titles + "bg2/PutOn/Label") == "卸下", 60));
+        UISprite[] icons = GameObject.Find(Titles + "bg1/listView/Grid").GetComponentsInChildren<UISprite>();
+        Assert.Single(icons, i => i.name == "Icon" && i.gameObject.activeInHierarchy && i.spriteName == "chenghao302");
+        game.Click(Titles + "bg2/PutOn");
+        Assert.NotNull(game.ServerSaid("custom 553 i:2 i:302", 30));
+        game.Server("prop CurTitle i:0");
+        Assert.True(game.Until(() => Text(Titles + "bg2/PutOn/Label") == "佩戴称号", 60));
+        game.Click(Titles + "bg2/choose");
+        game.Click(Titles + "bg2/choose/child/btns/rank");
         Assert.NotNull(game.ServerSaid("custom 553 i:3 i:1", 30));
 
         Close();
