@@ -6,7 +6,7 @@ using static GameSession;
 // shows its time strip (TeamWorkTimePanel) with the time the server gives (custom 447
 // sub-message 5); its quit button asks and sends the leave (custom 402 i:4). The end of the
 // dungeon (custom 447 sub-message 4) shows the win (TeamWorkWinPanel: time, kills, rewards) or the
-// fail (TeamWorkFailPanel) screen, whose close button asks to leave (custom 402 i:2); the server's
+// fail (TeamWorkFailPanel: rewards) screen, whose close button asks to leave (custom 402 i:2); the server's
 // leave (custom 447 sub-message 2) closes it.
 [Collection("Game")]
 public class TeamWorkTests
@@ -32,10 +32,12 @@ public class TeamWorkTests
             game.Click("SystemPrompt/sure");
             Assert.NotNull(game.ServerSaid("custom 402 i:4", 100));
 
-            // A fail: the strip gives way to the fail screen.
-            game.Server("custom 447 i:4 i:0 i:300 i:20 i:3 i:5 i:120 i:2 s:Item10001 i:1");
+            // A fail: the strip gives way to the fail screen, with its reward's quality and count.
+            game.Server("custom 447 i:4 i:0 i:300 i:20 i:3 i:5 i:120 i:2 s:Item10001 i:3");
             Assert.True(game.Until(() => GameSession.Shown("TeamWorkFailPanel"), 100), "the fail screen shows");
             Assert.Null(GameObject.Find("TeamWorkTimePanel"));
+            Assert.True(game.Until(() => TextOrNull("TeamWorkFailPanel/RewardScroll/Grid/0/Count") == "3", 100), "the reward's count shows");
+            Assert.Equal("quality1", GameObject.Find("TeamWorkFailPanel/RewardScroll/Grid/0/Quality").GetComponent<UISprite>().spriteName);
             game.Click("TeamWorkFailPanel/CloseBtn");
             Assert.NotNull(game.ServerSaid("custom 402 i:2", 100));
             game.Server("custom 447 i:2");
