@@ -15,8 +15,8 @@ public class BloodTool
         LevelUpTab,             // 升阶
         StoneAttachTab,         // 魂石镶嵌（升星）
         StoneUpTab,             // 魂石升级（升星）
-        SoulStoneAttachTab,     // 魂石镶嵌
-        SoulStoneUpGradeTab,    // 魂石升级
+        SoulStoneAttachTab = StoneAttachTab,    // 魂石镶嵌, as the star-up part opens it
+        SoulStoneUpGradeTab = StoneUpTab,       // 魂石升级, as the star-up part opens it
         SoulStoneSuit,          // 魂石套装
         BloodTips,              // 血脉提示
         StarTips,               // 升星提示

@@ -8,7 +8,8 @@ using static GameSession;
 // (custom 221 i:5 with its view index). The blood button opens the blood screen (MountsBloodPanel)
 // with the five bloods (ride_xuemai_main); a blood the server adds (blood_system_rec) opens its
 // training part, with its stars and experience (ride_equip_color), whose button asks to raise it
-// (custom 320 i:1 with the blood and one stone). The role's second mount, the ancestor dragon
+// (custom 320 i:1 with the blood and one stone); its soul stone's switch and upgrade buttons open
+// the stone setting (custom 316 i:1) and the stone upgrade (custom 316 i:3). The role's second mount, the ancestor dragon
 // (infused, RideInjectionState 1), has the infuse button: the infuse screen (InfuseSoulPanel) asks
 // for its state (custom 221 i:11), shows the server's (custom 421 i:8: 30 of 100, 2 hours) and
 // infuses (custom 221 i:10). The server then rides the first mount again.
@@ -61,6 +62,30 @@ public class MountTrainTests
         Assert.Equal("150/300", Text("MountsBloodPanel/TrainPanel/QualityUpExecutor/Panel/StrengthBtn/ExpLabel"));
         game.Click("MountsBloodPanel/TrainPanel/QualityUpExecutor/Panel/StrengthBtn");
         Assert.NotNull(game.ServerSaid("custom 320 i:1 i:1 i:0", 100));
+
+        // A soul stone in the item box (WSMain): the stone switch lists it and sets it in the
+        // blood (custom 316 i:1 with its bag index and the blood); set (view 21), the stone
+        // upgrade feeds it the bag's stone (ws_item_exp: 40 and 50 of 100) and asks (custom 316 i:3).
+        const string Stones = "MountsBloodPanel/TrainPanel/QualityUpExecutor/Panel/";
+        game.Server("viewadd 17 3 600-1 Config=s:WraithStone10001 Script=s:Wraithstone UniqueID=s:600-1 Amount=i:1 WSLevel=i:1 WSExp=l:20");
+        game.Frames(10);
+        game.Click(Stones + "StoneItem/SwitchBtn");
+        Assert.Equal("[FF26FF]赤炎魂石 Lv.1[-]", Text(Stones + "SoulStoneAttach/PanelSelect/ScrollViewPackItem/Grid/0/name"));
+        game.Click(Stones + "SoulStoneAttach/PanelSelect/ScrollViewPackItem/Grid/0/Icon");
+        Assert.NotNull(game.ServerSaid("custom 316 i:1 i:3 i:1", 100));
+        game.Click(Stones + "SoulStoneAttach/UIFrame/Bg");
+        Assert.False(GameSession.Shown(Stones + "SoulStoneAttach"));
+        game.Server("viewadd 21 1 601-1 Config=s:WraithStone10001 WSLevel=i:1 WSExp=l:40");
+        Assert.True(game.Until(() => Text(Stones + "StoneItem/Solt/ItemName") == "[FF26FF]赤炎魂石[-]", 100), "the set stone shows");
+        game.Click(Stones + "StoneItem/UpBtn");
+        Assert.Equal("40/100", Text(Stones + "SoulStoneUpgrade/SoulStone/Progress/Label"));
+        game.Click(Stones + "SoulStoneUpgrade/PanelSelect/ScrollViewPackItem/Grid/0");
+        Assert.Equal("90/100", Text(Stones + "SoulStoneUpgrade/SoulStone/Progress/Label"));
+        game.Click(Stones + "SoulStoneUpgrade/SoulStone/BtnStrength");
+        Assert.NotNull(game.ServerSaid("custom 316 i:3 i:1 i:3 i:17 i:1", 100));
+        game.Click(Stones + "SoulStoneUpgrade/UIFrame/Bg");
+        game.Server("viewremove 21 1");
+        game.Server("viewremove 17 3");
         game.Click("MountsBloodPanel/TrainPanel/UIFrame/CloseButton");
         game.Server("recdel blood_system_rec 0");
         game.Server("recdel blood_system_rec 0");
