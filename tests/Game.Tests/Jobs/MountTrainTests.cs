@@ -65,7 +65,8 @@ public class MountTrainTests
 
         // A soul stone in the item box (WSMain): the stone switch lists it and sets it in the
         // blood (custom 316 i:1 with its bag index and the blood); set (view 21), the stone
-        // upgrade feeds it the bag's stone (ws_item_exp: 40 and 50 of 100) and asks (custom 316 i:3).
+        // upgrade feeds it the bag's stone (ws_item_exp: 40 and 50 of 100) and asks (custom 316 i:3);
+        // the server's answer (custom 616 i:3) shows the upgrade's success.
         const string Stones = "MountsBloodPanel/TrainPanel/QualityUpExecutor/Panel/";
         game.Server("viewadd 17 3 600-1 Config=s:WraithStone10001 Script=s:Wraithstone UniqueID=s:600-1 Amount=i:1 WSLevel=i:1 WSExp=l:20");
         game.Frames(10);
@@ -83,6 +84,8 @@ public class MountTrainTests
         Assert.Equal("90/100", Text(Stones + "SoulStoneUpgrade/SoulStone/Progress/Label"));
         game.Click(Stones + "SoulStoneUpgrade/SoulStone/BtnStrength");
         Assert.NotNull(game.ServerSaid("custom 316 i:3 i:1 i:3 i:17 i:1", 100));
+        game.Server("custom 616 i:3");
+        Assert.True(game.Until(() => GameObject.Find("MountsBloodPanel/TrainPanel/EffectsPanel/NormalLabel(Clone)/StrengthenLabel")?.GetComponent<UISprite>().spriteName == "shengjichenggong", 100), "the upgrade's answer shows");
         game.Click(Stones + "SoulStoneUpgrade/UIFrame/Bg");
         game.Server("viewremove 21 1");
         game.Server("viewremove 17 3");
