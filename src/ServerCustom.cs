@@ -1721,7 +1721,8 @@ public class ServerCustom
         if (!BlackNameInfo.IsBlackFriend(strOrgName))
         {
             int vipLevel = 0;
-            // The VIP slot exists only for world chat and type 0.
+            // The last slot (read as vipLevel) exists only for world chat and type 0; the receivers
+            // take it as the sender's nation, and the slot named iRoleLevel as the VIP badge.
             if (eType == ChatDataManager.ChatType.World || (int)eType == 0)
             {
                 vipLevel = args.GetInt(index++);
@@ -1801,8 +1802,8 @@ public class ServerCustom
             }
             strContent = TextManager.GetString(strContent, datas.ToArray());
         }
-        // All-server horn messages skip the blacklist check. They carry VIP level and refresh the
-        // horn count on an open chat panel.
+        // All-server horn messages skip the blacklist check. Their last slot is the server ID and
+        // they refresh the horn count on an open chat panel.
         if (eType == ChatDataManager.ChatType.AllServerHorn)
         {
             int iVipLevel = args.GetInt(index++);
@@ -1817,8 +1818,9 @@ public class ServerCustom
         else if (!BlackNameInfo.IsBlackFriend(strSpeechName))
         {
             int vipLevel = 0;
-            // World chat, type 0 and all-camp chat each carry one VIP slot after the common
-            // fields.
+            // World chat, type 0 and all-camp chat each carry one more slot after the common
+            // fields (read as vipLevel): the receivers take it as the sender's nation, and the
+            // slot named roleLevel as the VIP badge.
             if ((eType == ChatDataManager.ChatType.World) || (int)eType == 0)
             {
                 vipLevel = args.GetInt(index++);
