@@ -5,7 +5,7 @@ using static GameSession;
 // The daily activities' awards: on the activity screen (ActivePanel), touching an activity's
 // rewards shows them (DailyActivityAwardPanel, from the awardthing of daily_activity); the server's
 // chest states (custom 427 i:1 "points:state") light a chest whose points are reached, and touching
-// it shows its rewards (DailyAwardResPanel, daily_award.xml), whose claim sends the points (custom
+// it shows its rewards (DailyAwardResPanel, daily_award.xml), its copper first (CapitalCopper), whose claim sends the points (custom
 // 228 i:1) and opens the activity screen anew.
 [Collection("Game")]
 public class DailyAwardTests
@@ -44,8 +44,10 @@ public class DailyAwardTests
         game.Click(Chest);
         Assert.True(game.Until(() => GameSession.Shown("DailyAwardResPanel"), 300), "the chest's rewards open");
         Assert.Equal("活跃度达到20可领取", Text("DailyAwardResPanel/back3/Label"));
-        Assert.Equal("[80FF00]小还丹[-]", Text("DailyAwardResPanel/back3/itemPanel/Grid/0/Name"));
-        Assert.Equal("2", Text("DailyAwardResPanel/back3/itemPanel/Grid/0/Count"));
+        Assert.Equal("[80FF00]铜钱[-]", Text("DailyAwardResPanel/back3/itemPanel/Grid/0/Name"));
+        Assert.Equal("1000", Text("DailyAwardResPanel/back3/itemPanel/Grid/0/Count"));
+        Assert.Equal("[80FF00]小还丹[-]", Text("DailyAwardResPanel/back3/itemPanel/Grid/1/Name"));
+        Assert.Equal("2", Text("DailyAwardResPanel/back3/itemPanel/Grid/1/Count"));
         Assert.Equal("领取", Text("DailyAwardResPanel/sure/Label"));
         game.Click("DailyAwardResPanel/sure");
         Assert.NotNull(game.ServerSaid("custom 228 i:1 i:20", 100));

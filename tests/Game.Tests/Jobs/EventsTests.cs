@@ -12,7 +12,7 @@ using static GameSession;
 // layers, the bonus, the next price); a boost on its cooldown is refused, the other is bought
 // (custom 238 4 type); the list folds away and back. Nothing closes the ranks on leaving the scene.
 // The character screen's rank page opens the rank's salary (FengLuAwardPanel: the rewards of
-// public_office_rewards for the role's rank, 1 here), whose claim is sent (custom 224 4) and which the
+// public_office_rewards for the role's rank, 3 here), whose claim is sent (custom 224 4) and which the
 // server's claimed mark (PublicOfficeEveryDayAward 1) closes; the rankings' nation guard board
 // shows its award button, which opens the guard award (GuardRankAwardPanel: the rank rewards of
 // nation_guard_rank_reward for the role's level, a row a rank range). The server's treasure
@@ -113,14 +113,14 @@ public class EventsTests
     public void TheRanksSalaryIsClaimedAndTheGuardBoardShowsItsAward()
     {
         const string FengLu = "FengLuAwardPanel/";
-        game.Server("prop PublicOfficeCurrentLevel i:1");
+        game.Server("prop PublicOfficeCurrentLevel i:3");
         game.Server("prop PublicOfficeEveryDayAward i:0");
         game.MenuButton("Role");
         Assert.True(game.Until(() => GameSession.Shown("CharacterPanel"), 60), "the character screen opens");
         game.Click("CharacterPanel/Tags/Rank/Button");
         game.Click("CharacterPanel/SubUI/Rank/FengLu");
         Assert.True(game.Until(() => GameSession.Shown(FengLu + "RoleView/Grid/1"), 100), "the salary opens");
-        Assert.Equal("2", Text(FengLu + "RoleView/Grid/0/Num"));
+        Assert.Equal("4", Text(FengLu + "RoleView/Grid/0/Num"));
         Assert.Equal("领取", Text(FengLu + "sure/Label"));
         game.Click(FengLu + "sure");
         Assert.NotNull(game.ServerSaid("custom 224 i:4", 100));

@@ -56,6 +56,8 @@ public class RoleTests
         Assert.True(game.Until(() => GameSession.Shown("CreateRolePanel/ChooseRole/FunBtn/Role2"), 100), "the creation opens");
         game.Click("CreateRolePanel/ChooseRole/FunBtn/Role2");
         game.Click("CreateRolePanel/ChooseRole/sex/Sex1");
+        Assert.Equal("术士 · 远程法术", Text("CreateRolePanel/ChooseRole/LabelTitle"));
+        Assert.Equal("驱使法术远攻群敌，伤害可观，但身形脆弱。", Text("CreateRolePanel/ChooseRole/LabelIntroduce"));
         game.Click("CreateRolePanel/ChooseRole/ReturnPanel/EnterGreatRole");
         // The job's choice has drawn a name (the random button itself is hidden); a typed one is kept.
         UIInput input = GameObject.Find(Create + "NamePanel/NameInput").GetComponent<UIInput>();
