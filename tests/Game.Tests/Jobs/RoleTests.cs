@@ -3,9 +3,10 @@ using Xunit;
 using static GameSession;
 
 // The roles' jobs. The settings' role button goes back to the role screen (ChooseRolePanel), whose
-// add button opens CreateRolePanel: a job and a sex, then its name page, which draws a name at
-// random (RandomName) and takes a typed one; the creation goes to the server, which makes the
-// role, and the game enters as it. The rename card's use asks the server (custom 508 i:0), whose answer opens
+// add button opens CreateRolePanel: a job (its title and introduction from RoleInfo) and a sex,
+// then its name page, which draws a name at random (RandomName) and takes a typed one; the
+// creation goes to the server, which makes the role, and the game enters as it. The rename card's
+// use asks the server (custom 508 i:0), whose answer opens
 // ChangeNamePanel; a typed name is confirmed and sent (custom 508 i:1 with the name), and the
 // server's success goes back to the role screen. Each test then enters as "Hero" again from the
 // role screen, as the other tests expect.
