@@ -3,9 +3,10 @@ using Xunit;
 using static GameSession;
 
 // The roles' jobs. The settings' role button goes back to the role screen (ChooseRolePanel), whose
-// add button opens CreateRolePanel: a job and a sex, then its name page, which draws a name at
-// random (RandomName) and takes a typed one; the creation goes to the server, which makes the
-// role, and the game enters as it. The rename card's use asks the server (custom 508 i:0), whose answer opens
+// add button opens CreateRolePanel: a job (its title and introduction from RoleInfo) and a sex,
+// then its name page, which draws a name at random (RandomName) and takes a typed one; the
+// creation goes to the server, which makes the role, and the game enters as it. The rename card's
+// use asks the server (custom 508 i:0), whose answer opens
 // ChangeNamePanel; a typed name is confirmed and sent (custom 508 i:1 with the name), and the
 // server's success goes back to the role screen. Each test then enters as "Hero" again from the
 // role screen, as the other tests expect.
@@ -56,6 +57,8 @@ public class RoleTests
         Assert.True(game.Until(() => GameSession.Shown("CreateRolePanel/ChooseRole/FunBtn/Role2"), 100), "the creation opens");
         game.Click("CreateRolePanel/ChooseRole/FunBtn/Role2");
         game.Click("CreateRolePanel/ChooseRole/sex/Sex1");
+        Assert.Equal("术士 · 远程法术", Text("CreateRolePanel/ChooseRole/LabelTitle"));
+        Assert.Equal("驱使法术远攻群敌，伤害可观，但身形脆弱。", Text("CreateRolePanel/ChooseRole/LabelIntroduce"));
         game.Click("CreateRolePanel/ChooseRole/ReturnPanel/EnterGreatRole");
         // The job's choice has drawn a name (the random button itself is hidden); a typed one is kept.
         UIInput input = GameObject.Find(Create + "NamePanel/NameInput").GetComponent<UIInput>();
