@@ -6,8 +6,8 @@ using static GameSession;
 // StrengthenPanel on its strengthen tab with the worn equipment (view 1: the sword in slot 1). The
 // chosen piece shows its strengthen level (the server's EquStrengthenRec), the next level and the
 // cost of the next level (equip_strengthen) against the role's copper, also for a row the server
-// adds later; the strengthen button sends custom 301 (type 0, slot), and too little copper is said
-// on screen and sends nothing.
+// adds later; the strengthen button sends custom 301 (type 0, slot), and too little copper (at +6,
+// past the first rows) is said on screen and sends nothing.
 [Collection("Game")]
 public class StrengthenTests
 {
@@ -69,9 +69,13 @@ public class StrengthenTests
     [Fact]
     public void TooLittleCopperIsSaidAndNothingIsSent()
     {
+        // At +6 the next level costs 7000 (equip_strengthen), more than the 5000 held.
+        game.Server("recset EquStrengthenRec 0 1 i:6");
+        game.Server("recset capital_rec 0 2 l:5000");
+        game.Frames(5);
         Open();
-        game.Server("recset capital_rec 0 2 l:100");
-        Assert.True(game.Until(() => Text(Page + "Cost/costNum") == "[FF0000]100[FFFFFF]/4000", 60));
+        Assert.Equal("+6", Text(Page + "Labels/strengthenLabelObj/strengthenLvNum"));
+        Assert.True(game.Until(() => Text(Page + "Cost/costNum") == "[FF0000]5000[FFFFFF]/7000", 60));
 
         game.Click(Page + "StrengthenBtn");
         Assert.True(game.Until(() =>
@@ -82,7 +86,9 @@ public class StrengthenTests
         Assert.Null(game.ServerSaid("custom 301", 30));
 
         game.Server("recset capital_rec 0 2 l:10000");
-        Assert.True(game.Until(() => Text(Page + "Cost/costNum") == "[FFFFFF]10000/4000", 60));
+        Assert.True(game.Until(() => Text(Page + "Cost/costNum") == "[FFFFFF]10000/7000", 60));
+        game.Server("recset EquStrengthenRec 0 1 i:3");
+        game.Frames(5);
         Close();
     }
 }

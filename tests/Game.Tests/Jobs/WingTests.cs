@@ -7,7 +7,8 @@ using static GameSession;
 // StarLevel) with its name from WingMain and its strength level from the wing record
 // (wing_system_rec row 0); the strengthen button opens WingStrengthenPanel, whose button asks the
 // server to strengthen the wing with two items of the bag; a level the server sets shows on the
-// wing screen. The fly-up tab shows the flying wings (WingFlyUp), the middle one chosen, with its
+// wing screen, and past the first rows (6 of a cap of 50) with its row's values on the strengthen
+// screen. The fly-up tab shows the flying wings (WingFlyUp), the middle one chosen, with its
 // top properties (WingidUpgradeInfo, immortal_devil_pack), and asks to fly it up (custom 312 i:5);
 // the close buttons close both screens.
 [Collection("Game")]
@@ -47,8 +48,14 @@ public class WingTests
         // CLIENT_CUSTOMMSG_WING_SYSTEM, strengthen, two items (sent two seconds after the touch)
         Assert.NotNull(game.ServerSaid("custom 312 i:1 i:2", 300));
 
-        game.Server("recset wing_system_rec 0 0 i:4");
-        Assert.True(game.Until(() => Text(Info + "WingLevel") == "[F9BB02]4[-]", 100));
+        // The server's answer raises the wing past the first rows: level 6's properties and the
+        // experience level 7 needs (WingStrengthen) show once the arrow stops.
+        game.Server("recset wing_system_rec 0 0 i:6");
+        game.Server("custom 613 i:1 i:2");
+        Assert.True(game.Until(() => Text(Info + "WingLevel") == "[F9BB02]6[-]"
+            && Text("WingStrengthenPanel/PropPart/ExpPart/Exp") == "40/140", 300));
+        Assert.Equal("[F9BB02]6/50[-]", Text("WingStrengthenPanel/PropPart/LevelPart/WingLevel"));
+        Assert.Equal("生命：[F9BB02]900[-]", Text("WingStrengthenPanel/PropPart/Props/Prop1/PropLabel"));
         game.Server("recset wing_system_rec 0 0 i:3");
         Assert.True(game.Until(() => Text(Info + "WingLevel") == "[F9BB02]3[-]", 100));
 
