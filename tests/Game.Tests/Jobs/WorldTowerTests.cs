@@ -4,8 +4,8 @@ using static GameSession;
 
 // The world tower job: the activity screen's tower row (type 24) opens the tower (WorldTowerPanel),
 // which asks for the role's floors (custom 260 i:1) and shows the server's answer (custom 459 sub 1:
-// floor 7, best 12); its reward button lists the rewards of the five floors from 6 that WorldTower
-// holds (WorldTowerDicPanel), and the challenge button asks to enter the tower (custom 260 i:2 i:0)
+// floor 7, best 12); its reward button lists the rewards of the five floors from 6 (WorldTower, to
+// the tower's 100 floors; WorldTowerDicPanel), and the challenge button asks to enter the tower (custom 260 i:2 i:0)
 // and closes the tower screen. In the tower's scene (SceneFuncType TowerScene) the main screen shows
 // the tower's time panel (WorldTowerTimePanel) with the floor and the time the server gives (459
 // sub 5); a won floor opens the result (WorldTowerOverPanel, sub 3) with its reward, whose return
@@ -44,7 +44,8 @@ public class WorldTowerTests
         Assert.Equal("6", GameObject.Find(Dic + "0/level/num1").GetComponent<UISprite>().spriteName);
         Assert.Equal("7", Text(Dic + "0/reward1/Num"));
         Assert.False(GameSession.Shown(Dic + "0/reward2"));
-        Assert.Null(GameObject.Find(Dic + "1"));
+        Assert.Equal("11", Text(Dic + "4/reward1/Num"));
+        Assert.Null(GameObject.Find(Dic + "5"));
         game.Click("WorldTowerDicPanel/close");
         Assert.True(game.Until(() => GameObject.Find("WorldTowerDicPanel") == null, 100));
 
@@ -71,10 +72,10 @@ public class WorldTowerTests
         Assert.NotNull(game.ServerSaid("custom 260 i:5", 100));
         Assert.True(game.Until(() => GameObject.Find("WorldTowerOverPanel") == null, 100), "the result closes");
 
-        game.Server("custom 459 i:4 i:3");
+        game.Server("custom 459 i:4 i:9");
         Assert.True(game.Until(() => GameSession.Shown("WorldTowerRewardPanel"), 100), "the reward notice shows");
-        Assert.Equal("第3层", Text("WorldTowerRewardPanel/level"));
-        Assert.Equal("3", Text("WorldTowerRewardPanel/reward1/Num"));
+        Assert.Equal("第9层", Text("WorldTowerRewardPanel/level"));
+        Assert.Equal("9", Text("WorldTowerRewardPanel/reward1/Num"));
         Assert.Equal("2", Text("WorldTowerRewardPanel/reward2/Num"));
         Assert.False(GameSession.Shown("WorldTowerRewardPanel/reward3"));
         game.Click("WorldTowerRewardPanel/close");
