@@ -255,6 +255,7 @@ public class LegendGodFirstMatrixPanel : SubUIObject {
     private void AddDataToGrid() {
         List<object> mPropList = new List<object>();
         SetListDataByDic(mPackPropDic, ref mPropList);
+        mBaseGrid.ClearCustomGrid();
         mBaseGrid.AddCustomDataList(mPropList);
     }
 
