@@ -511,7 +511,8 @@ public static class Program
 
     /// <summary>
     /// Makes a role for a new name from the first role of the data file: the same object data
-    /// and views under a new object id, with the name and the chosen job, sex and nation.
+    /// and views under a new object id, with the name and the chosen job, sex and nation, the
+    /// model of that job and sex, and the first role's skills under that job's IDs.
     /// </summary>
     public static ServerData.RoleData CreateRole(int index, string name, int job, int sex, int nation)
     {
@@ -535,17 +536,39 @@ public static class Program
             SetProp(role.Object.Props, "Sex", Var.FromInt(sex));
             SetProp(role.Object.Props, "Nation", Var.FromInt(nation));
             SetProp(role.Object.Props, "Level", Var.FromInt(1));
+            // The model of the job and sex (RoleInfo.xml: role_1 to role_8 two a job, role_9 job 5's).
+            Var model = Var.FromString("role_" + (job < 5 ? job * 2 - 2 + sex : 9));
+            SetProp(role.Object.Props, "Config", model);
+            SetProp(role.Object.Props, "Resource", model);
             foreach (ServerData.RecordData rec in tpl.Object.Records)
             {
                 ServerData.RecordData copy = new ServerData.RecordData { Name = rec.Name, Cols = rec.Cols };
                 foreach (Var[] row in rec.Rows)
-                    copy.Rows.Add((Var[])row.Clone());
+                    copy.Rows.Add(rec.Name == "ShortCut" || rec.Name == "CittaRecord" ? Array.ConvertAll(row, v => JobSkill(v, job)) : (Var[])row.Clone());
                 role.Object.Records.Add(copy);
             }
-            role.Views = tpl.Views;
+            role.Views = tpl.Views.ConvertAll(v => v.Id != 7 ? v : new ServerData.ViewData
+            {
+                Id = v.Id, Capacity = v.Capacity, Props = v.Props,
+                Items = v.Items.ConvertAll(it => new ServerData.ItemData
+                {
+                    Index = it.Index, Ident = it.Ident, Records = it.Records,
+                    Props = it.Props.ConvertAll(p => new ServerData.Prop { Name = p.Name, Value = p.Name == "Config" ? JobSkill(p.Value, job) : p.Value })
+                })
+            });
             sData.Roles.Add(role);
             return role;
         }
+    }
+
+    /// <summary>
+    /// The first role's skills (its shortcuts, techniques and skill view 7) under the new role's
+    /// job: SkillInfo.xml numbers job 1's "11..." and job N's "1N...".
+    /// </summary>
+    static Var JobSkill(Var v, int job)
+    {
+        string s = v.Type == (int)Var.VType.VTYPE_STRING ? v.GetString() : string.Empty;
+        return s.StartsWith("11", StringComparison.Ordinal) ? Var.FromString("1" + job + s.Substring(2)) : v;
     }
 
     public static ServerData.RoleData FindRole(string name)

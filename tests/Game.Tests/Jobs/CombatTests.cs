@@ -86,7 +86,7 @@ public class CombatTests
     {
         game.Server("custom 1001 i:3 i:1 s:110401 i:1");
         Assert.True(game.Until(() => GameSession.Shown("SkillUnLockEffectPanel/unLockSkill/desc"), 120), "the new skill shows");
-        Assert.Equal("Thunder Leap", Text("SkillUnLockEffectPanel/unLockSkill/name"));
+        Assert.Equal("雷霆跃", Text("SkillUnLockEffectPanel/unLockSkill/name"));
         Assert.Equal("Leap at a foe in a flash of thunder.", Text("SkillUnLockEffectPanel/unLockSkill/desc"));
         Assert.Equal("skill_110401", GameObject.Find("SkillUnLockEffectPanel/unLockSkill/skill/icon").GetComponent<UISprite>().spriteName);
 

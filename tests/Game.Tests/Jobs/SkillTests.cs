@@ -4,14 +4,18 @@ using static GameSession;
 
 // The skill job: the main screen's skill button (in the head's function menu) opens the skill
 // screen (SkillPanel). It lists the four techniques of the role's job (SkillInfo.xml) with the
-// levels of the server's CittaRecord and shows the first technique's skill; a touched technique
-// shows its skill; a technique the role has not learned can't be touched; the close button closes
-// the screen.
+// levels of the server's CittaRecord and shows the first technique's skill with its description
+// (its value pack in SkillDescPack); a touched technique shows its skill; a technique the role has
+// not learned can't be touched; the close button closes the screen. A role of another job (the
+// server's Resource names its model, RoleInfo.xml its job) has that job's techniques and skills,
+// on the skill screen and on the main screen's skill buttons (the ShortCut record). From the
+// unlock level of GuideLevel (39 at 32, 65 at 35) the passive and one-on-one tabs show; each lists
+// its passive skills, and a touched one's level-up asks the server (custom 709 / 711 and its ID).
 [Collection("Game")]
 public class SkillTests
 {
     const string Left = "SkillPanel/initiative/left/";
-    const string Skill = "SkillPanel/initiative/right/skill/name";
+    const string Skill = "SkillPanel/initiative/right/skill/";
 
     readonly GameSession game;
 
@@ -20,25 +24,131 @@ public class SkillTests
         this.game = game;
     }
 
-    [Fact]
-    public void TheSkillButtonListsTheRolesSkillsAndShowsATouchedOne()
+    static string Sprite(string path)
+    {
+        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
+    }
+
+    void Open()
     {
         game.MenuButton("Spell");
         Assert.True(game.Until(() => GameSession.Shown("SkillPanel"), 100));
+    }
 
-        Assert.Equal("Iron Wind Art", Text(Left + "Skill1/name"));
-        Assert.Equal("Lv 12", Text(Left + "Skill1/Lv"));
-        Assert.Equal("Lv 8", Text(Left + "Skill2/Lv"));
-        Assert.Equal("Thunder Step Art", Text(Left + "Skill4/name"));
-        Assert.Equal("Cleaving Wind", Text(Skill));
-
-        game.Click(Left + "Skill2");
-        Assert.Equal("Tidal Slash", Text(Skill));
-        Assert.False(UICamera.Click(GameObject.Find(Left + "Skill4")));
-        Assert.Equal("Tidal Slash", Text(Skill));
-
+    void Close()
+    {
         game.Click("SkillPanel/back/closeBtn");
         Assert.True(game.Until(() => !GameSession.Shown("SkillPanel"), 100));
         game.CloseMenu();
+    }
+
+    [Fact]
+    public void TheSkillButtonListsTheRolesSkillsAndShowsATouchedOne()
+    {
+        Open();
+
+        Assert.Equal("铁风诀", Text(Left + "Skill1/name"));
+        Assert.Equal("Lv 12", Text(Left + "Skill1/Lv"));
+        Assert.Equal("Lv 8", Text(Left + "Skill2/Lv"));
+        Assert.Equal("雷步诀", Text(Left + "Skill4/name"));
+        Assert.Equal("裂风斩", Text(Skill + "name"));
+        Assert.Equal("挥刀卷起狂风，劈砍面前的敌人，造成[ff0000]340[-][ffd400](360)[-]点伤害。", Text(Skill + "desc"));
+        // Below the unlock levels (the role is 30) the passive tabs are hidden.
+        Assert.False(GameSession.Shown("SkillPanel/tab/tab2"));
+        Assert.False(GameSession.Shown("SkillPanel/tab/tab3"));
+
+        game.Click(Left + "Skill2");
+        Assert.Equal("潮涌斩", Text(Skill + "name"));
+        Assert.False(UICamera.Click(GameObject.Find(Left + "Skill4")));
+        Assert.Equal("潮涌斩", Text(Skill + "name"));
+
+        Close();
+    }
+
+    /// <summary>Gives the role the model of a job, its shortcuts and techniques the IDs of that
+    /// job's skills (as the server makes a role of that job), and enters the scene again, where
+    /// the client takes the role's job anew.</summary>
+    void AsJob(int job)
+    {
+        for (int i = 1; i <= 3; i++)
+        {
+            game.Server("recset ShortCut " + i + " 0 s:1" + job + "0" + i + "01");
+            game.Server("recset CittaRecord " + (i - 1) + " 0 s:1" + job + "0" + i);
+        }
+        game.Server("prop Resource s:role_" + (job * 2 - 1));
+        object before = ObjectManager.mRole;
+        game.Server("scene 1001 10 10");
+        Assert.True(game.Until(() => ObjectManager.mRole != null && ObjectManager.mRole != before && GameSession.Shown("PlayerMainViewPanel"), 300), "the role enters again");
+        game.Frames(30);
+        // The skill view's levels (the view stays) for that job's skills.
+        for (int i = 1; i <= 3; i++)
+            game.Server("viewprop 7 " + i + " Config s:1" + job + "0" + i + "01");
+        game.Frames(10);
+    }
+
+    [Fact]
+    public void ARoleOfTheSecondJobHasItsOwnSkills()
+    {
+        AsJob(2);
+        try
+        {
+            Assert.Equal("skill_120101", Sprite("PlayerMainViewPanel/SkillControlPanel/offset/attackBtn2"));
+            Assert.Equal("skill_120301", Sprite("PlayerMainViewPanel/SkillControlPanel/offset/attackBtn4"));
+
+            Open();
+            Assert.Equal("破军诀", Text(Left + "Skill1/name"));
+            Assert.Equal("Lv 12", Text(Left + "Skill1/Lv"));
+            Assert.Equal("疾影诀", Text(Left + "Skill4/name"));
+            Assert.Equal("破军刺", Text(Skill + "name"));
+            Assert.Equal("长枪直刺，贯穿前方敌人，造成[ff0000]340[-][ffd400](360)[-]点伤害。", Text(Skill + "desc"));
+            game.Click(Left + "Skill3");
+            Assert.Equal("金钟罩", Text(Skill + "name"));
+            Assert.Equal("金钟护身，受到的伤害减少[ff0000]280[-][ffd400](300)[-]点。", Text(Skill + "desc"));
+            Close();
+        }
+        finally
+        {
+            AsJob(1);
+        }
+    }
+
+    [Fact]
+    public void AtTheUnlockLevelThePassiveTabsLevelUpATouchedSkill()
+    {
+        const string Passive = "SkillPanel/passivity/";
+        const string Duel = "SkillPanel/passivityOneOnOne/";
+        game.Server("prop Level i:35");
+        Assert.True(game.Until(() => ObjectManager.mRole.mLevel == 35, 100));
+        try
+        {
+            Open();
+            game.Click("SkillPanel/tab/tab2");
+            Assert.True(GameSession.Shown(Passive + "type1/skill1"));
+            Assert.Equal("pskill_2102", Sprite(Passive + "type1/skill2/Icon"));
+            Assert.False(GameSession.Shown(Passive + "type1/skill3"));
+            Assert.Equal("5", Text("SkillPanel/skillPoint"));
+            // The first of the second row is chosen; a touched one shows its next level.
+            Assert.Equal("锐锋", Text(Passive + "skillDesc/Name"));
+            game.Click(Passive + "type1/skill2");
+            Assert.Equal("铁骨", Text(Passive + "skillDesc/Name"));
+            Assert.Equal("Lv 0", Text(Passive + "skillDesc/lv"));
+            Assert.Equal("防御提高[ff0000]50[-]点。", Text(Passive + "skillDesc/UnMax/nextDesc"));
+            game.Click(Passive + "upgradeBtn");
+            Assert.NotNull(game.ServerSaid("custom 709 i:2102", 100));
+
+            game.Click("SkillPanel/tab/tab3");
+            Assert.False(GameSession.Shown(Passive + "type1"));
+            Assert.Equal("破势", Text(Duel + "skillDesc/Name"));
+            game.Click(Duel + "type3/skill1");
+            Assert.Equal("不屈", Text(Duel + "skillDesc/Name"));
+            game.Click(Duel + "upgradeBtn");
+            Assert.NotNull(game.ServerSaid("custom 711 i:2221", 100));
+            Close();
+        }
+        finally
+        {
+            game.Server("prop Level i:30");
+            game.Until(() => ObjectManager.mRole.mLevel == 30, 100);
+        }
     }
 }
