@@ -10,7 +10,8 @@ using static GameSession;
 // server's Resource names its model, RoleInfo.xml its job) has that job's techniques and skills,
 // on the skill screen and on the main screen's skill buttons (the ShortCut record). From the
 // unlock level of GuideLevel (39 at 32, 65 at 35) the passive and one-on-one tabs show; each lists
-// its passive skills, and a touched one's level-up asks the server (custom 709 / 711 and its ID).
+// its passive skills, and a touched one's level-up asks the server (custom 709 / 711 and its ID);
+// the server's row in passive_skill_rec shows the new level.
 [Collection("Game")]
 public class SkillTests
 {
@@ -135,6 +136,12 @@ public class SkillTests
             Assert.Equal("防御提高[ff0000]50[-]点。", Text(Passive + "skillDesc/UnMax/nextDesc"));
             game.Click(Passive + "upgradeBtn");
             Assert.NotNull(game.ServerSaid("custom 709 i:2102", 100));
+            // The server's answer: the skill's row in passive_skill_rec (ID, level, highest level).
+            game.Server("recadd passive_skill_rec i:2102 i:1 i:1 i:0 i:0");
+            Assert.True(game.Until(() => Text(Passive + "skillDesc/lv") == "Lv 1", 100), "the level shows");
+            Assert.Equal("防御提高[ff0000]50[-]点。", Text(Passive + "skillDesc/curDesc"));
+            Assert.Equal("防御提高[ff0000]100[-]点。", Text(Passive + "skillDesc/UnMax/nextDesc"));
+            Assert.Equal("Lv 1", Text(Passive + "type1/skill2/Label"));
 
             game.Click("SkillPanel/tab/tab3");
             Assert.False(GameSession.Shown(Passive + "type1"));
@@ -147,6 +154,7 @@ public class SkillTests
         }
         finally
         {
+            game.Server("recclear passive_skill_rec");
             game.Server("prop Level i:30");
             game.Until(() => ObjectManager.mRole.mLevel == 30, 100);
         }
