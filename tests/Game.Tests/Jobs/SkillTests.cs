@@ -134,6 +134,15 @@ public class SkillTests
             Assert.Equal("铁骨", Text(Passive + "skillDesc/Name"));
             Assert.Equal("Lv 0", Text(Passive + "skillDesc/lv"));
             Assert.Equal("防御提高[ff0000]50[-]点。", Text(Passive + "skillDesc/UnMax/nextDesc"));
+            // Without the skill points the level-up only says so; with them it asks the server.
+            game.Server("prop SkillPoint i:0");
+            Assert.True(game.Until(() => ObjectManager.mRole.SkillPoint == 0, 100));
+            game.Click(Passive + "upgradeBtn");
+            Assert.True(game.Until(() => GameSession.Shown("SystemText/normalText") && Text("SystemText/normalText") == "升级条件不足", 60), "too few skill points");
+            Assert.Null(game.ServerSaid("custom 709", 10));
+            game.Server("prop SkillPoint i:5");
+            Assert.True(game.Until(() => ObjectManager.mRole.SkillPoint == 5, 100));
+            game.Frames(10);
             game.Click(Passive + "upgradeBtn");
             Assert.NotNull(game.ServerSaid("custom 709 i:2102", 100));
             // The server's answer: the skill's row in passive_skill_rec (ID, level, highest level).
