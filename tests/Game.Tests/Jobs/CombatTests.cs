@@ -72,7 +72,7 @@ public class CombatTests
 
         game.Click("PlayerMainViewPanel/CharacterUnit/Enable/hp/role/BuffMenuClick");
         Assert.True(GameSession.Shown("BuffIntroductionPanel/offset/AssistScroll/Grid/0"), "the buff list opens");
-        Assert.Equal("Blessing of the Elder", Text("BuffIntroductionPanel/offset/AssistScroll/Grid/0/Name"));
+        Assert.Equal("长老的祝福", Text("BuffIntroductionPanel/offset/AssistScroll/Grid/0/Name"));
         Assert.Equal("buff_bless", GameObject.Find("BuffIntroductionPanel/offset/AssistScroll/Grid/0/Icon").GetComponent<UISprite>().spriteName);
 
         game.Click("PlayerMainViewPanel/CharacterUnit/Enable/hp/role/BuffMenuClick");
@@ -87,7 +87,7 @@ public class CombatTests
         game.Server("custom 1001 i:3 i:1 s:110401 i:1");
         Assert.True(game.Until(() => GameSession.Shown("SkillUnLockEffectPanel/unLockSkill/desc"), 120), "the new skill shows");
         Assert.Equal("雷霆跃", Text("SkillUnLockEffectPanel/unLockSkill/name"));
-        Assert.Equal("Leap at a foe in a flash of thunder.", Text("SkillUnLockEffectPanel/unLockSkill/desc"));
+        Assert.Equal("化作一道雷光，跃向敌人。", Text("SkillUnLockEffectPanel/unLockSkill/desc"));
         Assert.Equal("skill_110401", GameObject.Find("SkillUnLockEffectPanel/unLockSkill/skill/icon").GetComponent<UISprite>().spriteName);
 
         // A touch moves on once the words have stood a second.

@@ -23,11 +23,11 @@ public class DeathTests
         game.Server("prop Dead i:1");
         game.Server("custom 419 s:1,3 l:1420070400 i:1 s:mon_wolf l:10 l:0 i:0 l:0");
         Assert.True(game.Until(() => GameSession.Shown("DeadPromptPanel/nearly"), 30), "the death prompt opens");
-        Assert.EndsWith("you were slain by Grey Wolf.", Text("DeadPromptPanel/killedContent"));
-        Assert.Equal("Revive nearby: rise at the nearest safe place.\nBack to town: rise in the town of your nation.\n", Text("DeadPromptPanel/content"));
+        Assert.EndsWith("被灰狼击杀。", Text("DeadPromptPanel/killedContent"));
+        Assert.Equal("就近复活：在最近的安全地点复活。\n回城复活：在本国主城复活。\n", Text("DeadPromptPanel/content"));
         Assert.True(GameSession.Shown("DeadPromptPanel/quit"));
         Assert.False(GameSession.Shown("DeadPromptPanel/place"));
-        Assert.True(game.Until(() => Text("DeadPromptPanel/Countdown").StartsWith("Back to town in "), 40), "the countdown runs");
+        Assert.True(game.Until(() => Text("DeadPromptPanel/Countdown").EndsWith("秒后回城复活"), 40), "the countdown runs");
 
         game.Click("DeadPromptPanel/nearly");
         Assert.NotNull(game.ServerSaid("custom 211 i:1", 30));

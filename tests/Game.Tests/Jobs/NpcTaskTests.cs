@@ -55,12 +55,12 @@ public class NpcTaskTests
         Assert.NotNull(game.ServerSaid("custom 801 i:17 i:300102", 150));
         Assert.True(game.Until(() => GameSession.Shown(Dialogue) && Text(Dialogue + "/nameLabel") != "", 30), "the dialogue opens");
         Assert.True(Vector3.Distance(ObjectManager.mRole.Position, new Vector3(14, 0, 10)) <= TaskLogic.FINDDISTANCE);
-        Assert.Equal("Elder Rowan:", Text(Dialogue + "/nameLabel"));
-        Assert.Equal("You came at last, Hero. Will you help our village?", Text(Dialogue + "/dialogueLabel"));
+        Assert.Equal("罗文长老:", Text(Dialogue + "/nameLabel"));
+        Assert.Equal("你终于来了，Hero。愿意帮帮我们的村子吗？", Text(Dialogue + "/dialogueLabel"));
 
         game.Click(Dialogue);
         Assert.Equal("Hero:", Text(Dialogue + "/nameLabel"));
-        Assert.Equal("I will, elder. Tell me what to do.", Text(Dialogue + "/dialogueLabel"));
+        Assert.Equal("我愿意，长老。请告诉我该做什么。", Text(Dialogue + "/dialogueLabel"));
         game.Click(Dialogue);
         Assert.NotNull(game.ServerSaid("custom 801 i:13 i:300102 s:npc_elder", 30));
         Assert.True(game.Until(() => GameObject.Find("TaskDialoguePanel") == null, 30), "the dialogue closes");

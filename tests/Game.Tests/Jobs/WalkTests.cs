@@ -58,7 +58,7 @@ public class WalkTests
         BackHome();
         game.Click(Map + "mapButton");
         Assert.True(game.Until(() => GameSession.Shown("WorldMapPanel/MapPanel/MapTexture"), 30), "the world map opens");
-        Assert.Equal("Training Ground", Text("WorldMapPanel/Framepanel/Title"));
+        Assert.Equal("新手训练场", Text("WorldMapPanel/Framepanel/Title"));
 
         // The map's middle is the scene's (20, 20), past the wall from (10, 10).
         game.Click("WorldMapPanel/MapPanel/MapTexture");
@@ -122,7 +122,7 @@ public class WalkTests
         Assert.True(game.Until(() => GameSession.Shown(Map + "wang"), 30), "the enemy button shows");
         game.Click(Map + "wang");
         Assert.True(GameSession.Shown("SearchEnemyPanel/offset/back"), "the enemy's whereabouts open");
-        Assert.Equal("Your foe Raven was seen in Training Ground.", Text("SearchEnemyPanel/offset/back/info"));
+        Assert.Equal("你的仇人Raven出现在新手训练场。", Text("SearchEnemyPanel/offset/back/info"));
 
         game.Server("custom 450 i:2 i:60 i:0");
         Assert.True(game.Until(() => Text("SearchEnemyPanel/offset/back/time") == "00:00:59", 60), "the search's time counts down");
