@@ -8,7 +8,8 @@ using static GameSession;
 // sends the application (custom 203, sub-message 3, with the name); the server's answer (custom
 // 403, SC_GUILD_APPLY_RESULT) turns the button into "cancel". With a GuildName the same button
 // opens the guild's own screen, which shows the guild info the server answers (SC_GUILD_GUILD_INFO),
-// and its log button the guild's log the server answers (SC_GUILD_LOG).
+// its log button the guild's log the server answers (SC_GUILD_LOG), and its shop tab the guild
+// shop's list (SC_GUILD_SHOP_LIST), whose exchange view buys (custom 203, sub-message 18).
 [Collection("Game")]
 public class GuildTests
 {
@@ -20,6 +21,8 @@ public class GuildTests
     }
     const string Rows = "GuildListPanel/ScrollView/UIGrid/";
     const string Log = "GuildInfoPanel/infoContainer/GuildLog/ScrollView/Grid/";
+    const string Shop = "GuildInfoPanel/shopContainer/ScrollView/Grid/";
+    const string Exchange = "GuildInfoPanel/shopContainer/ExChangeView/";
 
     void TouchGuildButton()
     {
@@ -75,6 +78,27 @@ public class GuildTests
             Assert.EndsWith(" Aria升为长老", Text(Log + "1/Label"));
             game.Click("GuildInfoPanel/infoContainer/GuildLog/BG/ClosedBtn");
             Assert.False(GameSession.Shown("GuildInfoPanel/infoContainer/GuildLog"));
+
+            // The shop tab asks for the list (custom 203 i:17) and shows the answer (SC_GUILD_SHOP_LIST:
+            // count, then index, item, cost, bought, left and unlock level each); a row above the
+            // guild's level 3 shows its lock. Two of 20 are bought from 50 contribution (a third
+            // would cost too much), and the answer (SC_GUILD_BUY_ITEM_RESULT) leaves 10.
+            game.Click("GuildInfoPanel/tab/tab3");
+            Assert.NotNull(game.ServerSaid("custom 203 i:17", 100));
+            game.Server("custom 403 i:17 i:2 i:0 s:Item10001 i:20 i:0 i:5 i:1 i:1 s:Item10001 i:30 i:0 i:3 i:9");
+            Assert.True(game.Until(() => TextOrNull(Shop + "1/Lock") != null, 100), "the shop lists two rows");
+            Assert.Equal("5", Text(Shop + "0/LimitNum"));
+            Assert.Equal("军团9级解锁", Text(Shop + "1/Lock"));
+            Assert.False(GameSession.Shown(Shop + "1/ExchangeBtn"));
+            game.Click(Shop + "0/ExchangeBtn");
+            game.Click(Exchange + "addBtn");
+            game.Click(Exchange + "addBtn");
+            Assert.Equal("40", Text(Exchange + "costNum"));
+            game.Click(Exchange + "okBtn");
+            Assert.NotNull(game.ServerSaid("custom 203 i:18 i:0 i:2", 100));
+            game.Server("custom 403 i:18 i:1 i:0 s:Item10001 i:2 i:3 i:10");
+            Assert.True(game.Until(() => Text(Shop + "0/LimitNum") == "3", 100), "the row shows what is left");
+            Assert.Equal("10", Text("GuildInfoPanel/shopContainer/num"));
 
             game.Click("GuildInfoPanel/back/closeBtn");
             Assert.True(game.Until(() => !GameSession.Shown("GuildInfoPanel"), 100), "the guild screen closes");
