@@ -6,7 +6,8 @@ using static GameSession;
 // add-friend tab the player searches a name, the server answers in the recommend record, and the
 // row's action card adds that player as a friend (custom 202, sub-message 1, with the name). A pupil
 // (MasterAprtc 1) sees on the teacher and pupil tab its mentor's card from the server's answer
-// (custom 465 i:3), and the card's contact button opens the mentor's action card.
+// (custom 465 i:3), and the card's contact button opens the mentor's action card; a role with no
+// tie sees there the recommended roles the server answers and asks one (custom 265 i:1).
 [Collection("Game")]
 public class FriendsTests
 {
@@ -47,6 +48,23 @@ public class FriendsTests
         Assert.NotNull(game.ServerSaid("custom 202 i:1 w:Brandt i:0", 100));
 
         game.Server("recclear friend_recommend_rec");
+
+        // The teacher and pupil tab, for a level 30 role with no tie (one who may teach), asks for
+        // the recommend list (custom 265 i:3); the answer's page (custom 465 i:1: page 1 of the
+        // request 0, count, then id, name, level, nation, job, sex, power, guild) shows, and a row's
+        // button asks that role (custom 265 i:1, id) and drops the row. The partner tab hides it.
+        const string Apply = "FriendsPanel/RightPart/TeacherPupilView/normal/TeacherPupil/ScrollView/UIGrid/";
+        game.Click("FriendsPanel/LeftPart/ScrollView/UIGird/1");
+        Assert.NotNull(game.ServerSaid("custom 265 i:3", 100));
+        game.Server("custom 465 i:1 i:1 i:0 i:2 s:30005 w:Elin i:20 i:1 i:2 i:1 i:700 s: s:30006 w:Finn i:22 i:1 i:3 i:2 i:800 s:");
+        Assert.True(game.Until(() => TextOrNull(Apply + "1/name") == "Finn", 100), "the recommended roles show");
+        Assert.Equal("Lv.20", Text(Apply + "0/Lv"));
+        Assert.Equal("700", Text(Apply + "0/fight"));
+        game.Click(Apply + "0/btn");
+        Assert.NotNull(game.ServerSaid("custom 265 i:1 s:30005", 100));
+        Assert.True(game.Until(() => TextOrNull(Apply + "0/name") == "Finn", 100), "the asked role leaves the list");
+        game.Click("FriendsPanel/LeftPart/ScrollView/UIGird/2");
+        Assert.False(GameSession.Shown("FriendsPanel/RightPart/TeacherPupilView/normal/TeacherPupil"));
         game.Click("FriendsPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => GameObject.Find("FriendsPanel") == null, 100), "the friends screen closes");
         game.CloseMenu();
