@@ -9,7 +9,8 @@ using static GameSession;
 // 403, SC_GUILD_APPLY_RESULT) turns the button into "cancel". With a GuildName the same button
 // opens the guild's own screen, which shows the guild info the server answers (SC_GUILD_GUILD_INFO),
 // its log button the guild's log the server answers (SC_GUILD_LOG), and its shop tab the guild
-// shop's list (SC_GUILD_SHOP_LIST), whose exchange view buys (custom 203, sub-message 18).
+// shop's list (SC_GUILD_SHOP_LIST), whose exchange view buys (custom 203, sub-message 18); its
+// members' and applicants' tabs list the answers, and an applicant is agreed to (sub-message 5).
 [Collection("Game")]
 public class GuildTests
 {
@@ -23,6 +24,8 @@ public class GuildTests
     const string Log = "GuildInfoPanel/infoContainer/GuildLog/ScrollView/Grid/";
     const string Shop = "GuildInfoPanel/shopContainer/ScrollView/Grid/";
     const string Exchange = "GuildInfoPanel/shopContainer/ExChangeView/";
+    const string Members = "GuildInfoPanel/MemberContainer/ScrollView/Grid/";
+    const string Applicants = "GuildInfoPanel/AgreeContainer/ScrollView/Grid/";
 
     void TouchGuildButton()
     {
@@ -99,6 +102,22 @@ public class GuildTests
             game.Server("custom 403 i:18 i:1 i:0 s:Item10001 i:2 i:3 i:10");
             Assert.True(game.Until(() => Text(Shop + "0/LimitNum") == "3", 100), "the row shows what is left");
             Assert.Equal("10", Text("GuildInfoPanel/shopContainer/num"));
+
+            // The members tab (custom 203 i:8) lists the answer's page (SC_GUILD_MEMBER_LIST), the
+            // applicants' tab (custom 203 i:9) its applicants (SC_GUILD_APPLY_LIST), one agreed to.
+            game.Click("GuildInfoPanel/tab/tab2");
+            Assert.NotNull(game.ServerSaid("custom 203 i:8", 100));
+            game.Server("custom 403 i:7 i:1 i:0 i:1 i:2 w:Aria i:2 i:28 i:2 i:20 i:100 i:700 i:0 i:50");
+            Assert.True(game.Until(() => TextOrNull(Members + "0/Name") == LabelTool.BlueString("Aria"), 100), "the members show");
+            Assert.Equal("20/100", Text(Members + "0/Contribution"));
+            game.Click("GuildInfoPanel/tab/tab5");
+            Assert.NotNull(game.ServerSaid("custom 203 i:9", 100));
+            game.Server("custom 403 i:8 i:1 w:Dara i:1 i:20 i:1 i:300");
+            Assert.True(game.Until(() => TextOrNull(Applicants + "0/Name") == "Dara", 100), "the applicants show");
+            // A button ignores touches for 10 s from its last (at first, from the game's start).
+            game.Until(() => Time.realtimeSinceStartup >= 10, 300);
+            game.Click(Applicants + "0/AgreeBtn");
+            Assert.NotNull(game.ServerSaid("custom 203 i:5 w:Dara", 100));
 
             game.Click("GuildInfoPanel/back/closeBtn");
             Assert.True(game.Until(() => !GameSession.Shown("GuildInfoPanel"), 100), "the guild screen closes");
