@@ -5,7 +5,8 @@ using Xunit;
 // a typed line goes to the server as the chat message (201: channel, 0, text), and a chat line
 // the server sends (2: channel, kind, text, name, guild, stream, country title, VIP, time, and for
 // a whisper, world or all-camp line the nation) shows on the chat screen, with the speaker's VIP
-// badge, and on the main screen; a whisper names the sender's nation.
+// badge, and on the main screen; a whisper names the sender's nation, and one typed without a
+// name asks for it.
 [Collection("Game")]
 public class ChatTests
 {
@@ -50,6 +51,12 @@ public class ChatTests
         Assert.True(game.Until(() => ShowsLine(Panel + "ChatScrollView/Grid", "greetings"), 150));
         Assert.Contains(GameObject.Find(Panel + "ChatScrollView/Grid").GetComponentsInChildren<UINumLabel>(),
             l => l.name == "LabVip" && l.gameObject.activeInHierarchy && l.text == "vip3");
+
+        // a whisper without a name asks for one
+        game.Click(Panel + "Group/Whisper");
+        GameObject.Find(Panel + "BottomLeft/offset/Input").GetComponent<UIInput>().value = "psst";
+        game.Click(Panel + "BottomRight/offset/SendButton");
+        Assert.True(game.Until(() => ShowsLine(Panel + "ChatScrollView/Grid", "请先输入私聊对象的名字"), 60));
 
         game.Click(Panel + "CloseButton");
         Assert.True(game.Until(() => !GameSession.Shown("ChatPanel"), 60));
