@@ -39,7 +39,7 @@ public class PetSkillBookTests
         Assert.True(game.Until(() => GameSession.Shown("PetSkillBookPanel"), 100), "the skill book screen opens");
         Assert.Equal("1", Text(Book + "LeftPart/BagView/Grid/0/count"));
         Assert.Equal("破军", Text(Book + "RightUpPart/hasContextNode/Skill/skillName"));
-        Assert.Equal("类型：被动技能", Text(Book + "RightUpPart/hasContextNode/Skill/skillType"));
+        Assert.Equal("（被动技能）", Text(Book + "RightUpPart/hasContextNode/Skill/skillType"));
         Assert.Equal("成功率：50%", Text(Book + "RightDownPart/hasContextNode/node/successPercent"));
 
         game.Click(Book + "RightDownPart/hasContextNode/node/AddBtn");
