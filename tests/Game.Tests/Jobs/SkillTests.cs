@@ -53,7 +53,7 @@ public class SkillTests
         Assert.Equal("Lv 8", Text(Left + "Skill2/Lv"));
         Assert.Equal("雷步诀", Text(Left + "Skill4/name"));
         Assert.Equal("裂风斩", Text(Skill + "name"));
-        Assert.Equal("挥刀卷起狂风，劈砍面前的敌人，造成[ff0000]340[-][ffd400](360)[-]点伤害。", Text(Skill + "desc"));
+        Assert.Equal("挥剑卷起狂风，劈砍面前的敌人，造成[ff0000]340[-][ffd400](360)[-]点伤害。", Text(Skill + "desc"));
         // Below the unlock levels (the role is 30) the passive tabs are hidden.
         Assert.False(GameSession.Shown("SkillPanel/tab/tab2"));
         Assert.False(GameSession.Shown("SkillPanel/tab/tab3"));
@@ -97,18 +97,22 @@ public class SkillTests
             Assert.Equal("skill_120301", Sprite("PlayerMainViewPanel/SkillControlPanel/offset/attackBtn4"));
 
             Open();
-            Assert.Equal("破军诀", Text(Left + "Skill1/name"));
+            Assert.Equal("烈焰诀", Text(Left + "Skill1/name"));
             Assert.Equal("Lv 12", Text(Left + "Skill1/Lv"));
-            Assert.Equal("疾影诀", Text(Left + "Skill4/name"));
-            Assert.Equal("破军刺", Text(Skill + "name"));
-            Assert.Equal("长枪直刺，贯穿前方敌人，造成[ff0000]340[-][ffd400](360)[-]点伤害。", Text(Skill + "desc"));
+            Assert.Equal("清心诀", Text(Left + "Skill4/name"));
+            Assert.Equal("烈焰焚天", Text(Skill + "name"));
+            Assert.Equal("召唤烈焰焚烧一片敌人，造成[ff0000]340[-][ffd400](360)[-]点伤害。", Text(Skill + "desc"));
             game.Click(Left + "Skill3");
-            Assert.Equal("金钟罩", Text(Skill + "name"));
-            Assert.Equal("金钟护身，受到的伤害减少[ff0000]280[-][ffd400](300)[-]点。", Text(Skill + "desc"));
+            Assert.Equal("天雷引", Text(Skill + "name"));
+            Assert.Equal("引天雷落下，造成[ff0000]280[-][ffd400](300)[-]点伤害。", Text(Skill + "desc"));
+            // Past the first levels, up to the technique's top level 40 (no next level there).
+            game.Server("viewprop 7 3 Level i:40");
+            Assert.True(game.Until(() => Text(Skill + "desc") == "引天雷落下，造成[ff0000]980[-]点伤害。", 30), "level 40's value");
             Close();
         }
         finally
         {
+            game.Server("viewprop 7 3 Level i:5");
             AsJob(1);
         }
     }
@@ -151,6 +155,10 @@ public class SkillTests
             Assert.Equal("防御提高[ff0000]50[-]点。", Text(Passive + "skillDesc/curDesc"));
             Assert.Equal("防御提高[ff0000]100[-]点。", Text(Passive + "skillDesc/UnMax/nextDesc"));
             Assert.Equal("Lv 1", Text(Passive + "type1/skill2/Label"));
+            // Level 2 has a level 3 to rise to (MaxLv 10), from the role's level 32.
+            game.Server("recset passive_skill_rec 0 1 i:2");
+            Assert.True(game.Until(() => Text(Passive + "skillDesc/UnMax/nextDesc") == "防御提高[ff0000]150[-]点。", 100), "level 3 shows next");
+            Assert.Equal("32", Text(Passive + "skillDesc/UnMax/roleLv"));
 
             game.Click("SkillPanel/tab/tab3");
             Assert.False(GameSession.Shown(Passive + "type1"));
