@@ -45,12 +45,12 @@ public class NpcTaskTests
     {
         game.Server("add 300-1 14 10 Type=i:4 Name=w:Elder Config=s:npc_elder Script=s:FunctionNpc Resource=s:Prefabs/Map/NPC/npc_elder Level=i:50");
         game.Server("recadd QuestRecord i:300102 i:1 s: s: i:0 i:0 i:1 i:0 i:0 i:0 s:");
-        Assert.True(game.Until(() => TrackerRow("Answer the") != null, 100), "the task shows on the tracker");
+        Assert.True(game.Until(() => TrackerRow("回答") != null, 100), "the task shows on the tracker");
         CNpcObject npc = ObjectManager.FindObject(SysUtils.ObjectID.FromString("300-1")) as CNpcObject;
         Assert.Equal("npc_elder", npc.mNpcInfo.strID);
         Assert.True(game.Until(() => npc.FBX != null, 30), "the NPC's model stands in the scene");
 
-        Assert.True(UICamera.Click(TrackerRow("Answer the")));
+        Assert.True(UICamera.Click(TrackerRow("回答")));
         Assert.NotNull(game.ServerSaid("custom 801 i:21 i:1", 30));
         Assert.NotNull(game.ServerSaid("custom 801 i:17 i:300102", 150));
         Assert.True(game.Until(() => GameSession.Shown(Dialogue) && Text(Dialogue + "/nameLabel") != "", 30), "the dialogue opens");
@@ -76,7 +76,7 @@ public class NpcTaskTests
         game.Server("recadd QuestRecord i:500101 i:1 s:3 s:10 i:0 i:0 i:1 i:0 i:0 i:0 s:");
         game.Server("scene 1002 20 20");
         Assert.True(game.Until(() => GameSession.Shown("TaskBattlePanel/offset/black"), 100), "the battle task strip opens");
-        Assert.Equal("Drive off the raiders 3/10", Text("TaskBattlePanel/offset/black/Info"));
+        Assert.Equal("击退盗匪 3/10", Text("TaskBattlePanel/offset/black/Info"));
 
         game.Server("custom 1601 i:1 s:award_500101 f:0 f:0");
         Assert.True(game.Until(() => GameSession.Shown("TaskFinishPropsPanel"), 30), "the reward shows");

@@ -24,13 +24,13 @@ public class TaskTests
         game.MenuButton("Task");
         Assert.True(game.Until(() => GameSession.Shown(Table + "Branch/tween/item(Clone)"), 100));
 
-        Assert.Equal("Report to the Elder", Text(Table + "Main/tween/item(Clone)/label"));
-        Assert.Equal("Lost Supplies", Text(Table + "Branch/tween/item(Clone)/label"));
-        Assert.Equal("Report to the Elder", Text("TaskPanel/main/taskTitle"));
+        Assert.Equal("拜见长老", Text(Table + "Main/tween/item(Clone)/label"));
+        Assert.Equal("遗失的货物", Text(Table + "Branch/tween/item(Clone)/label"));
+        Assert.Equal("拜见长老", Text("TaskPanel/main/taskTitle"));
 
         game.Click(Table + "Branch/tween/item(Clone)");
-        Assert.Equal("Lost Supplies", Text("TaskPanel/main/taskTitle"));
-        Assert.StartsWith("A merchant lost his supplies", Text("TaskPanel/main/info"));
+        Assert.Equal("遗失的货物", Text("TaskPanel/main/taskTitle"));
+        Assert.StartsWith("一位商人在路上丢了货物", Text("TaskPanel/main/info"));
 
         game.Click("TaskPanel/close");
         Assert.True(game.Until(() => !GameSession.Shown("TaskPanel"), 100));

@@ -89,7 +89,7 @@ public class WalkTests
             for (int i = 0; i < table.childCount; i++)
             {
                 Transform r = table.GetChild(i);
-                if (r.gameObject.activeSelf && r.Find("content").GetComponent<UILabel>().text.StartsWith("Answer the elder [url=1002"))
+                if (r.gameObject.activeSelf && r.Find("content").GetComponent<UILabel>().text.StartsWith("到[url=1002"))
                 {
                     row = r.gameObject;
                 }
