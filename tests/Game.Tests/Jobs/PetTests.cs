@@ -7,8 +7,9 @@ using static GameSession;
 // level 12) and shows the selected pet's details: an owned pet's fight value from its level's fight
 // pack, an unowned one's activation cost. Selecting an owned pet asks the server for its details
 // (custom 233 i:4 with its unique id). Its right part shows the pet's skills from the pet skill view
-// (14) against the pet's skill list: a learned one's level, an unlearned one grey without level,
-// and a touched one's tip (its name and, when locked, the star level that opens it).
+// (14) against the pet's skill list: a learned one's level (a level above the first, from its
+// pet_skill row), an unlearned one grey without level, and a touched one's tip (its name and, when
+// locked, the star level that opens it).
 [Collection("Game")]
 public class PetTests
 {
@@ -27,7 +28,7 @@ public class PetTests
     public void ThePetScreenListsThePetsAndShowsATouchedOne()
     {
         game.Server("viewadd 14 1 803-1 Config=s:PetSkill1 Level=i:1");
-        game.Server("viewadd 14 2 803-2 Config=s:PetSkill2 Level=i:1");
+        game.Server("viewadd 14 2 803-2 Config=s:PetSkill2 Level=i:3");
         game.Frames(10);
         game.MenuButton("Pet");
         Assert.True(game.Until(() => GameSession.Shown("PetPanel"), 300), "the pet screen opens");
@@ -47,7 +48,7 @@ public class PetTests
         Assert.Contains("灵狐", Text(Grid + "0/Name"));
         Assert.True(GameSession.Shown(Mid + "FightValue"));
         Assert.Equal("zdl3zdl8zdl0", Text(Mid + "FightValue/FightValueLabel"));
-        Assert.Equal("Lv.1/5", Text(Skills + "Skill1/stackNumber"));
+        Assert.Equal("Lv.3/5", Text(Skills + "Skill1/stackNumber"));
         Assert.False(GameSession.Shown(Skills + "Skill2/stackNumber"));
         game.Click(Skills + "Skill3");
         Assert.Equal("[ffd400]破军[-]\n[ff0000][ff0000]4星开启[-][-]\n", Text(Skills + "lbOldIconTips"));
