@@ -36,7 +36,7 @@ public class WingTests
         game.MenuButton("Wing");
         Assert.True(game.Until(() => GameSession.Shown("WingPanel"), 100));
 
-        Assert.Equal("[F9BB02]Wing of Dawn[-]", Text(Info + "WingName"));
+        Assert.Equal("[F9BB02]破晓之翼[-]", Text(Info + "WingName"));
         Assert.Equal("[F9BB02]3[-]", Text(Info + "WingLevel"));
         Assert.Equal("shenglixingxing", Sprite(Role + "Stars/Star_1"));
         Assert.Equal("shenglixingxing2", Sprite(Role + "Stars/Star_2"));
