@@ -27,11 +27,6 @@ public class CrossServerFightTests
         this.game = game;
     }
 
-    static string Sprite(string path)
-    {
-        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
-    }
-
     [Fact]
     public void TheFightSignsUpAndATeamWantsIngots()
     {

@@ -117,6 +117,12 @@ public class GameSession : IDisposable
         return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
+    /// <summary>The sprite name of the sprite at path; a missing object throws, failing the test.</summary>
+    public static string Sprite(string path)
+    {
+        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
+    }
+
     /// <summary>The text of the label at path, or null while nothing is there.</summary>
     public static string TextOrNull(string path)
     {

@@ -25,11 +25,6 @@ public class SkillTests
         this.game = game;
     }
 
-    static string Sprite(string path)
-    {
-        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
-    }
-
     void Open()
     {
         game.MenuButton("Spell");

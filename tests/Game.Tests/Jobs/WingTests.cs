@@ -25,11 +25,6 @@ public class WingTests
         this.game = game;
     }
 
-    static string Sprite(string path)
-    {
-        return GameObject.Find(path).GetComponent<UISprite>().spriteName;
-    }
-
     [Fact]
     public void TheWingButtonShowsTheRolesWingAndAsksToStrengthenIt()
     {
