@@ -161,6 +161,18 @@ public class GameSession : IDisposable
         }
     }
 
+    /// <summary>Leaves the nation war's scene for the first scene, where the player unfolds the
+    /// activity buttons that the war's scene folded away (their arrow turned).</summary>
+    public void LeaveWarScene()
+    {
+        Server("scene 1001 10 10 SceneMode=i:1 SceneFuncType=s:");
+        Assert.True(Until(() => GameSceneManager.sceneID == 1001 && Shown("PlayerMainViewPanel"), 300), "back in the first scene");
+        const string Pop = "PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/up";
+        Assert.Equal(180f, GameObject.Find(Pop).transform.localEulerAngles.y, 1);
+        Click(Pop);
+        Assert.True(Until(() => GameObject.Find(Pop).transform.localEulerAngles.y < 1, 60), "the activity buttons unfold");
+    }
+
     /// <summary>A line typed on the server's console (README: prop, recadd, custom, ...).</summary>
     public void Server(string command)
     {

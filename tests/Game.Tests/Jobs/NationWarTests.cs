@@ -143,11 +143,6 @@ public class NationWarTests
         Assert.True(GameSession.Shown(Officials + "tu"));
         Assert.False(GameSession.Shown(Officials + "ma"));
 
-        game.Server("scene 1001 10 10 SceneMode=i:1 SceneFuncType=s:");
-        Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && GameSession.Shown("PlayerMainViewPanel"), 300), "back in the first scene");
-        // The war's scene folded the activity buttons away: the player unfolds them again.
-        const string Pop = "PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/up";
-        game.Click(Pop);
-        Assert.True(game.Until(() => GameObject.Find(Pop).transform.localEulerAngles.y < 1, 60), "the activity buttons unfold");
+        game.LeaveWarScene();
     }
 }

@@ -137,13 +137,6 @@ public class SettingsSubScreenTests
         Assert.NotNull(game.ServerSaid("custom 114 i:1 i:1", 100));
         Assert.True(game.Until(() => !GameSession.Shown(Node + "gridNode"), 30), "the orders close");
 
-        game.Server("scene 1001 10 10 SceneMode=i:1 SceneFuncType=s:");
-        Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && GameSession.Shown("PlayerMainViewPanel"), 300), "back in the first scene");
-        // The war's scene folded the activity buttons away (their arrow turned): the player
-        // unfolds them again.
-        const string Pop = "PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/up";
-        Assert.Equal(180f, GameObject.Find(Pop).transform.localEulerAngles.y, 1);
-        game.Click(Pop);
-        Assert.True(game.Until(() => GameObject.Find(Pop).transform.localEulerAngles.y < 1, 60), "the activity buttons unfold");
+        game.LeaveWarScene();
     }
 }
