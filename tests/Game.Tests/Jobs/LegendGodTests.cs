@@ -8,7 +8,10 @@ using static GameSession;
 // fight (custom 324 i:1 with its id). The main screen's legend god frame (LeftTab/LegendGodFrame, shown once the
 // shape change function is open) opens the legend god fight screen (LegendGodFightPanel) with the
 // role's gods (the server's view 22: "God10001", ready), whose button sends one to fight (custom 324
-// i:1 with its id) and hides the screen.
+// i:1 with its id) and hides the screen. The god's property grids show its level's package by
+// GameConfig's LegendGod_BasePropName (godpropdefined); from LegendGod_Extract_LevelLimit (3) the
+// extraction tab opens, shows its cost (LegendGod_Extract_Consume) and asks for the god's extracted
+// properties (custom 321 i:13 with its id, 0 to look).
 [Collection("Game")]
 public class LegendGodTests
 {
@@ -32,6 +35,14 @@ public class LegendGodTests
         Assert.True(GameSession.Shown("LegendGodPanel/ModelInfo/ChangeNode/Change"), "the change button shows");
         game.Click("LegendGodPanel/ModelInfo/ChangeNode/Change");
         Assert.NotNull(game.ServerSaid("custom 324 i:1 s:God10001", 100));
+
+        const string Prop = "LegendGodPanel/PropNode/firstNode/";
+        Assert.Equal("最小攻击:", Text(Prop + "firstPropNode/ScrollView/basePropNode/Grid/0/Name"));
+        Assert.Equal("[FF8000]45[-]", Text(Prop + "firstPropNode/ScrollView/basePropNode/Grid/0/Value"));
+        game.Click(Prop + "tagsNode/extractbtn");
+        Assert.NotNull(game.ServerSaid("custom 321 i:13 s:God10001 i:0", 100));
+        Assert.False(GameSession.Shown(Prop + "firstExtractNode/NotOpenTip"));
+        Assert.Equal("10/[ff0000]0[-]", Text(Prop + "firstExtractNode/ExtractInfo/extractConsume/Label"));
         game.Click("LegendGodPanel/CloseBtn");
         Assert.True(game.Until(() => GameObject.Find("LegendGodPanel") == null, 100), "the legend god screen closes");
         game.CloseMenu();

@@ -10,8 +10,9 @@ using static GameSession;
 // conditions, colours them, and once all hold sends the change (custom 557 i:1 with the camp); the
 // server's success closes it with the nation screen. A lover's request (custom 1107 i:1) opens
 // ChangeCampLittlePanel, whose refusal goes back to the server. The army life: the character
-// screen's rank tab's army life button asks for the medals (custom 224 i:5) and the server's
-// answer opens ArmyLifePanel on the role's rank, with its tasks from public_office_medals_config.
+// screen's rank tab's army life button (open from rank 1) asks for the medals (custom 224 i:5)
+// and the server's answer opens ArmyLifePanel on the role's rank, with its tasks from
+// public_office_medals_config.
 // The job change: the use button of a job change card's tip (in the badge box, view 19) opens
 // ChangeJobPanel, which asks for the job state (custom 554 i:2); the server's answer (custom 1105)
 // lists the role's first job, greyed, and the others; with one chosen, the change is sent with
@@ -108,6 +109,9 @@ public class NationCampTests
     public void TheArmyLifeShowsTheRanksTasks()
     {
         const string Card = "ArmyLifePanel/ScrollView/Item1/";
+        // The army life opens from rank 1 (GameConfig's AmryLifeStartLv).
+        game.Server("prop PublicOfficeCurrentLevel i:1");
+        Assert.True(game.Until(() => ObjectManager.mRole.mArmyRank == 1, 100));
         game.MenuButton("Role");
         Assert.True(game.Until(() => GameSession.Shown("CharacterPanel"), 60));
         game.Click("CharacterPanel/Tags/Rank/Button");
@@ -133,6 +137,8 @@ public class NationCampTests
             game.Click("CharacterPanel/UIFrame/CloseButton");
         }
         game.CloseMenu();
+        game.Server("prop PublicOfficeCurrentLevel i:0");
+        Assert.True(game.Until(() => ObjectManager.mRole.mArmyRank == 0, 100));
     }
 
     [Fact]
