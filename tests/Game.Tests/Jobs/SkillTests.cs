@@ -11,7 +11,8 @@ using static GameSession;
 // on the skill screen and on the main screen's skill buttons (the ShortCut record). From the
 // unlock level of GuideLevel (39 at 32, 65 at 35) the passive and one-on-one tabs show; each lists
 // its passive skills, and a touched one's level-up asks the server (custom 709 / 711 and its ID);
-// the server's row in passive_skill_rec shows the new level.
+// the server's row in passive_skill_rec shows the new level. The main screen's potion button drinks
+// the potion (skill 10999).
 [Collection("Game")]
 public class SkillTests
 {
@@ -169,6 +170,29 @@ public class SkillTests
             game.Server("recclear passive_skill_rec");
             game.Server("prop Level i:30");
             game.Until(() => ObjectManager.mRole.mLevel == 30, 100);
+        }
+    }
+
+    // The potion button (BloodPack) casts the potion (Skill 10999): at full HP it sends nothing;
+    // with HP lost, above GameConfig's AotoHP (0.3, below it the potion is drunk by itself), it
+    // asks the server to drink it (custom 701 s:10999 at the role's place).
+    [Fact]
+    public void ThePotionButtonDrinksThePotionOnceHPIsLost()
+    {
+        const string Potion = "PlayerMainViewPanel/SkillControlPanel/offset/BloodPack";
+        game.Click(Potion);
+        Assert.Null(game.ServerSaid("custom 701 s:10999", 10));
+        game.Server("prop HP l:800");
+        try
+        {
+            Assert.True(game.Until(() => ObjectManager.mRole.mHp == 800, 100), "HP is lost");
+            game.Click(Potion);
+            Assert.NotNull(game.ServerSaid("custom 701 s:10999", 30));
+        }
+        finally
+        {
+            game.Server("prop HP l:1000");
+            game.Until(() => ObjectManager.mRole.mHp == 1000, 100);
         }
     }
 }
