@@ -51,7 +51,11 @@ public class StrengthenTabsTests
 
     // Casting: the worn necklace (slot 2, orange) and the piece it casts into (equip_forging), the
     // pills and smelting points it takes against those in the bag and capital_rec; the cast
-    // button sends custom 308 (1 cast, the necklace's slot). The sword (blue) can't be cast.
+    // button sends custom 308 (1 cast, the necklace's slot). The sword (blue) can't be cast. Cast
+    // red (quality 6) at star 1, the necklace's star-up shows the next star's cost (redequip_star:
+    // pills against the bag, blood soul against capital_rec) and its red stats now and next
+    // (redequip_star_pack, RedPackage and RedPackage+1); without blood soul it is refused and
+    // sends nothing.
     [Fact]
     public void TheCastTabCastsTheWornNecklace()
     {
@@ -68,7 +72,34 @@ public class StrengthenTabsTests
 
         game.Click(Cast + "CanCastPart/CastBtn");
         Assert.NotNull(game.ServerSaid("custom 308 i:1 i:2", 60));
-        Close();
+
+        const string Red = Cast + "CanCastRedtPart/RedCastPart/";
+        game.Server("viewprop 1 2 ColorLevel i:6");
+        game.Server("viewprop 1 2 RedPackage i:6001");
+        game.Server("viewprop 1 2 StarLevel i:1");
+        try
+        {
+            Assert.True(game.Until(() =>
+            {
+                game.Click("StrengthenPanel/CharacterProp/item2");
+                return GameSession.Shown(Red + "RaiseBtn");
+            }, 60), "the red necklace's star-up shows");
+            Assert.Equal("5/4", Text(Red + "ItemConsume/ConsumeLabel"));
+            Assert.Equal("[ff0000]0[-]/200", Text(Red + "CorpperConsume/ConsumeLabel"));
+            Assert.Equal("最大攻击[ff0000]  +50[-]", Text(Red + "OriginalEquip/BasePropTitle/PropLabel1"));
+            Assert.Equal("最大攻击[ff0000]  +100[-]", Text(Red + "OutEquip/BasePropTitle/PropLabel1"));
+            game.Click(Red + "RaiseBtn");
+            Assert.True(game.Until(() => GameSession.Shown("SystemText/normalText") && Text("SystemText/normalText") == "血魂不足", 30), "too little blood soul is said");
+            Assert.Null(game.ServerSaid("custom 308 i:2", 10));
+            Close();
+        }
+        finally
+        {
+            game.Server("viewprop 1 2 ColorLevel i:4");
+            game.Server("viewprop 1 2 RedPackage i:0");
+            game.Server("viewprop 1 2 StarLevel i:0");
+            game.Until(() => Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(2).quality == 4, 60);
+        }
     }
 
     // Refining: the tab picks the first piece that can be refined, the orange necklace (slot 2),
