@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 using static GameSession;
@@ -7,13 +8,16 @@ using static GameSession;
 // for the gift packs (custom 107 i:0 i:6), the server's list asks for each pack's state and reward
 // (custom 107 i:1 / i:2), and the featured pack shows its name, its items (Item10001 x5) and its
 // price before and after (648, the pay rule's 6); buying asks first, then goes to the server's pay
-// request (custom 111, gift, the pack, 1).
+// request (custom 111, gift, the pack, 1). The button's TimerLabel counts down to the pack's end.
 [Collection("Game")]
 public class LimitGiftBagTests
 {
     const string Btn = "PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/view/Btn/";
     const string Left = "LimitGiftBagPanel/Container/LeftParent/";
-    const string State = "custom 205 i:1 i:600 i:6 i:0 i:6 i:0 i:1 s:限时礼包 s:x i:2026 i:12 i:1 i:0 i:0 i:2099 i:1 i:1 i:0 i:0";
+    // The pack ends at the start of the day after tomorrow (the machine's time zone, as the reader).
+    static readonly DateTime End = DateTime.Now.Date.AddDays(2);
+    static readonly string State = "custom 205 i:1 i:600 i:6 i:0 i:6 i:0 i:1 s:限时礼包 s:x i:2026 i:12 i:1 i:0 i:0 i:"
+        + End.Year + " i:" + End.Month + " i:" + End.Day + " i:0 i:0";
 
     readonly GameSession game;
 
@@ -31,6 +35,11 @@ public class LimitGiftBagTests
         game.Click(Btn + "BenefitsButton");
         game.Frames(35);
         Assert.True(GameSession.Shown(Btn + "ChildBtnPanel/BtnGroup/LimitGiftBag"), "the limited gift button shows");
+        // Its time left, hours:minutes:seconds, within seconds of the pack's end.
+        string[] left = Text(Btn + "ChildBtnPanel/BtnGroup/LimitGiftBag/TimerLabel").Split(':');
+        Assert.Equal(3, left.Length);
+        double seconds = int.Parse(left[0]) * 3600 + int.Parse(left[1]) * 60 + int.Parse(left[2]);
+        Assert.InRange((End.ToUniversalTime() - DateTime.UtcNow).TotalSeconds - seconds, -10, 10);
         game.Click(Btn + "ChildBtnPanel/BtnGroup/LimitGiftBag");
         Assert.True(game.Until(() => GameSession.Shown("LimitGiftBagPanel"), 100), "the limited gift opens");
         Assert.NotNull(game.ServerSaid("custom 107 i:0 i:6", 100));
