@@ -6,7 +6,8 @@ using Xunit;
 // the server sends (2: channel, kind, text, name, guild, stream, country title, VIP, time, and for
 // a whisper, world or all-camp line the nation) shows on the chat screen, with the speaker's VIP
 // badge, and on the main screen; a whisper names the sender's nation, and one typed without a
-// name asks for it.
+// name asks for it; with a horn (Item3420001) in the bag, the all-server horn's line goes out (201
+// channel 12).
 [Collection("Game")]
 public class ChatTests
 {
@@ -57,6 +58,15 @@ public class ChatTests
         GameObject.Find(Panel + "BottomLeft/offset/Input").GetComponent<UIInput>().value = "psst";
         game.Click(Panel + "BottomRight/offset/SendButton");
         Assert.True(game.Until(() => ShowsLine(Panel + "ChatScrollView/Grid", "请先输入私聊对象的名字"), 60));
+
+        // the all-server horn, with a horn in the bag: a line within ChatServerInputLimit goes out
+        game.Server("viewadd 18 6 500-6 Config=s:Item3420001 Script=s:ConsumeItem UniqueID=s:500-6 Amount=i:1");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Item3420001") == 1, 100), "a horn in the bag");
+        game.Click(Panel + "Group/AllServerHorn");
+        GameObject.Find(Panel + "BottomLeft/offset/Input").GetComponent<UIInput>().value = "hear ye all";
+        game.Click(Panel + "BottomRight/offset/SendButton");
+        Assert.NotNull(game.ServerSaid("custom 201 i:12 i:0 w:hear ye all", 150));
+        game.Server("viewremove 18 6");
 
         game.Click(Panel + "CloseButton");
         Assert.True(game.Until(() => !GameSession.Shown("ChatPanel"), 60));

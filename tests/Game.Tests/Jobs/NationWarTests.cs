@@ -12,7 +12,8 @@ using static GameSession;
 // (custom 1407) NWTranslatePanel and its answer (custom 705), the war's settlement (custom 407 i:9)
 // NWarEffectPromptPanel's leave prompt and NWarFinishPanel with the role's figures and awards, and
 // a kill (custom 1201, SC_GUIDE_BATTLE_kill_tips) NationWarPromptText. In the war's scene the
-// main screen's war map places the officials the server names (custom 407 i:21).
+// main screen's war map places the officials the server names (custom 407 i:21), and the king's
+// order goes out (custom 1126 i:6, custom 15 i:4) and stays in the order history.
 [Collection("Game")]
 public class NationWarTests
 {
@@ -142,6 +143,23 @@ public class NationWarTests
         Assert.Equal(new Vector3(10, -20, 0), GameObject.Find(Officials + "king").transform.localPosition);
         Assert.True(GameSession.Shown(Officials + "tu"));
         Assert.False(GameSession.Shown(Officials + "ma"));
+
+        // The king (NationPost 5) writes the order on the order tab; it goes to the war room and the
+        // push module, and the pushed orders (SC_GUIDE_BATTLE_king_speek: nation, order) stay in
+        // the history one under another.
+        const string Order = "PlayerMainViewPanel/LeftTab/fightRoot/NationWarFightOrder/";
+        game.Server("prop NationPost i:5");
+        game.Click("PlayerMainViewPanel/LeftTab/fightRoot/fightTab/tab2");
+        Assert.True(game.Until(() => GameSession.Shown(Order + "king/send"), 100), "the king's order shows");
+        GameObject.Find(Order + "king/Input").GetComponent<UIInput>().value = "守住城门";
+        game.Click(Order + "king/send");
+        Assert.NotNull(game.ServerSaid("custom 1126 i:6 w:守住城门", 100));
+        Assert.NotNull(game.ServerSaid("custom 15 i:4 w:守住城门", 100));
+        game.Server("custom 25 i:3 w:青龙国 w:守住城门");
+        game.Server("custom 25 i:3 w:青龙国 w:全军出击");
+        Assert.True(game.Until(() => Text(Order + "ScrollView/table/Content").EndsWith("青龙国下令：守住城门\n青龙国下令：全军出击\n"), 100), "the history keeps both orders");
+        game.Server("prop NationPost i:0");
+        Assert.True(game.Until(() => !GameSession.Shown(Order + "king"), 100), "the order is the king's alone");
 
         game.LeaveWarScene();
     }
