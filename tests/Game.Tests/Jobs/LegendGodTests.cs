@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static GameSession;
@@ -11,7 +12,12 @@ using static GameSession;
 // i:1 with its id) and hides the screen. The god's property grids show its level's package by
 // GameConfig's LegendGod_BasePropName (godpropdefined); from LegendGod_Extract_LevelLimit (3) the
 // extraction tab opens, shows its cost (LegendGod_Extract_Consume) and asks for the god's extracted
-// properties (custom 321 i:13 with its id, 0 to look).
+// properties (custom 321 i:13 with its id, 0 to look); without the extraction currency (capital_rec,
+// currency 11) it offers no extract button. The server's look (custom 621 i:13, a sort flag, six
+// property indexes of legend_god_quenching_basepack with their levels, six of the last extraction)
+// lists the feed part's properties (legend_god_extract, legend_god_quenching_base_pack: its value a
+// level); the extract button asks for an extraction (custom 321 i:11 with its id) and the server's
+// six properties (custom 621 i:11) show in the extraction's slots.
 [Collection("Game")]
 public class LegendGodTests
 {
@@ -37,12 +43,28 @@ public class LegendGodTests
         Assert.NotNull(game.ServerSaid("custom 324 i:1 s:God10001", 100));
 
         const string Prop = "LegendGodPanel/PropNode/firstNode/";
+        const string Extract = Prop + "firstExtractNode/ExtractInfo/";
+        const string Feed = Prop + "firstExtractNode/FeedInfo/ScrollView/basePropNode/Grid/";
         Assert.Equal("最小攻击:", Text(Prop + "firstPropNode/ScrollView/basePropNode/Grid/0/Name"));
         Assert.Equal("[FF8000]45[-]", Text(Prop + "firstPropNode/ScrollView/basePropNode/Grid/0/Value"));
         game.Click(Prop + "tagsNode/extractbtn");
         Assert.NotNull(game.ServerSaid("custom 321 i:13 s:God10001 i:0", 100));
         Assert.False(GameSession.Shown(Prop + "firstExtractNode/NotOpenTip"));
         Assert.Equal("10/[ff0000]0[-]", Text(Prop + "firstExtractNode/ExtractInfo/extractConsume/Label"));
+        Assert.False(GameSession.Shown(Extract + "btnExtract"), "no extraction without its currency");
+        game.Server("recadd capital_rec s:CapitalLegendGodExtract i:11 l:50");
+        game.Server("custom 621 i:13 i:0 i:1 i:15 i:2 i:8 i:3 i:20 i:4 i:1 i:1 i:3 i:2 i:5 i:1 i:0 i:2 i:0 i:3 i:0 i:4 i:0 i:1 i:0 i:2 i:0");
+        Assert.True(game.Until(() => TextOrNull(Feed + "0/Value") == "[35D700]+15[-]", 100), "the feed part lists the god's extracted properties");
+        Assert.Equal("最小攻击", Text(Feed + "0/Name"));
+        Assert.Equal("10/[FFFFFF]50[-]", Text(Extract + "extractConsume/Label"));
+        // The answer goes with the touch: the code shows it a second later, when it stops the
+        // images' scroll (a swap of the scroll due in that same frame would still run).
+        game.Server("custom 621 i:11 i:4 i:3 i:2 i:1 i:2 i:3");
+        game.Click(Extract + "btnExtract");
+        Assert.NotNull(game.ServerSaid("custom 321 i:11 s:God10001", 100));
+        Assert.True(game.Until(() => string.Join(" ", new[] { "1/0", "1/1", "1/2", "2/3", "2/4", "2/5" }.Select(g => Sprite(Extract + "Props/group" + g + "/sp")))
+            == "extract_DefendAdd extract_HPAdd extract_MaxAttack extract_MinAttack extract_MaxAttack extract_HPAdd", 100), "the extracted properties show");
+        game.Server("recdel capital_rec 3");
         game.Click("LegendGodPanel/CloseBtn");
         Assert.True(game.Until(() => GameObject.Find("LegendGodPanel") == null, 100), "the legend god screen closes");
         game.CloseMenu();
