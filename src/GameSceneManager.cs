@@ -108,6 +108,7 @@ public class GameSceneManager
         bGuideScene = strSceneType == GUIDE_SCENE;
         bInPKScene = strSceneType == PK_SCENE;
         bSceneInOutside = GetSceneInOutside(sceneID);
+        ItemPickUp.SetPickupDistance(sceneID);
 
         // Nothing else makes the scene the objects are placed in.
         if (GameScene.mainScene == null)

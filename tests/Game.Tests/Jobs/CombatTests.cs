@@ -64,6 +64,37 @@ public class CombatTests
         Assert.True(game.Until(() => ObjectManager.FindObject(wolf) == null && !GameSession.Shown(Target), 30), "the monster and the frame go");
     }
 
+    // A monster's copper drop (custom 202 with the monster, COPPER and the amount) lies named by its
+    // amount for GameConfig's ItemPickupTime; one within the scene's pickup distance of the role
+    // (ItemPickupDistance) is picked up (custom 104 with COPPER and the amount), one beyond it stays.
+    [Fact]
+    public void ACopperDropInReachIsPickedUpAndOneOutOfReachStays()
+    {
+        Vector3 at = ObjectManager.mRole.Position;
+        game.Server(string.Format("add 300-2 {0} {1} Type=i:4 Name=w:Wolf Config=s:mon_wolf Script=s:BattleNpc Resource=s:mon_wolf HP=l:300 MaxHP=l:300 Level=i:12 Nation=i:99", at.x, at.z));
+        game.Server(string.Format("add 300-3 {0} {1} Type=i:4 Name=w:Wolf Config=s:mon_wolf Script=s:BattleNpc Resource=s:mon_wolf HP=l:300 MaxHP=l:300 Level=i:12 Nation=i:99", at.x + 25, at.z + 25));
+        Assert.True(game.Until(() => ObjectManager.FindObject(SysUtils.ObjectID.FromString("300-3")) != null, 30), "the monsters stand in view");
+        game.Server("custom 202 o:300-2 s: s:COPPER i:50");
+        game.Server("custom 202 o:300-3 s: s:COPPER i:70");
+        Assert.NotNull(game.ServerSaid("custom 104 s:COPPER i:50", 120));
+        Assert.True(game.Until(() => !HeadShown("铜钱x50") && HeadShown("铜钱x70"), 30), "the near drop goes, the far one stays");
+        game.Server("remove 300-2");
+        game.Server("remove 300-3");
+    }
+
+    /// <summary>Whether a name over an object of the head panel reads text.</summary>
+    static bool HeadShown(string text)
+    {
+        foreach (UILabel label in GameObject.Find("PlayerHeadPanel/TextContent").GetComponentsInChildren<UILabel>())
+        {
+            if (label.text == text)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
     [Fact]
     public void ATouchOnTheHeadsBuffsListsTheRolesBuffs()
     {
