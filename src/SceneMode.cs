@@ -1,12 +1,13 @@
 
 /// <summary>
 /// Kind of the current scene: GameSceneManager.mode reads it from the scene's "SceneMode" property;
-/// NationData.GetSceneMode maps the scene function type to it. Nothing (0) is no scene yet.
+/// NationData.GetSceneMode maps the scene function type to it. Normal (0) is the normal world,
+/// as a scene without the property is; Nothing (-1) is no scene yet.
 /// </summary>
 public enum SceneMode
 {
-    Nothing = 0,            // 无场景
-    Normal = 1,             // 普通场景
+    Nothing = -1,           // 无场景
+    Normal = 0,             // 普通场景
     SpeGuide = 2,           // 新手场景
     GuideFight = 3,         // 引导战斗
     TeamWork = 4,           // 组队副本

@@ -78,7 +78,7 @@ public class CampWarTests
         Assert.False(GameSession.Shown(Top + "redTeamHead/sprtDead"));
         Assert.True(GameSession.Shown(Top + "blueTeamHead/sprtDead"));
 
-        game.Server("scene 1001 10 10 SceneMode=i:1 SceneFuncType=s:");
+        game.Server("scene 1001 10 10 SceneMode=i:0 SceneFuncType=s:");
         Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && GameSession.Shown("PlayerMainViewPanel"), 300), "back in the first scene");
     }
 }

@@ -165,7 +165,7 @@ public class GameSession : IDisposable
     /// activity buttons that the war's scene folded away (their arrow turned).</summary>
     public void LeaveWarScene()
     {
-        Server("scene 1001 10 10 SceneMode=i:1 SceneFuncType=s:");
+        Server("scene 1001 10 10 SceneMode=i:0 SceneFuncType=s:");
         Assert.True(Until(() => GameSceneManager.sceneID == 1001 && Shown("PlayerMainViewPanel"), 300), "back in the first scene");
         const string Pop = "PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/up";
         Assert.Equal(180f, GameObject.Find(Pop).transform.localEulerAngles.y, 1);

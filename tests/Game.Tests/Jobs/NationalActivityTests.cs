@@ -93,7 +93,7 @@ public class NationalActivityTests
         const string Icon = "PlayerMainViewPanel/TaskUnit/useItem";
         // SUB_MSG_QUERY_ACTIVITY: on, game 3
         game.Server("custom 466 i:12 i:1 i:3");
-        game.Server("scene 2 12 12 SceneMode=i:1 SceneFuncType=s:");
+        game.Server("scene 2 12 12 SceneMode=i:0 SceneFuncType=s:");
         Assert.True(game.Until(() => GameSceneManager.sceneID == 2 && GameSession.Shown(Icon), 300), "the banquet's icon shows at the table");
         game.Click(Icon);
         Assert.True(game.Until(() => GameSession.Shown("ChooseFoodPanel"), 100), "the game opens");
