@@ -65,6 +65,8 @@ public class FriendsTests
         Assert.True(game.Until(() => TextOrNull(Apply + "0/name") == "Finn", 100), "the asked role leaves the list");
         game.Click("FriendsPanel/LeftPart/ScrollView/UIGird/2");
         Assert.False(GameSession.Shown("FriendsPanel/RightPart/TeacherPupilView/normal/TeacherPupil"));
+        // The partner tab: its slots, locked until the popularity level that opens them.
+        Assert.True(game.Until(() => TextOrNull("FriendsPanel/RightPart/PartnerPart/PartnerPanel/UIGird/0/LockedSlot/Label") == "10级解锁", 60), "the partner slots show");
         game.Click("FriendsPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => GameObject.Find("FriendsPanel") == null, 100), "the friends screen closes");
         game.CloseMenu();

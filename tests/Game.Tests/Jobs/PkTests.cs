@@ -2,7 +2,8 @@ using UnityEngine;
 using Xunit;
 
 // The PK jobs. Entering a PK scene of the role's nation (scene 7 of nation 1) plays EnterPKPanel,
-// which goes by itself. The activity screen's street fight (daily_activity type 22) asks first
+// which goes by itself; there the main screen's PK mode button (shown in the normal world) opens
+// its list of modes, whose free PK asks the server (custom 247 i:1). The activity screen's street fight (daily_activity type 22) asks first
 // (ActivePkPrompt), whose sure button asks for the random PK scene (custom 250). The server's boss
 // order (custom 804 sub 1) shows the four bosses' icons (FightPromptPanel, KillBossOrderMonsters),
 // a boss's death (sub 3) greys its icon and the end (sub 2) closes it. A kill that the server counts
@@ -21,11 +22,22 @@ public class PkTests
     [Fact]
     public void APkSceneIsAnnounced()
     {
+        const string Pk = "PlayerMainViewPanel/CharacterUnit/Enable/hp/role/BtnPK";
+        const string List = "PlayerMainViewPanel/CharacterUnit/Enable/hp/role/DropDownList";
         game.Server("scene 7 10 10 Nation=i:1");
         Assert.True(game.Until(() => GameSession.Shown("EnterPKPanel"), 150), "the PK scene is announced");
         Assert.True(game.Until(() => !GameSession.Shown("EnterPKPanel"), 150), "the announcement goes by itself");
+        // The normal world's PK mode button opens the modes in the role's own PK scene; free PK
+        // is asked for (custom 247 i:1) and the list folds.
+        Assert.True(GameSession.Shown(Pk), "the PK mode button shows");
+        game.Click(Pk);
+        Assert.True(game.Until(() => GameSession.Shown(List + "/ziyou") && GameObject.Find(List).transform.localScale.y > 0.99f, 60), "the PK modes show");
+        game.Click(List + "/ziyou");
+        Assert.NotNull(game.ServerSaid("custom 247 i:1", 100));
+        Assert.True(game.Until(() => GameObject.Find(List).transform.localScale.y < 0.01f, 60), "the list folds");
         game.Server("scene 1001 10 10");
         Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null && GameSession.Shown("PlayerMainViewPanel"), 150), "back in the first scene");
+        Assert.True(GameSession.Shown(Pk), "the PK mode button shows in the first scene too");
     }
 
     [Fact]
