@@ -9,7 +9,8 @@ using static GameSession;
 // prompt (ActivityPrompt, a window that replaces the activity screens) with its count, which asks
 // for the fire's state (custom 801 i:16 i:6), and the prompt's sure button takes the task (custom
 // 801 i:1 i:6); the escort opens its prompt too (custom 801 i:16 i:9), which closes back to the
-// main screen. The treasure hunt's countdown (custom 461 i:2 with the seconds left, while the role
+// main screen. The team dungeons' category lists them with their levels, and the first opens the
+// team dungeon screen (CreateTeamPanel, custom 402 i:8 with its team item). The treasure hunt's countdown (custom 461 i:2 with the seconds left, while the role
 // hunts: DigTreasureState) shows ActivityCountDown, whose quit button asks before it stops the next
 // hunt (custom 262 i:11 i:0), and the hunt's end (custom 461 i:8) closes it.
 [Collection("Game")]
@@ -52,7 +53,9 @@ public class ActivityTests
         Assert.True(game.Until(() => GameSession.Shown("ActivitySubPanel"), 300), "the category opens");
         Assert.Equal("国家活动", Text("ActivitySubPanel/UIFrame/back4/title"));
         Assert.Equal("救火", Text(Sub + "0/Name"));
-        Assert.False(GameSession.Shown(Sub + "1"));
+        // The nation war's choice opens with the war (custom 431's start and end): closed, its time.
+        Assert.Equal("逐鹿国战", Text(Sub + "1/Name"));
+        Assert.Equal("国战开启时开放", Text(Sub + "1/Time"));
         game.Click(Sub + "0");
         Assert.True(game.Until(() => GameSession.Shown("ActivityPrompt"), 300), "the fire's prompt opens");
         Assert.Equal("扑灭城中的大火即可领取奖励", Text("ActivityPrompt/content"));
@@ -70,6 +73,19 @@ public class ActivityTests
         Assert.NotNull(game.ServerSaid("custom 801 i:16 i:9", 100));
         game.Click("ActivityPrompt/close");
         Assert.True(game.Until(() => GameObject.Find("ActivityPrompt") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the prompt closes");
+
+        // The team dungeons' category: the first opens its team item's screen (GameConfig's
+        // TeamItemId), the second waits for level 50.
+        OpenActivities();
+        Assert.Equal("天界试炼", Text(Grid + "8/Name"));
+        game.Click(Grid + "6");
+        Assert.True(game.Until(() => Text("ActivitySubPanel/UIFrame/back4/title") == "组队副本", 300), "the team dungeons open");
+        Assert.Equal("50级开放", Text(Sub + "1/Time"));
+        game.Click(Sub + "0");
+        Assert.True(game.Until(() => GameSession.Shown("CreateTeamPanel"), 100), "the team dungeon's screen opens");
+        Assert.NotNull(game.ServerSaid("custom 402 i:8 i:2 s:Team10001", 100));
+        game.Click("CreateTeamPanel/Close");
+        Assert.True(game.Until(() => !GameSession.Shown("CreateTeamPanel") && GameSession.Shown("PlayerMainViewPanel"), 100), "the team dungeon's screen closes");
     }
 
     [Fact]
