@@ -6,7 +6,9 @@ using static GameSession;
 // role and the client sends its moves (move 1 ..., then move 0 when let go). The minimap's map
 // button opens the world map (WorldMapPanel) of the scene; a touch on the map walks the role to
 // that place over the scene's walk grid (StreamingAssets/Scene/1001.bytes: a wall along z 15 from
-// x 0 to 24, which the way goes round). A task in another scene walks the role to the door of the
+// x 0 to 24, which the way goes round). In the capital (scene 2, nation 1 in NationScene) the map's
+// button goes up to the nation map, its regions lit where the server names them visited (custom
+// 430), and on up to the world map (NationBound). A task in another scene walks the role to the door of the
 // scene (CrossSceneInfo), the server switches the scene there, and the role walks on to the task's
 // NPC in the new scene. The minimap's enemy button, shown by the server's enemy search (custom
 // 450), opens the enemy's whereabouts (SearchEnemyPanel).
@@ -72,6 +74,23 @@ public class WalkTests
         Assert.True(farthest > 24, "the way went round the wall's end");
         Assert.NotNull(game.ServerSaid("custom 801 i:21 i:0", 30));
 
+        game.Click("WorldMapPanel/Framepanel/CloseButton");
+        Assert.True(game.Until(() => GameObject.Find("WorldMapPanel") == null, 10), "the world map closes");
+
+        game.Server("scene 2 10 10");
+        Assert.True(game.Until(() => GameSceneManager.sceneID == 2 && ObjectManager.mRole != null && ObjectManager.mRole.mDynamicUnit != null, 100), "in the capital");
+        game.Click(Map + "mapButton");
+        Assert.True(game.Until(() => TextOrNull("WorldMapPanel/Framepanel/SwitchButton/Button_2/Label") == "国家地图", 30), "the capital's map opens");
+        Assert.NotNull(game.ServerSaid("custom 229 i:0 i:1", 10));
+        game.Server("custom 430 i:0 i:2");
+        Assert.True(game.Until(() => MapZoomer.s_worldMapPanel.VisitedScenes != null, 30), "the visited scenes come");
+        game.Click("WorldMapPanel/Framepanel/SwitchButton/Button_2");
+        Assert.True(game.Until(() => Text("WorldMapPanel/Framepanel/Title") == "青龙国", 10), "the nation map opens");
+        Assert.Equal("region_2", Sprite("WorldMapPanel/MapPanel/秦国王城"));
+        Assert.Equal("世界地图", Text("WorldMapPanel/Framepanel/SwitchButton/Button_2/Label"));
+        game.Click("WorldMapPanel/Framepanel/SwitchButton/Button_2");
+        Assert.True(game.Until(() => Text("WorldMapPanel/Framepanel/Title") == "世界地图", 10), "the world map opens");
+        Assert.Equal("nation_1", Sprite("WorldMapPanel/MapPanel/青龙国"));
         game.Click("WorldMapPanel/Framepanel/CloseButton");
         Assert.True(game.Until(() => GameObject.Find("WorldMapPanel") == null, 10), "the world map closes");
         BackHome();
