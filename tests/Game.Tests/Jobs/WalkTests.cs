@@ -8,9 +8,9 @@ using static GameSession;
 // that place over the scene's walk grid (StreamingAssets/Scene/1001.bytes: a wall along z 15 from
 // x 0 to 24, which the way goes round). In the capital (scene 2, nation 1 in NationScene) the map's
 // button goes up to the nation map, its regions lit where the server names them visited (custom
-// 430), and on up to the world map (NationBound). A task in another scene walks the role to the door of the
-// scene (CrossSceneInfo), the server switches the scene there, and the role walks on to the task's
-// NPC in the new scene. The minimap's enemy button, shown by the server's enemy search (custom
+// 430), and on up to the world map (NationBound). A task in another scene walks the role to the
+// door of the scene (CrossSceneInfo), the server switches the scene there, and the role walks on to
+// the task's NPC in the new scene. The minimap's enemy button, shown by the server's enemy search (custom
 // 450), opens the enemy's whereabouts (SearchEnemyPanel).
 [Collection("Game")]
 public class WalkTests
