@@ -10,8 +10,8 @@ using static GameSession;
 // button goes up to the nation map, its regions lit where the server names them visited (custom
 // 430), and on up to the world map (NationBound). A task in another scene walks the role to the
 // door of the scene (CrossSceneInfo), the server switches the scene there, and the role walks on to
-// the task's NPC in the new scene. The minimap's enemy button, shown by the server's enemy search (custom
-// 450), opens the enemy's whereabouts (SearchEnemyPanel).
+// the task's NPC in the new scene. The minimap's enemy button, shown by the server's enemy search
+// (custom 450), opens the enemy's whereabouts (SearchEnemyPanel).
 [Collection("Game")]
 public class WalkTests
 {
