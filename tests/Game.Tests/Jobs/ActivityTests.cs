@@ -10,9 +10,10 @@ using static GameSession;
 // for the fire's state (custom 801 i:16 i:6), and the prompt's sure button takes the task (custom
 // 801 i:1 i:6); the escort opens its prompt too (custom 801 i:16 i:9), which closes back to the
 // main screen. The team dungeons' category lists them with their levels, and the first opens the
-// team dungeon screen (CreateTeamPanel, custom 402 i:8 with its team item). The treasure hunt's countdown (custom 461 i:2 with the seconds left, while the role
-// hunts: DigTreasureState) shows ActivityCountDown, whose quit button asks before it stops the next
-// hunt (custom 262 i:11 i:0), and the hunt's end (custom 461 i:8) closes it.
+// team dungeon screen (CreateTeamPanel, custom 402 i:8 with its team item). The treasure hunt's
+// countdown (custom 461 i:2 with the seconds left, while the role hunts: DigTreasureState) shows
+// ActivityCountDown, whose quit button asks before it stops the next hunt (custom 262 i:11 i:0),
+// and the hunt's end (custom 461 i:8) closes it.
 [Collection("Game")]
 public class ActivityTests
 {
