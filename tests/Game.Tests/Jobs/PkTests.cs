@@ -6,9 +6,10 @@ using Xunit;
 // its list of modes, whose free PK asks the server (custom 247 i:1). The activity screen's street
 // fight (daily_activity type 22) asks first (ActivePkPrompt), whose sure button asks for the
 // random PK scene (custom 250). The server's boss order (custom 804 sub 1) shows the four bosses'
-// icons (FightPromptPanel, KillBossOrderMonsters), a boss's death (sub 3) greys its icon and the end (sub 2) closes it. A kill that the server counts
-// against the role (custom 476, GameConfig's PkLimitLv, CustomInfo's OpenPkLimit) greys the screen
-// for the penalty's time (PkLimitGrayScreenPanel), which closes when it has run out.
+// icons (FightPromptPanel, KillBossOrderMonsters), a boss's death (sub 3) greys its icon and the
+// end (sub 2) closes it. A kill that the server counts against the role (custom 476, GameConfig's
+// PkLimitLv, CustomInfo's OpenPkLimit) greys the screen for the penalty's time
+// (PkLimitGrayScreenPanel), which closes when it has run out.
 [Collection("Game")]
 public class PkTests
 {
