@@ -6,7 +6,8 @@ using static GameSession;
 // (ActivePanel), which asks the server for its chests and its list (custom 228 5 and 2) and lists
 // the activities of the server's answer (custom 427, sub-type 3: type, done, total, left, state) that
 // daily_activity holds: the count left and the points. An activity's enter button goes to its screen
-// (type 5: strengthening) and the activity screen closes.
+// (type 5: strengthening) and the activity screen closes. Outside the guild's station the guild
+// banquet's row (type 51) asks to enter the station (custom 249 i:0 i:1).
 [Collection("Game")]
 public class ActivePanelTests
 {
@@ -38,5 +39,14 @@ public class ActivePanelTests
         Assert.True(game.Until(() => GameSession.Shown("StrengthenPanel") && !GameSession.Shown("ActivePanel"), 300), "the activity's screen opens");
         game.Click("StrengthenPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => !GameSession.Shown("StrengthenPanel") && GameSession.Shown("PlayerMainViewPanel"), 300));
+
+        game.Click("PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/view/Btn/DailyButton");
+        Assert.NotNull(game.ServerSaid("custom 228 i:2", 300));
+        game.Server("custom 427 i:3 i:51 i:0 i:1 i:1 i:1");
+        Assert.True(game.Until(() => GameSession.Shown(Row + "enter51"), 100), "the banquet's row shows");
+        Assert.Contains("军团宴会", Text(Row + "title"));
+        game.Click(Row + "enter51");
+        Assert.NotNull(game.ServerSaid("custom 249 i:0 i:1", 100));
+        Assert.True(game.Until(() => !GameSession.Shown("ActivePanel"), 100), "the activity screen closes");
     }
 }
