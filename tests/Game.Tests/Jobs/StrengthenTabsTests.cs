@@ -195,6 +195,56 @@ public class StrengthenTabsTests
         Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Soul10001") == 0, 60));
     }
 
+    // Recasting a four-stage soul: a class 4 soul at level 35 (Soul) on the sword opens the soul
+    // tab's recast part, which asks for the soul's packs (custom 305 i:9) and shows the cost
+    // (GameConfig's FourStageSoul_Recast_Consume: Item10001 against the bag, copper against
+    // capital_rec). The server's answer (custom 604 i:7, the slot, five packs) shows the packs
+    // held (SoulSkill_base_pack, SoulExtra_base_pack); recast (custom 305 i:7) and its answer show
+    // the extra property before and after, and save sends custom 305 i:8. Short of copper, the
+    // recast shows where to get it and sends nothing.
+    [Fact]
+    public void TheSoulTabRecastsTheFourStageSoul()
+    {
+        game.Server("recset EquStrengthenRec 0 2 s:Soul40001");
+        Assert.True(game.Until(() => Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(1) == "Soul40001", 60));
+        const string Four = "StrengthenPanel/SoulMount/FourStageSoulPanel/";
+        try
+        {
+            Open("Soul");
+            Assert.NotNull(game.ServerSaid("custom 305 i:9 i:1", 60));
+            Assert.Equal("[FFFFFF]麒麟魂:[-][FDC726][最大攻击+400]", Text(Four + "EquipLvl"));
+            Assert.Equal("5/1", Text(Four + "Consume/Item1/lblCount"));
+            Assert.Equal("10,000/2,000", Text(Four + "Consume/Item2/lblCount"));
+            game.Server("custom 604 i:7 i:1 i:101 i:102 i:0 i:0 i:302");
+            Assert.True(game.Until(() => Text(Four + "RecastData/Item5/lblDesc1") == "[80FF00]最大攻击+200（2/5）[-]", 60));
+            Assert.Equal("[FFFFFF]裂风斩等级+1[-]", Text(Four + "RecastData/Item1/lblDesc1"));
+            Assert.Equal("[777777]磐石护体等级+1[-]", Text(Four + "RecastData/Item3/lblDesc1"));
+
+            game.Click(Four + "BtnRecast");
+            Assert.NotNull(game.ServerSaid("custom 305 i:7 i:1", 60));
+            game.Server("custom 604 i:7 i:1 i:101 i:103 i:104 i:0 i:305");
+            Assert.True(game.Until(() => GameSession.Shown(Four + "BtnSave"), 60));
+            Assert.Equal("[FFC926]最大攻击+500（5/5）[-]", Text(Four + "RecastData/Item5/lblDesc2"));
+            game.Click(Four + "BtnSave");
+            Assert.NotNull(game.ServerSaid("custom 305 i:8 i:1", 60));
+
+            game.Server("recset capital_rec 0 2 l:1000");
+            Assert.True(game.Until(() => Instance.Get<MoneyData>().GetMoneyValueByType((int)MoneyData.CapitalType.CAPITAL_COPPER) == 1000, 60));
+            game.Click(Four + "BtnRecast");
+            Assert.True(game.Until(() => GameSession.Shown("LinkTipPanel"), 60), "where to get copper shows");
+            Assert.Null(game.ServerSaid("custom 305 i:7", 10));
+            game.Click("LinkTipPanel/BlackBg");
+            Close();
+        }
+        finally
+        {
+            game.Server("recset capital_rec 0 2 l:10000");
+            game.Server("recset EquStrengthenRec 0 2 s:");
+            game.Until(() => Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(1) == ""
+                && Instance.Get<MoneyData>().GetMoneyValueByType((int)MoneyData.CapitalType.CAPITAL_COPPER) == 10000, 60);
+        }
+    }
+
     // Breaking inscriptions down: the tab's soul crystal button opens InscriptionSoulCrystalPanel
     // with the role's crystals; breaking down with nothing chosen sends nothing; its automatic
     // toggle opens InscriptionAutoDecomposePanel, where the main inscriptions are chosen and
