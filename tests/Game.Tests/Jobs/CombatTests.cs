@@ -21,6 +21,12 @@ public class CombatTests
         this.game = game;
     }
 
+    /// <summary>The server puts a wolf (a BattleNpc of the NPC table) in view at x, z.</summary>
+    void AddWolf(string id, float x, float z)
+    {
+        game.Server(string.Format("add {0} {1} {2} Type=i:4 Name=w:Wolf Config=s:mon_wolf Script=s:BattleNpc Resource=s:mon_wolf HP=l:300 MaxHP=l:300 Level=i:12 Nation=i:99", id, x, z));
+    }
+
     /// <summary>Whether a hurt text of the head panel shows text.</summary>
     static bool HurtShown(string text)
     {
@@ -39,7 +45,7 @@ public class CombatTests
     public void ASkillButtonCastsAtTheMonsterAndTheServersHitShows()
     {
         Vector3 at = ObjectManager.mRole.Position + new Vector3(2, 0, 0);
-        game.Server(string.Format("add 300-2 {0} {1} Type=i:4 Name=w:Wolf Config=s:mon_wolf Script=s:BattleNpc Resource=s:mon_wolf HP=l:300 MaxHP=l:300 Level=i:12 Nation=i:99", at.x, at.z));
+        AddWolf("300-2", at.x, at.z);
         SysUtils.ObjectID wolf = SysUtils.ObjectID.FromString("300-2");
         Assert.True(game.Until(() => ObjectManager.FindObject(wolf) != null && ObjectManager.FindObject(wolf).FBX != null, 30), "the monster stands in view");
 
@@ -71,8 +77,8 @@ public class CombatTests
     public void ACopperDropInReachIsPickedUpAndOneOutOfReachStays()
     {
         Vector3 at = ObjectManager.mRole.Position;
-        game.Server(string.Format("add 300-2 {0} {1} Type=i:4 Name=w:Wolf Config=s:mon_wolf Script=s:BattleNpc Resource=s:mon_wolf HP=l:300 MaxHP=l:300 Level=i:12 Nation=i:99", at.x, at.z));
-        game.Server(string.Format("add 300-3 {0} {1} Type=i:4 Name=w:Wolf Config=s:mon_wolf Script=s:BattleNpc Resource=s:mon_wolf HP=l:300 MaxHP=l:300 Level=i:12 Nation=i:99", at.x + 25, at.z + 25));
+        AddWolf("300-2", at.x, at.z);
+        AddWolf("300-3", at.x + 25, at.z + 25);
         Assert.True(game.Until(() => ObjectManager.FindObject(SysUtils.ObjectID.FromString("300-3")) != null, 30), "the monsters stand in view");
         game.Server("custom 202 o:300-2 s: s:COPPER i:50");
         game.Server("custom 202 o:300-3 s: s:COPPER i:70");

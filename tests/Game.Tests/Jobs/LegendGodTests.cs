@@ -50,7 +50,7 @@ public class LegendGodTests
         game.Click(Prop + "tagsNode/extractbtn");
         Assert.NotNull(game.ServerSaid("custom 321 i:13 s:God10001 i:0", 100));
         Assert.False(GameSession.Shown(Prop + "firstExtractNode/NotOpenTip"));
-        Assert.Equal("10/[ff0000]0[-]", Text(Prop + "firstExtractNode/ExtractInfo/extractConsume/Label"));
+        Assert.Equal("10/[ff0000]0[-]", Text(Extract + "extractConsume/Label"));
         Assert.False(GameSession.Shown(Extract + "btnExtract"), "no extraction without its currency");
         game.Server("recadd capital_rec s:CapitalLegendGodExtract i:11 l:50");
         game.Server("custom 621 i:13 i:0 i:1 i:15 i:2 i:8 i:3 i:20 i:4 i:1 i:1 i:3 i:2 i:5 i:1 i:0 i:2 i:0 i:3 i:0 i:4 i:0 i:1 i:0 i:2 i:0");
