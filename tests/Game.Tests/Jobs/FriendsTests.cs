@@ -7,7 +7,9 @@ using static GameSession;
 // row's action card adds that player as a friend (custom 202, sub-message 1, with the name). A pupil
 // (MasterAprtc 1) sees on the teacher and pupil tab its mentor's card from the server's answer
 // (custom 465 i:3), and the card's contact button opens the mentor's action card; a role with no
-// tie sees there the recommended roles the server answers and asks one (custom 265 i:1).
+// tie sees there the recommended roles the server answers and asks one (custom 265 i:1). The
+// partner tab opens the slots of the role's popularity level (popularlv) and names the level of
+// the next.
 [Collection("Game")]
 public class FriendsTests
 {
@@ -63,10 +65,20 @@ public class FriendsTests
         game.Click(Apply + "0/btn");
         Assert.NotNull(game.ServerSaid("custom 265 i:1 s:30005", 100));
         Assert.True(game.Until(() => TextOrNull(Apply + "0/name") == "Finn", 100), "the asked role leaves the list");
+        // The partner tab: at popularity level 4 popularlv opens four slots (their add buttons);
+        // the fifth names level 5, the level that opens it, and the last the top level 10.
+        const string Slots = "FriendsPanel/RightPart/PartnerPart/PartnerPanel/UIGird/";
+        game.Server("prop PopularLv i:4");
+        int popularLv = 0;
+        Assert.True(game.Until(() => ObjectManager.mRole.mDataObject.QueryPropInt("PopularLv", ref popularLv) && popularLv == 4, 100));
         game.Click("FriendsPanel/LeftPart/ScrollView/UIGird/2");
         Assert.False(GameSession.Shown("FriendsPanel/RightPart/TeacherPupilView/normal/TeacherPupil"));
-        // The partner tab: its slots, locked until the popularity level that opens them.
-        Assert.True(game.Until(() => TextOrNull("FriendsPanel/RightPart/PartnerPart/PartnerPanel/UIGird/0/LockedSlot/Label") == "10级解锁", 60), "the partner slots show");
+        Assert.True(game.Until(() => TextOrNull(Slots + "4/LockedSlot/Label") == "5级解锁", 60), "the partner slots show");
+        Assert.True(GameSession.Shown(Slots + "3/OpenedSlot/BtnAddPartner"));
+        Assert.False(GameSession.Shown(Slots + "4/OpenedSlot"));
+        Assert.Equal("10级解锁", Text(Slots + "9/LockedSlot/Label"));
+        game.Server("prop PopularLv i:1");
+        Assert.True(game.Until(() => ObjectManager.mRole.mDataObject.QueryPropInt("PopularLv", ref popularLv) && popularLv == 1, 100));
         game.Click("FriendsPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => GameObject.Find("FriendsPanel") == null, 100), "the friends screen closes");
         game.CloseMenu();
