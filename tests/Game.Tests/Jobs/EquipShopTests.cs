@@ -3,9 +3,9 @@ using Xunit;
 using static GameSession;
 
 // The equipment shop (EquipmenetShopPanel, from the smelting screen's shop button): the smelting
-// shop's goods from the server (custom 105 asks, custom 204 answers) bought; the exchange shop's
-// exchanges (ItemExchange), the bag's pieces picked in their numbers (MulityItemExchangeUsePanel)
-// and exchanged (custom 317).
+// shop's goods from the server (custom 105 asks, custom 204 answers) bought, and the arena tab
+// refused below its unlock level; the exchange shop's exchanges (ItemExchange), the bag's pieces
+// picked in their numbers (MulityItemExchangeUsePanel) and exchanged (custom 317).
 [Collection("Game")]
 public class EquipShopTests
 {
@@ -65,6 +65,16 @@ public class EquipShopTests
         game.Server("custom 204 i:1 i:1 i:1 s:Item10001");
         Assert.True(game.Until(() => GameSession.Shown(Shop + "RoleView/Grid/1/Bought"), 60));
         Assert.False(GameSession.Shown(Shop + "RoleView/Grid/0/Bought"));
+
+        // Below the arena's unlock level (GuideLevel 21, level 10) its tab is refused, and the
+        // smelting shop stays.
+        game.Server("prop Level i:9");
+        Assert.True(game.Until(() => ObjectManager.mRole.mLevel == 9, 100));
+        game.Click(Shop + "LeftPanel/Group/AthleticsButton");
+        Assert.True(game.Until(() => GameSession.Shown("SystemText/normalText") && Text("SystemText/normalText") == "该商店尚未解锁，提升角色等级后开启", 60), "the arena tab is refused");
+        Assert.Equal("熔炼商店", Text(Shop + "Title"));
+        game.Server("prop Level i:30");
+        Assert.True(game.Until(() => ObjectManager.mRole.mLevel == 30, 100));
 
         CloseShop();
     }
