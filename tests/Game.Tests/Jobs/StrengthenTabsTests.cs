@@ -103,19 +103,58 @@ public class StrengthenTabsTests
     }
 
     // Refining: the tab picks the first piece that can be refined, the orange necklace (slot 2),
-    // with its name and strengthen level; the refine button sends custom 309 (1 the higher grade,
-    // the necklace's slot).
+    // with its name; the day's first refine (the role's BaptiseNum 0 of RefineMax 10) costs 1000
+    // copper and a refine stone, or 10 ingots (equip_senior_baptise_add_consume_config,
+    // equip_extreme_baptise_add_consume_config). Without the stone the refine button shows where
+    // to get it and sends nothing; with one in the item box it sends custom 309 (1 the higher
+    // grade, the necklace's slot). A refined row the server adds (EquBaptiseRec: the slot, four
+    // values, four locks) shows its values; at VIP 2 (RefineVipForLock) a line's lock sends
+    // custom 311 (grade, slot, line, 1), and the server's locked line doubles the costs
+    // (RefineConsumeRateByLock).
     [Fact]
     public void TheRefineTabRefinesTheWornNecklace()
     {
-        Open("Refine");
         const string Refine = "StrengthenPanel/RefineMount/CanRefinetPart/";
-        Assert.True(GameSession.Shown(Refine));
-        Assert.Equal("[FFC926]玄铁项链[-]", Text(Refine + "OriginalEquip/Labels/itemName2"));
+        game.Server("prop VipLevel i:2");
+        Assert.True(game.Until(() => ObjectManager.mRole.VipLevel == 2, 60));
+        try
+        {
+            Open("Refine");
+            Assert.True(GameSession.Shown(Refine));
+            Assert.Equal("[FFC926]玄铁项链[-]", Text(Refine + "OriginalEquip/Labels/itemName2"));
+            Assert.Equal("0/10", Text(Refine + "lbtimes"));
+            Assert.Equal("x1000", Text(Refine + "Consume2/cost1"));
+            Assert.Equal("[ff0000]x1[-]", Text(Refine + "Consume3/cost1"));
+            Assert.Equal("x10", Text(Refine + "Consume4/cost1"));
+            game.Click(Refine + "RefineBtn");
+            Assert.True(GameSession.Shown("LinkTipPanel"));
+            Assert.Null(game.ServerSaid("custom 309", 10));
+            game.Click("LinkTipPanel/BlackBg");
 
-        game.Click(Refine + "RefineBtn");
-        Assert.NotNull(game.ServerSaid("custom 309 i:1 i:2", 60));
-        Close();
+            game.Server("viewadd 17 2 502-2 Config=s:Item2030001 Script=s:ConsumeItem UniqueID=s:502-2 Amount=i:2 ColorLevel=i:2");
+            Assert.True(game.Until(() => Text(Refine + "Consume3/cost1") == "x1", 60));
+            game.Click(Refine + "RefineBtn");
+            Assert.NotNull(game.ServerSaid("custom 309 i:1 i:2", 60));
+
+            game.Server("recadd EquBaptiseRec i:2 i:35 i:20 i:12 i:8 i:0 i:0 i:0 i:0");
+            Assert.True(game.Until(() => Text(Refine + "OriginalEquip/Labels/propSlots/prop_1/propNum") == "[1189E1]+35[-]", 60));
+            game.Click(Refine + "lock1");
+            Assert.NotNull(game.ServerSaid("custom 311 i:1 i:2 i:1 i:1", 60));
+            game.Server("recset EquBaptiseRec 0 5 i:1");
+            Assert.True(game.Until(() => Sprite(Refine + "lock1") == "suo1", 60));
+            Assert.Equal("x2000", Text(Refine + "Consume2/cost1"));
+            Assert.Equal("x2", Text(Refine + "Consume3/cost1"));
+            Assert.Equal("x20", Text(Refine + "Consume4/cost1"));
+            Close();
+        }
+        finally
+        {
+            game.Server("recclear EquBaptiseRec");
+            game.Server("viewremove 17 2");
+            game.Server("prop VipLevel i:0");
+            game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Item2030001") == 0
+                && ObjectManager.mRole.VipLevel == 0 && Instance.Get<RefineApplyRecord>().Data.Count == 0, 60);
+        }
     }
 
     // Souls: a wolf soul comes into the bag (view 18); the soul tab shows it for the sword with
