@@ -655,7 +655,7 @@ public class PetInfoTipsPanel : SubUIObject
         }
         else
         {
-            if (skillIndex >= petVo.skillIndexDic.Count)
+            if (skillIndex + 1 >= petVo.skillIndexDic.Count)
                 return;
 
             
