@@ -18,8 +18,9 @@ public class FashionTests
     // looks, none worn or locked, two owned) fills the weapon bag and the cloth bag in their
     // quality's colours; a touched weapon fashion opens its tip with its name and stats
     // (fashion_base_pack, its phantom pack's beside), whose dress button (nothing worn: mode 1)
-    // asks for it (custom 225 i:2), and the server's answer (424 mode 2) closes the tip; then the
-    // appearance button's collection bonuses and the looks screen's save (custom 225 i:1 i:4).
+    // asks for it (custom 225 i:2), and the server's answer (424 mode 2) closes the tip; the bag's
+    // phantom page and its weapon phantom swap (custom 225 i:13); then the appearance button's
+    // collection bonuses and the looks screen's save (custom 225 i:1 i:4).
     [Fact]
     public void TheFashionTabShowsTheOwnedFashionsAndATouchedOnesTip()
     {
@@ -44,6 +45,37 @@ public class FashionTests
         Assert.NotNull(game.ServerSaid("custom 225 i:2 s:Fashion10001", 60));
         game.Server("custom 424 i:2 i:1 s:Fashion10001");
         Assert.True(game.Until(() => !GameSession.Shown("ClothTipPanel"), 60));
+
+        // The phantom page (FashionPhantom) asks for the phantoms' state and opens with its unlock
+        // window closed; the state (424 mode 12: place 1's unlocked phantoms and the worn one) opens
+        // the weapon rows. Place 1's chooser names the unlock box beside the fashion and can't
+        // choose the worn phantom; the second one chosen is asked for (custom 225 i:13) and the
+        // answer (424 mode 13) puts it on the row. Place 2's locked phantom opens the unlock window.
+        const string Phantom = Panel + "SubUI/Cloth/phantom/right/";
+        const string Choose = Phantom + "effectChoose/";
+        game.Click(Panel + "SubUI/Cloth/bag/btnOpenCombine");
+        Assert.NotNull(game.ServerSaid("custom 225 i:12", 60));
+        Assert.True(GameSession.Shown(Phantom + "weapon"));
+        Assert.False(GameSession.Shown(Phantom + "unLockEffect"));
+        game.Server("custom 424 i:12 l:0 l:0 i:1 i:1 s:Fashion10001,Fashion10003 s:Fashion10001");
+        Assert.True(game.Until(() => GameSession.Shown(Phantom + "weapon/Sprite/listView/Grid/0"), 60));
+        game.Click(Phantom + "weapon/Sprite/listView/Grid/0/Icon");
+        Assert.Equal("使用幻光宝箱或流光剑解锁", Text(Choose + "lblUnLockCondition"));
+        Assert.False(GameObject.Find(Choose + "btnChoose").GetComponent<UIButton>().isEnabled);
+        game.Click(Choose + "listView/Grid/1");
+        Assert.Equal("青冥剑影  青冥剑幻化", Text(Choose + "lblEffectName"));
+        game.Click(Choose + "btnChoose");
+        Assert.NotNull(game.ServerSaid("custom 225 i:13 s:Weapon i:1 s:Fashion10003", 60));
+        game.Server("custom 424 i:13 i:1 s:Weapon i:1 s:Fashion10003");
+        Assert.True(game.Until(() => !GameSession.Shown(Choose), 60));
+        Assert.Equal("青冥剑影", Text(Phantom + "weapon/Sprite/listView/Grid/0/DescAdd"));
+        game.Click(Phantom + "weapon/Sprite/listView/Grid/1/Icon");
+        game.Click(Choose + "btnUnlock");
+        Assert.Equal("幻光宝箱", Text(Phantom + "unLockEffect/listView/Grid/0/Name"));
+        Assert.Equal("赤霄剑", Text(Phantom + "unLockEffect/listView/Grid/1/Name"));
+        game.Click(Phantom + "unLockEffect/btnClose");
+        game.Click(Choose + "btnClose");
+        game.Click(Panel + "SubUI/Cloth/phantom/left/btnReturn");
 
         // The collection bonuses (one weapon fashion owned: the first weapon bonus not reached),
         // closed by a touch.
