@@ -11,7 +11,8 @@ using static GameSession;
 // 430), and on up to the world map (NationBound). A task in another scene walks the role to the
 // door of the scene (CrossSceneInfo), the server switches the scene there, and the role walks on to
 // the task's NPC in the new scene. The minimap's enemy button, shown by the server's enemy search
-// (custom 450), opens the enemy's whereabouts (SearchEnemyPanel).
+// (custom 450), opens the enemy's whereabouts (SearchEnemyPanel). In the guild's station (scene
+// 3001, a split line whose map its ProtoSceneID names) the minimap's coordinates follow the walk.
 [Collection("Game")]
 public class WalkTests
 {
@@ -52,6 +53,16 @@ public class WalkTests
         game.Frames(10);
         Assert.True(Vector3.Distance(stop, ObjectManager.mRole.Position) < 0.5f, "the role stops when let go");
         Assert.Equal(from.z, ObjectManager.mRole.Position.z, 1);
+
+        game.Server("scene 3001 10 10 ProtoSceneID=i:3001");
+        Assert.True(game.Until(() => GameSceneManager.sceneID == 3001 && TextOrNull(Map + "mapNameLabel") == "军团驻地" && TextOrNull(Map + "coordinateLabel") == "10,10", 100), "the station's minimap");
+        stick = GameObject.Find("UIRoot/Joystick");
+        Assert.True(UICamera.Drag(stick, new Vector2(100, 0)));
+        Assert.True(game.Until(() => ObjectManager.mRole.Position.x > 12, 30), "the role walks in the station");
+        Assert.True(UICamera.Press(stick, false));
+        Vector3 at = ObjectManager.mRole.Position;
+        Assert.True(game.Until(() => Text(Map + "coordinateLabel") == (int)at.x + "," + (int)at.z, 10), "the minimap follows the role");
+        BackHome();
     }
 
     [Fact]
