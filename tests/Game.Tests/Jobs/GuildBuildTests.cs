@@ -77,7 +77,7 @@ public class GuildBuildTests
     public void TheStationsDemonBossShowsItsStrip()
     {
         const string Strip = "GuildBuildLeftPanel/root/";
-        game.Server("scene 3001 10 10");
+        game.Server("scene 3001 10 10 ProtoSceneID=i:3001");
         try
         {
             Assert.True(game.Until(() => GameSceneManager.sceneID == 3001 && GameSceneManager.bStationScene && ObjectManager.mRole != null, 200), "in the guild's station");
