@@ -2,7 +2,9 @@ using UnityEngine;
 using Xunit;
 using static GameSession;
 
-// The mounts' sub-screens job, from the mount screen (MountsPanel). The server rests the role's mount
+// The mounts' sub-screens job, from the mount screen (MountsPanel). Its training tab shows, at star
+// 0, the next star's cost (ride_star: one of the role's five 小还丹) and asks to train (custom 221
+// i:7 with its view index). The server rests the role's mount
 // (RideActived 0), which shows the degenerate button: the degenerate screen (TuiHuaRidePanel) shows
 // the items and ingots the mount's levels give back and takes it back to its first level for them
 // (custom 221 i:5 with its view index). The blood button opens the blood screen (MountsBloodPanel)
@@ -31,6 +33,13 @@ public class MountTrainTests
     {
         game.MenuButton("Mount");
         Assert.True(game.Until(() => GameSession.Shown("MountsPanel"), 300), "the mount screen opens");
+        const string Train = "MountsPanel/NewRightPart/SubUI/TrainPanel/Open/UpStar/";
+        game.Click("MountsPanel/NewRightPart/Tabs/TabTrain");
+        Assert.Equal("[80FF00]小还丹[-]", Text(Train + "Solt/ItemName"));
+        Assert.Equal("5/1", Text(Train + "Solt/stackNumber"));
+        game.Click(Train + "TrainBtn");
+        Assert.NotNull(game.ServerSaid("custom 221 i:7 i:1", 100));
+        game.Click("MountsPanel/NewRightPart/Tabs/TabInfo");
         game.Server("viewprop 11 1 RideActived i:0");
         Assert.True(game.Until(() => GameSession.Shown(Main + "DegenerateBtn"), 100), "the degenerate button shows");
         game.Click(Main + "DegenerateBtn");
