@@ -10,10 +10,11 @@ using static GameSession;
 // shape change function is open) opens the legend god fight screen (LegendGodFightPanel) with the
 // role's gods (the server's view 22: "God10001", ready), whose button sends one to fight (custom 324
 // i:1 with its id) and hides the screen. The god's property grids show its level's package by
-// GameConfig's LegendGod_BasePropName (godpropdefined); from LegendGod_Extract_LevelLimit (3) the
-// extraction tab opens, shows its cost (LegendGod_Extract_Consume) and asks for the god's extracted
-// properties (custom 321 i:13 with its id, 0 to look); without the extraction currency (capital_rec,
-// currency 11) it offers no extract button. The server's look (custom 621 i:13, a sort flag, six
+// GameConfig's LegendGod_BasePropName (godpropdefined); below LegendGod_Extract_LevelLimit (3) the
+// extraction tab shows only its tip (at level 2), from it the tab opens, shows its cost
+// (LegendGod_Extract_Consume) and asks for the god's extracted properties (custom 321 i:13 with its
+// id, 0 to look); without the extraction currency (capital_rec, currency 11) it offers no extract
+// button. The server's look (custom 621 i:13, a sort flag, six
 // property indexes of legend_god_quenching_basepack with their levels, six of the last extraction)
 // lists the feed part's properties (legend_god_extract, legend_god_quenching_base_pack: its value a
 // level); the extract button asks for an extraction (custom 321 i:11 with its id) and the server's
@@ -47,6 +48,15 @@ public class LegendGodTests
         const string Feed = Prop + "firstExtractNode/FeedInfo/ScrollView/basePropNode/Grid/";
         Assert.Equal("最小攻击:", Text(Prop + "firstPropNode/ScrollView/basePropNode/Grid/0/Name"));
         Assert.Equal("[FF8000]45[-]", Text(Prop + "firstPropNode/ScrollView/basePropNode/Grid/0/Value"));
+        game.Server("viewprop 22 1 Level i:2");
+        Assert.True(game.Until(() => Text(Prop + "firstPropNode/lvNode/lv") == "Lv.2", 100), "the god is at level 2");
+        game.Click(Prop + "tagsNode/extractbtn");
+        Assert.True(GameSession.Shown(Prop + "firstExtractNode/NotOpenTip"), "the tab's tip shows");
+        Assert.False(GameSession.Shown(Prop + "firstExtractNode/AutoExtract") || GameSession.Shown(Prop + "firstExtractNode/Customized"), "no extraction window below level 3");
+        game.Server("viewprop 22 1 Level i:3");
+        game.Click(Prop + "tagsNode/propbtn");
+        Assert.True(game.Until(() => Text(Prop + "firstPropNode/lvNode/lv") == "Lv.3", 100), "the god is back at level 3");
+        game.Frames(6); // the tab takes no second touch within 0.2 s
         game.Click(Prop + "tagsNode/extractbtn");
         Assert.NotNull(game.ServerSaid("custom 321 i:13 s:God10001 i:0", 100));
         Assert.False(GameSession.Shown(Prop + "firstExtractNode/NotOpenTip"));
