@@ -105,8 +105,8 @@ public class StrengthenTabsTests
     // Refining: the tab picks the first piece that can be refined, the orange necklace (slot 2),
     // with its name; the day's first refine (the role's BaptiseNum 0 of RefineMax 10) costs 1000
     // copper and a refine stone, or 10 ingots (equip_senior_baptise_add_consume_config,
-    // equip_extreme_baptise_add_consume_config). Without the stone the refine button shows where
-    // to get it and sends nothing; with one in the item box it sends custom 309 (1 the higher
+    // equip_extreme_baptise_add_consume_config). Without the stone the refine button says so, shows
+    // where to get it and sends nothing; with one in the item box it sends custom 309 (1 the higher
     // grade, the necklace's slot). A refined row the server adds (EquBaptiseRec: the slot, four
     // values, four locks) shows its values; at VIP 2 (RefineVipForLock) a line's lock sends
     // custom 311 (grade, slot, line, 1), and the server's locked line doubles the costs
@@ -127,7 +127,8 @@ public class StrengthenTabsTests
             Assert.Equal("[ff0000]x1[-]", Text(Refine + "Consume3/cost1"));
             Assert.Equal("x10", Text(Refine + "Consume4/cost1"));
             game.Click(Refine + "RefineBtn");
-            Assert.True(GameSession.Shown("LinkTipPanel"));
+            Assert.Equal("洗练石不足", TextOrNull("SystemText/normalText"));
+            Assert.Equal("商城购买", TextOrNull("LinkTipPanel/BgFrame/MainPart/LinkScrollView/UIGrid/0/Des"));
             Assert.Null(game.ServerSaid("custom 309", 10));
             game.Click("LinkTipPanel/BlackBg");
 
