@@ -125,11 +125,8 @@ public class UIGrid : NGUIGrid
         Reposition();
     }
 
-    public void AddCustomDataList(List<object> list)
-    {
-        if (list == null) return;
-        foreach (object data in list) AddCustomData(data);
-    }
+    /// <summary>Makes the list the grid's data and draws its rows (as UpdateCustomDataList).</summary>
+    public void AddCustomDataList(List<object> list) { UpdateCustomDataList(list); }
 
     /// <summary>Makes one row for each data object and draws them all again.</summary>
     public void UpdateCustomView()

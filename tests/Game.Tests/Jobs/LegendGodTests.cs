@@ -50,6 +50,9 @@ public class LegendGodTests
         Assert.Equal("[FF8000]45[-]", Text(Prop + "firstPropNode/ScrollView/basePropNode/Grid/0/Value"));
         game.Server("viewprop 22 1 Level i:2");
         Assert.True(game.Until(() => Text(Prop + "firstPropNode/lvNode/lv") == "Lv.2", 100), "the god is at level 2");
+        // One row a property (MinAttack, MaxAttack, HPAdd), drawn anew with level 2's package (102).
+        Assert.Equal(3, GameObject.Find(Prop + "firstPropNode/ScrollView/basePropNode/Grid").GetComponent<UIGrid>().GetActiveItems().Count);
+        Assert.Equal("[FF8000]30[-]", Text(Prop + "firstPropNode/ScrollView/basePropNode/Grid/0/Value"));
         game.Click(Prop + "tagsNode/extractbtn");
         Assert.True(GameSession.Shown(Prop + "firstExtractNode/NotOpenTip"), "the tab's tip shows");
         Assert.False(GameSession.Shown(Prop + "firstExtractNode/AutoExtract") || GameSession.Shown(Prop + "firstExtractNode/Customized"), "no extraction window below level 3");
