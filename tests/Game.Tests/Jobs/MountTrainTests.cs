@@ -2,9 +2,10 @@ using UnityEngine;
 using Xunit;
 using static GameSession;
 
-// The mounts' sub-screens job, from the mount screen (MountsPanel). Its training tab shows, at star
-// 0, the next star's cost (ride_star: one of the role's five 小还丹) and asks to train (custom 221
-// i:7 with its view index). The server rests the role's mount
+// The mounts' sub-screens job, from the mount screen (MountsPanel). Its training tab lists the
+// mount's qualities with its stars lit and shows, at star 0, the next star's cost (ride_star: one
+// of the role's five 小还丹; the second mount's too) and asks to train (custom 221 i:7 with its
+// view index). The server rests the role's mount
 // (RideActived 0), which shows the degenerate button: the degenerate screen (TuiHuaRidePanel) shows
 // the items and ingots the mount's levels give back and takes it back to its first level for them
 // (custom 221 i:5 with its view index). The blood button opens the blood screen (MountsBloodPanel)
@@ -39,6 +40,15 @@ public class MountTrainTests
         Assert.Equal("5/1", Text(Train + "Solt/stackNumber"));
         game.Click(Train + "TrainBtn");
         Assert.NotNull(game.ServerSaid("custom 221 i:7 i:1", 100));
+        // the star list: a row a quality (ride_star's top, 2), the current one's stars lit to the
+        // mount's star; the slider at quality 1 of 2
+        const string Stars = "MountsPanel/NewRightPart/SubUI/TrainPanel/Open/StarInfo/";
+        Assert.Equal(0f, GameObject.Find(Stars + "Slider").GetComponent<UISlider>().value);
+        game.Server("viewprop 11 1 RideStar i:3");
+        Assert.True(game.Until(() => Sprite(Stars + "UIScrollView/UIGrid/0/Stars/Star_2") == "xingji1", 100), "three stars lit");
+        Assert.Equal("xingji2", Sprite(Stars + "UIScrollView/UIGrid/0/Stars/Star_3"));
+        Assert.Equal("第一阶", Text(Stars + "UIScrollView/UIGrid/0/Quality"));
+        game.Server("viewprop 11 1 RideStar i:0");
         game.Click("MountsPanel/NewRightPart/Tabs/TabInfo");
         game.Server("viewprop 11 1 RideActived i:0");
         Assert.True(game.Until(() => GameSession.Shown(Main + "DegenerateBtn"), 100), "the degenerate button shows");
@@ -117,6 +127,11 @@ public class MountTrainTests
         Assert.NotNull(game.ServerSaid("custom 221 i:10 s:Ride2210001", 100));
         game.Click("InfuseSoulPanel/Bg/CloseBtn");
         Assert.True(game.Until(() => GameObject.Find("InfuseSoulPanel") == null, 100), "the infuse screen closes");
+        // its training (open from the mount's level 5, HorseTrainLimitLevel) shows the cost at star 0
+        game.Server("viewprop 11 2 RideLevel i:5");
+        game.Click("MountsPanel/NewRightPart/Tabs/TabTrain");
+        Assert.True(game.Until(() => TextOrNull(Train + "Solt/stackNumber") == "5/1", 100), "the second mount's training cost shows");
+        game.Server("viewprop 11 2 RideLevel i:1");
         game.Click("MountsPanel/LeftPart/Tab/UIGrid/0");
 
         game.Server("viewprop 11 1 RideActived i:1");
