@@ -6,7 +6,11 @@ using static GameSession;
 // (custom 272 i:0) and shows each one's level and progress from the server's answer (custom 471
 // sub-message 0) against guild_building_config; a touched building opens the building screen
 // (GuildBuildPanel) with the six buildings and the materials, which donates the amount set (custom
-// 272 with the building, 1, the source and the amount) and tells the server when it closes. In
+// 272 with the building, 1, the source and the amount) and tells the server when it closes. The
+// library asks for its techs (custom 272 i:5 i:2) and shows a row for each of
+// guild_building_tech_config's techs from the answer (custom 471 i:5 i:2: the guild's donation,
+// then each tech's id and level), a tech at level 0 not learnt; a row's learn button asks to learn
+// it (custom 272 i:5 i:3 with its id). In
 // the guild's station (a scene of type StationScene in SceneConfig) the server's demon boss
 // (custom 471 sub-message 12) opens the boss strip (GuildBuildLeftPanel), which asks where the
 // boss is (custom 272 i:6 i:12) and shows the time until it comes back and the role's rank; the
@@ -27,7 +31,7 @@ public class GuildBuildTests
     }
 
     [Fact]
-    public void TheStationTabShowsTheBuildingsAndABuildingTakesADonation()
+    public void TheStationTabShowsTheBuildingsAndABuildingTakesADonationAndTheLibraryItsTechs()
     {
         game.Server("prop GuildName w:Dragons");
         try
@@ -58,6 +62,18 @@ public class GuildBuildTests
             Assert.Equal("2", TextOrNull(Build + "Containers/MidPart/Input/Number"));
             game.Click(Build + "Containers/MidPart/Input/sure");
             Assert.NotNull(game.ServerSaid("custom 272 i:1 i:1 i:0 l:2", 100));
+
+            const string Techs = Build + "Containers/RightPart/LibrarySpavilionParent/LibrarySpavilion/ScrollView/Grid/";
+            game.Click(Build + "ScrollView/Grid/4");
+            Assert.NotNull(game.ServerSaid("custom 272 i:5 i:2", 100));
+            game.Server("custom 471 i:5 i:2 i:0 i:500 s:1 i:0 s:2 i:1");
+            Assert.True(game.Until(() => TextOrNull(Techs + "1/State") == "已解锁", 100), "the techs show");
+            Assert.Equal("攻击科技", TextOrNull(Techs + "0/Name"));
+            Assert.Equal("未解锁", TextOrNull(Techs + "0/State"));
+            Assert.Equal("防御科技", TextOrNull(Techs + "1/Name"));
+            Assert.False(GameSession.Shown(Techs + "2"));
+            game.Click(Techs + "0/Learn");
+            Assert.NotNull(game.ServerSaid("custom 272 i:5 i:3 s:1", 100));
             game.Click(Build + "UIFrame/CloseBtn");
             Assert.True(game.Until(() => GameObject.Find("GuildBuildPanel") == null, 100), "the building screen closes");
             Assert.NotNull(game.ServerSaid("custom 272 i:0", 100));
