@@ -20,7 +20,8 @@ public class FashionTests
     // (fashion_base_pack, its phantom pack's beside), whose dress button (nothing worn: mode 1)
     // asks for it (custom 225 i:2), and the server's answer (424 mode 2) closes the tip; the bag's
     // phantom page and its weapon phantom swap (custom 225 i:13); then the appearance button's
-    // collection bonuses and the looks screen's save (custom 225 i:1 i:4).
+    // collection bonuses and the looks screen's save (custom 225 i:1 i:4); the tab again, and its
+    // lock.
     [Fact]
     public void TheFashionTabShowsTheOwnedFashionsAndATouchedOnesTip()
     {
@@ -95,6 +96,24 @@ public class FashionTests
         game.Click(Looks + "cloth/Sprite/listView/Grid/0");
         game.Click(Looks + "btnSave");
         Assert.NotNull(game.ServerSaid("custom 225 i:1 i:4 s:fashion_10001_1 s:fashion_20001_1", 60));
+
+        // The tab opened again with a second weapon fashion owned and the pair worn: the stronger
+        // one leads the bag until the lock (confirmed: custom 225 i:5 i:1) is answered (424 mode
+        // 5), which marks the lock's label and puts the locked pair first.
+        game.Click(Panel + "Tags/Info/Button");
+        game.Click(Panel + "Tags/Cloth/Button");
+        Assert.NotNull(game.ServerSaid("custom 225 i:6", 60));
+        game.Server("custom 424 i:6 s:weapon_10001_1 s:cloth_1 i:0 s: s: s:Fashion10001 s:Fashion20001 i:3 s:Fashion10001 s:Fashion10002 s:Fashion20001");
+        Assert.True(game.Until(() => GameSession.Shown(Bag + "weapon/Sprite/listView/Grid/1"), 60));
+        Assert.Equal("[FFC926]赤霄剑[-]", Text(Bag + "weapon/Sprite/listView/Grid/0/Name"));
+        Assert.Equal("未锁定", Text(Panel + "SubUI/Cloth/bag/left/lock/Label"));
+        game.Click(Panel + "SubUI/Cloth/bag/left/lock");
+        game.Click("SystemPrompt/sure");
+        Assert.NotNull(game.ServerSaid("custom 225 i:5 i:1", 60));
+        game.Server("custom 424 i:5 i:1 i:1");
+        Assert.True(game.Until(() => Text(Panel + "SubUI/Cloth/bag/left/lock/Label") == "已锁定", 60));
+        Assert.Equal("[FF26FF]流光剑[-]", Text(Bag + "weapon/Sprite/listView/Grid/0/Name"));
+        Assert.Equal("[26C9FF]云纹袍[-]", Text(Bag + "cloth/Sprite/listView/Grid/0/Name"));
 
         game.Click(Panel + "Tags/Info/Button");
         game.Click(Panel + "UIFrame/CloseButton");
