@@ -3,9 +3,9 @@ using Xunit;
 using static GameSession;
 
 // The mounts' sub-screens job, from the mount screen (MountsPanel). Its training tab lists the
-// mount's qualities with its stars lit and shows, at star 0, the next star's cost (ride_star: one
-// of the role's five 小还丹; the second mount's too) and asks to train (custom 221 i:7 with its
-// view index). The server rests the role's mount
+// mount's qualities with its stars lit and their stars' properties (ride_star_pack), and shows, at
+// star 0, the next star's cost (ride_star: one of the role's five 小还丹; the second mount's too)
+// and asks to train (custom 221 i:7 with its view index). The server rests the role's mount
 // (RideActived 0), which shows the degenerate button: the degenerate screen (TuiHuaRidePanel) shows
 // the items and ingots the mount's levels give back and takes it back to its first level for them
 // (custom 221 i:5 with its view index). The blood button opens the blood screen (MountsBloodPanel)
@@ -48,6 +48,9 @@ public class MountTrainTests
         Assert.True(game.Until(() => Sprite(Stars + "UIScrollView/UIGrid/0/Stars/Star_2") == "xingji1", 100), "three stars lit");
         Assert.Equal("xingji2", Sprite(Stars + "UIScrollView/UIGrid/0/Stars/Star_3"));
         Assert.Equal("第一阶", Text(Stars + "UIScrollView/UIGrid/0/Quality"));
+        // its star package's properties (ride_star_pack), and the next quality's gain over star 5
+        Assert.Equal("生命   +400\n防御   +40", Text(Stars + "UIScrollView/UIGrid/0/Props"));
+        Assert.Equal("生命   +200\n防御   +20", Text(Stars + "UIScrollView/UIGrid/1/Props"));
         game.Server("viewprop 11 1 RideStar i:0");
         game.Click("MountsPanel/NewRightPart/Tabs/TabInfo");
         game.Server("viewprop 11 1 RideActived i:0");
