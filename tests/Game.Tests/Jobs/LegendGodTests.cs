@@ -14,7 +14,8 @@ using static GameSession;
 // extraction tab shows only its tip (at level 2), from it the tab opens, shows its cost
 // (LegendGod_Extract_Consume) and asks for the god's extracted properties (custom 321 i:13 with its
 // id, 0 to look); without the extraction currency (capital_rec, currency 11) it offers no extract
-// button. The server's look (custom 621 i:13, a sort flag, six
+// button but the refining pack, which lists the item box's refinable items in 25 cells beside the
+// 15 cells of the smelt. The server's look (custom 621 i:13, a sort flag, six
 // property indexes of legend_god_quenching_basepack with their levels, six of the last extraction)
 // lists the feed part's properties (legend_god_extract, legend_god_quenching_base_pack: its value a
 // level); the extract button asks for an extraction (custom 321 i:11 with its id) and the server's
@@ -65,6 +66,18 @@ public class LegendGodTests
         Assert.False(GameSession.Shown(Prop + "firstExtractNode/NotOpenTip"));
         Assert.Equal("10/[ff0000]0[-]", Text(Extract + "extractConsume/Label"));
         Assert.False(GameSession.Shown(Extract + "btnExtract"), "no extraction without its currency");
+        // Its get button instead opens the refining pack: the item box's refinable fragment
+        // (ItemClient's mCuiLianPrice) in the first of 25 cells, and the 15 empty smelt cells.
+        game.Server("viewadd 17 2 502-3 Config=s:Part10001 Script=s:Material UniqueID=s:502-3 Amount=i:10 ColorLevel=i:1");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Part10001") == 10, 60));
+        game.Click(Extract + "btnGetExtractValue");
+        const string Pack = "LegendGodPanel/PackNode/";
+        Assert.Equal(25, GameObject.Find(Pack + "right/ContainerPanel/Grid").GetComponent<UIGrid>().GetActiveItems().Count);
+        Assert.Equal("10", Text(Pack + "right/ContainerPanel/Grid/0/Count"));
+        Assert.Equal("quality1", Sprite(Pack + "right/ContainerPanel/Grid/0/Quality"));
+        Assert.Equal(15, GameObject.Find(Pack + "left/ContainerPanel/Grid").GetComponent<UIGrid>().GetActiveItems().Count);
+        game.Click("LegendGodPanel/ClosePackBtn");
+        game.Server("viewremove 17 2");
         game.Server("recadd capital_rec s:CapitalLegendGodExtract i:11 l:50");
         game.Server("custom 621 i:13 i:0 i:1 i:15 i:2 i:8 i:3 i:20 i:4 i:1 i:1 i:3 i:2 i:5 i:1 i:0 i:2 i:0 i:3 i:0 i:4 i:0 i:1 i:0 i:2 i:0");
         Assert.True(game.Until(() => TextOrNull(Feed + "0/Value") == "[35D700]+15[-]", 100), "the feed part lists the god's extracted properties");
