@@ -36,12 +36,12 @@ public class UIGrid : NGUIGrid
     /// <summary>The callback that draws a row from its data.</summary>
     public void BindCustomCallBack(OnUpdateDataRow callback) { mUpdateRow = callback; }
 
-    /// <summary>Starts the data-bound mode: rows for the data it holds (callers add data before
-    /// or after, and clear it with ClearCustomGrid).</summary>
+    /// <summary>Starts the data-bound mode; the data and rows the grid holds stay as they were
+    /// drawn, and are not drawn again (callers add data before or after, and clear it with
+    /// ClearCustomGrid).</summary>
     public void StartCustom()
     {
         FindTemplate();
-        UpdateCustomView();
     }
 
     void FindTemplate()
