@@ -3,7 +3,8 @@
 // row template and hides it; each data object then gets a row cloned from the template, in data
 // order and in the grid's cells, and the bound callback draws the row from its data. A touch on a
 // row selects it (SelectItem), a touch on a part of a row goes to fnonClickSubItem and
-// fnonPressSubItem. Rows that are not needed are hidden and reused.
+// fnonPressSubItem. Rows that are not needed are hidden and reused; a row taken out keeps its data
+// until it is given new data.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -84,10 +85,10 @@ public class UIGrid : NGUIGrid
         return item;
     }
 
+    // The row keeps its data until it is reused.
     void Recycle(UIGridItem item)
     {
         if (item == null) return;
-        item.oData = null;
         item.mIndex = -1;
         item.gameObject.SetActive(false);
         mSpare.Add(item);

@@ -35,4 +35,35 @@ public class MailTests
         Assert.True(game.Until(() => GameObject.Find("MailPanel") == null, 100), "the mail screen closes");
         game.CloseMenu();
     }
+
+    // Deleting the open mail (custom 204 i:3, answered on custom 448 i:3 with the mail and flag 1)
+    // takes its row out, tells so and opens the next mail, now the first row.
+    [Fact]
+    public void DeletingTheOpenMailShowsTheNextOne()
+    {
+        game.MenuButton("Post");
+        Assert.NotNull(game.ServerSaid("custom 204 i:2 i:1 i:10", 300));
+        game.Server("custom 448 i:1 i:3 i:3");
+        game.Server("custom 448 i:2 i:3 i:7 s:d1 s:System l:1420070400 s:Old_news i:1 i:0 i:0"
+            + " s:d2 s:System l:1420156800 s:Fresh_news i:0 i:0 i:0 s:d3 s:System l:1420243200 s:Last_news i:0 i:0 i:0");
+        Assert.NotNull(game.ServerSaid("custom 204 i:7 s:d1", 300));
+        game.Server("custom 448 i:7 i:1 s:d1 s:System l:0 l:1420070400 i:0 s:Old_news s:Read_and_done. s: s: i:1 i:0");
+        Assert.True(game.Until(() => TextOrNull("MailPanel/MailInfo/Text") == "Read_and_done.", 300), "the first mail is open");
+
+        game.Click("MailPanel/MailInfo/DeleteButton");
+        Assert.NotNull(game.ServerSaid("custom 204 i:3 s:d1", 100));
+        game.Server("custom 448 i:3 s:d1 i:1");
+        Assert.True(game.Until(() => Shown("SystemText/normalText") && Text("SystemText/normalText") == "邮件已删除", 300), "the deletion is told");
+        Assert.NotNull(game.ServerSaid("custom 204 i:7 s:d2", 100));
+        game.Server("custom 448 i:7 i:1 s:d2 s:System l:0 l:1420156800 i:0 s:Fresh_news s:Next_one_here. s: s: i:1 i:0");
+        Assert.True(game.Until(() => TextOrNull("MailPanel/MailInfo/Text") == "Next_one_here.", 300), "the next mail is open");
+        Assert.Equal("Fresh_news", TextOrNull("MailPanel/MailInfo/Title"));
+        Assert.Equal("Fresh_news", TextOrNull("MailPanel/MailsList/Panel/Grid/0/Title"));
+        Assert.Equal("Last_news", TextOrNull("MailPanel/MailsList/Panel/Grid/1/Title"));
+        Assert.False(Shown("MailPanel/MailsList/Panel/Grid/2"));
+
+        game.Click("MailPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => GameObject.Find("MailPanel") == null, 100), "the mail screen closes");
+        game.CloseMenu();
+    }
 }
