@@ -35,4 +35,31 @@ public class MailTests
         Assert.True(game.Until(() => GameObject.Find("MailPanel") == null, 100), "the mail screen closes");
         game.CloseMenu();
     }
+
+    // A mail's attachments: the read answer's capital and items (custom 448 sub-message 7) draw a
+    // row each in the attachment strip, and a touched row opens its item's tip.
+    [Fact]
+    public void AMailsAttachmentsAreDrawnAndATouchedOneShowsItsTip()
+    {
+        const string Strip = "MailPanel/MailInfo/Attachments/ItemPanel/Container/Grid/";
+        game.MenuButton("Post");
+        Assert.NotNull(game.ServerSaid("custom 204 i:2 i:1 i:10", 300));
+        game.Server("custom 448 i:1 i:1 i:1");
+        game.Server("custom 448 i:2 i:1 i:7 s:m3 s:System l:1420243200 s:Gifts i:0 i:1 i:0");
+        Assert.NotNull(game.ServerSaid("custom 204 i:7 s:m3", 300));
+        game.Server("custom 448 i:7 i:1 s:m3 s:System l:0 l:1420243200 i:0 s:Gifts s:Two_gifts s:CapitalCopper:100 s:Item10001:2 i:1 i:0");
+        Assert.True(game.Until(() => GameSession.Shown(Strip + "1"), 300), "both attachments are drawn");
+        Assert.Null(GameObject.Find(Strip + "2"));
+        Assert.Equal("100", Text(Strip + "0/Icon/Count"));
+        Assert.Equal("2", Text(Strip + "1/Icon/Count"));
+
+        game.Click(Strip + "1");
+        Assert.Equal("[80FF00]小还丹[-]", Text("ItemTipPanel/UIFrame/Name"));
+        game.Click("ItemTipPanel/UIFrame/CloseButton");
+        Assert.False(GameSession.Shown("ItemTipPanel"));
+
+        game.Click("MailPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => GameObject.Find("MailPanel") == null, 100), "the mail screen closes");
+        game.CloseMenu();
+    }
 }
