@@ -8,15 +8,18 @@ using static GameSession;
 // (wing_system_rec row 0); the strengthen button opens WingStrengthenPanel, whose button asks the
 // server to strengthen the wing with two items of the bag; a level the server sets shows on the
 // wing screen, and past the first rows (6 of a cap of 50) with its row's values on the strengthen
-// screen. The fly-up tab shows the flying wings (WingFlyUp), the middle one chosen, with its
-// top properties (WingidUpgradeInfo, immortal_devil_pack), and asks to fly it up (custom 312 i:5);
-// the close buttons close both screens.
+// screen. The break tab lists what each star adds and asks to break to the next star (custom 312
+// i:20), refused below the strength level the star needs. The fly-up tab shows the flying wings
+// (WingFlyUp), the middle one chosen, with its top properties (WingidUpgradeInfo,
+// immortal_devil_pack), and asks to fly it up (custom 312 i:5); the close buttons close both
+// screens.
 [Collection("Game")]
 public class WingTests
 {
     const string Role = "WingPanel/LeftPart/RoleInfo/";
     const string Info = "WingPanel/Containers/PropExecutor/Table/InfoPart/";
     const string Choose = "WingPanel/Containers/WingFlyUpExecutor/WingChoose/UIControl/";
+    const string Break = "WingPanel/Containers/BreakExecutor/";
 
     readonly GameSession game;
 
@@ -56,6 +59,33 @@ public class WingTests
 
         game.Click("WingStrengthenPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => !GameSession.Shown("WingStrengthenPanel"), 100));
+
+        // The break tab: a row a star (WingMain's 10), each with the property its star's pack
+        // adds over the star before (wing_proptery_pack), marked reached up to the wing's star 2;
+        // the next star's cost (WingPenetration: 5 and 1 小还丹, strength level 1).
+        game.Click("WingPanel/SubTabs/BreakTab");
+        Assert.True(GameSession.Shown(Break + "Consumes/SlillUpBtn"));
+        string[] stars = { "最小攻击[F9BB02]+10[-]（已突破）", "最大攻击[F9BB02]+40[-]（已突破）",
+            "生命[F9BB02]+150[-]（突破后）", "防御[F9BB02]+15[-]（突破后）", "力量[F9BB02]+10[-]（突破后）",
+            "敏捷[F9BB02]+10[-]（突破后）", "体质[F9BB02]+10[-]（突破后）", "攻击[F9BB02]+30[-]（突破后）",
+            "伤害加成[F9BB02]+1%[-]（突破后）", "伤害减免[F9BB02]+1%[-]（突破后）" };
+        for (int i = 0; i < stars.Length; i++)
+        {
+            Assert.Equal(stars[i], Text(Break + "StarPropPart/ScrollView/StarProps/" + i.ToString("D2")));
+        }
+        Assert.Equal("5/5", Text(Break + "Consumes/StarSlot1/stackNumber"));
+        Assert.Equal("1", Text(Break + "Consumes/LevelLimit"));
+        game.Click(Break + "Consumes/SlillUpBtn");
+        // CLIENT_CUSTOMMSG_WING_SYSTEM, break (20) the wing of config 1
+        Assert.NotNull(game.ServerSaid("custom 312 i:20 s:1", 60));
+        // Below the strength level the next star needs, it says so and sends nothing.
+        game.Server("recset wing_system_rec 0 0 i:0");
+        Assert.True(game.Until(() => Text(Break + "Consumes/LevelLimit") == LabelTool.RedString("1"), 100));
+        game.Click(Break + "Consumes/SlillUpBtn");
+        Assert.True(game.Until(() => GameSession.Shown("SystemText/normalText") && Text("SystemText/normalText") == "翅膀强化等级不足，无法突破", 30));
+        Assert.Null(game.ServerSaid("custom 312 i:20", 30));
+        game.Server("recset wing_system_rec 0 0 i:3");
+        Assert.True(game.Until(() => Text(Break + "Consumes/LevelLimit") == "1", 100));
 
         game.Click("WingPanel/Tabs/FlyUpTab");
         Assert.True(game.Until(() => GameSession.Shown(Choose + "WingWnd/wingData/skill/0/bg")
