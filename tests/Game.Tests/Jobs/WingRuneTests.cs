@@ -5,8 +5,9 @@ using static GameSession;
 
 // The runes of the wing screen: its rune tab's preview button opens TotalRunePanel, which lists
 // the runes of the role's job (FuwenMain) by quality, each quality under its title; a rune opens
-// its tip (RuneTipsPanel); a worn rune's tip opens its strengthening (RuneStrengthenPanel) and
-// its ruming (RuneRuMingPanel).
+// its tip (RuneTipsPanel); the rune bag tab shows the bag's runes; a worn rune's tip opens its
+// strengthening (RuneStrengthenPanel) and its ruming (RuneRuMingPanel), and both the wing screen
+// and the ruming screen show the ruming suit.
 [Collection("Game")]
 public class WingRuneTests
 {
@@ -68,6 +69,25 @@ public class WingRuneTests
 
         game.Click("TotalRunePanel/Close");
         Assert.False(GameSession.Shown("TotalRunePanel"));
+
+        // The rune bag tab: the bag's runes (Script Fuwen), padded to 25 cells; a rune the server
+        // adds shows with its quality and its random property's mark (fuwen_proptery_pack 6121),
+        // and opens its tip; taken away, its cell is blank again.
+        game.Click("WingPanel/SubTabs/BagTab");
+        const string Bag = "WingPanel/Containers/RuneBagExecutor/BagView/Grid/";
+        Assert.True(GameSession.Shown(Bag + "24"));
+        Assert.Equal(" ", Sprite(Bag + "0/Quality"));
+        Assert.Equal("全部套装", Text("WingPanel/Containers/RuneBagExecutor/SiftSuitBtn/Label"));
+        game.Server("viewadd 19 3 511-1 Config=s:Fuwen10002 Script=s:Fuwen UniqueID=s:511-1 Amount=i:1 ColorLevel=i:4 BasePackage=i:5000 RandomPackage=i:6121");
+        Assert.True(game.Until(() => Sprite(Bag + "0/Quality") == "quality4", 60));
+        Assert.Equal("生", Text(Bag + "0/RuneModifyProp/Label"));
+        game.Click(Bag + "0");
+        Assert.True(GameSession.Shown("RuneTipsPanel"));
+        Assert.Equal(LabelTool.Quality("敏捷符文", 4), Text("RuneTipsPanel/BgFrame/RuneName"));
+        game.Click("RuneTipsPanel/BgFrame/CloseButton");
+        Assert.False(GameSession.Shown("RuneTipsPanel"));
+        game.Server("viewremove 19 3");
+        Assert.True(game.Until(() => Sprite(Bag + "0/Quality") == " ", 60));
         game.Click("WingPanel/UIFrame/CloseButton");
         Assert.False(GameSession.Shown("WingPanel"));
         game.CloseMenu();
@@ -95,6 +115,14 @@ public class WingRuneTests
         game.MenuButton("Wing");
         Assert.True(game.Until(() => GameSession.Shown("WingPanel"), 100));
         game.Click("WingPanel/Tabs/RuneTab");
+        // The ruming suit beside the rune tab: the worn runes' ruming properties (51013).
+        const string Suit = "WingPanel/Containers/RunePropExecutor/RuMingProp";
+        Assert.True(game.Until(() => !GameSession.Shown(Suit), 30));
+        game.Click("WingPanel/Containers/RunePropExecutor/btnRuMingSuit");
+        Assert.Equal("最小攻击+40", Text(Suit + "/Table/TPRoot/Prop/RuneProp/Prop1"));
+        Assert.False(GameSession.Shown(Suit + "/Table/TPRoot/Prop/RuneProp/HasNoneProp"));
+        game.Click("WingPanel/Containers/RunePropExecutor/btnRuMingSuit");
+        Assert.True(game.Until(() => !GameSession.Shown(Suit), 30));
         const string Slot = "WingPanel/LeftPart/RuneInfo/SlotItems/SlotItem1";
         game.Click(Slot);
         Assert.True(GameSession.Shown("RuneTipsPanel"));
@@ -135,6 +163,10 @@ public class WingRuneTests
         Assert.Equal(LabelTool.Quality("最小攻击+40", 3), Text(Ruming + "lblProp"));
         Assert.Equal("[FFFFFF]5[-]/1", Text(Ruming + "Consumes/lblItemCount"));
         Assert.Equal("[FFFFFF]10,000[-]/2,000", Text(Ruming + "Consumes/lblCopperCount"));
+        game.Click("RuneRuMingPanel/RightPart/BtnSuit");
+        Assert.Equal("最小攻击+40", Text("RuneRuMingPanel/RightPart/RuMingSuit/Table/TPRoot/Prop/RuneProp/Prop1"));
+        game.Click("RuneRuMingPanel/RightPart/BtnSuit");
+        Assert.True(game.Until(() => !GameSession.Shown("RuneRuMingPanel/RightPart/RuMingSuit"), 30));
         game.Click(Ruming + "BtnRuMing");
         Assert.NotNull(game.ServerSaid("custom 312 i:17 i:2", 60));
 
