@@ -4,10 +4,11 @@ using static GameSession;
 
 // The strengthen job: the Strengthen button of the main screen's function menu opens
 // StrengthenPanel on its strengthen tab with the worn equipment (view 1: the sword in slot 1). The
-// chosen piece shows its strengthen level (the server's EquStrengthenRec), the next level and the
-// cost of the next level (equip_strengthen) against the role's copper, also for a row the server
-// adds later; the strengthen button sends custom 301 (type 0, slot), and too little copper (at +6,
-// past the first rows) is said on screen and sends nothing.
+// chosen piece shows its strengthen level (the server's EquStrengthenRec), the next level, its
+// properties now and at the next level, and the cost of the next level (equip_strengthen) against
+// the role's copper, also for a row the server adds later; the strengthen button sends custom 301
+// (type 0, slot), and too little copper (at +6, past the first rows) is said on screen and sends
+// nothing.
 [Collection("Game")]
 public class StrengthenTests
 {
@@ -41,6 +42,12 @@ public class StrengthenTests
         Assert.Equal("+3", Text(Page + "Labels/strengthenLabelObj/strengthenLvNum"));
         Assert.Equal("+4", Text(Page + "Labels/strengthenLabelObj/strengthenLvToNum"));
         Assert.Equal("[FFFFFF]10000/4000", Text(Page + "Cost/costNum"));
+        // The sword's first property now and at the next level: its base (EquipBasePack) with
+        // what +3 and +4 add (EquipStrengthenPack); the role's name beside the equipment.
+        Assert.Equal("最小攻击：", Text(Page + "Labels/propSlots/prop_1/propLabel"));
+        Assert.Equal("84", Text(Page + "Labels/propSlots/prop_1/propNum"));
+        Assert.Equal("92", Text(Page + "Labels/propSlots/prop_1/propAddNum"));
+        Assert.Equal("Hero", Text("StrengthenPanel/CharacterProp/Title/playerName"));
 
         game.Click(Page + "StrengthenBtn");
         Assert.NotNull(game.ServerSaid("custom 301 i:0 i:1", 60));
@@ -49,6 +56,8 @@ public class StrengthenTests
         game.Server("recset EquStrengthenRec 0 1 i:4");
         Assert.True(game.Until(() => Text(Page + "Labels/strengthenLabelObj/strengthenLvNum") == "+4", 60));
         Assert.Equal("[FFFFFF]10000/5000", Text(Page + "Cost/costNum"));
+        Assert.Equal("92", Text(Page + "Labels/propSlots/prop_1/propNum"));
+        Assert.Equal("100", Text(Page + "Labels/propSlots/prop_1/propAddNum"));
         game.Server("recset EquStrengthenRec 0 1 i:3");
         Assert.True(game.Until(() => Text(Page + "Labels/strengthenLabelObj/strengthenLvNum") == "+3", 60));
 
