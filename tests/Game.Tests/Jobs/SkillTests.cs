@@ -11,8 +11,9 @@ using static GameSession;
 // on the skill screen and on the main screen's skill buttons (the ShortCut record). From the
 // unlock level of GuideLevel (39 at 32, 65 at 35) the passive and one-on-one tabs show; each lists
 // its passive skills, and a touched one's level-up asks the server (custom 709 / 711 and its ID);
-// the server's row in passive_skill_rec shows the new level. The main screen's potion button drinks
-// the potion (skill 10999).
+// the server's row in passive_skill_rec shows the new level. A cast skill's button shows the
+// seconds left of the server's cooldown row. The main screen's potion button drinks the potion
+// (skill 10999).
 [Collection("Game")]
 public class SkillTests
 {
@@ -170,6 +171,32 @@ public class SkillTests
             game.Server("recclear passive_skill_rec");
             game.Server("prop Level i:30");
             game.Until(() => ObjectManager.mRole.mLevel == 30, 100);
+        }
+    }
+
+    // A skill button (attackBtn2, the first technique's skill 110101) casts its skill (custom
+    // 701); the server's cooldown row (cooldown_rec: the skill's cooldown category of
+    // Skill.asset.json, its start and end in the server's milliseconds) greys the button with the
+    // seconds left, and it takes no touch until the row goes.
+    [Fact]
+    public void ACastSkillsButtonShowsItsSecondsLeft()
+    {
+        const string Button = "PlayerMainViewPanel/SkillControlPanel/offset/attackBtn2";
+        game.Click(Button);
+        Assert.NotNull(game.ServerSaid("custom 701 s:110101", 30));
+        long now = GameDefine.ServerNowTicks();
+        game.Server("recadd cooldown_rec i:1101 l:" + now + " l:" + (now + 8000));
+        try
+        {
+            Assert.True(game.Until(() => GameSession.Shown(Button + "/Label") && Text(Button + "/Label") != "", 60), "the seconds show");
+            Assert.InRange(int.Parse(Text(Button + "/Label")), 5, 8);
+            Assert.True(GameSession.Shown(Button + "/UIMask"));
+            Assert.False(UICamera.Click(GameObject.Find(Button)));
+        }
+        finally
+        {
+            game.Server("recdel cooldown_rec 0");
+            Assert.True(game.Until(() => !GameSession.Shown(Button + "/Label"), 60), "the cooldown ends");
         }
     }
 
