@@ -7,10 +7,10 @@ using static GameSession;
 // choice (CrossTeamSkillPanel) asks for the counts (custom 278 i:9), lists the skills of
 // guild_pve_specialskill with the counts the server answers (custom 477 sub-message 9) and sends
 // the skill touched (custom 278 i:4 with its id), then gives way to the dungeon tab, which names
-// the six bosses of guild_pve_boss_info and lists every reward (guild_pve_boss_award) of the boss in
-// progress at the difficulty the server's look answer gives (custom 477 sub-message 0), and whose
-// help opens the boss's details (CrossTeamBossInfoPanel: name and rewards). The players online (sub-message 11) show, and the quit button asks and
-// sends the leave (custom 278 i:3).
+// the six bosses of guild_pve_boss_info and lists every reward (guild_pve_boss_award) of the boss
+// in progress at the difficulty the server's look answer gives (custom 477 sub-message 0), and
+// whose help opens the boss's details (CrossTeamBossInfoPanel: name and rewards). The players
+// online (sub-message 11) show, and the quit button asks and sends the leave (custom 278 i:3).
 [Collection("Game")]
 public class CrossTeamBossTests
 {
