@@ -343,7 +343,7 @@ public class FreezeUI : MonoBehaviour
     /// Puts the overlay for skill strSkillID on the button go, replacing one of another kind, and
     /// shows a cooldown the skill still has. Kinds: stored uses (a recharge time), a buff time, a
     /// cast that can be stopped, a two-click skill whose passive skill is learned (the second
-    /// click casts strPSkillReset), else the plain one.
+    /// click casts strPSkillReset), else the plain one; the potion has its own (AddHPFreezeUI).
     /// </summary>
     public static FreezeUI AddFreezeUI(GameObject go, string strSkillID)
     {
@@ -379,6 +379,10 @@ public class FreezeUI : MonoBehaviour
 
     private static Type GetFreezeType(string strSkillID)
     {
+        if (strSkillID == SkillData.HP_SKILL_ID)
+        {
+            return typeof(AddHPFreezeUI);
+        }
         SkillControl control = Instance.Get<SkillControl>();
         SkillInfo info = control != null ? control.GetSkillInfo(strSkillID) : null;
         if (info == null)

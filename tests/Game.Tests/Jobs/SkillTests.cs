@@ -202,24 +202,29 @@ public class SkillTests
 
     // The potion button (BloodPack) casts the potion (Skill 10999): at full HP it sends nothing;
     // with HP lost, above GameConfig's AotoHP (0.3, below it the potion is drunk by itself), it
-    // asks the server to drink it (custom 701 s:10999 at the role's place).
+    // asks the server to drink it (custom 701 s:10999 at the role's place). Its bottle (UIMask)
+    // shows, and it lights up (GoEffect) at or below half HP.
     [Fact]
     public void ThePotionButtonDrinksThePotionOnceHPIsLost()
     {
         const string Potion = "PlayerMainViewPanel/SkillControlPanel/offset/BloodPack";
+        Assert.True(GameSession.Shown(Potion + "/UIMask"));
         game.Click(Potion);
         Assert.Null(game.ServerSaid("custom 701 s:10999", 10));
         game.Server("prop HP l:800");
         try
         {
             Assert.True(game.Until(() => ObjectManager.mRole.mHp == 800, 100), "HP is lost");
+            Assert.False(GameSession.Shown(Potion + "/GoEffect"));
             game.Click(Potion);
             Assert.NotNull(game.ServerSaid("custom 701 s:10999", 30));
+            game.Server("prop HP l:500");
+            Assert.True(game.Until(() => GameSession.Shown(Potion + "/GoEffect"), 100), "half HP lights it");
         }
         finally
         {
             game.Server("prop HP l:1000");
-            game.Until(() => ObjectManager.mRole.mHp == 1000, 100);
+            Assert.True(game.Until(() => !GameSession.Shown(Potion + "/GoEffect"), 100), "full HP darkens it");
         }
     }
 }
