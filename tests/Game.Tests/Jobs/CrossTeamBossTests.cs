@@ -8,9 +8,10 @@ using static GameSession;
 // guild_pve_specialskill with the counts the server answers (custom 477 sub-message 9) and sends
 // the skill touched (custom 278 i:4 with its id), then gives way to the dungeon tab, which names
 // the six bosses of guild_pve_boss_info and lists every reward (guild_pve_boss_award) of the boss
-// in progress at the difficulty the server's look answer gives (custom 477 sub-message 0), and
-// whose help opens the boss's details (CrossTeamBossInfoPanel: name and rewards). The players
-// online (sub-message 11) show, and the quit button asks and sends the leave (custom 278 i:3).
+// in progress at the difficulty the server's look answer gives (custom 477 sub-message 0, here
+// 2), and whose help opens the boss's details (CrossTeamBossInfoPanel: name and rewards at that
+// difficulty). The players online (sub-message 11) show, and the quit button asks and sends the
+// leave (custom 278 i:3).
 [Collection("Game")]
 public class CrossTeamBossTests
 {
@@ -42,18 +43,18 @@ public class CrossTeamBossTests
             Assert.True(game.Until(() => GameObject.Find("CrossTeamSkillPanel") == null, 100), "the skill choice closes");
             Assert.True(GameSession.Shown(Main + "Anchor/Root/panel/Fuben"), "the dungeon tab shows");
             // count, active, difficulty, bosses beaten, bosses in all, the boss in progress
-            game.Server("custom 477 i:0 i:2 i:1 i:1 i:0 i:6 s:1");
+            game.Server("custom 477 i:0 i:2 i:1 i:2 i:0 i:6 s:1");
             const string Rewards = Main + "Anchor/Root/panel/Fuben/EquipPanel/grid/";
             Assert.True(game.Until(() => GameSession.Shown(Rewards + "2"), 100), "every reward is listed");
             Assert.Null(GameObject.Find(Rewards + "3"));
-            Assert.Equal("2", TextOrNull(Rewards + "0/Count"));
-            Assert.Equal("5000", TextOrNull(Rewards + "2/Count"));
+            Assert.Equal("4", TextOrNull(Rewards + "0/Count"));
+            Assert.Equal("10000", TextOrNull(Rewards + "2/Count"));
             Assert.Equal("4.左护法,右护法", TextOrNull(Main + "Anchor/Root/panel/Fuben/BossList/lblBoss4"));
 
             game.Click(Main + "Anchor/Root/panel/Fuben/Help");
             Assert.True(game.Until(() => GameSession.Shown("CrossTeamBossInfoPanel"), 100), "the boss's details open");
             Assert.Equal("魔将", TextOrNull("CrossTeamBossInfoPanel/UIFrame/MiddleBossPic/lblBossName"));
-            Assert.True(GameSession.Shown("CrossTeamBossInfoPanel/UIFrame/MiddleBossPic/EquipPanel/grid/0"));
+            Assert.Equal("4", TextOrNull("CrossTeamBossInfoPanel/UIFrame/MiddleBossPic/EquipPanel/grid/0/Count"));
             game.Click("CrossTeamBossInfoPanel/UIFrame/CloseButton");
             Assert.True(game.Until(() => GameObject.Find("CrossTeamBossInfoPanel") == null, 100), "the boss's details close");
 

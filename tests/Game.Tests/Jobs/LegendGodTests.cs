@@ -19,11 +19,15 @@ using static GameSession;
 // property indexes of legend_god_quenching_basepack with their levels, six of the last extraction)
 // lists the feed part's properties (legend_god_extract, legend_god_quenching_base_pack: its value a
 // level); the extract button asks for an extraction (custom 321 i:11 with its id) and the server's
-// six properties (custom 621 i:11) show in the extraction's slots.
+// six properties (custom 621 i:11) show in the extraction's slots. The formation button asks for
+// the god's formation (custom 321 i:9 with its id); the server's answer (custom 621 i:9) shows the
+// six slots, each locked below the god's level it opens at (legend_god_matrix_lock), and a god
+// offered while no slot is open at the god's level is refused with its text, no request sent.
 [Collection("Game")]
 public class LegendGodTests
 {
     const string Row = "LegendGodFightPanel/LeftPart/FightList/UIGrid/0/";
+    const string Slots = "LegendGodPanel/ModelMatrixNode/headNode/";
 
     readonly GameSession game;
 
@@ -94,6 +98,33 @@ public class LegendGodTests
         game.Click("LegendGodPanel/CloseBtn");
         Assert.True(game.Until(() => GameObject.Find("LegendGodPanel") == null, 100), "the legend god screen closes");
         game.CloseMenu();
+    }
+
+    [Fact]
+    public void AFormationSlotAboveTheGodsLevelIsRefused()
+    {
+        game.Server("viewprop 22 1 Level i:1");
+        try
+        {
+            game.MenuButton("Change");
+            Assert.True(game.Until(() => GameSession.Shown("LegendGodPanel"), 100), "the legend god screen opens");
+            game.Click("LegendGodPanel/ModelInfo/EnterMatrix");
+            Assert.NotNull(game.ServerSaid("custom 321 i:9 s:God10001", 100));
+            game.Server("custom 621 i:9 i:0");
+            Assert.True(game.Until(() => TextOrNull(Slots + "itemHeadNode1/lb") == "2级解锁", 100), "the formation shows its locked slots");
+            Assert.Equal("10级解锁", Text(Slots + "itemHeadNode6/lb"));
+            game.Click("LegendGodPanel/GodHeadNode/secondHeadNode/Grid/0");
+            game.Click("LegendGodPanel/GodTipsInfoNode/UpBtn");
+            Assert.True(game.Until(() => GameSession.Shown("SystemText/normalText") && Text("SystemText/normalText") == "尚未开放挂载位置", 60), "no slot opens at level 1");
+            Assert.Null(game.ServerSaid("custom 321 i:5", 10));
+            game.Click("LegendGodPanel/CloseBtn");
+            Assert.True(game.Until(() => GameObject.Find("LegendGodPanel") == null, 100), "the legend god screen closes");
+            game.CloseMenu();
+        }
+        finally
+        {
+            game.Server("viewprop 22 1 Level i:3");
+        }
     }
 
     [Fact]
