@@ -7,7 +7,9 @@ using static GameSession;
 // 1101 i:2, 1131 i:1): the solo button signs up for the first field of CrossServerFight (custom 1101
 // i:0 i:1), shows the match's time when the server accepts (custom 2002 sub 0) and cancels (custom
 // 1101 i:3, 2002 sub 2); a team costs CrossServerFightCreatTeamCost ingots, which the role lacks
-// until the server gives them: then its name and chosen badge and border are sent (custom 1131 i:2). In
+// until the server gives them: then its name and chosen badge and border are sent (custom 1131 i:2);
+// with a team (custom 2019 sub 1) an empty place calls for a member, whose name typed is searched
+// for (custom 1131 i:8), until the team is left (sub 6). In
 // the fight's scene (SceneFuncType BattleWarScene) the main screen shows CrossServerFightWindowPanel,
 // which counts the start down (custom 2003 sub 5 state 0, CrossServerFightCountPanel), runs the
 // fight's clock (state 1) and shows the role's kills (sub 2); the fight's end (sub 4) shows both
@@ -74,6 +76,17 @@ public class CrossServerFightTests
         Assert.True(game.Until(() => Instance.Get<MoneyData>().MIngot == 500, 300));
         game.Click(Control + "CreatPanel/CloseButton");
         Assert.False(GameSession.Shown(Control + "CreatPanel"));
+
+        // the role's team (a captain in place 1); place 2's add calls for a member by name
+        game.Server("custom 2019 i:1 w:Dragons s:badge3,border2 s:7-1 i:1 s:Hero i:1 i:1 i:1 i:1 i:1 s:");
+        Assert.True(game.Until(() => GameSession.Shown(Control + "TeamPanel/TeamList/2/sprAdd"), 100), "the team shows");
+        game.Click(Control + "TeamPanel/TeamList/2/sprAdd");
+        GameObject.Find(Control + "CallForTeamPanel/NameInput").GetComponent<UIInput>().value = "Yara";
+        game.Click(Control + "CallForTeamPanel/btnSearch");
+        Assert.NotNull(game.ServerSaid("custom 1131 i:8 i:0 w:Yara", 100));
+        // leaving the team closes the call and brings the create button back
+        game.Server("custom 2019 i:6");
+        Assert.True(game.Until(() => GameSession.Shown(Control + "CreateBtn") && !GameSession.Shown(Control + "CallForTeamPanel"), 100));
 
         game.Click("CrossServerFightMainPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => !GameSession.Shown("CrossServerFightMainPanel") && GameSession.Shown("ActivePanel"), 100), "the fight closes back to the activities");

@@ -10,7 +10,7 @@ using static GameSession;
 // library asks for its techs (custom 272 i:5 i:2) and shows a row for each of
 // guild_building_tech_config's techs from the answer (custom 471 i:5 i:2: the guild's donation,
 // then each tech's id and level), a tech at level 0 not learnt; a row's learn button asks to learn
-// it (custom 272 i:5 i:3 with its id). In
+// it (custom 272 i:5 i:3 with its id). The trade hall opens on its hire list. In
 // the guild's station (a scene of type StationScene in SceneConfig) the server's demon boss
 // (custom 471 sub-message 12) opens the boss strip (GuildBuildLeftPanel), which asks where the
 // boss is (custom 272 i:6 i:12) and shows the time until it comes back and the role's rank; the
@@ -74,6 +74,10 @@ public class GuildBuildTests
             Assert.False(GameSession.Shown(Techs + "2"));
             game.Click(Techs + "0/Learn");
             Assert.NotNull(game.ServerSaid("custom 272 i:5 i:3 s:1", 100));
+            // the trade hall opens on its hire list (雇佣), the posted requests hidden
+            game.Click(Build + "ScrollView/Grid/2");
+            Assert.True(GameSession.Shown(Build + "Containers/RightPart/TradePlaceParent/Request"));
+            Assert.False(GameSession.Shown(Build + "Containers/RightPart/TradePlaceParent/Send"));
             game.Click(Build + "UIFrame/CloseBtn");
             Assert.True(game.Until(() => GameObject.Find("GuildBuildPanel") == null, 100), "the building screen closes");
             Assert.NotNull(game.ServerSaid("custom 272 i:0", 100));

@@ -201,7 +201,8 @@ public class StrengthenTabsTests
     // two in the bag, the soul tab's slot offers to devour; MainDevourPanel shows the mounted
     // soul and the one it grows into (Soul, SoulBasePack) with its progress, the auto choice
     // picks the bag's souls with their copper, and devouring sends custom 305 (3 devour, the
-    // sword's slot, the souls' id and count).
+    // sword's slot, the souls' id and count); the server's new count (EquStrengthenRec's column
+    // 3) redraws the progress with the picked slots emptied.
     [Fact]
     public void TheSoulTabFeedsTheBagsSoulsToTheMountedSoul()
     {
@@ -226,11 +227,16 @@ public class StrengthenTabsTests
         Assert.Equal("10000/500", Text(Devour + "cost"));
         game.Click(Devour + "devourBtn");
         Assert.NotNull(game.ServerSaid("custom 305 i:3 i:1 s:500-3 i:2", 60));
+        // the server's new count redraws the bar and empties the picked slots
+        game.Server("recset EquStrengthenRec 0 3 i:1");
+        Assert.True(game.Until(() => Text(Devour + "ExpBar/LabelExp") == "1 / 2", 60), "the count shows");
+        Assert.Equal("+ 1", Sprite(Devour + "Slots/selectSlotItem1/Quality"));
 
         game.Click("MainDevourPanel/UIFrame/closeBtn");
         Assert.False(GameSession.Shown("MainDevourPanel"));
         Close();
         game.Server("recset EquStrengthenRec 0 2 s:");
+        game.Server("recset EquStrengthenRec 0 3 i:0");
         game.Server("viewremove 18 3");
         Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Soul10001") == 0, 60));
     }
