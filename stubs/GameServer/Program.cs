@@ -512,7 +512,8 @@ public static class Program
     /// <summary>
     /// Makes a role for a new name from the first role of the data file: the same object data
     /// and views under a new object id, with the name and the chosen job, sex and nation, the
-    /// model of that job and sex, and the first role's skills under that job's IDs.
+    /// model of that job and sex (no weapon look of its own), and the first role's skills under
+    /// that job's IDs.
     /// </summary>
     public static ServerData.RoleData CreateRole(int index, string name, int job, int sex, int nation)
     {
@@ -540,6 +541,8 @@ public static class Program
             Var model = Var.FromString("role_" + (job < 5 ? job * 2 - 2 + sex : 9));
             SetProp(role.Object.Props, "Config", model);
             SetProp(role.Object.Props, "Resource", model);
+            // No weapon look of its own: the client shows its model's (RoleInfo.xml's Weapon).
+            SetProp(role.Object.Props, "Weapon", Var.FromString(""));
             foreach (ServerData.RecordData rec in tpl.Object.Records)
             {
                 ServerData.RecordData copy = new ServerData.RecordData { Name = rec.Name, Cols = rec.Cols };

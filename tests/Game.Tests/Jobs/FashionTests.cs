@@ -16,9 +16,10 @@ public class FashionTests
 
     // The fashion tab asks for the role's fashions (custom 225 i:6); the server's answer (the plain
     // looks, none worn or locked, two owned) fills the weapon bag and the cloth bag in their
-    // quality's colours; a touched weapon fashion opens its tip with its name and stats
-    // (fashion_base_pack, its phantom pack's beside), whose dress button (nothing worn: mode 1)
-    // asks for it (custom 225 i:2), and the server's answer (424 mode 2) closes the tip; the bag's
+    // quality's colours, the role's model standing beside them; a touched weapon fashion opens its
+    // tip with its name and stats (fashion_base_pack, its phantom pack's beside), whose dress
+    // button (nothing worn: mode 1) asks for it (custom 225 i:2), and the server's answer (424
+    // mode 2) closes the tip and dresses the model anew (Fashion's models); the bag's
     // phantom page and its weapon phantom swap (custom 225 i:13); then the appearance button's
     // collection bonuses and the looks screen's save (custom 225 i:1 i:4); the tab again, and its
     // lock.
@@ -35,6 +36,7 @@ public class FashionTests
         Assert.True(game.Until(() => GameSession.Shown(Bag + "weapon/Sprite/listView/Grid/0"), 60));
         Assert.Equal("[FF26FF]流光剑[-]", Text(Bag + "weapon/Sprite/listView/Grid/0/Name"));
         Assert.Equal("[26C9FF]云纹袍[-]", Text(Bag + "cloth/Sprite/listView/Grid/0/Name"));
+        Assert.True(game.Until(() => GameSession.Shown(Panel + "RoleInfo/Model/Role"), 30));
 
         game.Click(Bag + "weapon/Sprite/listView/Grid/0/Icon");
         Assert.True(game.Until(() => GameSession.Shown("ClothTipPanel"), 60));
@@ -46,6 +48,7 @@ public class FashionTests
         Assert.NotNull(game.ServerSaid("custom 225 i:2 s:Fashion10001", 60));
         game.Server("custom 424 i:2 i:1 s:Fashion10001");
         Assert.True(game.Until(() => !GameSession.Shown("ClothTipPanel"), 60));
+        Assert.True(game.Until(() => GameSession.Shown(Panel + "RoleInfo/Model/Role"), 30));
 
         // The phantom page (FashionPhantom) asks for the phantoms' state and opens with its unlock
         // window closed; the state (424 mode 12: place 1's unlocked phantoms and the worn one) opens
