@@ -3,8 +3,8 @@
 // row template and hides it; each data object then gets a row cloned from the template, in data
 // order and in the grid's cells, and the bound callback draws the row from its data. A touch on a
 // row selects it (SelectItem), a touch on a part of a row goes to fnonClickSubItem and
-// fnonPressSubItem. Rows that are not needed are hidden and reused; a row taken out keeps its data
-// until it is given new data.
+// fnonPressSubItem. Rows that are not needed are hidden and reused in their order (row i is drawn
+// again on the row that was row i); a row taken out keeps its data until it is given new data.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -190,7 +190,8 @@ public class UIGrid : NGUIGrid
         miSelectIndex = -1;
         mDataSource.Clear();
         mDataToTrans.Clear();
-        foreach (UIGridItem item in mItems) Recycle(item);
+        // Last row first, so that NewRow takes them back in their order.
+        for (int i = mItems.Count - 1; i >= 0; --i) Recycle(mItems[i]);
         mItems.Clear();
     }
 

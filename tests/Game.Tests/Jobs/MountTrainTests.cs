@@ -109,6 +109,13 @@ public class MountTrainTests
         game.Server("custom 616 i:3");
         Assert.True(game.Until(() => GameObject.Find("MountsBloodPanel/TrainPanel/EffectsPanel/NormalLabel(Clone)/StrengthenLabel")?.GetComponent<UISprite>().spriteName == "shengjichenggong", 100), "the upgrade's answer shows");
         game.Click(Stones + "SoulStoneUpgrade/UIFrame/Bg");
+        // the raised stone (Lv.2) redraws the property part's stone list; a blood with no stone
+        // shows only 未镶嵌魂石
+        const string Row = "MountsBloodPanel/Containers/PropExecutor/PropPanel/Table/StonePart/Grid/";
+        game.Server("viewprop 21 1 WSLevel i:2");
+        Assert.True(game.Until(() => Text(Row + "0/Name") == "[FF26FF]赤炎魂石 Lv.2[-]", 100), "the raised stone shows");
+        Assert.Equal("[777777]未镶嵌魂石[-]", Text(Row + "4/SoulStone/ItemName"));
+        Assert.Equal("", Text(Row + "4/Name") + Text(Row + "4/Props"));
         game.Server("viewremove 21 1");
         game.Server("viewremove 17 3");
         game.Click("MountsBloodPanel/TrainPanel/UIFrame/CloseButton");
