@@ -160,6 +160,7 @@ public class SoulStoneSuit : IBloodPanelTab
         }
         m_GridStoneSuit.ClearCustomGrid();
         int index = 0;
+        m_DicExSuit.Clear();
         int iCount = BloodConfigManager.GetAllSoulStoneSuitInfo(ref m_DicExSuit, ref index);
         // With no role the grid stays cleared and empty.
         if (ObjectManager.mRole == null)
