@@ -12,7 +12,8 @@ using static GameSession;
 // with the five bloods (ride_xuemai_main); a blood the server adds (blood_system_rec) opens its
 // training part, with its stars and experience (ride_equip_color), whose button asks to raise it
 // (custom 320 i:1 with the blood and one stone); its soul stone's switch and upgrade buttons open
-// the stone setting (custom 316 i:1) and the stone upgrade (custom 316 i:3). The role's second mount, the ancestor dragon
+// the stone setting (custom 316 i:1) and the stone upgrade (custom 316 i:3); its suit button lists
+// the soul stone suits (suit_skill) with their skills. The role's second mount, the ancestor dragon
 // (infused, RideInjectionState 1), has the infuse button: the infuse screen (InfuseSoulPanel) asks
 // for its state (custom 221 i:11), shows the server's (custom 421 i:8: 30 of 100, 2 hours) and
 // infuses (custom 221 i:10). The server then rides the first mount again.
@@ -116,9 +117,27 @@ public class MountTrainTests
         Assert.True(game.Until(() => Text(Row + "0/Name") == "[FF26FF]赤炎魂石 Lv.2[-]", 100), "the raised stone shows");
         Assert.Equal("[777777]未镶嵌魂石[-]", Text(Row + "4/SoulStone/ItemName"));
         Assert.Equal("", Text(Row + "4/Name") + Text(Row + "4/Props"));
-        game.Server("viewremove 21 1");
-        game.Server("viewremove 17 3");
         game.Click("MountsBloodPanel/TrainPanel/UIFrame/CloseButton");
+        // the suit button: the soul stone suits of the role's job (suit_skill), each with its
+        // stones; the set stone's suit lit, its skill at the lowest set stone's level (SkillDescPack
+        // 2101_2); touched again, the page slides away. With the stone taken out, its stone is grey
+        // and its skill's first level is previewed in grey.
+        const string SuitBtn = "MountsBloodPanel/Containers/PropExecutor/BtnSoulStoneSuit";
+        const string Suit = "MountsBloodPanel/Containers/PropExecutor/SoulStoneSuit";
+        game.Click(SuitBtn);
+        Assert.Equal("[FF26FF]赤炎魂石 Lv.2[-]", Text(Suit + "/Grid/0/Stone1"));
+        Assert.Equal("[FFFFFF]赤炎之魂 2级[-]", Text(Suit + "/Grid/0/SkillName"));
+        Assert.Equal("[FFFFFF]赤炎魂石相合，生命上限提高[ff0000]100[-]点。[-]", Text(Suit + "/Grid/0/SkillDes"));
+        game.Click(SuitBtn);
+        Assert.True(game.Until(() => !GameSession.Shown(Suit), 30), "the suit page slides away");
+        game.Server("viewremove 21 1");
+        Assert.True(game.Until(() => Instance.Get<BloodDataManager>().GetSoulStoneInfoByBloodIndex(1) == null, 100), "the stone is taken out");
+        game.Click(SuitBtn);
+        Assert.Equal("[777777]赤炎魂石[-]", Text(Suit + "/Grid/0/Stone1"));
+        Assert.Equal("[777777]赤炎之魂 1级[-]", Text(Suit + "/Grid/0/SkillName"));
+        game.Click(SuitBtn);
+        Assert.True(game.Until(() => !GameSession.Shown(Suit), 30), "the suit page slides away");
+        game.Server("viewremove 17 3");
         game.Server("recdel blood_system_rec 0");
         game.Server("recdel blood_system_rec 0");
         game.Click("MountsBloodPanel/UIFrame/CloseButton");
