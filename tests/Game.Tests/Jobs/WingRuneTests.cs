@@ -5,9 +5,9 @@ using static GameSession;
 
 // The runes of the wing screen: its rune tab's preview button opens TotalRunePanel, which lists
 // the runes of the role's job (FuwenMain) by quality, each quality under its title; a rune opens
-// its tip (RuneTipsPanel); the rune bag tab shows the bag's runes; a worn rune's tip opens its
-// strengthening (RuneStrengthenPanel) and its ruming (RuneRuMingPanel), and both the wing screen
-// and the ruming screen show the ruming suit.
+// its tip (RuneTipsPanel); the rune bag tab shows the bag's runes, and a gold one's tip breaks it
+// down (custom 312 i:16); a worn rune's tip opens its strengthening (RuneStrengthenPanel) and its
+// ruming (RuneRuMingPanel), and both the wing screen and the ruming screen show the ruming suit.
 [Collection("Game")]
 public class WingRuneTests
 {
@@ -86,6 +86,25 @@ public class WingRuneTests
         Assert.Equal(LabelTool.Quality("敏捷符文", 4), Text("RuneTipsPanel/BgFrame/RuneName"));
         game.Click("RuneTipsPanel/BgFrame/CloseButton");
         Assert.False(GameSession.Shown("RuneTipsPanel"));
+        game.Server("viewremove 19 3");
+        Assert.True(game.Until(() => Sprite(Bag + "0/Quality") == " ", 60));
+
+        // A gold rune of the bag (quality 6) offers 分解: its tip shows what breaking two down gives
+        // (FuwenMain's Decompose, 5 小还丹 and 2 洗练石 each) beside their icons, and 分解 asks with
+        // the yield; confirmed, it sends custom 312 (16, the rune's unique id).
+        game.Server("viewadd 19 3 511-2 Config=s:Fuwen10002 Script=s:Fuwen UniqueID=s:511-2 Amount=i:2 ColorLevel=i:6 BasePackage=i:5000 RandomPackage=i:0");
+        Assert.True(game.Until(() => Sprite(Bag + "0/Quality") == "quality6", 60));
+        game.Click(Bag + "0");
+        Assert.Equal("分解获得：10", Text("RuneTipsPanel/BgFrame/Price/PriceLabel"));
+        Assert.True(GameSession.Shown("RuneTipsPanel/BgFrame/Price/Decompose"));
+        Assert.Equal("4", Text("RuneTipsPanel/BgFrame/Price/PriceLabel(Clone)"));
+        List<GameObject> buttons = TipButtons();
+        Assert.Equal(new[] { "穿戴", "展示", "分解" }, buttons.ConvertAll(ButtonText));
+        Touch(buttons[2]);
+        Assert.Equal("分解可获得10个[url=12,Item10001,,小还丹][80FF00][u]小还丹[/u][-][/url],4个[url=12,Item2030001,,洗练石][26C9FF][u]洗练石[/u][-][/url]，是否分解？",
+            Text("SystemPrompt/content"));
+        game.Click("SystemPrompt/sure");
+        Assert.NotNull(game.ServerSaid("custom 312 i:16 s:511-2", 60));
         game.Server("viewremove 19 3");
         Assert.True(game.Until(() => Sprite(Bag + "0/Quality") == " ", 60));
         game.Click("WingPanel/UIFrame/CloseButton");
