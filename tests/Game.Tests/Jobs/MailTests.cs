@@ -68,7 +68,8 @@ public class MailTests
     }
 
     // A mail's attachments: the read answer's capital and items (custom 448 sub-message 7) draw a
-    // row each in the attachment strip, and a touched row opens its item's tip.
+    // row each in the attachment strip, and a touched row opens its item's tip; an equipment's
+    // (its number the quality) shows its power from its properties (equ_battle_ability).
     [Fact]
     public void AMailsAttachmentsAreDrawnAndATouchedOneShowsItsTip()
     {
@@ -78,9 +79,9 @@ public class MailTests
         game.Server("custom 448 i:1 i:1 i:1");
         game.Server("custom 448 i:2 i:1 i:7 s:m3 s:System l:1420243200 s:Gifts i:0 i:1 i:0");
         Assert.NotNull(game.ServerSaid("custom 204 i:7 s:m3", 300));
-        game.Server("custom 448 i:7 i:1 s:m3 s:System l:0 l:1420243200 i:0 s:Gifts s:Two_gifts s:CapitalCopper:100 s:Item10001:2 i:1 i:0");
-        Assert.True(game.Until(() => GameSession.Shown(Strip + "1"), 300), "both attachments are drawn");
-        Assert.Null(GameObject.Find(Strip + "2"));
+        game.Server("custom 448 i:7 i:1 s:m3 s:System l:0 l:1420243200 i:0 s:Gifts s:Three_gifts s:CapitalCopper:100 s:Item10001:2,Equip10001:2 i:1 i:0");
+        Assert.True(game.Until(() => GameSession.Shown(Strip + "2"), 300), "the attachments are drawn");
+        Assert.Null(GameObject.Find(Strip + "3"));
         Assert.Equal("100", Text(Strip + "0/Icon/Count"));
         Assert.Equal("2", Text(Strip + "1/Icon/Count"));
 
@@ -88,6 +89,13 @@ public class MailTests
         Assert.Equal("[80FF00]小还丹[-]", Text("ItemTipPanel/UIFrame/Name"));
         game.Click("ItemTipPanel/UIFrame/CloseButton");
         Assert.False(GameSession.Shown("ItemTipPanel"));
+
+        const string Tip = "EquipmentTipsPanel/TipPanelObj/";
+        game.Click(Strip + "2");
+        Assert.Equal("[26C9FF]青铜剑[-]", Text(Tip + "Content/LabelItemName"));
+        Assert.Equal("zdl3zdl0zdl0", Text(Tip + "Content/LabelBattlePointValue"));
+        game.Click(Tip + "CloseBtn");
+        Assert.False(GameSession.Shown("EquipmentTipsPanel"));
 
         game.Click("MailPanel/UIFrame/CloseButton");
         Assert.True(game.Until(() => GameObject.Find("MailPanel") == null, 100), "the mail screen closes");
