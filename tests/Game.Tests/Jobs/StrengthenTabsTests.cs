@@ -108,9 +108,10 @@ public class StrengthenTabsTests
     // equip_extreme_baptise_add_consume_config). Without the stone the refine button says so, shows
     // where to get it and sends nothing; with one in the item box it sends custom 309 (1 the higher
     // grade, the necklace's slot). A refined row the server adds (EquBaptiseRec: the slot, four
-    // values, four locks) shows its values; at VIP 2 (RefineVipForLock) a line's lock sends
-    // custom 311 (grade, slot, line, 1), and the server's locked line doubles the costs
-    // (RefineConsumeRateByLock).
+    // values, four locks) shows its values, coloured by their share of the property's top
+    // (equip_baptise_growth_range_config: 35 of 250 life is blue); at VIP 2 (RefineVipForLock) a
+    // line's lock sends custom 311 (grade, slot, line, 1), and the server's locked line doubles
+    // the costs (RefineConsumeRateByLock).
     [Fact]
     public void TheRefineTabRefinesTheWornNecklace()
     {
@@ -155,6 +156,50 @@ public class StrengthenTabsTests
             game.Server("prop VipLevel i:0");
             game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Item2030001") == 0
                 && ObjectManager.mRole.VipLevel == 0 && Instance.Get<RefineApplyRecord>().Data.Count == 0, 60);
+        }
+    }
+
+    /// <summary>Gives the role the model of a job's first role (role_1 job 1, role_5 job 3) and
+    /// enters the scene again, where the client takes the role's job anew.</summary>
+    void AsJob(int job)
+    {
+        game.Server("prop Resource s:role_" + (job * 2 - 1));
+        object before = ObjectManager.mRole;
+        game.Server("scene 1001 10 10");
+        Assert.True(game.Until(() => ObjectManager.mRole != null && ObjectManager.mRole != before && ObjectManager.mRole.job == job
+            && GameSession.Shown("PlayerMainViewPanel"), 300), "the role enters again");
+    }
+
+    // Refining for a job that is not physical (job 3): its lines come from
+    // equip_baptise_fashu_propname_config, the sword's third its main attribute 智力. The sword made
+    // orange is the first piece the tab picks. A refined row colours each value by its share of
+    // the property's top (equip_baptise_growth_range_config): 240 of 250 attack red, 20 blue.
+    [Fact]
+    public void AMagicJobsRefineTabNamesItsLinesAndColoursTheirValues()
+    {
+        const string Lines = "StrengthenPanel/RefineMount/CanRefinetPart/OriginalEquip/Labels/";
+        game.Server("viewprop 1 1 ColorLevel i:4");
+        try
+        {
+            AsJob(3);
+            Open("Refine");
+            Assert.Equal("[FFC926]青铜剑[-]", Text(Lines + "itemName2"));
+            Assert.Equal("[FF8000]最小攻击[-]", Text(Lines + "propSlots/prop_1/propLabel"));
+            Assert.Equal("[FF8000]智力[-]", Text(Lines + "propSlots/prop_3/propLabel"));
+            Assert.Equal("[FF8000]敏捷[-]", Text(Lines + "propSlots/prop_4/propLabel"));
+
+            game.Server("recadd EquBaptiseRec i:1 i:240 i:20 i:12 i:8 i:0 i:0 i:0 i:0");
+            Assert.True(game.Until(() => Text(Lines + "propSlots/prop_1/propNum") == "[ff0000]+240[-]", 60), "a value near its top is red");
+            Assert.Equal("[1189E1]+20[-]", Text(Lines + "propSlots/prop_2/propNum"));
+            Close();
+        }
+        finally
+        {
+            game.Server("recclear EquBaptiseRec");
+            game.Server("viewprop 1 1 ColorLevel i:2");
+            AsJob(1);
+            game.Until(() => Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(1).quality == 2
+                && Instance.Get<RefineApplyRecord>().Data.Count == 0, 60);
         }
     }
 
