@@ -226,7 +226,9 @@ public class StrengthenTabsTests
     }
 
     // Inscriptions: the tab asks the server for its setup (custom 325 i:8) and shows the role's
-    // soul crystals (capital_rec, currency 13) and its inscription bag's count (view 25).
+    // soul crystals (capital_rec, currency 13) and its inscription bag's count (view 25). An empty
+    // slot touched tells what its part's inscription gives (slots in InscriptionDataManager's
+    // part order: 5 the cloak, 8 the belt).
     [Fact]
     public void TheInscriptionTabShowsTheSoulCrystalsAndAsksForItsSetup()
     {
@@ -238,6 +240,10 @@ public class StrengthenTabsTests
         Assert.Equal("250", Text(Inscription + "SoulCrystalParent/SoulCrystal/Num"));
         Assert.Equal("2/50", Text(Inscription + "BottomParent/num"));
         Assert.False(GameSession.Shown("StrengthenPanel/CharacterProp/item1"));
+        game.Click(Inscription + "Slots/item5");
+        Assert.Equal("披风铭文：增加韧性", Text(Inscription + "BottomParent/desc"));
+        game.Click(Inscription + "Slots/item8");
+        Assert.Equal("腰带铭文：增加生命", Text(Inscription + "BottomParent/desc"));
         Close();
         game.Server("recdel capital_rec 3");
     }
