@@ -108,9 +108,10 @@ public class StrengthenTabsTests
     // equip_extreme_baptise_add_consume_config). Without the stone the refine button says so, shows
     // where to get it and sends nothing; with one in the item box it sends custom 309 (1 the higher
     // grade, the necklace's slot). A refined row the server adds (EquBaptiseRec: the slot, four
-    // values, four locks) shows its values; at VIP 2 (RefineVipForLock) a line's lock sends
-    // custom 311 (grade, slot, line, 1), and the server's locked line doubles the costs
-    // (RefineConsumeRateByLock).
+    // values, four locks) shows its values, coloured by their share of the property's top
+    // (equip_baptise_growth_range_config: 35 of 250 life is blue); at VIP 2 (RefineVipForLock) a
+    // line's lock sends custom 311 (grade, slot, line, 1), and the server's locked line doubles
+    // the costs (RefineConsumeRateByLock).
     [Fact]
     public void TheRefineTabRefinesTheWornNecklace()
     {
@@ -158,6 +159,50 @@ public class StrengthenTabsTests
         }
     }
 
+    /// <summary>Gives the role the model of a job's first role (role_1 job 1, role_5 job 3) and
+    /// enters the scene again, where the client takes the role's job anew.</summary>
+    void AsJob(int job)
+    {
+        game.Server("prop Resource s:role_" + (job * 2 - 1));
+        object before = ObjectManager.mRole;
+        game.Server("scene 1001 10 10");
+        Assert.True(game.Until(() => ObjectManager.mRole != null && ObjectManager.mRole != before && ObjectManager.mRole.job == job
+            && GameSession.Shown("PlayerMainViewPanel"), 300), "the role enters again");
+    }
+
+    // Refining for a job that is not physical (job 3): its lines come from
+    // equip_baptise_fashu_propname_config, the sword's third its main attribute 智力. The sword made
+    // orange is the first piece the tab picks. A refined row colours each value by its share of
+    // the property's top (equip_baptise_growth_range_config): 240 of 250 attack red, 20 blue.
+    [Fact]
+    public void AMagicJobsRefineTabNamesItsLinesAndColoursTheirValues()
+    {
+        const string Lines = "StrengthenPanel/RefineMount/CanRefinetPart/OriginalEquip/Labels/";
+        game.Server("viewprop 1 1 ColorLevel i:4");
+        try
+        {
+            AsJob(3);
+            Open("Refine");
+            Assert.Equal("[FFC926]青铜剑[-]", Text(Lines + "itemName2"));
+            Assert.Equal("[FF8000]最小攻击[-]", Text(Lines + "propSlots/prop_1/propLabel"));
+            Assert.Equal("[FF8000]智力[-]", Text(Lines + "propSlots/prop_3/propLabel"));
+            Assert.Equal("[FF8000]敏捷[-]", Text(Lines + "propSlots/prop_4/propLabel"));
+
+            game.Server("recadd EquBaptiseRec i:1 i:240 i:20 i:12 i:8 i:0 i:0 i:0 i:0");
+            Assert.True(game.Until(() => Text(Lines + "propSlots/prop_1/propNum") == "[ff0000]+240[-]", 60), "a value near its top is red");
+            Assert.Equal("[1189E1]+20[-]", Text(Lines + "propSlots/prop_2/propNum"));
+            Close();
+        }
+        finally
+        {
+            game.Server("recclear EquBaptiseRec");
+            game.Server("viewprop 1 1 ColorLevel i:2");
+            AsJob(1);
+            game.Until(() => Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(1).quality == 2
+                && Instance.Get<RefineApplyRecord>().Data.Count == 0, 60);
+        }
+    }
+
     // Souls: a wolf soul comes into the bag (view 18); the soul tab shows it for the sword with
     // its stats (SoulBasePack), and mounting it asks for the fee (Soul_charge) and sends custom
     // 305 (1 mount, the soul's bag slot, the sword's slot).
@@ -181,7 +226,9 @@ public class StrengthenTabsTests
     }
 
     // Inscriptions: the tab asks the server for its setup (custom 325 i:8) and shows the role's
-    // soul crystals (capital_rec, currency 13) and its inscription bag's count (view 25).
+    // soul crystals (capital_rec, currency 13) and its inscription bag's count (view 25). An empty
+    // slot touched tells what its part's inscription gives (slots in InscriptionDataManager's
+    // part order: 5 the cloak, 8 the belt).
     [Fact]
     public void TheInscriptionTabShowsTheSoulCrystalsAndAsksForItsSetup()
     {
@@ -193,6 +240,10 @@ public class StrengthenTabsTests
         Assert.Equal("250", Text(Inscription + "SoulCrystalParent/SoulCrystal/Num"));
         Assert.Equal("2/50", Text(Inscription + "BottomParent/num"));
         Assert.False(GameSession.Shown("StrengthenPanel/CharacterProp/item1"));
+        game.Click(Inscription + "Slots/item5");
+        Assert.Equal("披风铭文：增加韧性", Text(Inscription + "BottomParent/desc"));
+        game.Click(Inscription + "Slots/item8");
+        Assert.Equal("腰带铭文：增加生命", Text(Inscription + "BottomParent/desc"));
         Close();
         game.Server("recdel capital_rec 3");
     }
