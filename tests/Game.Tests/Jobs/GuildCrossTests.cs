@@ -13,7 +13,9 @@ using static GameSession;
 // confirm sends the chosen (custom 1127 i:11) and closes. In the war's
 // scene (SceneFuncType GuildWarScene) the fight view (CrossGuildFightPanel) stands with its minimap
 // (CrossMapContainers, the scene's CrossMapConfig row): it asks for the fight (custom 1104 i:2) and
-// shows the role's kills (custom 2004 sub-message 6), both sides' turrets (28) and the players (4);
+// shows the role's kills (custom 2004 sub-message 6), both sides' turrets (28), the players (4) and
+// the buildings (2, at their GVG_building places), an attacked building's marker (5: UI_battle_fight
+// on the foe's, UI_battle_defense on the role's side's) and a building's attack prompt (17);
 // a touch on the map opens the big map (CrossGuildMapPanel) with the same marks. The boss's
 // birth (custom 2004 sub-message 3) shows its notice (CrossBossPromptPanel), and the war's
 // statistics (sub-message 9) show the result (CrossGuildOverPanel: both sides, the win), whose
@@ -215,10 +217,25 @@ public class GuildCrossTests
             // A player at 10, 10 (dead 0, camp 1; x and z in tenths).
             game.Server("custom 2004 i:4 s:Ann i:1 i:6553700");
             Assert.True(game.Until(() => GameSession.Shown(Map + "data/clone(Clone)"), 100), "the player's mark shows");
+            // Buildings (type, ID, dead, camp in one int): the role's turret 3 and the foe's turret 9, at
+            // their GVG_building places; the server says the foe's one is attacked, then the role's one.
+            game.Server("custom 2004 i:2 i:33751041 i:34144258");
+            Assert.True(game.Until(() => Mark(Map + "data", "fulltower_diff_small") != null, 100), "the foe's turret shows");
+            Assert.Equal(new Vector3(70, 50, 0), Mark(Map + "data", "fulltower_diff_small").localPosition);
+            Assert.Equal(new Vector3(-70, 50, 0), Mark(Map + "data", "fulltower_same_small").localPosition);
+            game.Server("custom 2004 i:5 s:BUILDING-9");
+            Assert.True(game.Until(() => GameSession.Shown(Map + "data/UI_battle_fight(Clone)"), 100), "the attack marker shows");
+            Assert.Equal(new Vector3(70, 50, 0), GameObject.Find(Map + "data/UI_battle_fight(Clone)").transform.localPosition);
+            game.Server("custom 2004 i:17 i:3");
+            Assert.True(game.Until(() => GameSession.Shown("SystemText/normalText") && Text("SystemText/normalText") == "西营炮塔一正在遭受攻击！", 100), "the building's prompt shows");
 
             game.Click(Map + "map");
             Assert.True(game.Until(() => GameSession.Shown("CrossGuildMapPanel"), 100), "the big map opens");
             Assert.True(GameSession.Shown("CrossGuildMapPanel/offest/data/clone(Clone)"), "the player's mark shows on the big map");
+            Assert.Equal(new Vector3(-210, 150, 0), Mark("CrossGuildMapPanel/offest/data", "fulltower_same_big").localPosition);
+            game.Server("custom 2004 i:5 s:BUILDING-3");
+            Assert.True(game.Until(() => GameSession.Shown("CrossGuildMapPanel/offest/data/UI_battle_defense(Clone)"), 100), "the defence marker shows");
+            Assert.Equal(new Vector3(-210, 150, 0), GameObject.Find("CrossGuildMapPanel/offest/data/UI_battle_defense(Clone)").transform.localPosition);
             game.Click("CrossGuildMapPanel/closed");
             Assert.True(game.Until(() => !GameSession.Shown("CrossGuildMapPanel"), 100), "the big map closes");
 
@@ -245,6 +262,21 @@ public class GuildCrossTests
             game.Server("scene 1001 10 10 SceneFuncType=s:");
             game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null, 200);
         }
+    }
+
+    // The shown mark with the sprite under the map's data, or null.
+    static Transform Mark(string data, string sprite)
+    {
+        Transform root = GameObject.Find(data).transform;
+        for (int i = 0; i < root.childCount; i++)
+        {
+            UISprite mark = root.GetChild(i).GetComponent<UISprite>();
+            if (mark != null && mark.gameObject.activeSelf && mark.spriteName == sprite)
+            {
+                return mark.transform;
+            }
+        }
+        return null;
     }
 
     // Watching a league match: the server's watch mode (custom 2016 sub-message 4 with 1) opens
