@@ -8,9 +8,10 @@ using static GameSession;
 // activity screen's war row, type 28, opens it too, and its close goes back there); the
 // honours button opens the guild halos (GuildHaloPanel, rows of GloryAuraConfig). Its grouping tab
 // (GuildAllocate) asks for the members (custom 1127 i:4) and lists the server's reserve (custom 2015
-// sub-message 4); while the line-up is open (state 6) its call button opens the call list
-// (GuildFriendListPanel: custom 1127 i:10, the members of sub-message 10 by fight value), whose
-// confirm sends the chosen (custom 1127 i:11) and closes. In the war's
+// sub-message 4); while the line-up is open (state 6) the leader and the deputy (guild positions
+// up to gvg_battle_const_config's LockAdjustPos) take the lock (custom 1127 i:6 i:1) and the call
+// button opens the call list (GuildFriendListPanel: custom 1127 i:10, the members of sub-message
+// 10 by fight value), whose confirm sends the chosen (custom 1127 i:11) and closes. In the war's
 // scene (SceneFuncType GuildWarScene) the fight view (CrossGuildFightPanel) stands with its minimap
 // (CrossMapContainers, the scene's CrossMapConfig row): it asks for the fight (custom 1104 i:2) and
 // shows the role's kills (custom 2004 sub-message 6), both sides' turrets (28), the players (4) and
@@ -78,9 +79,10 @@ public class GuildCrossTests
         const string Group = "GuildCrossPanel/Containers/GroupPart/";
         const string Friends = "GuildFriendListPanel/RightPart/DragPanel/UIGird/";
         game.Server("prop GuildName w:Dragons");
+        game.Server("prop GuildPosition i:1");
         try
         {
-            Assert.True(game.Until(() => ObjectManager.mRole.GuildName == "Dragons", 100), "the role joins the guild");
+            Assert.True(game.Until(() => ObjectManager.mRole.GuildName == "Dragons" && ObjectManager.mRole.miGuildPosition == 1, 100), "the role joins the guild as its deputy");
             game.Server("custom 2015 i:2 i:3 i:6 i:600 i:0");
             Assert.True(game.Until(() => GameSession.Shown(Button), 100), "the war button shows");
             game.Click(Button);
@@ -93,6 +95,8 @@ public class GuildCrossTests
             Assert.True(game.Until(() => TextOrNull(Group + "Groups/UIScrollview/Grid/0/Name") == "Ann", 100), "the reserve shows");
             Assert.Equal("预备成员：1人", TextOrNull(Group + "Groups/PreMemberList"));
             Assert.Equal("参战成员：0/20", TextOrNull(Group + "Members/JoinMemberList"));
+            game.Click(Group + "LockPart");
+            Assert.NotNull(game.ServerSaid("custom 1127 i:6 i:1", 100));
 
             game.Click(Group + "CallBtn");
             Assert.True(game.Until(() => GameSession.Shown("GuildFriendListPanel"), 100), "the call list opens");
@@ -115,7 +119,8 @@ public class GuildCrossTests
         {
             game.Server("custom 2015 i:2 i:0 i:0 i:0 i:0");
             game.Server("prop GuildName w:");
-            game.Until(() => ObjectManager.mRole.GuildName == "" && !GameSession.Shown(Button), 100);
+            game.Server("prop GuildPosition i:0");
+            game.Until(() => ObjectManager.mRole.GuildName == "" && ObjectManager.mRole.miGuildPosition == 0 && !GameSession.Shown(Button), 100);
         }
     }
 
