@@ -11,7 +11,8 @@ using static GameSession;
 // sends its id (custom 552 i:0) and waits for the server's answer (custom 1102). The main screen's
 // prompt bar shows the buttons the server opens: the black store's (custom 207) opens the black
 // store (custom 105 i:3 i:5) and goes; the treasure team's (custom 461 i:5) asks to dig (custom
-// 262 i:4).
+// 262 i:4). The server's glory level-up on the role (custom 10 with the role, Glory_Level_Up, the
+// level reached and the one before) tells the HP, attack and defence gained (glory_level_prop).
 [Collection("Game")]
 public class PromptTests
 {
@@ -29,6 +30,25 @@ public class PromptTests
         Assert.True(game.Until(() => GameSession.Shown("AchievementMainPrompt"), 300));
         Assert.Equal("初出茅庐", Text("AchievementMainPrompt/offset/Contain/Title"));
         Assert.True(game.Until(() => GameObject.Find("AchievementMainPrompt") == null, 150), "the prompt closes");
+    }
+
+    /// <summary>Whether one of the tips' lines (SystemText's Forge) reads text.</summary>
+    static bool TipShows(string text)
+    {
+        GameObject forge = GameObject.Find("SystemText/Forge");
+        return forge != null && System.Array.Exists(forge.GetComponentsInChildren<UILabel>(), l => l.text == text);
+    }
+
+    [Fact]
+    public void AGloryLevelUpTellsTheHpAttackAndDefenceGained()
+    {
+        string role = ObjectManager.mRole.mstrIdent.ToString();
+        // glory level 3 over level 2
+        game.Server("custom 10 o:" + role + " s:Glory_Level_Up s:3 s:2");
+        Assert.True(game.Until(() => TipShows("[35D700]生命  +  140[-]") && TipShows("[35D700]攻击  +  28[-]") && TipShows("[35D700]防御  +  14[-]"), 60), "the gains show");
+        // the first level, with none before, tells its whole values
+        game.Server("custom 10 o:" + role + " s:Glory_Level_Up s:1");
+        Assert.True(game.Until(() => TipShows("[35D700]生命  +  100[-]") && TipShows("[35D700]攻击  +  20[-]") && TipShows("[35D700]防御  +  10[-]"), 60), "the first level's values show");
     }
 
     [Fact]
