@@ -25,7 +25,7 @@ public class CrossServerBufferTimer : BaseHead
         {
             gameObject = mlblTime.gameObject;
             gameObject.SetActive(true);
-            mlblTime.text = GameDefine.ConvertSecsToMinute(time);
+            mlblTime.text = GameDefine.ConvertSecsToTime(time);
         }
 
         mTimerName = UtilTools.StringBuilder("CrossServerBufferTimer", buffer.id);
@@ -41,7 +41,7 @@ public class CrossServerBufferTimer : BaseHead
         }
         if (mlblTime != null)
         {
-            mlblTime.text = GameDefine.ConvertSecsToMinute(count);
+            mlblTime.text = GameDefine.ConvertSecsToTime(count);
         }
     }
 

@@ -12,10 +12,12 @@ using static GameSession;
 // for (custom 1131 i:8), until the team is left (sub 6). In
 // the fight's scene (SceneFuncType BattleWarScene) the main screen shows CrossServerFightWindowPanel,
 // which counts the start down (custom 2003 sub 5 state 0, CrossServerFightCountPanel), runs the
-// fight's clock (state 1) and shows the role's kills (sub 2); the fight's end (sub 4) shows both
-// teams in CrossServerFightOverPanel, which leaves (custom 1102 i:3) and closes when its time has run
-// out. In the treasure match's scene (DigTreasureWarScene) MapMatchCrossServerPanel shows the time the
-// server gives (custom 2014 sub 3), and its quit asks and stops the next entry (custom 1110 i:5).
+// fight's clock (state 1), shows the role's kills (sub 2) and counts the server's buffs down (sub 8:
+// DaYanWuRoomBuffer's type 1 over the role's head, type 2 at its place; a time of 0 ends one); the
+// fight's end (sub 4) shows both teams in CrossServerFightOverPanel, which leaves (custom 1102 i:3)
+// and closes when its time has run out. In the treasure match's scene (DigTreasureWarScene)
+// MapMatchCrossServerPanel shows the time the server gives (custom 2014 sub 3), and its quit asks
+// and stops the next entry (custom 1110 i:5).
 // Nothing closes the scenes' panels: the test leaves them through the role screen.
 [Collection("Game")]
 public class CrossServerFightTests
@@ -27,6 +29,13 @@ public class CrossServerFightTests
     public CrossServerFightTests(GameSession game)
     {
         this.game = game;
+    }
+
+    /// <summary>The count-down of the cross-server fight's buff id, or null.</summary>
+    static string BuffTime(string id)
+    {
+        BaseHead head = HeadManager.GetHeadName(id);
+        return head != null && head.gameObject != null && head.gameObject.activeInHierarchy ? head.gameObject.GetComponent<UILabel>().text : null;
     }
 
     [Fact]
@@ -114,6 +123,17 @@ public class CrossServerFightTests
             game.Server("custom 2003 i:2 i:4 i:2");
             Assert.True(game.Until(() => Text(Window + "offset_left/offset/labKill") == "4", 100), "the role's kills show");
             Assert.Equal("2", Text(Window + "offset_left/offset/labDead"));
+
+            // a buff on the role for 30 seconds, and one at its place on the field for 90
+            game.Server("custom 2003 i:8 i:1 l:30");
+            game.Server("custom 2003 i:8 i:2 l:90");
+            Assert.True(game.Until(() => BuffTime("1") == "00:29", 100), "the role's buff counts down");
+            Assert.True(game.Until(() => BuffTime("2") == "01:28", 100), "the field's buff counts down");
+            Assert.Equal(GameObject.Find("PlayerHeadPanel/TextContent").transform.position, HeadManager.GetHeadName("1").postion3D);
+            Assert.Equal(new Vector3(10, 0, 14), HeadManager.GetHeadName("2").postion3D);
+            game.Server("custom 2003 i:8 i:1 l:0");
+            game.Server("custom 2003 i:8 i:2 l:0");
+            Assert.True(game.Until(() => !HeadManager.Contains("1") && !HeadManager.Contains("2"), 30), "the buffs end");
 
             // both teams' names, icons and servers, the winning camp, 3 s to leave, each team's members
             game.Server("custom 2003 i:4 w:Dragons w:Tigers s: s: i:1 i:2 i:1 i:3000 i:1 w:Hero i:1 i:1 i:4 i:30 i:1 w:Rival i:1 i:1 i:2 i:20");
