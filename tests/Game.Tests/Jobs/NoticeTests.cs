@@ -5,7 +5,8 @@ using Xunit;
 // beast fight, SceneFuncType YearBossScene) the order panel (AutoBroadcastPanel) opens on entering;
 // its button lists the orders and a touched order is sent (custom 114 1 index). The server's
 // broadcast of an order (215 1 name guild-level index) runs across the screen (FlowScreenPanel)
-// from right to left.
+// from right to left. The server's second exclusive broadcast (system info 11: a text key and its
+// values) lights its effect (SoulEffect2) over the broadcast bar and runs its text.
 [Collection("Game")]
 public class NoticeTests
 {
@@ -56,5 +57,18 @@ public class NoticeTests
 
         game.Server("scene 1001 10 10 SceneFuncType=s:");
         Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && NationData.GetSceneMode() == SceneMode.Normal && ObjectManager.mRole != null, 100), "back in the first scene");
+    }
+
+    [Fact]
+    public void TheSecondExclusiveBroadcastRunsItsTextUnderItsEffect()
+    {
+        game.Server("custom 1 i:11 s:sys_spec_broad_2 w:Aria w:跨服竞技");
+        Assert.True(game.Until(() =>
+        {
+            GameObject bar = GameObject.Find("SystemText/Broadcast");
+            return bar != null && System.Array.Exists(bar.GetComponentsInChildren<UILabel>(), l => l.text == "恭喜Aria在跨服竞技中一举夺魁！  ");
+        }, 60), "the broadcast's text runs");
+        Assert.True(GameSession.Shown("SystemText/Broadcast/SoulEffect2(Clone)"), "under its effect");
+        Assert.True(GameSession.Shown("SystemText/Broadcast/BBack"), "on its bar");
     }
 }
