@@ -241,6 +241,9 @@ public class GuildCrossTests
             game.Server("custom 2004 i:5 s:BUILDING-3");
             Assert.True(game.Until(() => GameSession.Shown("CrossGuildMapPanel/offest/data/UI_battle_defense(Clone)"), 100), "the defence marker shows");
             Assert.Equal(new Vector3(-210, 150, 0), GameObject.Find("CrossGuildMapPanel/offest/data/UI_battle_defense(Clone)").transform.localPosition);
+            // A live power-up (its npc_client config, ID 1 and dead 0 in one int) at its GVG_buff place.
+            game.Server("custom 2004 i:10 s:gvg_buff_1 i:65536 i:0");
+            Assert.True(game.Until(() => Mark("CrossGuildMapPanel/offest/data", "buff") != null, 100), "the power-up shows");
             game.Click("CrossGuildMapPanel/closed");
             Assert.True(game.Until(() => !GameSession.Shown("CrossGuildMapPanel"), 100), "the big map closes");
 
