@@ -13,7 +13,9 @@ using static GameSession;
 // its passive skills, and a touched one's level-up asks the server (custom 709 / 711 and its ID);
 // the server's row in passive_skill_rec shows the new level. A cast skill's button shows the
 // seconds left of the server's cooldown row. The main screen's potion button drinks the potion
-// (skill 10999).
+// (skill 10999). A shape the server gives the role (ChangeSkin, a row of ShapeChange.xml) puts its
+// skills (IllusionSkillsRec) on its buttons and hides the others; a shape the table lacks refuses
+// every cast but the potion.
 [Collection("Game")]
 public class SkillTests
 {
@@ -197,6 +199,41 @@ public class SkillTests
         {
             game.Server("recdel cooldown_rec 0");
             Assert.True(game.Until(() => !GameSession.Shown(Button + "/Label"), 60), "the cooldown ends");
+        }
+    }
+
+    // ChangeSkin 9 has no row in ShapeChange.xml: a skill button is refused with the shape's text.
+    // ChangeSkin 3 is the chariot (TaskChangeMode.ChangeCar, three buttons): the server's
+    // IllusionSkillsRec rows (its AddSkill) go on the first three buttons, the second casts its
+    // skill, and the role's fourth button (110301) is hidden. Clearing the record and ChangeSkin
+    // gives the role's buttons back.
+    [Fact]
+    public void AShapeCastsItsOwnSkillsOnly()
+    {
+        const string Buttons = "PlayerMainViewPanel/SkillControlPanel/offset/";
+        try
+        {
+            game.Server("prop ChangeSkin i:9");
+            Assert.True(game.Until(() => ObjectManager.mRole.ChangeSkin == 9, 100));
+            game.Click(Buttons + "attackBtn2");
+            Assert.True(game.Until(() => GameSession.Shown("SystemText/normalText") && Text("SystemText/normalText") == "变身状态下无法使用该技能", 60), "the shape's refusal");
+            Assert.Null(game.ServerSaid("custom 701", 10));
+
+            game.Server("prop ChangeSkin i:3");
+            foreach (string skill in new[] { "140001", "140101", "140201" })
+                game.Server("recadd IllusionSkillsRec s:" + skill);
+            Assert.True(game.Until(() => !GameSession.Shown(Buttons + "attackBtn4"), 100), "the chariot's three buttons");
+            Assert.Equal("lingdiskill1", Sprite(Buttons + "attackBtn2"));
+            Assert.True(GameSession.Shown(Buttons + "attackBtn3"));
+            game.Click(Buttons + "attackBtn2");
+            Assert.NotNull(game.ServerSaid("custom 701 s:140101", 30));
+        }
+        finally
+        {
+            game.Server("recclear IllusionSkillsRec");
+            game.Server("prop ChangeSkin i:0");
+            Assert.True(game.Until(() => GameSession.Shown(Buttons + "attackBtn4") && ObjectManager.mRole.ChangeSkin == 0, 100), "the role's buttons again");
+            Assert.Equal("skill_110101", Sprite(Buttons + "attackBtn2"));
         }
     }
 
