@@ -4,7 +4,8 @@ using static GameSession;
 
 // The roles' jobs. The settings' role button goes back to the role screen (ChooseRolePanel), whose
 // add button opens CreateRolePanel: a job (its title and introduction from RoleInfo) and a sex,
-// then its name page, which draws a name at random (RandomName) and takes a typed one; the
+// then its name page, which draws a name at random (RandomName) and takes a typed one (a name
+// holding a word of the word filter, Language/China/filter, is refused and not sent); the
 // creation goes to the server, which makes the role, and the game enters as it. The rename card's
 // use asks the server (custom 508 i:0), whose answer opens
 // ChangeNamePanel; a typed name is confirmed and sent (custom 508 i:1 with the name), and the
@@ -64,6 +65,13 @@ public class RoleTests
         UIInput input = GameObject.Find(Create + "NamePanel/NameInput").GetComponent<UIInput>();
         Assert.True(game.Until(() => input.value.Length > 0, 30), "a name is drawn");
         Assert.False(GameSession.Shown(Create + "NamePanel/RandName"));
+        input.value = "Bob混蛋";
+        game.Click(Create + "RightPart/SureCreate");
+        Assert.True(GameSession.Shown("SystemPrompt/content"));
+        Assert.Equal("名字含有非法字符", Text("SystemPrompt/content"));
+        Assert.Null(game.ServerSaid("create role", 30));
+        game.Click("SystemPrompt/sure");
+        Assert.True(game.Until(() => !GameSession.Shown("SystemPrompt"), 30));
         const string name = "Bob";
         input.value = name;
         game.Click(Create + "RightPart/SureCreate");
