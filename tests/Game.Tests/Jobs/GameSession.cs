@@ -123,6 +123,13 @@ public class GameSession : IDisposable
         return GameObject.Find(path).GetComponent<UISprite>().spriteName;
     }
 
+    /// <summary>Whether one of the labels under the object at path reads text.</summary>
+    public static bool LabelShows(string path, string text)
+    {
+        GameObject go = GameObject.Find(path);
+        return go != null && Array.Exists(go.GetComponentsInChildren<UILabel>(), l => l.text == text);
+    }
+
     /// <summary>The text of the label at path, or null while nothing is there.</summary>
     public static string TextOrNull(string path)
     {

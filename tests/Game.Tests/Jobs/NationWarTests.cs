@@ -93,11 +93,7 @@ public class NationWarTests
         Assert.True(game.Until(() => !GameSession.Shown("NWLianZPanel"), 100), "the kill streak ends");
 
         game.Server("custom 1201 i:4 i:1 w:Ann i:2 i:0");
-        Assert.True(game.Until(() =>
-        {
-            GameObject tips = GameObject.Find("NationWarPromptText");
-            return tips != null && System.Array.Exists(tips.GetComponentsInChildren<UILabel>(), l => l.text == "青龙国的Ann击败了白虎国的Ann");
-        }, 100), "the kill is told");
+        Assert.True(game.Until(() => GameSession.LabelShows("NationWarPromptText", "青龙国的Ann击败了白虎国的Ann"), 100), "the kill is told");
 
         // milliseconds until the transfer
         game.Server("custom 1407 i:9000");

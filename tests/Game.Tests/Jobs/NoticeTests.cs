@@ -63,11 +63,7 @@ public class NoticeTests
     public void TheSecondExclusiveBroadcastRunsItsTextUnderItsEffect()
     {
         game.Server("custom 1 i:11 s:sys_spec_broad_2 w:Aria w:跨服竞技");
-        Assert.True(game.Until(() =>
-        {
-            GameObject bar = GameObject.Find("SystemText/Broadcast");
-            return bar != null && System.Array.Exists(bar.GetComponentsInChildren<UILabel>(), l => l.text == "恭喜Aria在跨服竞技中一举夺魁！  ");
-        }, 60), "the broadcast's text runs");
+        Assert.True(game.Until(() => GameSession.LabelShows("SystemText/Broadcast", "恭喜Aria在跨服竞技中一举夺魁！  "), 60), "the broadcast's text runs");
         Assert.True(GameSession.Shown("SystemText/Broadcast/SoulEffect2(Clone)"), "under its effect");
         Assert.True(GameSession.Shown("SystemText/Broadcast/BBack"), "on its bar");
     }

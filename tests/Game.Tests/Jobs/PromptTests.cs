@@ -35,8 +35,7 @@ public class PromptTests
     /// <summary>Whether one of the tips' lines (SystemText's Forge) reads text.</summary>
     static bool TipShows(string text)
     {
-        GameObject forge = GameObject.Find("SystemText/Forge");
-        return forge != null && System.Array.Exists(forge.GetComponentsInChildren<UILabel>(), l => l.text == text);
+        return GameSession.LabelShows("SystemText/Forge", text);
     }
 
     [Fact]

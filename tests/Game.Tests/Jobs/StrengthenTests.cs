@@ -87,11 +87,7 @@ public class StrengthenTests
         Assert.True(game.Until(() => Text(Page + "Cost/costNum") == "[FF0000]5000[FFFFFF]/7000", 60));
 
         game.Click(Page + "StrengthenBtn");
-        Assert.True(game.Until(() =>
-        {
-            GameObject tips = GameObject.Find("SystemText");
-            return tips != null && System.Array.Exists(tips.GetComponentsInChildren<UILabel>(), l => l.text == "铜钱不足");
-        }, 30));
+        Assert.True(game.Until(() => GameSession.LabelShows("SystemText", "铜钱不足"), 30));
         Assert.Null(game.ServerSaid("custom 301", 30));
 
         game.Server("recset capital_rec 0 2 l:10000");
