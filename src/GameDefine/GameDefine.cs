@@ -153,20 +153,22 @@ public class GameDefine
     }
 
     /// <summary>
-    /// A length of time in hours and minutes, "HH:mm" (50700 gives "14:05").
+    /// A length of time: under an hour in minutes and seconds, "mm:ss" (57 gives "00:57"), from an
+    /// hour on in hours and minutes, "HH:mm" (a time of day, 50700, gives "14:05").
     /// </summary>
     public static string ConvertSecsToMinute(long lSeconds)
     {
-        if (lSeconds < 0) lSeconds = 0;
-        return string.Format("{0:00}:{1:00}", lSeconds / 3600, lSeconds % 3600 / 60);
+        if (lSeconds < 3600) return ConvertSecsToTime(lSeconds);
+        return ConvertSecsToHourAndMinutes(lSeconds);
     }
 
     /// <summary>
-    /// A length of time in hours and minutes, "HH:mm".
+    /// A length of time in hours and minutes, "HH:mm", however short.
     /// </summary>
     public static string ConvertSecsToHourAndMinutes(long lSeconds)
     {
-        return ConvertSecsToMinute(lSeconds);
+        if (lSeconds < 0) lSeconds = 0;
+        return string.Format("{0:00}:{1:00}", lSeconds / 3600, lSeconds % 3600 / 60);
     }
 
     /// <summary>

@@ -5,13 +5,15 @@ using static GameSession;
 // The activities job: the main screen's daily button (MenuCfg's RiChang) opens the activity screen
 // (ActivePanel), which asks the server for its chests and its list (custom 228 5 and 2) and lists
 // the activities of the server's answer (custom 427, sub-type 3: type, done, total, left, state) that
-// daily_activity holds: the count left and the points. An activity's enter button goes to its screen
-// (type 5: strengthening) and the activity screen closes. Outside the guild's station the guild
-// banquet's row (type 51) asks to enter the station (custom 249 i:0 i:1).
+// daily_activity holds: the count left and the points, and a limited one's (activitykind 1) hours
+// of the day. An activity's enter button goes to its screen (type 5: strengthening) and the
+// activity screen closes. Outside the guild's station the guild banquet's row (type 51) asks to
+// enter the station (custom 249 i:0 i:1).
 [Collection("Game")]
 public class ActivePanelTests
 {
     const string Row = "ActivePanel/activityContail/scrollView/grid/0/";
+    const string Limited = "ActivePanel/activityContail/limitscrollView/grid/0/";
 
     readonly GameSession game;
 
@@ -29,11 +31,12 @@ public class ActivePanelTests
         Assert.NotNull(game.ServerSaid("custom 228 i:5", 100));
         Assert.NotNull(game.ServerSaid("custom 228 i:2", 100));
 
-        game.Server("custom 427 i:3 i:5 i:2 i:5 i:3 i:1");
+        game.Server("custom 427 i:3 i:5 i:2 i:5 i:3 i:1 i:55 i:0 i:1 i:1 i:1");
         Assert.True(game.Until(() => GameSession.Shown(Row + "title"), 100), "the list shows");
         Assert.Contains("装备强化", Text(Row + "title"));
         Assert.Equal("次数 3/5", Text(Row + "num"));
         Assert.Contains("活跃度 20/50", Text(Row + "activeValue"));
+        Assert.Equal("14:05--15:00", Text(Limited + "activeTime"));
 
         game.Click(Row + "enter5");
         Assert.True(game.Until(() => GameSession.Shown("StrengthenPanel") && !GameSession.Shown("ActivePanel"), 300), "the activity's screen opens");

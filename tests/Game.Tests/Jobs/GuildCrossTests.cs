@@ -17,7 +17,8 @@ using static GameSession;
 // shows the role's kills (custom 2004 sub-message 6), both sides' turrets (28), the players (4) and
 // the buildings (2, at their GVG_building places), an attacked building's marker (5: UI_battle_fight
 // on the foe's, UI_battle_defense on the role's side's) and a building's attack prompt (17);
-// a touch on the map opens the big map (CrossGuildMapPanel) with the same marks. The boss's
+// a touch on the map opens the big map (CrossGuildMapPanel) with the same marks and a taken
+// power-up's respawn time (sub-message 10). The boss's
 // birth (custom 2004 sub-message 3) shows its notice (CrossBossPromptPanel), and the war's
 // statistics (sub-message 9) show the result (CrossGuildOverPanel: both sides, the win), whose
 // close tells the server the war is over (custom 1104 i:5) and which the server closes (sub-message
@@ -244,6 +245,10 @@ public class GuildCrossTests
             // A live power-up (its npc_client config, ID 1 and dead 0 in one int) at its GVG_buff place.
             game.Server("custom 2004 i:10 s:gvg_buff_1 i:65536 i:0");
             Assert.True(game.Until(() => Mark("CrossGuildMapPanel/offest/data", "buff") != null, 100), "the power-up shows");
+            // Taken (dead 1), it comes back in 479 s: its label counts down in minutes and seconds.
+            game.Server("custom 2004 i:10 s:gvg_buff_1 i:65537 i:479");
+            Assert.True(game.Until(() => !string.IsNullOrEmpty(TextOrNull("CrossGuildMapPanel/offest/data/time(Clone)")), 60), "its respawn time shows");
+            Assert.Matches("^07:5[0-9]$", TextOrNull("CrossGuildMapPanel/offest/data/time(Clone)"));
             game.Click("CrossGuildMapPanel/closed");
             Assert.True(game.Until(() => !GameSession.Shown("CrossGuildMapPanel"), 100), "the big map closes");
 
