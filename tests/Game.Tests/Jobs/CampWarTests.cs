@@ -73,8 +73,8 @@ public class CampWarTests
         Assert.True(game.Until(() => Text(Top + "lblRedTeamPoints") == "40", 100), "the room shows");
         Assert.Equal("35", Text(Top + "lblBlueTeamPoints"));
         Assert.Equal("12/50", Text(Top + "lblRedMemerCount"));
-        // The battle's clock (hours:minutes) counts down from the ten minutes.
-        Assert.True(game.Until(() => Text(Top + "lblTimeCountDown").StartsWith("00:"), 60), "the clock runs");
+        // The battle's clock (minutes:seconds) counts down from the ten minutes.
+        Assert.True(game.Until(() => Text(Top + "lblTimeCountDown") == "09:59", 60), "the clock runs");
         Assert.False(GameSession.Shown(Top + "redTeamHead/sprtDead"));
         Assert.True(GameSession.Shown(Top + "blueTeamHead/sprtDead"));
 

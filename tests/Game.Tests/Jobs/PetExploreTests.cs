@@ -85,7 +85,7 @@ public class PetExploreTests
         Assert.Equal("探索了2小时30分钟", Text(Labels + "LabelText"));
         Assert.Equal("仙域加成：20%", Text(Labels + "LabelSpiritualAddition"));
         Assert.Equal("战力加成：5%", Text(Labels + "LabelPowerAddition"));
-        Assert.Equal("托管时间：00:10", Text(Labels + "LabelMandateTime"));
+        Assert.Equal("托管时间：10:00", Text(Labels + "LabelMandateTime"));
         Assert.Equal("4", Text("ImmortalSpiritualAwardPanel/Controller/AwardsPanel/Grid/0/stackNumber"));
         Assert.Equal("2", Text("ImmortalSpiritualAwardPanel/Controller/AwardsPanel/Grid/1/stackNumber"));
         Assert.Equal("2", Text("ImmortalSpiritualAwardPanel/Controller/FinallyAwardPanel/Grid/0/stackNumber"));
