@@ -205,8 +205,9 @@ public class SkillTests
     // ChangeSkin 9 has no row in ShapeChange.xml: a skill button is refused with the shape's text.
     // ChangeSkin 3 is the chariot (TaskChangeMode.ChangeCar, three buttons): the server's
     // IllusionSkillsRec rows (its AddSkill) go on the first three buttons, the second casts its
-    // skill, and the role's fourth button (110301) is hidden. Clearing the record and ChangeSkin
-    // gives the role's buttons back.
+    // skill, and the role's fourth button (110301) is hidden. ChangeSkin 1 is a CrossBoss shape:
+    // GameConfig's crossBossSkillIndex puts its skills on the first three buttons, each with the
+    // sprite its UIString names. Clearing the record and ChangeSkin gives the role's buttons back.
     [Fact]
     public void AShapeCastsItsOwnSkillsOnly()
     {
@@ -227,6 +228,15 @@ public class SkillTests
             Assert.True(GameSession.Shown(Buttons + "attackBtn3"));
             game.Click(Buttons + "attackBtn2");
             Assert.NotNull(game.ServerSaid("custom 701 s:140101", 30));
+
+            game.Server("recclear IllusionSkillsRec");
+            game.Server("prop ChangeSkin i:1");
+            foreach (string skill in new[] { "120001", "120101", "120201" })
+                game.Server("recadd IllusionSkillsRec s:" + skill);
+            Assert.True(game.Until(() => Sprite(Buttons + "attackBtn2") == "crossbossskill120101", 100), "the cross boss shape's buttons");
+            Assert.False(GameSession.Shown(Buttons + "attackBtn4"));
+            game.Click(Buttons + "attackBtn2");
+            Assert.NotNull(game.ServerSaid("custom 701 s:120101", 30));
         }
         finally
         {
