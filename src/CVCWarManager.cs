@@ -3,7 +3,7 @@ using SysUtils;
 /// <summary>
 /// 跨服阵营战 (CVC war): the activity's state, the player's requests, and the server's member
 /// (SERVER_CUSTOMMSG_CVC_WAR_MEMBER) and room (SERVER_CUSTOMMSG_CVC_WAR_ROOM) messages, which
-/// go to the CVC screens that are open.
+/// go to the CVC screens that are open and to the main screen's match and entry prompts.
 /// </summary>
 public class CVCWarManager
 {
@@ -99,6 +99,9 @@ public class CVCWarManager
             {
                 CVCWarEnter.CVCPhase phase = (CVCWarEnter.CVCPhase)args.GetInt(index++);
                 int time = args.GetInt(index++);
+                // 主界面提示：匹配中显示找队友，匹配成功显示进入，无阶段都关闭
+                FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.CVCMate, phase == CVCWarEnter.CVCPhase.SIGNUP ? time : -1);
+                FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.CVCEnter, phase == CVCWarEnter.CVCPhase.ENTERING ? time : -1);
                 CVCWarEnter enter = GUIManager.GetViewRuning<CVCWarEnter>("CVCWarEnter");
                 if (enter != null)
                 {

@@ -5,7 +5,9 @@ using static GameSession;
 // The camp war jobs. The activity screen's camp war (daily_activity type 30) opens CVCWarEnter with
 // the role's tickets (CVC_SurplusTicket); it asks for the war's state (custom 1105 i:1), its match
 // button signs up with one ticket (custom 1105 i:2 i:1) and the server's phase (custom 2005 i:1)
-// turns it into "matching". An ally's call (custom 2005 i:2) opens CVCWarHelpPrompt, whose answer
+// turns it into "matching"; on the main screen the phase shows the match prompt (cvcMate, which
+// opens CVCWarEnter) and, once matched (2), the entry prompt (cvcEnter, which enters with one
+// ticket: custom 1105 i:5 i:1). An ally's call (custom 2005 i:2) opens CVCWarHelpPrompt, whose answer
 // is sent with the room and team (custom 1105 i:4). In the camp war's scene (SceneMode 21) the main
 // screen shows the fight panel (CVCWarFight), which asks for the room (custom 1106 i:1) and shows
 // the server's answer (custom 2006 i:1): time, headcounts, points and the bosses' states.
@@ -41,9 +43,35 @@ public class CampWarTests
         game.Server("custom 2005 i:1 i:1 i:30");
         Assert.True(game.Until(() => GameObject.Find(Enter + "aloneBtn/Icon").GetComponent<UISprite>().spriteName == "pipeizhong", 100), "matching");
         Assert.True(GameSession.Shown(Enter + "aloneBtn/labTime"));
+        // no phase: the main screen's match prompt goes too
+        game.Server("custom 2005 i:1 i:0 i:0");
+        Assert.True(game.Until(() => GameObject.Find(Enter + "aloneBtn/Icon").GetComponent<UISprite>().spriteName == "gerenpipei", 100));
 
         game.Click(Enter + "offset/btnClose");
         Assert.True(game.Until(() => !GameSession.Shown("CVCWarEnter") && GameSession.Shown("PlayerMainViewPanel"), 100));
+    }
+
+    [Fact]
+    public void TheMainScreensPromptsFollowThePhase()
+    {
+        const string Bar = "PlayerMainViewPanel/FunctionPromptUnit/";
+        // MEMBER_PHASE: signed up, 40 seconds
+        game.Server("custom 2005 i:1 i:1 i:40");
+        Assert.True(game.Until(() => GameSession.Shown(Bar + "cvcMate/time"), 100), "the match prompt counts down");
+        Assert.False(GameSession.Shown(Bar + "cvcEnter"));
+        game.Click(Bar + "cvcMate");
+        Assert.True(game.Until(() => GameSession.Shown("CVCWarEnter"), 100), "the camp war's entry opens");
+        game.Click("CVCWarEnter/UIControl/offset/btnClose");
+        Assert.True(game.Until(() => !GameSession.Shown("CVCWarEnter") && GameSession.Shown("PlayerMainViewPanel"), 100));
+
+        // matched: the entry prompt takes the match prompt's place and enters with one ticket
+        game.Server("custom 2005 i:1 i:2 i:40");
+        Assert.True(game.Until(() => GameSession.Shown(Bar + "cvcEnter") && !GameSession.Shown(Bar + "cvcMate"), 100), "the entry prompt shows");
+        game.Click(Bar + "cvcEnter");
+        Assert.NotNull(game.ServerSaid("custom 1105 i:5 i:1", 100));
+
+        game.Server("custom 2005 i:1 i:0 i:0");
+        Assert.True(game.Until(() => !GameSession.Shown(Bar + "cvcEnter") && !GameSession.Shown(Bar + "cvcMate"), 100), "no phase, no prompt");
     }
 
     [Fact]
