@@ -32,7 +32,8 @@ public static class Program
         "  recclear <record>                    remove every row\n" +
         "  custom <header> <value>...           send a custom message\n" +
         "  gmcc <function> <sender> <text>      send a GM service message (text to the line's end)\n" +
-        "  add <object> <x> <z> <name>=<value>... put an object (NPC, monster, role) in view\n" +
+        "  add <object> <x> <z> <name>=<value>... [@<record> <cols> <cell>...]...\n" +
+        "                                       put an object (NPC, monster, role) with its records in view\n" +
         "  remove <object>                      take an object out of view\n" +
         "  objprop <object> <name> <value>      set a property of an object in view\n" +
         "  move <object> <x> <z>                move an object in view (or the player) there\n" +
@@ -191,6 +192,36 @@ public static class Program
     }
 
     /// <summary>
+    /// Reads the name=type:text properties from parts[first] on, and after them any records as
+    /// @<record> <cols> <cell>..., the cells row by row.
+    /// </summary>
+    static void ParseProps(string[] parts, int first, List<ServerData.Prop> props, List<ServerData.RecordData> records)
+    {
+        for (int i = first; i < parts.Length; i++)
+        {
+            if (parts[i].StartsWith("@"))
+            {
+                // @<record> <cols> <cell>...: a record of the object, its cells row by row
+                ServerData.RecordData rec = new ServerData.RecordData { Name = parts[i].Substring(1), Cols = int.Parse(parts[i + 1], CultureInfo.InvariantCulture) };
+                int cell = i + 2;
+                for (i = cell; i < parts.Length && !parts[i].StartsWith("@"); i++)
+                {
+                    if ((i - cell) % rec.Cols == 0)
+                        rec.Rows.Add(new Var[rec.Cols]);
+                    rec.Rows[rec.Rows.Count - 1][(i - cell) % rec.Cols] = ServerData.ParseValue(parts[i]);
+                }
+                records.Add(rec);
+                i--;
+                continue;
+            }
+            int eq = parts[i].IndexOf('=');
+            if (eq <= 0)
+                throw new ArgumentException("property must be name=type:text, got " + parts[i]);
+            SetProp(props, parts[i].Substring(0, eq), ServerData.ParseValue(parts[i].Substring(eq + 1)));
+        }
+    }
+
+    /// <summary>
     /// The object of an add command, kept among the objects in view (in place of one with its id).
     /// </summary>
     static ServerData.ObjectData AddObject(string[] parts)
@@ -199,13 +230,7 @@ public static class Program
         obj.Ident = ObjectID.FromString(parts[1]);
         obj.Position[0] = float.Parse(parts[2], CultureInfo.InvariantCulture);
         obj.Position[2] = float.Parse(parts[3], CultureInfo.InvariantCulture);
-        for (int i = 4; i < parts.Length; i++)
-        {
-            int eq = parts[i].IndexOf('=');
-            if (eq <= 0)
-                throw new ArgumentException("property must be name=type:text, got " + parts[i]);
-            SetProp(obj.Props, parts[i].Substring(0, eq), ServerData.ParseValue(parts[i].Substring(eq + 1)));
-        }
+        ParseProps(parts, 4, obj.Props, obj.Records);
         lock (sLock)
         {
             sData.Npcs.RemoveAll(o => o.Ident == obj.Ident);
@@ -395,28 +420,7 @@ public static class Program
                         ServerData.ItemData item = new ServerData.ItemData();
                         item.Index = int.Parse(parts[2], CultureInfo.InvariantCulture);
                         item.Ident = ObjectID.FromString(parts[3]);
-                        for (int i = 4; i < parts.Length; i++)
-                        {
-                            if (parts[i].StartsWith("@"))
-                            {
-                                // @<record> <cols> <cell>...: a record of the item, its cells row by row
-                                ServerData.RecordData rec = new ServerData.RecordData { Name = parts[i].Substring(1), Cols = int.Parse(parts[i + 1], CultureInfo.InvariantCulture) };
-                                int first = i + 2;
-                                for (i = first; i < parts.Length && !parts[i].StartsWith("@"); i++)
-                                {
-                                    if ((i - first) % rec.Cols == 0)
-                                        rec.Rows.Add(new Var[rec.Cols]);
-                                    rec.Rows[rec.Rows.Count - 1][(i - first) % rec.Cols] = ServerData.ParseValue(parts[i]);
-                                }
-                                item.Records.Add(rec);
-                                i--;
-                                continue;
-                            }
-                            int eq = parts[i].IndexOf('=');
-                            if (eq <= 0)
-                                throw new ArgumentException("property must be name=type:text, got " + parts[i]);
-                            SetProp(item.Props, parts[i].Substring(0, eq), ServerData.ParseValue(parts[i].Substring(eq + 1)));
-                        }
+                        ParseProps(parts, 4, item.Props, item.Records);
                         view.Items.RemoveAll(it => it.Index == item.Index);
                         view.Items.Add(item);
                         ar = Session.Begin(NetMsgId.SC_VIEW_ADD);

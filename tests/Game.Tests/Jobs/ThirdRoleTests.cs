@@ -6,7 +6,10 @@ using static GameSession;
 // row's look button opens ThirdRoleViewPanel, whose tabs ask the server for that role (custom 14
 // i:9 with the name), its pets (i:10) and its mounts (i:11); the answers (custom 24: kind, chunks,
 // chunk, then the data) show the role's name, level, HP and worn weapon, the pets of pet_main with
-// the role's level and the mounts of ride with theirs.
+// the role's level and the mounts of ride with theirs. A guild boss the server puts in view (a
+// GuildTeamBoss of the NPC table, guild_building_devil_config's boss) and makes the target
+// (LastObject) lists the buffs of its buff_list_rec on a touch of the target frame's buffs, which
+// opens the list only while the role holds a buff of its own.
 [Collection("Game")]
 public class ThirdRoleTests
 {
@@ -59,5 +62,34 @@ public class ThirdRoleTests
         game.Click("RankPanel/back/closeBtn");
         Assert.True(game.Until(() => !GameSession.Shown("RankPanel"), 300));
         game.CloseMenu();
+    }
+
+    [Fact]
+    public void ATouchOnAGuildBosssBuffsListsTheBosssBuffs()
+    {
+        const string Npc = "PlayerMainViewPanel/ThirdRoleUnit/Npc";
+        const string Rows = "BuffIntroductionPanel/offset/AssistScroll/Grid/";
+        Vector3 at = ObjectManager.mRole.Position + new Vector3(2, 0, 0);
+        long now = GameDefine.ServerNowTicks();
+        game.Server(string.Format("add 300-12 {0} {1} Type=i:4 Config=s:boss_wolfking Script=s:GuildTeamBoss HP=l:5000 MaxHP=l:5000 Level=i:25"
+            + " @buff_list_rec 4 i:1 s:buff_rage l:{2} i:600000 i:2 s:buff_stoneskin l:{2} i:600000", at.x, at.z, now));
+        game.Server("viewadd 8 1 900-1 Config=s:buff_bless LifeTime=i:600000 AddTime=l:1");
+        game.Server("prop LastObject o:300-12");
+        Assert.True(game.Until(() => GameSession.Shown(Npc) && Instance.Get<BufferManager>().roleBufferList.Count == 1, 30), "the boss is the target and the role has its buff");
+        Assert.Equal("[FF2F1E]狼王[-]", Text(Npc + "/Name"));
+
+        game.Click(Npc + "/BuffMenuClick");
+        Assert.True(GameSession.Shown(Rows + "1"), "the boss's buffs are listed");
+        Assert.Equal("狂怒", Text(Rows + "0/Name"));
+        Assert.Equal("石肤", Text(Rows + "1/Name"));
+        Assert.False(GameSession.Shown(Rows + "2"));
+
+        game.Click(Npc + "/BuffMenuClick");
+        Assert.True(game.Until(() => GameObject.Find("BuffIntroductionPanel") == null, 10), "the list closes");
+        game.Server("prop LastObject o:0-0");
+        game.Server("remove 300-12");
+        game.Server("viewremove 8 1");
+        Assert.True(game.Until(() => !GameSession.Shown(Npc) && ObjectManager.FindObject(SysUtils.ObjectID.FromString("300-12")) == null
+            && Instance.Get<BufferManager>().roleBufferList.Count == 0, 30), "the boss, the frame and the role's buff go");
     }
 }
