@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The shared objects of the game, one per type. Get makes a plain object on first use; a Unity
-/// object (component, view) is only found after it has registered itself with Set.
+/// object (component) is only found after it has registered itself with Set, and a screen (IView)
+/// that has not registered (the main screen does) comes back as a new, unshown object.
 /// </summary>
 public class Instance
 {

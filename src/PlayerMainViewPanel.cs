@@ -334,6 +334,8 @@ public class PlayerMainViewPanel : IView
   public override void OnStart()
   {
     base.OnStart();
+	// The shown main screen is the one Instance.Get hands out (CRoleObject sets IsCrossWar there).
+	Instance.Set<PlayerMainViewPanel>(this);
 	//create child container
 	try
 	{
@@ -551,6 +553,7 @@ public class PlayerMainViewPanel : IView
   /// </summary>
   public override void OnDestroy()
   {
+	  Instance.Clean<PlayerMainViewPanel>();
 	  _iscrosswar = false;
 	  if(CrossWarBtn != null) { CrossWarBtn = null; }
 	  if(AloneLableTime != null) { AloneLableTime = null; }

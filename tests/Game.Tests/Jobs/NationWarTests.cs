@@ -12,8 +12,10 @@ using static GameSession;
 // (custom 1407) NWTranslatePanel and its answer (custom 705), the war's settlement (custom 407 i:9)
 // NWarEffectPromptPanel's leave prompt and NWarFinishPanel with the role's figures and awards, and
 // a kill (custom 1201, SC_GUIDE_BATTLE_kill_tips) NationWarPromptText. In the war's scene the
-// main screen's war map places the officials the server names (custom 407 i:21), and the king's
-// order goes out (custom 1126 i:6, custom 15 i:4) and stays in the order history.
+// main screen's war map places the officials the server names (custom 407 i:21), a touch on a
+// pillar's name walks the role to its flag (custom 407 i:12), and the king's order goes out
+// (custom 1126 i:6, custom 15 i:4) and stays in the order history. There the main screen's
+// cross-war button (CRoleObject sets its IsCrossWar on entry) opens CWarSelectNationPanel.
 [Collection("Game")]
 public class NationWarTests
 {
@@ -158,5 +160,46 @@ public class NationWarTests
         Assert.True(game.Until(() => !GameSession.Shown(Order + "king"), 100), "the order is the king's alone");
 
         game.LeaveWarScene();
+    }
+
+    [Fact]
+    public void ATouchOnAPillarsNameWalksToItsFlag()
+    {
+        const string Pillars = "PlayerMainViewPanel/MapUnit/NationMap/offest/";
+        game.Server("scene 1004 10 10 SceneMode=i:14 SceneFuncType=s:NationBattleScene");
+        Assert.True(game.Until(() => GameSession.Shown(Pillars + "mainUnit/main") && ObjectManager.mRole != null && ObjectManager.mRole.mDynamicUnit != null, 300), "the war map shows");
+        // SC_NATION_BATTLE_RESOURSE_INFO: the attackers' and defenders' flags, then per flag its
+        // number, hp, max hp, x, z, can't-attack and camp
+        game.Server("custom 407 i:12 i:2 i:3 i:6 l:80 l:100 f:16 f:10 i:0 i:2 i:3 l:100 l:100 f:4 f:20 i:0 i:1"
+            + " i:5 l:50 l:100 f:10 f:16 i:0 i:2 i:2 l:100 l:100 f:10 f:22 i:0 i:1 i:4 l:30 l:100 f:16 f:20 i:0 i:2");
+        Assert.True(game.Until(() => Mathf.Abs(GameObject.Find(Pillars + "mainUnit/mainSlider").GetComponent<UISlider>().value - 0.8f) < 0.001f, 100), "the flags' hp show");
+
+        // A finger lands on a collider: each pillar's name carries it.
+        Assert.NotNull(GameObject.Find(Pillars + "mainUnit/main").GetComponent<BoxCollider>());
+        game.Click(Pillars + "mainUnit/main");
+        Assert.NotNull(game.ServerSaid("custom 801 i:21 i:1", 10));
+        Assert.True(game.Until(() => Vector3.Distance(ObjectManager.mRole.Position, new Vector3(16, ObjectManager.mRole.Position.y, 10)) < 1.5f, 150), "the role walks to the main flag");
+        game.LeaveWarScene();
+    }
+
+    [Fact]
+    public void TheCrossWarButtonOpensTheCrossWarsEntryInTheWarsScene()
+    {
+        const string Button = "PlayerMainViewPanel/AloneCrossWarButton";
+        // SC_WORLD_BOSS_ACTIVE_CURR_TYPE: the nation war, cross-server
+        game.Server("custom 437 i:4 i:5 i:1");
+        game.Server("scene 1004 10 10 SceneMode=i:14 SceneFuncType=s:NationBattleScene");
+        Assert.NotNull(game.ServerSaid("custom 1126 i:3", 300));
+        Assert.True(game.Until(() => GameSession.Shown(Button), 10), "the cross-war button shows");
+        game.Click(Button);
+        Assert.True(game.Until(() => GameSession.Shown("CWarSelectNationPanel"), 100), "the cross-server entry opens");
+        Assert.NotNull(game.ServerSaid("custom 1126 i:1", 100));
+        game.Click("CWarSelectNationPanel/BG/BtnClose");
+        Assert.True(game.Until(() => !GameSession.Shown("CWarSelectNationPanel"), 100));
+
+        game.LeaveWarScene();
+        Assert.False(GameSession.Shown(Button), "no cross-war button outside the war's scene");
+        game.Server("custom 437 i:4 i:5 i:0");
+        game.Frames(10);
     }
 }
