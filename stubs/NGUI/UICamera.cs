@@ -121,7 +121,8 @@ public class UICamera : MonoBehaviour
     /// <summary>
     /// Pressing go sends it OnPress(true) and selects it (OnSelect(false) to the object selected
     /// before, OnSelect(true) to go). Releasing it ends a drag (OnDragEnd), sends OnPress(false),
-    /// then OnDrop to the object under the touch after a drag, or else OnClick. False when go
+    /// then OnDrop to the object under the touch after a drag, or else OnClick; the next frame
+    /// reads the release as Input.GetMouseButtonUp(0). False when go
     /// can't be touched, or for a release of an object that isn't pressed.
     /// </summary>
     public static bool Press(GameObject go, bool pressed)
@@ -161,6 +162,7 @@ public class UICamera : MonoBehaviour
         }
         else if (t.clickNotification != ClickNotification.None) Notify(go, "OnClick", null);
         t.pressed = null;
+        Input.Release();
         return true;
     }
 

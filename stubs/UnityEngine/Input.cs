@@ -1,9 +1,15 @@
 // Stand-in for Unity's Input: there is no keyboard, mouse or touch screen, so no key, button
-// or touch is ever pressed.
+// or touch is ever pressed. A touch of the UI (NGUI's UICamera) that lets go reads as the first
+// mouse button's release, GetMouseButtonUp(0), during the frame that follows it.
 namespace UnityEngine
 {
     public static class Input
     {
+        static int releaseFrame = -1;
+
+        // The UI's touch let go (between frames): the next frame reads GetMouseButtonUp(0).
+        public static void Release() { releaseFrame = Time.frameCount + 1; }
+
         public static Vector3 mousePosition { get { return Vector3.zero; } }
 
         public static int touchCount { get { return 0; } }
@@ -24,7 +30,7 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) { return false; }
 
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && Time.frameCount == releaseFrame; }
     }
 
     public struct Touch

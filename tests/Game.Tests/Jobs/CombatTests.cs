@@ -70,6 +70,39 @@ public class CombatTests
         Assert.True(game.Until(() => ObjectManager.FindObject(wolf) == null && !GameSession.Shown(Target), 30), "the monster and the frame go");
     }
 
+    // The normal attack's button (attackBtn1, ShortCut row 0: 110001) holds the attack from the
+    // press and casts it each frame until the touch is let go (Input.GetMouseButtonUp(0)): one
+    // touch attacks the selected monster (the server's LastObject) once, and so does the next.
+    [Fact]
+    public void ATouchOnTheAttackButtonAttacksTheSelectedMonsterOnce()
+    {
+        const string Attack = "PlayerMainViewPanel/SkillControlPanel/offset/attackBtn1";
+        Vector3 at = ObjectManager.mRole.Position + new Vector3(1, 0, 0);
+        AddWolf("300-7", at.x, at.z);
+        game.Server("prop LastObject o:300-7");
+        try
+        {
+            Assert.True(game.Until(() => GameSession.Shown(Target) && Text(Target + "/Name") == "Wolf", 30), "the wolf is selected");
+            Assert.Equal("skill_110001", Sprite(Attack));
+
+            game.Click(Attack);
+            string cast = game.ServerSaid("custom 701 s:110001", 30);
+            Assert.NotNull(cast);
+            Assert.Contains("o:300-7", cast);
+            Assert.Null(game.ServerSaid("custom 701", 30));
+
+            game.Click(Attack);
+            Assert.NotNull(game.ServerSaid("custom 701 s:110001", 30));
+            Assert.Null(game.ServerSaid("custom 701", 30));
+        }
+        finally
+        {
+            game.Server("remove 300-7");
+            game.Server("prop LastObject o:0-0");
+            Assert.True(game.Until(() => ObjectManager.FindObject(SysUtils.ObjectID.FromString("300-7")) == null && !GameSession.Shown(Target), 30), "the wolf and the frame go");
+        }
+    }
+
     // A monster's copper drop (custom 202 with the monster, COPPER and the amount) lies named by its
     // amount for GameConfig's ItemPickupTime; one within the scene's pickup distance of the role
     // (ItemPickupDistance) is picked up (custom 104 with COPPER and the amount), one beyond it stays.

@@ -202,6 +202,26 @@ public class SkillTests
         }
     }
 
+    // The pet's skill (ShortCut row 6, a skill of PetSkillInfo) shows on attackBtn7, and a touch
+    // casts it (custom 701) by its row of Skill.asset.json.
+    [Fact]
+    public void APetSkillsButtonCastsIt()
+    {
+        const string Button = "PlayerMainViewPanel/SkillControlPanel/offset/attackBtn7";
+        game.Server("recset ShortCut 6 0 s:PetSkill2");
+        try
+        {
+            Assert.True(game.Until(() => GameSession.Shown(Button), 30), "the pet's skill shows");
+            game.Click(Button);
+            Assert.NotNull(game.ServerSaid("custom 701 s:PetSkill2", 30));
+        }
+        finally
+        {
+            game.Server("recset ShortCut 6 0 s:");
+            Assert.True(game.Until(() => !GameSession.Shown(Button), 30), "the pet's skill goes");
+        }
+    }
+
     // ChangeSkin 9 has no row in ShapeChange.xml: a skill button is refused with the shape's text.
     // ChangeSkin 3 is the chariot (TaskChangeMode.ChangeCar, three buttons): the server's
     // IllusionSkillsRec rows (its AddSkill) go on the first three buttons, the second casts its
