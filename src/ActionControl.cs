@@ -96,7 +96,7 @@ public class ActionControl : MonoBehaviour
                         aInfo.fSpeedAnimation = UtilTools.FloatParse(one.GetStringValue("Speed"), 0f);
                         // A missing WrapMode parses to 0, which is WrapMode.Default.
                         aInfo.Mode = (WrapMode)UtilTools.IntParse(one.GetStringValue("WrapMode"), 0);
-                        aInfo.bWatch = (aInfo.Mode == WrapMode.Once || aInfo.Mode == WrapMode.Once);
+                        aInfo.bWatch = (aInfo.Mode == WrapMode.Once || aInfo.Mode == WrapMode.Default);
                         // On duplicate IDs the first definition is kept and later ones are only
                         // logged.
                         if (!mActions.ContainsKey(aInfo.strName))
