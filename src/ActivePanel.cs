@@ -499,6 +499,7 @@ public class ActivePanel : IView
         // StateSprite disabled, so it cannot be claimed until OnFinishTween turns them back on.
         if (isHasClickUpBtn)
         {
+            isHasClickUpBtn = false;
             fiveGiftBox.gameObject.SetActive(true);
             BoxCollider boxCollider = fiveGiftBox.gameObject.GetComponent<BoxCollider>();
             if (boxCollider != null)
@@ -769,11 +770,11 @@ public class ActivePanel : IView
             }
             else if(aBeginTime == bBeginTime)
             {
-                if (aEndTime >= bEndTime)
+                if (aEndTime > bEndTime)
                 {
                     return 1;
                 }
-                else
+                else if (aEndTime < bEndTime)
                 {
                     return -1;
                 }
@@ -793,11 +794,11 @@ public class ActivePanel : IView
             }
             else if (aBeginTime == bBeginTime)
             {
-                if (aEndTime >= bEndTime)
+                if (aEndTime > bEndTime)
                 {
                     return 1;
                 }
-                else
+                else if (aEndTime < bEndTime)
                 {
                     return -1;
                 }
@@ -838,15 +839,15 @@ public class ActivePanel : IView
             {
                 return -1;
             }
-            else if (aBeginTime <= bBeginTime)
+            else if (aBeginTime < bBeginTime)
             {
                 return 1;
             }
-            else if (aEndTime >= bEndTime)
+            else if (aEndTime > bEndTime)
             {
                 return 1;
             }
-            else
+            else if (aEndTime < bEndTime)
             {
                 return -1;
             }
@@ -939,7 +940,7 @@ public class ActivePanel : IView
                 return -1;
             }
         }
-        // For two kind-3 rows, a finished a against an unfinished b returns 0, not 1.
+        // For two kind-3 rows, a finished a against an unfinished b returns 1.
         if (aa.indexkind == 3 && bb.indexkind == 3)
         {
             if (a.surplus != aa.valueTotal && b.surplus == bb.valueTotal)
@@ -948,7 +949,7 @@ public class ActivePanel : IView
             }
             else if (a.surplus == aa.valueTotal && b.surplus != bb.valueTotal)
             {
-                return 0;
+                return 1;
             }
             if (aa == null || bb == null)
             {
