@@ -137,6 +137,12 @@ public class ActivePanelPlus
     public override void OnShow()
     {
         base.OnShow();
+        if (mBtnView == null)
+            mBtnView = GetChild<UIGrid>("VIPView/Grid");
+        if (mItemChangeView == null)
+            mItemChangeView = GetChild<UIGrid>("ActiviStateType6/ExchangeView/Grid");
+        if (mBtnVaule == null)
+            mBtnVaule = GetChild<UIGrid>("VIPView2/Grid2");
         CustomSystem.RegistCustomCallback(205,
                                         RespondActivityListen);
         GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_DYNAMIC_ACTIVITY,
