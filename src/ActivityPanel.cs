@@ -114,10 +114,11 @@ public class ActivityPanel : IView {
             UtilTools.SetMainTexture(photo, vo.photo + "_white");
             UIEventListener.Get(item.gameObject).onClick = OnEnterClick;
         } else {
+            UtilTools.SetMainTexture(photo, vo.photo);
             UIEventListener.Get(item.gameObject).onClick = null;
         }
-        // This line reads mRole without a null check, unlike the level check above it.
-        levelRange.gameObject.SetActive(ObjectManager.mRole.mLevel < vo.level);
+        // With no role, the level requirement is treated as unmet, as in the level check above.
+        levelRange.gameObject.SetActive(ObjectManager.mRole == null || ObjectManager.mRole.mLevel < vo.level);
         activityName.text = TextManager.GetString(vo.name);
         levelRange.text = TextManager.GetString("Activity_Level", vo.level);
         descript.text = TextManager.GetString(vo.des);
