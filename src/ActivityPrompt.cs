@@ -31,6 +31,9 @@ public class ActivityPrompt : IView
     long ownGoldNum = 0;
     int needGoldNum = 0;
     static bool isHotBloodWar = false;
+    //确定按钮初始布局
+    Vector3 sureBtnPos = Vector3.zero;
+    int sureBtnWidth = 0;
     #endregion
 
     //--------------------------------------
@@ -104,6 +107,11 @@ public class ActivityPrompt : IView
 	{
 		mcontent = GetChild<UILabel>("content");
 		msure = GetChild<UISprite>("sure");
+		if (msure != null)
+		{
+			sureBtnPos = msure.transform.localPosition;
+			sureBtnWidth = msure.width;
+		}
         sureLbl = GetChild<UILabel>("sure/Label");
 		mclose = GetChild<UIButton>("close");
         sweepBtn = GetChild<UIButton>("sweepBtn");
@@ -145,6 +153,17 @@ public class ActivityPrompt : IView
             GetComsumeGoldNum();
             //显示消耗金币数
             ShowConsumeGoldNum();
+            if (goldLbl != null && goldSp != null && sweepBtn != null)
+            {
+                goldLbl.gameObject.SetActive(true);
+                goldSp.gameObject.SetActive(true);
+                sweepBtn.gameObject.SetActive(true);
+            }
+            if (msure != null)
+            {
+                msure.transform.localPosition = sureBtnPos;
+                msure.width = sureBtnWidth;
+            }
         }
         else
         {
@@ -183,8 +202,7 @@ public class ActivityPrompt : IView
             Vector3 vec = Vector3.zero;
             vec.x = 0;
             // Fixed position and width for the single centred button used when sweep is hidden.
-            // Nothing here restores them, so a later hot-blood show on the same instance keeps
-            // this layout.
+            // The hot-blood branch restores the layout recorded in OnStart.
             vec.y = -155;
             msure.transform.localPosition = vec;
         }
