@@ -324,11 +324,12 @@ public class ActivitySubPanel : IView
         }
         else
         {
+            UtilTools.SetMainTexture(icon, vo.photo);
             UIEventListener.Get(item.gameObject).onClick = null;
         }
         // The level requirement text wins over the schedule text; an open row shows no time text
         // at all.
-        if (ObjectManager.mRole.mLevel < vo.level)
+        if (ObjectManager.mRole != null && ObjectManager.mRole.mLevel < vo.level)
         {
             mTime.gameObject.SetActive(true);
             mTime.text = TextManager.GetString("Activity_Level", vo.level);
@@ -345,7 +346,7 @@ public class ActivitySubPanel : IView
 
         des.text = TextManager.GetString(vo.des);
         mName.text = TextManager.GetString(vo.name);
-        bool isLock = ActivityDataManager.CheckVisibleIcon(vo);
+        bool isLock = !ActivityDataManager.CheckVisibleIcon(vo);
         lockSprite.gameObject.SetActive(isLock);
     }
 
