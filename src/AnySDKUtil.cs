@@ -140,7 +140,7 @@ public class AnySDKUtil : MonoBehaviour
 
     public void dosdkCallCreateRoleFunction(string roleName, string RoleID, string serverName, string servrID)
     {
-        Android_SDKU3DInterface.CallRegister("callRoleLevelUpFunction ", roleName, RoleID, serverName, servrID);
+        Android_SDKU3DInterface.CallRegister("callCreateRoleFunction", roleName, RoleID, serverName, servrID);
     }
 
     /// <summary>
