@@ -78,6 +78,9 @@ internal class ArmyLifePanel : IView
     //是否在动效中
     private bool isOnTweening = false;
 
+    //动效序号，切换标签页时递增，旧动效的回调不再生效
+    private int tweenSerial = 0;
+
     //任务一的完成按钮
     private UIButton item_btn_1;
 
@@ -510,6 +513,13 @@ internal class ArmyLifePanel : IView
         }
 
         nowGridIndex = findex;
+        if (isOnTweening)
+        {
+            tempItem = curItem;
+            curItem = perviousItem;
+            perviousItem = tempItem;
+            tweenSerial++;
+        }
         // Switching tabs mid-slide would otherwise leave the flag set until the tween's callback
         // fires, blocking the arrows.
         isOnTweening = false;//正在移动刚点击会为真，导致无法点击左右箭头
@@ -722,6 +732,7 @@ internal class ArmyLifePanel : IView
             return;
         }
 
+        int serial = tweenSerial;
         UnityEngine.Vector3 fromVec3 = UnityEngine.Vector3.zero;
         fromVec3.y = itemHeight;
         fromVec3.z = 0;
@@ -760,7 +771,7 @@ internal class ArmyLifePanel : IView
 
             // Only the outgoing card's tween has the callback, and both tweens share one duration,
             // so the swap happens once per slide.
-            tp2.callback = SetOnFinishedCall;
+            tp2.callback = () => { if (serial == tweenSerial) SetOnFinishedCall(); };
         }
         else
         {
@@ -786,7 +797,7 @@ internal class ArmyLifePanel : IView
             fromVec3_2.x = rightItemXPos;
             tp2.to = fromVec3_2;
 
-            tp2.callback = SetOnFinishedCall;
+            tp2.callback = () => { if (serial == tweenSerial) SetOnFinishedCall(); };
         }
 
         // Blocks arrows, drags and task links until SetOnFinishedCall clears it.
