@@ -49,8 +49,8 @@ public class ArrowEffect : BaseSubEffect
     {
         if (mSubEffectObj != null)
         {
-            // Offset x,y are read as ground x,z. The centre moves with the offset's length.
-            Vector2 tVect2 = (Vector2)fOffsetVec3;
+            // Offset x,y are read as ground x,z. Only the offset's direction places the centre.
+            Vector2 tVect2 = ((Vector2)fOffsetVec3).normalized;
             float fRadiuse = MRolePreEffect.RoleBaseEffectContorl.RoleInstance.mBigCycleRadius / 2f;
             Vector2 fVec = fRadiuse * tVect2;
             Vector2 mSubPos = Vector2.zero;
