@@ -39,11 +39,15 @@ public class AssBundleLoader : MonoBehaviour
             if (para != null)
             {
                 WWW www = para[0] as WWW;
-                // When para is non-null but the download failed or has no bundle, the callback is
-                // never invoked.
+                // When para is non-null but the download failed or has no bundle, the callback
+                // gets null.
                 if (www != null && string.IsNullOrEmpty(www.error) && www.assetBundle != null)
                 {
                     callback(www.assetBundle, strBundle);
+                }
+                else
+                {
+                    callback(null, strBundle);
                 }
             }
             else
