@@ -978,7 +978,7 @@ using Object = UnityEngine.Object;
 					DataObj.moWing = null;
 				}
 
-				DataObj.mstrAssembleWing = strEquipWing;
+				DataObj.mstrAssembleWing = string.IsNullOrEmpty(modelId) ? string.Empty : strEquipWing;
 
 				// 可以换装备
 				if (!string.IsNullOrEmpty(modelId))
@@ -1688,6 +1688,10 @@ using Object = UnityEngine.Object;
 					}
 					ResourceManager.UnloadAsset(store);
 				});
+			}
+			else
+			{
+				assemb.weaponObj = null;
 			}
 		}
 
