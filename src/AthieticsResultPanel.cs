@@ -71,6 +71,7 @@ public class AthieticsResultPanel : IView
 
         // gotItems has the form "id:count,id:count". Entries without exactly one colon are
         // skipped.
+        mList.Clear();
         string[] itemList = UtilTools.Split(gotItems, ',');
         for (int i = 0; i < itemList.Length; i++)
         { 
@@ -80,8 +81,7 @@ public class AthieticsResultPanel : IView
                 TempItem item = new TempItem();
                 item.itemId = subItemList[0];
                 item.value = UtilTools.IntParse(subItemList[1]);
-                // mList is never cleared, so items from an earlier show stay in the list and are
-                // shown again on the next result.
+                // mList is cleared before parsing, so only the items of this result are shown.
                 mList.Add(item);
             }
         }
@@ -130,6 +130,8 @@ public class AthieticsResultPanel : IView
 
         // The breakthrough sign shows when the player's rank number is lower than the target's, or
         // when the target rank is 0.
+        mSign.SetActive(false);
+        mBreakthrough.gameObject.SetActive(false);
         if (seq_no_user < seq_no_target || seq_no_target == 0)
         {
             mSign.SetActive(true);
@@ -151,8 +153,7 @@ public class AthieticsResultPanel : IView
                 if (breakThoughItems.ContainsKey("CapitalSilver") == true)
                 { valueGold = breakThoughItems["CapitalSilver"]; }
                 // The breakthrough rewards panel appears only if at least one of the three
-                // currencies is non-zero. If the parsed dictionary is empty, it keeps whatever
-                // state it already had.
+                // currencies is non-zero. If the parsed dictionary is empty, it stays hidden.
                 bool show = valueMoney != 0 || valueSoul != 0 || valueGold != 0;
                     mBreakthrough.gameObject.SetActive(show);
                 if (show)
