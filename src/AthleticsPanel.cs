@@ -188,6 +188,7 @@ public class AthleticsPanel : IView
         // later show starts without a stale countdown.
         DestroyModels();
         TimerManager.DestroyTimer(Key);
+        OnTimerCount(0);
         base.OnHide();
         if (buttonPairRoles != null)
         {
