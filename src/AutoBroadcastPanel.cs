@@ -69,8 +69,7 @@ public class AutoBroadcastPanel : IView
         mBroadcastInfo = AutoBroadcastConfigManager.GetSceneBroadcastInfo(mCityId);
 
         RegisterMsg();
-        // Appends without clearing tempLabelList, so each further OnShow on the same panel adds
-        // the lines again and grows the height math.
+        // Rebuilds tempLabelList from the current config on each OnShow.
         AddGridData();
         SetBackHeight();
         SetScollClip();
@@ -127,6 +126,7 @@ public class AutoBroadcastPanel : IView
     //添加滑动框数据
     void AddGridData()
     {
+        tempLabelList.Clear();
         if (mBroadcastInfo != null)
         {
             for (int i = 0; i < mBroadcastInfo.mMsgArr.Length; i++)
