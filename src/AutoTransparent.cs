@@ -57,6 +57,11 @@ public class AutoTransparent : MonoBehaviour
             // component added again.
             if (cur_color.a >= 0.8f)
             {
+                if (null != m_OldShader)
+                {
+                    GetComponent<Renderer>().material.shader = m_OldShader;
+                    GetComponent<Renderer>().material.color = m_OldColor;
+                }
                 Destroy(this);
             }
         }
