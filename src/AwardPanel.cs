@@ -171,6 +171,14 @@ public class AwardPanel : IView, IRecord
     public override void OnShow()
     {
         base.OnShow();
+        if (mBtnView == null)
+            mBtnView = GetChild<UIGrid>("VIPView/Grid");
+        if (mNormalView == null)
+            mNormalView = GetChild<UIGrid>("ActiviStatePanel/ActiviStateType1/Panel/Grid");
+        if (mRankView == null)
+            mRankView = GetChild<UIGrid>("ActiviStatePanel/ActiviStateType2/Panel_1/Grid");
+        if (mRoleView == null)
+            mRoleView = GetChild<UIGrid>("ActiviStatePanel/ActiviStateType2/Panel_2/Grid");
         // Callbacks are registered on show and removed in OnHide. Every Regist here needs a
         // matching UnRegist there, or replies arrive at a hidden panel.
         RecordSystem.RegistRecordCallback("festival_sub_rec", this);
@@ -185,6 +193,9 @@ public class AwardPanel : IView, IRecord
         mLevelAward.Clear();
         mStayAward.Clear();
         mSignInAawrd.Clear();
+        mGetableLoginAward = 0;
+        mGetableLevelAward = 0;
+        mGetableStayAward = 0;
 
         if (mPlayer != null && mPlayer.FindRecord("festival_sub_rec"))
         {
@@ -317,7 +328,7 @@ public class AwardPanel : IView, IRecord
 
     /// <summary>
     /// Undoes everything OnShow registered, drops the countdown timer and resets the tab state so
-    /// the next show starts clean. The grid references are nulled here, and OnStart fetches them
+    /// the next show starts clean. The grid references are nulled here, and OnShow fetches them
     /// again.
     /// </summary>
     public override void OnHide()
@@ -1870,7 +1881,7 @@ public class AwardPanel : IView, IRecord
     
     /// <summary>
     /// The names arrive in rank order and are numbered from 1 as they are read. The grid is
-    /// appended to, not cleared.
+    /// cleared first, so it holds only this reply's names.
     /// </summary>
     private void ShowActiveRankResult(int p, VarList args)
     {
@@ -1890,6 +1901,7 @@ public class AwardPanel : IView, IRecord
         }
         if(mRoleView != null)
         {
+            mRoleView.ClearCustomGrid();
             mRoleView.AddCustomDataList(mRankIdList);
             mRoleView.StartCustom();
         }
@@ -2442,7 +2454,7 @@ public class AwardPanel : IView, IRecord
             int isToady = args.GetInt(4);
             // Today can be signed only while the signed count has not caught up with today's day
             // number.
-            if (isToady >= signinCount)
+            if (isToady > signinCount)
             {
                 mFastSign.isEnabled = true;
                 isSing = true;
@@ -2471,7 +2483,7 @@ public class AwardPanel : IView, IRecord
                 }
             }
             // mDay keeps today's list index for the sign-in result branch below.
-            if (signinCount <= isToady && isToady > 0)
+            if (signinCount < isToady && isToady > 0)
             {
                 ((LocalSignInData)mSignInAawrd[isToady - 1]).isSigned = false;
                 ((LocalSignInData)mSignInAawrd[isToady - 1]).state = 1;
