@@ -184,8 +184,8 @@ public class AwardPointTipper : RedPointTipper
                 return;
             }
 
-            // Changes to any column but PROGRESS cannot affect the dot and are ignored.
-            if (nCol !=  (int)FestivalSubConfigItemState.PROGRESS) return;
+            // Changes to any column but PROGRESS or the state flag in column 0 cannot affect the dot and are ignored.
+            if (nCol !=  (int)FestivalSubConfigItemState.PROGRESS && nCol != 0) return;
 
             int receive = 0;
             IGameSceneObj player = Instance.Get<Game>().mGameClient.GetCurrentPlayer();
@@ -199,7 +199,7 @@ public class AwardPointTipper : RedPointTipper
 
                 if (flag == 3 || flag == 2)
                 {
-                    player.QueryRecordInt(strRecordName, nRow, nCol, ref receive);
+                    player.QueryRecordInt(strRecordName, nRow, (int)FestivalSubConfigItemState.PROGRESS, ref receive);
 
                     if (receive == (int)FestivalSubConfigAwardState.CURRENT || receive == (int)FestivalSubConfigAwardState.NOTHING)
                     {
@@ -209,6 +209,10 @@ public class AwardPointTipper : RedPointTipper
                     {
                         tipper.SetRedProp(nRow, true);
                     }
+                }
+                else
+                {
+                    tipper.SetRedProp(nRow, false);
                 }
             }
 
