@@ -42,17 +42,20 @@ public class BandWater : Water
         {
             this.colorControlMapTx2d = args[0] as Texture2D;
             ResourceManager.UnloadAsset(args);
+            if (isCreated) BuildMaterial();
         });
         ResourceManager.LoadAsset(waterBumpMapPath, delegate(VarStore args)
         {
             this.bumpMapTx2d = args[0] as Texture2D;
             ResourceManager.UnloadAsset(args);
+            if (isCreated) BuildMaterial();
         });
         ResourceManager.LoadAsset(depthMapPath, delegate(VarStore args)
         {
 
             this.depthMapTx2d = args[0] as Texture2D;
             ResourceManager.UnloadAsset(args);
+            if (isCreated) BuildMaterial();
         });
         this.Create();
 
