@@ -18,6 +18,11 @@ public class BaseSubEffect
     /// </summary>
     int mPoolKeyName = 1022;
 
+    /// <summary>
+    /// Advanced on each leave so a load that completes afterwards can tell it is no longer wanted.
+    /// </summary>
+    int mLoadId = 0;
+
     public BaseSubEffect()
     {
 
@@ -68,6 +73,7 @@ public class BaseSubEffect
     {
         // Hidden before being pushed back. Clearing the reference turns a second call and all
         // later calls into no-ops.
+        mLoadId++;
         SetObjActive(false);
         if (mSubEffectObj != null)
         {
@@ -142,15 +148,25 @@ public class BaseSubEffect
         {
             // On a pool miss the load completes later. Until then mSubEffectObj is null and every
             // override does nothing.
+            int tLoadId = mLoadId;
             ResourceManager.LoadAsset(UtilTools.StringBuilder(ResourceDefine.UIEffectPath, fInfo.mResourcePath), false, (VarStore args) =>
             {
                 GameObject tempObj = args[0] as GameObject;
                 args.Collect();
                 if (tempObj != null)
                 {
-                    mSubEffectObj = CacheObjects.Instantiate(tempObj) as GameObject;
-                    PoolManager.CreatePrefabPools(mPoolKeyName, mSubEffectObj, true);
-                    InitSet(fInfo, fInitPos);
+                    GameObject tObj = CacheObjects.Instantiate(tempObj) as GameObject;
+                    PoolManager.CreatePrefabPools(mPoolKeyName, tObj, true);
+                    if (tLoadId == mLoadId)
+                    {
+                        mSubEffectObj = tObj;
+                        InitSet(fInfo, fInitPos);
+                    }
+                    else if (tObj != null)
+                    {
+                        tObj.SetActive(false);
+                        PoolManager.PushPrefab(mPoolKeyName, tObj);
+                    }
                 }
 
                 // Released whether or not the load produced an object.
