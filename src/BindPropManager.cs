@@ -130,9 +130,8 @@ public class BindPropManager
 	}
 
 	/// <summary>
-	/// The count is read once and the index is checked again each time, so a callback that unbinds
-	/// during the loop does not cause an out-of-range error. Callbacks added during the loop wait
-	/// for the next call.
+	/// The callbacks are copied before the loop, so a callback that unbinds during the loop does not
+	/// cause another to be skipped. Callbacks added during the loop wait for the next call.
 	/// </summary>
 	public static void CallBackProp(ObjectID strIdent, string prop, ZenvaLor.Interface.IGameSceneObj sceneObj)
 	{
@@ -140,11 +139,12 @@ public class BindPropManager
 		List<BindCallBackDelelage> list;
 		if (BindPropManager.callBackTable.TryGetValue(strIdent, out dictionaryEx) && dictionaryEx.TryGetValue(prop, out list))
 		{
-			for (int i = 0, count = list.Count; i < count; i++)
+			BindCallBackDelelage[] callbacks = list.ToArray();
+			for (int i = 0, count = callbacks.Length; i < count; i++)
 			{
-				if (i < list.Count && list[i] != null)
+				if (callbacks[i] != null && list.Contains(callbacks[i]))
 				{
-					list[i].Invoke(sceneObj);
+					callbacks[i].Invoke(sceneObj);
 				}
 			}
 		}
