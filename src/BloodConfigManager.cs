@@ -310,8 +310,8 @@ public class BloodConfigManager
 				// "1001" and needCount 5. A value without a colon leaves strs one element long.
 				string temp = node.GetStringValue("NeedItem");
 				string[] strs = UtilTools.Split(temp, ':');
-				bloodLevelUp.needItemID = strs[0];
-				bloodLevelUp.needCount = UtilTools.IntParse(strs[1]);
+				bloodLevelUp.needItemID = strs.Length > 0 ? strs[0] : string.Empty;
+				bloodLevelUp.needCount = strs.Length > 1 ? UtilTools.IntParse(strs[1]) : 0;
 	    
 				string tempAdd = node.GetStringValue("AddPackage");
 				string[] temAdds = UtilTools.Split(tempAdd, ',');
@@ -994,9 +994,9 @@ public class BloodConfigManager
                 continue;
             }
             
-            if (i == 1)
+            if (listType.Count == 0)
             {
-                // Slot 1 seeds the minimum. Later slots can only lower it.
+                // The first slot with a stone seeds the minimum. Later slots can only lower it.
                 nMinLevel = stoneInfo.stoneLevel;
             }
             else
