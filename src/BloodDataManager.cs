@@ -305,9 +305,9 @@ public class BloodDataManager : IDataView, IRecord
             }
             else
             {
-                // stoneExpNeed (WSSumExp) is set only when the entry is created. Later updates
-                // leave it unchanged.
+                // stoneExpNeed (WSSumExp) is refreshed together with the other fields.
                 dicSoulStoneInfo[index].stoneID = strID;
+                dicSoulStoneInfo[index].stoneExpNeed = exp_need;
                 dicSoulStoneInfo[index].stoneLevel = level;
                 dicSoulStoneInfo[index].stoneExp = exp_get;
                 dicSoulStoneInfo[index].stoneType = nStoneType;
@@ -382,6 +382,7 @@ public class BloodDataManager : IDataView, IRecord
             dicSoulStoneInfo[index].stoneLevel = level;
             dicSoulStoneInfo[index].stoneExp = exp_get;
             dicSoulStoneInfo[index].stoneType = nStoneType;
+            dicSoulStoneInfo[index].stoneExpNeed = exp_need;
         }
         if (onViewChangeDelegate != null)
         {
