@@ -495,7 +495,7 @@ public class BloodStarUpExecutor : IBloodPanelTab
         List<string> items = ItemManager.GetItemScriptInfo("RideEquipItem");
         // Both feed slots show the same first raw-stone item, since feeding one or ten uses the
         // same stone.
-        if (items.Count > 0)
+        if (items != null && items.Count > 0)
         {
             string keyId = items[0];
             PackItemInfo item = Instance.Get<ShowTip>().GetItemInfo(keyId, 1);
