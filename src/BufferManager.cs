@@ -154,13 +154,12 @@ public class BufferManager : IDataView
     }
 
     /// <summary>
-    /// Re-queries so a newly added listener is also told about effects that already exist; existing
-    /// entries arrive as change events, not add events.
+    /// Only adds the listener: its caller replays roleBufferList to it (CharacterContainer's
+    /// AddBuffFirstTime), so existing effects reach it once and change listeners get no events.
     /// </summary>
     public void AddCallBack(UserDelegate.OnCallBack callBack)
     {
         mBuffAdd.AppendCalls(callBack);
-        QueryData();
     }
 
     void QueryData()
