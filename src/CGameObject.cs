@@ -712,7 +712,7 @@ public class CGameObject
                 taskGuideObject = CacheObjects.Instantiate(obj, Vector3.zero, Quaternion.identity) as GameObject;
                 if (taskGuideObject != null)
                 {
-                    taskGuideObject.transform.parent = mFbxHeadPoint.transform;
+                    taskGuideObject.transform.parent = mFbxHeadPoint != null ? mFbxHeadPoint.transform : mFBX.transform;
                     taskGuideObject.transform.localPosition = Vector3.zero;
                 }
                 ResourceManager.UnloadAsset(args);
