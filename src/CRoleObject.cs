@@ -1424,7 +1424,8 @@ public class CRoleObject : CGameObject
 		OnPreAssemble();
 
 		mFBX = aRole.fbxObj;
-		mFBX.name = AssemblerControl.FBX;
+		if (mFBX != null)
+			mFBX.name = AssemblerControl.FBX;
 		
 		moWeapon = aRole.weaponObj;
 		moWing = aRole.wingObj;
