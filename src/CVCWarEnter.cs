@@ -118,9 +118,10 @@ public class CVCWarEnter : IView
             m_lblChances.text = TextManager.GetString("UICVCWar007", iLeftChances);
         }
 
-        // The toggle is reset on every show, but m_nTickets keeps its last value; a previous
-        // two-ticket choice is still sent until the toggle is clicked again.
+        // The toggle and m_nTickets are reset on every show, so a single ticket is sent until
+        // the toggle is clicked again.
         m_ToggleDoubleGame.value = false;
+        m_nTickets = 1;
         // Two tickets are only offered when at least two remain; with 0 or 1 left the toggle is
         // disabled.
         if (iLeftChances < 2)
