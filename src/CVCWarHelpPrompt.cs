@@ -77,8 +77,9 @@ public class CVCWarHelpPrompt : IView
         {
             m_LblLeftChances.text = TextManager.GetString("UICVCWar007", iLeftChances);
         }
-        // The toggle resets but m_nTickets keeps its previous value until the toggle is clicked.
+        // The toggle and m_nTickets reset to a single ticket.
         m_ToggleDoubleGame.value = false;
+        m_nTickets = 1;
         if (iLeftChances < 2)
         {
             m_ToggleDoubleGame.enabled = false;
