@@ -33,7 +33,7 @@ public class CacheLinkData
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return strIdent == null ? 0 : strIdent.GetHashCode();
     }
 
     public override bool Equals(object obj)
@@ -45,8 +45,8 @@ public class CacheLinkData
         if (key == null)
             return false;
 
-        // Equality compares only strIdent and throws if this strIdent is null; GetHashCode stays
-        // per-instance, so hashed lookups won't match two entries with equal strIdent.
+        // Equality compares only strIdent and throws if this strIdent is null; GetHashCode is
+        // derived from strIdent as well, so equal entries hash alike.
         return strIdent.Equals(key.strIdent);
     }
 }
