@@ -20,6 +20,7 @@ public class CameraControl
         if (obj != null)
         {
             FirstPersonCameraControl.SetFollowTarget(obj.mVisualTrans);
+            ClearFollowObject();
         }
         else
         {
