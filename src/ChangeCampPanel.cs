@@ -256,8 +256,8 @@ public class ChangeCampPanel : IView
                 if (lbl_RemaindSeat != null)
                 {
                     // Free seats = playerSum - curPlayerNum. The test is true only when
-                    // curPlayerNum > 0. For example, 10 of 50 taken gives 40 < 50, which passes.
-                    if ((playerSum - curPlayerNum) < playerSum)
+                    // at least one seat is free. For example, 10 of 50 taken gives 40 > 0, which passes.
+                    if ((playerSum - curPlayerNum) > 0)
                     {
                         lbl_RemaindSeat.color = Color.green;
                         conditionNum++;
@@ -396,7 +396,7 @@ public class ChangeCampPanel : IView
                 UILabel lbl_RemaindSeat = chuDescLbl[2];
                 if (lbl_RemaindSeat != null)
                 {
-                    if ((playerSum - curPlayerNum) < playerSum)
+                    if ((playerSum - curPlayerNum) > 0)
                     {
                         lbl_RemaindSeat.color = Color.green;
                         conditionNum++;
