@@ -81,11 +81,11 @@ public class ChangeJobPanel : IView
 
 
     /// <summary>
-    /// Called from the state reply handler; it appends without clearing, so each reply adds the
-    /// entries again.
+    /// Called from the state reply handler; it rebuilds the list from scratch on each reply.
     /// </summary>
     public void GetOriginalModelInfoList()
     {
+        mChangeJobDataList.Clear();
 
 
         // Index 0 always holds the original job; other code treats mChangeJobDataList[0] as the
