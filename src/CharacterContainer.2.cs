@@ -254,7 +254,7 @@ public partial class CharacterContainer : MainViewContainer
 			}
 			else if (mode == SceneMode.Athletics)
 			{
-				if (!GUIManager.HasView<AthieticsWindowPanel>())
+				if (GUIManager.HasView<AthieticsWindowPanel>())
 				{
 					GUIManager.DestroyView<AthieticsWindowPanel>();
 				}
@@ -306,14 +306,14 @@ public partial class CharacterContainer : MainViewContainer
 			}
 			else if (mode == SceneMode.CrossFight)
 			{
-				if (!GUIManager.HasView<CrossServerFightWindowPanel>())
+				if (GUIManager.HasView<CrossServerFightWindowPanel>())
 				{
 					GUIManager.DestroyView<CrossServerFightWindowPanel>();
 				}
 			}
 			else if (mode == SceneMode.CVCWar)
 			{
-				if (!GUIManager.HasView<CVCWarFight>())
+				if (GUIManager.HasView<CVCWarFight>())
 				{
 					GUIManager.DestroyView<CVCWarFight>();
 				}
@@ -337,28 +337,28 @@ public partial class CharacterContainer : MainViewContainer
 			}
 			else if (mode == SceneMode.OneOnOne)
 			{
-				if (!GUIManager.HasView<OneOnOneBattlegroundPanel>())
+				if (GUIManager.HasView<OneOnOneBattlegroundPanel>())
 				{
 					GUIManager.DestroyView<OneOnOneBattlegroundPanel>();
 				}
 			}
 			else if (mode == SceneMode.MapMath)
 			{
-				if (!GUIManager.HasView<MapMatchCrossServerPanel>())
+				if (GUIManager.HasView<MapMatchCrossServerPanel>())
 				{
 					GUIManager.DestroyView<MapMatchCrossServerPanel>();
 				}
 			}
 			else if (mode == SceneMode.GuildTeam)
 			{
-				if (!GUIManager.HasView<CrossTeamBossMainPanel>())
+				if (GUIManager.HasView<CrossTeamBossMainPanel>())
 				{
 					GUIManager.DestroyView<CrossTeamBossMainPanel>();
 				}
 			}
 			else if (mode == SceneMode.CrossResourceWar)
 			{
-				if (!GUIManager.HasView<CrossResourceWarMainPanel>())
+				if (GUIManager.HasView<CrossResourceWarMainPanel>())
 				{
 					GUIManager.DestroyView<CrossResourceWarMainPanel>();
 				}
