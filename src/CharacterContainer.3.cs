@@ -556,8 +556,9 @@ public partial class CharacterContainer : MainViewContainer
         {
             if (bPop)
             {
-                // The button is hidden only if its status is still set.
-                bool bInValid = GetActivityBtnStatus(FunBtnDefine.InviteActivity);
+                // The button is hidden only if it is currently visible.
+                UISprite inviteBtn = GetActivityBtn(FunBtnDefine.InviteActivity);
+                bool bInValid = inviteBtn != null && inviteBtn.gameObject.activeSelf;
                 if (bInValid)
                 {
                     ShowActivityBtn(FunBtnDefine.InviteActivity, false, true);
@@ -595,7 +596,8 @@ public partial class CharacterContainer : MainViewContainer
         {
             if (bPop)
             {
-                bool bInValid = GetActivityBtnStatus(FunBtnDefine.QiTianLe);
+                UISprite sevenDayBtn = GetActivityBtn(FunBtnDefine.QiTianLe);
+                bool bInValid = sevenDayBtn != null && sevenDayBtn.gameObject.activeSelf;
                 if (bInValid)
                 {
                     // Index 19 of redObjs is hidden here together with the seven-day button, so
