@@ -622,7 +622,7 @@ public partial class CharacterContainer : MainViewContainer
 
         // Removes the ping handler only when the delegate has at least one listener, because
         // GetInvocationList on a null delegate would throw.
-        if (SystemSetting.showPingCallback.GetInvocationList().Count() > 0)
+        if (SystemSetting.showPingCallback != null && SystemSetting.showPingCallback.GetInvocationList().Count() > 0)
         {
             SystemSetting.showPingCallback -= SetLeftBottomShowPing;
         }
@@ -804,10 +804,9 @@ public partial class CharacterContainer : MainViewContainer
         {
             long serverCorrectionTime = GameDefine.ServerNowTicks(vo.mlAddTime);
             // Remaining time is the add time plus the lifetime minus the corrected server "now",
-            // divided by mYellowPingTopLimit to give whole timer ticks. The int cast applies to
-            // the difference before the division, so a large tick difference can wrap before it is
-            // divided.
-            vo.remianTime = (int)(vo.mlAddTime + vo.miLifeTime - serverCorrectionTime) / mYellowPingTopLimit;
+            // divided by mYellowPingTopLimit to give whole timer ticks. The division is done before
+            // the int cast, so a large tick difference is divided before it is narrowed.
+            vo.remianTime = (int)((vo.mlAddTime + vo.miLifeTime - serverCorrectionTime) / mYellowPingTopLimit);
             // An expired buff returns before reaching the grid or starting a timer, so a buff that
             // arrives already timed out is never shown.
             if (vo.remianTime <= 0)
@@ -861,7 +860,7 @@ public partial class CharacterContainer : MainViewContainer
             // Same remaining-time formula as OnBufferAdd. Here a result of zero or less removes
             // the buff at once instead of only skipping it, because the buff is already in the
             // grid.
-            vo.remianTime = (int)(vo.mlAddTime + vo.miLifeTime - serverCorrectionTime) / mYellowPingTopLimit;
+            vo.remianTime = (int)((vo.mlAddTime + vo.miLifeTime - serverCorrectionTime) / mYellowPingTopLimit);
             if (vo.remianTime <= 0)
             {
                 OnBufferRemove(vo);
