@@ -190,9 +190,12 @@ public partial class CharacterContainer : MainViewContainer
                 btnData.strTimer = UtilTools.StringBuilder(TIMER_ACTIVITY_COUNT_DOWN, ((int)btnDef).ToString());
         }
 
-        // btnData is dereferenced here even when GetActivityBtnData returned null above. A button
-        // must be registered in mDicFunBtn before a countdown is started for it.
-        TimerManager.AddTimerCount(btnData.strTimer, nLeftTime, 
+        // Without a data entry the timer name is built from the button id, the same way
+        // DestroyActivityCountDown builds it, and any running timer under it is destroyed first.
+        string strTimer = btnData != null ? btnData.strTimer : UtilTools.StringBuilder(TIMER_ACTIVITY_COUNT_DOWN, ((int)btnDef).ToString());
+        if (btnData == null && TimerManager.IsHaveTimer(strTimer))
+            TimerManager.DestroyTimer(strTimer);
+        TimerManager.AddTimerCount(strTimer, nLeftTime, 
             OnActivityTimerUpdate, btnDef, callback, nLeftTime, isNeedCheckServerTime);
     }
 
