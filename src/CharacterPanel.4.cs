@@ -407,11 +407,11 @@ public partial class CharacterPanel : IView, IDataView, IRecord
                 break;
             }
         }
-        // Only the last queued request is started. The ones before it stay in the list and are
-        // reached only after later completions.
+        // Only the last queued request is started. The ones before it are dropped from the list.
         if (m_TaskWaitAssemble.Count > 0)
         {
             var job = m_TaskWaitAssemble[m_TaskWaitAssemble.Count - 1];
+            m_TaskWaitAssemble.Clear();
             AssembleModelDic(job.strWeapon, job.strCloth);
         }
     }
