@@ -912,10 +912,9 @@ public partial class CharacterPanel : IView, IDataView, IRecord
                         if (mCurrentPackTag < mLAPackItemInfo.Length)
                         {
                             // Pack indices arrive 1-based, so slot index-1 is written; the upper
-                            // check uses index itself, which means the last list slot is never
-                            // touched. For example, with 40 slots, index 40 is skipped, not
-                            // written to slot 39.
-                            if ((index - 1) >= 0 && index < mLAPackItemInfo[mCurrentPackTag].Count)
+                            // check allows index up to the count, so the last list slot is also
+                            // written. For example, with 40 slots, index 40 is written to slot 39.
+                            if ((index - 1) >= 0 && index <= mLAPackItemInfo[mCurrentPackTag].Count)
                             {
                                 mLAPackItemInfo[mCurrentPackTag][index - 1] = pInfo;
                             }
@@ -967,7 +966,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
                     {
                         if (mCurrentPackTag < mLAPackItemInfo.Length)
                         {
-                            if ((index - 1) >= 0 && index < mLAPackItemInfo[mCurrentPackTag].Count)
+                            if ((index - 1) >= 0 && index <= mLAPackItemInfo[mCurrentPackTag].Count)
                             {
                                 mLAPackItemInfo[mCurrentPackTag][index - 1] = pInfo;
                                 UpdateOnPropChange((PackItemInfo)mLAPackItemInfo[mCurrentPackTag][index - 1]);
