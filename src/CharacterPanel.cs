@@ -524,18 +524,14 @@ public partial class CharacterPanel : IView,IDataView, IRecord
         CustomSystem.RegistCustomCallback((int)CustomHeader.CLIENT_CUSTOMMSG_LEVEL_LOCK, OnRegisLevelChange);
         GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_LEVEL_LOCK);
 
-        // If the red-tip manager has no tippers, the method ends here. The design red dot,
-        // Authority tab visibility, strength button, magic-weapon setup and IfRankOpen are then
-        // not refreshed on this show.
+        // If the red-tip manager has no tippers, the rank and cloth red dots are not refreshed.
+        // The design red dot, Authority tab visibility, strength button, magic-weapon setup and
+        // IfRankOpen are still refreshed on this show.
         RedTipManager globalTipCtrl = Instance.Get<RedTipManager>();
-        if (globalTipCtrl.list_Tippers == null || globalTipCtrl.list_Tippers.Count == 0)
-        {
-            return;
-        }
         int idx = 0;
         // Only one RankPointTipper and one ClothPointTipper are expected. The loop stops after it
         // has seen two of those in total.
-        for (int i = 0; i < globalTipCtrl.list_Tippers.Count; ++i)
+        for (int i = 0; globalTipCtrl.list_Tippers != null && i < globalTipCtrl.list_Tippers.Count; ++i)
         {
             RedPointTipper tipper = globalTipCtrl.list_Tippers[i];
             if (tipper is RankPointTipper)
