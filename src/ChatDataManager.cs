@@ -564,10 +564,10 @@ public class ChatDataManager
             && GameSceneManager.mode != SceneMode.ManorWar				// 领地联赛战斗
             && GameSceneManager.mode != SceneMode.CVCWar                // CVC战斗
             && GameSceneManager.mode != SceneMode.MapMath               //匹配
-            && GameSceneManager.mode == SceneMode.TeamWork && !CrossServerMatchManager.bIsTeamCrossServer
+            && !(GameSceneManager.mode == SceneMode.TeamWork && CrossServerMatchManager.bIsTeamCrossServer)
             && GameSceneManager.mode != SceneMode.CrossResourceWar
             && GameSceneManager.mode != SceneMode.CSSWarScene		//跨服联赛
-            && GameSceneManager.mode != SceneMode.CrossResourceWar
+            && GameSceneManager.mode != SceneMode.CrossFight          // 跨服战场
            )
             return true;
 
@@ -586,10 +586,10 @@ public class ChatDataManager
             && fMode != SceneMode.ManorWar				// 领地联赛战斗
             && fMode != SceneMode.CVCWar                // CVC战斗
             && fMode != SceneMode.MapMath               //匹配
-            && fMode == SceneMode.TeamWork && !CrossServerMatchManager.bIsTeamCrossServer
+            && !(fMode == SceneMode.TeamWork && CrossServerMatchManager.bIsTeamCrossServer)
             && fMode != SceneMode.CrossResourceWar
             && fMode != SceneMode.CSSWarScene		//跨服联赛
-            && fMode != SceneMode.CrossResourceWar
+            && fMode != SceneMode.CrossFight          // 跨服战场
            )
             return true;
 
