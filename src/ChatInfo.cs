@@ -570,13 +570,17 @@ public class UrlData
         }
         else
         {
-            string name = strs[1];
-            // The non-Name branch passes the fields as (type, id, name), so the first field after
-            // the type lands in UrlData.name and the second in UrlData.id. This follows the
-            // two-field layout from the one-name Format overload; the four-field layout from the
-            // id overload is not handled here.
-            string id = strs[2];
-            return new UrlData(type, id, name);
+            string id = strs[1];
+            // The non-Name branch reads the first field after the type as UrlData.id. In the
+            // four-field layout "type,id,itemid,name" from the id overload, the third field is
+            // itemid and the fourth is the name; a three-field string keeps the name third.
+            UrlData data = new UrlData(type, strs[2], id);
+            if (strs.Length > 3)
+            {
+                data.itemid = strs[2];
+                data.name = strs[3];
+            }
+            return data;
         }
     }
 
