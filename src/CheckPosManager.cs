@@ -426,7 +426,10 @@ public class CheckPosManager
             if (min < max - 1)
             {
                 CheckPos check = GetCheckPos(taskvo.taskNo);
-                OnTimerUseCheck(check);
+                if (check != null)
+                {
+                    OnTimerUseCheck(check);
+                }
             }
             else
             {
@@ -494,7 +497,7 @@ public class CheckPosManager
         }
         GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, 14, itemId);
 
-        // Same threshold as OnUsePropsSure, but a missing check is tolerated here.
+        // Same threshold as OnUsePropsSure.
         if (min < max - 1)
         {
             CheckPos check = GetCheckPos(taskvo.taskNo);
