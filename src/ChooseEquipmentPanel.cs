@@ -251,6 +251,7 @@ public class ChooseEquipmentPanel : IView, IDataView
             }
 
             m_IsChooseEquipData.Add(Info.uniqueId, Info);
+            Info.isSelected = true;
             if (transItem != null)
             {
                 // The checkbox children are toggled directly, so the row updates without
@@ -262,6 +263,7 @@ public class ChooseEquipmentPanel : IView, IDataView
         else
         {
             m_IsChooseEquipData.Remove(Info.uniqueId);
+            Info.isSelected = false;
             if (transItem != null)
             {
                 transItem.transform.Find("Content/Choice/checkBox_top").gameObject.SetActive(false);
