@@ -755,6 +755,11 @@ public class ChooseRolePanel : IView
         mbtnChooseRole.gameObject.SetActive(chooseBtn);
         mbtnReturnLogin.gameObject.SetActive(chooseBtn);
 
+        for (int i = 0; i < mbtnCreateRole.Length; ++i)
+        {
+            mbtnCreateRole[i].gameObject.SetActive(true);
+        }
+
         for (int i = 0; i < roleCount; ++i)
         {
             RoleInfo pwd_role = new RoleInfo();
@@ -831,8 +836,11 @@ public class ChooseRolePanel : IView
             }
 
             mRoleList.Add(pwd_role);
-            // Each role that is kept hides one create button, taken in server loop order.
-            mbtnCreateRole[i].gameObject.SetActive(false);
+            // Each role that is kept hides one create button, taken in the order roles are kept.
+            if (mRoleList.Count <= mbtnCreateRole.Length)
+            {
+                mbtnCreateRole[mRoleList.Count - 1].gameObject.SetActive(false);
+            }
         }
         // Sorting happens after all roles are added, so grid positions and miSelectRoleIndex index
         // into the sorted order, not the server order.
@@ -840,8 +848,8 @@ public class ChooseRolePanel : IView
     }
 
     /// <summary>
-    /// Comparer for mRoleList.Sort: roles are ordered by ascending creation time. If either time is
-    /// zero (field missing), x is placed first.
+    /// Comparer for mRoleList.Sort: roles are ordered by ascending creation time. Roles whose time
+    /// is zero (field missing) are placed before the others.
     /// </summary>
     private int IsShowRoleCreate(object x, object y)
     {
@@ -865,7 +873,11 @@ public class ChooseRolePanel : IView
         }
         else
         {
-            return -1;
+            if (xd.CreateRoleTime == yd.CreateRoleTime)
+            {
+                return 0;
+            }
+            return (xd.CreateRoleTime == 0) ? -1 : 1;
         }
     }
 
