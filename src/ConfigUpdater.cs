@@ -183,21 +183,28 @@ public class ConfigUpdater : MonoBehaviour
 
 	/// <summary>
 	/// Polls each frame for server-status callbacks so their follow-up work runs on the main
-	/// thread, not inside ServerStateManager's callback. After UPDATEMAX frames (500) both
-	/// listeners run anyway and decide between the status data and the list files.
+	/// thread, not inside ServerStateManager's callback. After UPDATEMAX frames (500) the
+	/// outstanding listeners run anyway and decide between the status data and the list files.
 	/// </summary>
 	void Update()
 	{
 		if (!mIsAllServerComplete || !mIsServerComplete)
 		{
-			// On timeout both listeners run even if one already completed; a ServerData or
-			// AllServerData flag set twice is harmless because flags are only ever set to true.
+			// On timeout only the listeners that have not completed yet run.
 			if (WaitUpdateCount >= UPDATEMAX)
 			{
 				LogSystem.LogWarning("The server status waiting too long... start http load.");
 
-				ServerStateListner();
-				AllServerStateListner();
+				if (!mIsServerComplete)
+				{
+					m_serverStateListner = null;
+					ServerStateListner();
+				}
+				if (!mIsAllServerComplete)
+				{
+					m_allServerStateListner = null;
+					AllServerStateListner();
+				}
 				WaitUpdateCount = 0;
 				mIsAllServerComplete = true;
 				mIsServerComplete = true;
