@@ -173,7 +173,7 @@ public class CreateRoleBgPanel : SubUIObject
         ResourceManager.LoadAsset(UtilTools.StringBuilder(ResourceDefine.UITexPath, "BackGrounds/1pic_yun_3"),
             (args) =>
             {
-                if (args[0] != null)
+                if (args[0] != null && mRoleCloud != null)
                 {
                     if (mRoleCloud[0] != null)
                     {
