@@ -325,9 +325,8 @@ public class CreateRolePanel : IView
 
         aAnimalProxyNan = m_RoleNan.GetComponent<AnimationProxy>();
         aAnimalProxyNv = m_RoleNv.GetComponent<AnimationProxy>();
-        // NameToLayer returns a layer index, not a bit mask, and it is assigned to cullingMask as
-        // it stands.
-        int iCullingMask = LayerMask.NameToLayer("UIModle");
+        // NameToLayer returns a layer index, so it is shifted into a bit mask for cullingMask.
+        int iCullingMask = 1 << LayerMask.NameToLayer("UIModel");
         muMInfoNan.camera.cullingMask = iCullingMask;
         if (aAnimalProxyNan != null)
         {
@@ -1169,8 +1168,7 @@ public class CreateRolePanel : IView
             }
 
             // strRoleName is only updated by the change, submit and random-name handlers.
-            // NameInputChange ignores an empty input, so a name that was typed and then fully
-            // erased can still be non-empty here.
+            // NameInputChange also stores an empty input, so a fully erased name is empty here.
             if (strRoleName.Length == 0)
             {
                 PromptType promptInfo = PoolManager.PopObject<PromptType>(2020);
@@ -1312,12 +1310,12 @@ public class CreateRolePanel : IView
     }
     #endregion
     /// <summary>
-    /// An empty input leaves strRoleName unchanged. The input field itself is not trimmed here,
+    /// An empty input clears strRoleName. The input field itself is not trimmed here,
     /// only the stored name.
     /// </summary>
     private void NameInputChange()
     {
-        if (mInputName != null && !string.IsNullOrEmpty(mInputName.value))
+        if (mInputName != null)
         {
             strRoleName = mInputName.value;
             if (mInputName.value.Length > mMaxInputLength)
