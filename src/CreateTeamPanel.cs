@@ -274,6 +274,7 @@ public class CreateTeamPanel : IView
     {
         List<object> dataList = new List<object>();
         RewardInfo tempInfo;
+        m_item.Clear();
         // Reward config string format is "id:amount,id:amount" for the current m_Level.
         string items = CreateTeamCfg.GetConfigRewardByID(m_rewardID, m_Level);
         if (items == null)
