@@ -31,7 +31,7 @@ public class CreateUI : MonoBehaviour
 
     public Ray mouseRay;
     public RaycastHit hitdist;
-    int uiClickMask = 1 << LayerMask.NameToLayer("UIModel");
+    int uiClickMask = 0;
     void Start()
     {
         CreateMainWater = new GameObject("sence");
@@ -261,6 +261,7 @@ public class CreateUI : MonoBehaviour
 
     void Awake()
     {
+        uiClickMask = 1 << LayerMask.NameToLayer("UIModel");
         string loadingAssetPath = AssetFileUtils.StringBuilder("Prefabs/UI/", Language.LanguageVersion.ToString(), "/CreateUI");
         ResourceManager.LoadAsset(loadingAssetPath, (VarStore args) => {
 
