@@ -53,6 +53,7 @@ public class CritHurt : MonoBehaviour
 
         Second = false;
         m_timer = 1f;
+        mfDesotryTime = 1.1f;
         mTrans.localPosition = target;
         Vector3 pos = Vector3.zero;
         // Random.Range(90,0) with int arguments reads as a range from 0 to 89, so x lands 70 to
