@@ -663,7 +663,7 @@ public class CrossChatMainPanel : IView
                     for(int i=0;i<mMainChatItem.Count;i++)
                     {
                         CrossChatMainPanel.CrossMainChatItem chatitem=mMainChatItem[i].GetComponent<CrossChatMainPanel.CrossMainChatItem>();
-                        if (chatitem!=null&&chatitem.Data!=null&&chatitem.Data.type==ChatDataManager.ChatType.Speaker)
+                        if (chatitem!=null&&chatitem.gameObject.activeInHierarchy&&chatitem.Data!=null&&chatitem.Data.type==ChatDataManager.ChatType.Speaker)
                         {
                             return;
                         }
