@@ -105,6 +105,7 @@ public class CrossChatPanel : IView
     public override void OnShow(object value)
     {
         base.OnShow();
+        EventDelegate.Add(m_scrollBar.onChange, OnScrollBarChange);
         // The value must be a boxed int matching a TabType index. Setting SelectedIndex raises
         // OnSelectEvent, which fills the list for that channel.
         this.SelectChannel((TabType)(int)value);
