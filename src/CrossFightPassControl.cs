@@ -174,7 +174,7 @@ public class CrossFightPassControl
                     args.Collect();
                     // The load finishes later: the result is dropped if the pass was closed or the
                     // slot is already filled, so closed barriers don't come back.
-                    if (objBody != null && UData.EffectList[index] == null && UData.bOpen)
+                    if (objBody != null && UData.bOpen && UData.EffectList != null && UData.EffectList[index] == null)
                     {
                         GameObject obj = UnityEngine.Object.Instantiate(objBody, Vector3.zero,
                             Quaternion.identity) as GameObject;
