@@ -348,7 +348,7 @@ public class CrossGuildRankContainers : SubUIObject
 
             int sendCount = par.GetInt(index++);
             // A page shorter than requested means the server has no more; reaching end also closes
-            // the tier, e.g. cur 81 + 20 >= end 100.
+            // the tier, e.g. cur 81 + 20 > end 100.
             if (sendCount < rankDataList[rankConfig.rank].sendCount)
             {
                 rankDataList[rankConfig.rank].type = (int)RANKResult.RR_END;
@@ -356,7 +356,7 @@ public class CrossGuildRankContainers : SubUIObject
             else
             {
                 rankDataList[rankConfig.rank].type = (int)RANKResult.RR_SUCCEED;
-                if (rankDataList[rankConfig.rank].cur + sendCount >= rankDataList[rankConfig.rank].end)
+                if (rankDataList[rankConfig.rank].cur + sendCount > rankDataList[rankConfig.rank].end)
                 {
                     rankDataList[rankConfig.rank].type = (int)RANKResult.RR_END;
                 }
