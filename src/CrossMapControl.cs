@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using TinyBinaryXml;
 
@@ -251,9 +252,9 @@ public class CrossMapControl : MonoBehaviour
                 if (strPos2.Length == 3)
                 {
                     Vector3 vPos = Vector3.zero;
-                    vPos.x = Convert.ToSingle(strPos2[0]);
-                    vPos.y = Convert.ToSingle(strPos2[1]);
-                    vPos.z = Convert.ToSingle(strPos2[2]);
+                    vPos.x = Convert.ToSingle(strPos2[0], CultureInfo.InvariantCulture);
+                    vPos.y = Convert.ToSingle(strPos2[1], CultureInfo.InvariantCulture);
+                    vPos.z = Convert.ToSingle(strPos2[2], CultureInfo.InvariantCulture);
                     info.vDoorPos = vPos;
                 }
 
@@ -262,9 +263,9 @@ public class CrossMapControl : MonoBehaviour
                 if (strTPos2.Length == 3)
                 {
                     Vector3 vPos = Vector3.zero;
-                    vPos.x = Convert.ToSingle(strTPos2[0]);
-                    vPos.y = Convert.ToSingle(strTPos2[1]);
-                    vPos.z = Convert.ToSingle(strTPos2[2]);
+                    vPos.x = Convert.ToSingle(strTPos2[0], CultureInfo.InvariantCulture);
+                    vPos.y = Convert.ToSingle(strTPos2[1], CultureInfo.InvariantCulture);
+                    vPos.z = Convert.ToSingle(strTPos2[2], CultureInfo.InvariantCulture);
                     info.vDestPos = vPos;
                 }
 
