@@ -158,6 +158,11 @@ public class CrossResourceWarFightPanel : IView
 
         CrossResourceWarManager.QueryMainInfo();
 
+        if (mHeroRank == null)
+            mHeroRank = new HeroRankData(OnReciveDataInfoByHero);
+        if (mKillerRank == null)
+            mKillerRank = new KillerRankData(OnReciveDataInfoByKiller);
+
         mRadioButtonGroup.SelectedIndex = 0;
 
         UtilTools.SetMainTexture(MidTexture, UtilTools.StringBuilder(ResourceDefine.UITexPath, "Activity/crossResourceWar_white"));
@@ -274,9 +279,15 @@ public class CrossResourceWarFightPanel : IView
         mgridKiller.ClearCustomGrid();
 
         if (mKillerRank != null)
+        {
             mKillerRank.Destroy();
+            mKillerRank = null;
+        }
         if (mHeroRank != null)
+        {
             mHeroRank.Destroy();
+            mHeroRank = null;
+        }
 
         RankManager.RemoveGlobalRankCallBack(4, OnReciveMySelfRanking);
 
