@@ -697,8 +697,9 @@ public class CrossServerFightMainPanel : IView
                 {
                     mlblTitle.text = TextManager.GetString("UIBattlefield001", (UtilTools.IntParse(strArray[0]) + 1).ToString());
                 }
-                // Starts at 1 because field 0 is the season number, not a date. Dates are appended
-                // and never cleared here, so each reply adds to the list.
+                // Starts at 1 because field 0 is the season number, not a date. The list is
+                // cleared first, so each reply replaces the stored dates.
+                CompetitionTimeList.Clear();
                 for (int i = 1; i < strArray.Length; i++)
                 {
                     CompetitionTimeList.Add(strArray[i].Split('_')[0]);
@@ -917,14 +918,20 @@ public class CrossServerFightMainPanel : IView
                     {
                         msprCompetitionBuildList[i].color = ColorDefine.White;
                         string strSprName = msprCompetitionBuildList[i].spriteName;
-                        msprCompetitionBuildList[i].spriteName = strSprName + "-1";
+                        if (!strSprName.EndsWith("-1"))
+                        {
+                            msprCompetitionBuildList[i].spriteName = strSprName + "-1";
+                        }
                     }
                 }
                 else
                 {
                     msprCompetitionBuildList[i].color = ColorDefine.White;
                     string strSprName = msprCompetitionBuildList[i].spriteName;
-                    msprCompetitionBuildList[i].spriteName = strSprName + "-1";
+                    if (!strSprName.EndsWith("-1"))
+                    {
+                        msprCompetitionBuildList[i].spriteName = strSprName + "-1";
+                    }
                 }
             }
             else
@@ -2765,8 +2772,8 @@ public class CrossServerFightMainPanel : IView
     /// </summary>
     private void RequestCreateTeam()
     {
-        // A name equal to the placeholder text is refused as no name entered.
-        if (mInputName.value.Equals(TextManager.GetString("UIBattlefield070")))
+        // An empty field or a name equal to the placeholder text is refused as no name entered.
+        if (string.IsNullOrEmpty(mInputName.value) || mInputName.value.Equals(TextManager.GetString("UIBattlefield070")))
         {
             string str = TextManager.GetUIString("UIBattlefield070");
 
@@ -2843,6 +2850,7 @@ public class CrossServerFightMainPanel : IView
             unit.nSex = ObjectManager.mRole.sex;
             unit.strGuildName = ObjectManager.mRole.GuildName;
             unit.nIndex = 1;
+            unit.bCaptain = true;
             memberList.Add(unit);
 
             msprTeamList[0].gameObject.SetActive(true);
