@@ -447,16 +447,16 @@ public class CrossServerFightManager
             // time. The player is always prompted about entering, even when the time is not
             // positive.
             FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.CROSSFIGHT_APPLY, -1);
-            FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.CROSSFIGHT_ENTER, tTime);
+            FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.CROSSFIGHT_ENTER, tTime / 1000);
         }
         if (GUIManager.HasView<CrossServerFightMainPanel>())
         {
             CrossServerFightMainPanel na = GUIManager.GetViewRuning<CrossServerFightMainPanel>("CrossServerFightMainPanel");
-            // The two handlers treat the time differently: sign-up divides by 1000 before passing
-            // it to the shortcut and panel, but this path passes the raw value to both.
+            // Like sign-up, this path divides the time by 1000 before passing it to the shortcut
+            // and panel.
             if (na != null)
             {
-                na.OnReciveBattleJoin(tAppID, CrossServerFightMainPanel.RegistrationPhase.ENTERING, tTime);
+                na.OnReciveBattleJoin(tAppID, CrossServerFightMainPanel.RegistrationPhase.ENTERING, tTime / 1000);
             }
         }
         // 是否前往战场
