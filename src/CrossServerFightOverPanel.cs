@@ -64,6 +64,7 @@ public class CrossServerFightOverPanel : IView
 
 	List<GameObject> mobjBlueList = new List<GameObject>();
 	List<GameObject> mobjRedList = new List<GameObject>();
+	Dictionary<UILabel, Color> mLabelColors = new Dictionary<UILabel, Color>();
 
 	const string CROSSSERVERFIGHTOVER_LEAVETIMEDOWN_TIMER = "CrossServerFightOver_LeaveTimeDown_Timer";
 	const string CROSSSERVERFIGHTOVER_TIMER = "CrossServerFightOver_Timer";
@@ -232,6 +233,12 @@ public class CrossServerFightOverPanel : IView
 			// truncates, so 15500 becomes 15.
 			nRemainTime = nRemainTime/1000;
 
+			for(int i = 0;i<mobjBlueList.Count;i++)
+			{
+				mobjBlueList[i].SetActive(false);
+				mobjRedList[i].SetActive(false);
+			}
+
 			int count = var.GetInt(startIndex++);
 
 			// Each member uses five entries in a fixed order: name, sex, job, kills, score. The
@@ -303,10 +310,17 @@ public class CrossServerFightOverPanel : IView
 	/// </summary>
 	void bMySelf(string name, UILabel uILabel1, UILabel uILabel2, int nServerID)
 	{
+		if(!mLabelColors.ContainsKey(uILabel1)) mLabelColors[uILabel1] = uILabel1.color;
+		if(!mLabelColors.ContainsKey(uILabel2)) mLabelColors[uILabel2] = uILabel2.color;
 		if(ObjectManager.mRole != null && ObjectManager.mRole.Name.Equals(name)
 		    && ObjectManager.mRole.serverID == nServerID)
 		{
 			uILabel2.color = uILabel1.color = ColorDefine.Green;
+		}
+		else
+		{
+			uILabel1.color = mLabelColors[uILabel1];
+			uILabel2.color = mLabelColors[uILabel2];
 		}
 	}
 
