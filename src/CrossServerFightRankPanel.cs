@@ -446,6 +446,7 @@ public class CrossServerFightRankPanel : IView
 
     private void OnReciveDataInfo(object item, bool update)
     {
+        if ((item is CrossRankInfo) != (mRankData == mRoomServerRank)) return;
         mgrid.AddCustomData(item);
         if (update)
         {
@@ -557,6 +558,8 @@ public class CrossServerFightRankPanel : IView
     public override void OnShow()
     {
         base.OnShow();
+        if (mRoomServerRank == null) mRoomServerRank = new RoomRankData(OnReciveDataInfo);
+        if (mGameServerRank == null) mGameServerRank = new GameRankData(OnReciveDataInfo);
 
         //全服玩家排名
         RankManager.SetGlobalRankCallBack(4, OnReciveMySelfRanking);
@@ -597,10 +600,12 @@ public class CrossServerFightRankPanel : IView
         if (mRoomServerRank != null)
         {
             mRoomServerRank.Destroy();
+            mRoomServerRank = null;
         }
         if (mGameServerRank != null)
         {
             mGameServerRank.Destroy();
+            mGameServerRank = null;
         }
         RankManager.RemoveGlobalRankCallBack(4, OnReciveMySelfRanking);
         CustomSystem.UnRegistCustomCallback(210, OnReciveRefreshTime);
