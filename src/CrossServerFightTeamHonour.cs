@@ -309,6 +309,7 @@ public class CrossServerFightTeamHonour : IView
         mHonourTeamRankData = new HonourTeamRankData((strRandName), OnReciveDataInfo, SHOWMAXNUM);
         mHonourTeamRankData.nTotal = nTeamCount;
         iCurrentPage = 1;
+        mGrid.ClearCustomGrid();
         mHonourTeamRankData.CheckRequest(iCurrentPage);
     }
 
@@ -486,7 +487,7 @@ public class CrossServerFightTeamHonour : IView
 
             // The banner must be exactly two ','-separated ids. The first id goes to the right
             // icon and the second to the left icon. Any other count leaves both icons unchanged.
-            string[] strBoder = rankInfo.strBoder.Split(',');
+            string[] strBoder = (rankInfo.strBoder ?? string.Empty).Split(',');
             if(strBoder != null && strBoder.Length == 2)
             {
                 UtilTools.SetMainTexture(texRightIcon, ResourceDefine.IconCrossServerFightTeamPath + strBoder[0]);
