@@ -190,6 +190,10 @@ public class CrossServerFightWindowPanel : IView
         // starts from empty.
         base.OnHide();
         bufferTimeQueue.Clear();
+        killreminds.Clear();
+        delaykillreminds.Clear();
+        tips.Clear();
+        mContinuous.SetActive(false);
 
         if (null != crossServerFightDataManager)
         {
@@ -732,11 +736,11 @@ public class CrossServerFightWindowPanel : IView
 		if (1 == warcamp)
 		{
 			mlabScore_left.text = TextManager.GetString("UIBattlefield009", new object[]{score_SelfCamp, selfDeadSum });
-			mlabScore_right.text = TextManager.GetString("UIBattlefield009", new object[]{selfKillSum, selfDeadSum });
+			mlabScore_right.text = TextManager.GetString("UIBattlefield009", new object[]{score_DeadCamp, selfDeadSum });
 		}
 		else if (2 == warcamp)
 		{
-			mlabScore_left.text = TextManager.GetString("UIBattlefield009", new object[]{selfKillSum, selfDeadSum });
+			mlabScore_left.text = TextManager.GetString("UIBattlefield009", new object[]{score_DeadCamp, selfDeadSum });
 			mlabScore_right.text = TextManager.GetString("UIBattlefield009", new object[]{ score_SelfCamp, selfDeadSum });
 		}
     }
