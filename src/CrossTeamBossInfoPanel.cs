@@ -174,7 +174,7 @@ public class CrossTeamBossInfoPanel : IView
         }
         else
         {
-            if (TextManager.GetUIString(xmlItem.BossID).Equals(strBossName))
+            if (strBossName.Equals(xmlItem.BossID))
             {
                 bgSelect.gameObject.SetActive(true);
                 // Remembers the highlighted tab so the next click can turn its background off.
