@@ -39,8 +39,8 @@ public class CrossTeamBossMainPanel : IView {
 	private bool mHide = false;
 	private int nDifficulty = 1;				// 最后一个难度
 	/// <summary>
-	/// Prevents the look callback from opening walls again after the first time. Reset only in
-	/// OnDestroy, so hiding and showing the panel does not rebuild them.
+	/// Prevents the look callback from opening walls again after the first time. Reset in OnHide
+	/// and OnDestroy, so showing the panel again rebuilds them.
 	/// </summary>
 	private bool bCreatAirWall = false;			// 只加一次空气墙
 	/// <summary>
@@ -236,6 +236,7 @@ public class CrossTeamBossMainPanel : IView {
 		for (int i = 0; i < walllist.Length; i++) {
 			crossfightpasscontrol.CloseCollisition(walllist[i].WallAirID.ToString());
 		}
+		bCreatAirWall = false;
 	}
     
 	/// <summary>
