@@ -78,11 +78,12 @@ public class CutMonkeysFinishPanel : IView
 			SoundControl control = Instance.Get<SoundControl>();
 			string resource = string.Empty;
 			// Restores the music of the current scene before closing. If no scene config is found,
-			// the method returns early and the panel stays open.
+			// the panel is closed without restoring the music.
 			GameSceneManager.mScene.QueryPropString("Resource",ref resource);
 			SceneConfigInfo info = SceneConfigManager.GetCameraInfo(resource);
 			if(info == null)
 			{
+				GUIManager.DestroyView<CutMonkeysFinishPanel>();
 				return ;
 			}
 			if(!string.IsNullOrEmpty(info.strBgMusic))
