@@ -136,9 +136,9 @@ public class DailyAwardResPanel : IView
 		
 		if(string.IsNullOrEmpty(itemList))
 		{
-			// Returning here leaves currency and experience entries collected but not added to the
-			// grid, and the button state unset.
-			return;
+			// An empty item list parses to no pairs, so currency and experience entries still reach
+			// the grid and the button state is still set.
+			itemList = string.Empty;
 		}
 		
 		// itemList holds "id:count" pairs separated by commas, e.g. "a:2,b:5", flattened into
