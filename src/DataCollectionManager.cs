@@ -125,7 +125,7 @@ public class DataCollectionManager : Singleton<DataCollectionManager>
     {
         get
         {
-            return TimeSpan.Parse(DateTime.Now.ToString()).TotalMilliseconds;
+            return DateTime.Now.TimeOfDay.TotalMilliseconds;
         }
     }
 }
