@@ -61,6 +61,7 @@ public class DeadCountDownPanel : IView
             //设置变灰效果：关闭
             DeadEffect deadEffect = Instance.Get<DeadEffect>();
             deadEffect.Closed();
+            effect = false;
         }
         TimerManager.DestroyTimer("DeadCountDownPanel");
     }
@@ -70,7 +71,7 @@ public class DeadCountDownPanel : IView
         // The timer name is fixed, so a new Open replaces the running countdown rather than adding
         // a second one.
         TimerManager.AddTimerCount("DeadCountDownPanel", count, OnCountDown);
-        effect = _effect;
+        effect = effect || _effect;
         if (effect)
         {
             //设置变灰效果：开启
