@@ -63,8 +63,8 @@ public class DeleteRolePanel : IView {
             }
             else
             {
-                string userName = UnityEngine.PlayerPrefs.GetString(KeyUserName, "None");
-                string pwd = UnityEngine.PlayerPrefs.GetString(KeyPassword, "None");
+                string userName = UnityEngine.PlayerPrefs.GetString(KeyUserName, string.Empty);
+                string pwd = UnityEngine.PlayerPrefs.GetString(KeyPassword, string.Empty);
             
                 if(userName == stiUser && pwd == strPwd)
                 {
