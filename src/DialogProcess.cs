@@ -20,13 +20,24 @@ public class NoticeDataManager
 
 	/// <summary>
 	/// Parses the server notice text kept in Config. Anything before the first '&lt;' is cut off.
-	/// If there is no '&lt;', IndexOf gives -1 and Substring throws, and a null notice throws as
-	/// well.
+	/// If there is no '&lt;', the lists are emptied and the callback runs, and a null notice throws
+	/// as before.
 	/// </summary>
 	public static void Init(Action completeCallback)
 	{
 		string content = Config.mstrServerNotice;
 		int _token = content.IndexOf( '<');
+		if (_token < 0)
+		{
+			NoticeInfos.Clear();
+			Activitys.Clear();
+			News.Clear();
+			if (completeCallback != null)
+			{
+				completeCallback();
+			}
+			return;
+		}
 		content = content.Substring( _token);
 		content = content.Trim();
 		
