@@ -1211,9 +1211,9 @@ public class EffectControl : MonoBehaviour
                 cObj = null;
                 bcobj = null;
             };
-
-            bullet.ReStart();
         }
+
+        bullet.ReStart();
     }
 
     /// <summary>
@@ -2020,6 +2020,7 @@ public class EffectControl : MonoBehaviour
                 if (goold != null && !goold.activeSelf)
                 {
                     RemoveEffectGo(cObj, strEffect);
+                    mapGo[strEffect] = go;
                 }
                 else
                 {
@@ -2148,9 +2149,9 @@ public class EffectControl : MonoBehaviour
                                 mulitAP.Attach(i, objArr[i]);
                             }
                         }
-                        AttachEffectToObject(info, cObj, target, goEffect, Pos, skillInfo, skillRotateY);
                     }
                 }
+                AttachEffectToObject(info, cObj, target, goEffect, Pos, skillInfo, skillRotateY);
             }
         }, bIgnore(cObj));
 
