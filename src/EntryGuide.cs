@@ -20,8 +20,8 @@ public class EntryGuide : MonoBehaviour
 
         // jar:file://xxx/Xxx.apk!/assets/scene.unity3d
         streamPath = "jar:File://";
-        strStream = Application.dataPath + "/!/assets";
-        strAssetBundleStream = Application.dataPath + "!assets";
+        strStream = Application.dataPath + "!/assets";
+        strAssetBundleStream = Application.dataPath + "!/assets";
         strLocal = Application.persistentDataPath;
         Config.SetStreamSuffix(streamPath);
         Config.SetAssetBundleRootPath(strLocal);
