@@ -155,7 +155,7 @@ public class EquipStrengthenConfiger
 
                         // Keyed by AddItem. A row missing that attribute is skipped when its value
                         // is null, since TryGetValue and Add on a Dictionary reject null keys.
-                        if (!redChangeSoulAddDic.ContainsKey(data.AddItem))
+                        if (data.AddItem != null && !redChangeSoulAddDic.ContainsKey(data.AddItem))
                         {
                             redChangeSoulAddDic.Add(data.AddItem, data);
                         }
