@@ -444,9 +444,10 @@ public partial class EquipmenetMain : IView, IDataView
         Instance.Get<MoneyData>().UnRegistCallback(OnUpdateMSmelt);
         TimerManager.DestroyTimer("EquipmenetMain");
         TimerManager.DestroyTimer("EquipmenetMain1");
+        b_inFuseProcess = false;
+        b_atuoFuse = false;
 
-        CleanFuseTarget();
-        DisplayItemsForFuse(true);
+        PlayRest();
 
         GameSceneManager.mSceneChanged.RemoveCalls(OnSceneChanged);
 
@@ -816,7 +817,7 @@ public partial class EquipmenetMain : IView, IDataView
         PackageItemData packageData = PackageDataManager.Instance.GetPackageItemData(18);
         if (packageData == null)
         {
-            return null;
+            return new List<PackItemInfo>();
         }
         Dictionary<string, PackItemInfo> equipData = packageData.GetCertainKindOfItems("Equipment");
         List<PackItemInfo> equipInfoList = new List<PackItemInfo>();
