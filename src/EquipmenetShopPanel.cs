@@ -509,6 +509,7 @@ public class EquipmenetShopPanel : IView
         grid.ClearCustomGrid();
         gridExchange.ClearCustomGrid();
         mEquipGoodList.Clear();
+        m_curShopType = 0;
         CustomSystem.UnRegistCustomCallback(204, OnRefShopInfo);
         CustomSystem.UnRegistCustomCallback(209, OnReciveBlackStore);
         TimerManager.DestroyTimer(EQUIPMENETSHOPPANEL_BLACKSTORE);
