@@ -2797,7 +2797,7 @@ public class EquipmentTipsPanel : IView
             if (!hasGem || !isOnBody)
             {
                 //模拟。。。
-                for (int i = 1; i <= gemList.Count; i++)
+                for (int i = 0; i < gemList.Count; i++)
                 {
                     // When special gems are off, only the first four slots show.
                     if (Config.IsSpecialGemOpen == "0" && i == 4)
