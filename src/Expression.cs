@@ -41,7 +41,7 @@ public class Expression
             this.op = OpType.OT_NumC;
             if (!string.IsNullOrEmpty(strValue))
             {
-                mfValue = System.Convert.ToSingle(strValue);
+                mfValue = System.Convert.ToSingle(strValue, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         public void SetValue(float fValue)
@@ -179,7 +179,7 @@ public class Expression
         }
     }
     /// <summary>
-    /// A '-' is unary when it starts the formula or follows any token that is not a value; it then
+    /// A '-' is unary when it starts the formula or follows any token that is not a value or ')'; it then
     /// becomes the first character of the next operand.
     /// </summary>
     static bool IsMinus()
@@ -188,7 +188,7 @@ public class Expression
             return true;
 
         Operate op = mOpList[mOpList.Count - 1];
-        if (op.op != OpType.OT_NumC && op.op != OpType.OT_NumD)
+        if (op.op != OpType.OT_NumC && op.op != OpType.OT_NumD && op.op != OpType.OT_BRACER)
             return true;
         return false;
     }
@@ -206,7 +206,14 @@ public class Expression
             {
                 if (bNumber)
                 {
-                    AddOperate(strContent);
+                    bool bNegate = strContent == "-";
+                    AddOperate(bNegate ? "-1" : strContent);
+                    if (bNegate)
+                    {
+                        Operate opMul = new Operate();
+                        opMul.op = OpType.OT_Mul;
+                        mOpList.Add(opMul);
+                    }
                     strContent = string.Empty;
                     bNumber = false;
                 }
@@ -368,6 +375,8 @@ public class Expression
             else
                 if (iLeft >= 0 && iRight - iLeft + 1 >= 0)
                     opList.RemoveRange(iLeft, iRight - iLeft + 1);
+                else
+                    opList.RemoveAt(iRight);
             iRight = GetBraceR(opList);
         }
         return CalcSubExpress(opList, 0, opList.Count);
@@ -375,7 +384,7 @@ public class Expression
 
     static OperateValueC CalcBraceExpress(System.Collections.Generic.List<Operate> opList, int iLeft, int iRight)
     {
-        if (iLeft >= 0 && iRight > 0 && iRight - iLeft > 2)
+        if (iLeft >= 0 && iRight > 0 && iRight - iLeft > 1)
         {
             return CalcSubExpress(opList, iLeft + 1, iRight);
         }
@@ -438,7 +447,7 @@ public class Expression
             }
             index = GetPriority(oplist);
             // Several tokens with no operator among them give 0.
-            if (index < 0 || index >= oplist.Count)
+            if (index <= 0 || index >= oplist.Count)
             {
                 val.SetValue(0.0f);
                 break;
