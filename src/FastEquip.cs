@@ -545,8 +545,9 @@ public class FastEquip : IDataView
                     viewObj.QueryPropString( "UniqueID", ref item.identID );
                     item.itemPos = UtilsProp.GetEquipPosition( SoulItem.strEquipType );    //soul itempos 0 1 2
 					
-					// Every qualifying soul is recorded in soullist, and nothing here ever removes
-					// an entry, so entries from earlier scans remain.
+					// Every qualifying soul is recorded in soullist, replacing any earlier entry
+					// for the same soul; the list is emptied after each delayed pass.
+					soullist.RemoveAll( s => s.identID == item.identID );
 					soullist.Add( item );
                     string soulNo = Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(item.itemPos);
                     if (string.IsNullOrEmpty(soulNo))
@@ -592,14 +593,14 @@ public class FastEquip : IDataView
                     SoulItemInfo _siInfo = ItemManager.GetSoulItemInfo(soullist[i].info.strID);
                     if (_siInfo.iSoulClass <= equipSoulInfo.iSoulClass || _siInfo.iSoulClass - equipSoulInfo.iSoulClass > 1)
                     {
-                        // A soul that fails the class-step check ends the whole pass, so later
-                        // entries in soullist are not looked at.
-                        return;
+                        // A soul that fails the class-step check is skipped.
+                        continue;
                     }
                     CompareToFastSoul(soullist[i]);
                 }
             }
 		}
+		soullist.Clear();
 		TimerManager.DestroyTimer("TimeLapseFastEquip");
 	}
 	
