@@ -200,8 +200,8 @@ public class FastUseItemPanel : IView
                         return;
                     PackItemInfo packData = itemData.GetPackItemByIndex(strIndex);
                    
-                    // A slot with no item drops the queue entry at the current index, whatever its
-                    // item id.
+                    // A slot with no item drops the queue entry at the current index only when that
+                    // entry's item is no longer in the bag.
                     if (packData != null)
                     {
                         if (tempItem.itemId == packData.itemId)
@@ -215,7 +215,7 @@ public class FastUseItemPanel : IView
                             
                         }
                     }
-                    else
+                    else if (PackageDataManager.Instance.GetItemByUID(tempItem.identID) == null)
                     {
                         fastEquipsList.RemoveAt(j);
                         OnStartShowItem();
