@@ -386,9 +386,9 @@ public class FirstPersonCameraControl : MonoBehaviour
 		}
 		else
 		{
-			// Distance is recomputed from the actual camera position each time, then moved by the
+			// Distance starts from the currently drawn distance each time, then is moved by the
 			// scroll amount and clamped.
-			distance = Vector3.Distance(mTrans.position, mvTarPos) + mOffsetPos.z;
+			distance = distanceLerp;
 			distance = ScrollLimit(distance - directAlis * scrollSpeed, zoomMin, zoomMax);
 		}
     }
