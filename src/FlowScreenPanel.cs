@@ -132,7 +132,7 @@ public class FlowScreenPanel : IView
     /// </summary>
     private bool IsLast(int pos)
     {
-        if (mRecordlist.Count < 2)
+        if (mRecordlist.Count < 2 && !mRecordlist.Contains(pos))
         {
             mRecordlist.Add(pos);
             return false;
