@@ -265,13 +265,12 @@ public class FourStageSoulDataMgr
 							List<PropPackValue> packValue2 = PropManager.GetPackValue(PropManager.GetSoulAdd_base_pack(soulSkillExtraPack2.PropPackage));
 							if (packValue2 != null && packValue2.Count > 0)
 							{
-								// PropPackageId and PropImg are read from the first extra pack
-								// here, not from the second.
-								stSkillData.PropPackageId = soulSkillExtraPack.PropPackage;
+								// MaxPropPackageId and PropImg are read from the second extra pack.
+								stSkillData.MaxPropPackageId = soulSkillExtraPack2.PropPackage;
 								stSkillData.PropName = packValue2[0].strPropName;
 								stSkillData.AddMaxValue = packValue2[0].fPropValue;
 								stSkillData.IsRate = packValue2[0].isRate;
-								stSkillData.PropImg = soulSkillExtraPack.PropImg;
+								stSkillData.PropImg = soulSkillExtraPack2.PropImg;
 							}
 						}
 						stSkillData.MaxLevel = soulSkillExtraPack2.Level;
