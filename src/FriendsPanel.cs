@@ -587,6 +587,7 @@ public class FriendsPanel : IView
 		{
 			mFaceBookRecord.UnRegistCallback(UpdateGridFaceBook);
 			mFaceBookRecord.Destory();
+			mFaceBookRecord = null;
 		}
 		grid.ClearCustomGrid();
 		grid2.ClearCustomGrid();
