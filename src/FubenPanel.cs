@@ -122,9 +122,9 @@ public class FubenPanel
         //boss变色
         if (null != sBossIDList)
         {
-            // Split always returns at least one element, so a length of 1 or less means at most
-            // one ID was reported, and no boss is greyed.
-            if (sBossIDList.Length <= 1) { return; }
+            // Split always returns at least one element, so a single reported ID is still
+            // matched and greyed.
+            if (sBossIDList.Length < 1) { return; }
             if (bossInfoList == null || bossInfoList.Length < 1) { return; }
             for (int i = 0; i < sBossIDList.Length; i++)
             {
@@ -185,7 +185,7 @@ public class FubenPanel
         //boss变色
         if (null != sBossIDList)
         {
-            if (sBossIDList.Length <= 1) { return; }
+            if (sBossIDList.Length < 1) { return; }
             if (bossInfoList == null || bossInfoList.Length < 1) { return; }
             for (int i = 0; i < sBossIDList.Length; i++)
             {
