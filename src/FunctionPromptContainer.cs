@@ -348,7 +348,7 @@ public class FunctionPromptContainer : MainViewContainer
                             }
                         }
                         // When the remaining time is negative, the button is neither placed nor
-                        // counted, and OnHide is not called for it here. Later buttons then close
+                        // counted, and it is hidden with OnHide. Later buttons then close
                         // the gap.
                         if (time >= 0)
                         {
@@ -360,6 +360,10 @@ public class FunctionPromptContainer : MainViewContainer
                             promptList[promptList.GetKey(i)].transform.localPosition = po;
                             promptList[promptList.GetKey(i)].OnShow((int)time);
                             activeIndex++;
+                        }
+                        else
+                        {
+                            promptList[promptList.GetKey(i)].OnHide();
                         }
                     }
                     else
@@ -703,7 +707,7 @@ public class FunctionPromptContainer : MainViewContainer
     /// </summary>
     void OnHijackHelp()
     {
-        BtnCoolDown btCoolDown = m_UIMaskHijackCallHelp.GetComponent<BtnCoolDown>();
+        BtnCoolDown btCoolDown = m_UIMaskHijackCallHelp != null ? m_UIMaskHijackCallHelp.GetComponent<BtnCoolDown>() : null;
         if (btCoolDown != null && btCoolDown.IsHaveCd())
         {
             return;
