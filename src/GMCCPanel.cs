@@ -100,6 +100,8 @@ public class GMCCPanel : IView
 	{
 		base.OnShow();
 		string mg = data as string;
+		if (mg == null)
+			return;
 		string message = mg;
 		string list = "#EXTE#regardRes#1#";
 		// Strips the fixed "#EXTE#regardRes#1#" prefix by length alone; the prefix is assumed
