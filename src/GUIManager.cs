@@ -145,6 +145,8 @@ public partial class GUIManager
         // type.
         Type type = typeof(T);
         T tempView = GetView<T>(typeof(T).ToString());
+        IView loadingView = null;
+        if (tempView == null && mViewMaps.TryGetValue(type.ToString(), out loadingView)) tempView = loadingView as T;
         if (tempView != null)
         {
             callback(tempView, args);
@@ -321,9 +323,11 @@ public partial class GUIManager
                         Bounds bounds1 = NGUIMath.CalculateRelativeWidgetBounds2(rootPanel.transform.parent, rootPanel.transform, false);
                         float px = ScreenWidth * 0.5f - bounds1.extents.x;
                         float py = ScreenHeight * 0.5f - bounds1.extents.y;
-                        // Input.mousePosition is in screen pixels, while px and py are in UI
-                        // units, so the two agree only when orthographicSize is 1.
+                        // Input.mousePosition is in screen pixels, so it is scaled to the same UI
+                        // units as px and py.
                         Vector3 mousePosition1 = Input.mousePosition;
+                        mousePosition1.x = mousePosition1.x * ScreenWidth / Screen.width;
+                        mousePosition1.y = mousePosition1.y * ScreenHeight / Screen.height;
                         if (mousePosition1.x < px ||
                             mousePosition1.x > (px + bounds1.extents.x * 2) ||
                             mousePosition1.y < py ||
