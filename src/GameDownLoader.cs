@@ -149,11 +149,11 @@ public class GameDownLoader : MonoBehaviour
                 continue;
             }
 
+            DowloadNode node = null;
             try
             {
 
                 VersionAssetData vaData = null;
-               DowloadNode node = null;
                 // At most miMaxDownloader downloads run at once, and at most one new one starts
                 // per frame.
                 if (mDownloadQueue.Count < miMaxDownloader)
@@ -270,6 +270,8 @@ public class GameDownLoader : MonoBehaviour
                     mbError = false;
                 }
 
+                node = null;
+
                 if (monTaskProgress != null)
                 {
                     monTaskProgress(GetLoadSize(), miTotalSize);
@@ -303,6 +305,14 @@ public class GameDownLoader : MonoBehaviour
             catch (System.Exception ex)
             {
                 LogSystem.LogError(ex.ToString());
+                if (node != null && mDownloadQueue.Contains(node))
+                {
+                    mDownloadQueue.Remove(node);
+                    node.www.Dispose();
+                    mErrorNode = node;
+                    if (node.vaData != null && !mDownLoadFaildDic.Contains(node.vaData))
+                        mDownLoadFaildDic.Add(node.vaData);
+                }
             }
 
             yield return null;
@@ -348,6 +358,7 @@ public class GameDownLoader : MonoBehaviour
             LogSystem.LogWarning("Try to DownLoad Faild File : ", GetAssetPath(data.ID, data.Path) );
             mList.Add(data);
         }
+        mDownLoadFaildDic.Clear();
         
         AddTaskQueue(mList, strRootPath, onTaskCompleted, onTaskProgress, onTaskError, onUnZipCompleted);
         miLoadedSize = loadedsize;
@@ -364,7 +375,10 @@ public class GameDownLoader : MonoBehaviour
 
         node.www.Dispose();
 
-        node.www = new WWW(node.vaData.Path);
+        node.www = new WWW(GetAssetPath(node.vaData.ID, node.vaData.Path) + "?p=" + version);
+        if (!mDownloadQueue.Contains(node))
+            mDownloadQueue.Add(node);
+        mDownLoadFaildDic.Remove(node.vaData);
 
         mbPause = false;
         mbError = false;
