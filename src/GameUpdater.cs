@@ -273,6 +273,11 @@ public class GameUpdater : MonoBehaviour
 	
 	public void OnUpdateResourceRetry()
 	{
+        if (mdownloader == null)
+        {
+            RunUpdaterResource2();
+            return;
+        }
         if (Language.IsOnePackage)
         {
             mdownloader.ReTryDownLoad(Config.GetSourceRootPath() + "/" + Language.LanguageVersion.ToString(), OnUpdateCompleted, OnUpdateProgress, OnUpdateError, OnLoadUnZipAssetCompleted);
@@ -326,6 +331,7 @@ public class GameUpdater : MonoBehaviour
             {
                 m_DicLoadedZipAssets[vData.ID].Md5 = vData.Md5;
                 m_DicLoadedZipAssets[vData.ID].isZipAsset = vData.isZipAsset;
+                m_DicLoadedZipAssets[vData.ID].zipFileStatus = VersionAssetData.ZipFileStatus.WAIT_UNZIP;
             }
             else
             {
@@ -489,7 +495,7 @@ public class GameUpdater : MonoBehaviour
         bool bRet = false;
         if (mRemoteSourceVersions.Count > 0)
         {
-            var iDicIter = mRemoteSourceVersions.GetEnumerator();
+            var iDicIter = new List<KeyValuePair<string, VersionAssetData>>(mRemoteSourceVersions).GetEnumerator();
             while (iDicIter.MoveNext())
             {
                 string strKey = iDicIter.Current.Key;
