@@ -468,8 +468,11 @@ public class GemUpgradePanel : IView
 
         //设置宝石最终合成物
         ShowGemIconById(m_upgradeInfo.upInfo.upGemId, m_tranItemDestSlot);
-        ShowGemName(DestJewel.strID, DestJewel.iColorLevel, m_labelItemDestSlot);
-        ShowGemProp(m_upgradeInfo.upInfo.upGemId, m_labelItemDestProp, DestJewel.strID);
+        if (DestJewel != null)
+        {
+            ShowGemName(DestJewel.strID, DestJewel.iColorLevel, m_labelItemDestSlot);
+            ShowGemProp(m_upgradeInfo.upInfo.upGemId, m_labelItemDestProp, DestJewel.strID);
+        }
         //设置拥有金币和需要的金币
         UpdateCoinNum();
 
@@ -519,9 +522,7 @@ public class GemUpgradePanel : IView
                     }
                 }
 
-                // Exactly four owned gems offers only slot 4. More than five offers both slots.
-                // Exactly five matches neither branch, so the optional sprites keep their previous
-                // state.
+                // Exactly four owned gems offers only slot 4. Five or more offers both slots.
                 if (iOwnNum < 5 && iOwnNum >= 4)
                 {
                     if (b_autoCompoundBtnLock == true)
@@ -534,7 +535,7 @@ public class GemUpgradePanel : IView
                     }
                     m_spriteSolt5.gameObject.SetActive(false);
                 }
-                if (iOwnNum > 5)
+                if (iOwnNum >= 5)
                 {
                     if (b_autoCompoundBtnLock == true)
                     {
@@ -727,6 +728,11 @@ public class GemUpgradePanel : IView
         if (currentJewel.iLevel <= 7)
         {
             label.gameObject.transform.localPosition = new Vector3(42, -58, 0);
+        }
+        Transform oldPropLabel = label.transform.parent.FindChild("itemProp2");
+        if (oldPropLabel != null)
+        {
+            GameObject.Destroy(oldPropLabel.gameObject);
         }
         List<object> jewelBasePropertys = UtilsProp.GetJewelBaseProperty(itemId);
         if (jewelBasePropertys != null && jewelBasePropertys.Count > 0)
@@ -1135,7 +1141,7 @@ public class GemUpgradePanel : IView
                     }
                     m_spriteSolt5.gameObject.SetActive(false);
                 }
-                if (iOwnNum > 5)
+                if (iOwnNum >= 5)
                 {
                     if (b_autoCompoundBtnLock == true)
                     {
@@ -1323,7 +1329,15 @@ public class GemUpgradePanel : IView
         }
         PlayRest();
         ShowGemNum();
-        ContinueCompound();
+        if (m_upgradeInfo.mode == GemUpgradeParm.UPGRADEMODE.EQUIP)
+        {
+            // The socketed gem keeps its grade, so the same upInfo is redrawn.
+            TimerManager.AddDelayTimer("GemDelayShow3", b_autoCompoundBtnLock ? 0.5f : 4.5f, RefreshEQUIPPanel);
+        }
+        else
+        {
+            ContinueCompound();
+        }
         UtilTools.InstantiateUIEffect(m_UIPrefab.transform, "UI_hechengshibai", Vector3.one * 240f, Vector3.zero);
     }
 
