@@ -61,15 +61,15 @@ public class GloryAuraChooseContainers:SubUIObject
         {
             return;
         }
-        // The caller's list is kept by reference, and OnHide clears it, emptying the caller's list
-        // too.
+        // The caller's list is copied, so OnHide clears only the copy and the caller's list stays
+        // intact.
         var list = args[0] as List<string>;
         if (list == null)
         {
             return;
         }
         Active = true;
-        units = list;
+        units = new List<string>(list);
         ShowBuffer();
     }
 
