@@ -170,7 +170,7 @@ public class GloryAuraObject : SubUIObject
                             }
                         }
                     }
-                    else
+                    else if (data != null)
                     {
                         GloryAuraTips.OpenGloryAuraTips(data.id, position);
                     }
