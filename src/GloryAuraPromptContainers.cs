@@ -113,7 +113,7 @@ public class GloryAuraPromptContainers : SubUIObject
         {
             return;
         }
-        this.transform.localPosition = hidePosition;
+        tweenObj.transform.localPosition = hidePosition;
         if (btn != null)
         {
             btn.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
