@@ -86,7 +86,7 @@ public class Gotye :  MonoBehaviour
     {
         string processorType = SystemInfo.processorType;
         string noSupportCpu = GameConfigManager.GetConfigDataById("GotyeNoSupportCPU");
-        string[] cpus = noSupportCpu.Split(',');
+        string[] cpus = noSupportCpu.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < cpus.Length; i++)
         {
             if (processorType.IndexOf(cpus[i]) != -1)
