@@ -606,7 +606,7 @@ public class GuideData
                                         }
                                         else
                                         {
-                                            iconUnit.start = UtilTools.ParseVector3(ic.GetStringValue("End"));
+                                            iconUnit.end = UtilTools.ParseVector3(ic.GetStringValue("End"));
                                         }
                                         iconUnit.spriteName = ic.GetStringValue("SpriteName");
                                         guideInfo.fDelayTimes = ic.GetFloatValue("DelayTime", 0f);
