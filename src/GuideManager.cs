@@ -798,11 +798,11 @@ public class GuideManager
                 if (mGuideInfo.isCallBack)
                 {
                     AddEventCallBack(mGuideInfo);
-                    guideView.ShowDynamicChatContent(mGuideInfo.cover, mGuideInfo.mask, mGuideInfo.chatUnit.content, mGuideInfo.chatUnit.point, null);
+                    guideView.ShowDynamicChatContent(mGuideInfo.cover, mGuideInfo.mask, mGuideInfo.chatUnit.content, v31, null);
                 }
                 else
                 {
-                    guideView.ShowDynamicChatContent(mGuideInfo.cover, mGuideInfo.mask, mGuideInfo.chatUnit.content, mGuideInfo.chatUnit.point, GuideCallBack);
+                    guideView.ShowDynamicChatContent(mGuideInfo.cover, mGuideInfo.mask, mGuideInfo.chatUnit.content, v31, GuideCallBack);
                 }
             }
         }
@@ -1717,6 +1717,16 @@ public class GuideManager
                     if (!currentGuideView.Contains(g.boxUnit.viewName))
                     {
                         currentGuideView.Add(g.boxUnit.viewName);
+                    }
+                }
+            }
+            else if (g.speHandUnit != null && g.speHandUnit.readPath)
+            {
+                if (!string.IsNullOrEmpty(g.speHandUnit.viewName))
+                {
+                    if (!currentGuideView.Contains(g.speHandUnit.viewName))
+                    {
+                        currentGuideView.Add(g.speHandUnit.viewName);
                     }
                 }
             }
