@@ -401,11 +401,6 @@ public class GuideViewPanel : IView
             //init
             mMask.CustomValue1 = args_0;
 
-            if (callback != null)
-            {
-                callback();
-            }
-
             //collider switch
             if (bCol != null)
             {
@@ -418,9 +413,14 @@ public class GuideViewPanel : IView
                 mCol.sharedMesh = GuideTool.GenerateColliderMask(mMask, GuideTool.Rect3D.Vector4ToRect3D(mMask.CustomValue1));
             }
 
-            // The callback runs before the collider switch and before the timer is destroyed, so a
-            // callback that starts a new dynamic mask ends up with that timer destroyed here.
+            // The callback runs after the collider switch and after the timer is destroyed, so a
+            // callback that starts a new dynamic mask keeps its own colliders and timer.
             TimerManager.DestroyTimer("GuideMask");
+
+            if (callback != null)
+            {
+                callback();
+            }
         }
     }
 
@@ -712,15 +712,16 @@ public class GuideViewPanel : IView
         this.mMask.gameObject.SetActive(mask);
         this.closedBtn.gameObject.SetActive(mask);
         this.mChat.gameObject.SetActive(true);
-        // Type writer state lives on the label, so it is reused when present and only added on
-        // first use.
+        // Any earlier type writer is removed with the other components, so a fresh one is added
+        // on each call.
         RemoveUselessComponent(this.mContent.gameObject);
 
         TypeWriterEffect typeWriter = mContent.GetComponent<TypeWriterEffect>();
-        if (typeWriter == null)
+        if (typeWriter != null)
         {
-            typeWriter = mContent.gameObject.AddComponent<TypeWriterEffect>();
+            typeWriter.enabled = false;
         }
+        typeWriter = mContent.gameObject.AddComponent<TypeWriterEffect>();
 
         //character output speed
         typeWriter.charsPerSecond = 60;
