@@ -140,9 +140,9 @@ public class GuildCrossGameData
     		List<GroupMemberData> memberList = groupList[i].memberList;
     		for(int j = 0; j < memberList.Count; j++)
     		{
-    			// Empty slots are not skipped here. A cleared slot keeps its old playerName, so a
-    			// player who has left can still match the group they left.
-    			if(playerName.Equals(memberList[j].playerName))
+    			// Empty slots are skipped. A cleared slot keeps its old playerName, so it must not
+    			// match the group the player left.
+    			if(!memberList[j].isEmpty && playerName.Equals(memberList[j].playerName))
     			{
     				return groupList[i];
     		    }
@@ -242,9 +242,11 @@ public class GuildCrossGameData
     	{
     		return;
     	}
-    	// Unlike AdjustGroupMember, this leaves memberCount and the group's battle total
-    	// unchanged. Only the slot is freed and moved to the end.
+    	// As in AdjustGroupMember, the slot is freed and moved to the end, and memberCount and
+    	// the group's battle total are reduced.
     	memberData.isEmpty = true;
+    	groupList[sourceGroup].memberCount--;
+    	groupList[sourceGroup].MinusBattleValue(memberData.battleValue);
      	List<GroupMemberData> grpMemberList = groupList[sourceGroup].memberList;
     	grpMemberList.Remove(memberData);
     	grpMemberList.Add(memberData);
