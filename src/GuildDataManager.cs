@@ -120,6 +120,7 @@ public class GuildDataManager
 		guildResponseImpeachRepeatCallBack.ClearCalls();
 		guildOpenImpeachSuccessCallBack.ClearCalls();
 		guildUndoImpeachSuccessCallBack.ClearCalls();
+		guildDineStartCallBack.ClearCalls();
 		guildAnswerCallBack.ClearCalls();
 		guildDrinkCallBack.ClearCalls();
 		guildCurStepCallBack.ClearCalls();
