@@ -157,16 +157,14 @@ public class GuildItemsPanel : IView {
         GuildRedPack A = x as GuildRedPack;
         GuildRedPack B = y as GuildRedPack;
 
-        if (A != null && A.isState == GuildRedPack.State.Recived)
+        bool aRecived = A != null && A.isState == GuildRedPack.State.Recived;
+        bool bRecived = B != null && B.isState == GuildRedPack.State.Recived;
+        if (aRecived != bRecived)
         {
-            return 1;
-        }
-        else if (B != null && B.isState == GuildRedPack.State.Recived)
-        {
-            return -1;
+            return aRecived ? 1 : -1;
         }
         else
-            return 0;
+            return RedPackCompareId(x, y);
     }
 
     /// <summary>
