@@ -41,6 +41,9 @@ public class GuildJionFightPanel : IView
 	public override void OnShow()
 	{
 		base.OnShow();
+		m_btnClose = base.GetChild<UIButton>("closedBtn");
+		m_btnOK = base.GetChild<UIButton>("OK");
+		m_btnCancel = base.GetChild<UIButton>("Cancel");
 		SetGuildTime();
 	}
 
@@ -66,8 +69,8 @@ public class GuildJionFightPanel : IView
 	}
 
 	/// <summary>
-	/// Only the label references are kept for nothing; OnStart looks all children up again on the
-	/// next start.
+	/// The button references are dropped here; OnShow looks them up again when the prompt is shown
+	/// again.
 	/// </summary>
 	public override void OnHide()
 	{
