@@ -326,6 +326,7 @@ public class GuildListPanel : IView
                     return;
                 }
                 flag = 1;
+                m_grid.ClearCustomGrid();
                 m_grid.AddCustomDataList(guildListUnits);
             }
             else
