@@ -330,7 +330,11 @@ public class HangUpFinding {
             }
             else
             {
-                // iInfo is used here before the null check on the next line.
+                // Items without item info cannot be matched to a bag type.
+                if (item.mPickUpData.iInfo == null)
+                {
+                    continue;
+                }
                 PackageItemData packBox = PackageDataManager.Instance.GetPackageItemDataByType(item.mPickUpData.iInfo.strScript);
                 if (packBox != null && item.mPickUpData.iInfo != null)
                 {   
