@@ -828,6 +828,7 @@ public class HangUpSkill {
 
                 SkillInfo info = (Instance.Get<SkillControl>()).GetSkillInfo(SkillData.currentData.normalSkillInfos[i]);
                 if (info != null) {
+                    data.id = SkillData.currentData.normalSkillInfos[i];
                     data.bSkill = false;
                     data.skill_delay = info.HitTimeMin;
                     data.combo_delay = info.HitTimeMax;
