@@ -363,7 +363,7 @@ public class HorseSkillPanel
             }
 
             // bCanUp stays false when the cost item is unknown, so resetting is refused.
-            ItemInfo info = ItemManager.GetItemInfo(mRideSkill.CostItemID);
+            ItemInfo info = mRideSkill != null ? ItemManager.GetItemInfo(mRideSkill.CostItemID) : null;
             if (info != null)
             {
                 strResetItmeID = info.strID;
@@ -478,7 +478,7 @@ public class HorseSkillPanel
                 // where the item is obtained, if one exists.
                 MountsPanel.Alert(TextManager.GetUIString("UIGuildBuild053"));
                 //使用跳转
-                LinkVo link = LinkDataManager.GetLinkByTypeAndConfigID(1, mRideSkill.CostItemID);
+                LinkVo link = mRideSkill != null ? LinkDataManager.GetLinkByTypeAndConfigID(1, mRideSkill.CostItemID) : null;
                 if(link!=null)
                     LinkTipPanel.Show(link, mRestBtn.transform.position, "HorseSkillPanel", true);
             }
