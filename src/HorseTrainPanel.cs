@@ -209,9 +209,9 @@ public class HorseTrainPanel
         mlabRateLable.text = string.Format(TextManager.GetUIString("UIMount0044"), (rate * CurrentAddItemCount));
         // 更改为 mRideQualityInfo
         RideQualityInfo mRideQualityInfo;
-        // Fetches the quality row at the current qualityLevel; OnSetCurrent fetches the row at
-        // qualityLevel + 1 for the cost display, so the two bars can use different exp totals.
-        if (MountManager.TryGetRideQualityInfo(mCurRemoteRideVo.rideId, mCurRemoteRideVo.qualityLevel, out mRideQualityInfo))
+        // Fetches the quality row at qualityLevel + 1, the same row OnSetCurrent uses for the
+        // cost display and the bar, so both use the same exp total.
+        if (MountManager.TryGetRideQualityInfo(mCurRemoteRideVo.rideId, mCurRemoteRideVo.qualityLevel + 1, out mRideQualityInfo))
         {
             // 操作  进度条
             if (mRideQualityInfo != null)
@@ -682,9 +682,6 @@ public class HorseTrainPanel
                         {
                             PlayEffectUpQuality(0.01f, qualityinfo.AllExp);
                             SetSliderBar(qualityinfo.AllExp, 0, 0, 0, 0);
-                            // This return skips the reset of the add-item part and the success
-                            // timer below.
-                            return;
                         }
                         else
                         {
@@ -807,7 +804,6 @@ public class HorseTrainPanel
     void SetScrollData(RideMaxInfo maxinfo, int currentquality, int currentstar)
     {
         // 品质, 如果不存在，则进行生成
-        if (isSameRide)
         {
             mCurrentStarList.Clear();
             mFullStarList.Clear();
@@ -843,6 +839,9 @@ public class HorseTrainPanel
                 full.mAttributeDic = GetProps(i, full.CurrentStarNum, full.MaxStarNum);
                 mFullStarList.Add(full);
             }
+        }
+        if (isSameRide)
+        {
             mStarGrid.AddCustomDataList(mCurrentStarList);
         }
         else
