@@ -70,14 +70,19 @@ public class IViewTween : MonoBehaviour
 
     /// <summary>
     /// Invoked by name from iTween and from the NGUI tweens below. The component destroys itself
-    /// afterwards, so each callback fires at most once.
+    /// afterwards unless the callback set a new one, so each callback fires at most once.
     /// </summary>
     void iTweenCallBack()
     {
-        if (callback != null)
-            callback(this);
-        obj = null;
-        Destroy(this);
+        IViewTweenCallBackDelegate cb = callback;
+        callback = null;
+        if (cb != null)
+            cb(this);
+        if (callback == null)
+        {
+            obj = null;
+            Destroy(this);
+        }
     }
 
 
