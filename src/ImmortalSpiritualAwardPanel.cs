@@ -274,13 +274,12 @@ public class ImmortalSpiritualAwardPanel : IView
         // the hours-and-minutes text is used.
         int hours   = System.Convert.ToInt16((grubTreasureTime % 86400) / 3600);
         int minutes = System.Convert.ToInt16(((grubTreasureTime % 86400) % 3600) / 60);
-        // Under an hour the minutes are shown. Exactly 1 hour, 1h with minutes, and zero time all
-        // fall to the last branch, which shows 1.
+        // Under an hour the minutes are shown. Zero time falls to the last branch, which shows 1.
         if ((hours  < 1) && (minutes !=0))
             mLabText.text = string.Format(TextManager.GetUIString("ui_PetTreasureHunt_2_11"), minutes);
-        else if (hours >= 2 && (minutes == 0))
+        else if (hours >= 1 && (minutes == 0))
             mLabText.text = string.Format(TextManager.GetUIString("ui_PetTreasureHunt_2_3"), hours);
-        else if (hours >= 2 && (minutes != 0))
+        else if (hours >= 1 && (minutes != 0))
             mLabText.text = string.Format(TextManager.GetUIString("ui_PetTreasureHunt_2_2"), hours, minutes);
         else
             mLabText.text = string.Format(TextManager.GetUIString("ui_PetTreasureHunt_2_11"), 1);
