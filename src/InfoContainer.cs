@@ -274,7 +274,7 @@ public class InfoContainer : GuildContainer
 				log.OnShow();
 			}
 		}
-		else if (go == guildDeclaration_btn.gameObject)
+		else if (guildDeclaration_btn != null && go == guildDeclaration_btn.gameObject)
 		{
 			if (declaration != null && m_guildInfo != null)
 			{
