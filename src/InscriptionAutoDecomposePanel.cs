@@ -121,8 +121,8 @@ public class InscriptionAutoDecomposePanel : IView
     }
 
     /// <summary>
-    /// The sent value comes from the click flags, not from the toggle widgets. Both flags start
-    /// false and are not set from the server state, so confirming without clicking sends NONE.
+    /// The sent value comes from the click flags, not from the toggle widgets. The flags follow
+    /// every shown toggle state, including the state loaded from the server.
     /// </summary>
     public override void OnClick(GameObject sender, object param)
     {
@@ -173,6 +173,7 @@ public class InscriptionAutoDecomposePanel : IView
     /// </summary>
     private void ShowMainToggleState(bool isShow)
     {
+        isClickMainToggle = isShow;
         if (mainToggle != null)
             mainToggle.value = isShow;
     }
@@ -182,6 +183,7 @@ public class InscriptionAutoDecomposePanel : IView
     /// </summary>
     private void ShowAssistantToggleState(bool isShow)
     {
+        isClickAssistantToggle = isShow;
         if (assistantToggle != null)
             assistantToggle.value = isShow;
     }
