@@ -364,10 +364,10 @@ public class InscriptionContainerManager : IDataView
         if (view_id == VIEWPORT_INSCRIPTION_BOX)
         {
             InscriptionBagInfo info = GetInscriptionBoxObjByObjIndex(obj_index);
-            // Box entries are stored under the object index in on_view_add, yet this removes by
-            // equipType. An entry is removed only when the two values match.
+            // Box entries are stored under the object index in on_view_add, so this removes by
+            // that index.
             if (info != null)
-                this.inscriptionBoxDic.Remove(info.equipType);
+                this.inscriptionBoxDic.Remove(info.index);
         }
         else if (view_id == VIEWPORT_INSCRIPTION_BAG)
         {
@@ -430,12 +430,11 @@ public class InscriptionContainerManager : IDataView
                 info.mainPropPack = mainPropPack;
                 info.BelongPlayerSuitType = BelongPlayerSuitType;
 
-                // Unlike on_view_add, box entries changed here are keyed by equipType, so the same
-                // item can sit under two keys.
-                if (!this.inscriptionBoxDic.ContainsKey(info.equipType))
-                    this.inscriptionBoxDic.Add(info.equipType, info);
+                // As in on_view_add, box entries changed here are keyed by object index.
+                if (!this.inscriptionBoxDic.ContainsKey(obj_index))
+                    this.inscriptionBoxDic.Add(obj_index, info);
                 else
-                    this.inscriptionBoxDic[info.equipType] = info;
+                    this.inscriptionBoxDic[obj_index] = info;
             }
         }
         else if (view_id == VIEWPORT_INSCRIPTION_BAG)
@@ -491,8 +490,7 @@ public class InscriptionContainerManager : IDataView
     public int GetNowMaxLvSuitNums(int fsuitType)
     {
         int num = 0;
-        // GetValue(i) reads by position, so every entry in the box dictionary is counted,
-        // including copies under a second key.
+        // GetValue(i) reads by position, so every entry in the box dictionary is counted.
         for (int i = 0; i < this.inscriptionBoxDic.Count; i++)
         {
             InscriptionBagInfo info = inscriptionBoxDic.GetValue(i);
