@@ -261,8 +261,8 @@ public class InscriptionSoulCrystalPanel : IView
                                             GUIManager.DestroyView<InscriptionTipLittlePanel>();
                                         }
                                     }
+                                    break;
                                 }
-                                break;
                             }
                         }
                     }
@@ -606,8 +606,9 @@ public class InscriptionSoulCrystalPanel : IView
             List<object> items = inscriptionUIGrid.GetActiveItems();
             if (items != null && items.Count > 0)
             {
-                // The gain is recounted from 0 here, but selectedList is not cleared first.
+                // The gain is recounted from 0 here, and selectedList is rebuilt from scratch.
                 soulCrystalExpSum = 0;//置空重新统计
+                selectedList.Clear();
                 for (int i = 0; i < items.Count; i++)
                 {
                     InscriptionBagInfo toggleData = items[i] as InscriptionBagInfo;
