@@ -466,11 +466,11 @@ public class InscriptionStrengPanel : IView
                                 InscriptionBagInfo tmpObjInfo = tmpListInfos[k] as InscriptionBagInfo;
                                 if (tmpObjInfo != null && tmpInfo.uniqueID.Equals(tmpObjInfo.uniqueID))
                                 {
+                                    string tmpStrLv = tmpObjInfo.strengthLevel.ToString();
                                     tmpObjInfo.strengthLevel = tmpInfo.strengthLevel;
                                     tmpObjInfo.curInsState = tmpInfo.curInsState;
                                     tmpObjInfo.curStrExp = tmpInfo.curStrExp;
-                                    string tmpStrLv = tmpInfo.strengthLevel.ToString();
-                                    if (!string.IsNullOrEmpty(tmpStrLv))
+                                    if (!string.IsNullOrEmpty(tmpStrLv) && selectedList.Contains(tmpObjInfo))
                                     {
                                         Strength_configDataVo data = InscriptionDataManager.GetInscriptionStrengthenInfo(tmpStrLv);
                                         if (data != null)
@@ -478,8 +478,8 @@ public class InscriptionStrengPanel : IView
                                             // A changed candidate is deselected, because its
                                             // sacrifice value depends on its level. The cost and
                                             // experience totals are reduced using the config for
-                                            // its updated level.
-                                            CancelSelectedItem(data, tmpInfo);
+                                            // the level it was selected at.
+                                            CancelSelectedItem(data, tmpObjInfo);
                                         }
                                     }
                                     if (strengthInfoObj != null)
@@ -1698,7 +1698,9 @@ public class InscriptionStrengPanel : IView
                     selectedList[i].toggle = false;
                 }
                 expSum = 0;
+                moneySum = 0;
                 UpdateSelectedItems(selectedList);
+                selectedList.Clear();
             }
             List<object> allList = inscriptionUIGrid.GetActiveItems();
             if (allList != null && allList.Count > 0)
