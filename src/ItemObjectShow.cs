@@ -20,6 +20,8 @@ public class ItemObjectShow
     private static UISprite suiPianSprite = null;
     //符文属性
     private static UISprite runeModifyPropSprite = null;
+    //每个图标最近一次请求的路径
+    private static Dictionary<UITexture, string> iconRequests = new Dictionary<UITexture, string>();
 
     /// <summary>
     /// 灰色的格子
@@ -104,23 +106,37 @@ public class ItemObjectShow
             iconTex.gameObject.SetActive(true);
             if (string.IsNullOrEmpty(info.iconPath))
             {
+                iconRequests.Remove(iconTex);
                 iconTex.material = null;
                 iconTex.mainTexture = null;
             }
             else
             {                
+				string requestPath = info.iconPath;
+				iconRequests[iconTex] = requestPath;
 				ResourceManager.LoadAssetAsync(info.iconPath, (args) =>
 				{
 					// The load is asynchronous; the slot may be destroyed before it returns, and
 					// the loaded object is then handed back to the cache.
 					if (iconTex == null)
 					{
+						iconRequests.Remove(iconTex);
 						CacheObjects.PopCache(args[0] as UnityEngine.Object);
 						return;
 					}
 
-					// args[1] holds the requested path; comparing it with the current iconPath
-					// drops a late result when the slot was refilled with another item meanwhile.
+					// A late result is dropped when the slot was refilled or cleared meanwhile,
+					// since the slot's latest requested path no longer matches this request.
+					string latestPath;
+					if (!iconRequests.TryGetValue(iconTex, out latestPath) || latestPath != requestPath)
+					{
+						CacheObjects.PopCache(args[0] as UnityEngine.Object);
+						ResourceManager.UnloadAsset(args);
+						return;
+					}
+					iconRequests.Remove(iconTex);
+
+					// args[1] holds the requested path and must match the item's iconPath.
 					if (args[0] != null && info.iconPath.Equals(args[1]))
 					{
 						if (args[0] is Material)
