@@ -1239,9 +1239,21 @@ public class ItemTipPanel : IView
                 GUIManager.HideView<CharacterPanel>(CharacterPanel.NameFlag);
             }
         }
-        else if (GUIManager.HasView<ItemTipPanel>())
+        else
         {
-            GUIManager.DestroyView<ItemTipPanel>();
+            HangUpManager.CloseHangup();
+            FindRoadTool.FindPath(sceneId,
+                info.targetPos, info.fRange, () =>
+                {
+                });
+            if (GUIManager.HasView<ItemTipPanel>())
+            {
+                GUIManager.DestroyView<ItemTipPanel>();
+            }
+            if (GUIManager.HasView<CharacterPanel>())
+            {
+                GUIManager.HideView<CharacterPanel>(CharacterPanel.NameFlag);
+            }
         }
     }
 
