@@ -72,6 +72,7 @@ public class LeftFunctionContainer : MainViewContainer
         Instance.Get<PetDataManager>().RemoveOnFightPetCallback(OnFightPetCallback);
         GameDefine.CorrectionTime.RemoveCalls(DisplayPetFight);
         RemovePetDelegate();
+        Instance.Get<LegendGodDataManager>().RemoveOnFightLegendGodCallback(OnFightLegendGodCallBack);
         GameDefine.CorrectionTime.RemoveCalls(DisplayLegendGodFight); //校准计数器
         RemoveLegendGodDelegate();
         if (TimerManager.IsHaveTimer("OnDisplayLegendGodFight"))
