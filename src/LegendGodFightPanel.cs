@@ -30,22 +30,6 @@ public class LegendGodFightPanel : IView
 
     public override void OnStart()
     {
-        LegendGodDataManager dataManager = Instance.Get<LegendGodDataManager>();
-        if (dataManager != null)
-        {
-            if (dataManager.onViewAddDelegate != null)
-            {
-                dataManager.onViewAddDelegate.AppendCalls(new UserDelegate.OnCallBack(this.on_view_add));
-            }
-            if (dataManager.onViewRemoveDelegate != null)
-            {
-                dataManager.onViewRemoveDelegate.AppendCalls(new UserDelegate.OnCallBack(this.on_view_remove));
-            }
-            if (dataManager.onViewChangeDelegate != null)
-            {
-                dataManager.onViewChangeDelegate.AppendCalls(new UserDelegate.OnCallBack(this.on_view_object_property_change));
-            }
-        }
         // Tween on the pet list frame; selecting a fight-grid item plays it forward to pop the
         // list open.
         this.petListTween = this.GetChild<TweenPosition>("PetList/BgFrame");
@@ -74,6 +58,18 @@ public class LegendGodFightPanel : IView
             // Takes the data manager's dictionary by reference, so later writes into petVoDic in
             // the view callbacks go into the manager's dictionary too.
             this.petVoDic = dataManager.mLegendGodViewInfo;
+            if (dataManager.onViewAddDelegate != null)
+            {
+                dataManager.onViewAddDelegate.AppendCalls(new UserDelegate.OnCallBack(this.on_view_add));
+            }
+            if (dataManager.onViewRemoveDelegate != null)
+            {
+                dataManager.onViewRemoveDelegate.AppendCalls(new UserDelegate.OnCallBack(this.on_view_remove));
+            }
+            if (dataManager.onViewChangeDelegate != null)
+            {
+                dataManager.onViewChangeDelegate.AppendCalls(new UserDelegate.OnCallBack(this.on_view_object_property_change));
+            }
         }
         // Message 621 carries legend god server replies; the same delegate is unregistered in
         // OnHide, so show and hide must stay paired.
