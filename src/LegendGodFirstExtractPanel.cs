@@ -512,6 +512,7 @@ public class LegendGodFirstExtractPanel : SubUIObject
     //随机抽取
     void RandomExtract()
     {
+        UpdateBtnsStatus(eExtractStatus.EXTRACTING);
         GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_SHAPE_CHANGE, (int)LEGEND_GOD_ACT.RAND_EXTRACT, m_CurLegendGodInfo.mGodId);
         BeginRandomScroll();
     }
@@ -1618,6 +1619,11 @@ public class LegendGodFirstExtractPanel : SubUIObject
         // the timer is already queued.
         if (!this.m_IsAutoExtract)
         {
+            return;
+        }
+        if (!this.Active)
+        {
+            this.m_IsAutoExtract = false;
             return;
         }
         StartExtract();
