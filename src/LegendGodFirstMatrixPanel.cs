@@ -228,9 +228,7 @@ public class LegendGodFirstMatrixPanel : SubUIObject {
             if (mValue > 0) {
                 BasePackInfo info = new BasePackInfo();
                 info.ValueName = mProName;
-                // The raw string is kept and parsed again as an int when the dictionary is filled,
-                // so a fractional value such as "2.5" comes back as the parse fallback 0 rather
-                // than 2.
+                // The raw string is kept and parsed again as a float when the dictionary is filled.
                 info.ValueNum = valueString;
                 list.Add(info);
             }
@@ -285,7 +283,7 @@ public class LegendGodFirstMatrixPanel : SubUIObject {
                     // A repeated key keeps its first value; later duplicates are skipped rather
                     // than throwing from Add.
                     if (!mPackPropDic.ContainsKey(mPackInfo.ValueName)) {
-                        int mValue = UtilTools.IntParse(mPackInfo.ValueNum, 0);
+                        float mValue = UtilTools.FloatParse(mPackInfo.ValueNum, 0f);
                         mPackPropDic.Add(mPackInfo.ValueName, mValue);
                     }
                 }
