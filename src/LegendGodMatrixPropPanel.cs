@@ -680,7 +680,7 @@ public class LegendGodMatrixPropPanel : SubUIObject
     private int GetMatrixStepLv(int fNeedNum)
     {
         int fMaxLv = LegendGodConfigManager.GetMaxStepLv();
-        int fLv = fMaxLv;
+        int fLv = 0;
         legend_god_matrix_orderClass steplessInfo = LegendGodConfigManager.GetMatrixStepInfoByStep(1);
         if (steplessInfo != null)
         {
