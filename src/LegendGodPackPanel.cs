@@ -825,6 +825,7 @@ public class LegendGodPackPanel : SubUIObject
                 mSelPanelNode.SetActive(true);
                 mSelectNums = 1;
                 mSelectItemInfo = fpackInfo;
+                mInput.value = "1";
                 ShowSelectName();
                 ShowSelectResult();
             }
