@@ -1324,7 +1324,10 @@ public class LegendGodPanel : IView
                     }
                     else if (changeStr == "Work")
                     {
-                        this.RefreshModelInfo(legendGod);
+                        if (this.mNowSelectGod != null && legendGod.mGodId == this.mNowSelectGod.mGodId)
+                        {
+                            this.RefreshModelInfo(legendGod);
+                        }
                         this.UpdataGodFirstHeadInfo();
                         this.UpdataGodSecondHeadInfo();
                     }
