@@ -549,8 +549,8 @@ public class LimitGiftBagPanel : IView
         }
         else if (type == 1) //单个动态活动状态详情
         {
-            // For sub-type 1, field 6 is the value compared with 6, which is the game-activity
-            // type also stored in mGameActiveType by GetCountDownTime.
+            // For sub-type 1, field 6 is the activity type (6, this gift-pack activity); it follows
+            // the game-activity type in field 5, which GetCountDownTime stores in mGameActiveType.
             int activeId = args.GetInt(6);
             if (activeId == 6)
                 GetCountDownTime(args, index);
@@ -684,9 +684,8 @@ public class LimitGiftBagPanel : IView
         }
 
         // Each type-1 reply lowers len by one, so the left and right sides are drawn only after
-        // the last pack's timing has arrived. Type-2 reward replies are not counted, so the
-        // drawing code indexes mActiviRewardDic on the assumption that every reward reply arrived
-        // before the last timing reply.
+        // the last pack's timing has arrived. Type-2 reward replies are not counted; one that
+        // arrives after the last timing reply redraws both sides from GetAward.
         len--;
         if (len == 0)
         {
@@ -715,6 +714,13 @@ public class LimitGiftBagPanel : IView
             mActiviRewardDic[Id] = award;
         else
             mActiviRewardDic.Add(Id, award);
+
+        // A reward reply arriving after the last timing reply redraws both sides.
+        if (len == 0 && giftBagList.Count > 0)
+        {
+            OnShowLeftGiftBagInfo();
+            GetRightGiftBagInfo();
+        }
     }
 
     private void OnShowLeftGiftBagInfo()
@@ -729,11 +735,11 @@ public class LimitGiftBagPanel : IView
 
         if (giftBagList.Count > 0)
         {
-            // Index 0 always becomes the featured left-hand pack; its timing and reward entries
-            // must already be in timeDic and mActiviRewardDic or the dictionary lookups throw.
+            // Index 0 always becomes the featured left-hand pack; its timing entry must already be
+            // in timeDic, and without a reward entry the left side waits for the reward reply.
             data1 = giftBagList[0];
             data2 = timeDic[giftBagList[0].Id];
-            data3 = mActiviRewardDic[giftBagList[0].Id];
+            mActiviRewardDic.TryGetValue(giftBagList[0].Id, out data3);
         }
 
         if (planRecord != null)
