@@ -78,8 +78,12 @@ public class LimitPetTimePanel : IView
     /// </summary>
     void CDUpdate()
     {
-        // Nothing here stops at zero, so after zero endTime goes negative.
+        // endTime stops at zero and does not go negative.
         endTime -= 1;
+        if (endTime < 0)
+        {
+            endTime = 0;
+        }
         //剩余小时
         long _value = endTime / 3600;
         string timeleftHour = _value.ToString();
