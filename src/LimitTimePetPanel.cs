@@ -325,6 +325,9 @@ public class LimitTimePetPanel : IView {
                 SetBackBtnEnable(true);
                 LockButtons(false);
                 LeaveFromRes();
+                m_bReceiveIsOk = true;
+                m_tempGiftDataList.Clear();
+                m_uidList.Clear();
                 //写背包
                 int num = (int)args.GetInt(3);
                 for (int i = 0; i < num; i++) {
