@@ -112,8 +112,7 @@ public class LoadingPanel : IView
             return;
         }
         #region 设置图片纹理
-        // While m_back exists the flower branches below never run, because they are only
-        // else-branches of this check.
+        // The flower branches below are checked on their own, after this one.
         if (m_back != null)
         {
             if (CrossServerFightManager.IsCheckCrossFightScene() && CrossServerFightManager.CrossServerFightTeamInfo != null)
@@ -142,7 +141,7 @@ public class LoadingPanel : IView
                 }
             }
         }
-        else if (m_upFlower != null && path.Equals(mstrUpFlower))
+        if (m_upFlower != null && path.Equals(mstrUpFlower))
         {
             m_upFlower.material = mat;
 
