@@ -397,9 +397,8 @@ public class LogCollector : MonoBehaviour
 
 		// 上报之前的 log 文件
 		if (len > 0 && len < SERVER_MAX_LIMIT_SIZE) {
-			LogSendServer ();
+			isWIFI ();
 			len = 0;
-			indexLead = 0;		
 		}			
 
 		// 文件超过 50k 上报
@@ -426,10 +425,15 @@ public class LogCollector : MonoBehaviour
 	/// <param name="isBool">If set to <c>true</c> send.</param>
 	private void isNetwork (bool isBool)
 	{
-		// With isBool true the files are uploaded and writing goes back to slot 0.
+		// With isBool true the files are uploaded and writing moves to a slot that holds no file.
 		if (isBool) {
 			LogSendServer ();
-			indexLead = 0;		
+			for (int i = 0; i < maxCount; i++) {
+				if (string.IsNullOrEmpty (mfileInfo [i]) && !File.Exists (FilePath (i))) {
+					indexLead = i;
+					break;
+				}
+			}
 		} else {
 			mfileInfo[indexLead] = FilePath (indexLead) ; 
 			indexLead = indexLead == (maxCount - 1) ? 0 : indexLead ++;
