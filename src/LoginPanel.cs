@@ -1553,6 +1553,7 @@ public class LoginPanel : IView
                 }
 
             }            
+            mServerBtnGrid.ClearCustomGrid();
             mServerBtnGrid.AddCustomDataList(colData);
             int sIndex = 0;
             // 根据选择的服务器 确定哪一页
