@@ -116,8 +116,8 @@ namespace MRolePreEffect
         }
 
         /// <summary>
-        /// The circle goes back to the pool but the field keeps the reference; a later
-        /// SetBigCycleShow would still act on the pooled object.
+        /// The circle goes back to the pool and the field is cleared, so a later
+        /// SetBigCycleShow does nothing until a new circle is taken.
         /// </summary>
         public void Over3DScene()
         {
@@ -126,6 +126,7 @@ namespace MRolePreEffect
             if (mobjBigCycleEffect != null)
             {
                 PoolManager.PushPrefab((int)UIEffectPrefabType.Pre_Big, mobjBigCycleEffect);
+                mobjBigCycleEffect = null;
             }
             if (mSubEffect != null)
             {
@@ -248,11 +249,23 @@ namespace MRolePreEffect
                     args.Collect();
                     if (resObj != null)
                     {
-                        mobjBigCycleEffect = CacheObjects.Instantiate(resObj) as GameObject;
+                        GameObject newObj = CacheObjects.Instantiate(resObj) as GameObject;
                         // The first instance seeds the pool, so later presses take the pooled
                         // path.
-                        PoolManager.CreatePrefabPools((int)UIEffectPrefabType.Pre_Big, mobjBigCycleEffect, true);
-                        InitSetInfo(fSubPos);
+                        PoolManager.CreatePrefabPools((int)UIEffectPrefabType.Pre_Big, newObj, true);
+                        if (mShowState == RoleSkillEffectState.Hide || mobjBigCycleEffect != null)
+                        {
+                            if (newObj != null)
+                            {
+                                newObj.SetActive(false);
+                                PoolManager.PushPrefab((int)UIEffectPrefabType.Pre_Big, newObj);
+                            }
+                        }
+                        else
+                        {
+                            mobjBigCycleEffect = newObj;
+                            InitSetInfo(fSubPos);
+                        }
                     }
                     ResourceManager.UnloadAsset(args);
                 });
