@@ -788,7 +788,7 @@ public class MailPanel : IView
                 string temp = String.Empty;
                 if (UtilTools.ResolveMoreLanguage(Language.LanguageVersion, TextManager.GetString(args.GetString(startIndex + 9))).Length > 0)
                 {
-                    temp = UtilTools.ResolveMoreLanguage(Language.LanguageVersion, args.GetString(startIndex + 9));
+                    temp = UtilTools.ResolveMoreLanguage(Language.LanguageVersion, TextManager.GetString(args.GetString(startIndex + 9)));
                 }
                 else
                 {
