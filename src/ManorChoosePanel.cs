@@ -168,6 +168,11 @@ public class ManorChoosePanel :IView
             {
                 return;
             }
+            if (m_mapParent == null)
+            {
+                ResourceManager.UnloadAsset(store);
+                return;
+            }
 
             SetBackBtnState(false);
             // Disposes the previous zoomer before replacing it, so only one zoomer ever updates.
@@ -285,6 +290,11 @@ public class ManorChoosePanel :IView
         {
             if (args[0] == null)
             {
+                return;
+            }
+            if (m_mapParent == null)
+            {
+                ResourceManager.UnloadAsset(args);
                 return;
             }
             SetBackBtnState(true);
