@@ -535,7 +535,14 @@ public class ManorPointPanel : IView
         }
 
         // Set after Play so the finish callback belongs to the tween that just started.
-        mTweenPosition.SetOnFinished(OnSiderOnFinished);
+        if (this.mChoosedBtn == this.mShowPesonalBtn.gameObject)
+        {
+            mTweenPosition.SetOnFinished(OnPesonalSiderFinished);
+        }
+        else
+        {
+            mTweenPosition.SetOnFinished(OnGuildSiderFinished);
+        }
     }
 
     /// <summary>
@@ -561,8 +568,24 @@ public class ManorPointPanel : IView
                  mTweenPosition.PlayForward();
              }
              isPensonalHide = !isPensonalHide;
-             mTweenPosition.SetOnFinished(OnSiderOnFinished);
+             mTweenPosition.SetOnFinished(OnPesonalSiderFinished);
          }
+    }
+
+    private void OnPesonalSiderFinished()
+    {
+        GameObject prevBtn = this.mChoosedBtn;
+        this.mChoosedBtn = this.mShowPesonalBtn != null ? this.mShowPesonalBtn.gameObject : null;
+        OnSiderOnFinished();
+        this.mChoosedBtn = prevBtn;
+    }
+
+    private void OnGuildSiderFinished()
+    {
+        GameObject prevBtn = this.mChoosedBtn;
+        this.mChoosedBtn = this.mShowGuildBtn != null ? this.mShowGuildBtn.gameObject : null;
+        OnSiderOnFinished();
+        this.mChoosedBtn = prevBtn;
     }
     /// <summary>
     /// Timer tick with the seconds remaining. The label is rewritten each tick.
