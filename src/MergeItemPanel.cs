@@ -176,6 +176,8 @@ public class MergeItemPanel : IView
     }
     private void OnClickMaxHandler()
     {
+        if (mergeInfo == null)
+            return;
         // The notice appears on every press after the first, but the handler still goes on to set
         // the maximum.
         if(clickCount != 0)
@@ -235,6 +237,8 @@ public class MergeItemPanel : IView
     /// <param name="isadd"></param>
     private void OnChangeNumHandler(bool isadd)
     {
+        if (mergeInfo == null)
+            return;
         if (isadd)
         {
             mMergeNum += 1;
