@@ -1292,9 +1292,9 @@ public class MessageHandSkills
                 if (FindAvailablePos(newForce,1, out pos))
                 {
                     // When the point ahead is not walkable but a free neighbour exists, the
-                    // original blocked point is still returned and the found pos is not used. If
-                    // no neighbour is found, or there is no scene, Vector3.one is returned.
-                    return newForce;
+                    // found neighbour is returned instead. If no neighbour is found, or there is
+                    // no scene, Vector3.one is returned.
+                    return pos;
                 }
             }
             else
