@@ -344,9 +344,9 @@ public class MinimapController
                 // The fog area's corner in world units: half the map back from the centre, minus
                 // the map offset, times the map-to-world scale. This mirrors the offset used in
                 // SetMapOffset.
-                pos.x = -mapWidth / 2 - info.offsetX;
+                pos.x = -mapWidth / 2 - sceneOffset.x;
                 pos.y = 0;
-                pos.z = -mapHeight / 2 - info.offsetY;
+                pos.z = -mapHeight / 2 - sceneOffset.y;
                 Vector3 mapPos = pos * mapToRealScale;
                 float areaWidth = mapWidth * mapToRealScale;
                 int w = (int)areaWidth;
