@@ -34,6 +34,11 @@ public static class ModelDisplayAssembler
         /// rebuild under the same key keeps the angle the player spun to.
         /// </summary>
         public Quaternion oriQuaternion = Quaternion.Euler(0, 180, 0);
+
+        /// <summary>
+        /// Bumped on every clean so a model load started before it can tell it is out of date.
+        /// </summary>
+        public int LoadVersion;
     }
 
     private static Dictionary<string, ModelDisplayData> s_DicModelDisplay;
@@ -41,6 +46,7 @@ public static class ModelDisplayAssembler
     //清除资源
     static void CleanModel(ModelDisplayData data)
     {
+        data.LoadVersion++;
         if (data.RoleObj != null)
         {
             // Saved before destroying so the next AssembleElements restores it.
@@ -137,14 +143,13 @@ public static class ModelDisplayAssembler
             return;
         }
 
-        // Returns early only when weapon, cloth and model all match; a change in wing alone leaves
-        // the old preview as it is.
+        // Returns early only when weapon, cloth, wing and model all match.
         if (s_DicModelDisplay.ContainsKey(key))
         {
             ModelDisplayData d = s_DicModelDisplay[key];
             // Equals on the stored ids throws if a stored id is null; CleanModel resets them to
             // empty strings, not null.
-            if (d.WeaponId.Equals(weaponId) && d.ClothId.Equals(clothId) && d.strModel.Equals(strModel))
+            if (d.WeaponId.Equals(weaponId) && d.ClothId.Equals(clothId) && string.Equals(d.WingID, wingID) && d.strModel.Equals(strModel))
                 return;
             CleanModel(s_DicModelDisplay[key]);
         }
@@ -181,15 +186,20 @@ public static class ModelDisplayAssembler
         if (!string.IsNullOrEmpty(clothId))
         {
             string resPath = ResourceDefine.ObjectPath + clothId;
-            ResourceManager.LoadModel(resPath, clothId, OnLoadDisplayDataFBXModeComplete, true, new object[] { data });
+            ResourceManager.LoadModel(resPath, clothId, OnLoadDisplayDataFBXModeComplete, true, new object[] { data, data.LoadVersion });
         }
     }
 
     static void OnLoadDisplayDataFBXModeComplete(GameObject FBXMode, params object[] args)
     {
-        if (args != null && args.Length == 1)
+        if (args != null && args.Length == 2)
         {
             ModelDisplayData data = args[0] as ModelDisplayData;
+            if (FBXMode != null && data != null && (int)args[1] != data.LoadVersion)
+            {
+                AssemblerControl.DestoryAssembleModel(FBXMode);
+                return;
+            }
             if (FBXMode != null && data != null)
             {
                 data.RoleObj = FBXMode;
