@@ -182,6 +182,20 @@ public class MountBloodTipsLittlePanel : IBloodPanelTab
     //显示到目前为止的血脉属性
     private void OnShowMountBloodInfo(BloodInfoVo info)
     {
+        for (int i = 0; i < mBasePropList.Count; i++)
+        {
+            mBasePropList[i].gameObject.SetActive(false);
+        }
+        for (int i = 0; i < mAdditionPropList.Count; i++)
+        {
+            mAdditionPropList[i].gameObject.SetActive(false);
+        }
+
+        mLabelTotal.AddRange(mBasePropList);
+        mBasePropList.Clear();
+        mLabelTotal.AddRange(mAdditionPropList);
+        mAdditionPropList.Clear();
+
         PropPack strengthPack = BloodConfigManager.GetBloodStrengthPackage(info.bloodQuality, info.bloodStar, info.bloodLevel, info.bloodIndex);
         PropPack extraPack = BloodConfigManager.GetBloodExtraPackage(info.bloodQuality, info.bloodStar, info.bloodIndex);
 
@@ -190,11 +204,15 @@ public class MountBloodTipsLittlePanel : IBloodPanelTab
         if (preConfig == null)
             preConfig = BloodConfigManager.GetQualityConfigByQuality(info.bloodQuality, info.bloodStar - 1);
         BloodQualityConfig nextConfig = BloodConfigManager.GetQualityConfigByQuality(info.bloodQuality, info.bloodStar);  //下一颗星
-        int exp = nextConfig.UpExp;
-        if (preConfig != null)
-            exp -= preConfig.UpExp;
+        mLabel.gameObject.SetActive(nextConfig != null);
+        if (nextConfig != null)
+        {
+            int exp = nextConfig.UpExp;
+            if (preConfig != null)
+                exp -= preConfig.UpExp;
 
-        mLabel.text = UtilTools.StringBuilder(TextManager.GetUIString(string.Empty), exp);
+            mLabel.text = UtilTools.StringBuilder(TextManager.GetUIString(string.Empty), exp);
+        }
 
         if (strengthPack != null)
         {
@@ -276,6 +294,7 @@ public class MountBloodTipsLittlePanel : IBloodPanelTab
         }
         else
         {
+            mAdditionPropTran.gameObject.SetActive(true);
             int tempDis = 0;
 
             tempDis = (int)mBasePropTran.localPosition.y - ( mBasePropList.Count + 2) * LABEl_DIS;
