@@ -275,9 +275,9 @@ public class MountBloodTipsPanel : IBloodPanelTab
         {
             mAdditionPropTran.gameObject.SetActive(false);
 
-            // With no addition props, the soul stone is offset from the base block by count * 30 -
-            // 90. For 3 base labels, that gives 90 - 90 = 0.
-            mSoulStoneTran.localPosition = mBasePropTran.localPosition + new Vector3(0, mBasePropList.Count * LABEl_DIS - PLUS_DIS, 0);
+            // With no addition props, the soul stone is offset from the base block by 90 - count *
+            // 30. For 3 base labels, that gives 90 - 90 = 0.
+            mSoulStoneTran.localPosition = mBasePropTran.localPosition + new Vector3(0, PLUS_DIS - mBasePropList.Count * LABEl_DIS, 0);
         }
         else
         {
