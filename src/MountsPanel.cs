@@ -181,20 +181,19 @@ public class MountsPanel : IView
                 string config = string.Empty;
                 if (viewObj.QueryPropString("Config", ref config))
                 {
-                    // The properties are read once more before the entry is dropped from the
-                    // cache, so the grid refresh still sees the ride. Removal happens after the
-                    // refresh.
+                    // The properties are read once more, then the entry is dropped from the
+                    // cache before the grid refresh, so the ride shows as not owned.
                     MountsPanel.RemoteRideVo vo = OnReadProperty(viewObj, obj_index);
+                    if (mRemoteRides.ContainsKey(config))
+                    {
+                        mRemoteRides.Remove(config);
+                    }
                     for (int i = 0; i < mLocalRides.Length; i++)
                     {
                         if (mLocalRides[i].id == vo.rideId)
                         {
                             mPanel.RefreshMountData(vo);
                         }
-                    }
-                    if (mRemoteRides.ContainsKey(config))
-                    {
-                        mRemoteRides.Remove(config);
                     }
                 }
             }
@@ -1416,6 +1415,10 @@ public class MountsPanel : IView
             }
             mlabOpenSkill.text = opent;
         }
+        else
+        {
+            mlabOpenSkill.text = string.Empty;
+        }
 
         if (rideMaxVo.MaxQulityLevel > 0)
         {
@@ -1429,6 +1432,10 @@ public class MountsPanel : IView
                 maxstr = LabelTool.YellowString("-" + TextManager.GetString("UIMount0055", "ui_DataNums_" + rideMaxVo.MaxQulityLevel));
             }
             mlabMax.text = maxstr;
+        }
+        else
+        {
+            mlabMax.text = string.Empty;
         }
         // The skill and max labels are repositioned according to whether the battle label takes
         // space.
