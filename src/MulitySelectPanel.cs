@@ -127,7 +127,7 @@ public class MulitySelectPanel : IView
         }
         else if (sender == mbtnPlus.gameObject)
         {
-            useCount = int.Parse(mlblInputNum.text);
+            useCount = string.IsNullOrEmpty(mlblInputNum.text) ? 0 : int.Parse(mlblInputNum.text);
             useCount++;
             // The plus buttons cap at the smaller of 50 and the stack size, e.g. stack 30 caps at
             // 30.
@@ -140,7 +140,7 @@ public class MulitySelectPanel : IView
         }
         else if (sender == mbtnPlus2.gameObject)
         {
-            useCount = int.Parse(mlblInputNum.text);
+            useCount = string.IsNullOrEmpty(mlblInputNum.text) ? 0 : int.Parse(mlblInputNum.text);
             useCount = useCount + constMulUse;
             int count = Mathf.Min(constHighCount, pInfo.stackNumber);
             if (useCount >= count)
@@ -151,7 +151,7 @@ public class MulitySelectPanel : IView
         }
         else if (sender == mbtnMinus.gameObject)
         {
-            useCount = int.Parse(mlblInputNum.text);
+            useCount = string.IsNullOrEmpty(mlblInputNum.text) ? 0 : int.Parse(mlblInputNum.text);
             useCount--;
             if (useCount <= 0)
             {
@@ -161,7 +161,7 @@ public class MulitySelectPanel : IView
         }
         else if (sender == mbtnMinus2.gameObject)
         {
-            useCount = int.Parse(mlblInputNum.text);
+            useCount = string.IsNullOrEmpty(mlblInputNum.text) ? 0 : int.Parse(mlblInputNum.text);
             useCount = useCount - constMulUse;
             if (useCount <= 0)
             {
