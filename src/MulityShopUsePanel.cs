@@ -380,7 +380,7 @@ public class MulityShopUsePanel : IView
         else if (sender == mbtnMinus.gameObject)
         {
             useCount = int.Parse(mlblInputNum.text);
-            useCount -= 1;
+            useCount = Math.Max(useCount - 1, 1);
             if (useCount > 0)
             {
                 GetItemPirce();
