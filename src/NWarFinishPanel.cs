@@ -339,9 +339,9 @@ public class NWarFinishPanel : IView
         StartEffect();
         if (Camera.main != null)
         {
-            // Only flag 1 plays the win sound; the detailed outcomes 2 to 6, wins included, play
+            // Flags 1, 5 and 6 play the win sound; defeats and draws (2 to 4) play
             // the lose sound.
-            Instance.Get<SoundControl>().PlayObjectAudio(Camera.main.gameObject, flag == 1 ? "win" : "lose");
+            Instance.Get<SoundControl>().PlayObjectAudio(Camera.main.gameObject, (flag == 1 || flag == 5 || flag == 6) ? "win" : "lose");
         }
     }
     #endregion
