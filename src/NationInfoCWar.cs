@@ -366,7 +366,7 @@ public class NationInfoCWar : NationInfoSubUI
         UISprite sprBlob2 = item.mScripts[4] as UISprite;
         UILabel lblServerID2 = item.mScripts[5] as UILabel;
 
-        if (lblLogicTime != null && string.IsNullOrEmpty(data.timer))
+        if (lblLogicTime != null && !string.IsNullOrEmpty(data.timer))
         {
             lblLogicTime.text = data.timer.ToString();
             Vector3 pos = lblLogicTime.transform.localPosition;
