@@ -132,6 +132,8 @@ public class NationWarPromptText : IView
         // one.
         if (TimerManager.IsHaveTimer("NationEffectTweenScaleCallBack"))
             TimerManager.DestroyTimer("NationEffectTweenScaleCallBack");
+        if (TimerManager.IsHaveTimer("NationWarPromptTextPlayNationEffect"))
+            TimerManager.DestroyTimer("NationWarPromptTextPlayNationEffect");
 
         TweenerManager.Instance.BeginScale(mLabelwithBack, 0.3f, Vector3.one);
 
