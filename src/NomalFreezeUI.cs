@@ -92,7 +92,7 @@ public class NomalFreezeUI : FreezeUI {
             //只有在共享冷却时间条件下才显示CD蒙版
             if (iDisplayCDState == (int) FreezeUIState.publiccd)
             {
-                SetMaskFillAmount(mfCurCD / mfTotalCD);
+                SetMaskFillAmount(mfCurCD / mfPubllcTotalCD);
             }
 		
 		}
