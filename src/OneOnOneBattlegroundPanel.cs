@@ -740,16 +740,23 @@ public class OneOnOneBattlegroundPanel : IView
             return;
         }
 
+        bool isShow = false;
         mySelfPetPosInfoDic[1].mPetNode.SetActive(true);
         foreach (var item in petVoDic)
         {
             if (item.Value.fightState == 1)
             {
+                isShow = true;
                 PetStarUp starInfo = PetConfigManager.GetStarInfoByIDAndStarLevel(item.Value.petID, item.Value.starLevel);
                 if (starInfo == null)
                     return;
                 UtilTools.SetMainTexture(mySelfPetPosInfoDic[1].Tex, ResourceDefine.IconPeteadPath + starInfo.headPic);
             }
+        }
+
+        if (!isShow)
+        {
+            mySelfPetPosInfoDic[1].mPetNode.SetActive(false);
         }
     }
 
