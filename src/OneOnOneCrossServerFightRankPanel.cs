@@ -272,8 +272,8 @@ public class OneOnOneCrossServerFightRankPanel : IView
 
         private void OnResolveRankData(VarList data, int start, int end, int p)
         {
-            // The server echoes the start it was sent (totalItem - 1 in QueryData), so this looks
-            // up pages by that zero-based value.
+            // The server echoes the one-based start of the request (GetGlobalRank adds one to the
+            // totalItem - 1 of QueryData), so this looks up pages by that value, the totalItem.
             if (pages.ContainsKey(start) && pages[start] == true)
             {
                 int count = data.GetInt(p++);
@@ -582,6 +582,15 @@ public class OneOnOneCrossServerFightRankPanel : IView
     {
         base.OnShow();
 
+        if (mRoomServerRank == null)
+        {
+            mRoomServerRank = new RoomRankData(OnReciveDataInfo);
+        }
+        if (mGameServerRank == null)
+        {
+            mGameServerRank = new GameRankData(OnReciveDataInfo);
+        }
+
         GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_SVS_WAR_MEMBER, 7);
         RankManager.SetGlobalRankCallBack(4, OnReciveMySelfRanking);
 
@@ -697,13 +706,14 @@ public class OneOnOneCrossServerFightRankPanel : IView
         mgrid.ClearCustomGrid();
         if (mRoomServerRank != null)
         {
-            // Both sources are destroyed on hide, but they are created only in OnStart, so the
-            // next show runs with their pages set to null.
+            // Both sources are destroyed on hide and created again on the next show.
             mRoomServerRank.Destroy();
+            mRoomServerRank = null;
         }
         if (mGameServerRank != null)
         {
             mGameServerRank.Destroy();
+            mGameServerRank = null;
         }
         RankManager.RemoveGlobalRankCallBack(4, OnReciveMySelfRanking);
         CustomSystem.UnRegistCustomCallback(210, OnReciveRefreshTime);
