@@ -389,6 +389,8 @@ public class OutSideBossPanel : IView
                     MapBossInfo info = new MapBossInfo();
                     info.ID = scencID;
                     info.level = outSideBossCfg.GetSceneLvByID(info.ID);
+                    List<string> bosses = outSideBossCfg.GetBossDataByID(info.ID);
+                    info.num = bosses == null ? 0 : bosses.Count;
                     m_mapBossInfo.Add(info);
 
                 }
@@ -397,6 +399,8 @@ public class OutSideBossPanel : IView
                     MapBossInfo info = new MapBossInfo();
                     info.ID = scencID;
                     info.level = outSideBossCfg.GetSceneLvByID(info.ID);
+                    List<string> bosses = outSideBossCfg.GetBossDataByID(info.ID);
+                    info.num = bosses == null ? 0 : bosses.Count;
                     m_mapBossInfo.Add(info);
 
                 }
