@@ -98,6 +98,8 @@ public class AchieticsResultPanel : IView
 
         // A better rank, or a previous rank of 0, shows the breakthrough sign; its reward block
         // appears only if some currency is non-zero.
+        mSign.SetActive(false);
+        mBreakthrough.SetActive(false);
         if (eRankId < sRankId||sRankId==0)
         {
             mSign.SetActive(true);
