@@ -88,6 +88,27 @@ public class AwardTests
     }
 
     [Fact]
+    public void ADaySignedTodayShowsSignedAndOffersNoSignIn()
+    {
+        // The game's clock at 15 January 2015, noon UTC; two days signed and today is the second.
+        game.Server("custom 1003 l:1421323200000 l:1421323200 l:0");
+        game.Frames(5);
+        OpenAwards();
+        Assert.NotNull(game.ServerSaid("custom 550 i:0", 100));
+        game.Server("custom 1100 i:0 i:2 i:2");
+        Assert.True(game.Until(() => GameSession.Shown("AwardPanel/SignInUI"), 100), "the sign-in tab shows");
+        Assert.Equal("本月已签到2天", Text("AwardPanel/SignInUI/Signed"));
+        Assert.True(GameSession.Shown(Days + "1/Signed"));
+        Assert.False(GameSession.Shown(Days + "1/Frame"));
+        Assert.False(GameObject.Find("AwardPanel/SignInUI/Title/FastSign").GetComponent<UIButton>().isEnabled);
+        CloseAwards();
+
+        DateTimeOffset now = DateTimeOffset.UtcNow;
+        game.Server("custom 1003 l:" + now.ToUnixTimeMilliseconds() + " l:" + now.ToUnixTimeSeconds() + " l:" + (long)TimeZoneInfo.Local.BaseUtcOffset.TotalSeconds);
+        game.Frames(5);
+    }
+
+    [Fact]
     public void ALevelAwardIsListedAndClaimed()
     {
         const string Row = "AwardPanel/LoginAndLevelUI/Grid/0/";
