@@ -52,4 +52,40 @@ public class ActivePanelTests
         Assert.NotNull(game.ServerSaid("custom 249 i:0 i:1", 100));
         Assert.True(game.Until(() => !GameSession.Shown("ActivePanel"), 100), "the activity screen closes");
     }
+
+    [Fact]
+    public void TheFifthChestsRevealPlaysOnlyOnceAfterGoComplete()
+    {
+        // The go-complete button shows from GameConfig's DayAwardOpenFiveBtnMixLv (40).
+        const string Controll = "ActivePanel/activityContail/controll/";
+        game.Server("prop Level i:40");
+        Assert.True(game.Until(() => ObjectManager.mRole.mLevel == 40, 100));
+        game.CloseMenu();
+        game.Click("PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/view/Btn/DailyButton");
+        Assert.True(game.Until(() => GameSession.Shown("ActivePanel"), 300), "the activity screen opens");
+        Assert.NotNull(game.ServerSaid("custom 228 i:2", 100));
+        Assert.True(GameSession.Shown(Controll + "upBtn"));
+
+        // Go complete; the server opens the fifth chest, the screen asks again and the chests'
+        // states reveal it over a black back, which a touch sends to its corner.
+        game.Click(Controll + "upBtn");
+        Assert.NotNull(game.ServerSaid("custom 228 i:4", 100));
+        game.Server("prop DailyBoxLevel i:1");
+        Assert.NotNull(game.ServerSaid("custom 228 i:2", 100));
+        game.Server("custom 427 i:1 s:120:1");
+        Assert.True(game.Until(() => GameSession.Shown(Controll + "GameObject/back"), 100), "the fifth chest's reveal plays");
+        game.Click(Controll + "GameObject/back");
+        Assert.True(game.Until(() => !GameSession.Shown(Controll + "GameObject/back"), 100), "the chest goes to its corner");
+
+        // A later chest state lights a chest and plays no reveal again.
+        game.Server("custom 427 i:1 s:20:1");
+        Assert.True(game.Until(() => GameSession.Shown(Controll + "level1/light"), 100), "the chest lights");
+        Assert.False(GameSession.Shown(Controll + "GameObject/back"));
+
+        game.Click("ActivePanel/close");
+        Assert.True(game.Until(() => GameObject.Find("ActivePanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100));
+        game.Server("prop DailyBoxLevel i:0");
+        game.Server("prop Level i:30");
+        Assert.True(game.Until(() => ObjectManager.mRole.mLevel == 30, 100));
+    }
 }
