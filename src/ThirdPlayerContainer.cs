@@ -1029,8 +1029,8 @@ public class ThirdPlayerContainer : MainViewContainer
             long CurrentTime = GameDefine.ServerNowTicks(vo.mlAddTime);
             // Times are in milliseconds and the result is in whole seconds. For example, added at
             // 10000 with a 30000 lifetime, and now 25000, gives (10000+30000-25000)/1000 = 15. The
-            // cast to int happens before the division.
-            vo.remianTime = (int)(vo.mlAddTime + vo.miLifeTime - CurrentTime) / 1000;
+            // division happens before the cast to int.
+            vo.remianTime = (int)((vo.mlAddTime + vo.miLifeTime - CurrentTime) / 1000);
 
             if(vo.remianTime <= 0)
             {
@@ -1131,7 +1131,7 @@ public class ThirdPlayerContainer : MainViewContainer
         if (vo.BufferData.bufferType == (int)BufferType.OverTime)
         {
             long CurrentTime = GameDefine.ServerNowTicks(vo.mlAddTime);
-            vo.remianTime = (int)(vo.mlAddTime + vo.miLifeTime - CurrentTime) / 1000;
+            vo.remianTime = (int)((vo.mlAddTime + vo.miLifeTime - CurrentTime) / 1000);
 
             if (vo.remianTime <= 0)
             {
