@@ -118,4 +118,32 @@ public class RoleTests
         Assert.True(game.Until(() => GameSession.Shown(Roles + "0"), 600), "the role screen opens");
         EnterAsHero();
     }
+
+    [Fact]
+    public void AnErasedNameIsNotSent()
+    {
+        const string Create = "CreateRolePanel/CreatRole/";
+        ToTheRoleScreen();
+        game.Frames(100);
+        game.Click("ChooseRolePanel/LeftPanel/AddCreate/AddBtn3");
+        Assert.True(game.Until(() => GameSession.Shown("CreateRolePanel/ChooseRole/FunBtn/Role2"), 100), "the creation opens");
+        game.Click("CreateRolePanel/ChooseRole/FunBtn/Role2");
+        game.Click("CreateRolePanel/ChooseRole/sex/Sex1");
+        game.Click("CreateRolePanel/ChooseRole/ReturnPanel/EnterGreatRole");
+        UIInput input = GameObject.Find(Create + "NamePanel/NameInput").GetComponent<UIInput>();
+        Assert.True(game.Until(() => input.value.Length > 0, 30), "a name is drawn");
+        // the drawn name erased: the creation asks for a name and sends nothing
+        input.value = "";
+        game.Click(Create + "RightPart/SureCreate");
+        Assert.True(GameSession.Shown("SystemPrompt/content"));
+        Assert.Equal("名字不能为空", Text("SystemPrompt/content"));
+        Assert.Null(game.ServerSaid("create role", 30));
+        game.Click("SystemPrompt/sure");
+        Assert.True(game.Until(() => !GameSession.Shown("SystemPrompt"), 30));
+
+        game.Click(Create + "LeftPart/CancelReturn");
+        game.Click("CreateRolePanel/ChooseRole/ChooseCancelReturn");
+        Assert.True(game.Until(() => GameSession.Shown(Roles + "0"), 600), "back on the role screen");
+        EnterAsHero();
+    }
 }
