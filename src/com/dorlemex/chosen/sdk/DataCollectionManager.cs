@@ -160,7 +160,7 @@ namespace com.dorlemex.chosen.sdk
         public double NowMilliseconds
         {
             get {
-                return TimeSpan.Parse(DateTime.Now.ToString()).TotalMilliseconds;
+                return DateTime.Now.TimeOfDay.TotalMilliseconds;
             }
         }
     }
