@@ -50,7 +50,7 @@ public class GameDynamicUpdater : MonoBehaviour {
 		#region Android平台路径处理
 		// The Android values replace the desktop ones set just above.
 		StreamSuffix = "jar:File://";
-		StreamRootPath = Application.dataPath + "/!/assets";
+		StreamRootPath = Application.dataPath + "!/assets";
 		PersonalRootPath = Application.persistentDataPath;
 		#endregion
 		 
