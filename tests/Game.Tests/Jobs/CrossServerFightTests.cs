@@ -168,4 +168,74 @@ public class CrossServerFightTests
         Assert.Null(GameObject.Find("CrossServerFightWindowPanel"));
         Assert.Null(GameObject.Find("MapMatchCrossServerPanel"));
     }
+
+    // The server's opening of the entry (custom 2002 sub 1: solo, its time in milliseconds) counts
+    // the solo button down in seconds and asks whether to enter; a team name typed and cleared
+    // again is refused as no name, and nothing is sent.
+    [Fact]
+    public void TheEntryCountsDownInSecondsAndAClearedTeamNameIsRefused()
+    {
+        game.CloseMenu();
+        game.Click("PlayerMainViewPanel/CharacterUnit/Enable/FunctionBtn/view/Btn/DailyButton");
+        Assert.True(game.Until(() => GameSession.Shown("ActivePanel"), 300), "the activity screen opens");
+        game.Server("custom 427 i:3 i:27 i:0 i:1 i:1 i:1");
+        Assert.True(game.Until(() => GameSession.Shown("ActivePanel/activityContail/scrollView/grid/0/enter27"), 100), "the fight is listed");
+        game.Click("ActivePanel/activityContail/scrollView/grid/0/enter27");
+        Assert.True(game.Until(() => GameSession.Shown("CrossServerFightMainPanel"), 300), "the fight opens");
+        game.Frames(35);
+
+        // solo, three seconds to enter
+        game.Server("custom 2002 i:1 i:0 l:3000");
+        Assert.True(game.Until(() => GameSession.Shown("SystemPrompt"), 100), "entering is asked");
+        Assert.Equal("跨服战即将开始，是否立即进入？", Text("SystemPrompt/content"));
+        Assert.Equal("jinru", Sprite(Control + "objAlongPanel/root/aloneBtn/Icon"));
+        Assert.True(game.Until(() => Text(Control + "objAlongPanel/root/aloneBtn/labTime") == "匹配中 00:02", 45), "the entry counts down in seconds");
+        game.Click("SystemPrompt/cancel");
+        Assert.True(game.Until(() => Sprite(Control + "objAlongPanel/root/aloneBtn/Icon") == "gerenpipei", 150), "the entry's time runs out");
+
+        game.Server("recset capital_rec 1 2 l:5000");
+        Assert.True(game.Until(() => Instance.Get<MoneyData>().MIngot == 5000, 300));
+        game.Click(Control + "CreateBtn");
+        UIInput name = GameObject.Find(Control + "CreatPanel/NameInput").GetComponent<UIInput>();
+        name.value = "Dragons";
+        name.value = "";
+        game.Click(Control + "CreatPanel/SureBtn");
+        Assert.True(game.Until(() => GameSession.Shown("SystemText/normalText") && Text("SystemText/normalText") == "请输入队伍名称", 60), "the cleared name is refused");
+        Assert.Null(game.ServerSaid("custom 1131 i:2", 30));
+        game.Server("recset capital_rec 1 2 l:500");
+        Assert.True(game.Until(() => Instance.Get<MoneyData>().MIngot == 500, 300));
+        game.Click(Control + "CreatPanel/CloseButton");
+
+        game.Click("CrossServerFightMainPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => !GameSession.Shown("CrossServerFightMainPanel") && GameSession.Shown("ActivePanel"), 100), "the fight closes back to the activities");
+        game.Click("ActivePanel/close");
+        Assert.True(game.Until(() => !GameSession.Shown("ActivePanel") && GameSession.Shown("PlayerMainViewPanel"), 100));
+    }
+
+    // The fight's window info (custom 2003 sub 0: the role's camp, its camp's score, the other
+    // camp's score, the role's kills and deaths) shows each camp's score on that camp's side.
+    [Fact]
+    public void TheFightsWindowShowsBothCampsScores()
+    {
+        const string Score = "CrossServerFightWindowPanel/offset_center/offset/back/icon/";
+        game.CloseMenu();
+        game.Server("scene 1009 10 10 SceneFuncType=s:BattleWarScene");
+        try
+        {
+            Assert.True(game.Until(() => GameSession.Shown("CrossServerFightWindowPanel"), 300), "the fight's window shows");
+            game.Server("custom 2003 i:0 i:1 i:10 i:7 i:4 i:2");
+            Assert.True(game.Until(() => Text(Score + "labScore_left") == "10/2", 100), "the role's camp's score shows on the left");
+            Assert.Equal("7/2", Text(Score + "labScore_right"));
+            game.Server("custom 2003 i:0 i:2 i:10 i:7 i:4 i:2");
+            Assert.True(game.Until(() => Text(Score + "labScore_right") == "10/2", 100), "and on the right in camp 2");
+            Assert.Equal("7/2", Text(Score + "labScore_left"));
+        }
+        finally
+        {
+            game.Server("scene 1001 10 10");
+            game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null, 300);
+        }
+        ChallengeTests.ReenterAsHero(game);
+        Assert.Null(GameObject.Find("CrossServerFightWindowPanel"));
+    }
 }
