@@ -739,7 +739,7 @@ public class TeamRankInfo : IView
     {
         // strBorder is "badge,border". Any other form leaves the badge and border hidden, as
         // ClearTeamInfo left them.
-        string[] array = rankinfo.strBorder.Split(',');
+        string[] array = (rankinfo.strBorder ?? string.Empty).Split(',');
         if (array != null && array.Length == 2)
         {
             guildinfo.texBadge.gameObject.SetActive(true);
@@ -889,7 +889,7 @@ public class TeamRankInfo : IView
         {
             lblServer.text = string.Empty;
         }
-        string[] array = info.strBorder.Split(',');
+        string[] array = (info.strBorder ?? string.Empty).Split(',');
         if (array != null && array.Length == 2)
         {
             UtilTools.SetMainTexture(texBadge, ResourceDefine.IconCrossServerFightTeamPath + array[0]);
