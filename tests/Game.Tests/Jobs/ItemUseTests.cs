@@ -202,4 +202,55 @@ public class ItemUseTests
         game.Server("viewremove 17 2");
         Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Part10001") == 0, 60));
     }
+
+    // A ruby set in the worn sword (EquStrengthenRec's first gem column): the strengthen screen's
+    // gem tab, the set gem's upgrade button opens GemUpgradePanel on the sword's gem (the bag's
+    // three rubies and the set one), whose combine sends custom 304 (4 combine on the equipment,
+    // the sword, its gem slot). A failed merge (custom 304 i:4 i:2) leaves the set ruby as it was,
+    // so the screen offers the ruby's merge again; a merged purple gem (custom 304 i:4 i:1), the
+    // top grade, shows as the gem now set with its copper.
+    [Fact]
+    public void TheSwordsGemUpgradeFollowsTheMergesResult()
+    {
+        game.Server("recset EquStrengthenRec 0 4 s:Jewel10001");
+        game.Frames(10);
+        game.MenuButton("Strengthen");
+        Assert.True(game.Until(() => GameSession.Shown("StrengthenPanel"), 60));
+        game.Click("StrengthenPanel/Tags/Gems");
+        game.Click("StrengthenPanel/GemMount/GemSlotsPanel/gemSlot1");
+        Assert.Equal("升级", Text("StrengthenPanel/GemMount/ActionPanel/FunBtn_1/Label"));
+        game.Click("StrengthenPanel/GemMount/ActionPanel/FunBtn_1");
+        const string Gem = "GemUpgradePanel/";
+        Assert.True(game.Until(() => GameSession.Shown("GemUpgradePanel"), 60));
+        Assert.Equal("[26C9FF]红宝石[-]", Text(Gem + "PreparePart/propLabel/itemName"));
+        Assert.Equal("[FFFFFF]4/3", Text(Gem + "RequirePart/Gem/gemCostLabel"));
+
+        game.Click(Gem + "compoundBtn");
+        Assert.NotNull(game.ServerSaid("custom 304 i:4 i:1 i:1", 60));
+        game.Server("custom 304 i:4 i:2");
+        // The result shows after 2.5 s and the screen is drawn again 4.5 s later.
+        game.Frames(225);
+        Assert.Equal("[26C9FF]红宝石[-]", Text(Gem + "PreparePart/propLabel/itemName"));
+        Assert.Equal("[FF26FF]紫宝石[-]", Text(Gem + "FinalPart/propLabel/itemName"));
+        Assert.Equal("[FFFFFF]4/3", Text(Gem + "RequirePart/Gem/gemCostLabel"));
+        Assert.Equal("[FFFFFF]10000/1000", Text(Gem + "RequirePart/Coin/coinCostLabel"));
+
+        game.Click(Gem + "compoundBtn");
+        Assert.NotNull(game.ServerSaid("custom 304 i:4 i:1 i:1", 60));
+        game.Server("recset EquStrengthenRec 0 4 s:Jewel10002");
+        game.Server("viewprop 18 2 Amount i:1");
+        game.Server("custom 304 i:4 i:1");
+        Assert.True(game.Until(() => Text(Gem + "RequirePart/Coin/coinCostLabel") == "[FFFFFF]10000/2000", 300), "the purple gem's merge is drawn");
+        Assert.Equal("[FF26FF]紫宝石[-]", Text(Gem + "PreparePart/propLabel/itemName"));
+        Assert.Equal("[FF0000]1[FFFFFF]/3", Text(Gem + "RequirePart/Gem/gemCostLabel"));
+
+        game.Click(Gem + "UIFrame/CloseButton");
+        Assert.False(GameSession.Shown("GemUpgradePanel"));
+        game.Click("StrengthenPanel/UIFrame/CloseButton");
+        Assert.False(GameSession.Shown("StrengthenPanel"));
+        game.CloseMenu();
+        game.Server("recset EquStrengthenRec 0 4 s:");
+        game.Server("viewprop 18 2 Amount i:3");
+        Assert.True(game.Until(() => PackageDataManager.Instance.GetItemCountByItemId("Jewel10001") == 3, 60));
+    }
 }
