@@ -230,23 +230,18 @@ public class InscriptionSoulCrystalPanel : IView
                                     // Only level, state and strengthen experience are copied onto
                                     // the grid's object; other fields of the row keep their
                                     // earlier values.
+                                    string key = uigridData.strengthLevel.ToString();
                                     uigridData.strengthLevel = objdata.strengthLevel;
                                     uigridData.curInsState = objdata.curInsState;
                                     uigridData.curStrExp = objdata.curStrExp;
-                                    string key = objdata.strengthLevel.ToString();
-                                    if (!string.IsNullOrEmpty(key))
+                                    if (!string.IsNullOrEmpty(key) && selectedList.Contains(uigridData))
                                     {
-                                        // The changed item is deselected with the experience of
-                                        // its new level, so the expected gain is reduced by the
-                                        // new level's value and not by the value that was added
-                                        // when it was selected.
+                                        // A selected item that changed is deselected with the
+                                        // experience of the level it was selected at.
                                         Strength_configDataVo data = InscriptionDataManager.GetInscriptionStrengthenInfo(key);
                                         if (data != null)
                                         {
-                                            // This runs for any changed item, so a property change
-                                            // always clears that row's toggle and removes it from
-                                            // selectedList.
-                                            CancelSelectedOneItem(data, objdata);
+                                            CancelSelectedOneItem(data, uigridData);
                                         }
                                     }
                                     //更新单独的数据
