@@ -82,11 +82,11 @@ public class RecoveryAwardPanel : IView
         {
             contentUp.text = string.Format(TextManager.GetUIString("ui_PetTreasureHunt_2_11"), minute);
         }
-        else if (hour >= 2 && minute == 0)
+        else if (hour >= 1 && minute == 0)
         {
             contentUp.text = string.Format(TextManager.GetUIString("ui_PetTreasureHunt_2_3"), hour);
         }
-        else if (hour >= 2 && minute != 0)
+        else if (hour >= 1 && minute != 0)
         {
             contentUp.text = string.Format(TextManager.GetUIString("ui_PetTreasureHunt_2_2"), hour, minute);
         }
