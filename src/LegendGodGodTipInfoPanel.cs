@@ -351,7 +351,7 @@ public class LegendGodGodTipInfoPanel: SubUIObject
     }
     /// <summary>
     /// Rebuilds the stat map from the current rank's pack; the first occurrence of a stat name
-    /// wins, and values are parsed as int, dropping decimals.
+    /// wins, and values are parsed as float, keeping decimals.
     /// </summary>
     void GetLvPackData()
     {
@@ -369,7 +369,7 @@ public class LegendGodGodTipInfoPanel: SubUIObject
                     BasePackInfo tempInfo = tempPropList[i];
                     if (!mPackPropDic.ContainsKey(tempInfo.ValueName))
                     {
-                        int tempNum = UtilTools.IntParse(tempInfo.ValueNum);
+                        float tempNum = UtilTools.FloatParse(tempInfo.ValueNum, 0f);
                         mPackPropDic.Add(tempInfo.ValueName, tempNum);
                     }
                     else
