@@ -66,4 +66,32 @@ public class LimitGiftBagTests
         game.Click(Btn + "BenefitsButton");
         game.Frames(35);
     }
+
+    [Fact]
+    public void TheFeaturedPackShowsWhenItsRewardComesAfterItsTiming()
+    {
+        game.Server(State);
+        game.Frames(5);
+        game.CloseMenu();
+        game.Click(Btn + "BenefitsButton");
+        game.Frames(35);
+        game.Click(Btn + "ChildBtnPanel/BtnGroup/LimitGiftBag");
+        Assert.True(game.Until(() => GameSession.Shown("LimitGiftBagPanel"), 100), "the limited gift opens");
+        Assert.NotNull(game.ServerSaid("custom 107 i:0 i:6", 100));
+
+        // The only pack's timing answers first, its reward after it.
+        game.Server("custom 205 i:0 i:6 i:1 i:600 w:限时礼包 i:6 i:0");
+        Assert.NotNull(game.ServerSaid("custom 107 i:2 i:600", 100));
+        game.Server(State);
+        game.Frames(10);
+        game.Server("custom 205 i:2 i:600 i:1 i:1 s:a i:648 i:0 s:Item10001:5 s:10000");
+        Assert.True(game.Until(() => Text(Left + "name") == "限时礼包", 100), "the featured pack shows");
+        Assert.Equal("648", Text(Left + "Btn/money1"));
+        Assert.Equal("5", Text(Left + "RewardView/Grid/0/GameSlot/stackNumber"));
+
+        game.Click("LimitGiftBagPanel/back/closeBtn");
+        Assert.True(game.Until(() => GameObject.Find("LimitGiftBagPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the limited gift closes");
+        game.Click(Btn + "BenefitsButton");
+        game.Frames(35);
+    }
 }
