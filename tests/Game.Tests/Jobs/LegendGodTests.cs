@@ -139,4 +139,38 @@ public class LegendGodTests
         Assert.NotNull(game.ServerSaid("custom 324 i:1 s:God10001", 100));
         Assert.True(game.Until(() => !GameSession.Shown("LegendGodFightPanel"), 100), "the legend god fight screen closes");
     }
+
+    [Fact]
+    public void AnExtractionTakesNoSecondTouchUntilItsResultShows()
+    {
+        const string Prop = "LegendGodPanel/PropNode/firstNode/";
+        const string Extract = Prop + "firstExtractNode/ExtractInfo/";
+        game.Server("recadd capital_rec s:CapitalLegendGodExtract i:11 l:50");
+        try
+        {
+            game.MenuButton("Change");
+            Assert.True(game.Until(() => GameSession.Shown("LegendGodPanel"), 100), "the legend god screen opens");
+            game.Frames(6);
+            game.Click(Prop + "tagsNode/extractbtn");
+            Assert.NotNull(game.ServerSaid("custom 321 i:13 s:God10001 i:0", 100));
+            game.Server("custom 621 i:13 i:0 i:1 i:15 i:2 i:8 i:3 i:20 i:4 i:1 i:1 i:3 i:2 i:5 i:1 i:0 i:2 i:0 i:3 i:0 i:4 i:0 i:1 i:0 i:2 i:0");
+            Assert.True(game.Until(() => GameSession.Shown(Extract + "btnExtract") && GameObject.Find(Extract + "btnExtract").GetComponent<UIButton>().isEnabled, 100), "the extract button can be touched");
+            game.Server("custom 621 i:11 i:4 i:3 i:2 i:1 i:2 i:3");
+            game.Click(Extract + "btnExtract");
+            Assert.NotNull(game.ServerSaid("custom 321 i:11 s:God10001", 100));
+            // While the images scroll, the button takes no second touch and no second extraction
+            // is asked for; it takes touches again once the result shows.
+            Assert.False(UICamera.Click(GameObject.Find(Extract + "btnExtract")), "the extract button takes no touch");
+            Assert.Null(game.ServerSaid("custom 321 i:11", 10));
+            Assert.True(game.Until(() => Sprite(Extract + "Props/group1/0/sp") == "extract_DefendAdd", 100), "the extracted properties show");
+            Assert.True(game.Until(() => GameObject.Find(Extract + "btnExtract").GetComponent<UIButton>().isEnabled, 60), "the extract button can be touched again");
+            game.Click("LegendGodPanel/CloseBtn");
+            Assert.True(game.Until(() => GameObject.Find("LegendGodPanel") == null, 100), "the legend god screen closes");
+            game.CloseMenu();
+        }
+        finally
+        {
+            game.Server("recdel capital_rec 3");
+        }
+    }
 }
