@@ -313,7 +313,7 @@ public class MulityUsePanel : IView
         }
         else if (sender == mbtnPlus.gameObject)
         {
-            useCount = int.Parse(mlblInputNum.text);
+            useCount = string.IsNullOrEmpty(mlblInputNum.text) ? 0 : int.Parse(mlblInputNum.text);
             useCount += 1;
             // Both plus buttons are capped at the lower of the per-use limit and the stack size.
             int max = Math.Min(constHighCount, pInfo.stackNumber);
@@ -325,7 +325,7 @@ public class MulityUsePanel : IView
         }
         else if (sender == mbtnPlus2.gameObject)
         {
-            useCount = int.Parse(mlblInputNum.text);
+            useCount = string.IsNullOrEmpty(mlblInputNum.text) ? 0 : int.Parse(mlblInputNum.text);
             useCount = useCount + constMulUse;
             int max = Math.Min(constHighCount, pInfo.stackNumber);
             if (useCount >= max)
@@ -337,7 +337,7 @@ public class MulityUsePanel : IView
         //+50快捷按钮
         else if(sender == plusFiftyValueBtn.gameObject)
         {
-            useCount = int.Parse(mlblInputNum.text);
+            useCount = string.IsNullOrEmpty(mlblInputNum.text) ? 0 : int.Parse(mlblInputNum.text);
             useCount = useCount + constMulUse;
             int max = Math.Min(constHighCount, pInfo.stackNumber);
             if (useCount >= max)
@@ -348,7 +348,7 @@ public class MulityUsePanel : IView
         }
         else if (sender == mbtnMinus.gameObject)
         {
-            useCount = int.Parse(mlblInputNum.text);
+            useCount = string.IsNullOrEmpty(mlblInputNum.text) ? 0 : int.Parse(mlblInputNum.text);
             useCount -= 1;
             // The minus buttons never go below 1.
             if (useCount <= 0)
@@ -359,7 +359,7 @@ public class MulityUsePanel : IView
         }
         else if (sender == mbtnMinus2.gameObject)
         {
-            useCount = int.Parse(mlblInputNum.text);
+            useCount = string.IsNullOrEmpty(mlblInputNum.text) ? 0 : int.Parse(mlblInputNum.text);
             useCount = useCount - constMulUse;
             if (useCount <= 0)
             {
@@ -370,7 +370,7 @@ public class MulityUsePanel : IView
         //-50快捷按钮
         else if (sender == minusFiftyValueBtn.gameObject)
         {
-            useCount = int.Parse(mlblInputNum.text);
+            useCount = string.IsNullOrEmpty(mlblInputNum.text) ? 0 : int.Parse(mlblInputNum.text);
             useCount = useCount - constMulUse;
             if (useCount <= 0)
             {
