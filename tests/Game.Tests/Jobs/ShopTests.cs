@@ -54,6 +54,19 @@ public class ShopTests
     }
 
     [Fact]
+    public void AtOneTheMinusKeepsTheCountAndTheBuyIsSent()
+    {
+        OpenFirstItem();
+        Assert.Equal("1", Text("MulityShopUsePanel/Input/Number"));
+        game.Click("MulityShopUsePanel/Input/Minus");
+        Assert.Equal("1", Text("MulityShopUsePanel/Input/Number"));
+        game.Click("MulityShopUsePanel/sure");
+        Assert.NotNull(game.ServerSaid("custom 1002 i:5 s:1 i:1", 300));
+        Assert.False(GameSession.Shown("MulityShopUsePanel"));
+        CloseShop();
+    }
+
+    [Fact]
     public void TheVipPaneShowsThePotionSkillsLevel()
     {
         const string Pane = "ShopUIPanel/UIFrameRight/";
