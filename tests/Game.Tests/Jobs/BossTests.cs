@@ -36,6 +36,9 @@ public class BossTests
         Assert.Equal("牛魔山", Text(Grid + "0/Name"));
         Assert.Equal("40级", Text(Grid + "0/Level"));
         Assert.Equal("青云谷", Text(Grid + "1/Name"));
+        // each row counts its scene's bosses (OutsideBoss's BossId)
+        Assert.Equal("首领2只", Text(Grid + "0/Num"));
+        Assert.Equal("首领1只", Text(Grid + "1/Num"));
         Assert.False(GameSession.Shown(Grid + "2"));
         Assert.Equal("牛魔王(45级)", Text("OutSideBossPanel/Bg/BossBg/NameBg/BossName"));
         Assert.Equal("击杀可得：红宝石、小还丹", Text("OutSideBossPanel/Bg/RewardBg/panel/content"));
