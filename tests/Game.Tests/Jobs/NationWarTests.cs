@@ -107,6 +107,20 @@ public class NationWarTests
     }
 
     [Fact]
+    public void AKillToldLateInTheBannersTimeGetsItsOwnTime()
+    {
+        game.Server("custom 1201 i:4 i:1 w:Ann i:2 i:0");
+        Assert.True(game.Until(() => GameSession.LabelShows("NationWarPromptText", "青龙国的Ann击败了白虎国的Ann"), 100), "the kill is told");
+        // the banner shows for 0.4 s and 3 s more; a second kill comes in its last 0.4 s
+        game.Frames(90);
+        game.Server("custom 1201 i:4 i:2 w:Bo i:1 i:0");
+        Assert.True(game.Until(() => GameSession.LabelShows("NationWarPromptText", "白虎国的Bo击败了青龙国的Bo"), 10), "the second kill is told");
+        game.Frames(30);
+        Assert.True(GameSession.LabelShows("NationWarPromptText", "白虎国的Bo击败了青龙国的Bo"), "the second kill stays told");
+        Assert.True(game.Until(() => !GameSession.LabelShows("NationWarPromptText", "白虎国的Bo击败了青龙国的Bo"), 150), "its banner goes");
+    }
+
+    [Fact]
     public void TheWarsSettlementShowsTheRolesFiguresAndAwards()
     {
         const string Finish = "NWarFinishPanel/";
