@@ -123,6 +123,14 @@ public class CrossServerFightTests
             game.Server("custom 2003 i:2 i:4 i:2");
             Assert.True(game.Until(() => Text(Window + "offset_left/offset/labKill") == "4", 100), "the role's kills show");
             Assert.Equal("2", Text(Window + "offset_left/offset/labDead"));
+            // the window's info (sub 0: the role's camp, its camp's score, the other camp's, kills,
+            // deaths) shows each camp's score on that camp's side
+            game.Server("custom 2003 i:0 i:2 i:10 i:7 i:4 i:2");
+            Assert.True(game.Until(() => Text(Window + "offset_center/offset/back/icon/labScore_right") == "10/2", 100), "camp 2's score shows on the right");
+            Assert.Equal("7/2", Text(Window + "offset_center/offset/back/icon/labScore_left"));
+            game.Server("custom 2003 i:0 i:1 i:10 i:7 i:4 i:2");
+            Assert.True(game.Until(() => Text(Window + "offset_center/offset/back/icon/labScore_left") == "10/2", 100), "camp 1's score shows on the left");
+            Assert.Equal("7/2", Text(Window + "offset_center/offset/back/icon/labScore_right"));
 
             // a buff on the role for 30 seconds, and one at its place on the field for 90
             game.Server("custom 2003 i:8 i:1 l:30");
@@ -210,32 +218,5 @@ public class CrossServerFightTests
         Assert.True(game.Until(() => !GameSession.Shown("CrossServerFightMainPanel") && GameSession.Shown("ActivePanel"), 100), "the fight closes back to the activities");
         game.Click("ActivePanel/close");
         Assert.True(game.Until(() => !GameSession.Shown("ActivePanel") && GameSession.Shown("PlayerMainViewPanel"), 100));
-    }
-
-    // The fight's window info (custom 2003 sub 0: the role's camp, its camp's score, the other
-    // camp's score, the role's kills and deaths) shows each camp's score on that camp's side.
-    [Fact]
-    public void TheFightsWindowShowsBothCampsScores()
-    {
-        const string Score = "CrossServerFightWindowPanel/offset_center/offset/back/icon/";
-        game.CloseMenu();
-        game.Server("scene 1009 10 10 SceneFuncType=s:BattleWarScene");
-        try
-        {
-            Assert.True(game.Until(() => GameSession.Shown("CrossServerFightWindowPanel"), 300), "the fight's window shows");
-            game.Server("custom 2003 i:0 i:1 i:10 i:7 i:4 i:2");
-            Assert.True(game.Until(() => Text(Score + "labScore_left") == "10/2", 100), "the role's camp's score shows on the left");
-            Assert.Equal("7/2", Text(Score + "labScore_right"));
-            game.Server("custom 2003 i:0 i:2 i:10 i:7 i:4 i:2");
-            Assert.True(game.Until(() => Text(Score + "labScore_right") == "10/2", 100), "and on the right in camp 2");
-            Assert.Equal("7/2", Text(Score + "labScore_left"));
-        }
-        finally
-        {
-            game.Server("scene 1001 10 10");
-            game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null, 300);
-        }
-        ChallengeTests.ReenterAsHero(game);
-        Assert.Null(GameObject.Find("CrossServerFightWindowPanel"));
     }
 }
