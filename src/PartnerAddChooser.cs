@@ -209,6 +209,7 @@ public class PartnerAddChooser : IUiExecutor
             dataList = new List<object>();
         }
         dataList.Clear();
+        selectedTarget = null;
 
         List<FriendMemRecord.FriendMemData> friendDataList = FriendMemRecordData.Data;
         if (null != friendDataList && friendDataList.Count > 0)
