@@ -21,6 +21,7 @@ public class PetExploreDetail : IView
     private UIPanel petSelectPanel;
     private UISprite petSelectBg;
     private int petSelectBgHeight;
+    private Vector4 petSelectClipRegion;
 
     private List<GameObject> rewardItems = new List<GameObject>();
     private List<GameObject> addBtns = new List<GameObject>();
@@ -92,6 +93,7 @@ public class PetExploreDetail : IView
         // The designed background height is cached before any resizing, and AdjustPetList grows
         // from this base.
         petSelectBgHeight = petSelectBg.height;
+        petSelectClipRegion = petSelectPanel.baseClipRegion;
         petSelectGrid.BindCustomCallBack(OnPetSelectGridUpdate);
         petSelectGrid.SelectItem = ClickPetItem;
         petSelectGrid.StartCustom();
@@ -530,7 +532,7 @@ public class PetExploreDetail : IView
         rowCount = rowCount > showRowCount ? showRowCount - 1 : rowCount - 1;
         if (rowCount > 0)
         {
-            Vector4 petPanelSizes = petSelectPanel.baseClipRegion;//列表大小
+            Vector4 petPanelSizes = petSelectClipRegion;//列表大小
             // The clip region grows by the extra rows' height, and its centre moves down by half
             // of that, so the top edge stays put while the list extends downward. For example, a
             // 100 cell height and one extra row add 100 to the height and move the centre down 50.
