@@ -326,7 +326,7 @@ public class PetExploreMain : IView
                     SystemText.ShowNoneSystemText(TextManager.GetString("UI210087", miCoolLeftTime));
                     return;
                 }
-                if (todayFreeCount > 0)
+                if (todayFreeCount > curExploreCount)
                 {
                     SendHuntRequest();
                 }
