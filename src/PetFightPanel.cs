@@ -38,24 +38,6 @@ public class PetFightPanel : IView
 
 	public override void OnStart()
 	{
-		PetDataManager petDataManager = Instance.Get<PetDataManager>();
-		if (petDataManager != null)
-		{
-			if (petDataManager.onViewAddDelegate != null)
-			{
-				// Subscriptions made here are removed in OnHide, so a panel reopened without
-				// OnStart running again stays unsubscribed until the next start.
-				petDataManager.onViewAddDelegate.AppendCalls(new UserDelegate.OnCallBack(this.on_view_add));
-			}
-			if (petDataManager.onViewRemoveDelegate != null)
-			{
-				petDataManager.onViewRemoveDelegate.AppendCalls(new UserDelegate.OnCallBack(this.on_view_remove));
-			}
-			if (petDataManager.onViewChangeDelegate != null)
-			{
-				petDataManager.onViewChangeDelegate.AppendCalls(new UserDelegate.OnCallBack(this.on_view_object_property_change));
-			}
-		}
 		this.petListTween = base.GetChild<TweenPosition>("PetList/BgFrame");
 		this.mFastFightGrid = base.GetChild<UIGrid>("LeftPart/FightList/UIGrid");
 		this.mFastFightGrid.BindCustomCallBack(new UIGrid.OnUpdateDataRow(this.UpdateFastFightGrid));
@@ -69,6 +51,23 @@ public class PetFightPanel : IView
 
 	public override void OnShow()
 	{
+		PetDataManager petDataManager = Instance.Get<PetDataManager>();
+		if (petDataManager != null)
+		{
+			if (petDataManager.onViewAddDelegate != null)
+			{
+				// Subscriptions made here are removed in OnHide and made again on each show.
+				petDataManager.onViewAddDelegate.AppendCalls(new UserDelegate.OnCallBack(this.on_view_add));
+			}
+			if (petDataManager.onViewRemoveDelegate != null)
+			{
+				petDataManager.onViewRemoveDelegate.AppendCalls(new UserDelegate.OnCallBack(this.on_view_remove));
+			}
+			if (petDataManager.onViewChangeDelegate != null)
+			{
+				petDataManager.onViewChangeDelegate.AppendCalls(new UserDelegate.OnCallBack(this.on_view_object_property_change));
+			}
+		}
 		CustomSystem.RegistCustomCallback(434, new CustomSystem.OnCustom(this.OnPetMessageCallback));
 		GUIManager.NormalAddLayer(this);
 		// First show adds rows; later refreshes pass true to replace data in the rows already
@@ -103,6 +102,7 @@ public class PetFightPanel : IView
 		// rows.
 		this.petFightList.Clear();
 		this.petInfoList.Clear();
+		this.timerList.Clear();
 		this.mFastFightGrid.ClearCustomGrid();
 		this.mPetListGrid.ClearCustomGrid();
 		TimerManager.DestroyTimer("PetFastWorkCD");
@@ -557,11 +557,11 @@ public class PetFightPanel : IView
 					ResourceDefine.IconPeteadPath,
 					starInfoByIDAndStarLevel.headPic
 				}));
-				// Head and quality are made visible only when the texture changes; a reused row
-				// that already holds the right picture keeps its earlier visibility.
-				headTexture.gameObject.SetActive(true);
-				qualitySprite.gameObject.SetActive(true);
 			}
+			// Head and quality are made visible for every activated pet, whether or not the
+			// texture changed.
+			headTexture.gameObject.SetActive(true);
+			qualitySprite.gameObject.SetActive(true);
 		}
 		else
 		{
