@@ -418,6 +418,8 @@ public class PetInfoTipsPanel : SubUIObject
             index = 0;
             foreach (var kvp in propDic)
             {
+                if (index >= propLabelList.Count)
+                    break;
                 propLabelList[index].gameObject.SetActive(true);
                 // Green rows put the value after a separator string. Red rows put the value
                 // between the name and a suffix string.
@@ -616,7 +618,7 @@ public class PetInfoTipsPanel : SubUIObject
 
         if (isOld)
         {
-            if (skillIndex >= petVo.skillArray.Length)
+            if (skillIndex + 1 >= petVo.skillArray.Length)
                 return;
 
             // The index is shifted by one, matching the startIndex offset used for the slot
