@@ -305,9 +305,13 @@ public class PetJunglePanel : IView
                 int free = args.GetInt(6);
                 if (free != 0)
                 {
-                    // isFree is only ever set here, never cleared, so once a free try is reported
-                    // it stays free until the panel object is rebuilt.
+                    // isFree follows each query reply: set when a free try is reported, cleared
+                    // when none is left.
                     isFree = true;                   
+                }
+                else
+                {
+                    isFree = false;
                 }
                 SetMustGetTimes(maxCanSelect, petID);
                 SetChallengeNumLabel();
