@@ -531,8 +531,13 @@ public class PetPanel : IView
         for (int i = timerList.Count - 1; i >= 0; i--)
         {
             // The pet is looked up by ID in petVoDic. If that pet has been removed from the
-            // dictionary while still counting down, this indexer throws.
-            PetInfoVo petVo = petVoDic[timerList[i]] as PetInfoVo;
+            // dictionary while still counting down, its entry is dropped from timerList.
+            PetInfoVo petVo;
+            if (!petVoDic.TryGetValue(timerList[i], out petVo))
+            {
+                timerList.RemoveAt(i);
+                continue;
+            }
             petVo.cdRemainSeconds = petVo.cdRemainSeconds - 1;
             if (petVo.cdRemainSeconds <= 0)
             {
@@ -778,7 +783,11 @@ public class PetPanel : IView
         if (curOperatePet.reLifeLv == 0)
         {
             // The model Z is three times the config posZ with the sign flipped, e.g. posZ 2 gives
-            // MODEL_Z -6. When no config is found, starCfgItem is null here.
+            // MODEL_Z -6. When no config is found, the star-level-1 entry is used instead.
+            if (starCfgItem == null)
+            {
+                starCfgItem = PetConfigManager.GetStarInfoByIDAndStarLevel(curOperatePet.petID, 1);
+            }
             MODEL_Z = starCfgItem.posZ * -3;           
         }
         else
