@@ -466,6 +466,8 @@ public class PetRefineryPanel : SubUIObject
 	/// </summary>
 	public override void OnDestroy()
 	{
+		isAuto = false;
+		TimerManager.DestroyTimer("StartAutooRefinery");
 		CGameObject objManager = ObjectManager.mRole;
 		if(objManager!=null)
 		{
@@ -704,6 +706,10 @@ public class PetRefineryPanel : SubUIObject
         int j = 0;
         foreach (KeyValuePair<string, PetInfoTipsPanel.ShowAddDataInfo> kvPair in resultDic)
         {
+            if (j >= mAddObjList.Count)
+            {
+                break;
+            }
             mAddObjList[j].gameObject.SetActive(true);
             if (!kvPair.Value.isRed)
             {
