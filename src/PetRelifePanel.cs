@@ -1153,14 +1153,13 @@ public class PetRelifePanel : IView {
                     if (i <= this.leftSkillIconList.Count) {
                         UtilTools.SetMainTexture(this.leftSkillIconList[i - 1],
                             UtilTools.StringBuilder(ResourceDefine.PetSkillIconPath, info.icon));
-                    }
-                    // The colour is set even when i exceeds the icon count, so skillArray must
-                    // have no more than 5 entries.
-                    if (active) {
-                        this.leftSkillIconList[i - 1].color = ColorDefine.White;
-                    }
-                    else {
-                        this.leftSkillIconList[i - 1].color = ColorDefine.Grey;
+                        // The colour is set only for entries that have an icon slot.
+                        if (active) {
+                            this.leftSkillIconList[i - 1].color = ColorDefine.White;
+                        }
+                        else {
+                            this.leftSkillIconList[i - 1].color = ColorDefine.Grey;
+                        }
                     }
                 }
                 //new
