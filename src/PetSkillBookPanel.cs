@@ -264,7 +264,7 @@ public class PetSkillBookPanel : IView, IDataView
             {
                 return;
             }
-            if (null == mChangeSkillInfo || null == mChangeSkillInfo.mPetVo)
+            if (null == mChangeSkillInfo || null == mChangeSkillInfo.mPetVo || null == mSelectPackInfo)
             {
                 return;
             }
@@ -272,8 +272,7 @@ public class PetSkillBookPanel : IView, IDataView
             // stone count follows.
             if (0 == LuckStoneNums)
             {
-                // mSelectPackInfo is not null-checked here. It is set only when a non-empty grid
-                // cell is selected.
+                // mSelectPackInfo is set only when a non-empty grid cell is selected.
                 GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_PET_REBIRTH, 4, 
                     mChangeSkillInfo.mPetVo.uniqueID, mChangeSkillInfo.mPetVo.skillIndexDic[mChangeSkillInfo.selectIdx], mSelectPackInfo.itemId, 0);
             }
@@ -494,9 +493,10 @@ public class PetSkillBookPanel : IView, IDataView
         }
         else
         {
-            // Clicking a filler only hides the frame. The previous mSelectPackInfo and the right
-            // side stay as they were.
+            // Clicking a filler hides the frame and clears the selected book and its success data.
             CancelSelect();
+            mSelectPackInfo = null;
+            mUseInfo = null;
         }
     }
     private void ShowRightUpInfo()
