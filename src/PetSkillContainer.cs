@@ -231,6 +231,7 @@ public class PetSkillContainer : SkillContainer
                 }
                 if (2 == curSkillUp.petType)
                 {
+                    skillQuaity.gameObject.SetActive(true);
                     skillQuaity.spriteName = UtilTools.StringBuilder( "quality",curSkillUp.skillBookQuailty);
                 }
                 else
