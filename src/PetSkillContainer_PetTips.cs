@@ -74,8 +74,7 @@ public class PetSkillContainer_PetTips :SkillContainer
             }
 
             // Level text and upgrade hint are set only for an owned pet that has learned this
-            // skill. Otherwise the label keeps its last text and is hidden further down when the
-            // pet is not owned.
+            // skill. Otherwise the upgrade hint and the level label are hidden.
             if (havenPet && pet.skilllDic.ContainsKey(skillInfo.skillID))
             {
                 skillLevel = pet.skilllDic[skillInfo.skillID];
@@ -127,6 +126,11 @@ public class PetSkillContainer_PetTips :SkillContainer
                 {
                     skillUpIcon.gameObject.SetActive(false);
                 }
+            }
+            else
+            {
+                skillUpIcon.gameObject.SetActive(false);
+                skillLevelLabel.gameObject.SetActive(false);
             }
             //设置图片的显示
             bool isReImageLoad = false;
