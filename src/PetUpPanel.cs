@@ -688,11 +688,10 @@ public class PetUpPanel : IView, IDataView
                 string iconName = nextItemInfo.strPhoto;
                 stepUpItemQuality.spriteName = UtilTools.StringBuilder("quality", nextItemInfo.iColorLevel.ToString());
                 consumeItemName = LabelTool.Quality(TextManager.GetNameString(nextStep.consumeItem), nextItemInfo.iColorLevel);
-                if (stepUpItemIcon.mainTexture != null && stepUpItemIcon.mainTexture.name == iconName)
+                if (stepUpItemIcon.mainTexture == null || stepUpItemIcon.mainTexture.name != iconName)
                 {
-                    return;
+                    UtilTools.SetMainTexture(stepUpItemIcon, UtilTools.StringBuilder(ResourceDefine.IconItemPath, iconName));
                 }
-                UtilTools.SetMainTexture(stepUpItemIcon, UtilTools.StringBuilder(ResourceDefine.IconItemPath, iconName));
             }
         }
         else
@@ -778,11 +777,11 @@ public class PetUpPanel : IView, IDataView
         consumeItemName = LabelTool.Quality(TextManager.GetNameString(nextLv.consumeItem), nextItemInfo.iColorLevel);
         levelUpItemQuality.spriteName = UtilTools.StringBuilder("quality", nextItemInfo.iColorLevel.ToString());
         string iconName = nextItemInfo.strPhoto;
+        levelUp_ItemName_ItemCount.text = UtilTools.StringBuilder(consumeItemName, consumeCountInfo);
         if (levelUpItemIcon.mainTexture != null && levelUpItemIcon.mainTexture.name == iconName)
         {
             return;
         }
-        levelUp_ItemName_ItemCount.text = UtilTools.StringBuilder(consumeItemName, consumeCountInfo);
         UtilTools.SetMainTexture(levelUpItemIcon, UtilTools.StringBuilder(ResourceDefine.IconItemPath, iconName));
     }
 
