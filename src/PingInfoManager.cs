@@ -65,15 +65,18 @@ internal class PingInfoManager
     }
 
     /// <summary>
-    /// Setting the reply time computes a new ping at once. It also cancels the delay timer and
-    /// zeroes the delay count.
+    /// Setting the reply time computes a new ping at once when ping calculation is allowed. In that
+    /// case it also cancels the delay timer and zeroes the delay count.
     /// </summary>
     public float M_S_ReceiveTime
     {
         set
         {
             m_S_receiveTime = value;
-            ResetPing();
+            if (IsCalculatePing())
+            {
+                ResetPing();
+            }
         }
     }
 
