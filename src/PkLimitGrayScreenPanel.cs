@@ -104,6 +104,8 @@ public class PkLimitGrayScreenPanel : IView
 
             SetTimeStr(ref strhour, hourValue, false);
             SetTimeStr(ref strminutes, minutesValue, false);
+            if (hourValue > 0 && minutesValue == 0)
+                strminutes = "00:";
             SetTimeStr(ref strsecond, secondValue, true);
 
             mlbTime.text = UtilTools.StringBuilder(strhour, strminutes, strsecond);
