@@ -221,7 +221,7 @@ public class PlayEffectContorl : MonoBehaviour {
             {
                 // With a prefix given, only renderers whose current shader name starts with it,
                 // and does not contain strExcept, are swapped.
-                if (!string.IsNullOrEmpty(strPrefix) && (!renderers[i].material.shader.name.StartsWith(strPrefix) || renderers[i].material.shader.name.Contains(strExcept)))
+                if (!string.IsNullOrEmpty(strPrefix) && (!renderers[i].material.shader.name.StartsWith(strPrefix) || (!string.IsNullOrEmpty(strExcept) && renderers[i].material.shader.name.Contains(strExcept))))
                     continue;
 
                 RendererInfo info = PoolManager.PopObject<RendererInfo>(PoolID.RendererInfo);
@@ -851,6 +851,10 @@ public class PlayEffectContorl : MonoBehaviour {
             }
 
             EffectVo[] effectList = GetEffectArr(cobj, info);
+            if (effectList == null)
+            {
+                return string.Empty;
+            }
             foreach (EffectVo ev in effectList)
             {
                 // Type 2 (ObjectEffect) is the first bound effect in the list.
@@ -2427,7 +2431,7 @@ public class PlayEffectContorl : MonoBehaviour {
                 tmpInfo.mObj = cobj;
                 tmpInfo.mEffectVo = effectList[i];
                 tmpInfo.mTarget = playInfo.mTarget;
-                playInfo.fCastTime = Time.realtimeSinceStartup;
+                tmpInfo.fCastTime = Time.realtimeSinceStartup;
                 tmpInfo.mSoundFlag = playInfo.mSoundFlag;
                 tmpInfo.mDest = playInfo.mDest;
                 tmpInfo.skillInfo = playInfo.skillInfo;
