@@ -778,6 +778,8 @@ public class PlayerHeadControl : MonoBehaviour
                 }
                 this.mGuardSlider = null;
             }
+
+            this.miSliderColor = 0;
         }
 
         /// <summary>
