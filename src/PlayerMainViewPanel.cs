@@ -170,14 +170,13 @@ public class PlayerMainViewPanel : IView
                 Instance.Clean<RedTipManager>();
             }
             #region 队伍成员
-            // With no team member object the method returns here, so the nation war flag reset
-            // below runs only when a team member existed.
-            if (CreateTeamPanel.tMember == null)
+            // With no team member object there is nothing to destroy; the nation war flag reset
+            // below runs either way.
+            if (CreateTeamPanel.tMember != null)
             {
-                return;
+                CreateTeamPanel.tMember.Destroy();
+                CreateTeamPanel.tMember = null;
             }
-            CreateTeamPanel.tMember.Destroy();
-            CreateTeamPanel.tMember = null;
 #endregion
 
             //国战退出
