@@ -36,9 +36,9 @@ public class ExpressionCalculate
 			this.op = ExpressionCalculate.OpType.OT_NumC;
 			if (!string.IsNullOrEmpty(strValue))
 			{
-				// Convert.ToSingle follows the current culture and throws on text it cannot parse,
+				// Convert.ToSingle uses the invariant culture here and throws on text it cannot parse,
 				// such as "1.2.3" or a lone "-".
-				this.mfValue = Convert.ToSingle(strValue);
+				this.mfValue = Convert.ToSingle(strValue, System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 
@@ -69,13 +69,20 @@ public class ExpressionCalculate
 			this.op = ExpressionCalculate.OpType.OT_NumD;
 			if (!string.IsNullOrEmpty(strProp))
 			{
-				// The first character is a sigil and the rest is the name. Only '@' triggers a
+				// After an optional leading '-' that negates the value, the first character is a
+				// sigil and the rest is the name. Only '@' triggers a
 				// lookup; any other sigil leaves the value at 0.
+				float num = 1f;
+				if (strProp.Length > 1 && strProp[0] == '-')
+				{
+					num = -1f;
+					strProp = strProp.Remove(0, 1);
+				}
 				this.mch = strProp[0];
 				this.mstrProp = strProp.Remove(0, 1);
 				if (this.mch == '@')
 				{
-					this.mfValue = this.GetPropValue(type, dataList, this.mstrProp);
+					this.mfValue = num * this.GetPropValue(type, dataList, this.mstrProp);
 				}
 			}
 		}
@@ -153,10 +160,10 @@ public class ExpressionCalculate
 	public static float Expression(PropCalculateDataManager.CalculateType type, List<BasePackInfo> dataList, string strFormula)
 	{
 		ExpressionCalculate.mOpList.Clear();
-		// Without + * or /, the formula is treated as a single value. The first attribute whose
-		// name occurs anywhere in the text wins, otherwise the text is parsed as a number. A
-		// formula that uses only '-' or '^' takes this path too. dataList must not be null here.
-		if (!strFormula.Contains('+') && !strFormula.Contains('*') && !strFormula.Contains('/'))
+		// Without + - * / or ^, the formula is treated as a single value. The first attribute whose
+		// name occurs anywhere in the text wins, otherwise the text is parsed as a number.
+		// dataList must not be null here.
+		if (!strFormula.Contains('+') && !strFormula.Contains('-') && !strFormula.Contains('*') && !strFormula.Contains('/') && !strFormula.Contains('^'))
 		{
 			for (int i = 0; i < dataList.Count; i++)
 			{
@@ -181,6 +188,17 @@ public class ExpressionCalculate
 	{
 		if (string.IsNullOrEmpty(strOp))
 		{
+			return;
+		}
+		if (strOp == "-")
+		{
+			// A lone unary minus, as before a bracket, becomes -1 followed by a multiply.
+			ExpressionCalculate.OperateValueC operateValueC = new ExpressionCalculate.OperateValueC();
+			operateValueC.SetValue(-1f);
+			ExpressionCalculate.mOpList.Add(operateValueC);
+			ExpressionCalculate.Operate operate = new ExpressionCalculate.Operate();
+			operate.op = ExpressionCalculate.OpType.OT_Mul;
+			ExpressionCalculate.mOpList.Add(operate);
 			return;
 		}
 		if (ExpressionCalculate.IsAllDigitals(strOp))
@@ -384,7 +402,12 @@ public class ExpressionCalculate
 			}
 			else if (num2 >= 0 && num - num2 + 1 >= 0)
 			{
-				opList.RemoveRange(num2, num - num2 + 1);
+				opList.RemoveAt(num);
+				opList.RemoveAt(num2);
+			}
+			else
+			{
+				opList.RemoveAt(num);
 			}
 			num = ExpressionCalculate.GetBraceR(opList);
 		}
@@ -419,7 +442,7 @@ public class ExpressionCalculate
 				flag = true;
 				return result;
 			}
-			if (!flag)
+			if (!flag && !oplist.Exists((ExpressionCalculate.Operate o) => o.op == ExpressionCalculate.OpType.OT_EXP))
 			{
 				if (operate.op == ExpressionCalculate.OpType.OT_DIV || operate.op == ExpressionCalculate.OpType.OT_Mul)
 				{
