@@ -525,7 +525,10 @@ public class PupilContainer : SubUIObject
             {
                 if (pupilTaskTrans[i] != null && pupilTaskTrans[i].gameObject == go)
                 {
-                    Instance.Get<ShowTip>().ShowItemTip(pupilTaskAwards[i].itemId, pupilTaskAwards[i].num);
+                    if (i < pupilTaskAwards.Count)
+                    {
+                        Instance.Get<ShowTip>().ShowItemTip(pupilTaskAwards[i].itemId, pupilTaskAwards[i].num);
+                    }
                     return true;
                 }
             }
@@ -537,7 +540,10 @@ public class PupilContainer : SubUIObject
             {
                 if (teacherTaskTrans[i] != null && teacherTaskTrans[i].gameObject == go)
                 {
-                    Instance.Get<ShowTip>().ShowItemTip(teacherTaskAwards[i].itemId, teacherTaskAwards[i].num);
+                    if (i < teacherTaskAwards.Count)
+                    {
+                        Instance.Get<ShowTip>().ShowItemTip(teacherTaskAwards[i].itemId, teacherTaskAwards[i].num);
+                    }
                     return true;
                 }
             }
