@@ -139,6 +139,10 @@ public class PushServicePanel : IView
 
     void OnBeforeFightTime(int count, params object[] args)
     {
+        if (m_labTimeCount == null || labContent == null)
+        {
+            return;
+        }
         if (count > 0)
         {
             IsCanSend = false;
