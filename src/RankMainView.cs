@@ -275,7 +275,10 @@ public class RankMainView
         {
             if(m_rankInits[m_propIndex] >= m_rankInfo.count)
             {
-                AddDate(0);
+                if (m_rankInfos.ContainsKey(m_propIndex))
+                {
+                    AddDate(0);
+                }
                 return;
             }
         }
