@@ -217,6 +217,7 @@ public class RankNationWar : RankMainView
         }
         
         m_propIndex = propIndex;
+        selectedHistory = m_rankPanel.selectedHistory;
         bDrag = false;
 
         QueryData();
