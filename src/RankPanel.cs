@@ -183,8 +183,11 @@ public class RankPanel : IView
         {
             m_grid.ClearCustomGrid();
         }
-        on_closed();
-        rankMainViews.Clear();
+        if (rankMainViews != null)
+        {
+            on_closed();
+            rankMainViews.Clear();
+        }
         // Null so that GetCurrentRankView returns null for any tab click that arrives after
         // hiding.
         rankMainViews = null;
@@ -242,6 +245,8 @@ public class RankPanel : IView
     //页签按钮回调 
     void on_TabClickCallBack(int index, GameObject go)
     {
+        if (index == currentTabIndex)
+            return;
         if (RankMainView.currentRankView != null)
         {
             RankMainView.currentRankView.OnHide();
