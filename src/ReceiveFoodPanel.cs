@@ -289,7 +289,8 @@ public class ReceiveFoodPanel : IView
 			// tick.
 			zhadanTimer = (float)180 / (float)count[11];
 		}
-		TimerManager.AddTimerRepeat("DropFood1", foodTimer, OnFood1DelayTimer);
+		if(total != 0)
+			TimerManager.AddTimerRepeat("DropFood1", foodTimer, OnFood1DelayTimer);
 		TimerManager.AddTimerRepeat("DropZhadan", zhadanTimer, OnZhadanDelayTimer);
 	}
 	private void YuanbaoDrop()
