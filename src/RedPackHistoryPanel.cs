@@ -79,8 +79,8 @@ public class RedPackHistoryPanel : IView
         List<RedPackPanel.RedPackHistoryInfo> list = args as List<RedPackPanel.RedPackHistoryInfo>;
         if (list != null)
         {
-            // Entries are sorted newest first. If either time is zero the comparer returns -1 no
-            // matter the order, so those entries have no consistent position.
+            // Entries are sorted newest first. Entries whose time is zero are placed before the
+            // rest.
             list.Sort(IsShowRoleCreate);
             mgrid.ClearCustomGrid();
             for (int i = 0; i < list.Count; i++)
@@ -103,7 +103,11 @@ public class RedPackHistoryPanel : IView
             return 0;
         }
 
-        return -1;
+        if (x.packTime == 0 && y.packTime == 0)
+            return 0;
+        if (x.packTime == 0)
+            return -1;
+        return 1;
     }
 
     public override void OnHide()
