@@ -710,6 +710,7 @@ public class RegionMapZoomer : MapZoomer
                 SetObjRelativePosition(pos2d / mapToRealScale + m_BasePointOffset, sprite.transform);
                 AddSpriteToUnits(OBJSPRITETYPE.TEAMMARK, sprite.gameObject);
                 sprite.gameObject.SetActive(true);
+                RemoveFromRecycleBin(sprite.gameObject);
             }
             else
             {
@@ -779,6 +780,7 @@ public class RegionMapZoomer : MapZoomer
                 SetObjRelativePosition(pos2d / mapToRealScale + m_BasePointOffset, sprite.transform);
                 AddSpriteToUnits(OBJSPRITETYPE.FRIENDPOINT, sprite.gameObject);
                 sprite.gameObject.SetActive(true);
+                RemoveFromRecycleBin(sprite.gameObject);
             }
             else
             {
@@ -845,6 +847,7 @@ public class RegionMapZoomer : MapZoomer
                 SetObjRelativePosition(pos2d / mapToRealScale + m_BasePointOffset, sprite.transform);
                 AddSpriteToUnits(OBJSPRITETYPE.TEAMMARK, sprite.gameObject);
                 sprite.gameObject.SetActive(true);
+                RemoveFromRecycleBin(sprite.gameObject);
             }
             else
             {
@@ -1507,6 +1510,19 @@ public class RegionMapZoomer : MapZoomer
             sprite.SetActive(false);
             que_spriteRecycleBin.Enqueue(sprite);
             sprite = null;
+        }
+    }
+
+    private void RemoveFromRecycleBin(GameObject obj)
+    {
+        int n = que_spriteRecycleBin.Count;
+        for (int i = 0; i < n; i++)
+        {
+            GameObject item = que_spriteRecycleBin.Dequeue();
+            if (item != obj)
+            {
+                que_spriteRecycleBin.Enqueue(item);
+            }
         }
     }
 
