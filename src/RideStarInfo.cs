@@ -14,7 +14,7 @@ public class RideStarInfo : IConfigCompare
 	public string PackageName;//属性pkg
 
 	/// <summary>
-	/// Only RideID is compared; QualityLevel and StarLevel play no part in matching.
+	/// RideID, QualityLevel and StarLevel are all compared when matching.
 	/// </summary>
 	public bool ConfigCompare(object obj)
 	{
@@ -25,7 +25,9 @@ public class RideStarInfo : IConfigCompare
 		}
 		else
 		{
-			return this.RideID.Equals(petRideInfo.RideID);
+			return this.RideID.Equals(petRideInfo.RideID)
+				&& this.QualityLevel == petRideInfo.QualityLevel
+				&& this.StarLevel == petRideInfo.StarLevel;
 		}
 	}
 }
