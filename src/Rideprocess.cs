@@ -542,8 +542,15 @@ public class MountManager
 						int sum = 0;
 						while(starlevel > 0)
 						{
-							if( !string.IsNullOrEmpty( list[i].CostItemId) )
-								sum += list[i].CostItemCount;
+							for (int j = 0; j < list.Length; j++)
+							{
+								if (list[j].RideID.Equals(RideID) && list[j].QualityLevel.Equals(quality) && list[j].StarLevel.Equals(starlevel) )
+								{
+									if( !string.IsNullOrEmpty( list[j].CostItemId) )
+										sum += list[j].CostItemCount;
+									break;
+								}
+							}
 
 							starlevel--;
 						}
