@@ -390,12 +390,12 @@ public class RightFunctionContainer : MainViewContainer
 
         if(result)
         {
-            bOpen = true;
-            UpdateViewObject();
             if (FunctionObj!=null)
             {
-                EffectMoveOut();
+                EffectMoveIn();
             }
+            bOpen = true;
+            UpdateViewObject();
         }
     }
 
