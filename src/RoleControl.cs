@@ -711,6 +711,10 @@ public class RoleControl : MonoBehaviour
                     // With no final point given, the last entry is dropped, so the walk ends at
                     // the last crossing.
                     PathInfo.RemoveAt(PathInfo.Count - 1);
+                    if (PathInfo.Count < 2)
+                    {
+                        return;
+                    }
                 }
                 CRoleObject.cListPathInfo = PathInfo;
                 // Entry 0 is taken to be the current scene, so the role walks to entry 1's
