@@ -102,8 +102,15 @@ public class RoleEquipmentDisplay : IDisposable
         }
         ItemObjectShow.SingleItemShow(info, slot, 0);
         Transform mBackSprite = slot.FindChild("itemFrame/backPad");
-        // mInfo is set only when a role existed at construction; without one this line throws.
-        ItemObjectShow.SetEquipDefaultSprite(mBackSprite, index, mInfo.iJob);
+        // mInfo is looked up again here if no role existed at construction.
+        if (mInfo == null && ObjectManager.mRole != null)
+        {
+            mInfo = RoleConfigManager.GetModelInfo(ObjectManager.mRole.mstrModel);
+        }
+        if (mInfo != null)
+        {
+            ItemObjectShow.SetEquipDefaultSprite(mBackSprite, index, mInfo.iJob);
+        }
 
         // 显示红装等级
         if (info.quality == 6)
@@ -182,8 +189,8 @@ public class RoleEquipmentDisplay : IDisposable
             starList[i].spriteName = "xing1";
         }
 
-        // curStarLv must not exceed starList.Count (5) or indexing throws.
-        for (int i = 0; i < curStarLv; i++)
+        // Levels beyond starList.Count (5) fill every available star.
+        for (int i = 0; i < curStarLv && i < starList.Count; i++)
         {
             starList[i].spriteName = "xing3";
         }
