@@ -181,11 +181,11 @@ public static class SoulDescriptionTip
         {
             s_DicSoulDescriptions = new Dictionary<string, DescriptionPanel>();
         }
-        // A reused key first tweens out and destroys the old content, then rebuilds into a fresh
+        // A reused key destroys the old content at once, then rebuilds into a fresh
         // container through Init.
         if(s_DicSoulDescriptions.ContainsKey(key))
         {
-            s_DicSoulDescriptions[key].Dispose();
+            UnityEngine.Object.DestroyImmediate(s_DicSoulDescriptions[key].Container.gameObject);
         }
         else
         {
@@ -207,16 +207,16 @@ public static class SoulDescriptionTip
         }
         if (s_DicSoulDescriptions.ContainsKey(key))
         {
-            s_DicSoulDescriptions[key].Dispose();
+            UnityEngine.Object.DestroyImmediate(s_DicSoulDescriptions[key].Container.gameObject);
+            s_DicSoulDescriptions[key] = new AppearanceDescriptionPanel(root, nWeaponCount, nClothCount);
         }
         else
         {
             panel = new AppearanceDescriptionPanel(root, nWeaponCount, nClothCount);
             s_DicSoulDescriptions.Add(key, panel);
         }
-        // A reused key may hold a plain DescriptionPanel. The cast then gives null and nothing is
-        // initialised. For a reused key the counts passed in are also ignored, because the panel
-        // keeps the counts it was first built with.
+        // A reused key has its old content destroyed at once and gets a fresh panel built with
+        // the counts passed in.
         panel = s_DicSoulDescriptions[key] as AppearanceDescriptionPanel;
         if (panel != null)
         {
