@@ -377,6 +377,7 @@ public class RuneBagExecutor : IWingPanelTab
 
     void AddSuitNameData()
     {
+        mSuitNameGrid.ClearCustomGrid();
         mSuitNameGrid.AddCustomDataList(WingConfigManager.GetSuitInfoList());
     }
 
