@@ -94,6 +94,13 @@ public class RunePreViewPanel : IView
         {
             return;
         }
+        for (int i = 0; i < objList.Count; i++)
+        {
+            UnityEngine.Object.Destroy(objList[i].obj);
+        }
+        objList.Clear();
+        itemObjDic.Clear();
+        mButtonEvent.Clear();
         // Frames are built, positioned and filled in this key order; objList and IDlist must keep
         // the same order for positions to match.
         IDlist = new List<string>(mRuneRewardDic.Keys);
@@ -433,8 +440,7 @@ public class RunePreViewPanel : IView
     {
         base.OnHide();
         
-        // Stops icon creation while hidden; frames that were not finished are not resumed on the
-        // next show.
+        // Stops icon creation while hidden; the next show builds the frames again.
         TimerManager.DestroyTimer("initEachBtn");
     }
 
