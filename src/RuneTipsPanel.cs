@@ -199,10 +199,12 @@ public class RuneTipsPanel : IView
         else
         {
             Transform tempParent = functionParent;
-            // The clicked object is re-parented under the button container before its handler is
-            // looked up. Only registered buttons run an action, and after the action the tip
-            // closes.
-            sender.transform.parent = tempParent;
+            // Only registered buttons are kept under the button container. Only registered buttons
+            // run an action, and after the action the tip closes.
+            if (m_DicTabHandle.ContainsKey(sender))
+            {
+                sender.transform.parent = tempParent;
+            }
 
             if (tempParent)
             {
@@ -654,15 +656,14 @@ public class RuneTipsPanel : IView
                 // 不分合成根据套装符文个数显示套装效果
                 int titleIndex = 0;
                 RuneSuitLevelConfig maxSuitLevelConfig = WingConfigManager.GetSuitLevelConfig(0, mPackItemInfo.quality);
-                // Without a suit level config for this quality, the method returns early. This
-                // skips the decompose and price info and the background layout below.
-                if (maxSuitLevelConfig == null)
+                // Without a suit level config for this quality, no suit effects are listed, but
+                // the decompose and price info and the background layout below still run.
+                string[] strSuitListFragment = new string[0];
+                if (maxSuitLevelConfig != null)
                 {
-                    return;
+                    string strSuitList = maxSuitLevelConfig.suitNumList;
+                    strSuitListFragment = UtilTools.Split(strSuitList, ',');
                 }
-                
-                string strSuitList = maxSuitLevelConfig.suitNumList;
-                string[] strSuitListFragment = UtilTools.Split(strSuitList, ',');
 
                 for (int i = 0; i < strSuitListFragment.Length; i++)
                 {
