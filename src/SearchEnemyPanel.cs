@@ -67,6 +67,7 @@ public class SearchEnemyPanel : IView {
     }
 
     public override void OnDestroy() {
+        TimerManager.DestroyTimer(Name);
         minfo = null;
         mtime = null;
         base.OnDestroy();
