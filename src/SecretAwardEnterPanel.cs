@@ -165,8 +165,8 @@ public class SecretAwardEnterPanel : SecretEnterPanel
             if (ObjectManager.mRole != null)
             {
                 mRaids.gameObject.SetActive(true);
-                // raidsDatas comes from OnResolveQueryServer, so a selection made before that
-                // reply arrives throws here.
+                // raidsDatas comes from OnResolveQueryServer, which sets it before it builds the
+                // items, so it is set whenever an item can be selected.
                 mRaids.isEnabled = CheckIsContain(item.data.sceneId);
             }
         }
