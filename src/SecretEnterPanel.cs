@@ -108,8 +108,8 @@ public class SecretEnterPanel : IView
 
 	public override void OnShow (object arge)
 	{
-        // mParam may be null when shown without arguments, yet OnSelectedItem reads mParam.type
-        // without a check.
+        // mParam may be null when shown without arguments, so this class checks it before
+        // reading mParam.type.
         mParam = arge as SecretParam;
 		OnShow();
 	}
@@ -318,8 +318,8 @@ public class SecretEnterPanel : IView
 		var open = secretFirstEnter.IndexOf(item.data.sceneId.ToString()) > -1;
         // The add button is only managed for these two dungeon types; other types leave it as it
         // was.
-        if (mParam.type == SecretManager.SecretType.ALONE
-            || mParam.type == SecretManager.SecretType.AWARD_CANGBIN)
+        if (mParam != null && (mParam.type == SecretManager.SecretType.ALONE
+            || mParam.type == SecretManager.SecretType.AWARD_CANGBIN))
         {
             mAddBtn.gameObject.SetActive(!open);
         }
