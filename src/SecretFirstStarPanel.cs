@@ -89,7 +89,7 @@ public class SecretFirstStarPanel : IView
             }
             else
             {
-                equips[index].gameObject.SetActive(false);
+                break;
             }
             index++;
         }
