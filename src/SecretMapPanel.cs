@@ -303,9 +303,8 @@ public class SecretMapPanel : IView
         {
             PolygonCollider2D polygon = button.GetComponent<PolygonCollider2D>();
             string titleColorTag = string.Empty;
-            // maxData is read without a null check, so a query that resolves no scene stops the
-            // update here.
-            if (ObjectManager.mRole.mLevel < min || min > maxData.showMaxLevel)
+            // A query that resolves no scene leaves maxData null, and the area is shown as locked.
+            if (maxData == null || ObjectManager.mRole.mLevel < min || min > maxData.showMaxLevel)
             {
                 titleColorTag = "UI310234";
                 // btn101 is the only button that shows a disabled look when locked and a pressed
