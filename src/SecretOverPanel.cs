@@ -295,6 +295,11 @@ public class SecretOverPanel : IView
         // Clearing the grid stops the next showing from adding to the old rewards.
         awardItems.Clear();
         mgrid.ClearCustomGrid();
+        for (int i = 0; i < mstars.Length; i++)
+        {
+            mstars[i].SetActive(false);
+            stareffects[i].SetActive(false);
+        }
         // Cancels pending timers so their callbacks don't run on a hidden panel.
         TimerManager.DestroyTimer("SecretOver_WinStarClip");
         TimerManager.DestroyTimer("SecretOver_EquipSound");
