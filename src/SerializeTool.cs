@@ -17,9 +17,9 @@ public class SerializeTool
     /// <param name="path">保存文件路径</param>
     public static void SerializeMethod<T>(List<T> list, string path)
     {
-        // FileMode.Truncate needs the file to exist already. A missing file throws, and nothing
-        // here catches it.
-        using (FileStream stream = new FileStream(path, FileMode.Truncate))
+        // FileMode.Create makes the file if it is missing and empties it if it exists. Errors are
+        // not caught here.
+        using (FileStream stream = new FileStream(path, FileMode.Create))
         {
             BinaryFormatter format = new BinaryFormatter();
             format.Serialize(stream, list);
