@@ -93,7 +93,7 @@ public class ShapeCollision
             float dAngle = curAngle - halfAngle;
             // The overshoot angle in radians times the distance gives the circle's offset from the
             // sector edge, e.g. 30° overshoot at distance 4 gives 2.
-            float dis = Mathf.Sin(dAngle / 57.29578f) * Distance;
+            float dis = Mathf.Sin(Mathf.Min(dAngle, 90f) / 57.29578f) * Distance;
             if (dis > circleRadius)
             {
                 return false;
@@ -108,7 +108,7 @@ public class ShapeCollision
     {
 		// This is a cheap reject using a bounding circle of radius (w+h)/2.
 		float br = (rangeShape.height + rangeShape.width) * 0.5f;
-		if (false == CheckCricleInCricle(targetShape, new Cricle2D(rangeShape.pos, (int)br)))  
+		if (false == CheckCricleInCricle(targetShape, new Cricle2D(rangeShape.pos, br)))  
 		{           
 			return false;
 		}
