@@ -36,12 +36,25 @@ public class ShopDataManager
     {
         // Pending listeners from an earlier session are dropped before reloading.
         UDelegate.ClearCalls();
+        mVipProductList.Clear();
+        mShopProductList.Clear();
+        mPayRuleList.Clear();
+        paymentConfigDict.Clear();
         string strXMl = Config.mstrShopData;
         
 
         // Anything before the first '<' is cut off so the parser starts at the root element.
-        // IndexOf returns -1 when there is no '<', and Substring(-1) throws.
+        // IndexOf returns -1 when there is no '<'; then nothing is loaded and the callback still runs.
         int index = strXMl.IndexOf('<');
+        if (index < 0)
+        {
+            LogSystem.LogWarning("EquipStrengthenConfiger::ShopDataManager data Error!!");
+            if (completeCallback != null)
+            {
+                completeCallback();
+            }
+            return;
+        }
         strXMl = strXMl.Substring(index);
         // String.Trim returns a new string and its result is not kept, so strXMl is unchanged
         // here.
@@ -259,7 +272,7 @@ public class ShopDataManager
                     if (data.ContainsKey("IntPrice")) pcData.IntPrice = data["IntPrice"];
 
                     // A missing ID column leaves pcData.ID unset, and a repeated ID throws; Init
-                    // is not re-entrant for the same rules.
+                    // clears the dictionary before reloading.
                     paymentConfigDict.Add(pcData.ID, pcData);
 
                 }
