@@ -263,6 +263,8 @@ public class ShopPanel : IView
                 // The count is reset and the window hidden right after sending. The server's
                 // result is not awaited here.
                 mRareBuyNum = 0;
+                mlblRareNum.text = mRareBuyNum.ToString();
+                RareShow();
                 OnHide();
             }
 
