@@ -19,8 +19,8 @@ public class ShopUIMain : IView
         isHideMainView = true;
         uiFlag = UIFlag.ZoomInOut;
         mstrUpFlower = ResourceDefine.UITexPath + "BackGrounds/ShopBG";
-        // tempForJobNo is still 0 when the constructor runs, because OnStart sets it later, so
-        // this path always ends in "0" and does not follow the player's job.
+        // tempForJobNo is still 0 when the constructor runs, so OnCreate rebuilds this path with
+        // the player's job before the texture is requested.
         mstrUpRole = ResourceDefine.UITexPath + "BackGrounds/" + tempForJobNo;
 
         bEarlyZ = true;
@@ -59,7 +59,8 @@ public class ShopUIMain : IView
     /// <param name="arge"></param>
     public override void OnCreate(object arge)
     {
-
+        tempForJobNo = RoleConfigManager.GetModelInfo(ObjectManager.mRole.mstrModel).iJob;
+        mstrUpRole = ResourceDefine.UITexPath + "BackGrounds/" + tempForJobNo;
         SetTexture(mstrUpFlower);
         SetTexture(mstrUpRole);
     }
@@ -82,7 +83,7 @@ public class ShopUIMain : IView
         m_backbtn = GetChild<UIButton>("backbtn");
         Transform transf = mModelParent.transform.FindChild("ModelTexture");
         mSpinWithMouse = transf.GetComponent<SpinWithMouse>();
-        // tempForJobNo is first set here, after the constructor has already built mstrUpRole.
+        // tempForJobNo is read again here from the player's model.
         tempForJobNo = RoleConfigManager.GetModelInfo(ObjectManager.mRole.mstrModel).iJob;
     }
 
