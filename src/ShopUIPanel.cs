@@ -34,6 +34,8 @@ public class ShopUIPanel : IView
 
 	private GameObject m_btnSecondaryMenuItem;
 
+	private List<GameObject> mSecondaryMenuItems = new List<GameObject>();
+
 	private UIButton m_btnCurrentSelect;
 
 	private UIButton m_redpackBtn;
@@ -1143,6 +1145,14 @@ public class ShopUIPanel : IView
 
 	private void InitSecondaryMenu()
 	{
+		for (int i = 0; i < mSecondaryMenuItems.Count; i++)
+		{
+			if (mSecondaryMenuItems[i] != null)
+			{
+				UnityEngine.Object.Destroy(mSecondaryMenuItems[i]);
+			}
+		}
+		mSecondaryMenuItems.Clear();
 		InitSecondaryMenu(mSubItem1List, m_btnItem1Tween.gameObject);
 		InitSecondaryMenu(mSubItem2List, m_btnItem2Tween.gameObject);
 		InitSecondaryMenu(mSubItem3List, m_btnItem3Tween.gameObject);
@@ -1201,6 +1211,7 @@ public class ShopUIPanel : IView
 		UILabel child = GetChild<UILabel>("Label", gameObject);
 		child.text = TextManager.GetString("UI_shop_" + name);
 		UIEventListener.Get(gameObject).onClick = OnMenuItemClick;
+		mSecondaryMenuItems.Add(gameObject);
 	}
 
 	/// <summary>
@@ -2201,6 +2212,10 @@ public class ShopUIPanel : IView
 	/// </summary>
 	private void GetShopItemInfo()
 	{
+		mSubItem1List.Clear();
+		mSubItem2List.Clear();
+		mSubItem3List.Clear();
+		mSubItem4List.Clear();
 		for (int i = 0; i < PaymentManager.Platform.GetShopItemCount; i++)
 		{
 			ShopItemInfo shopItemAt = PaymentManager.Platform.GetShopItemAt(i);
