@@ -375,6 +375,10 @@ public class SkillButtonContainer : MainViewContainer
     public override void OnDestroy()
     {
         base.OnDestroy();
+        if (Instance.Get<SkillManager>() != null && SkillManager.mCrossBossCall != null)
+        {
+            SkillManager.mCrossBossCall.RemoveCalls(ChangeBtnCall);
+        }
     }
 
     private void OnLevelChanged(IGameSceneObj sceneObj)
