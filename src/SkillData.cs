@@ -160,12 +160,12 @@ public class SkillData
                     int count = descNodeList.Count;
                     if (count > 0)
                     {
-                        // The scan stops at the first threshold that is at or below the level, so
-                        // the result depends on the order of thresholds in SkillNode. With
-                        // thresholds "5,10": level 3 matches none and keeps nodeIndex 0; level 5
-                        // sets speNode 0 and keeps nodeIndex 0; level 7 stops at index 0 and sets
-                        // nodeIndex 1.
-                        for (int i = 0; i < count; ++i)
+                        // The scan runs from the last threshold back and stops at the first one
+                        // that is at or below the level, so thresholds in SkillNode are expected
+                        // in ascending order. With thresholds "5,10": level 3 matches none and
+                        // keeps nodeIndex 0; level 5 sets speNode 0 and keeps nodeIndex 0; level 7
+                        // stops at index 0 and sets nodeIndex 1.
+                        for (int i = count - 1; i >= 0; --i)
                         {
                             if (_level >= descNodeList[i])
                             {
@@ -777,12 +777,15 @@ public class SkillData
                                 skillData.hangupSetting.Sleep_Timer = node.GetFloatValue("Sleep");
 
                                 List<TinyBinaryXml.TbXmlNode> skillHangupNodes = node.GetNodes("Skill");
-                                // The Skill nodes are assumed to be present for every Job.
-                                foreach (var skillHangupNode in skillHangupNodes)
+                                // A Job without Skill nodes adds no hangup skills.
+                                if (skillHangupNodes != null)
                                 {
-                                    var skillHangupInfo = new HangUpSkillInfo();
-                                    skillHangupInfo.id = skillHangupNode.GetStringValue("ID");
-                                    skillData.hangupSkillDatas[skillHangupInfo.id] = skillHangupInfo;
+                                    foreach (var skillHangupNode in skillHangupNodes)
+                                    {
+                                        var skillHangupInfo = new HangUpSkillInfo();
+                                        skillHangupInfo.id = skillHangupNode.GetStringValue("ID");
+                                        skillData.hangupSkillDatas[skillHangupInfo.id] = skillHangupInfo;
+                                    }
                                 }
                                 i++;
                             }
