@@ -556,7 +556,7 @@ public class SkillManager : IDataView, IRecord
                     LoadShortCutRecord.ExecuteCalls(i);
             }
             // The atlas is loaded only once, while m_CrossBossAtlas is null. If it is already
-            // loaded, mCrossBossCall(2) does not fire here.
+            // loaded, mCrossBossCall(2) fires at once.
             if (isCrossBoss == TaskChangeMode.CrossBoss)
             {
                 if (SkillData.currentData.m_CrossBossAtlas == null)
@@ -576,6 +576,10 @@ public class SkillManager : IDataView, IRecord
                             mCrossBossCall.ExecuteCalls(2);
                         }
                     });
+                }
+                else if (mCrossBossCall != null)
+                {
+                    mCrossBossCall.ExecuteCalls(2);
                 }
             }
             else if (isCrossBoss == TaskChangeMode.ChangeCar || isCrossBoss == TaskChangeMode.GuildChangeCar)
@@ -739,9 +743,9 @@ public class SkillManager : IDataView, IRecord
     {
         if (strRecordName == ShortCutRecordName)
         {
-            // Slot 0 is excluded here, although on_record_add_row accepts it. Only column 0 holds
+            // Slots 0 to 10 are accepted, as in on_record_add_row. Only column 0 holds
             // the skill config.
-            if (nRow > 0 && nRow < 11 && nCol == 0)
+            if (nRow >= 0 && nRow < 11 && nCol == 0)
             {
                 IGameSceneObj obj = Instance.Get<Game>().mGameClient.GetCurrentPlayer();
                 string config = string.Empty;
