@@ -529,8 +529,7 @@ public class SkillProcessControl : MonoBehaviour {
 
     /// <summary>
     /// Sends the skill ID, uid, 1-based hit number and a target count followed by target IDs. With
-    /// multiple, the count is the list size including null entries, but null entries add no ID, so
-    /// the count can exceed the IDs sent.
+    /// multiple, the count is the number of non-null entries, so it matches the IDs sent.
     /// </summary>
     private void SendMsgToServer(string skillID, long uid, int hitNum, List<CGameObject> listGo,CGameObject cObj = null,bool multiple = true)
     {
@@ -546,7 +545,7 @@ public class SkillProcessControl : MonoBehaviour {
 
         if (multiple)
         {
-            sVarList.AddInt(listGo.Count);
+            sVarList.AddInt(listGo.FindAll(go => go != null).Count);
             for (int i = 0; i < listGo.Count; i++)
             {
                 if (listGo[i] != null)
