@@ -202,7 +202,7 @@ public class SnailAudioHuserInfo
             message.roleMessage = false;
         }
 
-        LanvaVan.Instane.SnailAudioMessageHandler(this.roomtype, message);
+        AddAudioMessage(message);
 
     }
 
