@@ -68,6 +68,10 @@ using UnityEngine;
                     }
 
                 }
+                else
+                {
+                    SetPos(mTrans, mParent, Vector3.zero);
+                }
             }
             else
             {
