@@ -358,8 +358,8 @@ public class SoundControl : MonoBehaviour
 				}
 
 				// bCanRemove is reset each pass, so a key is removed only when its own list
-				// emptied this frame; a null key is never removed here.
-				if(bCanRemove && oSource != null)
+				// emptied this frame or its object has been destroyed.
+				if(bCanRemove && !object.ReferenceEquals(oSource, null))
 				{
 					mDicAudio.Remove(oSource);
 				}
