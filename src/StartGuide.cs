@@ -462,12 +462,14 @@ public class StartGuide : MonoBehaviour
 
         LogSystem.LogWarning("StartGuide OnServerLoadCallback2:" + strUrl, "     ", eLoadStatus);
 
-        // On failure this both restarts the server-state polling and refetches Servers.xml. It
-        // then marks ServerData as loaded anyway, whether or not the fetch succeeded.
+        // On failure this restarts the server-state polling and offers to fetch Servers.xml again.
+        // ServerData is marked loaded only when the fetch succeeded.
         if (eLoadStatus != WebLoadStatus.WLS_SUCCESS)
         {
             OnLoadServerRetry();
-            LoadServerConfigFile();
+            if (muiGuide != null)
+                muiGuide.ShowMBox(3, Config.GetUdpateLangage("CustomInfoError"), LoadServerConfigFile, OnErrorQuit, "");
+            return;
         }
         else
         {
@@ -929,10 +931,11 @@ public class StartGuide : MonoBehaviour
         SetConfigLoaded(ConfigData);
         if (bConfigLoaded)
         {
+            Array.Clear(ConfigStateLoaded, 0, ConfigStateLoaded.Length);
             if (mGameUpdater != null)
             {
-               // This runs once, when the final flag is set. The flags are never cleared, so any
-               // later success calls it again.
+               // This runs once, when the final flag is set. The flags are cleared first, so a
+               // later success does not call it again.
                mGameUpdater.RunUpdaterResource();
             }
             else
