@@ -160,9 +160,9 @@ public class StreamBaseLoader : MonoBehaviour
 		{
 			if (mErrorQueue.Count > 0)
 			{
-				if (this.mCurErrorNum > this.mMaxErrorNum)
+				if (this.mCurErrorNum < this.mMaxErrorNum)
 				{
-					this.mCurErrorNum = 0;
+					this.mCurErrorNum++;
 					StartUnZipFile(mErrorQueue);
 				}
 				else
