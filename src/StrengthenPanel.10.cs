@@ -460,10 +460,11 @@ public partial class StrengthenPanel : IView
             
             if (itemSlotFillList.Count > 0)
             {
-                // While InscriptionStrengPanel is open the list is appended and redrawn; otherwise
-                // the grid data is replaced through UpdateCustomDataListEx.
+                // While InscriptionStrengPanel is open the grid is cleared, refilled and redrawn;
+                // otherwise the grid data is replaced through UpdateCustomDataListEx.
                 if (GUIManager.HasView<InscriptionStrengPanel>())
                 {
+                    bagUIGrid.ClearCustomGrid();
                     bagUIGrid.AddCustomDataList(itemSlotFillList);
                     bagUIGrid.UpdateCustomView();
                 }
