@@ -900,6 +900,7 @@ public partial class StrengthenPanel : IView
                 SoulItemInfo soulItemInfo = ItemManager.GetSoulItemInfo(boxSoulByIndex);
                 if (soulItemInfo == null)
                 {
+                    this.m_FourStageSoulPanel.OnHide();
                     this.m_DescriptionPanel.gameObject.SetActive(false);
                     this.m_soulBtnController.Active = true;
                     this.m_soulBtnController.SetEquipIndex(this.m_selectedEquipIndex);
