@@ -758,8 +758,8 @@ public partial class StrengthenPanel : IView
 
         /// <summary>
         /// Every sprite is reset to xing1 first, then the first curStarLv sprites are set to xing3.
-        /// For example, curStarLv 2 gives two xing3 and three xing1. curStarLv must not exceed
-        /// starList.Count. maxStarLv is not read.
+        /// For example, curStarLv 2 gives two xing3 and three xing1. Levels beyond
+        /// starList.Count are not drawn. maxStarLv is not read.
         /// </summary>
         private void ShowStars(int curStarLv, int maxStarLv, List<UISprite> starList)
         {
@@ -767,7 +767,7 @@ public partial class StrengthenPanel : IView
             {
                 starList[i].spriteName = "xing1";
             }
-            for (int i = 0; i < curStarLv; i++)
+            for (int i = 0; i < curStarLv && i < starList.Count; i++)
             {
                 starList[i].spriteName = "xing3";
             }
@@ -1118,6 +1118,11 @@ public partial class StrengthenPanel : IView
                 return;
             }
             PackItemInfo info = Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(m_selectedIndex);
+            if (info == null)
+            {
+                OnPage2();
+                return;
+            }
             OnPage1(info);
         }
 
