@@ -674,7 +674,7 @@ public partial class StrengthenPanel : IView
                 starList[i].spriteName = "xing1";
             }
 
-            for (int i = 0; i < curStarLv; i++)
+            for (int i = 0; i < curStarLv && i < starList.Count; i++)
             {
                 starList[i].spriteName = "xing3";
             }
