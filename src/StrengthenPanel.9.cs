@@ -76,7 +76,7 @@ public partial class StrengthenPanel : IView
         /// Index 0 is a "None" placeholder, so arrays are indexed directly by suit type 1–4.
         /// </summary>
         private string[] suitNames = new string[] { "None", "hundun", "qiongqi", "taotie", "taowu" };
-        private string[] suitIcons = new string[] { "None", "hundun_1", "qiongqi_1", "taowu_1", "taotie_1" };
+        private string[] suitIcons = new string[] { "None", "hundun_1", "qiongqi_1", "taotie_1", "taowu_1" };
         private List<SuitData> suitIconList = new List<SuitData>();
 
         private UILabel numLbl;
