@@ -372,6 +372,8 @@ public partial class StrengthenPanel : IView
                 SelectTabHandle(m_Inscription.transform);
                 break;
         }
+        BindAttribution();
+        RefBtnEnable();
         InitRedPoint();
 
         CustomSystem.RegistCustomCallback(424, OnEnterFashinonTab);
