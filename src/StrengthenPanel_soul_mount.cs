@@ -185,10 +185,10 @@ public partial class StrengthenPanel
                 starList[i].spriteName = "xing1";
             }
 
-            for (int i = 0; i < curStarLv; i++)
+            for (int i = 0; i < curStarLv && i < starList.Count; i++)
             {
-                // Only the first curStarLv sprites are lit; starList holds five, so a redStarLevel
-                // above five would index past the end, and maxStarLv is not used to clamp it.
+                // Only the first curStarLv sprites are lit, up to the five starList holds;
+                // maxStarLv is not used to clamp it.
                 starList[i].spriteName = "xing3";
             }
         }
@@ -807,8 +807,8 @@ public partial class StrengthenPanel
 
             if (info != null)
             {
-                // Same thresholds as the SOULSLOT branch; the label stays the feed text while the
-                // handler becomes the four-stage upgrade.
+                // Same thresholds as the SOULSLOT branch; the label and handler become the
+                // four-stage upgrade.
                 if (info.iSoulClass >= 3 && info.iLevel >= 35)
                 {
                     if (PackageDataManager.Instance.GetItemCountByItemId(info.ConsumSoulItem) >= info.ConsumSoulNum)
@@ -819,7 +819,7 @@ public partial class StrengthenPanel
                     {
                         ub_Btn.isEnabled = false;
                     }
-                    lb_Btn.text = TextManager.GetUIString("UI600059");
+                    lb_Btn.text = TextManager.GetUIString("UI210038");
                     eventBtn = UpgradeToFourStage;
                 }
                 else
