@@ -1147,6 +1147,7 @@ public class StrengthenRoleController : IDisposable, IDataView
 			});
 			return;
 		}
+		BindPropManager.BindProp(ObjectManager.mRole, "PublicOfficeCurrentLevel", new BindCallBackDelelage(this.OnRankChanged), true);
 	}
 
 	private void OnRankChanged(IGameSceneObj sceneObj)
