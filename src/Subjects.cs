@@ -57,16 +57,20 @@ public class Subjects
             {
                 // Dispatch runs over a copy, so a callback that adds or removes listeners does not
                 // change the current loop.
-                notificationCopyList.Clear();
-                notificationCopyList.AddRange(notificationList);
+                List<NotifyCallback> copyList = notificationCopyList;
+                notificationCopyList = new List<NotifyCallback>();
+                copyList.Clear();
+                copyList.AddRange(notificationList);
 
-                foreach (NotifyCallback callback in notificationCopyList)
+                foreach (NotifyCallback callback in copyList)
                 {
                     if (callback != null)
                     {
                         callback(message);
                     }
                 }
+
+                notificationCopyList = copyList;
             }
         }
     }
