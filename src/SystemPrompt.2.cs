@@ -75,6 +75,9 @@ public class SystemPrompt : IView
     {
         m_promptData = arge as PromptType;
 
+        if (m_promptData != null)
+            uiFlag = m_promptData.layer;
+
         if (uiFlag == 3)
             GUIManager.Move2Effect(this);
         else
@@ -91,8 +94,8 @@ public class SystemPrompt : IView
         if (m_promptData == null)
             return;
         
-        // The data's layer overwrites uiFlag here, so the next UpdateContent picks Move2Effect
-        // only when this data asked for layer 3.
+        // The data's layer overwrites uiFlag here, so uiFlag records the layer of the prompt
+        // being shown.
         uiFlag = m_promptData.layer;
 
         // Styles other than CANCEL, OK and HIDE leave the title, content and button visibility as
@@ -123,6 +126,7 @@ public class SystemPrompt : IView
 
             if (btnSure != null)
             {
+                btnSure.gameObject.SetActive(true);
                 btnSure.transform.localPosition = v;
             }
 
@@ -159,6 +163,7 @@ public class SystemPrompt : IView
 
             if (btnSure != null)
             {
+                btnSure.gameObject.SetActive(true);
                 btnSure.transform.localPosition = v;
             }
         }
