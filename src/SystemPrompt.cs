@@ -79,9 +79,10 @@ public class SystemPrompt : IView
     /// <param name="arge"></param>
     public void UpdateContent(object arge)
     {
-        // The previous prompt's layer, still held in uiFlag, picks the target layer;
-        // CalculateChildPos then replaces it with the new prompt's layer.
+        // The new prompt's layer, stored in uiFlag, picks the target layer.
         m_promptData = arge as PromptType;
+        if (m_promptData != null)
+            uiFlag = m_promptData.layer;
 
         //建议显示在系统二级界面上
         if (uiFlag == GUILayerManager.LAYER_EFFECT_SHOW)
@@ -100,7 +101,7 @@ public class SystemPrompt : IView
         if (m_promptData == null)
             return;
         
-        // Saved here so the next UpdateContent moves the view to the layer this prompt asked for.
+        // Saved here so uiFlag holds the layer this prompt asked for.
         uiFlag = m_promptData.layer;
 
         // CANCEL puts the two buttons at x -150 and 150; SURE hides cancel and centres sure at x
@@ -128,6 +129,7 @@ public class SystemPrompt : IView
             lPosition.z = 0f;
             if (btnSure != null)
             {
+                btnSure.gameObject.SetActive(true);
                 btnSure.transform.localPosition = lPosition;
             }
 
@@ -162,6 +164,7 @@ public class SystemPrompt : IView
             lPosition.z = 0f;
             if (btnSure != null)
             {
+                btnSure.gameObject.SetActive(true);
                 btnSure.transform.localPosition = lPosition;
             }
         }
