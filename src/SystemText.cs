@@ -1608,7 +1608,6 @@ public class SystemText : IView
         durance = Mathf.Abs(pos.x) * 0.01f;
         Vector3 posOrigin = pos;
         TweenerManager.Instance.BeginPosition(broadcastGo, durance, posOrigin);
-        TweenerManager.Instance.BeginPosition(broadcastGo, 20, posOrigin);
         string timerName = "Effect_SetBroadcast" + UnityEngine.Time.time;
         TimerManager.AddDelayTimer(timerName, durance, SetPushPool_SetBroadcast, broadcastGo);
 
@@ -1730,6 +1729,7 @@ public class SystemText : IView
         TimerManager.ClearTimerWithPrefix("Forge");
         TimerManager.ClearTimerWithPrefix("ForgeList");
         TimerManager.ClearTimerWithPrefix("Effect");
+        TimerManager.ClearTimerWithPrefix("RedPack_Tip");
 
         mBroadcastArea = null;
         for (int i = 0; i < 3; ++i)
