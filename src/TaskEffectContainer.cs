@@ -58,6 +58,11 @@ public class TaskEffectContainer : MainViewContainer
         TimerManager.DestroyTimer(TurnRoundMaskKey);
         TimerManager.DestroyTimer(CaiTimerKey);
         TimerManager.DestroyTimer(GUILDDINETIMERKEY);
+        TimerManager.DestroyTimer("UpdateCollectSlider");
+        TimerManager.DestroyTimer("UpdateCollectMineSlider");
+        TimerManager.DestroyTimer("UpdateChangeSkinToCarSlider");
+        TimerManager.DestroyTimer("UpdateReleaseMagicSlider");
+        TimerManager.DestroyTimer(NATIONALACTIVITYTEMTIMEKEY);
         base.OnDestroy();
     }
     public override void OnStart()
@@ -1141,12 +1146,12 @@ public class TaskEffectContainer : MainViewContainer
             CRoleObject role = ObjectManager.mRole;
             if (role != null )
             {
-                // The weapon is set inactive here on completion, unlike the other completion
-                // paths, which reactivate it. This happens only when the role was not riding.
+                // The weapon is reactivated here on completion, as in the other completion
+                // paths. This happens only when the role was not riding.
                 if (tempRideState == 0)
                 {
                     role.BreakEffect();
-                    role.SetWeaponActive(false);
+                    role.SetWeaponActive(true);
                 }
 
             }
