@@ -271,9 +271,10 @@ public class ThirdPetSkillTipsContainer:SubUIObject
                 {
                     if (i < petVo.skillIndexDic.Count)
                     {
-                        // skillIndexDic is keyed by slot number starting at startIndex, and the
-                        // lookup into skilllDic assumes that skill ID is present.
+                        // skillIndexDic is keyed by slot number starting at startIndex; slots whose
+                        // skill ID is not in skilllDic are skipped.
                         string petSkillID = petVo.skillIndexDic[startIndex + i];
+                        if (!petVo.skilllDic.ContainsKey(petSkillID)) continue;
                         relifeSkill = PetConfigManager.GetRelifeSkillUpInfoBySkillId(petSkillID, petVo.skilllDic[petSkillID]);
                         skillInfo = PetConfigManager.GetSkillInfoByID(petSkillID);
                         if (relifeSkill == null || skillInfo == null)
@@ -407,8 +408,9 @@ public class ThirdPetSkillTipsContainer:SubUIObject
             int i1 = 0;
             foreach (var item in tipDic)
             {
-                // tipDic can gain up to two red entries after the cap of 12, which would go past
-                // the label lists here.
+                // tipDic can gain up to two red entries after the cap of 12; entries past the
+                // label lists are not shown.
+                if (i1 >= propLabelList.Count) break;
                 propStrLabelList[i1].gameObject.SetActive(true);
                 propLabelList[i1].gameObject.SetActive(true);
                 // Level bonuses are green and looked up with the "uiRelife_jiacheng_" prefix;
@@ -454,6 +456,8 @@ public class ThirdPetSkillTipsContainer:SubUIObject
             foreach (string name in packLevel.Keys)//强化要点亮的属性
             {
                 if (i >= propStrLabelList.Count) break;
+                propStrLabelList[i].gameObject.SetActive(true);
+                propLabelList[i].gameObject.SetActive(true);
                 propStrLabelList[i].text = LabelTool.GreyString(TextManager.GetNameString(name));
                 // The colour is set to white so the grey markup in the text decides the shown
                 // colour.
@@ -461,6 +465,11 @@ public class ThirdPetSkillTipsContainer:SubUIObject
                 propLabelList[i].color = Color.white;
                 propLabelList[i].text = LabelTool.GreyString(UtilTools.StringBuilder(TextManager.GetUIString("UI210026"), packLevel.GetPropValue(name)));
                 i++;
+            }
+            for (; i < propStrLabelList.Count; i++)
+            {
+                propStrLabelList[i].gameObject.SetActive(false);
+                propLabelList[i].gameObject.SetActive(false);
             }
 
             foreverProp1StringLabel.color = Color.white;
