@@ -574,6 +574,7 @@ public class ThirdPlayerContainer : MainViewContainer
             float progress2 = Mathf.Clamp01((float)geminiHp / geminiMaxHp);
             geminiNpcHpfore.width = (int)(progress2 * width);
             geminiNpcHpLabel.text = UtilTools.StringBuilder(ConvertNumber(geminiHp), "/", ConvertNumber(geminiMaxHp));
+            geminiNpcHpLabel.gameObject.SetActive(true);
             if (hp <= 0)
             {
                 geminiNpcHpfore.gameObject.SetActive(false);
@@ -1192,6 +1193,7 @@ public class ThirdPlayerContainer : MainViewContainer
         RecordSystem.UnRegistObjRecordCallback(mCurSelectObj.mstrIdent, GUILD_BOSS_BUFFER_RECORD, this);
         for (int i = 0; i < objBufferList.Count; i++)
         {
+            OnBufferRemove(objBufferList[i]);
             PoolManager.PushObject<BufferVo>(GUILD_BOSS_BUFFER_POOL, objBufferList[i]);
         }
         objBufferList.Clear();
@@ -1344,12 +1346,13 @@ public class ThirdPlayerContainer : MainViewContainer
     }
 
     /// <summary>
-    /// Returns every vo to the pool, but leaves grid items and countdown timers as they are.
+    /// Removes every grid item and countdown timer, then returns every vo to the pool.
     /// </summary>
     public void on_record_clear(string strRecordName)
     {
         for (int i = 0; i < objBufferList.Count; i++)
         {
+            OnBufferRemove(objBufferList[i]);
             PoolManager.PushObject<BufferVo>(GUILD_BOSS_BUFFER_POOL, objBufferList[i]);
         }
         objBufferList.Clear();
