@@ -1032,7 +1032,7 @@ public class ThirdRoleInfoContainer : ThirdBase
 
                                 // The stage badge is shown only for stage above 0. Its sprite name
                                 // is the stage number itself.
-                                if (xx.redStageLevel > 0)
+                                if (index < mScripts.Length && xx.redStageLevel > 0)
                                 {
                                     mScripts[index].gameObject.SetActive(true);
                                     UISprite temp1 = mScripts[index].FindChild("jieshu").GetComponent<UISprite>();
@@ -1042,12 +1042,12 @@ public class ThirdRoleInfoContainer : ThirdBase
                                         temp1.MakePixelPerfect();
                                     }
                                 }
-                                else
+                                else if (index < mScripts.Length)
                                 {
                                     mScripts[index].gameObject.SetActive(false);
                                 }
 
-                                if (mStars.Length > 0)
+                                if (index < mStars.Length)
                                 {
                                     mStars[index].gameObject.SetActive(true);
                                     starsList.Clear();
@@ -1064,7 +1064,7 @@ public class ThirdRoleInfoContainer : ThirdBase
 
 
                                 }
-                                if (starsList.Count > 0)
+                                if (index < mStars.Length && starsList.Count > 0)
                                 {
                                     // Lights redStarLevel stars out of the five collected.
                                     ShowStars(xx.redStarLevel, maxStarLv, starsList);
