@@ -473,6 +473,10 @@ public class ThirdRoleMountContainer : ThirdBase
 		float posY = localRideVo.posY;
 		float posZ = localRideVo.posZ;
 		float rotate = localRideVo.rotate;
+		if (model != null && model != go)
+		{
+			DestroyUtils.GameDestory(model);
+		}
 		model = go;
 		model.name = localRideVo.model[num];
 		float x = model.transform.localScale.x;
