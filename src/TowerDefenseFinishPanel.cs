@@ -16,6 +16,7 @@ public class TowerDefenseFinishPanel : IView
     private UILabel leaveBtn;
 
     private Transform item;
+    private List<GameObject> itemClones = new List<GameObject>();
     private UIGrid memberGrid;
 
     private float w = 150.0f;
@@ -172,6 +173,15 @@ public class TowerDefenseFinishPanel : IView
         {
             item.gameObject.SetActive(false);
         }
+
+        for (int i = 0; i < itemClones.Count; ++i)
+        {
+            if (itemClones[i] != null)
+            {
+                UnityEngine.Object.Destroy(itemClones[i]);
+            }
+        }
+        itemClones.Clear();
 
         if (memberGrid != null)
         {
@@ -471,6 +481,7 @@ public class TowerDefenseFinishPanel : IView
         }
         // The template item stays hidden. Each reward is a clone placed under the same parent.
         GameObject itrem = UnityEngine.Object.Instantiate(item.gameObject) as GameObject;
+        itemClones.Add(itrem);
 
         itrem.transform.parent = item.parent;
         itrem.transform.localScale = Vector3.one;
