@@ -160,7 +160,7 @@ public class TreasurySeekingCfg
 					{
 						return true;
 					}
-					else if ( nCurHour == nStartHour && nCurMin >= nStartMin )
+					else if ( nCurHour == nStartHour && nCurMin >= nStartMin && ( nCurHour < nEndHour || nCurMin <= nEndMin ) )
 					{
 						return true;
 					}
