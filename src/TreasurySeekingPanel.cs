@@ -786,8 +786,8 @@ public class TreasurySeekingPanel : IView //-V1060
 
         if (mGridCaptainReward != null)
         {
-            // The captain grid is not cleared before refill, unlike the member grid, so repeated
-            // calls append rewards again.
+            // The captain grid is cleared before refill, like the member grid.
+            mGridCaptainReward.ClearCustomGrid();
             GetCaptainRewardsData(nCurTreasuryIndex);
             int nLen = mListCaptainRewardData.Count;
             for (int i = 0; i < nLen; ++i)
@@ -901,7 +901,7 @@ public class TreasurySeekingPanel : IView //-V1060
               GetTreasureItemInfo();
 
             // 初始化奖励表格
-            InitRewardGrid(1);
+            InitRewardGrid(mCurTreasuryIndex);
 
             // The piece is placed only when both parsed indices are positive; 0 passes the check
             // above but is skipped here.
