@@ -14,7 +14,8 @@ public class TweenObject : MonoBehaviour
         mvForward = (mvTarget - mTrans.position).normalized;
         // The step comes from the Start frame's deltaTime, so per-second speed follows the frame
         // rate.
-        mvAddDis = mvForward * (Time.deltaTime * mfSpeed);
+        mfStep = Time.deltaTime * mfSpeed;
+        mvAddDis = mvForward * mfStep;
     }
 	
 	void Update ()
