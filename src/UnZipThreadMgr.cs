@@ -87,6 +87,7 @@ public class UnZipThreadMgr
             {
                 if (!s_Running)
                 {
+                    s_Worker1Alive = false;
                     break;
                 }
             }
@@ -95,12 +96,12 @@ public class UnZipThreadMgr
             if (cData != null)
             {
                 StreamZip.MultiAssetsUnzip(cData.strFilePath, cData.strDir );
-                FinishUnZipTask(cData);
                 if (m_pfOnUnZipComplete != null)
                 {
                     // Runs on the worker thread, not Unity's main thread.
                     m_pfOnUnZipComplete(cData.strID);
                 }
+                FinishUnZipTask(cData);
             }
         }
     }
@@ -145,6 +146,7 @@ public class UnZipThreadMgr
             {
                 if (!s_Running)
                 {
+                    s_Worker2Alive = false;
                     break;
                 }
             }
@@ -153,11 +155,11 @@ public class UnZipThreadMgr
             if (cData != null)
             {
                 StreamZip.MultiAssetsUnzip(cData.strFilePath, cData.strDir);
-                FinishUnZipTask(cData);
                 if (m_pfOnUnZipComplete != null)
                 {
                     m_pfOnUnZipComplete(cData.strID);
                 }
+                FinishUnZipTask(cData);
             }
         }
     }
@@ -172,18 +174,32 @@ public class UnZipThreadMgr
 
     static void Initialize()
     {
-        s_Initialize = true;
-        s_Running = true;
-        Thread t = new Thread(ThreadUnZip);
-        t.Start();
+        lock (OBJ_VAL_LOCK)
+        {
+            s_Initialize = true;
+            s_Running = true;
+            if (!s_Worker1Alive)
+            {
+                s_Worker1Alive = true;
+                Thread t = new Thread(ThreadUnZip);
+                t.Start();
+            }
 
-        Thread t2 = new Thread(ThreadUnZip2);
-        t2.Start();
+            if (!s_Worker2Alive)
+            {
+                s_Worker2Alive = true;
+                Thread t2 = new Thread(ThreadUnZip2);
+                t2.Start();
+            }
+        }
     }
 
     public static void StopUnZipTask()
     {
-        s_Running = false;
+        lock (OBJ_VAL_LOCK)
+        {
+            s_Running = false;
+        }
     }
 
     /// <summary>
@@ -192,8 +208,14 @@ public class UnZipThreadMgr
     public static void Clear()
     {
         StopUnZipTask();
-        m_QCache.Clear();
-        m_QUnZipTask.Clear();
+        lock (m_QCache)
+        {
+            m_QCache.Clear();
+        }
+        lock (m_QUnZipTask)
+        {
+            m_QUnZipTask.Clear();
+        }
 
         s_Initialize = false;
         m_pfOnUnZipComplete = null;
@@ -203,6 +225,10 @@ public class UnZipThreadMgr
     static object OBJ_VAL_LOCK = new object();
 
     static bool s_Running = false;
+
+    static bool s_Worker1Alive = false;
+
+    static bool s_Worker2Alive = false;
 
     static OnUnZipComplete m_pfOnUnZipComplete;
 
