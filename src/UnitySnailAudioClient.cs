@@ -327,6 +327,7 @@ public class UnitySnailAudioClient:MonoBehaviour
 	static int tempNlen = 0;
 	static float tempSendTime = 0;
 	static uint tempmessageID = 0;
+	private LPCEventCallbackFun mEventCallback;
 	/// <summary>
 	/// Each pool holds every created handle, and the matching "used" list holds the ones handed
 	/// out. A used handle is always also in its pool.
@@ -603,7 +604,8 @@ public class UnitySnailAudioClient:MonoBehaviour
 		Int64 houseClient = create_audio_client(realAudoFlag,false);
 		// The client handle doubles as the callback userdata, which is how OnEvent knows which
 		// pooled client raised an event.
-		snail_audio_set_event_callback(houseClient, OnEvent, (IntPtr)houseClient);
+		mEventCallback = mEventCallback ?? new LPCEventCallbackFun(OnEvent);
+		snail_audio_set_event_callback(houseClient, mEventCallback, (IntPtr)houseClient);
 		if (myTestAudio)
 		{
 			snail_audio_start(houseClient, 0, userid, string.Empty);
@@ -804,9 +806,9 @@ public class UnitySnailAudioClient:MonoBehaviour
 		{
 			return false;
 		}
-		// Speaking is changed only while the client currently allows it. Otherwise speaking is
-		// forced off and false is returned whatever bEnable asked.
-		bool flag = snail_audio_is_enable_speak(huserClient);
+		// Enabling is always applied. Disabling is applied only while the client currently allows
+		// speaking. Otherwise speaking is forced off and false is returned.
+		bool flag = bEnable || snail_audio_is_enable_speak(huserClient);
 		if (flag) {
 			snail_audio_enable_speak(huserClient, bEnable);
 		} else {
@@ -821,13 +823,12 @@ public class UnitySnailAudioClient:MonoBehaviour
 
 	public void SnailAudioEnablePlayout(Int64 huserClient ,bool bEnable)
 	{
-		// This acts on the client last stored in tempHuserClient. The huserClient argument is not
-		// read.
-		if(tempHuserClient == 0)
+		// This acts on the client passed in huserClient.
+		if(huserClient == 0)
 		{
 			return;
 		}
-		snail_audio_enable_playout(tempHuserClient, bEnable);
+		snail_audio_enable_playout(huserClient, bEnable);
 	}
 
 	public void SnailAudioRealClose(int huserClient)
@@ -869,6 +870,7 @@ public class UnitySnailAudioClient:MonoBehaviour
 				else
 				{
 					LogSystem.LogWarning("====SnailVoiceError =" + onEvent.ToString() + " ,eErrCode = " + (eErrCode)intval);
+					OnLoginHandler(evt, val, userdata);
 				}
 			}
 			break;
@@ -881,6 +883,7 @@ public class UnitySnailAudioClient:MonoBehaviour
 				else
 				{
 					LogSystem.LogWarning("====SnailVoiceError =" + onEvent.ToString() + " ,eErrCode = " + (eErrCode)intval);
+					OnLoginHandler(evt, val, userdata);
 				}
 			}
 			break;
@@ -1117,13 +1120,12 @@ public class UnitySnailAudioClient:MonoBehaviour
 					// On success, val points to the native text for the conversion result.
 					string text = System.Runtime.InteropServices.Marshal.PtrToStringAuto(retPtr);
 
-					OnAudioToTextHander(text, true);
+					CEventSystem.GetInstance().DispatchEvent(ClientEventType.IMGotyeEventStart, evt, userdata, text);
 				}
 				else
 				{
-					// On failure codeText is sent in place of the text, still flagged as a
-					// successful conversion.
-					OnAudioToTextHander(codeText, true);
+					// On failure codeText is delivered in place of the text.
+					CEventSystem.GetInstance().DispatchEvent(ClientEventType.IMGotyeEventStart, evt, userdata, codeText);
 				}
 
 			}
