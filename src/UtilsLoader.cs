@@ -156,6 +156,10 @@ public class UtilsLoader
             {
                 TimerManager.DestroyTimer("UtilsLoader");
             }
+            if(mCallList.Count <= 0)
+            {
+                OnCallBack(null, null);
+            }
             return;
         }
 
