@@ -1821,7 +1821,7 @@ class WanLingPetViewPanel : IView
                     string petID = Instance.Get<PetDataManager>().GetSkillBelongPet(strConfigID);
                     // Vo 是旧的 需要刷新
                     PetInfoVo petInfo = GetPetVoByPetID(petID);
-                    if (petInfo.reLifeLv == (int)EPetReLifeType.NoRelife && CheckNeedRefresh(petInfo))
+                    if (petInfo != null && petInfo.reLifeLv == (int)EPetReLifeType.NoRelife && CheckNeedRefresh(petInfo))
                     {
                         Get_all_can_add_step_star_info();
                         Get_all_forever_addProp();
@@ -1989,7 +1989,12 @@ class WanLingPetViewPanel : IView
             ShowBackQuity(curOperatePet.activeItem);
 
             //设置宠物模型
-            PetIdleTimer = UtilTools.StringBuilder(PetIdleTimer, curOperatePet.petName);
+            string idleTimerName = UtilTools.StringBuilder("PetIdleTimer", curOperatePet.petName);
+            if (idleTimerName != PetIdleTimer && TimerManager.IsHaveTimer(PetIdleTimer))
+            {
+                TimerManager.DestroyTimer(PetIdleTimer);
+            }
+            PetIdleTimer = idleTimerName;
 
             LoadPetModel(curOperatePet);
         }
