@@ -47,18 +47,29 @@ public class WatchCrossMapContainers : SubUIObject
 
         mapObject_root = GetChild("offest/data");
 
-        // Prompt effects are created asynchronously. The fields stay null until the callback runs,
-        // and CrossMap in OnShow may get null if the map is shown first.
+        // Prompt effects are created asynchronously. The fields stay null until the callback runs;
+        // if the map was already shown, it is rebuilt once both prompts exist.
         UtilTools.InstantiateUIEffectLayer(mapObject_root.transform, attackEffectName, Vector3.one * 60f, Vector3.zero, (GameObject obj) => { 
 			attackPromptObject = obj;
 			if(attackPromptObject != null)
         			attackPromptObject.SetActive(false); 
+			RebuildMapWithPrompts();
 		}, LayerMask.NameToLayer("UI"), 1);
         UtilTools.InstantiateUIEffectLayer(mapObject_root.transform, defenseEffectName, Vector3.one * 60f, Vector3.zero, (GameObject obj) => { 
 			defensePromptObject = obj;
 			if(defensePromptObject != null)
         			defensePromptObject.SetActive(false); 
+			RebuildMapWithPrompts();
 		}, LayerMask.NameToLayer("UI"), 1);
+    }
+
+    private void RebuildMapWithPrompts()
+    {
+        if(map == null || attackPromptObject == null || defensePromptObject == null)
+            return;
+        map.Dispose();
+        map = new CrossMap("WatchCrossMapContainers", mapConfig, mapObject_Proto,true, effectLastTime, attackPromptObject, defensePromptObject);
+        CrossMapObjectData.RefershData();
     }
 
     public override void OnDestroy()
