@@ -80,12 +80,14 @@ public class WeChatMain : IView
     {
         // Clears the shared table on hide. The config must be parsed again before GetWeChatInfo
         // can show anything.
+        OnSceneExit();
         WeChatDataManager.ClearWeChatData();
         return;
     }
 
     public override void OnDestroy()
     {
+        OnSceneExit();
         m_btnWeChat = null;
         rewardGrid = null;
         if (mFirstChargeList!=null)
