@@ -330,6 +330,7 @@ public class WingBreachExecutor : IWingPanelTab
 						}
 
 						propLabel.text = curStr;
+						starPropList[i - 1].gameObject.SetActive(true);
 					}
 				}
 
