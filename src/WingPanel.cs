@@ -169,8 +169,8 @@ public class WingPanel : IView
         Vector3 result = Vector3.zero;
 
         // The bounds width at scale 100 is mapped to WING_MODEL_WIDTH. For example, a bounds x of
-        // 0.006 gives x = 0.6 and per = 60 / 0.6 = 100, so the scale stays 100. A bounds x of
-        // 0.012 gives a scale of 50. The result is uniform on all three axes.
+        // 0.6 gives x = 60 and per = 60 / 60 = 1, so the scale stays 100. A bounds x of 1.2
+        // gives a scale of 50. The result is uniform on all three axes.
         float x = size.x * WING_MODEL_SCALE;
         float per = WING_MODEL_WIDTH / x;
         result.x = per * WING_MODEL_SCALE;
