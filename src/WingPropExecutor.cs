@@ -279,6 +279,7 @@ public class WingPropExecutor : IWingPanelTab
                 string skillID = UtilTools.StringBuilder(curWingVo.SkillID, "_", starConfig.skillLevel);
                 PropPack curSkillInfo = PropManager.GetSkillDescPropPack(skillID);
                 string tempSkillDes = WingTool.GetSkillDes(TextManager.GetString(curWingVo.skillDesID), curSkillInfo);
+                starPropList[index].SetActive(true);
                 skillStarLabel.text = tempSkillDes;
                 index++;
             }
