@@ -875,7 +875,9 @@ public class WingStrengthenPanel : IView
 				UtilTools.InstantiateUIEffect(m_UIPrefab.transform, "UI_shibai_whx", Vector3.one * 240f, Vector3.zero, 1, null);
 				isRotating = false;
 				isFailure = true;
+				DisplayStrenInfo(true);
 				ShowAddExp();
+				return;
 			}
 			else
 			{
