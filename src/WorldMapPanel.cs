@@ -299,6 +299,8 @@ public class WorldMapPanel : IView
             return;
         }
         int currentValue = -1;
+        drivingList.Clear();
+        notDrivingList.Clear();
         //正在押镖的坐标集
         int num = args.GetInt(index++);
         // Steps by 3 because the count covers three fields per moving cart: guild name, packed
@@ -315,7 +317,7 @@ public class WorldMapPanel : IView
             carInfo.x = x * 0.1f;
             carInfo.z = y * 0.1f;
             carInfo.serverID = args.GetInt(index++);
-            // These lists are appended to and never cleared here, so repeated replies add more
+            // These lists are cleared at the start of each reply, so repeated replies replace the
             // entries.
             drivingList.Add(carInfo);
         }
@@ -498,8 +500,8 @@ public class WorldMapPanel : IView
         {
             return;
         }
-        // Loading is asynchronous; the panel fields are used in the callback, which assumes the
-        // view is still alive when the load finishes.
+        // Loading is asynchronous; the callback returns if the view was destroyed before the load
+        // finishes.
         ResourceManager.LoadAsset(ResourceDefine.MapTexPath + "Regionmap/" + sceneIdData.regionId, new AssetCallBack(
             delegate(VarStore store )
             {
@@ -514,8 +516,16 @@ public class WorldMapPanel : IView
                     GUIManager.CallViewFunc<SystemText>(OnCallSystemText);
                     return;
                 }
+                if (m_mapParent == null)
+                {
+                    ResourceManager.UnloadAsset(store);
+                    return;
+                }
 
-                m_transSmallMapPad.gameObject.SetActive(true);
+                if (m_transSmallMapPad != null)
+                {
+                    m_transSmallMapPad.gameObject.SetActive(true);
+                }
 
                 // In these special scenes the map switch buttons are hidden.
                 if (DailyFightData.BInDailyFightScene() || NationData.BInNationWarFightScene()
