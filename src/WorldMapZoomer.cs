@@ -418,6 +418,8 @@ public class WorldMapZoomer : MapZoomer
     }
 
     Info pressedNationInfo = null;
+    Info choosePressedInfo = null;
+    string choosePressedSprite = null;
   
 
     /// <summary>
@@ -426,6 +428,11 @@ public class WorldMapZoomer : MapZoomer
     /// </summary>
     void OnPressHandle(GameObject go, bool pressed)
     {
+        if (!pressed && choosePressedInfo != null)
+        {
+            choosePressedInfo.sp.spriteName = choosePressedSprite;
+            choosePressedInfo = null;
+        }
         Vector2 pos = UICamera.currentCamera.ScreenToWorldPoint(UICamera.currentTouch.pos);
         Collider2D hitCollider = Physics2D.OverlapPoint(pos);
         if (hitCollider != null)
@@ -464,8 +471,10 @@ public class WorldMapZoomer : MapZoomer
                     }
                     else
                     {
-                        // On press in the chooser the block's sprite is blanked; the release
-                        // branch restores only the northern desert sprite.
+                        // On press in the chooser the block's sprite is blanked; any release
+                        // restores the sprite the block had before the press.
+                        choosePressedInfo = curInfo;
+                        choosePressedSprite = curInfo.sp.spriteName;
                         curInfo.sp.spriteName = string.Empty;
                     }
                 }
