@@ -207,7 +207,7 @@ public class WorldTowerDicPanel : IView
             }
 
         }
-        else if (level > 9 && level < WorldTowerPanel.MAXLEVEL)
+        else if (level > 9 && level < 100)
         {
             var num1 = obj.transform.FindChild("num1");
             if (num1 == null)
