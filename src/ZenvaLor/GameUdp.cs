@@ -79,6 +79,17 @@ namespace ZenvaLor
             catch (System.Exception ex)
             {
                 LogSystem.LogError(ex.ToString());
+                if (netGameworldUdp != null)
+                {
+                    try
+                    {
+                        netGameworldUdp.StartReceive();
+                    }
+                    catch (System.Exception e)
+                    {
+                        LogSystem.LogError(e.ToString());
+                    }
+                }
             }
         }
 
