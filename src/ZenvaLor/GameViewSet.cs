@@ -138,8 +138,8 @@ namespace ZenvaLor
                 if (!this.mObjects.ContainsKey(new_ident))
                     return false;
 
-                // Only the identifiers stored inside the two objects are exchanged; the map keys
-                // stay where they are. If the pair is of mixed kinds, nothing changes, yet true is
+                // The identifiers stored inside the two objects are exchanged and the map entries
+                // are swapped with them. If the pair is of mixed kinds, nothing changes and false is
                 // returned.
                 GameObj old_obj = this.mObjects[old_ident];
                 GameObj new_obj = this.mObjects[new_ident];
@@ -155,6 +155,10 @@ namespace ZenvaLor
                     ((GameView)(object)new_obj).SetViewIdent(old_ident);
                     ((GameView)(object)old_obj).SetViewIdent(new_ident);
                 }
+                else
+                    return false;
+                this.mObjects[old_ident] = new_obj;
+                this.mObjects[new_ident] = old_obj;
             }
             catch(Exception e)
             {

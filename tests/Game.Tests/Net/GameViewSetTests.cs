@@ -44,7 +44,7 @@ public class GameViewSetTests
     }
 
     [Fact]
-    public void ChangeSwapsTheItemsIdentsButNotTheirKeys()
+    public void ChangeSwapsTheItemsIdentsAndTheirKeys()
     {
         GameViewSet set = new GameViewSet();
         GameViewObj a = new GameViewObj(new ObjectID(1, 1));
@@ -55,7 +55,7 @@ public class GameViewSetTests
         Assert.True(set.Change(1, 2));
         Assert.Equal(2, a.GetViewIdent());
         Assert.Equal(1, b.GetViewIdent());
-        Assert.Same(a, set.GetObjectByIdent(1));
+        Assert.Same(b, set.GetObjectByIdent(1));
         Assert.False(set.Change(1, 3));
     }
 
