@@ -87,6 +87,7 @@ namespace com.dorlemex.chosen.sdk
 
         public void dosdkSwitchAccount(SnailPluginsUtils.AnyInitSdkHandler handler)
         {
+            switchAccountHandler = handler;
             Android_SDKU3DInterface.CallRegister("switchAccount");
         }
 
