@@ -884,6 +884,10 @@ public class PlayEffectContorl : MonoBehaviour {
             }
 
             EffectVo[] effectList = GetEffectArr(cobj, info);
+            if (effectList == null)
+            {
+                return string.Empty;
+            }
             foreach (EffectVo ev in effectList)
             {
                 // Type 3 (Action) is the first action in the list.
