@@ -2620,6 +2620,10 @@ public class PetTrainPanel : IView, IDataView, IRecord
         foreach (KeyValuePair<string, PetInfoTipsPanel.ShowAddDataInfo> keyValue in showDic)
         {
             // Each dictionary entry takes the next label slot in the order it was added.
+            if (dicCount >= addPropLabelList.Count)
+            {
+                break;
+            }
             addPropStrLabelList[dicCount].gameObject.SetActive(true);
             addPropLabelList[dicCount].gameObject.SetActive(true);
             if (keyValue.Value.isRed == false)
