@@ -93,4 +93,30 @@ public class PetExploreTests
         Assert.NotNull(game.ServerSaid("custom 267 i:5 s:800-1", 100));
         Assert.True(game.Until(() => GameObject.Find("ImmortalSpiritualAwardPanel") == null, 100), "the rewards close");
     }
+
+    [Fact]
+    public void AHuntPastTheDaysFreeHuntsAsksItsPriceFirst()
+    {
+        game.Server("prop GuildLevel i:1");
+        game.Server("prop TodayPetTreasureHuntNum i:3");
+        game.Server("prop CanDrink i:6");
+        Assert.True(game.Until(() => GameSession.Shown(Icon), 100), "the explore icon shows");
+        game.Click(Icon);
+        Assert.True(game.Until(() => GameSession.Shown("PetExploreMain"), 100), "the explore screen opens");
+        Assert.NotNull(game.ServerSaid("custom 267 i:7", 100));
+        Assert.Equal("探索花费：10元宝", Text(Main + "Consume/ConsumeLabel"));
+        game.Click(Main + "ExploreBtn");
+        Assert.True(game.Until(() => GameSession.Shown("SystemPrompt"), 60), "the hunt's price is asked");
+        Assert.Equal("花费10元宝探索一次？", Text("SystemPrompt/content"));
+        Assert.Null(game.ServerSaid("custom 267 i:3", 10));
+        game.Click("SystemPrompt/cancel");
+        Assert.True(game.Until(() => !GameSession.Shown("SystemPrompt"), 60), "the prompt closes");
+
+        game.Click("PetExploreMain/UIFrame/CloseButton");
+        Assert.True(game.Until(() => GameObject.Find("PetExploreMain") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the explore screen closes");
+        game.Server("prop TodayPetTreasureHuntNum i:0");
+        game.Server("prop GuildLevel i:0");
+        game.Server("prop CanDrink i:0");
+        Assert.True(game.Until(() => !GameSession.Shown(Icon), 100), "the explore icon goes");
+    }
 }
