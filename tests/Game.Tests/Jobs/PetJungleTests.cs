@@ -46,4 +46,28 @@ public class PetJungleTests
         game.Server("custom 206 i:1 i:0");
         Assert.True(game.Until(() => !GameSession.Shown(Button), 100), "the limited pet button hides");
     }
+
+    [Fact]
+    public void OnceTheFreeTryIsGoneTheChallengeAsksItsPrice()
+    {
+        game.Server("custom 206 i:1 i:1");
+        Assert.True(game.Until(() => GameSession.Shown(Button), 100), "the limited pet button shows");
+        game.Click(Button);
+        Assert.True(game.Until(() => GameSession.Shown("PetJunglePanel"), 100), "the jungle screen opens");
+        Assert.NotNull(game.ServerSaid("custom 108 i:2", 100));
+        game.Server("custom 206 i:2 s:Pet10002 i:0 i:5 i:1");
+        Assert.True(game.Until(() => Text(Main + "FreeCDLabel") == "本次挑战免费", 100), "the free try shows");
+        game.Server("custom 206 i:2 s:Pet10002 i:3600 i:4 i:0");
+        Assert.True(game.Until(() => Text(Main + "FreeCDLabel").EndsWith("后可免费挑战"), 100), "the free try is gone");
+        Assert.Equal("1", Text(Main + "PetNumber/Num/PetNum"));
+        game.Click(Main + "ChallengeBtn");
+        Assert.Equal("花费50元宝挑战1只仙灵？", Text("SystemPrompt/content"));
+        Assert.Null(game.ServerSaid("custom 108 i:3", 10));
+        game.Click("SystemPrompt/cancel");
+        Assert.True(game.Until(() => !GameSession.Shown("SystemPrompt"), 60), "the prompt closes");
+        game.Click("PetJunglePanel/CloseButton");
+        Assert.True(game.Until(() => GameObject.Find("PetJunglePanel") == null, 100), "the jungle screen closes");
+        game.Server("custom 206 i:1 i:0");
+        Assert.True(game.Until(() => !GameSession.Shown(Button), 100), "the limited pet button hides");
+    }
 }
