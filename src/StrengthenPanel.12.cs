@@ -1010,6 +1010,7 @@ public partial class StrengthenPanel : IView
             }
             else
             {
+                this.m_FourStageSoulPanel.OnHide();
                 this.m_soulSlotPanelController.Active = false;
                 this.m_soulPackController.Active = false;
                 this.m_soulBtnController.Active = false;
