@@ -220,10 +220,9 @@ public partial class StrengthenPanel : IView
             {
                 starList[i].spriteName = "xing1";
             }
-            // Only the first curStarLv sprites are lit, so curStarLv must not exceed
-            // starList.Count (five stars are collected). A larger value throws; zero or a negative
-            // value leaves every star unlit. maxStarLv is not read here.
-            for (int j = 0; j < curStarLv; j++)
+            // Only the first curStarLv sprites are lit, up to the five stars collected; zero or a
+            // negative value leaves every star unlit. maxStarLv is not read here.
+            for (int j = 0; j < curStarLv && j < starList.Count; j++)
             {
                 starList[j].spriteName = "xing3";
             }
