@@ -151,8 +151,8 @@ public partial class StrengthenPanel : IView
         }
         /// <summary>
         /// All stars are first reset to the empty sprite and then the first curStarLv are lit, so a
-        /// lower level never leaves stale lit stars behind. maxStarLv is not read. curStarLv must
-        /// not exceed starList.Count or the indexer throws.
+        /// lower level never leaves stale lit stars behind. maxStarLv is not read. Levels beyond
+        /// starList.Count are not drawn.
         /// </summary>
         private void ShowStars(int curStarLv, int maxStarLv, List<UISprite> starList)
         {
@@ -160,7 +160,7 @@ public partial class StrengthenPanel : IView
             {
                 starList[i].spriteName = "xing1";
             }
-            for (int i = 0; i < curStarLv; i++)
+            for (int i = 0; i < curStarLv && i < starList.Count; i++)
             {
                 starList[i].spriteName = "xing3";
             }
