@@ -463,4 +463,29 @@ public class StrengthenTabsTests
         Close();
         game.Server("recdel capital_rec 3");
     }
+
+    // A four-stage soul's panel goes when a piece without a soul is chosen: with the four-stage
+    // soul on the sword, the soul tab's necklace (slot 2) shows the soul slot and pack panels.
+    [Fact]
+    public void TheFourStageSoulsPanelGoesWhenAPieceWithoutASoulIsChosen()
+    {
+        game.Server("recset EquStrengthenRec 0 2 s:Soul40001");
+        Assert.True(game.Until(() => Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(1) == "Soul40001", 60));
+        const string Soul = "StrengthenPanel/SoulMount/";
+        try
+        {
+            Open("Soul");
+            Assert.NotNull(game.ServerSaid("custom 305 i:9 i:1", 60));
+            Assert.True(GameSession.Shown(Soul + "FourStageSoulPanel"));
+            game.Click("StrengthenPanel/CharacterProp/item2");
+            Assert.False(GameSession.Shown(Soul + "FourStageSoulPanel"));
+            Assert.True(GameSession.Shown(Soul + "SoulSlotsPanel"));
+            Close();
+        }
+        finally
+        {
+            game.Server("recset EquStrengthenRec 0 2 s:");
+            game.Until(() => Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(1) == "", 60);
+        }
+    }
 }
