@@ -165,4 +165,35 @@ public class CombatTests
         game.Click("SkillUnLockEffectPanel/unLockSkill/back");
         Assert.True(game.Until(() => !GameSession.Shown("SkillUnLockEffectPanel"), 60), "the panel closes");
     }
+
+    // The server's change of ShortCut row 0 goes to the attack button (attackBtn1): with row 0
+    // set to 110002 a touch casts 110002 at the selected monster.
+    [Fact]
+    public void TheAttackButtonCastsTheSkillTheServerPutsOnRowZero()
+    {
+        const string Attack = "PlayerMainViewPanel/SkillControlPanel/offset/attackBtn1";
+        Vector3 at = ObjectManager.mRole.Position + new Vector3(1, 0, 0);
+        AddWolf("300-8", at.x, at.z);
+        game.Server("prop LastObject o:300-8");
+        try
+        {
+            Assert.True(game.Until(() => GameSession.Shown(Target) && Text(Target + "/Name") == "Wolf", 30), "the wolf is selected");
+            game.Server("recset ShortCut 0 0 s:110002");
+            game.Frames(10);
+
+            game.Click(Attack);
+            string cast = game.ServerSaid("custom 701 s:", 30);
+            Assert.NotNull(cast);
+            Assert.Contains("custom 701 s:110002", cast);
+            Assert.Contains("o:300-8", cast);
+        }
+        finally
+        {
+            game.Server("recset ShortCut 0 0 s:110001");
+            game.Server("remove 300-8");
+            game.Server("prop LastObject o:0-0");
+            Assert.True(game.Until(() => SkillData.GetShortCutSkill(0) == "110001"
+                && ObjectManager.FindObject(SysUtils.ObjectID.FromString("300-8")) == null && !GameSession.Shown(Target), 30), "row 0, the wolf and the frame go back");
+        }
+    }
 }
