@@ -164,7 +164,7 @@ public class TreasurySeekingCfg
 					{
 						return true;
 					}
-					else if ( nCurHour == nEndHour && nCurMin <= nEndMin )
+					else if ( nCurHour == nEndHour && nCurMin <= nEndMin && ( nCurHour > nStartHour || nCurMin >= nStartMin ) )
 					{
 						return true;
 					}
