@@ -75,4 +75,34 @@ public class TowerDefenseTests
         game.Server("scene 1001 10 10");
         Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null && GameSession.Shown("PlayerMainViewPanel"), 300), "back in the first scene");
     }
+
+    [Fact]
+    public void ASecondEndOnTheResultShowsOnlyItsOwnRewards()
+    {
+        game.CloseMenu();
+        game.Server("scene 1004 10 10 SceneFuncType=s:GuildDefendScene");
+        Assert.True(game.Until(() => GameSession.Shown("TowerDefensePanel"), 300), "the defence shows");
+        game.Server("custom 435 i:1 i:1 i:3 i:100 i:50 i:1 w:Ann i:1 i:1 i:30 i:1200 i:8 i:1 s:Item10001 i:2");
+        Assert.True(game.Until(() => GameSession.Shown(Finish + "LeaveBtn"), 150), "the first result shows");
+
+        game.Server("custom 435 i:1 i:0 i:3 i:100 i:50 i:1 w:Ann i:1 i:1 i:30 i:1200 i:8 i:1 s:Item10001 i:5");
+        Assert.True(game.Until(() => GameSession.Shown(Finish + "lose"), 100), "the second result replaces it");
+        Assert.True(game.Until(() => GameSession.Shown(Finish + "LeaveBtn"), 150), "its rewards and leave show");
+        Assert.Equal("5", Text(Finish + "item(Clone)/Num"));
+        Transform rewards = GameObject.Find(Finish + "item(Clone)").transform.parent;
+        int shown = 0;
+        for (int i = 0; i < rewards.childCount; i++)
+        {
+            if (rewards.GetChild(i).name == "item(Clone)")
+            {
+                shown++;
+            }
+        }
+        Assert.Equal(1, shown);
+        game.Click(Finish + "LeaveBtn");
+        Assert.True(game.Until(() => !GameSession.Shown("TowerDefenseFinishPanel"), 100), "the result closes");
+
+        game.Server("scene 1001 10 10");
+        Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null && GameSession.Shown("PlayerMainViewPanel"), 300), "back in the first scene");
+    }
 }
