@@ -92,4 +92,25 @@ public class ThirdRoleTests
         Assert.True(game.Until(() => !GameSession.Shown(Npc) && ObjectManager.FindObject(SysUtils.ObjectID.FromString("300-12")) == null
             && Instance.Get<BufferManager>().roleBufferList.Count == 0, 30), "the boss, the frame and the role's buff go");
     }
+
+    [Fact]
+    public void ABosssLinkedHpShowsAgainOnceItRises()
+    {
+        const string Gemini = "PlayerMainViewPanel/ThirdRoleUnit/Npc/GeminiNpc";
+        const string Linked = Gemini + "/GeminiHp/HP";
+        Vector3 at = ObjectManager.mRole.Position + new Vector3(2, 0, 0);
+        game.Server(string.Format("add 300-13 {0} {1} Type=i:4 Config=s:boss_wolfking Script=s:GuildTeamBoss HP=l:5000 MaxHP=l:5000 Level=i:25"
+            + " ShowLinkHP=i:1 LinkHP=l:0 LinkMaxHP=l:400", at.x, at.z));
+        game.Server("prop LastObject o:300-13");
+        Assert.True(game.Until(() => GameSession.Shown(Gemini), 30), "the boss is the target with its linked form");
+        Assert.False(GameSession.Shown(Linked), "no linked HP while it is 0");
+
+        game.Server("objprop 300-13 LinkHP l:300");
+        Assert.True(game.Until(() => GameSession.Shown(Linked) && Text(Linked) == "300/400", 30), "the linked HP shows once it rises");
+
+        game.Server("prop LastObject o:0-0");
+        game.Server("remove 300-13");
+        Assert.True(game.Until(() => !GameSession.Shown("PlayerMainViewPanel/ThirdRoleUnit/Npc")
+            && ObjectManager.FindObject(SysUtils.ObjectID.FromString("300-13")) == null, 30), "the boss and the frame go");
+    }
 }
