@@ -967,7 +967,7 @@ public class TreasurySeekingPanel : IView //-V1060
 
                        GetTreasureItemInfo();
                     // 初始化奖励表格
-                    InitRewardGrid(1);
+                    InitRewardGrid(mCurTreasuryIndex);
                 }
 
                 strUserId = strItemParam[2].Trim();
