@@ -608,7 +608,15 @@ public class WorldMapPanel : IView
                 {
                     return;
                 }
-                m_transSmallMapPad.gameObject.SetActive(false);
+                if (m_mapParent == null)
+                {
+                    ResourceManager.UnloadAsset(store);
+                    return;
+                }
+                if (m_transSmallMapPad != null)
+                {
+                    m_transSmallMapPad.gameObject.SetActive(false);
+                }
                 m_Btn1.gameObject.SetActive(false);
                 m_Btn2.gameObject.SetActive(true);
                 lb_Btn_2.text = TextManager.GetUIString("UI100002");
@@ -639,7 +647,15 @@ public class WorldMapPanel : IView
                 {
                     return;
                 }
-                m_transSmallMapPad.gameObject.SetActive(false);
+                if (m_mapParent == null)
+                {
+                    ResourceManager.UnloadAsset(store);
+                    return;
+                }
+                if (m_transSmallMapPad != null)
+                {
+                    m_transSmallMapPad.gameObject.SetActive(false);
+                }
                 m_Btn1.gameObject.SetActive(false);
                 m_Btn2.gameObject.SetActive(true);
                 lb_Btn_2.text = TextManager.GetUIString("UI100003");
