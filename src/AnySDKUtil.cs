@@ -14,8 +14,7 @@ public class AnySDKUtil : MonoBehaviour
     AnyInitSdkHandler loginHandler;
     AnyInitSdkHandler logoutHandler;
     /// <summary>
-    /// This is the only handler with no setter here. It has to be assigned directly before an
-    /// account switch reports back, or the result is only logged.
+    /// Set by dosdkSwitchAccount; without it an account switch's result is only logged.
     /// </summary>
     public AnyInitSdkHandler switchAccountHandler;
     AnyInitSdkHandler payHandler;
@@ -67,6 +66,7 @@ public class AnySDKUtil : MonoBehaviour
 
     public void dosdkSwitchAccount(AnyInitSdkHandler handler)
     {
+        switchAccountHandler = handler;
         Android_SDKU3DInterface.CallRegister("switchAccount");
     }
     #endregion
