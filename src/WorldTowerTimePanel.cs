@@ -142,7 +142,7 @@ public class WorldTowerTimePanel : IView
 				transform3.gameObject.SetActive(false);
 			}
 		}
-		else if (level > 9 && level < WorldTowerPanel.MAXLEVEL)
+		else if (level > 9 && level < 100)
 		{
 			Transform transform4 = this.m_levelPic.transform.FindChild("num1");
 			if (transform4 == null)
