@@ -193,4 +193,21 @@ public class EventsTests
         game.Server("recclear team_rec");
         Assert.True(game.Until(() => GameSession.Shown("PlayerMainViewPanel"), 100));
     }
+
+    [Fact]
+    public void TheTreasureMapsFindInfoAgainListsTheCaptainsRewardOnce()
+    {
+        const string Ui = "TreasurySeekingPanel/UI/";
+        game.CloseMenu();
+        // The server's find info (custom 461 sub 4) with no piece laid yet opens the map with its
+        // rewards; the same info again fills the reward grids anew.
+        game.Server("custom 461 i:4 s:");
+        Assert.True(game.Until(() => GameSession.Shown(Ui + "RewardScrollViewCaptain/UIGrid/0"), 300), "the map opens with the captain's reward");
+        game.Server("custom 461 i:4 s:");
+        game.Frames(10);
+        Assert.True(GameSession.Shown(Ui + "RewardScrollView/UIGrid/1"), "the members' rewards show");
+        Assert.False(GameSession.Shown(Ui + "RewardScrollViewCaptain/UIGrid/1"), "the captain's reward shows once");
+        game.Server("custom 461 i:8");
+        Assert.True(game.Until(() => GameObject.Find("TreasurySeekingPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100));
+    }
 }
