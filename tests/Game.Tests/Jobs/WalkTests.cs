@@ -160,4 +160,23 @@ public class WalkTests
         game.Server("custom 450 i:1");
         Assert.True(game.Until(() => GameObject.Find("SearchEnemyPanel") == null && !GameSession.Shown(Map + "wang"), 30), "the search ends");
     }
+
+    [Fact]
+    public void TheWorldMapShowsTheServersCartOnceWhenItsPlaceComesAgain()
+    {
+        BackHome();
+        game.Click(Map + "mapButton");
+        Assert.True(game.Until(() => GameSession.Shown("WorldMapPanel/MapPanel/MapTexture"), 30), "the world map opens");
+        // The manor war's carts (custom 472 CHARIOTINFO 11, sub 2): one moving cart of another
+        // guild at (10, 10), none standing; the same answer again redraws the map.
+        System.Func<int> carts = () => System.Array.FindAll(GameObject.Find("WorldMapPanel/MapPanel").GetComponentsInChildren<UISprite>(),
+            s => s.spriteName == "hong" && s.gameObject.activeInHierarchy).Length;
+        game.Server("custom 472 i:11 i:2 i:3 w:Clan i:6553700 i:1 i:0");
+        Assert.True(game.Until(() => carts() == 1, 30), "the cart shows");
+        game.Server("custom 472 i:11 i:2 i:3 w:Clan i:6553700 i:1 i:0");
+        game.Frames(10);
+        Assert.Equal(1, carts());
+        game.Click("WorldMapPanel/Framepanel/CloseButton");
+        Assert.True(game.Until(() => GameObject.Find("WorldMapPanel") == null, 10), "the world map closes");
+    }
 }
