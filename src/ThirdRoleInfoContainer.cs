@@ -1114,7 +1114,8 @@ public class ThirdRoleInfoContainer : ThirdBase
         lable.text = UtilTools.StringBuilder(realVaule, "%");
     }
     /// <summary>
-    /// Resets every star to unlit, then lights the first curStarLv stars.
+    /// Resets every star to unlit, then lights the first curStarLv stars; levels beyond
+    /// starList.Count are not drawn.
     /// </summary>
     void ShowStars(int curStarLv, int maxStarLv, List<UISprite> starList)
     {
@@ -1122,7 +1123,7 @@ public class ThirdRoleInfoContainer : ThirdBase
         {
             starList[i].spriteName = "xing1";
         }
-        for (int i = 0; i < curStarLv; i++)
+        for (int i = 0; i < curStarLv && i < starList.Count; i++)
         {
             starList[i].spriteName = "xing3";
         }
