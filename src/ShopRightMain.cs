@@ -92,8 +92,8 @@ public class ShopRightMain : IView
 			ResourceDefine.UITexPath, 
 			"BackGrounds/ShopBG2"
 		});
-        // tempForJobNo is still 0 here, so this path always ends in "BackGrounds/0", whatever the
-        // class set later in OnStart.
+        // tempForJobNo is still 0 here, so OnCreate builds this path again with the player's job
+        // before the texture is requested.
         this.mstrUpRole = UtilTools.StringBuilder(new object[]
 		{
 			ResourceDefine.UITexPath, 
@@ -132,6 +132,12 @@ public class ShopRightMain : IView
 
     public override void OnCreate(object arge)
     {
+        this.tempForJobNo = RoleConfigManager.GetModelInfo(ObjectManager.mRole.mstrModel).iJob;
+        this.mstrUpRole = UtilTools.StringBuilder(new object[]
+		{
+			ResourceDefine.UITexPath, 
+			"BackGrounds/" + this.tempForJobNo.ToString()
+		});
         base.SetTexture(this.mstrUpFlower);
         base.SetTexture(this.mstrUpRole);
         base.SetConfig(this.strVipRule);
