@@ -770,7 +770,8 @@ public class ShopRightMain : IView
     public static void OnRegistCallBack(VarList args)
     {
         // The reply reads index 2 as a result code (0 means success) and index 3 as the activity
-        // id (6 is the one sent). Index 4 is skipped and index 5 is taken as the count.
+        // id (6 is the one sent); that read leaves num at index 3, so after num++ the count is
+        // read from index 4.
         int num = 2;
         int @int = args.GetInt(num++);
         if (@int == 0)
