@@ -300,6 +300,8 @@ public class ShopPanel : IView
                 (int)ShopPanel.ServerQuery.CS_SUB_NEW_TREASURE_CHALLENGE, (int)ShopPanel.ChallengeType.LEGENDARY_CHALLENGE, mLegendaryBuyNum);
                 
                 mLegendaryBuyNum = 0;
+                mlblLegendaryNum.text = mLegendaryBuyNum.ToString();
+                LegendaryShow();
                 OnHide();
             }
 
