@@ -83,6 +83,10 @@ public class LeftFunctionContainer : MainViewContainer
         {
             TimerManager.DestroyTimer("OnLegendGodFightTime");
         }
+        if (Instance.Get<SkillManager>() != null && SkillManager.mCrossBossCall != null)
+        {
+            SkillManager.mCrossBossCall.RemoveCalls(ChangeCrossBossCallLeftBtn);
+        }
         left = null;
         mroot = null;
         pet = null;
