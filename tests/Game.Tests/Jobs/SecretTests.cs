@@ -225,4 +225,17 @@ public class SecretTests
         game.Server("scene 1001 10 10");
         Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null && GameObject.Find("SecretPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 300), "leaving closes the secret's panel");
     }
+
+    [Fact]
+    public void WithNoSceneOpenEveryAreaOfTheMapShowsLocked()
+    {
+        OpenActivity(3);
+        Assert.True(game.Until(() => GameSession.Shown("SecretMapPanel"), 300), "the map opens");
+        Assert.NotNull(game.ServerSaid("custom 218 i:1 i:1", 100));
+        game.Server("custom 418 i:1 i:0 i:0 s: i:0");
+        Assert.True(game.Until(() => Text(Map + "btn30/title") == "[808080]太白山巅[-]", 100), "the areas show locked");
+        Assert.Equal("[808080]苦水戈壁[-]", Text(Map + "btn15/title"));
+        game.Click("SecretMapPanel/UIFrame/CloseButton");
+        CloseActivity();
+    }
 }
