@@ -111,4 +111,25 @@ public class ActivityShopTests
         game.Server("prop PayAlready i:0");
         Assert.True(game.Until(() => GameSession.Shown(Btn + "FirstBuy"), 100));
     }
+
+    [Fact]
+    public void ARareChallengeOnAGiftHeldIsSentAndItsCountGoesBackToNone()
+    {
+        const string Rare = Meet + "Immortal/Immortal0/";
+        game.CloseMenu();
+        game.Click(Btn + "ShopButton");
+        Assert.True(game.Until(() => GameSession.Shown("ShopPanel"), 300), "the shop opens");
+        game.Server("custom 470 i:1 i:0 i:0 i:2");
+        Assert.True(game.Until(() => GameObject.Find(Rare + "PresentList/Monster1").GetComponent<UISprite>().spriteName == "zi", 100));
+
+        game.Click(Rare + "AddBtn");
+        Assert.Equal("1", Text(Rare + "MonsterNum"));
+        Assert.Equal("0", Text(Rare + "Gold/GoldCost"));
+        game.Click(Rare + "ChallengeBtn");
+        Assert.NotNull(game.ServerSaid("custom 271 i:2 i:0 i:1", 100));
+        Assert.Equal("0", Text(Rare + "MonsterNum"));
+
+        game.Click("ShopPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => GameObject.Find("ShopPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the shop closes");
+    }
 }
