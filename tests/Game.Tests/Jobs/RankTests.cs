@@ -52,4 +52,22 @@ public class RankTests
         Assert.True(game.Until(() => !GameSession.Shown("RankPanel"), 300));
         game.CloseMenu();
     }
+
+    // The open board's tab touched again before its page comes keeps the board waiting for it.
+    [Fact]
+    public void TheOpenBoardsTabTouchedAgainStillListsItsPage()
+    {
+        game.MenuButton("List");
+        Assert.True(game.Until(() => GameSession.Shown("RankPanel"), 300));
+        Assert.NotNull(game.ServerSaid("custom 101 i:1 i:21 s:level_rank i:1 i:10", 300));
+        game.Click("RankPanel/TabScrollView/VerticalTab/tab1");
+
+        game.Server("custom 201 i:1 i:21 s:level_rank i:100 i:0 i:1 i:8 i:1 i:1 w:Rival i:1 i:1 i:1 i:45 i:1");
+        Assert.True(game.Until(() => GameSession.TextOrNull(Rows + "0/name") == "Rival", 300), "the board's row is listed");
+        Assert.Equal("Lv 45", GameSession.Text(Rows + "0/level"));
+
+        game.Click("RankPanel/back/closeBtn");
+        Assert.True(game.Until(() => !GameSession.Shown("RankPanel"), 300));
+        game.CloseMenu();
+    }
 }
