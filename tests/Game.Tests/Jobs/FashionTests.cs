@@ -123,4 +123,35 @@ public class FashionTests
         Assert.False(GameSession.Shown("CharacterPanel"));
         game.CloseMenu();
     }
+
+    // The appearance button touched again while its collection bonuses show builds them anew
+    // in the place of the old rows, and leaves them shown.
+    [Fact]
+    public void TheAppearanceButtonTouchedAgainShowsTheBonusesOnce()
+    {
+        const string Panel = "CharacterPanel/";
+        const string Bonuses = Panel + "RoleInfo/SoulDescriptionPanel";
+        game.MenuButton("Role");
+        Assert.True(game.Until(() => GameSession.Shown("CharacterPanel"), 60));
+        game.Click(Panel + "Tags/Cloth/Button");
+        Assert.NotNull(game.ServerSaid("custom 225 i:6", 60));
+        game.Server("custom 424 i:6 s:weapon_10001_1 s:cloth_1 i:0 s: s: s: s: i:2 s:Fashion10001 s:Fashion20001");
+        Assert.True(game.Until(() => GameSession.Shown(Panel + "SubUI/Cloth/bag/right/weapon/Sprite/listView/Grid/0"), 60));
+
+        game.Click(Panel + "RoleInfo/btnAppearanceProp");
+        int rows = GameObject.Find(Bonuses + "/Panel/Container").transform.childCount;
+        game.Click(Panel + "RoleInfo/btnAppearanceProp");
+        game.Frames(30);
+        Assert.True(GameSession.Shown(Bonuses), "the bonuses stay shown");
+        Transform bonuses = GameObject.Find(Bonuses + "/Panel/Container").transform;
+        Assert.Equal(rows, bonuses.childCount);
+        Assert.Equal("[777777]收集2件武器外观[-] [777777]攻击+100[-]", bonuses.GetChild(2).GetComponent<UILabel>().text);
+        game.Click(Bonuses);
+        Assert.True(game.Until(() => !GameSession.Shown(Bonuses), 30));
+
+        game.Click(Panel + "Tags/Info/Button");
+        game.Click(Panel + "UIFrame/CloseButton");
+        Assert.False(GameSession.Shown("CharacterPanel"));
+        game.CloseMenu();
+    }
 }
