@@ -1551,7 +1551,7 @@ public class EquipmentTipsPanel : IView
                 starList[i].spriteName = "xing1";  //hui
             }
 
-            for (int i = 0; i < curStarLv; i++)
+            for (int i = 0; i < curStarLv && i < starList.Count; i++)
             {
                 starList[i].spriteName = "xing3";   //liang
             }
