@@ -332,14 +332,14 @@ public class ActiveFunctionPrompt
             }
             return;
         }
-        ActivePromptData data1 = null;
-        if (activeDataList.TryGetValue((int)sctiveType, out data1))
+        ActivePromptData promptData = null;
+        if (activeDataList.TryGetValue((int)sctiveType, out promptData))
         {
             if (!GUIManager.HasView<SystemText>())
             {
                 GUIManager.ShowView<SystemText>();
             }
-            GUIManager.CallViewFunc<SystemText>(OnCallClick, data1.desc);
+            GUIManager.CallViewFunc<SystemText>(OnCallClick, promptData.desc);
         }
     }
 
@@ -347,19 +347,19 @@ public class ActiveFunctionPrompt
     {
         // Expects exactly one argument, the text key to look up.
         if (args == null || args.Length != 1) return;
-        string str = args[0] as string;
-        if (str == null) return;
+        string key = args[0] as string;
+        if (key == null) return;
 
-        SystemText b = view as SystemText;
-        if (b != null)
+        SystemText systemText = view as SystemText;
+        if (systemText != null)
         {
             // The prompt object comes from a pool and is filled in full before it is handed to the
             // view.
             PromptType data = PoolManager.PopObject<PromptType>((int)PoolObjHandleType.PromptType);
             data.top = false;
-            data.content = TextManager.GetString(str);
+            data.content = TextManager.GetString(key);
             data.style = PromptType.Style.NONE;
-            b.AddText(data);
+            systemText.AddText(data);
         }
     }
 
