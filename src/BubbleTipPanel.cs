@@ -41,9 +41,9 @@ public class BubbleTipPanel : IView
         if (list.Count > 0)
         {
             if (!IsShow()) OnShow();
-            string str = list[0];
+            string tip = list[0];
             list.RemoveAt(0);
-            content.text = str;
+            content.text = tip;
 
             isWork = true;
             // A new TweenPosition is added on every message.
