@@ -103,8 +103,8 @@ public class CRoleObject : CGameObject
 					CGameObject worshipRole = ObjectManager.FindObject(id);
 					if (worshipRole != null)
 					{
-						bool flag = worshipRole is CRoleObject;
-						if (flag)
+						bool isRole = worshipRole is CRoleObject;
+						if (isRole)
 						{
 							worshipRole.mbWorship = true;
 							worshipRole.DownHorse();
@@ -114,7 +114,7 @@ public class CRoleObject : CGameObject
 							TimerManager.AddTimer(WORSHIP_KEY, fWORSHIP_TIME, WorshipComplete);
 						}
 
-						Instance.Get<PlayEffectContorl>().PlayEffect("canbai", worshipRole,null,flag);
+						Instance.Get<PlayEffectContorl>().PlayEffect("canbai", worshipRole,null,isRole);
 						
 						Vector3 lookDirce;
 						if (UtilTools.GetWorship (GameSceneManager.sceneID.ToString(), GameConfigManager.GetConfigDataById("CanWorshipScenes"),out lookDirce)) {
@@ -854,10 +854,10 @@ public class CRoleObject : CGameObject
 					mCrossMapControl.OnEnterScene(iCurScene);
 					List<CrossMapControl.CrossPathInfo> pathVecList;
 
-					bool flag = mCrossMapControl.FindCrossPath(strScene, dist, out pathVecList);
+					bool foundPath = mCrossMapControl.FindCrossPath(strScene, dist, out pathVecList);
 					// Points at leg 1 of the cross-scene path. A path with fewer than two legs
 					// hides the arrow.
-					if(flag && pathVecList != null && pathVecList.Count > 1)
+					if(foundPath && pathVecList != null && pathVecList.Count > 1)
 					{
 						CrossMapControl.CrossPathInfo odata = pathVecList[1];
 						
