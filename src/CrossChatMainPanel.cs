@@ -123,25 +123,25 @@ public class CrossChatMainPanel : IView
             {
                 // The null check is on m_label, but the lookup reads m_labelName.
                 int result = m_labelName.GetCharacterIndexAtPosition(pos);
-                string str = m_labelName.text;
-                if (result != -1 && result < str.Length)
+                string labelText = m_labelName.text;
+                if (result != -1 && result < labelText.Length)
                 {
                     int index = 0;
                     // 可能有道超链接，所以要先走到最后一个]  模仿NGUI本身的源代码去实现
-                    int temp = str.LastIndexOf("]", result);
+                    int temp = labelText.LastIndexOf("]", result);
 
                     if (temp != -1)
                     {
                         index = temp + 1;
-                        int endIndex = str.IndexOf("[", index);
+                        int endIndex = labelText.IndexOf("[", index);
                         if (endIndex != -1)
                         {
-                            int value = str.IndexOf("[/url]", endIndex);
+                            int value = labelText.IndexOf("[/url]", endIndex);
                             // The name is returned only when no "[/url]" lies between that '[' and
                             // the hit character, so a tap past a link's closing tag gives empty.
                             if (value == -1 || value >= result)
                             {
-                                return str.Substring(index, endIndex - index);
+                                return labelText.Substring(index, endIndex - index);
                             }
                         }
                     }
@@ -275,9 +275,9 @@ public class CrossChatMainPanel : IView
             // Link markup is stripped first, so the width budget only counts visible text.
             string newtext = OnRemoveUrlText(text);
 
-            int text2 = 0;
-            int num = 0;
-            float num2 = width;
+            int glyph = 0;
+            int previousGlyph = 0;
+            float widthLeft = width;
             System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
             int i = 0;
             int length = newtext.Length;
@@ -286,24 +286,24 @@ public class CrossChatMainPanel : IView
             // once under 50 remains.
             while (i < length)
             {
-                text2 = (int)newtext[i];
+                glyph = (int)newtext[i];
                 // 91 is '['. A tag that NGUIText.ParseSymbol accepts, such as a colour, is copied
                 // whole and costs no width, so tags are never split by the cut.
-                if (text2 == 91)
+                if (glyph == 91)
                 {
-                    int num3 = 0;
-                    bool flag = false;
-                    bool flag2 = false;
-                    bool flag3 = false;
-                    bool flag4 = false;
-                    int num4 = i;
+                    int sub = 0;
+                    bool bold = false;
+                    bool italic = false;
+                    bool underline = false;
+                    bool strike = false;
+                    int symbolEnd = i;
                     //颜色和URL基本都是[ffffff] [url=5]
                     //这里转调了NGUIText的函数
-                    if (NGUIText.ParseSymbol(newtext, ref num4, null, false, ref num3, ref flag, ref flag2, ref flag3, ref flag4))
+                    if (NGUIText.ParseSymbol(newtext, ref symbolEnd, null, false, ref sub, ref bold, ref italic, ref underline, ref strike))
                     {
-                        string input = newtext.Substring(i, num4 - i);
+                        string input = newtext.Substring(i, symbolEnd - i);
                         stringBuilder.Append(input);
-                        i = num4;
+                        i = symbolEnd;
                         continue;
                     }
                 }
@@ -311,8 +311,8 @@ public class CrossChatMainPanel : IView
                 // keep a 50-wide reserve so that "..." still fits.
                 if (chatInfo.type == ChatDataManager.ChatType.Speaker)
                 {
-                    num2 -= (float)NGUIText.GetGlyphWidth(text2, num);
-                    if (num2 < 0f)
+                    widthLeft -= (float)NGUIText.GetGlyphWidth(glyph, previousGlyph);
+                    if (widthLeft < 0f)
                     {
                         // The cut can land inside a half-written '{' or '[' token, so the partial
                         // token is trimmed off the end.
@@ -323,8 +323,8 @@ public class CrossChatMainPanel : IView
                 }
                 else
                 {
-                    num2 -= (float)NGUIText.GetGlyphWidth(text2, num);
-                    if (num2 < 50)
+                    widthLeft -= (float)NGUIText.GetGlyphWidth(glyph, previousGlyph);
+                    if (widthLeft < 50)
                     {                        
                         string value = RemoveSymble(stringBuilder.ToString());
                         return UtilTools.StringBuilder(value, "...");
@@ -1103,9 +1103,9 @@ public class CrossChatMainPanel : IView
     {
         // args[0] must be a bool; it both shows the voice button and, when true, restores the
         // saved room.
-        bool flag = (bool)args[0];
-        SetGoActive(msprGotye, flag);
-        if (flag)
+        bool showVoice = (bool)args[0];
+        SetGoActive(msprGotye, showVoice);
+        if (showVoice)
         {
             SetRoomType(myChatType);
             ShowButtonUI(myChatType);
