@@ -506,11 +506,11 @@ public class CrossServerFightMainPanel : IView
     /// <param name="sceneObj"></param>
     private void OnCrossFightWinChanged(IGameSceneObj sceneObj)
     {
-        IGameSceneObj obj = Instance.Get<Game>().mGameClient.GetCurrentPlayer();
-        if (obj != null)
+        IGameSceneObj player = Instance.Get<Game>().mGameClient.GetCurrentPlayer();
+        if (player != null)
         {
             int nTotalNum = UtilTools.IntParse(GameConfigManager.GetConfigDataById("CrossServerFightTotalNum"));			
-            obj.QueryPropInt("PVPEnterNumDay", ref curNum);
+            player.QueryPropInt("PVPEnterNumDay", ref curNum);
             mlabNum.text = TextManager.GetString("UIBattlefield057", curNum.ToString(), nTotalNum.ToString());
         }
     }
@@ -1460,14 +1460,14 @@ public class CrossServerFightMainPanel : IView
             }
             else
             {
-                string str = TextManager.GetUIString("UIBattlefield047");
+                string tip = TextManager.GetUIString("UIBattlefield047");
 
                 if (!GUIManager.HasView<SystemText>())
                 {
                     GUIManager.ShowView<SystemText>();
                 }
 
-                GUIManager.CallViewFunc<SystemText>(PopUpTipsForCrossServerFight, str);
+                GUIManager.CallViewFunc<SystemText>(PopUpTipsForCrossServerFight, tip);
             }
 
         }
@@ -1481,14 +1481,14 @@ public class CrossServerFightMainPanel : IView
             }
             else
             {
-                string str = TextManager.GetUIString("UIBattlefield047");
+                string tip = TextManager.GetUIString("UIBattlefield047");
 
                 if (!GUIManager.HasView<SystemText>())
                 {
                     GUIManager.ShowView<SystemText>();
                 }
 
-                GUIManager.CallViewFunc<SystemText>(PopUpTipsForCrossServerFight, str);
+                GUIManager.CallViewFunc<SystemText>(PopUpTipsForCrossServerFight, tip);
             }
 
         }
@@ -1535,14 +1535,14 @@ public class CrossServerFightMainPanel : IView
             else
             {
                 //金钱不足
-                string str = TextManager.GetUIString("UI470012");
+                string tip = TextManager.GetUIString("UI470012");
 
                 if (!GUIManager.HasView<SystemText>())
                 {
                     GUIManager.ShowView<SystemText>();
                 }
 
-                GUIManager.CallViewFunc<SystemText>(PopUpTipsForCrossServerFight, str);
+                GUIManager.CallViewFunc<SystemText>(PopUpTipsForCrossServerFight, tip);
             }
         }
         else if (mbtnCallforClose.gameObject == sender)//关闭邀请好友界面
@@ -1636,17 +1636,17 @@ public class CrossServerFightMainPanel : IView
                 }
                 else
                 {
-                    string str = string.Empty;
+                    string tip = string.Empty;
                     if(m_curCompetition == CrossServerFightCompetition.NONE)
                     {
-                        str = TextManager.GetString("UIBattlefield109");
+                        tip = TextManager.GetString("UIBattlefield109");
                     }
                     else
                     {
                         // The stage number picks the key, so stage 2 reads "UIBattlefield052".
                         // This relies on keys 050..056 existing for stages 0..6.
-                        str = TextManager.GetString("UIBattlefield0" + (50 + (int)m_curCompetition));
-                        str = TextManager.GetString("UIBattlefield097", str);
+                        tip = TextManager.GetString("UIBattlefield0" + (50 + (int)m_curCompetition));
+                        tip = TextManager.GetString("UIBattlefield097", tip);
                     }
 
                     if (!GUIManager.HasView<SystemText>())
@@ -1654,7 +1654,7 @@ public class CrossServerFightMainPanel : IView
                         GUIManager.ShowView<SystemText>();
                     }
 
-                    GUIManager.CallViewFunc<SystemText>(PopUpTipsForCrossServerFight, str);
+                    GUIManager.CallViewFunc<SystemText>(PopUpTipsForCrossServerFight, tip);
                 }
             }
         }
@@ -1678,14 +1678,14 @@ public class CrossServerFightMainPanel : IView
                 {
                     //重置榜单
                     //上一届赛事获胜队伍尚未更新单日重置时间!
-                    string str = TextManager.GetString("UIBattlefield111");
+                    string tip = TextManager.GetString("UIBattlefield111");
 
                     if (!GUIManager.HasView<SystemText>())
                     {
                         GUIManager.ShowView<SystemText>();
                     }
 
-                    GUIManager.CallViewFunc<SystemText>(PopUpTipsForCrossServerFight, str);
+                    GUIManager.CallViewFunc<SystemText>(PopUpTipsForCrossServerFight, tip);
                 }
                 else
                 {
@@ -2210,9 +2210,9 @@ public class CrossServerFightMainPanel : IView
             {
                 // The captain mark is moved under the captain's slot. Its local offset is put back
                 // so it sits at the same spot in the new parent.
-                Vector3 v = mobjCaptain.transform.localPosition;
+                Vector3 captainPos = mobjCaptain.transform.localPosition;
                 mobjCaptain.transform.parent = msprTeamList[unit.nIndex - 1].transform;
-                mobjCaptain.transform.localPosition = v;
+                mobjCaptain.transform.localPosition = captainPos;
             }
 
             if (ObjectManager.mRole != null && unit.strName.Equals(ObjectManager.mRole.Name))
@@ -2775,14 +2775,14 @@ public class CrossServerFightMainPanel : IView
         // An empty field or a name equal to the placeholder text is refused as no name entered.
         if (string.IsNullOrEmpty(mInputName.value) || mInputName.value.Equals(TextManager.GetString("UIBattlefield070")))
         {
-            string str = TextManager.GetUIString("UIBattlefield070");
+            string tip = TextManager.GetUIString("UIBattlefield070");
 
             if (!GUIManager.HasView<SystemText>())
             {
                 GUIManager.ShowView<SystemText>();
             }
 
-            GUIManager.CallViewFunc<SystemText>(PopUpTipsForCrossServerFight, str);
+            GUIManager.CallViewFunc<SystemText>(PopUpTipsForCrossServerFight, tip);
             return;
         }
 
@@ -2856,9 +2856,9 @@ public class CrossServerFightMainPanel : IView
             msprTeamList[0].gameObject.SetActive(true);
             mlblTeamList[0].color = ColorDefine.Green;
 
-            Vector3 v = mobjCaptain.transform.localPosition;
+            Vector3 captainPos = mobjCaptain.transform.localPosition;
             mobjCaptain.transform.parent = msprTeamList[0].transform;
-            mobjCaptain.transform.localPosition = v;
+            mobjCaptain.transform.localPosition = captainPos;
 
             if (ObjectManager.mRole.sex == 1)
             {
