@@ -99,9 +99,9 @@ public class GetRecoupPanel : IView {
                 green.gameObject.SetActive(false);
             }
         } else {
-            long num = info.num;
+            long amount = info.num;
             string strType = string.Empty;
-            strType = UtilTools.ConvertNumber(num);
+            strType = UtilTools.ConvertNumber(amount);
             lbRecoupType.text = TextManager.GetUIString("UI600046") + strType;
         }
     }
@@ -289,12 +289,12 @@ public class GetRecoupPanel : IView {
             if (m_getType < 2) {
                 if (m_getType == 1) {
                     if (maxemoney < costmoney) {
-                        string str = string.Empty;
-                        str = TextManager.GetUIString("UIpay000022");
+                        string content = string.Empty;
+                        content = TextManager.GetUIString("UIpay000022");
                         PromptType data = PoolManager.PopObject<PromptType>((int)PoolObjType.PromptType);
                         data.layer = 3;
                         data.title = TextManager.GetUIString("UI50022");
-                        data.content = str;
+                        data.content = content;
                         data.style = PromptType.Style.CANCEL;
                         data.callback_ok = ConfirmQuit;
                         if (GUIManager.HasView<SystemPrompt>()) {
@@ -318,12 +318,12 @@ public class GetRecoupPanel : IView {
             } else if (m_getType < 4 && m_getType > 1) {
                 if (m_getType == 3) {
                     if (maxemoney < costmoney) {
-                        string str = string.Empty;
-                        str = TextManager.GetUIString("UIpay000022");
+                        string content = string.Empty;
+                        content = TextManager.GetUIString("UIpay000022");
                         PromptType data = PoolManager.PopObject<PromptType>((int)PoolObjType.PromptType);
                         data.layer = 3;
                         data.title = TextManager.GetUIString("UI50022");
-                        data.content = str;
+                        data.content = content;
                         data.style = PromptType.Style.CANCEL;
                         data.callback_ok = ConfirmQuit;
                         if (GUIManager.HasView<SystemPrompt>()) {
@@ -343,17 +343,17 @@ public class GetRecoupPanel : IView {
             } else if (m_getType < 6 && m_getType > 3) {
                 if (m_getType == 5) {
                     if (maxemoney < costmoney) {
-                        string str = string.Empty;
+                        string content = string.Empty;
                         // Event modes close this panel before the prompt, whereas the player modes
                         // keep it open underneath.
                         if (GUIManager.HasView<GetRecoupPanel>()) {
                             GUIManager.DestroyView<GetRecoupPanel>();
                         }
-                        str = TextManager.GetUIString("UIpay000022");
+                        content = TextManager.GetUIString("UIpay000022");
                         PromptType data = PoolManager.PopObject<PromptType>((int)PoolObjType.PromptType);
                         data.layer = 3;
                         data.title = TextManager.GetUIString("UI50022");
-                        data.content = str;
+                        data.content = content;
                         data.style = PromptType.Style.CANCEL;
                         data.callback_ok = ConfirmQuit;
                         if (GUIManager.HasView<SystemPrompt>()) {
@@ -385,15 +385,15 @@ public class GetRecoupPanel : IView {
             } else if (m_getType < 8 && m_getType > 5) {
                 if (m_getType == 7) {
                     if (maxemoney < costmoney) {
-                        string str = string.Empty;
+                        string content = string.Empty;
                         if (GUIManager.HasView<GetRecoupPanel>()) {
                             GUIManager.DestroyView<GetRecoupPanel>();
                         }
-                        str = TextManager.GetUIString("UIpay000022");
+                        content = TextManager.GetUIString("UIpay000022");
                         PromptType data = PoolManager.PopObject<PromptType>((int)PoolObjType.PromptType);
                         data.layer = 3;
                         data.title = TextManager.GetUIString("UI50022");
-                        data.content = str;
+                        data.content = content;
                         data.style = PromptType.Style.CANCEL;
                         data.callback_ok = ConfirmQuit;
                         if (GUIManager.HasView<SystemPrompt>()) {
