@@ -398,17 +398,17 @@ public class GuildCrossGameData
     //打bye奖励
     public void PrompotByeReward(int banggong,int jifen)
     {
-        string str1 = TextManager.GetUIString("UICrossMatch084");
+        string header = TextManager.GetUIString("UICrossMatch084");
         // The prompt lines are the header, then points, then guild contribution. This is the
         // reverse of the order of the parameters.
-        string str2 = UtilTools.StringBuilder(TextManager.GetUIString("UICrossMatch085"), jifen);
-        string str3 = UtilTools.StringBuilder(TextManager.GetUIString("UICrossMatch086"), banggong);
-        string str4 = UtilTools.StringBuilder(str1, "\n",str2,"\n",str3);
+        string pointsLine = UtilTools.StringBuilder(TextManager.GetUIString("UICrossMatch085"), jifen);
+        string contributionLine = UtilTools.StringBuilder(TextManager.GetUIString("UICrossMatch086"), banggong);
+        string prompt = UtilTools.StringBuilder(header, "\n",pointsLine,"\n",contributionLine);
         if (!GUIManager.HasView<SystemPrompt>())
         {
             GUIManager.ShowView<SystemPrompt>();
         }
-        GUIManager.CallViewFunc<SystemPrompt>(OnCallSystemPrompt2,str4);
+        GUIManager.CallViewFunc<SystemPrompt>(OnCallSystemPrompt2,prompt);
     }
     public void OnCallSystemPrompt2(IView view, params object[] args)
     {
