@@ -506,12 +506,12 @@ public class InscriptionTipLittlePanel : IView
             for (int rowIndex = 0; rowIndex < rowCount; rowIndex++)
             {
                 InscriptionRecordData data = new InscriptionRecordData();
-                int val0 = 0;
-                int val1 = 0;
-                subProp.GetInt(rowIndex, 0, ref val0);
-                subProp.GetInt(rowIndex, 1, ref val1);
-                data.id = val0;
-                data.lv = val1;
+                int propId = 0;
+                int propLevel = 0;
+                subProp.GetInt(rowIndex, 0, ref propId);
+                subProp.GetInt(rowIndex, 1, ref propLevel);
+                data.id = propId;
+                data.lv = propLevel;
                 infoList.Add(data);
             }
 
