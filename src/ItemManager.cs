@@ -44,12 +44,12 @@ public class ItemManager
         ResourceManager.LoadAsset(UtilTools.StringBuilder(ResourceDefine.XMLPath, "ItemBox"), false,
             (args) =>
             {
-                TextAsset text = args[0] as TextAsset;
-                if (text != null)
+                TextAsset textAsset = args[0] as TextAsset;
+                if (textAsset != null)
                 {
                     // The asset holds binary XML, so it is parsed with TbXml rather than read as
                     // text.
-                    TbXmlNode xmlDoc = TbXml.Load(text.bytes).docNode;
+                    TbXmlNode xmlDoc = TbXml.Load(textAsset.bytes).docNode;
                     List<TbXmlNode> xmlNodes = xmlDoc.GetNodes("Object/Property");
 
                     if (xmlNodes != null)
@@ -176,14 +176,14 @@ public class ItemManager
         ItemBtnList vo = ConfigManager.GetVoList(ResourceDefine.XMLPATH_ITEMBTN) as ItemBtnList;
         if (vo != null)
         {
-            ItemBtnVo[] array = vo.list;
-            if (array != null)
+            ItemBtnVo[] btnVos = vo.list;
+            if (btnVos != null)
             {
-                for (int i = 0; i < array.Length; ++i)
+                for (int i = 0; i < btnVos.Length; ++i)
                 {
-                    if (array[i].ItemType == typeId)
+                    if (btnVos[i].ItemType == typeId)
                     {
-                        return array[i].BtnName;
+                        return btnVos[i].BtnName;
                     }
                 }
             }
@@ -202,14 +202,14 @@ public class ItemManager
         MergeItemInfoList vo = ConfigManager.GetVoList(ResourceDefine.XMLPATH_PARTITEMCLIENT) as MergeItemInfoList;
         if (vo != null)
         {
-            MergeItemInfo[] array = vo.list;
-            if (array != null)
+            MergeItemInfo[] mergeInfos = vo.list;
+            if (mergeInfos != null)
             {
-                for (int i = 0; i < array.Length; ++i)
+                for (int i = 0; i < mergeInfos.Length; ++i)
                 {
-                    if (array[i].ID == id)
+                    if (mergeInfos[i].ID == id)
                     {
-                        return array[i];
+                        return mergeInfos[i];
                     }
                 }
             }
@@ -227,16 +227,16 @@ public class ItemManager
         ItemclientDataList vo = ConfigManager.GetVoList(ResourceDefine.XMLPATH_ITEMCLIENT_SCRIPTINFO) as ItemclientDataList;
         if (vo != null)
         {
-            ItemclientDataVo[] array = vo.list;
-            if (array != null)
+            ItemclientDataVo[] itemInfos = vo.list;
+            if (itemInfos != null)
             {
-                for (int i = 0, max = array.Length; i < max; ++i)
+                for (int i = 0, max = itemInfos.Length; i < max; ++i)
                 {
                     // Equals is called on the row's ID, so a row with a null strID throws here; a
                     // null strID argument just matches nothing.
-                    if (array[i].strID.Equals(strID))
+                    if (itemInfos[i].strID.Equals(strID))
                     {
-                        return array[i];
+                        return itemInfos[i];
                     }
                 }
             }
@@ -252,23 +252,23 @@ public class ItemManager
     {
         // Returns every item ID bound to the script, possibly an empty list; null only when the
         // table is not loaded.
-        List<string> list = new List<string>();
+        List<string> itemIds = new List<string>();
 
         ItemclientDataList vo = ConfigManager.GetVoList(ResourceDefine.XMLPATH_ITEMCLIENT_SCRIPTINFO) as ItemclientDataList;
         if (vo != null)
         {
-            ItemclientDataVo[] array = vo.list;
-            if (array != null)
+            ItemclientDataVo[] itemInfos = vo.list;
+            if (itemInfos != null)
             {
-                for (int i = 0, max = array.Length; i < max; ++i)
+                for (int i = 0, max = itemInfos.Length; i < max; ++i)
                 {
-                    if (array[i].strScript.Equals(script))
+                    if (itemInfos[i].strScript.Equals(script))
                     {
-                        list.Add(array[i].strID);
+                        itemIds.Add(itemInfos[i].strID);
                     }
                 }
 
-                return list;
+                return itemIds;
             }
         }
 
@@ -284,14 +284,14 @@ public class ItemManager
         EquipclientDataList vo = ConfigManager.GetVoList(ResourceDefine.XMLPATH_EQUIP_CLIENT) as EquipclientDataList;
         if (vo != null)
         {
-            EquipItemInfo[] array = vo.list;
-            if (array != null)
+            EquipItemInfo[] equipInfos = vo.list;
+            if (equipInfos != null)
             {
-                for (int i = 0, max = array.Length; i < max; ++i)
+                for (int i = 0, max = equipInfos.Length; i < max; ++i)
                 {
-                    if (array[i].strID.Equals(strID))
+                    if (equipInfos[i].strID.Equals(strID))
                     {
-                        return array[i];
+                        return equipInfos[i];
                     }
                 }
             }
@@ -306,14 +306,14 @@ public class ItemManager
         JewelList vo = ConfigManager.GetVoList(ResourceDefine.XMLPATH_JEWEL) as JewelList;
         if (vo != null)
         {
-            JewelItemInfo[] array = vo.list;
-            if (array != null)
+            JewelItemInfo[] jewelInfos = vo.list;
+            if (jewelInfos != null)
             {
-                for (int i = 0, max = array.Length; i < max; ++i)
+                for (int i = 0, max = jewelInfos.Length; i < max; ++i)
                 {
-                    if (array[i].strID == strID)
+                    if (jewelInfos[i].strID == strID)
                     {
-                        return array[i];
+                        return jewelInfos[i];
                     }
                 }
             }
@@ -328,14 +328,14 @@ public class ItemManager
         SoulItemInfoList vo = ConfigManager.GetVoList(ResourceDefine.XMLPATH_SOUL) as SoulItemInfoList;
         if (vo != null)
         {
-            SoulItemInfo[] array = vo.list;
-            if (array != null)
+            SoulItemInfo[] soulInfos = vo.list;
+            if (soulInfos != null)
             {
-                for (int i = 0, max = array.Length; i < max; ++i)
+                for (int i = 0, max = soulInfos.Length; i < max; ++i)
                 {
-                    if (array[i].strID == strID)
+                    if (soulInfos[i].strID == strID)
                     {
-                        return array[i];
+                        return soulInfos[i];
                     }
                 }
             }
@@ -349,7 +349,7 @@ public class ItemManager
     // 称号id
     static public List<string> GetAllDesignationID()
     {
-        List<string> list = new List<string>();
+        List<string> titleIds = new List<string>();
         DesignationDataInfoList info = ConfigManager.GetVoList(ResourceDefine.XMLPATH_DESIGNATION) as DesignationDataInfoList;
         if (info != null)
         {
@@ -360,11 +360,11 @@ public class ItemManager
                 {
                     // Order follows the config table; the list is empty rather than null when the
                     // table is missing.
-                    list.Add(infoArray[i].TitleID);
+                    titleIds.Add(infoArray[i].TitleID);
                 }
             }
         }
-        return list;
+        return titleIds;
     }
     // 根据ID获得称号数据
     static public DesignationDataInfo GetDesignationDataByID(string strID)
