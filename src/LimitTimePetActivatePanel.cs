@@ -64,14 +64,14 @@ class LimitTimePetActivatePanel:IView
 
         //读配置
         var key = UtilTools.StringBuilder("LimitPet_", strPetId);
-        var data2= GameConfigManager.GetConfigDataById(key);
+        var config= GameConfigManager.GetConfigDataById(key);
         // Eight slots read from the "LimitPet_<id>" config: 0-2 start position, 3-5 end position,
         // 6 Y rotation, 7 final glow scale. Any slot not given stays at 1, so "0,0,0" leaves slots
         // 3-7 at 1.
         float[] endValue= new float[] { 1, 1, 1, 1, 1, 1, 1, 1 };
-        if (!string.IsNullOrEmpty(data2))
+        if (!string.IsNullOrEmpty(config))
         {
-            string[] dataStr = UtilTools.Split(data2, ',');
+            string[] dataStr = UtilTools.Split(config, ',');
             // More than eight comma-separated values overflow endValue and throw; an empty entry
             // such as "1,,2" aborts the panel instead.
             for (int i = 0; i < dataStr.Length; i++)
@@ -177,10 +177,10 @@ class LimitTimePetActivatePanel:IView
         {
             // GetChild(0) throws if the effect prefab has no children; the first child is the
             // glare and is kept hidden.
-            var par2 = effect.transform.GetChild(0);//炫光
-            if (par2 != null)
+            var glare = effect.transform.GetChild(0);//炫光
+            if (glare != null)
             {
-                par2.gameObject.SetActive(false);
+                glare.gameObject.SetActive(false);
             }
 
             var tween = effect.GetComponent<TweenScale>();
