@@ -774,8 +774,8 @@ public class MailPanel : IView
     /// </summary>
     void OnReadMail(int startIndex, VarList args)
     {
-        int flag = args.GetInt(startIndex + 3);
-        if (flag == 1)
+        int result = args.GetInt(startIndex + 3);
+        if (result == 1)
         {
             string id = args.GetString(startIndex + 4);
             MailData newData = GetMainDataByID(id);
@@ -843,8 +843,8 @@ public class MailPanel : IView
     void OnGetAttachments(int startIndex, VarList args)
     {
         string mailID = args.GetString(startIndex + 3);
-        int flag = args.GetInt(startIndex + 4);
-        if (flag == 1)
+        int result = args.GetInt(startIndex + 4);
+        if (result == 1)
         {
             MailData mailData = GetMainDataByID(mailID);
             if (mailData != null)
@@ -855,11 +855,11 @@ public class MailPanel : IView
                 PromptAlert(TextManager.GetUIString("UIMail0005"));
             }
         }
-        else if (flag == 0)
+        else if (result == 0)
         {
             PromptAlert(TextManager.GetUIString("UIMail0003"));
         }
-        else if (flag == 2)
+        else if (result == 2)
         {
             PromptAlert(TextManager.GetUIString("UIMail0002"));
         }
@@ -895,8 +895,8 @@ public class MailPanel : IView
     void OnDeleteMail(int startIndex, VarList args)
     {
         string mailID = args.GetString(startIndex + 3);
-        int flag = args.GetInt(startIndex + 4);
-        if (flag == 1)
+        int result = args.GetInt(startIndex + 4);
+        if (result == 1)
         {
             MailData deleteData = GetMainDataByID(mailID);
             if (deleteData != null)
@@ -927,15 +927,15 @@ public class MailPanel : IView
                 PromptAlert(TextManager.GetString("UI19002"));
             }
         }
-        else if (flag == 0)
+        else if (result == 0)
         {
             PromptAlert(TextManager.GetUIString("UIMail0001"));
         }
-        else if (flag == 2)
+        else if (result == 2)
         {
             PromptAlert(TextManager.GetUIString("UI19001"));
         }
-        else if (flag == 3)
+        else if (result == 3)
         {
             PromptAlert(TextManager.GetUIString("UIMail0002"));
         }
