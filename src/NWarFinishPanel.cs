@@ -410,9 +410,9 @@ public class NWarFinishPanel : IView
                 continue;
             }
             // An entry with no colon has only one part, so reading array[1] would throw here.
-            string[] array = datas[i].Split(':');
-            string id = array[0];
-            int value = UtilTools.IntParse(array[1], -1);
+            string[] pair = datas[i].Split(':');
+            string id = pair[0];
+            int value = UtilTools.IntParse(pair[1], -1);
             awardItems.Add(new Item(id, value));
         }
     }
