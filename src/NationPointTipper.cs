@@ -105,13 +105,13 @@ public class NationPointTipper : RedPointTipper
         }
         // args[0] is the message and args[1] the index where the type field starts.
         SysUtils.VarList vl = args[0] as SysUtils.VarList;
-        Int32 num = (int)args[1];
+        Int32 index = (int)args[1];
         if (vl == null)
         {
             return;
         }
 
-        int type = vl.GetInt(num++);
+        int type = vl.GetInt(index++);
 
         // Type 1 lights the war-award slot; 0 and any unknown type clear it.
         if (type == 0)//退出领取提示
