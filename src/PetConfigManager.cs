@@ -32,7 +32,7 @@ public class PetConfigManager
 		// Slots are not taken in call order: skill points use 0, skill books 1, jewels 2, quality
 		// tiers 3 and rebirth conditions 4. Keep each index unique, or the callback fires early or
 		// never.
-		bool[] array = new bool[PetConfigManager.totalNums];
+		bool[] loaded = new bool[PetConfigManager.totalNums];
 		// The tables are cleared before loading, so a second Init leaves them empty until its
 		// loads return.
 		PetConfigManager.petSkillPointsConfig.Clear();
@@ -50,8 +50,8 @@ public class PetConfigManager
 			{
 				// The slot is marked done even on failure, so one missing file cannot block the
 				// callback.
-				array[0] = true;
-				UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, array);
+				loaded[0] = true;
+				UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, loaded);
 				LogSystem.LogWarning(new object[]
 				{
 					"EquipStrengthenConfiger::Pet_Skill_Point data Error1!!"
@@ -64,13 +64,13 @@ public class PetConfigManager
 			{
 				for (int i = 0; i < nodes.Count; i++)
 				{
-					TbXmlNode tbXmlNode2 = nodes[i];
+					TbXmlNode pointNode = nodes[i];
 					SkillPointsInfo skillPointsInfo = new SkillPointsInfo();
-					skillPointsInfo.vipLevel = tbXmlNode2.GetIntValue("VIPLevel", 0);
-					skillPointsInfo.timeInterval = tbXmlNode2.GetIntValue("TimeInterval", 0);
-					skillPointsInfo.getPoint = tbXmlNode2.GetIntValue("Point", 0);
-					skillPointsInfo.buyCount = tbXmlNode2.GetIntValue("BuyCount", 0);
-					skillPointsInfo.price = tbXmlNode2.GetIntValue("Price", 0);
+					skillPointsInfo.vipLevel = pointNode.GetIntValue("VIPLevel", 0);
+					skillPointsInfo.timeInterval = pointNode.GetIntValue("TimeInterval", 0);
+					skillPointsInfo.getPoint = pointNode.GetIntValue("Point", 0);
+					skillPointsInfo.buyCount = pointNode.GetIntValue("BuyCount", 0);
+					skillPointsInfo.price = pointNode.GetIntValue("Price", 0);
 					// If VIP levels repeat, the first row is kept. The other tables in this method
 					// keep the last row instead.
 					if (!PetConfigManager.petSkillPointsConfig.ContainsKey(skillPointsInfo.vipLevel))
@@ -81,9 +81,9 @@ public class PetConfigManager
 			}
 			// Set the flag before unloading and signalling, so the completion check counts this
 			// table.
-			array[0] = true;
+			loaded[0] = true;
 			ResourceManager.UnloadAsset(args);
-			UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, array);
+			UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, loaded);
 		}, null);
 		ResourceManager.LoadAsset(UtilTools.StringBuilder(new object[]
 		{
@@ -94,8 +94,8 @@ public class PetConfigManager
 			TextAsset textAsset = args[0] as TextAsset;
 			if (textAsset == null)
 			{
-				array[4] = true;
-				UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, array);
+				loaded[4] = true;
+				UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, loaded);
 				LogSystem.LogWarning(new object[]
 				{
 					"pet_rebirth data Error1!!"
@@ -108,17 +108,17 @@ public class PetConfigManager
 			{
 				for (int i = 0; i < nodes.Count; i++)
 				{
-					TbXmlNode tbXmlNode2 = nodes[i];
+					TbXmlNode relifeNode = nodes[i];
 					// Every row overwrites the same single condition, so only the last row in the
 					// file takes effect.
-					PetConfigManager.mRelifeCondition.lv = tbXmlNode2.GetIntValue("Level", 0);
-					PetConfigManager.mRelifeCondition.starLv = tbXmlNode2.GetIntValue("StarLevel", 0);
-					PetConfigManager.mRelifeCondition.stepLv = tbXmlNode2.GetIntValue("StepLevel", 0);
+					PetConfigManager.mRelifeCondition.lv = relifeNode.GetIntValue("Level", 0);
+					PetConfigManager.mRelifeCondition.starLv = relifeNode.GetIntValue("StarLevel", 0);
+					PetConfigManager.mRelifeCondition.stepLv = relifeNode.GetIntValue("StepLevel", 0);
 				}
 			}
-			array[4] = true;
+			loaded[4] = true;
 			ResourceManager.UnloadAsset(args);
-			UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, array);
+			UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, loaded);
 		}, null);
 		ResourceManager.LoadAsset(UtilTools.StringBuilder(new object[]
 		{
@@ -129,8 +129,8 @@ public class PetConfigManager
 			TextAsset textAsset = args[0] as TextAsset;
 			if (textAsset == null)
 			{
-				array[2] = true;
-				UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, array);
+				loaded[2] = true;
+				UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, loaded);
 				LogSystem.LogWarning(new object[]
 				{
 					"pet_relife_jewel data Error1!!"
@@ -143,19 +143,19 @@ public class PetConfigManager
 			{
 				for (int i = 0; i < nodes.Count; i++)
 				{
-					TbXmlNode tbXmlNode2 = nodes[i];
+					TbXmlNode jewelNode = nodes[i];
 					PetJewelInfo petJewelInfo = new PetJewelInfo();
-					string stringValue = tbXmlNode2.GetStringValue("ID");
+					string stringValue = jewelNode.GetStringValue("ID");
 					// IDs take the form quality_level, for example "3_2", which gives quality 3
 					// and jewel level 2. Rows that do not split into exactly two parts are skipped
 					// and never stored.
-					string[] array2 = UtilTools.Split(stringValue, '_');
-					if (array2.Length == 2)
+					string[] idParts = UtilTools.Split(stringValue, '_');
+					if (idParts.Length == 2)
 					{
-						petJewelInfo.quailty = UtilTools.IntParse(array2[0], 0);
-						petJewelInfo.jewelLv = UtilTools.IntParse(array2[1], 0);
-						petJewelInfo.min = tbXmlNode2.GetFloatValue("Min", 0f);
-						petJewelInfo.max = tbXmlNode2.GetFloatValue("Max", 0f);
+						petJewelInfo.quailty = UtilTools.IntParse(idParts[0], 0);
+						petJewelInfo.jewelLv = UtilTools.IntParse(idParts[1], 0);
+						petJewelInfo.min = jewelNode.GetFloatValue("Min", 0f);
+						petJewelInfo.max = jewelNode.GetFloatValue("Max", 0f);
 						// A repeated ID replaces the earlier row, so the last one wins.
 						if (!PetConfigManager.petJewelConfig.ContainsKey(stringValue))
 						{
@@ -168,9 +168,9 @@ public class PetConfigManager
 					}
 				}
 			}
-			array[2] = true;
+			loaded[2] = true;
 			ResourceManager.UnloadAsset(args);
-			UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, array);
+			UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, loaded);
 		}, null);
 		ResourceManager.LoadAsset(UtilTools.StringBuilder(new object[]
 		{
@@ -181,8 +181,8 @@ public class PetConfigManager
 			TextAsset textAsset = args[0] as TextAsset;
 			if (textAsset == null)
 			{
-				array[1] = true;
-				UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, array);
+				loaded[1] = true;
+				UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, loaded);
 				LogSystem.LogWarning(new object[]
 				{
 					"pet_relife_skillbook data Error1!!"
@@ -195,13 +195,13 @@ public class PetConfigManager
 			{
 				for (int i = 0; i < nodes.Count; i++)
 				{
-					TbXmlNode tbXmlNode2 = nodes[i];
+					TbXmlNode bookNode = nodes[i];
 					SkillBookUseInfo skillBookUseInfo = new SkillBookUseInfo();
-					skillBookUseInfo.level = tbXmlNode2.GetIntValue("ID", 0);
-					skillBookUseInfo.initSuccess = tbXmlNode2.GetFloatValue("Rate", 0f);
-					skillBookUseInfo.itemId = tbXmlNode2.GetStringValue("CanUseItem");
-					skillBookUseInfo.oneAddPercent = tbXmlNode2.GetFloatValue("AddRate", 0f);
-					skillBookUseInfo.addMaxTimes = tbXmlNode2.GetIntValue("MaxNum", 0);
+					skillBookUseInfo.level = bookNode.GetIntValue("ID", 0);
+					skillBookUseInfo.initSuccess = bookNode.GetFloatValue("Rate", 0f);
+					skillBookUseInfo.itemId = bookNode.GetStringValue("CanUseItem");
+					skillBookUseInfo.oneAddPercent = bookNode.GetFloatValue("AddRate", 0f);
+					skillBookUseInfo.addMaxTimes = bookNode.GetIntValue("MaxNum", 0);
 					// The table is keyed by the ID column read as an int. A repeated key keeps the
 					// last row.
 					if (!PetConfigManager.petSkillBookConfig.ContainsKey(skillBookUseInfo.level))
@@ -214,9 +214,9 @@ public class PetConfigManager
 					}
 				}
 			}
-			array[1] = true;
+			loaded[1] = true;
 			ResourceManager.UnloadAsset(args);
-			UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, array);
+			UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, loaded);
 		}, null);
 		ResourceManager.LoadAsset(UtilTools.StringBuilder(new object[]
 		{
@@ -227,8 +227,8 @@ public class PetConfigManager
 			TextAsset textAsset = args[0] as TextAsset;
 			if (textAsset == null)
 			{
-				array[3] = true;
-				UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, array);
+				loaded[3] = true;
+				UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, loaded);
 				LogSystem.LogWarning(new object[]
 				{
 					"pet_relife_quality data Error1!!"
@@ -241,16 +241,16 @@ public class PetConfigManager
 			{
 				for (int i = 0; i < nodes.Count; i++)
 				{
-					TbXmlNode tbXmlNode2 = nodes[i];
+					TbXmlNode rangeNode = nodes[i];
 					PetGrowupRangeInfo petGrowupRangeInfo = new PetGrowupRangeInfo();
-					petGrowupRangeInfo.lv = tbXmlNode2.GetStringValue("ID");
-					petGrowupRangeInfo.min = tbXmlNode2.GetFloatValue("QuailtyMin", 0f);
-					petGrowupRangeInfo.max = tbXmlNode2.GetFloatValue("QuailtyMax", 0f);
-					petGrowupRangeInfo.juLingLvId = tbXmlNode2.GetStringValue("ConsumItem");
-					petGrowupRangeInfo.juLingLvSum = tbXmlNode2.GetIntValue("ConsumNum", 0);
-					petGrowupRangeInfo.xianHunSum = tbXmlNode2.GetIntValue("GradeNum", 0);
-					petGrowupRangeInfo.colorValue = tbXmlNode2.GetIntValue("Color", 0);
-					petGrowupRangeInfo.nextQualityId = tbXmlNode2.GetStringValue("NextQualityID");
+					petGrowupRangeInfo.lv = rangeNode.GetStringValue("ID");
+					petGrowupRangeInfo.min = rangeNode.GetFloatValue("QuailtyMin", 0f);
+					petGrowupRangeInfo.max = rangeNode.GetFloatValue("QuailtyMax", 0f);
+					petGrowupRangeInfo.juLingLvId = rangeNode.GetStringValue("ConsumItem");
+					petGrowupRangeInfo.juLingLvSum = rangeNode.GetIntValue("ConsumNum", 0);
+					petGrowupRangeInfo.xianHunSum = rangeNode.GetIntValue("GradeNum", 0);
+					petGrowupRangeInfo.colorValue = rangeNode.GetIntValue("Color", 0);
+					petGrowupRangeInfo.nextQualityId = rangeNode.GetStringValue("NextQualityID");
 					// Keyed by the quality ID string. A repeated ID keeps the last row.
 					if (!PetConfigManager.petGroupRangConfig.ContainsKey(petGrowupRangeInfo.lv))
 					{
@@ -262,9 +262,9 @@ public class PetConfigManager
 					}
 				}
 			}
-			array[3] = true;
+			loaded[3] = true;
 			ResourceManager.UnloadAsset(args);
-			UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, array);
+			UtilTools.OnStringFileLoaded(completeCallback, PetConfigManager.totalNums, loaded);
 		}, null);
 	}
 
@@ -277,14 +277,14 @@ public class PetConfigManager
 		PetLevelUpList petLevelUpList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_PET_LEVEL) as PetLevelUpList;
 		if (petLevelUpList != null)
 		{
-			PetLevelUp[] list = petLevelUpList.list;
-			if (list != null)
+			PetLevelUp[] levelUps = petLevelUpList.list;
+			if (levelUps != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < levelUps.Length; i++)
 				{
-					if (list[i].petID == petID && list[i].level == level)
+					if (levelUps[i].petID == petID && levelUps[i].level == level)
 					{
-						return list[i];
+						return levelUps[i];
 					}
 				}
 			}
@@ -302,14 +302,14 @@ public class PetConfigManager
 		PetStarUpList petStarUpList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_PET_STAR) as PetStarUpList;
 		if (petStarUpList != null)
 		{
-			PetStarUp[] list = petStarUpList.list;
-			if (list != null)
+			PetStarUp[] starUps = petStarUpList.list;
+			if (starUps != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < starUps.Length; i++)
 				{
-					if (list[i].petID == petID && list[i].starLevel == starLevel)
+					if (starUps[i].petID == petID && starUps[i].starLevel == starLevel)
 					{
-						return list[i];
+						return starUps[i];
 					}
 				}
 			}
@@ -327,14 +327,14 @@ public class PetConfigManager
 		PetStepsUpList petStepsUpList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_PET_ORDER) as PetStepsUpList;
 		if (petStepsUpList != null)
 		{
-			PetStepsUp[] list = petStepsUpList.list;
-			if (list != null)
+			PetStepsUp[] stepsUps = petStepsUpList.list;
+			if (stepsUps != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < stepsUps.Length; i++)
 				{
-					if (list[i].petID == petID && list[i].stepLevel == stepsLevel)
+					if (stepsUps[i].petID == petID && stepsUps[i].stepLevel == stepsLevel)
 					{
-						return list[i];
+						return stepsUps[i];
 					}
 				}
 			}
@@ -361,11 +361,11 @@ public class PetConfigManager
 	/// </summary>
 	public static PropPack GetStarAddPackage(PetInfoVo petVo)
 	{
-		int num = petVo.starLevel;
+		int starLevel = petVo.starLevel;
 		if (petVo.reLifeLv != 0)
 		{
 		}
-		PetStarUp starInfoByIDAndStarLevel = PetConfigManager.GetStarInfoByIDAndStarLevel(petVo.petID, num);
+		PetStarUp starInfoByIDAndStarLevel = PetConfigManager.GetStarInfoByIDAndStarLevel(petVo.petID, starLevel);
 		if (starInfoByIDAndStarLevel != null)
 		{
 			return PropManager.GetPetRolePropPack(starInfoByIDAndStarLevel.masterAP);
@@ -380,12 +380,12 @@ public class PetConfigManager
 	/// </summary>
 	public static PropPack GetStepsAddPackage(PetInfoVo petVo)
 	{
-		int num = petVo.stepLevel;
+		int stepLevel = petVo.stepLevel;
 		if (petVo.reLifeLv != 0 && petVo.reBirthStepLv >= petVo.stepLevel)
 		{
-			num = petVo.reBirthStepLv;
+			stepLevel = petVo.reBirthStepLv;
 		}
-		PetStepsUp stepsInfoByIDAndStepsLevel = PetConfigManager.GetStepsInfoByIDAndStepsLevel(petVo.petID, num);
+		PetStepsUp stepsInfoByIDAndStepsLevel = PetConfigManager.GetStepsInfoByIDAndStepsLevel(petVo.petID, stepLevel);
 		if (stepsInfoByIDAndStepsLevel != null)
 		{
 			return PropManager.GetPetRolePropPack(stepsInfoByIDAndStepsLevel.masterAP);
@@ -443,91 +443,91 @@ public class PetConfigManager
 		PropPack levelAddPackage = PetConfigManager.GetLevelAddPackage(petVo);
 		PropPack starAddPackage = PetConfigManager.GetStarAddPackage(petVo);
 		PropPack stepsAddPackage = PetConfigManager.GetStepsAddPackage(petVo);
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		float num4 = 0f;
-		float num5 = 0f;
-		float num6 = 0f;
-		float num7 = 0f;
+		float levelHpAdd = 0f;
+		float levelAttackAdd = 0f;
+		float levelDefendAdd = 0f;
+		float levelHitAdd = 0f;
+		float levelMissAdd = 0f;
+		float levelCritAdd = 0f;
+		float levelTougAdd = 0f;
 		if (levelAddPackage != null)
 		{
-			num = levelAddPackage.GetPropValue("HPAdd");
-			num2 = levelAddPackage.GetPropValue("AttackAdd");
-			num3 = levelAddPackage.GetPropValue("DefendAdd");
-			num4 = levelAddPackage.GetPropValue("HitAdd");
-			num5 = levelAddPackage.GetPropValue("MissAdd");
-			num6 = levelAddPackage.GetPropValue("CritAdd");
-			num7 = levelAddPackage.GetPropValue("TougAdd");
+			levelHpAdd = levelAddPackage.GetPropValue("HPAdd");
+			levelAttackAdd = levelAddPackage.GetPropValue("AttackAdd");
+			levelDefendAdd = levelAddPackage.GetPropValue("DefendAdd");
+			levelHitAdd = levelAddPackage.GetPropValue("HitAdd");
+			levelMissAdd = levelAddPackage.GetPropValue("MissAdd");
+			levelCritAdd = levelAddPackage.GetPropValue("CritAdd");
+			levelTougAdd = levelAddPackage.GetPropValue("TougAdd");
 		}
-		float num8 = 0f;
-		float num9 = 0f;
-		float num10 = 0f;
-		float num11 = 0f;
-		float num12 = 0f;
-		float num13 = 0f;
-		float num14 = 0f;
+		float starHpAdd = 0f;
+		float starAttackAdd = 0f;
+		float starDefendAdd = 0f;
+		float starHitAdd = 0f;
+		float starMissAdd = 0f;
+		float starCritAdd = 0f;
+		float starTougAdd = 0f;
 		if (starAddPackage != null)
 		{
-			num8 = starAddPackage.GetPropValue("HPAdd");
-			num9 = starAddPackage.GetPropValue("AttackAdd");
-			num10 = starAddPackage.GetPropValue("DefendAdd");
-			num11 = starAddPackage.GetPropValue("HitAdd");
-			num12 = starAddPackage.GetPropValue("MissAdd");
-			num13 = starAddPackage.GetPropValue("CritAdd");
-			num14 = starAddPackage.GetPropValue("TougAdd");
+			starHpAdd = starAddPackage.GetPropValue("HPAdd");
+			starAttackAdd = starAddPackage.GetPropValue("AttackAdd");
+			starDefendAdd = starAddPackage.GetPropValue("DefendAdd");
+			starHitAdd = starAddPackage.GetPropValue("HitAdd");
+			starMissAdd = starAddPackage.GetPropValue("MissAdd");
+			starCritAdd = starAddPackage.GetPropValue("CritAdd");
+			starTougAdd = starAddPackage.GetPropValue("TougAdd");
 		}
-		float num15 = 0f;
-		float num16 = 0f;
-		float num17 = 0f;
-		float num18 = 0f;
-		float num19 = 0f;
-		float num20 = 0f;
-		float num21 = 0f;
+		float stepsHpAdd = 0f;
+		float stepsAttackAdd = 0f;
+		float stepsDefendAdd = 0f;
+		float stepsHitAdd = 0f;
+		float stepsMissAdd = 0f;
+		float stepsCritAdd = 0f;
+		float stepsTougAdd = 0f;
 		if (stepsAddPackage != null)
 		{
-			num15 = stepsAddPackage.GetPropValue("HPAdd");
-			num16 = stepsAddPackage.GetPropValue("AttackAdd");
-			num17 = stepsAddPackage.GetPropValue("DefendAdd");
-			num18 = stepsAddPackage.GetPropValue("HitAdd");
-			num19 = stepsAddPackage.GetPropValue("MissAdd");
-			num20 = stepsAddPackage.GetPropValue("CritAdd");
-			num21 = stepsAddPackage.GetPropValue("TougAdd");
+			stepsHpAdd = stepsAddPackage.GetPropValue("HPAdd");
+			stepsAttackAdd = stepsAddPackage.GetPropValue("AttackAdd");
+			stepsDefendAdd = stepsAddPackage.GetPropValue("DefendAdd");
+			stepsHitAdd = stepsAddPackage.GetPropValue("HitAdd");
+			stepsMissAdd = stepsAddPackage.GetPropValue("MissAdd");
+			stepsCritAdd = stepsAddPackage.GetPropValue("CritAdd");
+			stepsTougAdd = stepsAddPackage.GetPropValue("TougAdd");
 		}
-		float num22 = num + num8 + num15;
-		if (num22 != 0f)
+		float totalAdd = levelHpAdd + starHpAdd + stepsHpAdd;
+		if (totalAdd != 0f)
 		{
-			proPack.SetPropValue("HPAdd", num22);
+			proPack.SetPropValue("HPAdd", totalAdd);
 		}
-		num22 = num2 + num9 + num16;
-		if (num22 != 0f)
+		totalAdd = levelAttackAdd + starAttackAdd + stepsAttackAdd;
+		if (totalAdd != 0f)
 		{
-			proPack.SetPropValue("AttackAdd", num22);
+			proPack.SetPropValue("AttackAdd", totalAdd);
 		}
-		num22 = num3 + num10 + num17;
-		if (num22 != 0f)
+		totalAdd = levelDefendAdd + starDefendAdd + stepsDefendAdd;
+		if (totalAdd != 0f)
 		{
-			proPack.SetPropValue("DefendAdd", num22);
+			proPack.SetPropValue("DefendAdd", totalAdd);
 		}
-		num22 = num4 + num11 + num18;
-		if (num22 != 0f)
+		totalAdd = levelHitAdd + starHitAdd + stepsHitAdd;
+		if (totalAdd != 0f)
 		{
-			proPack.SetPropValue("HitAdd", num22);
+			proPack.SetPropValue("HitAdd", totalAdd);
 		}
-		num22 = num5 + num12 + num19;
-		if (num22 != 0f)
+		totalAdd = levelMissAdd + starMissAdd + stepsMissAdd;
+		if (totalAdd != 0f)
 		{
-			proPack.SetPropValue("MissAdd", num22);
+			proPack.SetPropValue("MissAdd", totalAdd);
 		}
-		num22 = num6 + num13 + num20;
-		if (num22 != 0f)
+		totalAdd = levelCritAdd + starCritAdd + stepsCritAdd;
+		if (totalAdd != 0f)
 		{
-			proPack.SetPropValue("CritAdd", num22);
+			proPack.SetPropValue("CritAdd", totalAdd);
 		}
-		num22 = num7 + num14 + num21;
-		if (num22 != 0f)
+		totalAdd = levelTougAdd + starTougAdd + stepsTougAdd;
+		if (totalAdd != 0f)
 		{
-			proPack.SetPropValue("TougAdd", num22);
+			proPack.SetPropValue("TougAdd", totalAdd);
 		}
 	}
 
@@ -542,64 +542,64 @@ public class PetConfigManager
 		PetStarUp starInfoByIDAndStarLevel = PetConfigManager.GetStarInfoByIDAndStarLevel(petVo.petID, petVo.starLevel);
 		if (starInfoByIDAndStarLevel != null)
 		{
-			int num = 0;
-			int num2 = 0;
-			int num3 = 0;
-			int num4 = 0;
-			int num5 = 0;
+			int levelStr = 0;
+			int levelIng = 0;
+			int levelDex = 0;
+			int levelSta = 0;
+			int levelHpAdd = 0;
 			if (levelFightAddPackage != null)
 			{
 				// Values are turned to text and parsed as int, so any fraction in the table is
 				// dropped. A value that fails to parse becomes 0.
-				num = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Str").ToString(), 0);
-				num2 = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Ing").ToString(), 0);
-				num3 = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Dex").ToString(), 0);
-				num4 = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Sta").ToString(), 0);
-				num5 = UtilTools.IntParse(levelFightAddPackage.GetPropValue("HPAdd").ToString(), 0);
+				levelStr = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Str").ToString(), 0);
+				levelIng = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Ing").ToString(), 0);
+				levelDex = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Dex").ToString(), 0);
+				levelSta = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Sta").ToString(), 0);
+				levelHpAdd = UtilTools.IntParse(levelFightAddPackage.GetPropValue("HPAdd").ToString(), 0);
 			}
-			int num6 = 0;
-			int num7 = 0;
-			int num8 = 0;
-			int num9 = 0;
-			int num10 = 0;
+			int stepsStr = 0;
+			int stepsIng = 0;
+			int stepsDex = 0;
+			int stepsSta = 0;
+			int stepsHpAdd = 0;
 			if (stepsFightAddPackage != null)
 			{
-				num6 = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Str").ToString(), 0);
-				num7 = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Ing").ToString(), 0);
-				num8 = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Dex").ToString(), 0);
-				num9 = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Sta").ToString(), 0);
-				num10 = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("HPAdd").ToString(), 0);
+				stepsStr = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Str").ToString(), 0);
+				stepsIng = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Ing").ToString(), 0);
+				stepsDex = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Dex").ToString(), 0);
+				stepsSta = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Sta").ToString(), 0);
+				stepsHpAdd = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("HPAdd").ToString(), 0);
 			}
-			float num11 = 0f;
+			float starAddRatio = 0f;
 			// Reborn pets add the rebirth bonus for their group value to the star ratio.
 			if (petVo.reLifeLv == 0)
 			{
-				num11 = starInfoByIDAndStarLevel.starAddRadio;
+				starAddRatio = starInfoByIDAndStarLevel.starAddRadio;
 			}
 			else
 			{
-				num11 = starInfoByIDAndStarLevel.starAddRadio + PetTool.PetRelife_JiaCheng(petVo.mGroupValue);
+				starAddRatio = starInfoByIDAndStarLevel.starAddRadio + PetTool.PetRelife_JiaCheng(petVo.mGroupValue);
 			}
-			int num12 = 0;
+			int propValue = 0;
 			// Physical jobs get Str and all others get Ing. Only one of the two is written.
 			if (RoleRefinProInfo.IsWuliJob(job))
 			{
 				// Only the level part is scaled. For example, level Str 100 with ratio 1.5 and
 				// step Str 20 gives floor(150) + 20 = 170.
-				num12 = Mathf.FloorToInt((float)num * num11) + num6;
-				proPack.SetPropValue("Str", num12);
+				propValue = Mathf.FloorToInt((float)levelStr * starAddRatio) + stepsStr;
+				proPack.SetPropValue("Str", propValue);
 			}
 			else
 			{
-				num12 = Mathf.FloorToInt((float)num2 * num11) + num7;
-				proPack.SetPropValue("Ing", num12);
+				propValue = Mathf.FloorToInt((float)levelIng * starAddRatio) + stepsIng;
+				proPack.SetPropValue("Ing", propValue);
 			}
-			num12 = Mathf.FloorToInt((float)num3 * num11) + num8;
-			proPack.SetPropValue("Dex", num12);
-			num12 = Mathf.FloorToInt((float)num4 * num11) + num9;
-			proPack.SetPropValue("Sta", num12);
-			num12 = Mathf.FloorToInt((float)num5 * num11) + num10;
-			proPack.SetPropValue("HPAdd", num12);
+			propValue = Mathf.FloorToInt((float)levelDex * starAddRatio) + stepsDex;
+			proPack.SetPropValue("Dex", propValue);
+			propValue = Mathf.FloorToInt((float)levelSta * starAddRatio) + stepsSta;
+			proPack.SetPropValue("Sta", propValue);
+			propValue = Mathf.FloorToInt((float)levelHpAdd * starAddRatio) + stepsHpAdd;
+			proPack.SetPropValue("HPAdd", propValue);
 		}
 	}
 
@@ -613,62 +613,62 @@ public class PetConfigManager
 		PropPack levelFightAddPackage = PetConfigManager.GetLevelFightAddPackage(petVo);
 		PropPack stepsFightAddPackage = PetConfigManager.GetStepsFightAddPackage(petVo);
 		PetStarUp starInfoByIDAndStarLevel = PetConfigManager.GetStarInfoByIDAndStarLevel(petVo.petID, petVo.starLevel);
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = 0;
-		int num5 = 0;
+		int levelStr = 0;
+		int levelIng = 0;
+		int levelDex = 0;
+		int levelSta = 0;
+		int levelHpAdd = 0;
 		if (levelFightAddPackage != null)
 		{
-			num = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Str").ToString(), 0);
-			num2 = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Ing").ToString(), 0);
-			num3 = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Dex").ToString(), 0);
-			num4 = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Sta").ToString(), 0);
-			num5 = UtilTools.IntParse(levelFightAddPackage.GetPropValue("HPAdd").ToString(), 0);
+			levelStr = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Str").ToString(), 0);
+			levelIng = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Ing").ToString(), 0);
+			levelDex = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Dex").ToString(), 0);
+			levelSta = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Sta").ToString(), 0);
+			levelHpAdd = UtilTools.IntParse(levelFightAddPackage.GetPropValue("HPAdd").ToString(), 0);
 		}
-		int num6 = 0;
-		int num7 = 0;
-		int num8 = 0;
-		int num9 = 0;
-		int num10 = 0;
+		int stepsStr = 0;
+		int stepsIng = 0;
+		int stepsDex = 0;
+		int stepsSta = 0;
+		int stepsHpAdd = 0;
 		if (stepsFightAddPackage != null)
 		{
-			num6 = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Str").ToString(), 0);
-			num7 = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Ing").ToString(), 0);
-			num8 = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Dex").ToString(), 0);
-			num9 = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Sta").ToString(), 0);
-			num10 = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("HPAdd").ToString(), 0);
+			stepsStr = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Str").ToString(), 0);
+			stepsIng = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Ing").ToString(), 0);
+			stepsDex = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Dex").ToString(), 0);
+			stepsSta = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Sta").ToString(), 0);
+			stepsHpAdd = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("HPAdd").ToString(), 0);
 		}
-		float num11 = 0f;
+		float starAddRatio = 0f;
 		if (petVo.reLifeLv == 0)
 		{
-			num11 = starInfoByIDAndStarLevel.starAddRadio;
+			starAddRatio = starInfoByIDAndStarLevel.starAddRadio;
 		}
 		else
 		{
-			num11 = starInfoByIDAndStarLevel.starAddRadio + PetTool.PetRelife_JiaCheng(petVo.mGroupValue);
+			starAddRatio = starInfoByIDAndStarLevel.starAddRadio + PetTool.PetRelife_JiaCheng(petVo.mGroupValue);
 		}
-		int num12 = 0;
+		int propValue = 0;
 		CRoleObject mRole = ObjectManager.mRole;
 		if (mRole != null)
 		{
 			if (RoleRefinProInfo.IsWuliJob(mRole.job))
 			{
-				num12 = Mathf.FloorToInt((float)num * num11) + num6;
-				proPack.SetPropValue("Str", num12);
+				propValue = Mathf.FloorToInt((float)levelStr * starAddRatio) + stepsStr;
+				proPack.SetPropValue("Str", propValue);
 			}
 			else
 			{
-				num12 = Mathf.FloorToInt((float)num2 * num11) + num7;
-				proPack.SetPropValue("Ing", num12);
+				propValue = Mathf.FloorToInt((float)levelIng * starAddRatio) + stepsIng;
+				proPack.SetPropValue("Ing", propValue);
 			}
 		}
-		num12 = Mathf.FloorToInt((float)num3 * num11) + num8;
-		proPack.SetPropValue("Dex", num12);
-		num12 = Mathf.FloorToInt((float)num4 * num11) + num9;
-		proPack.SetPropValue("Sta", num12);
-		num12 = Mathf.FloorToInt((float)num5 * num11) + num10;
-		proPack.SetPropValue("HPAdd", num12);
+		propValue = Mathf.FloorToInt((float)levelDex * starAddRatio) + stepsDex;
+		proPack.SetPropValue("Dex", propValue);
+		propValue = Mathf.FloorToInt((float)levelSta * starAddRatio) + stepsSta;
+		proPack.SetPropValue("Sta", propValue);
+		propValue = Mathf.FloorToInt((float)levelHpAdd * starAddRatio) + stepsHpAdd;
+		proPack.SetPropValue("HPAdd", propValue);
 	}
 
 	/// <summary>
@@ -680,54 +680,54 @@ public class PetConfigManager
 		PropPack levelFightAddPackage = PetConfigManager.GetLevelFightAddPackage(petVo);
 		PropPack stepsFightAddPackage = PetConfigManager.GetStepsFightAddPackage(petVo);
 		PetStarUp starInfoByIDAndStarLevel = PetConfigManager.GetStarInfoByIDAndStarLevel(petVo.petID, petVo.starLevel);
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = 0;
-		int num5 = 0;
+		int levelStr = 0;
+		int levelIng = 0;
+		int levelDex = 0;
+		int levelSta = 0;
+		int levelHpAdd = 0;
 		if (levelFightAddPackage != null)
 		{
-			num = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Str").ToString(), 0);
-			num2 = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Ing").ToString(), 0);
-			num3 = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Dex").ToString(), 0);
-			num4 = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Sta").ToString(), 0);
-			num5 = UtilTools.IntParse(levelFightAddPackage.GetPropValue("HPAdd").ToString(), 0);
+			levelStr = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Str").ToString(), 0);
+			levelIng = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Ing").ToString(), 0);
+			levelDex = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Dex").ToString(), 0);
+			levelSta = UtilTools.IntParse(levelFightAddPackage.GetPropValue("Sta").ToString(), 0);
+			levelHpAdd = UtilTools.IntParse(levelFightAddPackage.GetPropValue("HPAdd").ToString(), 0);
 		}
-		int num6 = 0;
-		int num7 = 0;
-		int num8 = 0;
-		int num9 = 0;
-		int num10 = 0;
+		int stepsStr = 0;
+		int stepsIng = 0;
+		int stepsDex = 0;
+		int stepsSta = 0;
+		int stepsHpAdd = 0;
 		if (stepsFightAddPackage != null)
 		{
-			num6 = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Str").ToString(), 0);
-			num7 = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Ing").ToString(), 0);
-			num8 = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Dex").ToString(), 0);
-			num9 = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Sta").ToString(), 0);
-			num10 = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("HPAdd").ToString(), 0);
+			stepsStr = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Str").ToString(), 0);
+			stepsIng = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Ing").ToString(), 0);
+			stepsDex = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Dex").ToString(), 0);
+			stepsSta = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("Sta").ToString(), 0);
+			stepsHpAdd = UtilTools.IntParse(stepsFightAddPackage.GetPropValue("HPAdd").ToString(), 0);
 		}
-		float num11 = starInfoByIDAndStarLevel.starAddRadio + PetTool.PetRelife_JiaCheng(petVo.mGroupValue);
-		int num12 = 0;
+		float starAddRatio = starInfoByIDAndStarLevel.starAddRadio + PetTool.PetRelife_JiaCheng(petVo.mGroupValue);
+		int propValue = 0;
 		CRoleObject mRole = ObjectManager.mRole;
 		if (mRole != null)
 		{
 			if (RoleRefinProInfo.IsWuliJob(mRole.job))
 			{
-				num12 = Mathf.FloorToInt((float)num * num11) + num6;
-				proPack.SetPropValue("Str", num12);
+				propValue = Mathf.FloorToInt((float)levelStr * starAddRatio) + stepsStr;
+				proPack.SetPropValue("Str", propValue);
 			}
 			else
 			{
-				num12 = Mathf.FloorToInt((float)num2 * num11) + num7;
-				proPack.SetPropValue("Ing", num12);
+				propValue = Mathf.FloorToInt((float)levelIng * starAddRatio) + stepsIng;
+				proPack.SetPropValue("Ing", propValue);
 			}
 		}
-		num12 = Mathf.FloorToInt((float)num3 * num11) + num8;
-		proPack.SetPropValue("Dex", num12);
-		num12 = Mathf.FloorToInt((float)num4 * num11) + num9;
-		proPack.SetPropValue("Sta", num12);
-		num12 = Mathf.FloorToInt((float)num5 * num11) + num10;
-		proPack.SetPropValue("HPAdd", num12);
+		propValue = Mathf.FloorToInt((float)levelDex * starAddRatio) + stepsDex;
+		proPack.SetPropValue("Dex", propValue);
+		propValue = Mathf.FloorToInt((float)levelSta * starAddRatio) + stepsSta;
+		proPack.SetPropValue("Sta", propValue);
+		propValue = Mathf.FloorToInt((float)levelHpAdd * starAddRatio) + stepsHpAdd;
+		proPack.SetPropValue("HPAdd", propValue);
 	}
 
 	/// <summary>
@@ -739,54 +739,54 @@ public class PetConfigManager
 		PropPack levelFightAddPackage = PetConfigManager.GetLevelFightAddPackage(petVo);
 		PropPack stepsFightAddPackage = PetConfigManager.GetStepsFightAddPackage(petVo);
 		PetStarUp starInfoByIDAndStarLevel = PetConfigManager.GetStarInfoByIDAndStarLevel(petVo.petID, petVo.starLevel);
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		float num4 = 0f;
-		float num5 = 0f;
+		float levelStr = 0f;
+		float levelIng = 0f;
+		float levelDex = 0f;
+		float levelSta = 0f;
+		float levelHpAdd = 0f;
 		if (levelFightAddPackage != null)
 		{
-			num = levelFightAddPackage.GetPropValue("Str");
-			num2 = levelFightAddPackage.GetPropValue("Ing");
-			num3 = levelFightAddPackage.GetPropValue("Dex");
-			num4 = levelFightAddPackage.GetPropValue("Sta");
-			num5 = levelFightAddPackage.GetPropValue("HPAdd");
+			levelStr = levelFightAddPackage.GetPropValue("Str");
+			levelIng = levelFightAddPackage.GetPropValue("Ing");
+			levelDex = levelFightAddPackage.GetPropValue("Dex");
+			levelSta = levelFightAddPackage.GetPropValue("Sta");
+			levelHpAdd = levelFightAddPackage.GetPropValue("HPAdd");
 		}
-		float num6 = 0f;
-		float num7 = 0f;
-		float num8 = 0f;
-		float num9 = 0f;
-		float num10 = 0f;
+		float stepsStr = 0f;
+		float stepsIng = 0f;
+		float stepsDex = 0f;
+		float stepsSta = 0f;
+		float stepsHpAdd = 0f;
 		if (stepsFightAddPackage != null)
 		{
-			num6 = stepsFightAddPackage.GetPropValue("Str");
-			num7 = stepsFightAddPackage.GetPropValue("Ing");
-			num8 = stepsFightAddPackage.GetPropValue("Dex");
-			num9 = stepsFightAddPackage.GetPropValue("Sta");
-			num10 = stepsFightAddPackage.GetPropValue("HPAdd");
+			stepsStr = stepsFightAddPackage.GetPropValue("Str");
+			stepsIng = stepsFightAddPackage.GetPropValue("Ing");
+			stepsDex = stepsFightAddPackage.GetPropValue("Dex");
+			stepsSta = stepsFightAddPackage.GetPropValue("Sta");
+			stepsHpAdd = stepsFightAddPackage.GetPropValue("HPAdd");
 		}
-		float num11 = starInfoByIDAndStarLevel.starAddRadio;
-		float num12 = 0f;
+		float starAddRatio = starInfoByIDAndStarLevel.starAddRadio;
+		float propValue = 0f;
 		CRoleObject mRole = ObjectManager.mRole;
 		if (mRole != null)
 		{
 			if (RoleRefinProInfo.IsWuliJob(mRole.job))
 			{
-				num12 = num * num11 + num6;
-				proPack.SetPropValue("Str", num12);
+				propValue = levelStr * starAddRatio + stepsStr;
+				proPack.SetPropValue("Str", propValue);
 			}
 			else
 			{
-				num12 = num2 * num11 + num7;
-				proPack.SetPropValue("Ing", num12);
+				propValue = levelIng * starAddRatio + stepsIng;
+				proPack.SetPropValue("Ing", propValue);
 			}
 		}
-		num12 = num3 * num11 + num8;
-		proPack.SetPropValue("Dex", num12);
-		num12 = num4 * num11 + num9;
-		proPack.SetPropValue("Sta", num12);
-		num12 = num5 * num11 + num10;
-		proPack.SetPropValue("HPAdd", num12);
+		propValue = levelDex * starAddRatio + stepsDex;
+		proPack.SetPropValue("Dex", propValue);
+		propValue = levelSta * starAddRatio + stepsSta;
+		proPack.SetPropValue("Sta", propValue);
+		propValue = levelHpAdd * starAddRatio + stepsHpAdd;
+		proPack.SetPropValue("HPAdd", propValue);
 	}
 
 	/// <summary>
@@ -823,20 +823,20 @@ public class PetConfigManager
 				{
 					while (enumerator.MoveNext())
 					{
-						KeyValuePair<string, int> keyValuePair = enumerator.Current;
-						PetSkillUp skillUpInfoByIDAndLevel = PetConfigManager.GetSkillUpInfoByIDAndLevel(keyValuePair.Key, keyValuePair.Value);
+						KeyValuePair<string, int> skill = enumerator.Current;
+						PetSkillUp skillUpInfoByIDAndLevel = PetConfigManager.GetSkillUpInfoByIDAndLevel(skill.Key, skill.Value);
 						if (skillUpInfoByIDAndLevel != null)
 						{
 							if (skillUpInfoByIDAndLevel.useTarget != 1)
 							{
 								if (skillUpInfoByIDAndLevel.skillType != 1)
 								{
-									int num = UtilTools.IntParse(keyValuePair.Key, 0);
+									int skillId = UtilTools.IntParse(skill.Key, 0);
 									// The passive grade key is skill ID times 1000 plus level. For
 									// example, skill "205" at level 3 gives 205003. This assumes
 									// levels stay below 1000.
-									int num2 = num * 1000 + keyValuePair.Value;
-									PassiveSkillGradeInfo passSkillUpInfoBySkillID = SkillData.GetPassSkillUpInfoBySkillID(num2);
+									int skillGradeId = skillId * 1000 + skill.Value;
+									PassiveSkillGradeInfo passSkillUpInfoBySkillID = SkillData.GetPassSkillUpInfoBySkillID(skillGradeId);
 									if (passSkillUpInfoBySkillID != null)
 									{
 										string propList = passSkillUpInfoBySkillID.propList;
@@ -846,13 +846,13 @@ public class PetConfigManager
 										// "x,MinAttack,12". Entries without three fields are
 										// logged and skipped, and stat names other than the three
 										// below are ignored.
-										string[] array = UtilTools.Split(propList, ';');
-										if (array.Length > 0)
+										string[] props = UtilTools.Split(propList, ';');
+										if (props.Length > 0)
 										{
-											for (int i = 0; i < array.Length; i++)
+											for (int i = 0; i < props.Length; i++)
 											{
-												string[] array2 = UtilTools.Split(array[i], ',');
-												if (array2.Length != 3)
+												string[] propParts = UtilTools.Split(props[i], ',');
+												if (propParts.Length != 3)
 												{
 													LogSystem.LogWarning(new object[]
 													{
@@ -861,18 +861,18 @@ public class PetConfigManager
 												}
 												else
 												{
-													string text = array2[1];
-													if (text.Equals("MinAttack"))
+													string propName = propParts[1];
+													if (propName.Equals("MinAttack"))
 													{
-														atkSkill += UtilTools.FloatParse(array2[2], 0f);
+														atkSkill += UtilTools.FloatParse(propParts[2], 0f);
 													}
-													else if (text.Equals("Crit"))
+													else if (propName.Equals("Crit"))
 													{
-														critSkill += UtilTools.FloatParse(array2[2], 0f);
+														critSkill += UtilTools.FloatParse(propParts[2], 0f);
 													}
-													else if (text.Equals("Hit"))
+													else if (propName.Equals("Hit"))
 													{
-														hitSkill += UtilTools.FloatParse(array2[2], 0f);
+														hitSkill += UtilTools.FloatParse(propParts[2], 0f);
 													}
 												}
 											}
@@ -885,28 +885,28 @@ public class PetConfigManager
 					return;
 				}
 			}
-			foreach (KeyValuePair<string, int> current in petVo.skilllDic)
+			foreach (KeyValuePair<string, int> skill in petVo.skilllDic)
 			{
-				RelifeSkillUpInfo relifeSkillUpInfoBySkillId = PetConfigManager.GetRelifeSkillUpInfoBySkillId(current.Key, current.Value);
+				RelifeSkillUpInfo relifeSkillUpInfoBySkillId = PetConfigManager.GetRelifeSkillUpInfoBySkillId(skill.Key, skill.Value);
 				if (relifeSkillUpInfoBySkillId != null)
 				{
 					if (relifeSkillUpInfoBySkillId.useTarget != 1)
 					{
 						if (relifeSkillUpInfoBySkillId.petType != 1)
 						{
-							int num3 = UtilTools.IntParse(current.Key, 0);
-							int num4 = num3 * 1000 + current.Value;
-							PassiveSkillGradeInfo passSkillUpInfoBySkillID2 = SkillData.GetPassSkillUpInfoBySkillID(num4);
-							if (passSkillUpInfoBySkillID2 != null)
+							int relifeSkillId = UtilTools.IntParse(skill.Key, 0);
+							int relifeSkillGradeId = relifeSkillId * 1000 + skill.Value;
+							PassiveSkillGradeInfo passSkillUpInfo = SkillData.GetPassSkillUpInfoBySkillID(relifeSkillGradeId);
+							if (passSkillUpInfo != null)
 							{
-								string propList2 = passSkillUpInfoBySkillID2.propList;
-								string[] array3 = UtilTools.Split(propList2, ';');
-								if (array3.Length > 0)
+								string skillPropList = passSkillUpInfo.propList;
+								string[] skillProps = UtilTools.Split(skillPropList, ';');
+								if (skillProps.Length > 0)
 								{
-									for (int j = 0; j < array3.Length; j++)
+									for (int j = 0; j < skillProps.Length; j++)
 									{
-										string[] array4 = UtilTools.Split(array3[j], ',');
-										if (array4.Length != 3)
+										string[] skillPropParts = UtilTools.Split(skillProps[j], ',');
+										if (skillPropParts.Length != 3)
 										{
 											LogSystem.LogWarning(new object[]
 											{
@@ -915,18 +915,18 @@ public class PetConfigManager
 										}
 										else
 										{
-											string text2 = array4[1];
-											if (text2.Equals("MinAttack"))
+											string skillPropName = skillPropParts[1];
+											if (skillPropName.Equals("MinAttack"))
 											{
-												atkSkill += UtilTools.FloatParse(array4[2], 0f);
+												atkSkill += UtilTools.FloatParse(skillPropParts[2], 0f);
 											}
-											else if (text2.Equals("Crit"))
+											else if (skillPropName.Equals("Crit"))
 											{
-												critSkill += UtilTools.FloatParse(array4[2], 0f);
+												critSkill += UtilTools.FloatParse(skillPropParts[2], 0f);
 											}
-											else if (text2.Equals("Hit"))
+											else if (skillPropName.Equals("Hit"))
 											{
-												hitSkill += UtilTools.FloatParse(array4[2], 0f);
+												hitSkill += UtilTools.FloatParse(skillPropParts[2], 0f);
 											}
 										}
 									}
@@ -946,33 +946,33 @@ public class PetConfigManager
 	/// </summary>
 	public static void GetFightPackageByPetInfo(PetInfoVo petVo, ref PropPack proPack)
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		float num4 = 0f;
-		float num5 = 0f;
-		float num6 = 0f;
-		float num7 = 0f;
-		float num8 = 0f;
-		float num9 = 0f;
-		PetConfigManager.GetFightPackagePara(ref petVo, ref proPack, ref num, ref num2, ref num3, ref num4, ref num5, ref num6, ref num7, ref num8, ref num9);
+		float atkLevel = 0f;
+		float critLevel = 0f;
+		float hitLevel = 0f;
+		float atkStep = 0f;
+		float critStep = 0f;
+		float hitStep = 0f;
+		float atkSkill = 0f;
+		float critSkill = 0f;
+		float hitSkill = 0f;
+		PetConfigManager.GetFightPackagePara(ref petVo, ref proPack, ref atkLevel, ref critLevel, ref hitLevel, ref atkStep, ref critStep, ref hitStep, ref atkSkill, ref critSkill, ref hitSkill);
 		PetStarUp starInfoByIDAndStarLevel = PetConfigManager.GetStarInfoByIDAndStarLevel(petVo.petID, petVo.starLevel);
-		float num10 = 0f;
+		float starFightRatio = 0f;
 		if (petVo.reLifeLv == 0)
 		{
-			num10 = starInfoByIDAndStarLevel.starFightRadio;
+			starFightRatio = starInfoByIDAndStarLevel.starFightRadio;
 		}
 		else
 		{
 			// Reborn pets add the rebirth fight bonus for their group value to the ratio.
-			num10 = starInfoByIDAndStarLevel.starFightRadio + PetTool.PetRelife_ZhanDou(petVo.mGroupValue);
+			starFightRatio = starInfoByIDAndStarLevel.starFightRadio + PetTool.PetRelife_ZhanDou(petVo.mGroupValue);
 		}
-		float num11 = (float)Mathf.FloorToInt(num * num10) + num4 + num7;
-		proPack.SetPropValue("Attack", num11);
-		num11 = (float)Mathf.FloorToInt(num2 * num10) + num5 + num8;
-		proPack.SetPropValue("Crit", num11);
-		num11 = (float)Mathf.FloorToInt(num3 * num10) + num6 + num9;
-		proPack.SetPropValue("Hit", num11);
+		float fightProp = (float)Mathf.FloorToInt(atkLevel * starFightRatio) + atkStep + atkSkill;
+		proPack.SetPropValue("Attack", fightProp);
+		fightProp = (float)Mathf.FloorToInt(critLevel * starFightRatio) + critStep + critSkill;
+		proPack.SetPropValue("Crit", fightProp);
+		fightProp = (float)Mathf.FloorToInt(hitLevel * starFightRatio) + hitStep + hitSkill;
+		proPack.SetPropValue("Hit", fightProp);
 	}
 
 	/// <summary>
@@ -980,27 +980,27 @@ public class PetConfigManager
 	/// </summary>
 	public static void GetFightPackageByPetInfo_RelifeUi(PetInfoVo petVo, ref PropPack proPack)
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		float num4 = 0f;
-		float num5 = 0f;
-		float num6 = 0f;
-		float num7 = 0f;
-		float num8 = 0f;
-		float num9 = 0f;
-		PetConfigManager.GetFightPackagePara(ref petVo, ref proPack, ref num, ref num2, ref num3, ref num4, ref num5, ref num6, ref num7, ref num8, ref num9);
+		float atkLevel = 0f;
+		float critLevel = 0f;
+		float hitLevel = 0f;
+		float atkStep = 0f;
+		float critStep = 0f;
+		float hitStep = 0f;
+		float atkSkill = 0f;
+		float critSkill = 0f;
+		float hitSkill = 0f;
+		PetConfigManager.GetFightPackagePara(ref petVo, ref proPack, ref atkLevel, ref critLevel, ref hitLevel, ref atkStep, ref critStep, ref hitStep, ref atkSkill, ref critSkill, ref hitSkill);
 		PetStarUp starInfoByIDAndStarLevel = PetConfigManager.GetStarInfoByIDAndStarLevel(petVo.petID, petVo.starLevel);
-		float num10 = 0f;
+		float starFightRatio = 0f;
 		// This first value is replaced by the next line.
-		num10 = starInfoByIDAndStarLevel.starFightRadio;
-		num10 = starInfoByIDAndStarLevel.starFightRadio + PetTool.PetRelife_ZhanDou(petVo.mGroupValue);
-		float num11 = (float)Mathf.FloorToInt(num * num10) + num4 + num7;
-		proPack.SetPropValue("Attack", num11);
-		num11 = (float)Mathf.FloorToInt(num2 * num10) + num5 + num8;
-		proPack.SetPropValue("Crit", num11);
-		num11 = (float)Mathf.FloorToInt(num3 * num10) + num6 + num9;
-		proPack.SetPropValue("Hit", num11);
+		starFightRatio = starInfoByIDAndStarLevel.starFightRadio;
+		starFightRatio = starInfoByIDAndStarLevel.starFightRadio + PetTool.PetRelife_ZhanDou(petVo.mGroupValue);
+		float fightProp = (float)Mathf.FloorToInt(atkLevel * starFightRatio) + atkStep + atkSkill;
+		proPack.SetPropValue("Attack", fightProp);
+		fightProp = (float)Mathf.FloorToInt(critLevel * starFightRatio) + critStep + critSkill;
+		proPack.SetPropValue("Crit", fightProp);
+		fightProp = (float)Mathf.FloorToInt(hitLevel * starFightRatio) + hitStep + hitSkill;
+		proPack.SetPropValue("Hit", fightProp);
 	}
 
 	/// <summary>
@@ -1009,23 +1009,23 @@ public class PetConfigManager
 	/// </summary>
 	public static void GetFightPackageByPetInfo_NotWith_Relife(PetInfoVo petVo, ref PropPack proPack)
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		float num4 = 0f;
-		float num5 = 0f;
-		float num6 = 0f;
-		float num7 = 0f;
-		float num8 = 0f;
-		float num9 = 0f;
-		PetConfigManager.GetFightPackagePara(ref petVo, ref proPack, ref num, ref num2, ref num3, ref num4, ref num5, ref num6, ref num7, ref num8, ref num9);
+		float atkLevel = 0f;
+		float critLevel = 0f;
+		float hitLevel = 0f;
+		float atkStep = 0f;
+		float critStep = 0f;
+		float hitStep = 0f;
+		float atkSkill = 0f;
+		float critSkill = 0f;
+		float hitSkill = 0f;
+		PetConfigManager.GetFightPackagePara(ref petVo, ref proPack, ref atkLevel, ref critLevel, ref hitLevel, ref atkStep, ref critStep, ref hitStep, ref atkSkill, ref critSkill, ref hitSkill);
 		PetStarUp starInfoByIDAndStarLevel = PetConfigManager.GetStarInfoByIDAndStarLevel(petVo.petID, petVo.starLevel);
-		float num10 = (float)Mathf.FloorToInt(num * starInfoByIDAndStarLevel.starFightRadio) + num4 + num7;
-		proPack.SetPropValue("Attack", num10);
-		num10 = (float)Mathf.FloorToInt(num3 * starInfoByIDAndStarLevel.starFightRadio) + num6 + num9;
-		proPack.SetPropValue("Hit", num10);
-		num10 = (float)Mathf.FloorToInt(num2 * starInfoByIDAndStarLevel.starFightRadio) + num5 + num8;
-		proPack.SetPropValue("Crit", num10);
+		float fightProp = (float)Mathf.FloorToInt(atkLevel * starInfoByIDAndStarLevel.starFightRadio) + atkStep + atkSkill;
+		proPack.SetPropValue("Attack", fightProp);
+		fightProp = (float)Mathf.FloorToInt(hitLevel * starInfoByIDAndStarLevel.starFightRadio) + hitStep + hitSkill;
+		proPack.SetPropValue("Hit", fightProp);
+		fightProp = (float)Mathf.FloorToInt(critLevel * starInfoByIDAndStarLevel.starFightRadio) + critStep + critSkill;
+		proPack.SetPropValue("Crit", fightProp);
 	}
 
 	/// <summary>
@@ -1036,29 +1036,29 @@ public class PetConfigManager
 	public static void GetFightValueByPetInfo(PetInfoVo petVo, ref int fightValue)
 	{
 		fightValue = 0;
-		float num = 0f;
+		float fightSum = 0f;
 		PropPack propPack = new PropPack();
 		PetConfigManager.GetFightPackageByPetInfo(petVo, ref propPack);
 		if (propPack != null)
 		{
 			PropPack battleAbilityPropPack = PropManager.GetBattleAbilityPropPack("MinAttack");
 			float propValue = battleAbilityPropPack.GetPropValue("Rate");
-			float propValue2 = propPack.GetPropValue("Attack");
-			num += propValue * propValue2;
+			float propPackValue = propPack.GetPropValue("Attack");
+			fightSum += propValue * propPackValue;
 			battleAbilityPropPack = PropManager.GetBattleAbilityPropPack("MaxAttack");
 			propValue = battleAbilityPropPack.GetPropValue("Rate");
-			propValue2 = propPack.GetPropValue("Attack");
-			num += propValue * propValue2;
+			propPackValue = propPack.GetPropValue("Attack");
+			fightSum += propValue * propPackValue;
 			battleAbilityPropPack = PropManager.GetBattleAbilityPropPack("Hit");
 			propValue = battleAbilityPropPack.GetPropValue("Rate");
-			propValue2 = propPack.GetPropValue("Hit");
-			num += propValue * propValue2;
+			propPackValue = propPack.GetPropValue("Hit");
+			fightSum += propValue * propPackValue;
 			battleAbilityPropPack = PropManager.GetBattleAbilityPropPack("Crit");
 			propValue = battleAbilityPropPack.GetPropValue("Rate");
-			propValue2 = propPack.GetPropValue("Crit");
-			num += propValue * propValue2;
+			propPackValue = propPack.GetPropValue("Crit");
+			fightSum += propValue * propPackValue;
 		}
-		fightValue = Mathf.FloorToInt(num);
+		fightValue = Mathf.FloorToInt(fightSum);
 	}
 
 	/// <summary>
@@ -1067,66 +1067,66 @@ public class PetConfigManager
 	/// </summary>
 	public static int GetForeverFightValue(PetInfoVo petVo)
 	{
-		float num = 0f;
+		float fightSum = 0f;
 		PropPack propPack = new PropPack();
 		PetConfigManager.GetAddPackageByPetInfo(petVo, ref propPack);
 		if (propPack != null)
 		{
 			PropPack battleAbilityPropPack = null;
-			float num2 = 0f;
-			float num3 = 0f;
+			float rate = 0f;
+			float propPackValue = 0f;
 			List<string> keys = propPack.Keys;
 			if (keys.Contains("HPAdd"))
 			{
 				battleAbilityPropPack = PropManager.GetBattleAbilityPropPack("HPAdd");
-				num2 = battleAbilityPropPack.GetPropValue("Rate");
-				num3 = propPack.GetPropValue("HPAdd");
-				num += num2 * num3;
+				rate = battleAbilityPropPack.GetPropValue("Rate");
+				propPackValue = propPack.GetPropValue("HPAdd");
+				fightSum += rate * propPackValue;
 			}
 			if (keys.Contains("AttackAdd"))
 			{
 				battleAbilityPropPack = PropManager.GetBattleAbilityPropPack("AttackAdd");
-				num2 = battleAbilityPropPack.GetPropValue("Rate");
-				num3 = propPack.GetPropValue("AttackAdd");
-				num += num2 * num3;
+				rate = battleAbilityPropPack.GetPropValue("Rate");
+				propPackValue = propPack.GetPropValue("AttackAdd");
+				fightSum += rate * propPackValue;
 			}
 			if (keys.Contains("DefendAdd"))
 			{
 				battleAbilityPropPack = PropManager.GetBattleAbilityPropPack("DefendAdd");
-				num2 = battleAbilityPropPack.GetPropValue("Rate");
-				num3 = propPack.GetPropValue("DefendAdd");
-				num += num2 * num3;
+				rate = battleAbilityPropPack.GetPropValue("Rate");
+				propPackValue = propPack.GetPropValue("DefendAdd");
+				fightSum += rate * propPackValue;
 			}
 			if (keys.Contains("HitAdd"))
 			{
 				battleAbilityPropPack = PropManager.GetBattleAbilityPropPack("HitAdd");
-				num2 = battleAbilityPropPack.GetPropValue("Rate");
-				num3 = propPack.GetPropValue("HitAdd");
-				num += num2 * num3;
+				rate = battleAbilityPropPack.GetPropValue("Rate");
+				propPackValue = propPack.GetPropValue("HitAdd");
+				fightSum += rate * propPackValue;
 			}
 			if (keys.Contains("MissAdd"))
 			{
 				battleAbilityPropPack = PropManager.GetBattleAbilityPropPack("MissAdd");
-				num2 = battleAbilityPropPack.GetPropValue("Rate");
-				num3 = propPack.GetPropValue("MissAdd");
-				num += num2 * num3;
+				rate = battleAbilityPropPack.GetPropValue("Rate");
+				propPackValue = propPack.GetPropValue("MissAdd");
+				fightSum += rate * propPackValue;
 			}
 			if (keys.Contains("CritAdd"))
 			{
 				battleAbilityPropPack = PropManager.GetBattleAbilityPropPack("CritAdd");
-				num2 = battleAbilityPropPack.GetPropValue("Rate");
-				num3 = propPack.GetPropValue("CritAdd");
-				num += num2 * num3;
+				rate = battleAbilityPropPack.GetPropValue("Rate");
+				propPackValue = propPack.GetPropValue("CritAdd");
+				fightSum += rate * propPackValue;
 			}
 			if (keys.Contains("TougAdd"))
 			{
 				battleAbilityPropPack = PropManager.GetBattleAbilityPropPack("TougAdd");
-				num2 = battleAbilityPropPack.GetPropValue("Rate");
-				num3 = propPack.GetPropValue("TougAdd");
-				num += num2 * num3;
+				rate = battleAbilityPropPack.GetPropValue("Rate");
+				propPackValue = propPack.GetPropValue("TougAdd");
+				fightSum += rate * propPackValue;
 			}
 		}
-		return Mathf.FloorToInt(num);
+		return Mathf.FloorToInt(fightSum);
 	}
 
 	public static PetSkillInfo GetSkillInfoByID(string skillID)
@@ -1134,14 +1134,14 @@ public class PetConfigManager
 		PetSkillInfoList petSkillInfoList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_PETSKILLINFO) as PetSkillInfoList;
 		if (petSkillInfoList != null)
 		{
-			PetSkillInfo[] list = petSkillInfoList.list;
-			if (list != null)
+			PetSkillInfo[] skillInfos = petSkillInfoList.list;
+			if (skillInfos != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < skillInfos.Length; i++)
 				{
-					if (list[i].skillID == skillID)
+					if (skillInfos[i].skillID == skillID)
 					{
-						return list[i];
+						return skillInfos[i];
 					}
 				}
 			}
@@ -1159,14 +1159,14 @@ public class PetConfigManager
 		PetSkillUpList petSkillUpList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_PET_SKILL) as PetSkillUpList;
 		if (petSkillUpList != null)
 		{
-			PetSkillUp[] list = petSkillUpList.list;
-			if (list != null)
+			PetSkillUp[] skillUps = petSkillUpList.list;
+			if (skillUps != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < skillUps.Length; i++)
 				{
-					if (list[i].skillID == skillID && list[i].skillLevel == skillLevel)
+					if (skillUps[i].skillID == skillID && skillUps[i].skillLevel == skillLevel)
 					{
-						return list[i];
+						return skillUps[i];
 					}
 				}
 			}
@@ -1309,29 +1309,29 @@ public class PetConfigManager
 		{
 			return;
 		}
-		float num = 0f;
-		float num2 = 0f;
-		num = petRolePropPack.GetPropValue("AddHurtRate");
-		num2 = petRolePropPack.GetPropValue("DecHurtRate");
+		float addHurtRate = 0f;
+		float decHurtRate = 0f;
+		addHurtRate = petRolePropPack.GetPropValue("AddHurtRate");
+		decHurtRate = petRolePropPack.GetPropValue("DecHurtRate");
 		string configDataById = GameConfigManager.GetConfigDataById("RedAddRate");
 		if (string.IsNullOrEmpty(configDataById))
 		{
 			return;
 		}
-		float num3 = UtilTools.FloatParse(configDataById, 0f);
-		if (object.Equals(num3, 0f))
+		float redAddRate = UtilTools.FloatParse(configDataById, 0f);
+		if (object.Equals(redAddRate, 0f))
 		{
 			return;
 		}
-		num /= num3;
-		num2 /= num3;
-		if (!object.Equals(num, 0f))
+		addHurtRate /= redAddRate;
+		decHurtRate /= redAddRate;
+		if (!object.Equals(addHurtRate, 0f))
 		{
-			proPack.SetPropValue("AddHurtRate", num);
+			proPack.SetPropValue("AddHurtRate", addHurtRate);
 		}
-		if (!object.Equals(num2, 0f))
+		if (!object.Equals(decHurtRate, 0f))
 		{
-			proPack.SetPropValue("DecHurtRate", num2);
+			proPack.SetPropValue("DecHurtRate", decHurtRate);
 		}
 	}
 
@@ -1346,89 +1346,89 @@ public class PetConfigManager
 		{
 			return;
 		}
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		float num4 = 0f;
-		float num5 = 0f;
-		float num6 = 0f;
-		float num7 = 0f;
-		float num8 = 0f;
-		float num9 = 0f;
-		float num10 = 0f;
-		float num11 = 0f;
-		float num12 = 0f;
-		float num13 = 0f;
-		float num14 = 0f;
-		num = wanLingPropPack.GetPropValue("Str");
-		num2 = wanLingPropPack.GetPropValue("Ing");
-		num3 = wanLingPropPack.GetPropValue("Dex");
-		num4 = wanLingPropPack.GetPropValue("Sta");
-		num5 = wanLingPropPack.GetPropValue("HPAdd");
-		num6 = wanLingPropPack.GetPropValue("AttackAdd");
-		num7 = wanLingPropPack.GetPropValue("DefendAdd");
-		num8 = wanLingPropPack.GetPropValue("HitAdd");
-		num9 = wanLingPropPack.GetPropValue("MissAdd");
-		num10 = wanLingPropPack.GetPropValue("CritAdd");
-		num11 = wanLingPropPack.GetPropValue("TougAdd");
-		num12 = wanLingPropPack.GetPropValue("BreakDefend");
-		num13 = wanLingPropPack.GetPropValue("ExtraCritDamageRate");
-		num14 = wanLingPropPack.GetPropValue("DecCritDamageRate");
-		if (num != 0f)
+		float wanLingStr = 0f;
+		float wanLingIng = 0f;
+		float wanLingDex = 0f;
+		float wanLingSta = 0f;
+		float wanLingHpAdd = 0f;
+		float wanLingAttackAdd = 0f;
+		float wanLingDefendAdd = 0f;
+		float wanLingHitAdd = 0f;
+		float wanLingMissAdd = 0f;
+		float wanLingCritAdd = 0f;
+		float wanLingTougAdd = 0f;
+		float wanLingBreakDefend = 0f;
+		float wanLingExtraCritDamageRate = 0f;
+		float wanLingDecCritDamageRate = 0f;
+		wanLingStr = wanLingPropPack.GetPropValue("Str");
+		wanLingIng = wanLingPropPack.GetPropValue("Ing");
+		wanLingDex = wanLingPropPack.GetPropValue("Dex");
+		wanLingSta = wanLingPropPack.GetPropValue("Sta");
+		wanLingHpAdd = wanLingPropPack.GetPropValue("HPAdd");
+		wanLingAttackAdd = wanLingPropPack.GetPropValue("AttackAdd");
+		wanLingDefendAdd = wanLingPropPack.GetPropValue("DefendAdd");
+		wanLingHitAdd = wanLingPropPack.GetPropValue("HitAdd");
+		wanLingMissAdd = wanLingPropPack.GetPropValue("MissAdd");
+		wanLingCritAdd = wanLingPropPack.GetPropValue("CritAdd");
+		wanLingTougAdd = wanLingPropPack.GetPropValue("TougAdd");
+		wanLingBreakDefend = wanLingPropPack.GetPropValue("BreakDefend");
+		wanLingExtraCritDamageRate = wanLingPropPack.GetPropValue("ExtraCritDamageRate");
+		wanLingDecCritDamageRate = wanLingPropPack.GetPropValue("DecCritDamageRate");
+		if (wanLingStr != 0f)
 		{
-			proPack.SetPropValue("Str", num);
+			proPack.SetPropValue("Str", wanLingStr);
 		}
-		if (num2 != 0f)
+		if (wanLingIng != 0f)
 		{
-			proPack.SetPropValue("Ing", num2);
+			proPack.SetPropValue("Ing", wanLingIng);
 		}
-		if (num3 != 0f)
+		if (wanLingDex != 0f)
 		{
-			proPack.SetPropValue("Dex", num3);
+			proPack.SetPropValue("Dex", wanLingDex);
 		}
-		if (num4 != 0f)
+		if (wanLingSta != 0f)
 		{
-			proPack.SetPropValue("Sta", num4);
+			proPack.SetPropValue("Sta", wanLingSta);
 		}
-		if (num5 != 0f)
+		if (wanLingHpAdd != 0f)
 		{
-			proPack.SetPropValue("HPAdd", num5);
+			proPack.SetPropValue("HPAdd", wanLingHpAdd);
 		}
-		if (num6 != 0f)
+		if (wanLingAttackAdd != 0f)
 		{
-			proPack.SetPropValue("AttackAdd", num6);
+			proPack.SetPropValue("AttackAdd", wanLingAttackAdd);
 		}
-		if (num7 != 0f)
+		if (wanLingDefendAdd != 0f)
 		{
-			proPack.SetPropValue("DefendAdd", num7);
+			proPack.SetPropValue("DefendAdd", wanLingDefendAdd);
 		}
-		if (num8 != 0f)
+		if (wanLingHitAdd != 0f)
 		{
-			proPack.SetPropValue("HitAdd", num8);
+			proPack.SetPropValue("HitAdd", wanLingHitAdd);
 		}
-		if (num9 != 0f)
+		if (wanLingMissAdd != 0f)
 		{
-			proPack.SetPropValue("MissAdd", num9);
+			proPack.SetPropValue("MissAdd", wanLingMissAdd);
 		}
-		if (num10 != 0f)
+		if (wanLingCritAdd != 0f)
 		{
-			proPack.SetPropValue("CritAdd", num10);
+			proPack.SetPropValue("CritAdd", wanLingCritAdd);
 		}
-		if (num11 != 0f)
+		if (wanLingTougAdd != 0f)
 		{
-			proPack.SetPropValue("TougAdd", num11);
+			proPack.SetPropValue("TougAdd", wanLingTougAdd);
 		}
-		if (num12 != 0f)
+		if (wanLingBreakDefend != 0f)
 		{
-			proPack.SetPropValue("BreakDefend", num12);
+			proPack.SetPropValue("BreakDefend", wanLingBreakDefend);
 		}
-		if (num13 != 0f)
+		if (wanLingExtraCritDamageRate != 0f)
 		{
-			proPack.SetPropValue("ExtraCritDamageRate", num13);
+			proPack.SetPropValue("ExtraCritDamageRate", wanLingExtraCritDamageRate);
 		}
-		if (num14 != 0f)
+		if (wanLingDecCritDamageRate != 0f)
 		{
-			proPack.SetPropValue("DecCritDamageRate", num14);
+			proPack.SetPropValue("DecCritDamageRate", wanLingDecCritDamageRate);
 		}
 	}
 
@@ -1501,14 +1501,14 @@ public class PetConfigManager
 		PetBaseInfoList petBaseInfoList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_PET_MAIN) as PetBaseInfoList;
 		if (petBaseInfoList != null)
 		{
-			PetBaseInfo[] list = petBaseInfoList.list;
-			if (list != null)
+			PetBaseInfo[] baseInfos = petBaseInfoList.list;
+			if (baseInfos != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < baseInfos.Length; i++)
 				{
-					if (list[i].activeItem.Equals(itemID))
+					if (baseInfos[i].activeItem.Equals(itemID))
 					{
-						return list[i].petID;
+						return baseInfos[i].petID;
 					}
 				}
 			}
@@ -1523,11 +1523,11 @@ public class PetConfigManager
 	/// </summary>
 	public static PetGrowupRangeInfo GetReLifeRangeInfoByGrowValue(float growUpValue)
 	{
-		foreach (KeyValuePair<string, PetGrowupRangeInfo> current in PetConfigManager.petGroupRangConfig)
+		foreach (KeyValuePair<string, PetGrowupRangeInfo> range in PetConfigManager.petGroupRangConfig)
 		{
-			if (growUpValue >= current.Value.min && growUpValue < current.Value.max)
+			if (growUpValue >= range.Value.min && growUpValue < range.Value.max)
 			{
-				return current.Value;
+				return range.Value;
 			}
 		}
 		return null;
@@ -1535,12 +1535,12 @@ public class PetConfigManager
 
 	public static List<object> GetPetRelifeAllQuality()
 	{
-		List<object> list = new List<object>();
-		foreach (KeyValuePair<string, PetGrowupRangeInfo> current in PetConfigManager.petGroupRangConfig)
+		List<object> qualities = new List<object>();
+		foreach (KeyValuePair<string, PetGrowupRangeInfo> range in PetConfigManager.petGroupRangConfig)
 		{
-			list.Add(current.Value);
+			qualities.Add(range.Value);
 		}
-		return list;
+		return qualities;
 	}
 
 	public static PetGrowupRangeInfo GetPetGrowupRangeInfoByID(string id)
@@ -1576,11 +1576,11 @@ public class PetConfigManager
 	/// </summary>
 	public static PetJewelInfo GetReLifeJewelInfoByGrowValue(float growUpValue)
 	{
-		foreach (KeyValuePair<string, PetJewelInfo> current in PetConfigManager.petJewelConfig)
+		foreach (KeyValuePair<string, PetJewelInfo> jewel in PetConfigManager.petJewelConfig)
 		{
-			if (growUpValue >= current.Value.min && growUpValue < current.Value.max)
+			if (growUpValue >= jewel.Value.min && growUpValue < jewel.Value.max)
 			{
-				return current.Value;
+				return jewel.Value;
 			}
 		}
 		return null;
@@ -1601,14 +1601,14 @@ public class PetConfigManager
 		SkillBookList skillBookList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_PET_RELIFE_SKILLBOOKWITHSKILLID) as SkillBookList;
 		if (skillBookList != null)
 		{
-			SkillBookVo[] list = skillBookList.list;
-			if (list != null)
+			SkillBookVo[] skillBooks = skillBookList.list;
+			if (skillBooks != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < skillBooks.Length; i++)
 				{
-					if (list[i].bookId == itemId)
+					if (skillBooks[i].bookId == itemId)
 					{
-						return list[i].skillId;
+						return skillBooks[i].skillId;
 					}
 				}
 			}
@@ -1626,14 +1626,14 @@ public class PetConfigManager
 		ReLifeInitDataList reLifeInitDataList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_PET_REBIRTH_MAIN) as ReLifeInitDataList;
 		if (reLifeInitDataList != null)
 		{
-			ReLifeInitData[] list = reLifeInitDataList.list;
-			if (list != null)
+			ReLifeInitData[] initDatas = reLifeInitDataList.list;
+			if (initDatas != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < initDatas.Length; i++)
 				{
-					if (list[i].petId == petId)
+					if (initDatas[i].petId == petId)
 					{
-						return list[i];
+						return initDatas[i];
 					}
 				}
 			}
@@ -1651,14 +1651,14 @@ public class PetConfigManager
 		RelifeSkillUpInfoList relifeSkillUpInfoList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_PET_REBIRTH_SKILL) as RelifeSkillUpInfoList;
 		if (relifeSkillUpInfoList != null)
 		{
-			RelifeSkillUpInfo[] list = relifeSkillUpInfoList.list;
-			if (list != null)
+			RelifeSkillUpInfo[] skillUpInfos = relifeSkillUpInfoList.list;
+			if (skillUpInfos != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < skillUpInfos.Length; i++)
 				{
-					if (list[i].skillId == skillId && list[i].skillLv == skillLevel)
+					if (skillUpInfos[i].skillId == skillId && skillUpInfos[i].skillLv == skillLevel)
 					{
-						return list[i];
+						return skillUpInfos[i];
 					}
 				}
 			}
@@ -1689,14 +1689,14 @@ public class PetConfigManager
 		PetChangeModelInfoList petChangeModelInfoList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_PET_REBIRTH_SURFACE) as PetChangeModelInfoList;
 		if (petChangeModelInfoList != null)
 		{
-			PetChangeModelInfo[] list = petChangeModelInfoList.list;
-			if (list != null)
+			PetChangeModelInfo[] changeModelInfos = petChangeModelInfoList.list;
+			if (changeModelInfos != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < changeModelInfos.Length; i++)
 				{
-					if (list[i].tKey == key)
+					if (changeModelInfos[i].tKey == key)
 					{
-						return list[i];
+						return changeModelInfos[i];
 					}
 				}
 			}
