@@ -66,10 +66,10 @@ public class PetJunglePanel : IView
     {
         isHideMainView = true;
         bEarlyZ = true;
-        Vector3 v3 = Vector3.zero;
-        v3.x = 1280f;
-        v3.y = 720f;
-        maskSize = v3;
+        Vector3 size = Vector3.zero;
+        size.x = 1280f;
+        size.y = 720f;
+        maskSize = size;
         bFullScreenView = true;
     }
 
@@ -443,12 +443,12 @@ public class PetJunglePanel : IView
 
     void ShowNeedBuy()
     {
-        string str = string.Empty;
-        str = TextManager.GetUIString("UIpay000022");
+        string content = string.Empty;
+        content = TextManager.GetUIString("UIpay000022");
         PromptType pt = PoolManager.PopObject<PromptType>(2020);
         pt.layer = 3;
         pt.title = TextManager.GetUIString("UI50022");
-        pt.content = str;
+        pt.content = content;
         pt.style = PromptType.Style.CANCEL;
         pt.callback_ok = delegate { GUIManager.ShowView<ShopUIPanel>(); };
         // Any prompt already open is closed so the shop offer replaces it instead of stacking.
