@@ -3399,18 +3399,18 @@ public class PlayerHeadControl : MonoBehaviour
     /// <param name="strident"></param>
     public void DisPlayHurt4(TextHurtLabel htText, SysUtils.ObjectID strident)
     {
-        GameObject gameObject = htText.label.gameObject;
+        GameObject labelObject = htText.label.gameObject;
         Vector3 localPos = Vector3.zero;
         localPos.x = 60;
         localPos.y = 10;
-        gameObject.transform.localPosition = localPos;
+        labelObject.transform.localPosition = localPos;
         // Captures the scale set by the caller (for example 2x for remaining-life hits) before the
         // reset, and uses it as the grow target.
-        var localScale = gameObject.transform.localScale;
-        gameObject.transform.localScale = Vector3.one;
-        TweenerManager.Instance.BeginScale(gameObject, 0.1f, localScale);
+        var localScale = labelObject.transform.localScale;
+        labelObject.transform.localScale = Vector3.one;
+        TweenerManager.Instance.BeginScale(labelObject, 0.1f, localScale);
         string timerId = UtilTools.StringBuilder(strident, UnityEngine.Random.Range(0, int.MaxValue));
-        TimerManager.AddTimer(timerId, 0.1f, DisPlayHurt4_1, gameObject, localPos);
+        TimerManager.AddTimer(timerId, 0.1f, DisPlayHurt4_1, labelObject, localPos);
         timerId = UtilTools.StringBuilder(strident, UnityEngine.Random.Range(0, int.MaxValue));
         TimerManager.AddTimer(timerId, 0.8f, DisPlayHurt4_2, htText);
     }
@@ -3500,14 +3500,14 @@ public class PlayerHeadControl : MonoBehaviour
         htText.label.fontSize = RoleDefalutFontSize;
 
 
-        GameObject gameObject = htText.gameObject;
+        GameObject hurtObject = htText.gameObject;
         htText.transform.parent = info.mNameTxt.transform;
 
         htText.transform.localPosition = GetHurtTextY(info.mNameTxt.transform.localPosition, this.miHeightCritOffsetY);
         htText.transform.localScale = Vector3.one * 0.7f;
         htText.transform.localRotation = Quaternion.identity;
 
-        CritHurt.Begin(gameObject, this.CritFinished);
+        CritHurt.Begin(hurtObject, this.CritFinished);
     }
 
     /// <summary>
