@@ -732,13 +732,13 @@ public class PupilContainer : SubUIObject
         }
         else
         {
-            string str = string.Empty;
-            str = TextManager.GetUIString("UIpay000022");
+            string content = string.Empty;
+            content = TextManager.GetUIString("UIpay000022");
 
             PromptType data = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
             data.layer = (int)WindowLayer.WINDOW_LAYER_LOCK_3;
             data.title = TextManager.GetUIString("UI50022");
-            data.content = str;
+            data.content = content;
             data.style = PromptType.Style.CANCEL;
             data.callback_ok = ConfirmQuit;
 
@@ -872,13 +872,13 @@ public class PupilContainer : SubUIObject
     {
         if (data == null) { return; }
 
-        string str = string.Empty;
-        str = TextManager.GetUIString("UI340103");
+        string content = string.Empty;
+        content = TextManager.GetUIString("UI340103");
 
         PromptType promptData = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
         promptData.layer = (int)WindowLayer.WINDOW_LAYER_LOCK_3;
         promptData.title = TextManager.GetUIString("UI50022");
-        promptData.content = str;
+        promptData.content = content;
         promptData.style = PromptType.Style.CANCEL;
         promptData.okParam = data;
         promptData.callback_ok = ConfirmRenegade;
@@ -907,13 +907,13 @@ public class PupilContainer : SubUIObject
     {
         if (data == null) { return; }
 
-        string str = string.Empty;
-        str = TextManager.GetUIString("UI340104");
+        string content = string.Empty;
+        content = TextManager.GetUIString("UI340104");
 
         PromptType promptData = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
         promptData.layer = (int)WindowLayer.WINDOW_LAYER_LOCK_3;
         promptData.title = TextManager.GetUIString("UI50022");
-        promptData.content = str;
+        promptData.content = content;
         promptData.style = PromptType.Style.CANCEL;
         promptData.okParam = data;
         promptData.callback_ok = ConfirmRenegade;
