@@ -24,19 +24,19 @@ public class RankNationWarKill : RankNationWar
             headIcon.spriteName = UtilTools.StringBuilder("touxiang_job", curMode.strIcon);
         }
         //ranknum
-        UISprite num = item.mScripts[1] as UISprite;
-        if (num != null)
+        UISprite rankSprite = item.mScripts[1] as UISprite;
+        if (rankSprite != null)
         {
             // Places 1 to 3 get a medal sprite and hide the numeric label; from place 4 on, the
             // sprite is hidden and the number is drawn instead.
             if (rank.localNum > 3)
             {
-                num.enabled = false;
+                rankSprite.enabled = false;
             }
             else
             {
-                num.enabled = true;
-                num.spriteName = UtilTools.StringBuilder("paiming", rank.localNum);
+                rankSprite.enabled = true;
+                rankSprite.spriteName = UtilTools.StringBuilder("paiming", rank.localNum);
             }
         }
         //name
