@@ -219,10 +219,10 @@ public class RuneLotteryPanel : IView
 	/// </summary>
 	void loadRollCost()
 	{
-		string str = GameConfigManager.GetConfigDataById ("RuneLotteryCost");
-		if (str == null)
+		string costConfig = GameConfigManager.GetConfigDataById ("RuneLotteryCost");
+		if (costConfig == null)
 			return;
-		string[] strContent = str.Split (',');
+		string[] strContent = costConfig.Split (',');
 
 		if (strContent == null)
 			return;
@@ -626,9 +626,9 @@ public class RuneLotteryPanel : IView
 		type.content		= (string)args [0];
 		type.style			= PromptType.Style.OK;
 		
-		SystemText text		= view as SystemText;
-		if(text != null)
-			text.AddText (type);
+		SystemText systemText		= view as SystemText;
+		if(systemText != null)
+			systemText.AddText (type);
 	}
 	
 	void protectStopRolling()
@@ -860,12 +860,12 @@ public class RuneLotteryPanel : IView
 				}
 			}
 
-			string text = string.Empty;
-			text = TextManager.GetString ("UIRune008",cost);				
+			string content = string.Empty;
+			content = TextManager.GetString ("UIRune008",cost);				
 			PromptType data = PoolManager.PopObject<PromptType>(2020);
 			data.layer 		= 3;
 			data.title		= TextManager.GetUIString("UI50022");
-			data.content	= text;
+			data.content	= content;
 			data.style		= PromptType.Style.CANCEL;
 			data.callback_ok	= ConfirmLottery;
 			GUIManager.ShowView<SystemPrompt>(data);
