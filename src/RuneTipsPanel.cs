@@ -873,15 +873,15 @@ public class RuneTipsPanel : IView
                 int stackNumber = mPackItemInfo.stackNumber;
                 // A stack number of 0 or less counts as 1 when showing the decompose yield.
                 stackNumber = stackNumber > 0 ? stackNumber : 1;
-                int num = 0;
+                int itemCount = 0;
 
                 strItemId = decomposeInfo[0];
                 strNum = decomposeInfo[1];
                 // The decompose string is "itemId:count[,itemId:count]" split on both separators.
                 // For example, "A:3,B:2" with a stack of 2 shows 6 A and 4 B.
-                num = UtilTools.IntParse(strNum) * stackNumber;
+                itemCount = UtilTools.IntParse(strNum) * stackNumber;
 
-                priceLabel.text = TextManager.GetString("UIWing0074", num);
+                priceLabel.text = TextManager.GetString("UIWing0074", itemCount);
 
                 Vector3 pos = priceLabel.transform.localPosition;
                 UtilTools.SetMainTexture(GO.GetComponent<UITexture>(), Instance.Get<ShowTip>().GetItemInfo(strItemId, 1).iconPath);
@@ -910,7 +910,7 @@ public class RuneTipsPanel : IView
                 {
                     string strItemId2 = decomposeInfo[2];
                     strNum = decomposeInfo[3];
-                    num = UtilTools.IntParse(strNum) * stackNumber;
+                    itemCount = UtilTools.IntParse(strNum) * stackNumber;
 
                     // CreateLabelClone
                     pos.x = pos.x + width / 2 + 5;
@@ -925,7 +925,7 @@ public class RuneTipsPanel : IView
                         labelGO.transform.parent = pricePart;
                         labelGO.transform.localScale = Vector3.one;
                         cloneLabel = labelGO.GetComponent<UILabel>();
-                        cloneLabel.text = num.ToString();
+                        cloneLabel.text = itemCount.ToString();
                         labelGO.SetActive(true);
                     }
 
@@ -1473,7 +1473,7 @@ public class RuneTipsPanel : IView
                 {
                     string strItemId = string.Empty;
                     string strNum = string.Empty;
-                    int num = 0;
+                    int itemCount = 0;
                     int iIndex = 0;
 
                     // Entries are read in pairs. An odd number of tokens would read past the end
@@ -1484,7 +1484,7 @@ public class RuneTipsPanel : IView
                         strNum = decomposeInfo[iIndex++];
                         // Unlike the tip display, the stack number is not clamped to at least 1
                         // here.
-                        num = UtilTools.IntParse(strNum) * mPackItemInfo.stackNumber;
+                        itemCount = UtilTools.IntParse(strNum) * mPackItemInfo.stackNumber;
 
                         if (!string.IsNullOrEmpty(strTemp))
                         {
@@ -1494,7 +1494,7 @@ public class RuneTipsPanel : IView
                         UrlData urlData = new UrlData(UrlData.UrlType.LinkUrl, TextManager.GetNameString(strItemId), strItemId);
                         urlData.quality = ItemManager.GetItemInfo(strItemId).iColorLevel;
 
-                        strTemp += TextManager.GetString("UIWing0073", num, urlData.ToString());
+                        strTemp += TextManager.GetString("UIWing0073", itemCount, urlData.ToString());
                     }
 
                     SystemPrompt.ShowUrlMsgBox(TextManager.GetUIString("UI50022"), TextManager.GetString("UIWing0072", strTemp),
