@@ -100,10 +100,10 @@ public class ShopRightMain : IView
 			"BackGrounds/" + this.tempForJobNo.ToString()
 		});
         this.bEarlyZ = true;
-        Vector3 vector = Vector3.zero;
-        vector.x = 830f;
-        vector.y = 530f;
-        this.maskSize = vector;
+        Vector3 size = Vector3.zero;
+        size.x = 830f;
+        size.y = 530f;
+        this.maskSize = size;
         this.bAdaptUIZ = true;
         this.MODEL_Z = 700f;
         this.isPop = true;
@@ -111,20 +111,20 @@ public class ShopRightMain : IView
 
     public override void OnTextureLoaded(VarStore store)
     {
-        string text = store[0] as string;
+        string texturePath = store[0] as string;
         Material material = store[1] as Material;
         store.Collect();
-        if (material == null || string.IsNullOrEmpty(text))
+        if (material == null || string.IsNullOrEmpty(texturePath))
         {
             return;
         }
         // Both textures load through this callback, so the path decides which UITexture gets the
         // material.
-        if (this.m_back != null && text.Equals(this.mstrUpFlower))
+        if (this.m_back != null && texturePath.Equals(this.mstrUpFlower))
         {
             this.m_back.material = material;
         }
-        if (this.m_role != null && text.Equals(this.mstrUpRole))
+        if (this.m_role != null && texturePath.Equals(this.mstrUpRole))
         {
             this.m_role.material = material;
         }
@@ -161,8 +161,8 @@ public class ShopRightMain : IView
         this.mItem[0] = base.GetChild<UILabel>("GameObject/Label0");
         this.mItem[1] = base.GetChild<UILabel>("GameObject/Label1");
         this.mItem[2] = base.GetChild<UILabel>("GameObject/Label2");
-        Transform transform = this.mModelParent.transform.FindChild("ModelTexture");
-        this.mSpinWithMouse = transform.GetComponent<SpinWithMouse>();
+        Transform modelTexture = this.mModelParent.transform.FindChild("ModelTexture");
+        this.mSpinWithMouse = modelTexture.GetComponent<SpinWithMouse>();
         // Throws if there is no role or no model info; this view needs a logged-in role.
         this.tempForJobNo = RoleConfigManager.GetModelInfo(ObjectManager.mRole.mstrModel).iJob;
     }
@@ -170,38 +170,38 @@ public class ShopRightMain : IView
     public override void OnShow()
     {
         base.OnShow();
-        Vector3 zero = Vector3.zero;
-        Vector3 zero2 = Vector3.zero;
-        zero.x = 0.7f;
-        zero.y = 0.7f;
-        zero.z = 0.7f;
-        zero2.x = -164f;
-        zero2.y = 36f;
-        zero2.z = 0f;
+        Vector3 effectScale = Vector3.zero;
+        Vector3 effectPos = Vector3.zero;
+        effectScale.x = 0.7f;
+        effectScale.y = 0.7f;
+        effectScale.z = 0.7f;
+        effectPos.x = -164f;
+        effectPos.y = 36f;
+        effectPos.z = 0f;
         Transform parent = base.m_UIPrefab.transform;
-        UtilTools.InstantiateUIEffect(parent, this.UI_shouchongstar, zero, zero2, 1, null);
-        zero.x = 1f;
-        zero.y = 1f;
-        zero.z = 1f;
-        zero2.x = 213.7f;
-        zero2.y = -52.1f;
-        zero2.z = 0f;
+        UtilTools.InstantiateUIEffect(parent, this.UI_shouchongstar, effectScale, effectPos, 1, null);
+        effectScale.x = 1f;
+        effectScale.y = 1f;
+        effectScale.z = 1f;
+        effectPos.x = 213.7f;
+        effectPos.y = -52.1f;
+        effectPos.z = 0f;
         parent = base.m_UIPrefab.transform;
-        UtilTools.InstantiateUIEffect(parent, this.UI_youxiaguangyun, zero, zero2, 2, null);
-        zero.x = 1f;
-        zero.y = 1f;
-        zero.z = 1f;
-        zero2.x = 184f;
-        zero2.y = 21f;
-        zero2.z = 0f;
+        UtilTools.InstantiateUIEffect(parent, this.UI_youxiaguangyun, effectScale, effectPos, 2, null);
+        effectScale.x = 1f;
+        effectScale.y = 1f;
+        effectScale.z = 1f;
+        effectPos.x = 184f;
+        effectPos.y = 21f;
+        effectPos.z = 0f;
         parent = base.m_UIPrefab.transform;
-        UtilTools.InstantiateUIEffect(parent, this.UI_xing, zero, zero2, 3, null);
-        zero.x = 1f;
-        zero.y = 1f;
-        zero.z = 1f;
-        zero2.x = 0f;
-        zero2.y = 15f;
-        zero2.z = 0f;
+        UtilTools.InstantiateUIEffect(parent, this.UI_xing, effectScale, effectPos, 3, null);
+        effectScale.x = 1f;
+        effectScale.y = 1f;
+        effectScale.z = 1f;
+        effectPos.x = 0f;
+        effectPos.y = 15f;
+        effectPos.z = 0f;
         // The exchange rate must be set before the property bindings, which may fire at once and
         // use it.
         this.GetPayRuleInfo();
@@ -264,8 +264,8 @@ public class ShopRightMain : IView
         {
             return;
         }
-        string text = args[0] as string;
-        if (go == null || string.IsNullOrEmpty(text))
+        string modelName = args[0] as string;
+        if (go == null || string.IsNullOrEmpty(modelName))
         {
             return;
         }
@@ -273,19 +273,19 @@ public class ShopRightMain : IView
         this.m_newRole.name = ChooseRolePanel.FBX;
         GameObjectUtils.SetActive(this.m_newRole, false);
         string configDataById = GameConfigManager.GetConfigDataById("ShopUiMain_FaBaoId");
-        string[] array = configDataById.Split(new char[]
+        string[] faBaoIds = configDataById.Split(new char[]
 		{
 			','
 		});
         // The config must list exactly 5 comma-separated ids, one per job. Job n uses index n-1,
         // so a job outside 1..5 throws.
-        if (array.Length != 5)
+        if (faBaoIds.Length != 5)
         {
             return;
         }
-        string text2 = array[this.tempForJobNo - 1];
+        string faBaoId = faBaoIds[this.tempForJobNo - 1];
         VarStore varStore = VarStore.CreateVarStore();
-        varStore.PushParams(text2);
+        varStore.PushParams(faBaoId);
         // The attachment is loaded one frame later, and the view is checked again then, since it
         // may be closed by that time.
         AsyncTrigger.CreateFrameTrigger(1, new AsyncTrigger.OnTrigger(this.AssembleWing), varStore);
@@ -303,9 +303,9 @@ public class ShopRightMain : IView
             objArgs.Collect();
             return;
         }
-        string text = objArgs[0] as string;
+        string faBaoId = objArgs[0] as string;
         objArgs.Collect();
-        if (string.IsNullOrEmpty(text))
+        if (string.IsNullOrEmpty(faBaoId))
         {
             return;
         }
@@ -314,14 +314,14 @@ public class ShopRightMain : IView
             string resPath = UtilTools.StringBuilder(new object[]
 			{
 				ResourceDefine.WeaponPath, 
-				text
+				faBaoId
 			});
             ResourceManager.LoadAsset(resPath, delegate(VarStore store)
             {
-                GameObject gameObject = store[0] as GameObject;
-                if (gameObject != null)
+                GameObject wingPrefab = store[0] as GameObject;
+                if (wingPrefab != null)
                 {
-                    this.m_wingObj = CacheObjects.Instantiate(gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+                    this.m_wingObj = CacheObjects.Instantiate(wingPrefab, Vector3.zero, Quaternion.identity) as GameObject;
                     if (this.m_newRole != null && this.m_wingObj != null)
                     {
                         Slot po = Slot.Shoulders;
@@ -359,32 +359,32 @@ public class ShopRightMain : IView
         {
             return;
         }
-        Vector3 zero = Vector3.zero;
-        zero.x = 0f;
-        zero.y = 0f * 10f;
-        zero.z = -232f;
-        this.mModelParent.transform.localPosition = zero;
+        Vector3 modelPos = Vector3.zero;
+        modelPos.x = 0f;
+        modelPos.y = 0f * 10f;
+        modelPos.z = -232f;
+        this.mModelParent.transform.localPosition = modelPos;
         this.m_newRole.transform.parent = root.transform;
         UtilTools.ChangeShader(this.m_newRole);
         Instance.Get<LightShaderConst>().SetLightConst(2);
         // m_wingObj is read unguarded, so this is only valid after the wing has been created.
         Transform parent = this.m_wingObj.transform.parent;
         ModelInfo modelInfo = RoleConfigManager.GetModelInfo(ObjectManager.mRole.mstrModel);
-        int num = 0;
-        int num2 = 0;
+        int roleSex = 0;
+        int roleJob = 0;
         if (modelInfo != null)
         {
-            num = modelInfo.iSex;
-            num2 = modelInfo.iJob;
+            roleSex = modelInfo.iSex;
+            roleJob = modelInfo.iJob;
         }
         UtilTools.SetLayer(this.m_newRole, LayerMask.NameToLayer("UIEffect"));
         // The role is moved to the UIEffect layer and given a UI render queue so that it draws
         // among NGUI widgets.
         UtilTools.SetModelEffectRenderQueneByUI(this.m_newRole, 5);
-        this.SetPos(parent, num);
+        this.SetPos(parent, roleSex);
         GameObjectUtils.SetActive(this.m_newRole, true);
         // WeaponHide is added only for job 1 with sex 2, and only once.
-        if (num2 == 1 && num == 2 && this.m_newRole.GetComponent<WeaponHide>() == null)
+        if (roleJob == 1 && roleSex == 2 && this.m_newRole.GetComponent<WeaponHide>() == null)
         {
             this.m_newRole.AddComponent<WeaponHide>();
         }
@@ -397,11 +397,11 @@ public class ShopRightMain : IView
 
     private void SetObjLocalPos(Transform transf, float x, float y, float z)
     {
-        Vector3 zero = Vector3.zero;
-        zero.x = x;
-        zero.y = y;
-        zero.z = z;
-        transf.localPosition = zero;
+        Vector3 localPos = Vector3.zero;
+        localPos.x = x;
+        localPos.y = y;
+        localPos.z = z;
+        transf.localPosition = localPos;
     }
 
     private void SetObjLocalRotation(Transform transf, float x, float y, float z)
@@ -411,11 +411,11 @@ public class ShopRightMain : IView
 
     private void SetObjTransformLocalScale(Transform transf, float x, float y, float z)
     {
-        Vector3 zero = Vector3.zero;
-        zero.x = x;
-        zero.y = y;
-        zero.z = z;
-        transf.localScale = zero;
+        Vector3 localScale = Vector3.zero;
+        localScale.x = x;
+        localScale.y = y;
+        localScale.z = z;
+        transf.localScale = localScale;
     }
 
     private void SetModelPos(Transform fWingTrans, ShouchongmodelDataVo posInfo)
@@ -530,23 +530,23 @@ public class ShopRightMain : IView
     /// </summary>
     private void OnRoleVIVLvChanged(ZenvaLor.Interface.IGameSceneObj sceneObj)
     {
-        int num = 0;
-        sceneObj.QueryPropInt("VipLevel", ref num);
-        this.m_vipRightIndex = num;
+        int vipLevel = 0;
+        sceneObj.QueryPropInt("VipLevel", ref vipLevel);
+        this.m_vipRightIndex = vipLevel;
         this.RefPayRuleInfo();
     }
 
     private void OnRoleTotalPayChanged(ZenvaLor.Interface.IGameSceneObj sceneObj)
     {
-        int num = 0;
-        sceneObj.QueryPropInt("TotalPay", ref num);
-        this.tempTotalNum = num;
+        int totalPay = 0;
+        sceneObj.QueryPropInt("TotalPay", ref totalPay);
+        this.tempTotalNum = totalPay;
         this.RefPayRuleInfo();
     }
 
     public override void OnConfigLoaded(VarStore store)
     {
-        string a = store[0] as string;
+        string configPath = store[0] as string;
         TextAsset textAsset = store[1] as TextAsset;
         store.Collect();
         if (textAsset == null)
@@ -555,11 +555,11 @@ public class ShopRightMain : IView
         }
         // store[0] is the path that was requested, and it tells the two configs apart. A null path
         // throws here.
-        if (a.Equals(this.strVipRule))
+        if (configPath.Equals(this.strVipRule))
         {
             VIPRuleDataManager.ParseVIPRule(textAsset.bytes);
         }
-        else if (a.Equals(this.strVipRight))
+        else if (configPath.Equals(this.strVipRight))
         {
             this.mVIPRightDataManager.ParseVIPRightData(textAsset.bytes);
         }
@@ -592,30 +592,30 @@ public class ShopRightMain : IView
         {
             return;
         }
-        string text = string.Empty;
+        string vipItemId = string.Empty;
         string skillJob = string.Empty;
         this.m_VipLiBaoList.Clear();
         VipItemInfo vipGiftInfoById = PaymentManager.Platform.GetVipGiftInfoById(vipLevel);
         if (vipGiftInfoById != null)
         {
-            text = vipGiftInfoById.ItemConfigID;
+            vipItemId = vipGiftInfoById.ItemConfigID;
             ModelInfo modelInfo = RoleConfigManager.GetModelInfo(ObjectManager.mRole.mstrModel);
-            if (modelInfo != null && ShopUIPanel.QueryVIPItemDataById(text, modelInfo.iJob) != string.Empty)
+            if (modelInfo != null && ShopUIPanel.QueryVIPItemDataById(vipItemId, modelInfo.iJob) != string.Empty)
             {
-                skillJob = ShopUIPanel.QueryVIPItemDataById(text, modelInfo.iJob);
-                string skillId = ShopUIPanel.QueryVIPItemEffectById(text);
+                skillJob = ShopUIPanel.QueryVIPItemDataById(vipItemId, modelInfo.iJob);
+                string skillId = ShopUIPanel.QueryVIPItemEffectById(vipItemId);
                 // The config is pairs like "id:count,id:count"; an odd trailing token is ignored.
-                string[] array = skillJob.Split(new char[]
+                string[] itemPairs = skillJob.Split(new char[]
 				{
 					',',
 					':'
 				});
-                for (int i = 0; i < array.Length / 2; i++)
+                for (int i = 0; i < itemPairs.Length / 2; i++)
                 {
                     ShopRightMain.FristRechageItem item = new ShopRightMain.FristRechageItem();
-                    item.Id = array[i * 2];
-                    int num = UtilTools.IntParse(array[i * 2 + 1], -1);
-                    ItemInfo itemInfo = UtilsProp.GetItemInfo(item.Id, num);
+                    item.Id = itemPairs[i * 2];
+                    int amount = UtilTools.IntParse(itemPairs[i * 2 + 1], -1);
+                    ItemInfo itemInfo = UtilsProp.GetItemInfo(item.Id, amount);
                     if (itemInfo != null)
                     {
                         item.itemId = item.Id;
@@ -625,17 +625,17 @@ public class ShopRightMain : IView
                         }
                         if (item.Id.Contains("Equip"))
                         {
-                            item.quality = num;
+                            item.quality = amount;
                         }
                         else if (item.Id.Contains("Fuwen"))
                         {
-                            item.quality = num;
+                            item.quality = amount;
                             item.itemId = item.Id;
                             item.bEffect = true;
                         }
                         else
                         {
-                            item.stackNumber = num;
+                            item.stackNumber = amount;
                             item.quality = itemInfo.iColorLevel;
                         }
                         item.iconPath = UtilsProp.GetItemIconPath(itemInfo);
@@ -652,34 +652,34 @@ public class ShopRightMain : IView
             this.m_VipLiBaoGrid.AddCustomDataList(this.m_VipLiBaoList);
         }
         int key = vipLevel;
-        int num2 = 0;
+        int unlockPay = 0;
         if (VIPRuleDataManager.mVIPRuleData.ContainsKey(key))
         {
             VIPRuleInfo vIPRuleInfo = VIPRuleDataManager.mVIPRuleData[key] as VIPRuleInfo;
             if (vIPRuleInfo != null)
             {
-                num2 = vIPRuleInfo.UnlockPay;
+                unlockPay = vIPRuleInfo.UnlockPay;
             }
         }
         // The top-up still needed is (UnlockPay - TotalPay) * rate; e.g. with rate 10, unlock 500
         // and paid 320, it shows 1800. It can be negative, and int can overflow.
-        int num3 = this.ExChangeRate * this.tempTotalNum;
-        int num4 = this.ExChangeRate * num2;
-        int num5 = num4 - num3;
-        this.m_labMoneyCost.text = num5.ToString();
-        if (VIPItemDataManager.mVIPItemData.ContainsKey(text))
+        int paidIngots = this.ExChangeRate * this.tempTotalNum;
+        int unlockIngots = this.ExChangeRate * unlockPay;
+        int ingotsToPay = unlockIngots - paidIngots;
+        this.m_labMoneyCost.text = ingotsToPay.ToString();
+        if (VIPItemDataManager.mVIPItemData.ContainsKey(vipItemId))
         {
-            VIPItemRewardInfo vIPItemRewardInfo = VIPItemDataManager.mVIPItemData[text] as VIPItemRewardInfo;
+            VIPItemRewardInfo vIPItemRewardInfo = VIPItemDataManager.mVIPItemData[vipItemId] as VIPItemRewardInfo;
             if (vIPItemRewardInfo != null)
             {
                 if (vIPItemRewardInfo.right != string.Empty)
                 {
-                    string[] array2 = vIPItemRewardInfo.right.Split(new char[]
+                    string[] rights = vIPItemRewardInfo.right.Split(new char[]
 					{
 						','
 					});
-                    int num6 = array2.Length;
-                    if (num6 > 0)
+                    int rightCount = rights.Length;
+                    if (rightCount > 0)
                     {
                         // All three perk labels are hidden first; more than 3 entries in right
                         // would go past the end of mItem.
@@ -687,9 +687,9 @@ public class ShopRightMain : IView
                         {
                             this.mItem[j].gameObject.SetActive(false);
                         }
-                        for (int k = 0; k < num6; k++)
+                        for (int k = 0; k < rightCount; k++)
                         {
-                            this.mItem[k].text = TextManager.GetString(array2[k]);
+                            this.mItem[k].text = TextManager.GetString(rights[k]);
                             this.mItem[k].gameObject.SetActive(true);
                         }
                     }
@@ -720,24 +720,24 @@ public class ShopRightMain : IView
             return;
         }
         ShopRightMain.FristRechageItem fristRechageItem = item.oData as ShopRightMain.FristRechageItem;
-        Transform transform = item.transform.FindChild("GameSlot");
-        if (transform != null)
+        Transform gameSlot = item.transform.FindChild("GameSlot");
+        if (gameSlot != null)
         {
-            ItemObjectShow.SingleItemShow(fristRechageItem, transform, 0, null, false, 0f, 0f);
+            ItemObjectShow.SingleItemShow(fristRechageItem, gameSlot, 0, null, false, 0f, 0f);
         }
         this.SetEffect(item.transform, fristRechageItem.bEffect);
     }
 
     private void SetEffect(Transform slot, bool bShow)
     {
-        Transform transform = slot.FindChild("SoulEffect");
-        if (transform == null)
+        Transform soulEffect = slot.FindChild("SoulEffect");
+        if (soulEffect == null)
         {
             return;
         }
-        if (transform.gameObject.activeSelf != bShow)
+        if (soulEffect.gameObject.activeSelf != bShow)
         {
-            transform.gameObject.SetActive(bShow);
+            soulEffect.gameObject.SetActive(bShow);
         }
     }
 
@@ -770,18 +770,18 @@ public class ShopRightMain : IView
     public static void OnRegistCallBack(VarList args)
     {
         // The reply reads index 2 as a result code (0 means success) and index 3 as the activity
-        // id (6 is the one sent); that read leaves num at index 3, so after num++ the count is
+        // id (6 is the one sent); that read leaves index at 3, so after index++ the count is
         // read from index 4.
-        int num = 2;
-        int @int = args.GetInt(num++);
-        if (@int == 0)
+        int index = 2;
+        int result = args.GetInt(index++);
+        if (result == 0)
         {
-            int int2 = args.GetInt(3);
-            if (int2 == 6)
+            int activityId = args.GetInt(3);
+            if (activityId == 6)
             {
-                num++;
-                int int3 = args.GetInt(num++);
-                if (int3 > 0 && !GUIManager.HasView<LimitGiftBagPanel>())
+                index++;
+                int count = args.GetInt(index++);
+                if (count > 0 && !GUIManager.HasView<LimitGiftBagPanel>())
                 {
                     GUIManager.ShowView<LimitGiftBagPanel>();
                 }
