@@ -386,10 +386,10 @@ public class SkillControl : MonoBehaviour
         pro.top = false;
         pro.content = TextManager.GetString("UITaskMode01");
         pro.style = PromptType.Style.OK;
-        SystemText text = view as SystemText;
-        if (text != null)
+        SystemText systemText = view as SystemText;
+        if (systemText != null)
         {
-            text.AddText(pro);
+            systemText.AddText(pro);
         }
     }
 
@@ -1379,7 +1379,7 @@ public class SkillControl : MonoBehaviour
                 dest = cg.Position;
             }
 
-            bool flag = false;
+            bool displaced = false;
             // 技能位移
             if (info.DisplaceType == EnumDisplaceType.InFront || info.DisplaceType == EnumDisplaceType.Teleport
                 || info.DisplaceType == EnumDisplaceType.ShallTeleport || info.DisplaceType == EnumDisplaceType.BackFront)
@@ -1419,12 +1419,12 @@ public class SkillControl : MonoBehaviour
                 else
                     dest = UtilTools.GetOppositePos(retPos, ObjectManager.mRole.Position);
 
-                flag = true;
+                displaced = true;
             }
 
             if (info.IsSendTargetPos == 0)
             {
-                if (cg == null && !flag)
+                if (cg == null && !displaced)
                 {
                     dest = role.Position;
                 }
