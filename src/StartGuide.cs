@@ -338,8 +338,8 @@ public class StartGuide : MonoBehaviour
                 // tick.
                 TimerManager.Destroy("LoginServerStateData");
                 //尝试加载本地server节点数据
-                bool flag = ServerStateManager.GetInstance().ReadLocalServerList();
-                if (flag)
+                bool loaded = ServerStateManager.GetInstance().ReadLocalServerList();
+                if (loaded)
                 {
                     GameGuide ChooseServerPanel = GetComponent<GameGuide>();
                     if (ChooseServerPanel != null)
