@@ -405,28 +405,28 @@ public class ThirdPetSkillTipsContainer:SubUIObject
                 }
             }
 
-            int i1 = 0;
+            int labelIndex = 0;
             foreach (var item in tipDic)
             {
                 // tipDic can gain up to two red entries after the cap of 12; entries past the
                 // label lists are not shown.
-                if (i1 >= propLabelList.Count) break;
-                propStrLabelList[i1].gameObject.SetActive(true);
-                propLabelList[i1].gameObject.SetActive(true);
+                if (labelIndex >= propLabelList.Count) break;
+                propStrLabelList[labelIndex].gameObject.SetActive(true);
+                propLabelList[labelIndex].gameObject.SetActive(true);
                 // Level bonuses are green and looked up with the "uiRelife_jiacheng_" prefix;
                 // red-star rates are red, keyed by the property name, with the UI210030 suffix
                 // appended.
                 if (!item.Value.isRed)
                 {
-                    propStrLabelList[i1].text = LabelTool.GreenString(TextManager.GetUIString(UtilTools.StringBuilder("uiRelife_jiacheng_", item.Key)));
-                    propLabelList[i1].text = LabelTool.GreenString(item.Value.dValue.ToString());
+                    propStrLabelList[labelIndex].text = LabelTool.GreenString(TextManager.GetUIString(UtilTools.StringBuilder("uiRelife_jiacheng_", item.Key)));
+                    propLabelList[labelIndex].text = LabelTool.GreenString(item.Value.dValue.ToString());
                 }
                 else
                 {
-                    propStrLabelList[i1].text = LabelTool.RedString(TextManager.GetUIString(item.Key));
-                    propLabelList[i1].text = LabelTool.RedString(UtilTools.StringBuilder(item.Value.dValue.ToString(),TextManager.GetUIString("UI210030")));
+                    propStrLabelList[labelIndex].text = LabelTool.RedString(TextManager.GetUIString(item.Key));
+                    propLabelList[labelIndex].text = LabelTool.RedString(UtilTools.StringBuilder(item.Value.dValue.ToString(),TextManager.GetUIString("UI210030")));
                 }
-                i1++;
+                labelIndex++;
             }
 
             //永久属性 属性值
@@ -514,24 +514,24 @@ public class ThirdPetSkillTipsContainer:SubUIObject
     /// <returns></returns>
     private string ShowSkillDes(string uistring, PropPack currentPack)
     {
-        string str = string.Empty;
+        string description = string.Empty;
         if (currentPack != null)
         {
             // Keys are sorted so the order of values matches the {0}, {1}, ... placeholders in the
             // description; e.g. values 10 and 5 fill "{0} dmg, {1}s" as red "10 dmg, 5s".
             currentPack.Sort();
             int count = currentPack.Keys.Count;
-            string[] array = new string[count];
+            string[] values = new string[count];
             int i = 0;
             foreach (string key in currentPack.Keys)
             {
-                array[i] = LabelTool.RedString(currentPack.GetPropValue(key).ToString());
+                values[i] = LabelTool.RedString(currentPack.GetPropValue(key).ToString());
                 i++;
             }
-            str = string.Format(uistring, array);
+            description = string.Format(uistring, values);
         }
         // With no pack the description is empty, not the raw unformatted string.
-        return str;
+        return description;
     }
     private void SetTwoSkillInfoActive(bool showLastTwo)
     {
