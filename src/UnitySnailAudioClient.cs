@@ -808,17 +808,17 @@ public class UnitySnailAudioClient:MonoBehaviour
 		}
 		// Enabling is always applied. Disabling is applied only while the client currently allows
 		// speaking. Otherwise speaking is forced off and false is returned.
-		bool flag = bEnable || snail_audio_is_enable_speak(huserClient);
-		if (flag) {
+		bool canSpeak = bEnable || snail_audio_is_enable_speak(huserClient);
+		if (canSpeak) {
 			snail_audio_enable_speak(huserClient, bEnable);
 		} else {
 			snail_audio_enable_speak(huserClient, false);
 			LogSystem.LogWarning("=====不可以讲话==================");
-			return flag;
+			return canSpeak;
 		}
 
 
-		return flag;
+		return canSpeak;
 	}
 
 	public void SnailAudioEnablePlayout(Int64 huserClient ,bool bEnable)
