@@ -246,12 +246,12 @@ public class WuYingJing
 
     private Vector3 RandomPosByPoint(Vector3 pos, int radio = 3)
     {
-        int num = UnityEngine.Random.Range(0, 180);
+        int randomAngle = UnityEngine.Random.Range(0, 180);
         // Offsets are rounded to whole units, and the angle covers 0 to 180 only, so the z offset
         // is never negative; with radius 1 the offset is one of (1,0), (0,1), (-1,0) or a diagonal
         // rounded to (1,1) or (-1,1).
-        int tempX = Convert.ToInt16(radio * Mathf.Cos(MathUtils.Rad3Deg(num)));
-        int tempY = Convert.ToInt16(radio * Mathf.Sin(MathUtils.Rad3Deg(num)));
+        int tempX = Convert.ToInt16(radio * Mathf.Cos(MathUtils.Rad3Deg(randomAngle)));
+        int tempY = Convert.ToInt16(radio * Mathf.Sin(MathUtils.Rad3Deg(randomAngle)));
         Vector3 newPos = Vector3.zero;
         newPos.x = (pos.x + tempX);
         newPos.y = (pos.y);
