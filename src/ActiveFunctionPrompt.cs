@@ -37,7 +37,7 @@ public class ActiveFunctionPrompt
             try
             {
                 DateTime Time = Convert.ToDateTime(str);
-                return Time.Hour * 3600 + Time.Minute * 60 + Time.Second;
+                return Time.Hour * GameDefine.Number.SECOND_FOR_1_HOUR + Time.Minute * GameDefine.Number.SECOND_FOR_1_MIN + Time.Second;
             }
             catch (Exception)
             {
