@@ -380,13 +380,13 @@ public class PetJunglePanel : IView
             // Decrement comes first, so the shown value is one second less than the stored one,
             // e.g. 3725 becomes 3724 and shows 01:02:04.
             mFreeCDTime--;		
-		    long hours = mFreeCDTime / 3600;
+		    long hours = mFreeCDTime / GameDefine.Number.SECOND_FOR_1_HOUR;
 		    string strh = hours.ToString();
 		    // Minutes are taken from what is left after whole hours, so 3724 seconds gives 1 hour,
 		    // 2 minutes, and 4 seconds.
-		    long minutes = (mFreeCDTime - hours * 3600) / 60;
+		    long minutes = (mFreeCDTime - hours * GameDefine.Number.SECOND_FOR_1_HOUR) / GameDefine.Number.SECOND_FOR_1_MIN;
 		    string strm = minutes.ToString();
-		    long seconds = mFreeCDTime % 60;
+		    long seconds = mFreeCDTime % GameDefine.Number.SECOND_FOR_1_MIN;
 		    string strs = seconds.ToString();
 
             // Zero-padding keeps each field two digits wide; hours of 100 or more simply print in
