@@ -2690,7 +2690,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
         this.skillTitle.text = string.Format(TextManager.GetUIString("UI210063"), this.skillPoints.ToString());
         // The interval is turned into whole minutes for the tip text. For example, 300 seconds
         // gives 5.
-        int minute = pointGetInterval / 60;
+        int minute = pointGetInterval / GameDefine.Number.SECOND_FOR_1_MIN;
 
         // Skill index 0 of the dictionary is not shown. A slot at skillIndex counts as open when
         // the dictionary has more than skillIndex entries. For example, 3 entries with startIndex
