@@ -1431,10 +1431,10 @@ public class PupilContainer : SubUIObject
                 // The difference from the current UTC time is divided by 3600 for the hours shown.
                 // For example, 7200 gives 2. Under 3600 shows the short text. A difference of zero
                 // or less is shown as online.
-                long lastOnlineMin = GameDefine.GetUTCTime() - teacher.offline;
-                long lastOnlineHour = (lastOnlineMin) / 3600;
+                long offlineSeconds = GameDefine.GetUTCTime() - teacher.offline;
+                long lastOnlineHour = (offlineSeconds) / GameDefine.Number.SECOND_FOR_1_HOUR;
 
-                if (lastOnlineMin > 0)
+                if (offlineSeconds > 0)
                 {
                     if (lastOnlineHour > 0)
                     {
