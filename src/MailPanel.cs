@@ -770,7 +770,7 @@ public class MailPanel : IView
 
     /// <summary>
     /// The read reply fills the detail fields the list page lacks: text, attachments and expiry. It
-    /// arrives only with flag 1, and fields run from offset 4 to 14.
+    /// arrives only with result 1, and fields run from offset 4 to 14.
     /// </summary>
     void OnReadMail(int startIndex, VarList args)
     {

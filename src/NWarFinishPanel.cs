@@ -409,7 +409,7 @@ public class NWarFinishPanel : IView
             {
                 continue;
             }
-            // An entry with no colon has only one part, so reading array[1] would throw here.
+            // An entry with no colon has only one part, so reading pair[1] would throw here.
             string[] pair = datas[i].Split(':');
             string id = pair[0];
             int value = UtilTools.IntParse(pair[1], -1);
