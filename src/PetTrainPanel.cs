@@ -2535,13 +2535,13 @@ public class PetTrainPanel : IView, IDataView, IRecord
             addPropLabelList[j].gameObject.SetActive(false);
         }
 
-        PropPack pack2 = new PropPack();
-        PetConfigManager.GetFightAddPackageByPetInfo(this.petVo, ref pack2);
+        PropPack fightAddPack = new PropPack();
+        PetConfigManager.GetFightAddPackageByPetInfo(this.petVo, ref fightAddPack);
         Dictionary<string, PetInfoTipsPanel.ShowAddDataInfo> showDic = new Dictionary<string, PetInfoTipsPanel.ShowAddDataInfo>();
 
         int count = 0;
 
-        foreach (string key in pack2.Keys)
+        foreach (string key in fightAddPack.Keys)
         {
             // Base add-props are capped at the nine labels. The red-star entries added later are
             // not counted against this cap.
@@ -2549,7 +2549,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
             {
                 break;
             }
-            float typeDValue = pack2.GetPropValue(key);
+            float typeDValue = fightAddPack.GetPropValue(key);
             // Duplicate keys are summed into one line.
             if (!showDic.ContainsKey(key))
             {
