@@ -72,11 +72,11 @@ public class GuildCrossGameData
     	groupList[0].openStatus = true; //第一小组默认全开
     	// A spectator group of type 1 is always appended after the competing groups. Its index
     	// equals the group count, so groupList always holds count + 1 entries.
-    	GroupData grpdata2 = new GroupData();
-    	grpdata2.openStatus = false;
-    	grpdata2.groupType = 1;
-    	grpdata2.groupIndex = CrossMatchGroup;
-    	groupList.Add(grpdata2); //观战
+    	GroupData watchGroup = new GroupData();
+    	watchGroup.openStatus = false;
+    	watchGroup.groupType = 1;
+    	watchGroup.groupIndex = CrossMatchGroup;
+    	groupList.Add(watchGroup); //观战
     }
     
     public void ClearGroupData()
