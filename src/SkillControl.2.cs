@@ -579,7 +579,7 @@ public class SkillControl : MonoBehaviour
             // 得到角色释放技能到目前的时间
             float durTime = curTime - ObjectManager.mRole.mSkillCurPlayTime;
             // 获取技能存在时间
-            float durTime1 = Instance.Get<PlayEffectContorl>().GetEffectPlayTime(GetPlayEffectID(mLastSkillInfo));
+            float effectTime = Instance.Get<PlayEffectContorl>().GetEffectPlayTime(GetPlayEffectID(mLastSkillInfo));
             if(info.Type == SkillType.Normal && mLastSkillInfo.Type == SkillType.Normal)
             {
                 // 技能判定间隔时间内的, 不给释放
@@ -592,7 +592,7 @@ public class SkillControl : MonoBehaviour
                 // The next normal waits until its effect time has elapsed.
                 if (string.IsNullOrEmpty(mLastSkillInfo.HitSkill) || mLastSkillInfo.HitSkill.Equals("0"))
                 {
-                    if (durTime < durTime1)
+                    if (durTime < effectTime)
                     {
                         return;
                     }
@@ -601,7 +601,7 @@ public class SkillControl : MonoBehaviour
                 // Once the last normal attack's effect has fully played, the chain restarts from
                 // the skill bound to key code 3. Inside the effect time but past HitTimeMax, the
                 // name is blanked. The lookup on line 577 then returns null and nothing is cast.
-                if (durTime > durTime1)
+                if (durTime > effectTime)
                 {
                     strSkillName = Instance.Get<VirtualKeyControl>().GetSkillNameByKeyCode(3);
                     if(string.IsNullOrEmpty(strSkillName))
@@ -826,8 +826,8 @@ public class SkillControl : MonoBehaviour
                     // Without a target, Teleport and BackFront aim AtkDistance along the role's
                     // forward vector. For example, an AtkDistance of 5 lands 5 units ahead before
                     // GetDisplacePoint2 adjusts it.
-                    Vector3 vec3 = role.Forward * info.AtkDistance;
-                    targetDestPos = role.Position + vec3;
+                    Vector3 forwardOffset = role.Forward * info.AtkDistance;
+                    targetDestPos = role.Position + forwardOffset;
                 }
                 else
                 {
@@ -1402,8 +1402,8 @@ public class SkillControl : MonoBehaviour
                     Vector3 targetDestPos;
                     if (cg == null)
                     {
-                        Vector3 vec3 = role.Forward * info.AtkDistance;
-                        targetDestPos = role.Position + vec3;
+                        Vector3 forwardOffset = role.Forward * info.AtkDistance;
+                        targetDestPos = role.Position + forwardOffset;
                     }
                     else
                     {
