@@ -228,9 +228,9 @@ public class WuYingJing
     /// <returns></returns>
     private Vector3 GetPosByTransDis(Vector3 pos1, Vector3 pos2, float dist, float offsetY = 0f)
     {
-        Vector3 v1 = pos2 - pos1;
+        Vector3 direction = pos2 - pos1;
 
-        Vector3 moveDir = v1.normalized * dist;
+        Vector3 moveDir = direction.normalized * dist;
         if (offsetY != 0)
         {
             //Y轴偏移
@@ -261,13 +261,13 @@ public class WuYingJing
 
     private float GetTwoPointAngle(Vector3 pos1, Vector3 pos2)
     {
-        Vector3 v1 = pos2 - pos1;
+        Vector3 direction = pos2 - pos1;
 
-        float angle = Vector3.Angle(Vector3.forward, v1);
+        float angle = Vector3.Angle(Vector3.forward, direction);
 
         // Converts the 0 to 180 angle to a 0 to 360 heading clockwise from +z, e.g. a vector along
         // -x gives 270.
-        if (v1.x < 0)
+        if (direction.x < 0)
         {
             angle = 360 - angle;
         }
