@@ -1594,10 +1594,10 @@ public class PetTrainPanel : IView, IDataView, IRecord
 
     private void SetGrowupColor(int colorLv)
     {
-        string text = lbPetGrowUp.text;
+        string growUpText = lbPetGrowUp.text;
         // The colour is applied to the text that has just been set, so this must run after
         // ShowGrowupValue writes the label.
-        lbPetGrowUp.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)colorLv, text);
+        lbPetGrowUp.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)colorLv, growUpText);
     }
     private void ShowGrowupValue()
     {
@@ -1637,8 +1637,8 @@ public class PetTrainPanel : IView, IDataView, IRecord
             int lv = UtilTools.IntParse(range.lv, 0);
             // Quality text keys are "uiReLife_quailty_new_" followed by the range level. An
             // unparsable level gives 0.
-            string str = TextManager.GetUIString("uiReLife_quailty_new_" + lv);
-            lbPetQuality.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)range.colorValue, str);
+            string qualityText = TextManager.GetUIString("uiReLife_quailty_new_" + lv);
+            lbPetQuality.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)range.colorValue, qualityText);
         }
     }
     /// <summary>
@@ -2233,9 +2233,9 @@ public class PetTrainPanel : IView, IDataView, IRecord
             if (range != null)
             {
                 int lv = UtilTools.IntParse(range.lv, 0);
-                string text = TextManager.GetUIString("uiReLife_quailty_" + lv);
-                text = text + this.petVo.petName;
-                this.petNameLabel.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)range.colorValue, text);
+                string nameText = TextManager.GetUIString("uiReLife_quailty_" + lv);
+                nameText = nameText + this.petVo.petName;
+                this.petNameLabel.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)range.colorValue, nameText);
             }            
         }        
     }
