@@ -1470,8 +1470,8 @@ public class PlayerHeadControl : MonoBehaviour
                             string res=TextManager.GetUIString("uiReLife_quailty_"+quality);
                             int colortype=PetConfigManager.GetPetColorByQuailty(quality.ToString());
                             string name=TextManager.GetNameString(arr[1]);
-                            string text=res+name;
-                            string colorname=LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)colortype,text);
+                            string petName=res+name;
+                            string colorname=LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)colortype,petName);
 							OfficeStr = TextManager.GetString("uiRelife_petHead", arr[0], colorname);
                         }
                     }
