@@ -219,10 +219,10 @@ public class ShopUIPanel : IView
 		bBlur = true;
 		isHideMainView = true;
 		bEarlyZ = true;
-		Vector3 vector = Vector3.zero;
-		vector.x = 1020f;
-		vector.y = 590f;
-		maskSize = vector;
+		Vector3 size = Vector3.zero;
+		size.x = 1020f;
+		size.y = 590f;
+		maskSize = size;
 	}
 
 	public override void OnCreate(object arge)
@@ -237,18 +237,18 @@ public class ShopUIPanel : IView
 	/// </summary>
 	public override void OnConfigLoaded(VarStore store)
 	{
-		string text = store[0] as string;
+		string configPath = store[0] as string;
 		TextAsset textAsset = store[1] as TextAsset;
 		store.Collect();
 		if (null == textAsset)
 		{
 			return;
 		}
-		if (text.Equals(strVipRule))
+		if (configPath.Equals(strVipRule))
 		{
 			VIPRuleDataManager.ParseVIPRule(textAsset.bytes);
 		}
-		else if (text.Equals(strVipRight))
+		else if (configPath.Equals(strVipRight))
 		{
 			mVIPRightDataManager.ParseVIPRightData(textAsset.bytes);
 		}
@@ -495,18 +495,18 @@ public class ShopUIPanel : IView
 	private void Init()
 	{
 		PaymentManager.Platform.GetProducts();
-		bool flag = false;
+		bool showRedPack = false;
 		if (ObjectManager.mRole != null && ObjectManager.mRole.mDataObject != null)
 		{
 			int result = 0;
 			// The red packet button shows only when the role's RedPackOff is 0, or stays hidden if
 			// the role is not loaded.
 			ObjectManager.mRole.mDataObject.QueryPropInt("RedPackOff", ref result);
-			flag = result == 0;
+			showRedPack = result == 0;
 		}
 		if (m_redpackBtn != null)
 		{
-			m_redpackBtn.gameObject.SetActive(flag);
+			m_redpackBtn.gameObject.SetActive(showRedPack);
 		}
 		if (GUIManager.GetView<MulityShopUsePanel>("MulityShopUsePanel") != null)
 		{
@@ -593,8 +593,8 @@ public class ShopUIPanel : IView
 	/// </summary>
 	private void OnGiftRedPoint(SysUtils.VarList args)
 	{
-		int @int = args.GetInt(2);
-		if (@int != 9)
+		int subType = args.GetInt(2);
+		if (subType != 9)
 		{
 			return;
 		}
@@ -624,8 +624,8 @@ public class ShopUIPanel : IView
 	/// </summary>
 	private void OnRedPoint(SysUtils.VarList args)
 	{
-		int @int = args.GetInt(2);
-		if (@int != 7)
+		int subType = args.GetInt(2);
+		if (subType != 7)
 		{
 			return;
 		}
@@ -655,16 +655,16 @@ public class ShopUIPanel : IView
 	private void OnRefBuyShopInfo(SysUtils.VarList args)
 	{
 		int i = 2;
-		int @int = args.GetInt(i++);
-		if (@int == 0)
+		int subCommand = args.GetInt(i++);
+		if (subCommand == 0)
 		{
 			OnShopBuyItemSucceed(args, i);
 		}
-		else if (@int == 1)
+		else if (subCommand == 1)
 		{
 			OnShopUpdatePlusItem(args, i);
 		}
-		else if (@int == 2)
+		else if (subCommand == 2)
 		{
 			OnShopBuyPlusItem(args, i);
 		}
@@ -681,17 +681,17 @@ public class ShopUIPanel : IView
 			LogSystem.Log("OnShopBuyPlusItem::Data Error");
 			return;
 		}
-		string @string = args.GetString(p++);
-		int @int = args.GetInt(p++);
+		string packId = args.GetString(p++);
+		int buyNum = args.GetInt(p++);
 		for (int i = 0; i < mPlusList.Count; i++)
 		{
-			object obj = mPlusList[i];
-			if (obj != null && obj is PackageGiftItem)
+			object entry = mPlusList[i];
+			if (entry != null && entry is PackageGiftItem)
 			{
-				PackageGiftItem packageGiftItem = (PackageGiftItem)obj;
-				if (packageGiftItem != null && packageGiftItem.strID == @string)
+				PackageGiftItem packageGiftItem = (PackageGiftItem)entry;
+				if (packageGiftItem != null && packageGiftItem.strID == packId)
 				{
-					packageGiftItem.iBuyNum += @int;
+					packageGiftItem.iBuyNum += buyNum;
 					itemGrid.UpdateCustomData(packageGiftItem);
 					break;
 				}
@@ -710,8 +710,8 @@ public class ShopUIPanel : IView
 			return;
 		}
 		mPlusItemList.Clear();
-		int @int = args.GetInt(p++);
-		for (int i = 0; i < @int; i++)
+		int packCount = args.GetInt(p++);
+		for (int i = 0; i < packCount; i++)
 		{
 			PackageGiftItem packageGiftItem = new PackageGiftItem();
 			packageGiftItem.strID = args.GetString(p++);
@@ -719,18 +719,17 @@ public class ShopUIPanel : IView
 			packageGiftItem.iGrade = args.GetInt(p++);
 			packageGiftItem.iPrice = args.GetInt(p++);
 			packageGiftItem.strDesc = args.GetWideStr(p++);
-			int int2 = args.GetInt(p++);
-			packageGiftItem.iLimitNum = int2;
+			int limitNum = args.GetInt(p++);
+			packageGiftItem.iLimitNum = limitNum;
 			packageGiftItem.strGoods = args.GetWideStr(p++);
 			packageGiftItem.strAddedTime = args.GetString(p++);
 			packageGiftItem.strShelfTime = args.GetString(p++);
-			int int3 = args.GetInt(p++);
-			packageGiftItem.iBuyNum = int3;
+			int boughtNum = args.GetInt(p++);
+			packageGiftItem.iBuyNum = boughtNum;
 			packageGiftItem.strIconPath = strGiftIcon;
 			// Packs whose limit is already used up are dropped. For example, a limit of 3 with 3
 			// already bought leaves 0, so the pack is not listed.
-			int num = int2 - int3;
-			if (num <= 0)
+			if (limitNum - boughtNum <= 0)
 			{
 				continue;
 			}
@@ -766,48 +765,47 @@ public class ShopUIPanel : IView
 	/// </summary>
 	private void OnShopBuyItemSucceed(SysUtils.VarList args, int p)
 	{
-		string @string = args.GetString(p++);
-		int @int = args.GetInt(p++);
-		if (mShopItem1List.ContainsKey(@string))
+		string shopItemId = args.GetString(p++);
+		int buyNum = args.GetInt(p++);
+		if (mShopItem1List.ContainsKey(shopItemId))
 		{
-			ShopItemInfo shopItemInfo = mShopItem1List[@string] as ShopItemInfo;
+			ShopItemInfo shopItemInfo = mShopItem1List[shopItemId] as ShopItemInfo;
 			if (shopItemInfo != null)
 			{
 				// ShopBuyCount is the number of purchases left. The server reply gives the number
 				// just bought, so it is subtracted. For example, 5 left and 2 bought leaves 3.
-				int num = UtilTools.IntParse(shopItemInfo.ShopBuyCount) - @int;
-				shopItemInfo.ShopBuyCount = num.ToString();
+				int leftNum = UtilTools.IntParse(shopItemInfo.ShopBuyCount) - buyNum;
+				shopItemInfo.ShopBuyCount = leftNum.ToString();
 				// Rule is a comma list of prices, one per purchase. The index is how many times
 				// the item has already been bought, capped at the last entry. For example, with
 				// "10,20,40": 0 bought gives 10, 1 bought gives 20, and 5 bought gives 40.
-				string[] array = shopItemInfo.Rule.Split(',');
-				int num2 = array.Length;
-				if (num2 > 0)
+				string[] prices = shopItemInfo.Rule.Split(',');
+				int priceCount = prices.Length;
+				if (priceCount > 0)
 				{
-					if (itemRecord.QueryMemByName(@string) != null)
+					if (itemRecord.QueryMemByName(shopItemId) != null)
 					{
-						int num3 = 0;
-						num3 = itemRecord.QueryMemByName(@string).itemCount;
-						if (num3 > 0)
+						int boughtTimes = 0;
+						boughtTimes = itemRecord.QueryMemByName(shopItemId).itemCount;
+						if (boughtTimes > 0)
 						{
-							if (num3 < num2)
+							if (boughtTimes < priceCount)
 							{
-								shopItemInfo.PriceRule = array[num3];
+								shopItemInfo.PriceRule = prices[boughtTimes];
 							}
 							else
 							{
-								int num4 = num2 - 1;
-								shopItemInfo.PriceRule = array[num4];
+								shopItemInfo.PriceRule = prices[priceCount - 1];
 							}
 						}
 						else
 						{
-							shopItemInfo.PriceRule = array[0];
+							shopItemInfo.PriceRule = prices[0];
 						}
 					}
 					else
 					{
-						shopItemInfo.PriceRule = array[0];
+						shopItemInfo.PriceRule = prices[0];
 					}
 				}
 				else
@@ -817,136 +815,133 @@ public class ShopUIPanel : IView
 				itemGrid.UpdateCustomData(shopItemInfo);
 			}
 		}
-		if (mShopItem2List.ContainsKey(@string))
+		if (mShopItem2List.ContainsKey(shopItemId))
 		{
-			ShopItemInfo shopItemInfo2 = mShopItem2List[@string] as ShopItemInfo;
-			if (shopItemInfo2 != null)
+			ShopItemInfo shopItemInfo = mShopItem2List[shopItemId] as ShopItemInfo;
+			if (shopItemInfo != null)
 			{
-				int num5 = UtilTools.IntParse(shopItemInfo2.ShopBuyCount) - @int;
-				shopItemInfo2.ShopBuyCount = num5.ToString();
-				string[] array2 = shopItemInfo2.Rule.Split(',');
-				int num6 = array2.Length;
-				if (num6 > 0)
+				int leftNum = UtilTools.IntParse(shopItemInfo.ShopBuyCount) - buyNum;
+				shopItemInfo.ShopBuyCount = leftNum.ToString();
+				string[] prices = shopItemInfo.Rule.Split(',');
+				int priceCount = prices.Length;
+				if (priceCount > 0)
 				{
-					if (itemRecord.QueryMemByName(@string) != null)
+					if (itemRecord.QueryMemByName(shopItemId) != null)
 					{
-						int num7 = 0;
-						num7 = itemRecord.QueryMemByName(@string).itemCount;
-						if (num7 > 0)
+						int boughtTimes = 0;
+						boughtTimes = itemRecord.QueryMemByName(shopItemId).itemCount;
+						if (boughtTimes > 0)
 						{
-							if (num7 < num6)
+							if (boughtTimes < priceCount)
 							{
-								shopItemInfo2.PriceRule = array2[num7];
+								shopItemInfo.PriceRule = prices[boughtTimes];
 							}
 							else
 							{
-								int num8 = num6 - 1;
-								shopItemInfo2.PriceRule = array2[num8];
+								shopItemInfo.PriceRule = prices[priceCount - 1];
 							}
 						}
 						else
 						{
-							shopItemInfo2.PriceRule = array2[0];
+							shopItemInfo.PriceRule = prices[0];
 						}
 					}
 					else
 					{
-						shopItemInfo2.PriceRule = array2[0];
+						shopItemInfo.PriceRule = prices[0];
 					}
 				}
 				else
 				{
-					shopItemInfo2.PriceRule = "0";
+					shopItemInfo.PriceRule = "0";
 				}
-				itemGrid.UpdateCustomData(shopItemInfo2);
+				itemGrid.UpdateCustomData(shopItemInfo);
 			}
 		}
-		if (mShopItem3List.ContainsKey(@string))
+		if (mShopItem3List.ContainsKey(shopItemId))
 		{
-			ShopItemInfo shopItemInfo3 = mShopItem3List[@string] as ShopItemInfo;
-			if (shopItemInfo3 != null)
+			ShopItemInfo shopItemInfo = mShopItem3List[shopItemId] as ShopItemInfo;
+			if (shopItemInfo != null)
 			{
-				int num9 = UtilTools.IntParse(shopItemInfo3.ShopBuyCount) - @int;
-				shopItemInfo3.ShopBuyCount = num9.ToString();
-				string[] array3 = shopItemInfo3.Rule.Split(',');
-				int num10 = array3.Length;
-				if (num10 > 0)
+				int leftNum = UtilTools.IntParse(shopItemInfo.ShopBuyCount) - buyNum;
+				shopItemInfo.ShopBuyCount = leftNum.ToString();
+				string[] prices = shopItemInfo.Rule.Split(',');
+				int priceCount = prices.Length;
+				if (priceCount > 0)
 				{
-					if (itemRecord.QueryMemByName(@string) != null)
+					if (itemRecord.QueryMemByName(shopItemId) != null)
 					{
-						int num11 = 0;
-						num11 = itemRecord.QueryMemByName(@string).itemCount;
-						if (num11 > 0)
+						int boughtTimes = 0;
+						boughtTimes = itemRecord.QueryMemByName(shopItemId).itemCount;
+						if (boughtTimes > 0)
 						{
-							if (num11 < num10)
+							if (boughtTimes < priceCount)
 							{
-								shopItemInfo3.PriceRule = array3[num11];
+								shopItemInfo.PriceRule = prices[boughtTimes];
 							}
 							else
 							{
-								int num12 = num10 - 1;
-								shopItemInfo3.PriceRule = array3[num12];
+								shopItemInfo.PriceRule = prices[priceCount - 1];
 							}
 						}
 						else
 						{
-							shopItemInfo3.PriceRule = array3[0];
+							shopItemInfo.PriceRule = prices[0];
 						}
 					}
 					else
 					{
-						shopItemInfo3.PriceRule = array3[0];
+						shopItemInfo.PriceRule = prices[0];
 					}
 				}
 				else
 				{
-					shopItemInfo3.PriceRule = "0";
+					shopItemInfo.PriceRule = "0";
 				}
-				itemGrid.UpdateCustomData(shopItemInfo3);
+				itemGrid.UpdateCustomData(shopItemInfo);
 			}
 		}
-		if (mShopItem4List.ContainsKey(@string))
+		if (mShopItem4List.ContainsKey(shopItemId))
 		{
-			ShopItemInfo shopItemInfo4 = mShopItem4List[@string] as ShopItemInfo;
-			if (shopItemInfo4 != null)
+			ShopItemInfo shopItemInfo = mShopItem4List[shopItemId] as ShopItemInfo;
+			if (shopItemInfo != null)
 			{
-				int num13 = UtilTools.IntParse(shopItemInfo4.ShopBuyCount) - @int;
-				shopItemInfo4.ShopBuyCount = num13.ToString();
-				string[] array4 = shopItemInfo4.Rule.Split(',');
-				int num14 = array4.Length;
-				if (num14 > 0)
+				int leftNum = UtilTools.IntParse(shopItemInfo.ShopBuyCount) - buyNum;
+				shopItemInfo.ShopBuyCount = leftNum.ToString();
+				string[] prices = shopItemInfo.Rule.Split(',');
+				int priceCount = prices.Length;
+				if (priceCount > 0)
 				{
-					if (itemRecord.QueryMemByName(@string) != null)
+					if (itemRecord.QueryMemByName(shopItemId) != null)
 					{
-						int num15 = 0;
-						num15 = itemRecord.QueryMemByName(@string).itemCount;
-						if (num15 > 0)
+						int boughtTimes = 0;
+						boughtTimes = itemRecord.QueryMemByName(shopItemId).itemCount;
+						if (boughtTimes > 0)
 						{
-							if (num15 < num14)
+							if (boughtTimes < priceCount)
 							{
-								shopItemInfo4.PriceRule = array4[num15];
+								shopItemInfo.PriceRule = prices[boughtTimes];
 							}
 							else
 							{
-								int num16 = num14 - 1;
-								shopItemInfo4.PriceRule = array4[num16];
+								shopItemInfo.PriceRule = prices[priceCount - 1];
 							}
 						}
 						else
 						{
-							shopItemInfo4.PriceRule = array4[0];
+							shopItemInfo.PriceRule = prices[0];
 						}
 					}
 					else
 					{
-						shopItemInfo4.PriceRule = array4[0];
+						shopItemInfo.PriceRule = prices[0];
 					}
 				}
 				else
 				{
-					shopItemInfo4.PriceRule = "0";
+					shopItemInfo.PriceRule = "0";
 				}
-				itemGrid.UpdateCustomData(shopItemInfo4);
+				itemGrid.UpdateCustomData(shopItemInfo);
 			}
 		}
 		RefreshValues();
@@ -1034,10 +1029,10 @@ public class ShopUIPanel : IView
 			if (bMergedGiftItem)
 			{
 				itemGrid.ClearCustomGrid();
-				List<object> list = new List<object>();
-				list.AddRange(mPlusShopList);
-				list.AddRange(mItem1List);
-				itemGrid.AddCustomDataList(list);
+				List<object> packAndItems = new List<object>();
+				packAndItems.AddRange(mPlusShopList);
+				packAndItems.AddRange(mItem1List);
+				itemGrid.AddCustomDataList(packAndItems);
 			}
 			else
 			{
@@ -1167,11 +1162,11 @@ public class ShopUIPanel : IView
 	{
 		if (dic != null && dic.Count > 0)
 		{
-			int num = 0;
+			int index = 0;
 			foreach (int key in dic.Keys)
 			{
-				AddSecondaryMenu(parent, key, num);
-				num++;
+				AddSecondaryMenu(parent, key, index);
+				index++;
 			}
 		}
 	}
@@ -1184,7 +1179,7 @@ public class ShopUIPanel : IView
 	{
 		if (dic != null && dic.Count > 0)
 		{
-			int num = 0;
+			int index = 0;
 			GameObject child;
 			foreach (int key in dic.Keys)
 			{
@@ -1192,26 +1187,26 @@ public class ShopUIPanel : IView
 				child.transform.parent = parent.transform;
 				child.transform.localScale = Vector3.one;
 				Vector3 localPosition = Vector3.zero;
-				localPosition.y = (float)num * -66f;
+				localPosition.y = (float)index * -66f;
 				child.transform.localPosition = localPosition;
-				num++;
+				index++;
 			}
 		}
 	}
 
-	private void AddSecondaryMenu(GameObject parent, int name, int index)
+	private void AddSecondaryMenu(GameObject parent, int subType, int index)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(m_btnSecondaryMenuItem) as GameObject;
-		gameObject.transform.parent = parent.transform;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.name = name.ToString();
+		GameObject menuItem = UnityEngine.Object.Instantiate(m_btnSecondaryMenuItem) as GameObject;
+		menuItem.transform.parent = parent.transform;
+		menuItem.transform.localScale = Vector3.one;
+		menuItem.name = subType.ToString();
 		Vector3 localPosition = Vector3.zero;
 		localPosition.y = (float)index * -66f;
-		gameObject.transform.localPosition = localPosition;
-		UILabel child = GetChild<UILabel>("Label", gameObject);
-		child.text = TextManager.GetString("UI_shop_" + name);
-		UIEventListener.Get(gameObject).onClick = OnMenuItemClick;
-		mSecondaryMenuItems.Add(gameObject);
+		menuItem.transform.localPosition = localPosition;
+		UILabel child = GetChild<UILabel>("Label", menuItem);
+		child.text = TextManager.GetString("UI_shop_" + subType);
+		UIEventListener.Get(menuItem).onClick = OnMenuItemClick;
+		mSecondaryMenuItems.Add(menuItem);
 	}
 
 	/// <summary>
@@ -1222,26 +1217,26 @@ public class ShopUIPanel : IView
 	{
 		if (go.transform.parent.parent.gameObject == m_btnItem1.gameObject)
 		{
-			int name = UtilTools.IntParse(go.name);
-			if (mSubItem1List.ContainsKey(name))
+			int subType = UtilTools.IntParse(go.name);
+			if (mSubItem1List.ContainsKey(subType))
 			{
-				UpdateItemGrid(mSubItem1List[name]);
+				UpdateItemGrid(mSubItem1List[subType]);
 			}
 		}
 		if (go.transform.parent.parent.gameObject == m_btnItem2.gameObject)
 		{
-			int name2 = UtilTools.IntParse(go.name);
-			UpdateItemGrid(mSubItem2List[name2]);
+			int subType = UtilTools.IntParse(go.name);
+			UpdateItemGrid(mSubItem2List[subType]);
 		}
 		if (go.transform.parent.parent.gameObject == m_btnItem3.gameObject)
 		{
-			int name3 = UtilTools.IntParse(go.name);
-			UpdateItemGrid(mSubItem3List[name3]);
+			int subType = UtilTools.IntParse(go.name);
+			UpdateItemGrid(mSubItem3List[subType]);
 		}
 		if (go.transform.parent.parent.gameObject == m_btnItem4.gameObject)
 		{
-			int name4 = UtilTools.IntParse(go.name);
-			UpdateItemGrid(mSubItem4List[name4]);
+			int subType = UtilTools.IntParse(go.name);
+			UpdateItemGrid(mSubItem4List[subType]);
 		}
 	}
 
@@ -1335,8 +1330,8 @@ public class ShopUIPanel : IView
 		{
 			if (!m_panVipRight.activeSelf)
 			{
-				int count = VIPRuleDataManager.mVIPRuleData.Count;
-				if (count <= 0)
+				int ruleCount = VIPRuleDataManager.mVIPRuleData.Count;
+				if (ruleCount <= 0)
 				{
 					return;
 				}
@@ -1356,13 +1351,13 @@ public class ShopUIPanel : IView
 		{
 			// Puts the perk text's scroll target back at its rest position before the content
 			// changes.
-			SpringPanel component = m_lblVipPanel.GetComponent<SpringPanel>();
-			if (component != null)
+			SpringPanel springPanel = m_lblVipPanel.GetComponent<SpringPanel>();
+			if (springPanel != null)
 			{
-				component.target.y = vRefPosTemp.y;
+				springPanel.target.y = vRefPosTemp.y;
 			}
-			int count2 = VIPRuleDataManager.mVIPRuleData.Count;
-			if (count2 <= 0)
+			int ruleCount = VIPRuleDataManager.mVIPRuleData.Count;
+			if (ruleCount <= 0)
 			{
 				return;
 			}
@@ -1375,21 +1370,21 @@ public class ShopUIPanel : IView
 		}
 		else if (sender == m_btnRightRight.gameObject)
 		{
-			SpringPanel component2 = m_lblVipPanel.GetComponent<SpringPanel>();
-			if (component2 != null)
+			SpringPanel springPanel = m_lblVipPanel.GetComponent<SpringPanel>();
+			if (springPanel != null)
 			{
-				component2.target.y = vRefPosTemp.y;
+				springPanel.target.y = vRefPosTemp.y;
 			}
-			int count3 = VIPRuleDataManager.mVIPRuleData.Count;
-			if (count3 <= 0)
+			int ruleCount = VIPRuleDataManager.mVIPRuleData.Count;
+			if (ruleCount <= 0)
 			{
 				return;
 			}
 			// Paging right is capped at the rule count. Paging left is floored at 0.
 			m_vipRightIndex++;
-			if (m_vipRightIndex >= count3)
+			if (m_vipRightIndex >= ruleCount)
 			{
-				m_vipRightIndex = count3;
+				m_vipRightIndex = ruleCount;
 			}
 			RefBooldSkillInfoAndVipRightInfo(m_vipRightIndex);
 		}
@@ -1450,11 +1445,11 @@ public class ShopUIPanel : IView
 			m_lblRightName.text = TextManager.GetNameString(vipGiftInfoById.ItemConfigID);
 			m_lblRightCost.text = vipGiftInfoById.OriginalPrice.ToString();
 			m_lblRightPrice.text = vipGiftInfoById.Price.ToString();
-			string text = vipGiftInfoById.ID.ToString();
+			string giftId = vipGiftInfoById.ID.ToString();
 			if (tempVipItem != string.Empty && tempVipItem.Length > 0)
 			{
-				string[] array = tempVipItem.Split(',');
-				int num = array.Length;
+				string[] boughtIds = tempVipItem.Split(',');
+				int boughtCount = boughtIds.Length;
 				// The buy button is enabled only for levels the role has reached. The purchased-ID
 				// check that follows can still disable it and mark the gift as already bought.
 				if (vipLevel <= tempVIPLv)
@@ -1467,9 +1462,9 @@ public class ShopUIPanel : IView
 					m_btnRightBuy.isEnabled = false;
 					getAwardLbl.text = TextManager.GetString("UI110003");
 				}
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < boughtCount; i++)
 				{
-					if (array[i] != string.Empty && array[i] == text)
+					if (boughtIds[i] != string.Empty && boughtIds[i] == giftId)
 					{
 						m_btnRightBuy.isEnabled = false;
 						getAwardLbl.text = TextManager.GetString("UI20504");
@@ -1477,45 +1472,45 @@ public class ShopUIPanel : IView
 					}
 				}
 			}
-			string text2 = string.Empty;
+			string rewards = string.Empty;
 			m_VipLiBaoList.Clear();
 			string iD = vipGiftInfoById.ItemConfigID;
 			if (!string.IsNullOrEmpty(QueryVIPItemDataById(iD, RoleConfigManager.GetModelInfo(ObjectManager.mRole.mstrModel).iJob)))
 			{
-				text2 = QueryVIPItemDataById(iD, RoleConfigManager.GetModelInfo(ObjectManager.mRole.mstrModel).iJob);
-				string text3 = QueryVIPItemEffectById(iD);
+				rewards = QueryVIPItemDataById(iD, RoleConfigManager.GetModelInfo(ObjectManager.mRole.mstrModel).iJob);
+				string effectItems = QueryVIPItemEffectById(iD);
 				// The reward string is a list of "id:number" pairs separated by ',' or ':'. An odd
 				// token left at the end is dropped. The number is an equipment or rune quality, or
 				// for other items a stack size.
-				string[] array2 = text2.Split(',', ':');
-				for (int j = 0; j < array2.Length / 2; j++)
+				string[] rewardTokens = rewards.Split(',', ':');
+				for (int j = 0; j < rewardTokens.Length / 2; j++)
 				{
 					FristRechageItem fristRechageItem = new FristRechageItem();
-					fristRechageItem.Id = array2[j * 2];
+					fristRechageItem.Id = rewardTokens[j * 2];
 					// A value that does not parse becomes -1, which is passed on to the item
 					// lookup.
-					int num2 = UtilTools.IntParse(array2[j * 2 + 1], -1);
-					ItemInfo itemInfo = UtilsProp.GetItemInfo(fristRechageItem.Id, num2);
+					int rewardValue = UtilTools.IntParse(rewardTokens[j * 2 + 1], -1);
+					ItemInfo itemInfo = UtilsProp.GetItemInfo(fristRechageItem.Id, rewardValue);
 					if (itemInfo != null)
 					{
 						fristRechageItem.itemId = fristRechageItem.Id;
-						if (!string.IsNullOrEmpty(text3) && text3.Contains(fristRechageItem.Id))
+						if (!string.IsNullOrEmpty(effectItems) && effectItems.Contains(fristRechageItem.Id))
 						{
 							fristRechageItem.bEffect = true;
 						}
 						if (fristRechageItem.Id.Contains("Equip"))
 						{
-							fristRechageItem.quality = num2;
+							fristRechageItem.quality = rewardValue;
 						}
 						else if (fristRechageItem.Id.Contains("Fuwen"))
 						{
-							fristRechageItem.quality = num2;
+							fristRechageItem.quality = rewardValue;
 							fristRechageItem.itemId = fristRechageItem.Id;
 							fristRechageItem.bEffect = true;
 						}
 						else
 						{
-							fristRechageItem.stackNumber = num2;
+							fristRechageItem.stackNumber = rewardValue;
 							fristRechageItem.quality = itemInfo.iColorLevel;
 						}
 						fristRechageItem.iconPath = UtilsProp.GetItemIconPath(itemInfo);
@@ -1595,8 +1590,8 @@ public class ShopUIPanel : IView
 		}
 		if (VIPRuleDataManager.mVIPRuleData.ContainsKey(vipLevel))
 		{
-			VIPRuleInfo vIPRuleInfo = VIPRuleDataManager.mVIPRuleData[vipLevel] as VIPRuleInfo;
-			m_lblVipRight.text = UILabel.ForceBR(vIPRuleInfo.Des);
+			VIPRuleInfo ruleInfo = VIPRuleDataManager.mVIPRuleData[vipLevel] as VIPRuleInfo;
+			m_lblVipRight.text = UILabel.ForceBR(ruleInfo.Des);
 		}
 		else
 		{
@@ -1611,35 +1606,34 @@ public class ShopUIPanel : IView
 			return;
 		}
 		int vipMaxLv = GetVipMaxLv();
-		int num3 = tempVIPLv + 1;
+		int nextVipLv = tempVIPLv + 1;
 		// Once the next level would pass MaxVip, the bar is shown full and the "max" text replaces
 		// the amount needed. If MaxVip is not configured, GetVipMaxLv returns -1, so every level
 		// counts as max.
-		if (num3 > vipMaxLv)
+		if (nextVipLv > vipMaxLv)
 		{
 			m_labRightChargeNum.text = TextManager.GetUIString("UIpay000013");
 			m_labRightVIPNum.text = string.Empty;
 			m_spRightSlider.value = 1f;
 			return;
 		}
-		int num4 = 0;
-		if (VIPRuleDataManager.mVIPRuleData.ContainsKey(num3))
+		int nextUnlockPay = 0;
+		if (VIPRuleDataManager.mVIPRuleData.ContainsKey(nextVipLv))
 		{
-			VIPRuleInfo vIPRuleInfo2 = VIPRuleDataManager.mVIPRuleData[num3] as VIPRuleInfo;
-			if (vIPRuleInfo2 != null)
+			VIPRuleInfo nextRuleInfo = VIPRuleDataManager.mVIPRuleData[nextVipLv] as VIPRuleInfo;
+			if (nextRuleInfo != null)
 			{
-				num4 = vIPRuleInfo2.UnlockPay;
+				nextUnlockPay = nextRuleInfo.UnlockPay;
 			}
 		}
 		// The progress bar and the amount still needed to reach the next level are both scaled by
 		// ExChangeRate. For example, with a rate of 1, a total of 300 and 500 needed for the next
 		// level, the label reads "300/500", 200 more is needed and the bar is at 0.6.
-		int num5 = ExChangeRate * tempTotalNum;
-		int num6 = ExChangeRate * num4;
-		int num7 = num6 - num5;
-		m_labRightChargeNum.text = TextManager.GetString("UIpay000001", num7.ToString(), num3.ToString());
-		m_labRightVIPNum.text = num5 + "/" + num6;
-		m_spRightSlider.value = (float)num5 / (float)num6;
+		int chargedNum = ExChangeRate * tempTotalNum;
+		int neededNum = ExChangeRate * nextUnlockPay;
+		m_labRightChargeNum.text = TextManager.GetString("UIpay000001", (neededNum - chargedNum).ToString(), nextVipLv.ToString());
+		m_labRightVIPNum.text = chargedNum + "/" + neededNum;
+		m_spRightSlider.value = (float)chargedNum / (float)neededNum;
 	}
 
 	private void OnShowRedPack()
@@ -1730,10 +1724,10 @@ public class ShopUIPanel : IView
 		}
 		if (VIPItemDataManager.mVIPItemData.ContainsKey(Id))
 		{
-			VIPItemRewardInfo vIPItemRewardInfo = VIPItemDataManager.mVIPItemData[Id] as VIPItemRewardInfo;
-			if (vIPItemRewardInfo != null)
+			VIPItemRewardInfo rewardInfo = VIPItemDataManager.mVIPItemData[Id] as VIPItemRewardInfo;
+			if (rewardInfo != null)
 			{
-				return vIPItemRewardInfo.effect;
+				return rewardInfo.effect;
 			}
 		}
 		return string.Empty;
@@ -1751,28 +1745,28 @@ public class ShopUIPanel : IView
 		}
 		if (VIPItemDataManager.mVIPItemData.ContainsKey(Id))
 		{
-			VIPItemRewardInfo vIPItemRewardInfo = VIPItemDataManager.mVIPItemData[Id] as VIPItemRewardInfo;
-			if (vIPItemRewardInfo != null)
+			VIPItemRewardInfo rewardInfo = VIPItemDataManager.mVIPItemData[Id] as VIPItemRewardInfo;
+			if (rewardInfo != null)
 			{
 				if (job == 1)
 				{
-					return vIPItemRewardInfo.Job1;
+					return rewardInfo.Job1;
 				}
 				if (job == 2)
 				{
-					return vIPItemRewardInfo.Job2;
+					return rewardInfo.Job2;
 				}
 				if (job == 3)
 				{
-					return vIPItemRewardInfo.Job3;
+					return rewardInfo.Job3;
 				}
 				if (job == 4)
 				{
-					return vIPItemRewardInfo.Job4;
+					return rewardInfo.Job4;
 				}
 				if (job == 5)
 				{
-					return vIPItemRewardInfo.Job5;
+					return rewardInfo.Job5;
 				}
 				return string.Empty;
 			}
@@ -1790,13 +1784,13 @@ public class ShopUIPanel : IView
 		sceneObj.QueryPropString("AlreadyBuyVipItem", ref tempVipItem);
 		if (tempVipItem != string.Empty && tempVipItem.Length > 0)
 		{
-			string[] array = tempVipItem.Split(',');
-			int num = array.Length;
-			for (int i = 0; i < num; i++)
+			string[] boughtIds = tempVipItem.Split(',');
+			int boughtCount = boughtIds.Length;
+			for (int i = 0; i < boughtCount; i++)
 			{
-				if (array[i] != string.Empty && mVipRechageList.ContainsKey(array[i]))
+				if (boughtIds[i] != string.Empty && mVipRechageList.ContainsKey(boughtIds[i]))
 				{
-					VipItemInfo vipItemInfo = mVipRechageList[array[i]] as VipItemInfo;
+					VipItemInfo vipItemInfo = mVipRechageList[boughtIds[i]] as VipItemInfo;
 					if (vipItemInfo != null)
 					{
 						vipItemInfo.IsBuy = 1;
@@ -1810,16 +1804,12 @@ public class ShopUIPanel : IView
 
 	private void RefreshValues()
 	{
-		long num = 0L;
-		num = Instance.Get<MoneyData>().MIngot;
-		m_lblGoldNums.text = num.ToString();
+		m_lblGoldNums.text = Instance.Get<MoneyData>().MIngot.ToString();
 	}
 
 	private void RefreshBlackGoldValues()
 	{
-		long num = 0L;
-		num = Instance.Get<MoneyData>().black;
-		m_lblBlackGoldNum.text = num.ToString();
+		m_lblBlackGoldNum.text = Instance.Get<MoneyData>().black.ToString();
 	}
 
 	/// <summary>
@@ -1848,29 +1838,28 @@ public class ShopUIPanel : IView
 			return;
 		}
 		int vipMaxLv = GetVipMaxLv();
-		int num = tempVIPLv + 1;
-		if (num > vipMaxLv)
+		int nextVipLv = tempVIPLv + 1;
+		if (nextVipLv > vipMaxLv)
 		{
 			m_labChargeNum.text = TextManager.GetUIString("UIpay000013");
 			m_labVIPNum.text = string.Empty;
 			m_spSlider.value = 1f;
 			return;
 		}
-		int num2 = 0;
-		if (VIPRuleDataManager.mVIPRuleData.ContainsKey(num))
+		int nextUnlockPay = 0;
+		if (VIPRuleDataManager.mVIPRuleData.ContainsKey(nextVipLv))
 		{
-			VIPRuleInfo vIPRuleInfo = VIPRuleDataManager.mVIPRuleData[num] as VIPRuleInfo;
-			if (vIPRuleInfo != null)
+			VIPRuleInfo nextRuleInfo = VIPRuleDataManager.mVIPRuleData[nextVipLv] as VIPRuleInfo;
+			if (nextRuleInfo != null)
 			{
-				num2 = vIPRuleInfo.UnlockPay;
+				nextUnlockPay = nextRuleInfo.UnlockPay;
 			}
 		}
-		int num3 = ExChangeRate * tempTotalNum;
-		int num4 = ExChangeRate * num2;
-		int num5 = num4 - num3;
-		m_labChargeNum.text = TextManager.GetString("UIpay000001", num5.ToString(), num.ToString());
-		m_labVIPNum.text = num3 + "/" + num4;
-		m_spSlider.value = (float)num3 / (float)num4;
+		int chargedNum = ExChangeRate * tempTotalNum;
+		int neededNum = ExChangeRate * nextUnlockPay;
+		m_labChargeNum.text = TextManager.GetString("UIpay000001", (neededNum - chargedNum).ToString(), nextVipLv.ToString());
+		m_labVIPNum.text = chargedNum + "/" + neededNum;
+		m_spSlider.value = (float)chargedNum / (float)neededNum;
 	}
 
 	public void OnGridWelfareChange(UIGridItem item)
@@ -1879,84 +1868,84 @@ public class ShopUIPanel : IView
 		{
 			return;
 		}
-		UISprite uISprite = item.mScripts[0] as UISprite;
-		UISprite uISprite2 = item.mScripts[1] as UISprite;
-		UISprite uISprite3 = item.mScripts[2] as UISprite;
-		UILabel uILabel = item.mScripts[3] as UILabel;
-		UILabel uILabel2 = item.mScripts[5] as UILabel;
-		UILabel uILabel3 = item.mScripts[6] as UILabel;
-		UILabel uILabel4 = item.mScripts[7] as UILabel;
-		UISprite uISprite4 = item.mScripts[8] as UISprite;
-		UISprite uISprite5 = item.mScripts[9] as UISprite;
+		UISprite typeSprite = item.mScripts[0] as UISprite;
+		UISprite cardSprite = item.mScripts[1] as UISprite;
+		UISprite firstRewardSprite = item.mScripts[2] as UISprite;
+		UILabel priceLabel = item.mScripts[3] as UILabel;
+		UILabel silverLabel = item.mScripts[5] as UILabel;
+		UILabel rewardLabel = item.mScripts[6] as UILabel;
+		UILabel cardDescLabel = item.mScripts[7] as UILabel;
+		UISprite cardMarkSprite = item.mScripts[8] as UISprite;
+		UISprite topUpMarkSprite = item.mScripts[9] as UISprite;
 		PaymentConfigData paymentConfigData = item.oData as PaymentConfigData;
 		int payType = paymentConfigData.PayType;
 		// Pay type 1 is a top-up and type 2 is a month, quarter or year card. The price label's y
 		// value, 55 or 44, matches iMoneyPosY2 and iMoneyPosY1.
 		if (payType == 1)
 		{
-			uISprite.spriteName = "e";
-			uISprite3.gameObject.SetActive(true);
-			string @string = TextManager.GetString("CapitalSilver");
+			typeSprite.spriteName = "e";
+			firstRewardSprite.gameObject.SetActive(true);
+			string silverName = TextManager.GetString("CapitalSilver");
 			// The first-purchase bonus shows only while the product has not been bought and its
 			// bonus parses above 0. Otherwise the regular gift bonus is shown.
 			if (UtilTools.IntParse(paymentConfigData.FirstReward) > 0 && paymentConfigData.IsBuy == 0)
 			{
-				uISprite3.gameObject.SetActive(true);
-				uILabel3.text = UtilTools.StringBuilder(paymentConfigData.FirstReward, @string);
+				firstRewardSprite.gameObject.SetActive(true);
+				rewardLabel.text = UtilTools.StringBuilder(paymentConfigData.FirstReward, silverName);
 			}
 			else
 			{
-				uISprite3.gameObject.SetActive(false);
-				uILabel3.text = UtilTools.StringBuilder(paymentConfigData.GiftReward, @string);
+				firstRewardSprite.gameObject.SetActive(false);
+				rewardLabel.text = UtilTools.StringBuilder(paymentConfigData.GiftReward, silverName);
 			}
-			string text = string.Empty;
+			string silver = string.Empty;
 			if ((bool)Language.IS_Voerseas)
 			{
-				text = UtilTools.IntParse(paymentConfigData.Exchange).ToString();
+				silver = UtilTools.IntParse(paymentConfigData.Exchange).ToString();
 			}
 			else
 			{
-				text = (UtilTools.IntParse(paymentConfigData.ShowPrice) * ExChangeRate).ToString();
+				silver = (UtilTools.IntParse(paymentConfigData.ShowPrice) * ExChangeRate).ToString();
 			}
-			uILabel2.text = text;
-			uISprite4.gameObject.SetActive(false);
-			uISprite5.gameObject.SetActive(true);
-			Vector3 localPosition = uILabel.transform.localPosition;
-			localPosition.y = 55f;
-			uILabel.transform.localPosition = localPosition;
+			silverLabel.text = silver;
+			cardMarkSprite.gameObject.SetActive(false);
+			topUpMarkSprite.gameObject.SetActive(true);
+			Vector3 localPosition = priceLabel.transform.localPosition;
+			localPosition.y = iMoneyPosY2;
+			priceLabel.transform.localPosition = localPosition;
 		}
 		else if (payType == 2)
 		{
-			uISprite.spriteName = "d";
-			uISprite3.gameObject.SetActive(false);
+			typeSprite.spriteName = "d";
+			firstRewardSprite.gameObject.SetActive(false);
 			if (paymentConfigData.ID == "MonthCard")
 			{
-				uISprite2.spriteName = "yueka";
-				uILabel4.text = UILabel.ForceBR(TextManager.GetUIString("UIpay000010"));
+				cardSprite.spriteName = "yueka";
+				cardDescLabel.text = UILabel.ForceBR(TextManager.GetUIString("UIpay000010"));
 			}
 			else if (paymentConfigData.ID == "QuarterCard")
 			{
-				uISprite2.spriteName = "jika";
-				uILabel4.text = UILabel.ForceBR(TextManager.GetUIString("UIpay000011"));
+				cardSprite.spriteName = "jika";
+				cardDescLabel.text = UILabel.ForceBR(TextManager.GetUIString("UIpay000011"));
 			}
 			else if (paymentConfigData.ID == "YearCard")
 			{
-				uISprite2.spriteName = "nianka";
-				uILabel4.text = UILabel.ForceBR(TextManager.GetUIString("UIpay000012"));
+				cardSprite.spriteName = "nianka";
+				cardDescLabel.text = UILabel.ForceBR(TextManager.GetUIString("UIpay000012"));
 			}
-			Vector3 localPosition2 = uILabel.transform.localPosition;
-			localPosition2.y = 44f;
-			uILabel.transform.localPosition = localPosition2;
-			uISprite4.gameObject.SetActive(true);
-			uISprite5.gameObject.SetActive(false);
+			Vector3 localPosition = priceLabel.transform.localPosition;
+			localPosition.y = iMoneyPosY1;
+			priceLabel.transform.localPosition = localPosition;
+			cardMarkSprite.gameObject.SetActive(true);
+			topUpMarkSprite.gameObject.SetActive(false);
 		}
 		if (Language.LanguageVersion == Language.LanguageType.Taiwan)
 		{
-			uILabel.text = UtilTools.StringBuilder(TextManager.GetUIString("UIpay000009"), paymentConfigData.ShowPrice);
+			priceLabel.text = UtilTools.StringBuilder(TextManager.GetUIString("UIpay000009"), paymentConfigData.ShowPrice);
 		}
 		else
 		{
-			uILabel.text = UtilTools.StringBuilder(TextManager.GetUIString("UIpay000009"), paymentConfigData.ShowPrice);
+			priceLabel.text = UtilTools.StringBuilder(TextManager.GetUIString("UIpay000009"), paymentConfigData.ShowPrice);
 		}
 	}
 
@@ -1967,20 +1956,20 @@ public class ShopUIPanel : IView
 			return;
 		}
 		FristRechageItem fristRechageItem = item.oData as FristRechageItem;
-		Transform transform = item.transform.FindChild("GameSlot");
-		if (transform != null)
+		Transform slot = item.transform.FindChild("GameSlot");
+		if (slot != null)
 		{
-			ItemObjectShow.SingleItemShow(fristRechageItem, transform);
+			ItemObjectShow.SingleItemShow(fristRechageItem, slot);
 		}
 		SetEffect(item.transform, fristRechageItem.bEffect);
 	}
 
 	private void SetEffect(Transform slot, bool bShow)
 	{
-		Transform transform = slot.FindChild("SoulEffect");
-		if (!(transform == null) && transform.gameObject.activeSelf != bShow)
+		Transform effect = slot.FindChild("SoulEffect");
+		if (!(effect == null) && effect.gameObject.activeSelf != bShow)
 		{
-			transform.gameObject.SetActive(bShow);
+			effect.gameObject.SetActive(bShow);
 		}
 	}
 
@@ -2012,74 +2001,73 @@ public class ShopUIPanel : IView
 	/// </summary>
 	private void SetPackageGiftItem(UIGridItem item, PackageGiftItem info)
 	{
-		UILabel uILabel = item.mScripts[0] as UILabel;
-		uILabel.text = info.strName;
-		UILabel uILabel2 = item.mScripts[1] as UILabel;
-		uILabel2.text = info.iPrice.ToString();
-		UILabel uILabel3 = item.mScripts[2] as UILabel;
-		uILabel3.text = TextManager.GetString("UIpay000008", info.iLimitNum - info.iBuyNum);
-		Transform transform = item.transform.FindChild("GameSlot");
-		if (transform != null)
+		UILabel nameLabel = item.mScripts[0] as UILabel;
+		nameLabel.text = info.strName;
+		UILabel priceLabel = item.mScripts[1] as UILabel;
+		priceLabel.text = info.iPrice.ToString();
+		UILabel limitLabel = item.mScripts[2] as UILabel;
+		limitLabel.text = TextManager.GetString("UIpay000008", info.iLimitNum - info.iBuyNum);
+		Transform slot = item.transform.FindChild("GameSlot");
+		if (slot != null)
 		{
-			ItemObjectShow.SingleGiftItemShow(info, transform);
+			ItemObjectShow.SingleGiftItemShow(info, slot);
 		}
-		UILabel uILabel4 = item.mScripts[4] as UILabel;
-		uILabel4.text = info.strDesc;
-		UIButton uIButton = item.mScripts[5] as UIButton;
-		if (uIButton != null)
+		UILabel descLabel = item.mScripts[4] as UILabel;
+		descLabel.text = info.strDesc;
+		UIButton buyButton = item.mScripts[5] as UIButton;
+		if (buyButton != null)
 		{
-			bool isEnabled = info.iLimitNum - info.iBuyNum > 0;
-			uIButton.isEnabled = isEnabled;
+			buyButton.isEnabled = info.iLimitNum - info.iBuyNum > 0;
 		}
-		UISprite uISprite = item.mScripts[6] as UISprite;
-		if (uISprite != null)
+		UISprite unionSprite = item.mScripts[6] as UISprite;
+		if (unionSprite != null)
 		{
-			uISprite.gameObject.SetActive(false);
+			unionSprite.gameObject.SetActive(false);
 		}
 	}
 
 	private void SetShopItemInfo(UIGridItem item, ShopItemInfo info)
 	{
-		UILabel uILabel = item.mScripts[0] as UILabel;
-		uILabel.text = TextManager.GetNameString(info.ConfigID);
-		UILabel uILabel2 = item.mScripts[1] as UILabel;
-		uILabel2.text = info.PriceRule;
-		UILabel uILabel3 = item.mScripts[2] as UILabel;
+		UILabel nameLabel = item.mScripts[0] as UILabel;
+		nameLabel.text = TextManager.GetNameString(info.ConfigID);
+		UILabel priceLabel = item.mScripts[1] as UILabel;
+		priceLabel.text = info.PriceRule;
+		UILabel limitLabel = item.mScripts[2] as UILabel;
 		if (info.TypeFlag == 1)
 		{
-			uILabel3.text = TextManager.GetString("UI20234", info.ShopBuyCount);
+			limitLabel.text = TextManager.GetString("UI20234", info.ShopBuyCount);
 		}
 		else
 		{
-			uILabel3.text = TextManager.GetString("UIpay000008", info.ShopBuyCount);
+			limitLabel.text = TextManager.GetString("UIpay000008", info.ShopBuyCount);
 		}
-		Transform transform = item.transform.FindChild("GameSlot");
-		if (transform != null)
+		Transform slot = item.transform.FindChild("GameSlot");
+		if (slot != null)
 		{
-			ItemObjectShow.SingleItemShow(info, transform);
+			ItemObjectShow.SingleItemShow(info, slot);
 		}
-		UILabel uILabel4 = item.mScripts[4] as UILabel;
-		uILabel4.text = TextManager.GetPropsString(UtilTools.StringBuilder(info.ConfigID, "_desc"));
-		UIButton uIButton = item.mScripts[5] as UIButton;
-		uIButton.gameObject.SetActive(true);
+		UILabel descLabel = item.mScripts[4] as UILabel;
+		descLabel.text = TextManager.GetPropsString(UtilTools.StringBuilder(info.ConfigID, "_desc"));
+		UIButton buyButton = item.mScripts[5] as UIButton;
+		buyButton.gameObject.SetActive(true);
 		// The button is disabled only for the exact text "0". A negative count leaves it enabled.
 		if (info.ShopBuyCount == "0")
 		{
-			uIButton.isEnabled = false;
+			buyButton.isEnabled = false;
 		}
 		else
 		{
-			uIButton.isEnabled = true;
+			buyButton.isEnabled = true;
 		}
-		UISprite uISprite = item.mScripts[6] as UISprite;
+		UISprite unionSprite = item.mScripts[6] as UISprite;
 		// The union marker shows for any isUnion value other than 0.
 		if (info.isUnion == 0)
 		{
-			uISprite.gameObject.SetActive(false);
+			unionSprite.gameObject.SetActive(false);
 		}
 		else
 		{
-			uISprite.gameObject.SetActive(true);
+			unionSprite.gameObject.SetActive(true);
 		}
 	}
 
@@ -2130,9 +2118,9 @@ public class ShopUIPanel : IView
 	{
 		mWelfareList.Clear();
 		mVIPWelfareList.Clear();
-		for (int num = 0; num < PaymentManager.Platform.GetPaymentCount; num++)
+		for (int i = 0; i < PaymentManager.Platform.GetPaymentCount; i++)
 		{
-			PaymentConfigData paymentConfigData = PaymentManager.Platform.GetPaymentDataAt(num);
+			PaymentConfigData paymentConfigData = PaymentManager.Platform.GetPaymentDataAt(i);
 			if (paymentConfigData != null && paymentConfigData.PayType != 3 && paymentConfigData.PayType > 0)
 			{
 				if (payRecord.QueryMemByName(paymentConfigData.ID) != null)
@@ -2188,13 +2176,13 @@ public class ShopUIPanel : IView
 		{
 			return;
 		}
-		string[] array = tempVipItem.Split(',');
-		int num = array.Length;
-		for (int i = 0; i < num; i++)
+		string[] boughtIds = tempVipItem.Split(',');
+		int boughtCount = boughtIds.Length;
+		for (int i = 0; i < boughtCount; i++)
 		{
-			if (array[i] != string.Empty)
+			if (boughtIds[i] != string.Empty)
 			{
-				VipItemInfo vipGiftInfoById = PaymentManager.Platform.GetVipGiftInfoById(UtilTools.IntParse(array[i]));
+				VipItemInfo vipGiftInfoById = PaymentManager.Platform.GetVipGiftInfoById(UtilTools.IntParse(boughtIds[i]));
 				if (vipGiftInfoById != null)
 				{
 					// Dictionary.Add throws an exception if the same ID appears twice in the list.
@@ -2223,47 +2211,46 @@ public class ShopUIPanel : IView
 			{
 				continue;
 			}
-			int num = 0;
+			int boughtTimes = 0;
 			ShopItemRecord.ShopItemData shopItemData = itemRecord.QueryMemByName(shopItemAt.ID);
 			if (shopItemData != null)
 			{
-				num = shopItemData.itemCount;
+				boughtTimes = shopItemData.itemCount;
 			}
 			else
 			{
-				num = 0;
+				boughtTimes = 0;
 			}
 			// Price tier works as in OnShopBuyItemSucceed: the purchase count indexes Rule, capped
 			// at the last entry. An empty Rule leaves PriceRule as it already was.
 			string rule = shopItemAt.Rule;
 			if (!string.IsNullOrEmpty(rule))
 			{
-				string[] array = rule.Split(',');
-				int num2 = array.Length;
-				if (num2 > 0)
+				string[] prices = rule.Split(',');
+				int priceCount = prices.Length;
+				if (priceCount > 0)
 				{
 					if (itemRecord.QueryMemByName(shopItemAt.ID) != null)
 					{
-						if (num > 0)
+						if (boughtTimes > 0)
 						{
-							if (num < num2)
+							if (boughtTimes < priceCount)
 							{
-								shopItemAt.PriceRule = array[num];
+								shopItemAt.PriceRule = prices[boughtTimes];
 							}
 							else
 							{
-								int num3 = num2 - 1;
-								shopItemAt.PriceRule = array[num3];
+								shopItemAt.PriceRule = prices[priceCount - 1];
 							}
 						}
 						else
 						{
-							shopItemAt.PriceRule = array[0];
+							shopItemAt.PriceRule = prices[0];
 						}
 					}
 					else
 					{
-						shopItemAt.PriceRule = array[0];
+						shopItemAt.PriceRule = prices[0];
 					}
 				}
 				else
@@ -2275,39 +2262,39 @@ public class ShopUIPanel : IView
 			// ValueArray holds one limit per VIP level, and the role's purchase count is
 			// subtracted from it.
 			string canBuyNumVipKey = shopItemAt.CanBuyNumVipKey;
-			int num4 = 0;
-			List<VIPRightInfo> list = mVIPRightDataManager.mVIPRightData;
-			if (list != null)
+			int buyLeft = 0;
+			List<VIPRightInfo> vipRights = mVIPRightDataManager.mVIPRightData;
+			if (vipRights != null)
 			{
-				int i2 = 0;
-				for (int count = list.Count; i2 < count; i2++)
+				int j = 0;
+				for (int count = vipRights.Count; j < count; j++)
 				{
-					VIPRightInfo vIPRightInfo = list[i2];
-					if (vIPRightInfo != null && vIPRightInfo.ID == canBuyNumVipKey)
+					VIPRightInfo rightInfo = vipRights[j];
+					if (rightInfo != null && rightInfo.ID == canBuyNumVipKey)
 					{
-						string[] array2 = vIPRightInfo.ValueArray.Split(',');
-						int num5 = array2.Length;
-						int num6 = num5 - 1;
+						string[] limits = rightInfo.ValueArray.Split(',');
+						int limitCount = limits.Length;
+						int lastIndex = limitCount - 1;
 						// At VIP level 0 or below, the first entry is used. Above that, the level
 						// is the index and is capped at the last entry. For example, with
 						// "5,6,8,10" at level 2 and 3 already bought, 8 - 3 = 5 purchases are
 						// left.
 						if (tempVIPLv > 0)
 						{
-							if (num6 - 1 >= tempVIPLv)
+							if (lastIndex - 1 >= tempVIPLv)
 							{
-								num4 = UtilTools.IntParse(array2[tempVIPLv]) - num;
+								buyLeft = UtilTools.IntParse(limits[tempVIPLv]) - boughtTimes;
 							}
 							else
 							{
-								num4 = UtilTools.IntParse(array2[num6]) - num;
+								buyLeft = UtilTools.IntParse(limits[lastIndex]) - boughtTimes;
 							}
-							shopItemAt.ShopBuyCount = num4.ToString();
+							shopItemAt.ShopBuyCount = buyLeft.ToString();
 						}
 						else
 						{
-							num4 = UtilTools.IntParse(array2[0]) - num;
-							shopItemAt.ShopBuyCount = num4.ToString();
+							buyLeft = UtilTools.IntParse(limits[0]) - boughtTimes;
+							shopItemAt.ShopBuyCount = buyLeft.ToString();
 						}
 					}
 				}
@@ -2323,11 +2310,11 @@ public class ShopUIPanel : IView
 				shopItemAt.quality = itemInfo.iColorLevel;
 				shopItemAt.iconPath = UtilsProp.GetItemIconPath(itemInfo);
 			}
-			int num7 = 0;
-			num7 = UtilTools.IntParse(shopItemAt.ShopBuyCount);
+			int shopBuyCount = 0;
+			shopBuyCount = UtilTools.IntParse(shopItemAt.ShopBuyCount);
 			// Tab 1 lists only items that still have purchases left. Tabs 2 to 4 list items even
 			// at 0, and those show a disabled button.
-			if (shopItemAt.ItemType == 1 && num7 > 0)
+			if (shopItemAt.ItemType == 1 && shopBuyCount > 0)
 			{
 				if (!mShopItem1List.ContainsKey(shopItemAt.ID))
 				{
@@ -2344,9 +2331,9 @@ public class ShopUIPanel : IView
 				{
 					if (!mSubItem1List.ContainsKey(shopItemAt.ItemSubType))
 					{
-						List<object> list2 = new List<object>();
-						list2.Add(shopItemAt);
-						mSubItem1List.Add(shopItemAt.ItemSubType, list2);
+						List<object> subList = new List<object>();
+						subList.Add(shopItemAt);
+						mSubItem1List.Add(shopItemAt.ItemSubType, subList);
 					}
 					else
 					{
@@ -2368,9 +2355,9 @@ public class ShopUIPanel : IView
 				{
 					if (!mSubItem2List.ContainsKey(shopItemAt.ItemSubType))
 					{
-						List<object> list3 = new List<object>();
-						list3.Add(shopItemAt);
-						mSubItem2List.Add(shopItemAt.ItemSubType, list3);
+						List<object> subList = new List<object>();
+						subList.Add(shopItemAt);
+						mSubItem2List.Add(shopItemAt.ItemSubType, subList);
 					}
 					else
 					{
@@ -2392,9 +2379,9 @@ public class ShopUIPanel : IView
 				{
 					if (!mSubItem3List.ContainsKey(shopItemAt.ItemSubType))
 					{
-						List<object> list4 = new List<object>();
-						list4.Add(shopItemAt);
-						mSubItem3List.Add(shopItemAt.ItemSubType, list4);
+						List<object> subList = new List<object>();
+						subList.Add(shopItemAt);
+						mSubItem3List.Add(shopItemAt.ItemSubType, subList);
 					}
 					else
 					{
@@ -2416,9 +2403,9 @@ public class ShopUIPanel : IView
 				{
 					if (!mSubItem4List.ContainsKey(shopItemAt.ItemSubType))
 					{
-						List<object> list5 = new List<object>();
-						list5.Add(shopItemAt);
-						mSubItem4List.Add(shopItemAt.ItemSubType, list5);
+						List<object> subList = new List<object>();
+						subList.Add(shopItemAt);
+						mSubItem4List.Add(shopItemAt.ItemSubType, subList);
 					}
 					else
 					{
@@ -2499,10 +2486,10 @@ public class ShopUIPanel : IView
 					}
 					else
 					{
-						PackItemInfo itemInfo2 = Instance.Get<ShowTip>().GetItemInfo(shopItemInfo.ConfigID, 1);
-						if (itemInfo2 != null)
+						PackItemInfo itemInfo = Instance.Get<ShowTip>().GetItemInfo(shopItemInfo.ConfigID, 1);
+						if (itemInfo != null)
 						{
-							AwardPanel.ClickItem(itemInfo2);
+							AwardPanel.ClickItem(itemInfo);
 						}
 					}
 				}
