@@ -343,9 +343,7 @@ public class LegendGodPanel : IView
         this.mFirstProp_SkillPanel = new LegendGodFirstSkillPanel(this.mFirstSkillInfoNode);
         this.mFirstMatrixInfoNode = this.GetChild("PropNode/firstNode/firstMatrixNode");
         this.mFirstProp_MatrixPanel = new LegendGodFirstMatrixPanel(this.mFirstMatrixInfoNode);
-        GameObject gameObject = null;
-        gameObject = this.GetChild("PropNode/firstNode/firstExtractNode");
-        this.mFirstProp_ExtractPanel = new LegendGodFirstExtractPanel(gameObject);
+        this.mFirstProp_ExtractPanel = new LegendGodFirstExtractPanel(this.GetChild("PropNode/firstNode/firstExtractNode"));
         this.mSecondPropNode = this.GetChild("PropNode/secondNode");
         this.mSecond_PropPanel = new LegendGodMatrixPropPanel(this.mSecondPropNode);
         this.mSecond_PropPanel.Active = false;
@@ -562,7 +560,7 @@ public class LegendGodPanel : IView
             }
             int itemCount = this.mNowSelectGod.GetResetCdNeedConsume();
             string offString = string.Format(TextManager.GetUIString("UI210115"), itemCount);
-            PromptType poCDProp = PoolManager.PopObject<PromptType>(2020);
+            PromptType poCDProp = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             poCDProp.style = PromptType.Style.CANCEL;
             poCDProp.layer = 3;
             poCDProp.title = string.Empty;
@@ -804,17 +802,17 @@ public class LegendGodPanel : IView
     /// </summary>
     private int GetOpenLockNums()
     {
-        int num = 0;
+        int openCount = 0;
         int godLv = this.mNowSelectGod.mLv;
         for (int i = 0; i < this.mMatrixHeadInfoList.Count; i++)
         {
             int lockLevel = LegendGodConfigManager.GetLockLevel(i);
             if (godLv >= lockLevel)
             {
-                num++;
+                openCount++;
             }
         }
-        return num;
+        return openCount;
     }
 
 
@@ -1205,11 +1203,11 @@ public class LegendGodPanel : IView
     }
 
 
-    private void OnLoadBackEffectOver(GameObject obj)
+    private void OnLoadBackEffectOver(GameObject effectObj)
     {
-        if (obj != null)
+        if (effectObj != null)
         {
-            this.matrixeffectObj = obj;
+            this.matrixeffectObj = effectObj;
         }
     }
 
@@ -2163,11 +2161,11 @@ public class LegendGodPanel : IView
     }
 
 
-    private void OnLoadEffectOver(GameObject obj)
+    private void OnLoadEffectOver(GameObject effectObj)
     {
-        if (obj != null)
+        if (effectObj != null)
         {
-            this.mDiPanEffect = obj;
+            this.mDiPanEffect = effectObj;
         }
     }
 
