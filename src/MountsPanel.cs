@@ -764,7 +764,7 @@ public class MountsPanel : IView
                     {
                         string tip = string.Empty; 
                         tip = TextManager.GetUIString("UIMount0052");
-                        PromptType data = PoolManager.PopObject<PromptType>(2020);
+                        PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                         data.layer = 3;
                         data.title = TextManager.GetUIString("UI50022");
                         data.content = tip;
@@ -899,7 +899,7 @@ public class MountsPanel : IView
 
             //计算可购买数量。
             string vipRule = info.CanBuyNumVipKey;
-            int num = 0;
+            int canBuyNum = 0;
             List<VIPRightInfo> vipRightInfo = mVIPRightDataManager.mVIPRightData;
             if (vipRightInfo != null)
             {
@@ -919,20 +919,20 @@ public class MountsPanel : IView
                         {
                             if (lastIdx - 1 >= role.VipLevel)
                             {
-                                num = UtilTools.IntParse(temp[role.VipLevel], 0) - buyCount;
+                                canBuyNum = UtilTools.IntParse(temp[role.VipLevel], 0) - buyCount;
                             }
                             else
                             {
-                                num = UtilTools.IntParse(temp[lastIdx], 0) - buyCount;
+                                canBuyNum = UtilTools.IntParse(temp[lastIdx], 0) - buyCount;
                             }
                             // CanBuyNumVipKey is overwritten with the computed count on the shared
                             // shop record.
-                            info.CanBuyNumVipKey = num.ToString();
+                            info.CanBuyNumVipKey = canBuyNum.ToString();
                         }
                         else
                         {
-                            num = UtilTools.IntParse(temp[0], 0) - buyCount;
-                            info.CanBuyNumVipKey = num.ToString();
+                            canBuyNum = UtilTools.IntParse(temp[0], 0) - buyCount;
+                            info.CanBuyNumVipKey = canBuyNum.ToString();
                         }
                     }
                 }
@@ -1047,13 +1047,13 @@ public class MountsPanel : IView
         }
         else
         {
-            RideLevelInfo levelVo2 = MountManager.GetRideLevelInfoByLevel(mRemoteRideVo.level + 1);
-            if (levelVo2 != null)
+            RideLevelInfo nextLevelVo = MountManager.GetRideLevelInfoByLevel(mRemoteRideVo.level + 1);
+            if (nextLevelVo != null)
             {
                 //下一阶道具
-                int propNum = PackageDataManager.Instance.GetItemCountByItemId(levelVo2.consumeItem);
+                int propNum = PackageDataManager.Instance.GetItemCountByItemId(nextLevelVo.consumeItem);
                 //消耗道具数量
-                int consumeNum = levelVo2.needNum;
+                int consumeNum = nextLevelVo.needNum;
                 if (consumeNum > propNum)
                 {
                     suc = false;
@@ -1115,29 +1115,29 @@ public class MountsPanel : IView
         // 已激活的坐骑按战力由高到低排列
         remoteList.Sort(SortCompare);
 
-        List<object> list = new List<object>();
+        List<object> rideList = new List<object>();
         for (int index = 0; index < remoteList.Count; ++index)
         {
             // The grid holds LocalRideVo entries only. Sorted remote entries are mapped back to
             // their local config.
-            list.Add(MountManager.GetLocalRideById(remoteList[index].rideId));
+            rideList.Add(MountManager.GetLocalRideById(remoteList[index].rideId));
         }
         for (int index = 0; index < localList.Count; ++index)
         {
-            list.Add(localList[index]);
+            rideList.Add(localList[index]);
         }
 
         // On the first fill the data is added before the list update. On later calls only
         // UpdateCustomDataList reorders the existing entries.
         if (init)
         {
-            for (int index = 0; index < list.Count; ++index)
+            for (int index = 0; index < rideList.Count; ++index)
             {
-                mGrid.AddCustomData(list[index]);
+                mGrid.AddCustomData(rideList[index]);
             }
         }
 
-        mGrid.UpdateCustomDataList(list);
+        mGrid.UpdateCustomDataList(rideList);
         // The previous selection is restored by object, not by index, because re-sorting can move
         // the selected ride to a new row.
         if (lastSelected != null && !init)
@@ -1660,7 +1660,7 @@ public class MountsPanel : IView
     {
         // Prompt data comes from pool 2020, and SystemText is opened on demand before the text is
         // queued.
-        PromptType data = PoolManager.PopObject<PromptType>(2020);
+        PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 
         data.top = false;
         data.title = TextManager.GetUIString("UI50022");
@@ -1681,10 +1681,10 @@ public class MountsPanel : IView
         PromptType data = args[0] as PromptType;
         if (data == null)
             return;
-        SystemText text = view as SystemText;
-        if (text != null)
+        SystemText systemText = view as SystemText;
+        if (systemText != null)
         {
-            text.AddText(data);
+            systemText.AddText(data);
         }
 
     }
@@ -1822,8 +1822,8 @@ public class MountsPanel : IView
     {
         ResourceManager.LoadAsset(ResourceDefine.UIEffectPath + "pet_down_1", (store) =>
         {
-            UnityEngine.Object obj = store[0] as UnityEngine.Object;
-            GameObject effectObj = UnityEngine.Object.Instantiate(obj) as GameObject;
+            UnityEngine.Object effectAsset = store[0] as UnityEngine.Object;
+            GameObject effectObj = UnityEngine.Object.Instantiate(effectAsset) as GameObject;
             effectObj.transform.parent = mModelTexture.transform;
 
             Vector3 p = model.transform.localPosition;
