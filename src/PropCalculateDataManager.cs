@@ -72,17 +72,17 @@ public class ExpressionCalculate
 				// After an optional leading '-' that negates the value, the first character is a
 				// sigil and the rest is the name. Only '@' triggers a
 				// lookup; any other sigil leaves the value at 0.
-				float num = 1f;
+				float sign = 1f;
 				if (strProp.Length > 1 && strProp[0] == '-')
 				{
-					num = -1f;
+					sign = -1f;
 					strProp = strProp.Remove(0, 1);
 				}
 				this.mch = strProp[0];
 				this.mstrProp = strProp.Remove(0, 1);
 				if (this.mch == '@')
 				{
-					this.mfValue = num * this.GetPropValue(type, dataList, this.mstrProp);
+					this.mfValue = sign * this.GetPropValue(type, dataList, this.mstrProp);
 				}
 			}
 		}
@@ -203,13 +203,13 @@ public class ExpressionCalculate
 		}
 		if (ExpressionCalculate.IsAllDigitals(strOp))
 		{
-			ExpressionCalculate.OperateValueC item = new ExpressionCalculate.OperateValueC(strOp);
-			ExpressionCalculate.mOpList.Add(item);
+			ExpressionCalculate.OperateValueC operand = new ExpressionCalculate.OperateValueC(strOp);
+			ExpressionCalculate.mOpList.Add(operand);
 		}
 		else
 		{
-			ExpressionCalculate.OperateValueD item2 = new ExpressionCalculate.OperateValueD(type, dataList, strOp);
-			ExpressionCalculate.mOpList.Add(item2);
+			ExpressionCalculate.OperateValueD operand = new ExpressionCalculate.OperateValueD(type, dataList, strOp);
+			ExpressionCalculate.mOpList.Add(operand);
 		}
 	}
 
@@ -234,20 +234,20 @@ public class ExpressionCalculate
 	{
 		// Spaces are stripped first, so "a - b" tokenises the same as "a-b".
 		strFormula = strFormula.Replace(" ", string.Empty);
-		string text = string.Empty;
-		// flag marks that an operand is being collected in text; every operator or bracket flushes
+		string token = string.Empty;
+		// inToken marks that an operand is being collected in token; every operator or bracket flushes
 		// it first.
-		bool flag = false;
+		bool inToken = false;
 		for (int i = 0; i < strFormula.Length; i++)
 		{
 			char c = strFormula[i];
 			if (c == '(')
 			{
-				if (flag)
+				if (inToken)
 				{
-					ExpressionCalculate.AddOperate(type, dataList, text);
-					text = string.Empty;
-					flag = false;
+					ExpressionCalculate.AddOperate(type, dataList, token);
+					token = string.Empty;
+					inToken = false;
 				}
 				ExpressionCalculate.Operate operate = new ExpressionCalculate.Operate();
 				operate.op = ExpressionCalculate.OpType.OT_BRACEL;
@@ -255,103 +255,103 @@ public class ExpressionCalculate
 			}
 			else if (c == ')')
 			{
-				if (flag)
+				if (inToken)
 				{
-					ExpressionCalculate.AddOperate(type, dataList, text);
-					text = string.Empty;
-					flag = false;
+					ExpressionCalculate.AddOperate(type, dataList, token);
+					token = string.Empty;
+					inToken = false;
 				}
-				ExpressionCalculate.Operate operate2 = new ExpressionCalculate.Operate();
-				operate2.op = ExpressionCalculate.OpType.OT_BRACER;
-				ExpressionCalculate.mOpList.Add(operate2);
+				ExpressionCalculate.Operate operate = new ExpressionCalculate.Operate();
+				operate.op = ExpressionCalculate.OpType.OT_BRACER;
+				ExpressionCalculate.mOpList.Add(operate);
 			}
 			else if (c == '+')
 			{
-				if (flag)
+				if (inToken)
 				{
-					ExpressionCalculate.AddOperate(type, dataList, text);
-					text = string.Empty;
-					flag = false;
+					ExpressionCalculate.AddOperate(type, dataList, token);
+					token = string.Empty;
+					inToken = false;
 				}
-				ExpressionCalculate.Operate operate3 = new ExpressionCalculate.Operate();
-				operate3.op = ExpressionCalculate.OpType.OT_SUM;
-				ExpressionCalculate.mOpList.Add(operate3);
+				ExpressionCalculate.Operate operate = new ExpressionCalculate.Operate();
+				operate.op = ExpressionCalculate.OpType.OT_SUM;
+				ExpressionCalculate.mOpList.Add(operate);
 			}
 			else if (c == '-')
 			{
-				if (flag)
+				if (inToken)
 				{
-					ExpressionCalculate.AddOperate(type, dataList, text);
-					text = string.Empty;
-					flag = false;
+					ExpressionCalculate.AddOperate(type, dataList, token);
+					token = string.Empty;
+					inToken = false;
 				}
 				if (ExpressionCalculate.IsMinus())
 				{
-					if (!flag)
+					if (!inToken)
 					{
-						text = string.Empty;
-						flag = true;
+						token = string.Empty;
+						inToken = true;
 					}
 					// A unary minus starts the operand text, so "-3" becomes one token holding -3.
-					text += c;
+					token += c;
 				}
 				else
 				{
-					ExpressionCalculate.Operate operate4 = new ExpressionCalculate.Operate();
-					operate4.op = ExpressionCalculate.OpType.OT_SUB;
-					ExpressionCalculate.mOpList.Add(operate4);
+					ExpressionCalculate.Operate operate = new ExpressionCalculate.Operate();
+					operate.op = ExpressionCalculate.OpType.OT_SUB;
+					ExpressionCalculate.mOpList.Add(operate);
 				}
 			}
 			else if (c == '*')
 			{
-				if (flag)
+				if (inToken)
 				{
-					ExpressionCalculate.AddOperate(type, dataList, text);
-					text = string.Empty;
-					flag = false;
+					ExpressionCalculate.AddOperate(type, dataList, token);
+					token = string.Empty;
+					inToken = false;
 				}
-				ExpressionCalculate.Operate operate5 = new ExpressionCalculate.Operate();
-				operate5.op = ExpressionCalculate.OpType.OT_Mul;
-				ExpressionCalculate.mOpList.Add(operate5);
+				ExpressionCalculate.Operate operate = new ExpressionCalculate.Operate();
+				operate.op = ExpressionCalculate.OpType.OT_Mul;
+				ExpressionCalculate.mOpList.Add(operate);
 			}
 			else if (c == '/')
 			{
-				if (flag)
+				if (inToken)
 				{
-					ExpressionCalculate.AddOperate(type, dataList, text);
-					text = string.Empty;
-					flag = false;
+					ExpressionCalculate.AddOperate(type, dataList, token);
+					token = string.Empty;
+					inToken = false;
 				}
-				ExpressionCalculate.Operate operate6 = new ExpressionCalculate.Operate();
-				operate6.op = ExpressionCalculate.OpType.OT_DIV;
-				ExpressionCalculate.mOpList.Add(operate6);
+				ExpressionCalculate.Operate operate = new ExpressionCalculate.Operate();
+				operate.op = ExpressionCalculate.OpType.OT_DIV;
+				ExpressionCalculate.mOpList.Add(operate);
 			}
 			else if (c == '^')
 			{
-				if (flag)
+				if (inToken)
 				{
-					ExpressionCalculate.AddOperate(type, dataList, text);
-					text = string.Empty;
-					flag = false;
+					ExpressionCalculate.AddOperate(type, dataList, token);
+					token = string.Empty;
+					inToken = false;
 				}
-				ExpressionCalculate.Operate operate7 = new ExpressionCalculate.Operate();
-				operate7.op = ExpressionCalculate.OpType.OT_EXP;
-				ExpressionCalculate.mOpList.Add(operate7);
+				ExpressionCalculate.Operate operate = new ExpressionCalculate.Operate();
+				operate.op = ExpressionCalculate.OpType.OT_EXP;
+				ExpressionCalculate.mOpList.Add(operate);
 			}
 			else
 			{
-				if (!flag)
+				if (!inToken)
 				{
-					text = string.Empty;
-					flag = true;
+					token = string.Empty;
+					inToken = true;
 				}
-				text += c;
+				token += c;
 			}
 		}
 		// Flushes the last operand, since it is not followed by an operator.
-		if (!string.IsNullOrEmpty(text))
+		if (!string.IsNullOrEmpty(token))
 		{
-			ExpressionCalculate.AddOperate(type, dataList, text);
+			ExpressionCalculate.AddOperate(type, dataList, token);
 		}
 	}
 
@@ -385,31 +385,31 @@ public class ExpressionCalculate
 	/// </summary>
 	private static ExpressionCalculate.OperateValueC CalcExpress(List<ExpressionCalculate.Operate> opList)
 	{
-		int num = ExpressionCalculate.GetBraceR(opList);
-		int num2 = -1;
-		// The test is num > 0, so a ')' sitting at index 0 stops the loop and is left in the list.
-		while (num > 0)
+		int rightBrace = ExpressionCalculate.GetBraceR(opList);
+		int leftBrace = -1;
+		// The test is rightBrace > 0, so a ')' sitting at index 0 stops the loop and is left in the list.
+		while (rightBrace > 0)
 		{
-			num2 = ExpressionCalculate.GetBraceL(opList, num);
-			ExpressionCalculate.OperateValueC operateValueC = ExpressionCalculate.CalcBraceExpress(opList, num2, num);
+			leftBrace = ExpressionCalculate.GetBraceL(opList, rightBrace);
+			ExpressionCalculate.OperateValueC operateValueC = ExpressionCalculate.CalcBraceExpress(opList, leftBrace, rightBrace);
 			if (operateValueC != null)
 			{
-				if (num2 >= 0 && num - num2 + 1 >= 0)
+				if (leftBrace >= 0 && rightBrace - leftBrace + 1 >= 0)
 				{
-					opList.RemoveRange(num2, num - num2 + 1);
-					opList.Insert(num2, operateValueC);
+					opList.RemoveRange(leftBrace, rightBrace - leftBrace + 1);
+					opList.Insert(leftBrace, operateValueC);
 				}
 			}
-			else if (num2 >= 0 && num - num2 + 1 >= 0)
+			else if (leftBrace >= 0 && rightBrace - leftBrace + 1 >= 0)
 			{
-				opList.RemoveAt(num);
-				opList.RemoveAt(num2);
+				opList.RemoveAt(rightBrace);
+				opList.RemoveAt(leftBrace);
 			}
 			else
 			{
-				opList.RemoveAt(num);
+				opList.RemoveAt(rightBrace);
 			}
-			num = ExpressionCalculate.GetBraceR(opList);
+			rightBrace = ExpressionCalculate.GetBraceR(opList);
 		}
 		return ExpressionCalculate.CalcSubExpress(opList, 0, opList.Count);
 	}
@@ -432,17 +432,17 @@ public class ExpressionCalculate
 	private static int GetPriority(List<ExpressionCalculate.Operate> oplist)
 	{
 		int result = -1;
-		bool flag = false;
+		bool foundExp = false;
 		for (int i = 0; i < oplist.Count; i++)
 		{
 			ExpressionCalculate.Operate operate = oplist[i];
 			if (operate.op == ExpressionCalculate.OpType.OT_EXP)
 			{
 				result = i;
-				flag = true;
+				foundExp = true;
 				return result;
 			}
-			if (!flag && !oplist.Exists((ExpressionCalculate.Operate o) => o.op == ExpressionCalculate.OpType.OT_EXP))
+			if (!foundExp && !oplist.Exists((ExpressionCalculate.Operate o) => o.op == ExpressionCalculate.OpType.OT_EXP))
 			{
 				if (operate.op == ExpressionCalculate.OpType.OT_DIV || operate.op == ExpressionCalculate.OpType.OT_Mul)
 				{
@@ -467,111 +467,111 @@ public class ExpressionCalculate
 	/// </summary>
 	private static ExpressionCalculate.OperateValueC CalcSubExpress(List<ExpressionCalculate.Operate> opList, int iLeft, int iRight)
 	{
-		List<ExpressionCalculate.Operate> list = new List<ExpressionCalculate.Operate>();
+		List<ExpressionCalculate.Operate> rangeOps = new List<ExpressionCalculate.Operate>();
 		for (int i = iLeft; i < iRight; i++)
 		{
-			list.Add(opList[i]);
+			rangeOps.Add(opList[i]);
 		}
-		int num = 0;
+		int opIndex = 0;
 		ExpressionCalculate.OperateValueC operateValueC = new ExpressionCalculate.OperateValueC();
-		while (list.Count > 0)
+		while (rangeOps.Count > 0)
 		{
-			if (list.Count <= 1)
+			if (rangeOps.Count <= 1)
 			{
-				operateValueC.SetValue(list[0].GetValue());
+				operateValueC.SetValue(rangeOps[0].GetValue());
 				break;
 			}
-			num = ExpressionCalculate.GetPriority(list);
+			opIndex = ExpressionCalculate.GetPriority(rangeOps);
 			// If several tokens remain but none is an operator, for example two adjacent operands,
 			// the result is 0.
-			if (num < 0 || num >= list.Count)
+			if (opIndex < 0 || opIndex >= rangeOps.Count)
 			{
 				operateValueC.SetValue(0f);
 				break;
 			}
-			ExpressionCalculate.Operate operate = list[num];
+			ExpressionCalculate.Operate operate = rangeOps[opIndex];
 			if (operate.op == ExpressionCalculate.OpType.OT_EXP)
 			{
-				ExpressionCalculate.OperateValueC operateValueC2 = new ExpressionCalculate.OperateValueC();
-				if (num - 1 >= 0 && num + 1 < list.Count)
+				ExpressionCalculate.OperateValueC folded = new ExpressionCalculate.OperateValueC();
+				if (opIndex - 1 >= 0 && opIndex + 1 < rangeOps.Count)
 				{
-					ExpressionCalculate.Operate operate2 = list[num - 1];
-					ExpressionCalculate.Operate operate3 = list[num + 1];
-					operateValueC2.SetValue((float)Math.Pow((double)operate2.GetValue(), (double)operate3.GetValue()));
+					ExpressionCalculate.Operate left = rangeOps[opIndex - 1];
+					ExpressionCalculate.Operate right = rangeOps[opIndex + 1];
+					folded.SetValue((float)Math.Pow((double)left.GetValue(), (double)right.GetValue()));
 				}
 				else
 				{
-					operateValueC2.SetValue(0f);
+					folded.SetValue(0f);
 				}
-				// num-1 can be -1 when an operator comes first, and RemoveRange then throws; the 0
+				// opIndex-1 can be -1 when an operator comes first, and RemoveRange then throws; the 0
 				// fallback only covers the missing right operand.
-				list.RemoveRange(num - 1, 3);
-				list.Insert(num - 1, operateValueC2);
+				rangeOps.RemoveRange(opIndex - 1, 3);
+				rangeOps.Insert(opIndex - 1, folded);
 			}
 			else if (operate.op == ExpressionCalculate.OpType.OT_Mul)
 			{
-				ExpressionCalculate.OperateValueC operateValueC3 = new ExpressionCalculate.OperateValueC();
-				if (num - 1 >= 0 && num + 1 < list.Count)
+				ExpressionCalculate.OperateValueC folded = new ExpressionCalculate.OperateValueC();
+				if (opIndex - 1 >= 0 && opIndex + 1 < rangeOps.Count)
 				{
-					ExpressionCalculate.Operate operate4 = list[num - 1];
-					ExpressionCalculate.Operate operate5 = list[num + 1];
-					operateValueC3.SetValue(operate4.GetValue() * operate5.GetValue());
+					ExpressionCalculate.Operate left = rangeOps[opIndex - 1];
+					ExpressionCalculate.Operate right = rangeOps[opIndex + 1];
+					folded.SetValue(left.GetValue() * right.GetValue());
 				}
 				else
 				{
-					operateValueC3.SetValue(0f);
+					folded.SetValue(0f);
 				}
-				list.RemoveRange(num - 1, 3);
-				list.Insert(num - 1, operateValueC3);
+				rangeOps.RemoveRange(opIndex - 1, 3);
+				rangeOps.Insert(opIndex - 1, folded);
 			}
 			else if (operate.op == ExpressionCalculate.OpType.OT_DIV)
 			{
-				ExpressionCalculate.OperateValueC operateValueC4 = new ExpressionCalculate.OperateValueC();
-				if (num - 1 >= 0 && num + 1 < list.Count)
+				ExpressionCalculate.OperateValueC folded = new ExpressionCalculate.OperateValueC();
+				if (opIndex - 1 >= 0 && opIndex + 1 < rangeOps.Count)
 				{
-					ExpressionCalculate.Operate operate6 = list[num - 1];
-					ExpressionCalculate.Operate operate7 = list[num + 1];
+					ExpressionCalculate.Operate left = rangeOps[opIndex - 1];
+					ExpressionCalculate.Operate right = rangeOps[opIndex + 1];
 					// Division by zero gives infinity or NaN under float rules, not an exception.
-					operateValueC4.SetValue(operate6.GetValue() / operate7.GetValue());
+					folded.SetValue(left.GetValue() / right.GetValue());
 				}
 				else
 				{
-					operateValueC4.SetValue(0f);
+					folded.SetValue(0f);
 				}
-				list.RemoveRange(num - 1, 3);
-				list.Insert(num - 1, operateValueC4);
+				rangeOps.RemoveRange(opIndex - 1, 3);
+				rangeOps.Insert(opIndex - 1, folded);
 			}
 			else if (operate.op == ExpressionCalculate.OpType.OT_SUM)
 			{
-				ExpressionCalculate.OperateValueC operateValueC5 = new ExpressionCalculate.OperateValueC();
-				if (num - 1 >= 0 && num + 1 < list.Count)
+				ExpressionCalculate.OperateValueC folded = new ExpressionCalculate.OperateValueC();
+				if (opIndex - 1 >= 0 && opIndex + 1 < rangeOps.Count)
 				{
-					ExpressionCalculate.Operate operate8 = list[num - 1];
-					ExpressionCalculate.Operate operate9 = list[num + 1];
-					operateValueC5.SetValue(operate8.GetValue() + operate9.GetValue());
+					ExpressionCalculate.Operate left = rangeOps[opIndex - 1];
+					ExpressionCalculate.Operate right = rangeOps[opIndex + 1];
+					folded.SetValue(left.GetValue() + right.GetValue());
 				}
 				else
 				{
-					operateValueC5.SetValue(0f);
+					folded.SetValue(0f);
 				}
-				list.RemoveRange(num - 1, 3);
-				list.Insert(num - 1, operateValueC5);
+				rangeOps.RemoveRange(opIndex - 1, 3);
+				rangeOps.Insert(opIndex - 1, folded);
 			}
 			else if (operate.op == ExpressionCalculate.OpType.OT_SUB)
 			{
-				ExpressionCalculate.OperateValueC operateValueC6 = new ExpressionCalculate.OperateValueC();
-				if (num - 1 >= 0 && num + 1 < list.Count)
+				ExpressionCalculate.OperateValueC folded = new ExpressionCalculate.OperateValueC();
+				if (opIndex - 1 >= 0 && opIndex + 1 < rangeOps.Count)
 				{
-					ExpressionCalculate.Operate operate10 = list[num - 1];
-					ExpressionCalculate.Operate operate11 = list[num + 1];
-					operateValueC6.SetValue(operate10.GetValue() - operate11.GetValue());
+					ExpressionCalculate.Operate left = rangeOps[opIndex - 1];
+					ExpressionCalculate.Operate right = rangeOps[opIndex + 1];
+					folded.SetValue(left.GetValue() - right.GetValue());
 				}
 				else
 				{
-					operateValueC6.SetValue(0f);
+					folded.SetValue(0f);
 				}
-				list.RemoveRange(num - 1, 3);
-				list.Insert(num - 1, operateValueC6);
+				rangeOps.RemoveRange(opIndex - 1, 3);
+				rangeOps.Insert(opIndex - 1, folded);
 			}
 		}
 		return operateValueC;
