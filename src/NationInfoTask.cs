@@ -466,11 +466,11 @@ public class NationInfoTask : NationInfoSubUI
 			{
 				this.enemyPrompt.SetActive(false);
 			}
-			TaskVo taskById2 = TaskManager.GetTaskById(this.enemyNationTaskData.taskNo);
-			if (taskById2 != null)
+			TaskVo taskById = TaskManager.GetTaskById(this.enemyNationTaskData.taskNo);
+			if (taskById != null)
 			{
-				this.enemyTaskName.text = TaskManager.GetString(taskById2.Title);
-				this.enemyTaskDesc.text = Instance.Get<TaskRecord>().GetTaskFormatString(taskById2, this.enemyNationTaskData);
+				this.enemyTaskName.text = TaskManager.GetString(taskById.Title);
+				this.enemyTaskDesc.text = Instance.Get<TaskRecord>().GetTaskFormatString(taskById, this.enemyNationTaskData);
 				if (this.enemyNationTaskData.isRuning)
 				{
 					this.enemyNationCompleteLbl.text = TextManager.GetString("UI16023");
@@ -481,30 +481,30 @@ public class NationInfoTask : NationInfoSubUI
 					this.enemyNationCompleteLbl.text = TextManager.GetString("UI110003");
 					this.enemyWorkNationTaskBtn.isEnabled = false;
 				}
-				AwardVo awardById2 = TaskManager.GetAwardById(taskById2.AwardID);
-				if (awardById2 != null)
+				AwardVo awardById = TaskManager.GetAwardById(taskById.AwardID);
+				if (awardById != null)
 				{
-					this.enemyTaskAwardItems = UtilTools.AwardVoToList(awardById2, true);
-					int count2 = this.enemyTaskAwardItems.Count;
-					if (count2 <= 0)
+					this.enemyTaskAwardItems = UtilTools.AwardVoToList(awardById, true);
+					int count = this.enemyTaskAwardItems.Count;
+					if (count <= 0)
 					{
 						return;
 					}
-					if (count2 > this.enemyTaskItems.Length)
+					if (count > this.enemyTaskItems.Length)
 					{
-						count2 = this.enemyTaskItems.Length;
+						count = this.enemyTaskItems.Length;
 					}
 					for (int j = 0; j < this.enemyTaskItems.Length; j++)
 					{
 						if (this.enemyTaskItems[j] != null)
 						{
-							if (j < count2)
+							if (j < count)
 							{
 								if (this.enemyTaskAwardItems[j] != null)
 								{
 									this.enemyTaskItems[j].gameObject.SetActive(true);
-									PackItemInfo itemInfo2 = Instance.Get<ShowTip>().GetItemInfo(this.enemyTaskAwardItems[j].itemId, this.enemyTaskAwardItems[j].num);
-									ItemObjectShow.SingleItemShow(itemInfo2, this.enemyTaskItems[j], 0, null, false, 0f, 0f);
+									PackItemInfo itemInfo = Instance.Get<ShowTip>().GetItemInfo(this.enemyTaskAwardItems[j].itemId, this.enemyTaskAwardItems[j].num);
+									ItemObjectShow.SingleItemShow(itemInfo, this.enemyTaskItems[j], 0, null, false, 0f, 0f);
 								}
 								else
 								{
@@ -555,12 +555,12 @@ public class NationInfoTask : NationInfoSubUI
 		{
 			if (mIngot < (long)task.completeCost)
 			{
-				string text = string.Empty;
-				text = TextManager.GetUIString("UIpay000022");
+				string content = string.Empty;
+				content = TextManager.GetUIString("UIpay000022");
 				PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 				promptType.layer = ViewLayer.GMPromptLayer;
 				promptType.title = TextManager.GetUIString("UI50022");
-				promptType.content = text;
+				promptType.content = content;
 				promptType.style = PromptType.Style.CANCEL;
 				promptType.callback_ok = new PromptType.CallFunction(this.ConfirmQuit);
 				if (GUIManager.HasView<SystemPrompt>())
@@ -592,12 +592,12 @@ public class NationInfoTask : NationInfoSubUI
 		{
 			if (mIngot < (long)task.fiveStarRefCost)
 			{
-				string text = string.Empty;
-				text = TextManager.GetUIString("UIpay000022");
+				string content = string.Empty;
+				content = TextManager.GetUIString("UIpay000022");
 				PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 				promptType.layer = ViewLayer.GMPromptLayer;
 				promptType.title = TextManager.GetUIString("UI50022");
-				promptType.content = text;
+				promptType.content = content;
 				promptType.style = PromptType.Style.CANCEL;
 				promptType.callback_ok = new PromptType.CallFunction(this.ConfirmQuit);
 				if (GUIManager.HasView<SystemPrompt>())
@@ -632,12 +632,12 @@ public class NationInfoTask : NationInfoSubUI
 			{
 				if (mIngot < (long)task.refCost)
 				{
-					string text = string.Empty;
-					text = TextManager.GetUIString("UIpay000022");
+					string content = string.Empty;
+					content = TextManager.GetUIString("UIpay000022");
 					PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 					promptType.layer = ViewLayer.GMPromptLayer;
 					promptType.title = TextManager.GetUIString("UI50022");
-					promptType.content = text;
+					promptType.content = content;
 					promptType.style = PromptType.Style.CANCEL;
 					promptType.callback_ok = new PromptType.CallFunction(this.ConfirmQuit);
 					if (GUIManager.HasView<SystemPrompt>())
@@ -784,16 +784,16 @@ public class NationInfoTask : NationInfoSubUI
 	{
 		if (data != null && data.okParam != null)
 		{
-			int num = 0;
-			num = (int)data.okParam;
-			if (num < 0)
+			int taskNo = 0;
+			taskNo = (int)data.okParam;
+			if (taskNo < 0)
 			{
 				return;
 			}
 			GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, new object[]
 			{
 				7,
-				num
+				taskNo
 			});
 		}
 	}
@@ -813,16 +813,16 @@ public class NationInfoTask : NationInfoSubUI
 			TaskVo taskById = TaskManager.GetTaskById(data.taskNo);
 			if (taskById != null)
 			{
-				int num = 0;
+				int sceneId = 0;
 				if (string.IsNullOrEmpty(taskById.scene))
 				{
-					num = 0;
+					sceneId = 0;
 				}
 				else
 				{
-					num = (int)Expression.Express(taskById.scene);
+					sceneId = (int)Expression.Express(taskById.scene);
 				}
-				if (num == GameSceneManager.sceneID)
+				if (sceneId == GameSceneManager.sceneID)
 				{
 					// The panel is closed only when the request was actually sent, so a failed
 					// send leaves the player on this screen.
@@ -841,36 +841,36 @@ public class NationInfoTask : NationInfoSubUI
 					// shown as "nation • region": green when it is the player's own nation, red
 					// otherwise. Otherwise only the region name is shown. With no comparison data,
 					// the name stays empty.
-					int num2 = MapConfigManager.QueryNationIdBySceneId(num);
-					SceneIDComparisionData sceneIDComparisionData = MapConfigManager.GetSceneIDComparisionData(num);
-					string text = string.Empty;
+					int nationId = MapConfigManager.QueryNationIdBySceneId(sceneId);
+					SceneIDComparisionData sceneIDComparisionData = MapConfigManager.GetSceneIDComparisionData(sceneId);
+					string target = string.Empty;
 					if (sceneIDComparisionData != null)
 					{
-						if (num2 != -1 && !MapConfigManager.IsMidScene(num))
+						if (nationId != -1 && !MapConfigManager.IsMidScene(sceneId))
 						{
-							text = UtilTools.StringBuilder(new object[]
+							target = UtilTools.StringBuilder(new object[]
 							{
-								NationData.GetNationName(num2),
+								NationData.GetNationName(nationId),
 								" •",
 								TextManager.GetString(sceneIDComparisionData.regionMapName)
 							});
-							if (ObjectManager.mRole != null && ObjectManager.mRole.Nation == num2)
+							if (ObjectManager.mRole != null && ObjectManager.mRole.Nation == nationId)
 							{
-								text = LabelTool.GreenString(text);
+								target = LabelTool.GreenString(target);
 							}
 							else
 							{
-								text = LabelTool.RedString(text);
+								target = LabelTool.RedString(target);
 							}
 						}
 						else
 						{
-							text = TextManager.GetString(sceneIDComparisionData.regionMapName);
+							target = TextManager.GetString(sceneIDComparisionData.regionMapName);
 						}
 					}
 					SystemPrompt.ShowMsgBox(TextManager.GetUIString("UI30108"), TextManager.GetString("sys_task_nation_prompt", new object[]
 					{
-						text
+						target
 					}), PromptType.Style.CANCEL, new PromptType.CallFunction(this.ReqSwitchScene), data.taskNo, null, null);
 				}
 			}
@@ -885,16 +885,16 @@ public class NationInfoTask : NationInfoSubUI
 	{
 		if (data != null && data.okParam != null)
 		{
-			int num = 0;
-			num = (int)data.okParam;
-			if (num < 0)
+			int taskNo = 0;
+			taskNo = (int)data.okParam;
+			if (taskNo < 0)
 			{
 				return;
 			}
 			if (GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, new object[]
 			{
 				18,
-				num
+				taskNo
 			}) && GUIManager.HasView<NationInfoPanel>())
 			{
 				GUIManager.DestroyView<NationInfoPanel>();
@@ -910,8 +910,8 @@ public class NationInfoTask : NationInfoSubUI
 	{
 		if (this.selfTaskItems != null)
 		{
-			int num = this.selfTaskItems.Length;
-			for (int i = 0; i < num; i++)
+			int selfCount = this.selfTaskItems.Length;
+			for (int i = 0; i < selfCount; i++)
 			{
 				if (this.selfTaskItems[i] != null)
 				{
@@ -925,8 +925,8 @@ public class NationInfoTask : NationInfoSubUI
 		}
 		if (this.enemyTaskItems != null)
 		{
-			int num2 = this.enemyTaskItems.Length;
-			for (int j = 0; j < num2; j++)
+			int enemyCount = this.enemyTaskItems.Length;
+			for (int j = 0; j < enemyCount; j++)
 			{
 				if (this.enemyTaskItems[j] != null)
 				{
@@ -958,11 +958,11 @@ public class NationInfoTask : NationInfoSubUI
 		{
 			return;
 		}
-		int num = (int)args[1];
-		num++;
-		num++;
-		long startTime = varList.GetInt64(num++);
-		long duration = varList.GetInt64(num++);
+		int index = (int)args[1];
+		index++;
+		index++;
+		long startTime = varList.GetInt64(index++);
+		long duration = varList.GetInt64(index++);
 		long now = GameDefine.GetUTCTime();
 		if (now > startTime && now - startTime < duration)
 		{
@@ -994,8 +994,8 @@ public class NationInfoTask : NationInfoSubUI
 		{
 			return;
 		}
-		int num = (int)args[1];
-		int count = varList.GetInt(num++);
+		int index = (int)args[1];
+		int count = varList.GetInt(index++);
 		if (count <= 0)
 		{
 			return;
@@ -1003,18 +1003,18 @@ public class NationInfoTask : NationInfoSubUI
 		for (int i = 0; i < count; i++)
 		{
 			NationInfoTask.TaskUnit taskUnit;
-			taskUnit.nation = varList.GetInt(num++);
-			taskUnit.useCount = varList.GetInt(num++);
-			taskUnit.totalCount = varList.GetInt(num++);
-			taskUnit.useRefCount = varList.GetInt(num++);
-			taskUnit.totalRefCount = varList.GetInt(num++);
-			taskUnit.refCost = varList.GetInt(num++);
-			taskUnit.taskCostType = (MoneyData.CapitalType)varList.GetInt(num++);
-			taskUnit.taskCost = varList.GetInt(num++);
-			taskUnit.refCostType = (MoneyData.CapitalType)varList.GetInt(num++);
-			taskUnit.fiveStarRefCost = varList.GetInt(num++);
-			taskUnit.useRestoreCutCount = varList.GetInt(num++);
-			taskUnit.completeCost = varList.GetInt(num++);
+			taskUnit.nation = varList.GetInt(index++);
+			taskUnit.useCount = varList.GetInt(index++);
+			taskUnit.totalCount = varList.GetInt(index++);
+			taskUnit.useRefCount = varList.GetInt(index++);
+			taskUnit.totalRefCount = varList.GetInt(index++);
+			taskUnit.refCost = varList.GetInt(index++);
+			taskUnit.taskCostType = (MoneyData.CapitalType)varList.GetInt(index++);
+			taskUnit.taskCost = varList.GetInt(index++);
+			taskUnit.refCostType = (MoneyData.CapitalType)varList.GetInt(index++);
+			taskUnit.fiveStarRefCost = varList.GetInt(index++);
+			taskUnit.useRestoreCutCount = varList.GetInt(index++);
+			taskUnit.completeCost = varList.GetInt(index++);
 			this.taskUnits[taskUnit.nation] = taskUnit;
 		}
 		this.RefTaskContent();
@@ -1085,22 +1085,22 @@ public class NationInfoTask : NationInfoSubUI
 	}
 
 	/// <summary>
-	/// flag is both the taskUnits key and the value sent to the server, so 0 buys for the own side
+	/// side is both the taskUnits key and the value sent to the server, so 0 buys for the own side
 	/// and 1 for the enemy side. Nothing happens until the counters have arrived.
 	/// </summary>
-	private void TaskBuy(int flag)
+	private void TaskBuy(int side)
 	{
 		if (this.taskUnits == null || this.taskUnits.Count <= 0)
 		{
 			return;
 		}
 		NationInfoTask.TaskUnit task;
-		if (this.taskUnits.TryGetValue(flag, out task))
+		if (this.taskUnits.TryGetValue(side, out task))
 		{
 			SystemPrompt.ShowMsgBox(TextManager.GetUIString("UI30108"), TextManager.GetString("DailyFight_13", new object[]
 			{
 				task.taskCost
-			}), PromptType.Style.CANCEL, new PromptType.CallFunction(this.ReqBuyNationTask), flag, null, null);
+			}), PromptType.Style.CANCEL, new PromptType.CallFunction(this.ReqBuyNationTask), side, null, null);
 		}
 	}
 
@@ -1120,26 +1120,26 @@ public class NationInfoTask : NationInfoSubUI
 	}
 
 	/// <summary>
-	/// Shows the fiveStarRefCost price and passes the side flag on to ReqFiveStarRefBuy.
+	/// Shows the fiveStarRefCost price and passes side on to ReqFiveStarRefBuy.
 	/// </summary>
-	private void FiveStarRefBuy(int flag)
+	private void FiveStarRefBuy(int side)
 	{
 		if (this.taskUnits == null || this.taskUnits.Count <= 0)
 		{
 			return;
 		}
 		NationInfoTask.TaskUnit task;
-		if (this.taskUnits.TryGetValue(flag, out task))
+		if (this.taskUnits.TryGetValue(side, out task))
 		{
 			SystemPrompt.ShowMsgBox(TextManager.GetUIString("UI30108"), TextManager.GetString("UI15204", new object[]
 			{
 				task.fiveStarRefCost
-			}), PromptType.Style.CANCEL, new PromptType.CallFunction(this.ReqFiveStarRefBuy), flag, null, null);
+			}), PromptType.Style.CANCEL, new PromptType.CallFunction(this.ReqFiveStarRefBuy), side, null, null);
 		}
 	}
 
 	/// <summary>
-	/// Flag 0 refreshes the own-side quest. Any other value refreshes the enemy-side quest.
+	/// Side 0 refreshes the own-side quest. Any other value refreshes the enemy-side quest.
 	/// </summary>
 	public void ReqFiveStarRefBuy(PromptType data)
 	{
@@ -1147,9 +1147,9 @@ public class NationInfoTask : NationInfoSubUI
 		{
 			return;
 		}
-		int num = 0;
-		num = (int)data.okParam;
-		if (num == 0)
+		int side = 0;
+		side = (int)data.okParam;
+		if (side == 0)
 		{
 			GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, new object[]
 			{
