@@ -304,10 +304,10 @@ public class InscriptionSuitPanel : IView
         int suitMaxLvNum = GetSameSuitTypeMaxLvNum(type);
         // Stays -1 when suitMaxLvNum has no case in the matching branch. Neither decoder matches
         // -1, so the family stays grey from InitSuitLblState.
-        int num = -1;
+        int stateCode = -1;
         if (suitMaxLvNum.Equals(0))
         {
-            num = handleSameSuitTypeLowLvNum;
+            stateCode = handleSameSuitTypeLowLvNum;
         }
         else if (totalNum.Equals(10))
         {
@@ -316,26 +316,26 @@ public class InscriptionSuitPanel : IView
                 case 2:
                     // With 10 pieces and 2 at top level, 8 remain for the base view, so all four
                     // tiers are lit: 2+4+6+8 = 20.
-                    num = 20;
+                    stateCode = 20;
                     break;
                 case 4:
-                    num = 16;
+                    stateCode = 16;
                     break;
                 case 6:
                     // 10 here means 2+8. It collides with 4+6, so the decoder checks for a total
                     // of 10 to tell the two apart.
-                    num = 10;
+                    stateCode = 10;
                     break;
                 case 8:
                     // 8 max-level tiers out of 10 pieces: if all 10 are at max, nothing is left
                     // for the base view. Otherwise 2 base pieces remain, which gives 2.
                     if (maxLvNum.Equals(10))
                     {
-                        num = 0;
+                        stateCode = 0;
                     }
                     else
                     {
-                        num = 2;
+                        stateCode = 2;
                     }
                     break;
 
@@ -348,17 +348,17 @@ public class InscriptionSuitPanel : IView
 
                 case 2:
                     // 18 = 4+6+8, meaning every tier except the 2-piece row.
-                    num = 18;
+                    stateCode = 18;
                     break;
                 case 4:
-                    num = 14;
+                    stateCode = 14;
                     break;
                 case 6:
                     // 8 here decodes to the 8-piece row alone.
-                    num = 8;
+                    stateCode = 8;
                     break;
                 case 8:
-                    num = 0;
+                    stateCode = 0;
                     break;
 
             }
@@ -373,13 +373,13 @@ public class InscriptionSuitPanel : IView
                 case 2:
                     // 10 = 4+6. With fewer than 8 pieces the total is not 10, so the decoder takes
                     // the 4+6 reading.
-                    num = 10;
+                    stateCode = 10;
                     break;
                 case 4:
-                    num = 6;
+                    stateCode = 6;
                     break;
                 case 6:
-                    num = 0;
+                    stateCode = 0;
                     break;
 
             }
@@ -389,10 +389,10 @@ public class InscriptionSuitPanel : IView
             switch (suitMaxLvNum)
             {
                 case 2:
-                    num = 4;
+                    stateCode = 4;
                     break;
                 case 4:
-                    num = 0;
+                    stateCode = 0;
                     break;
             }
         }
@@ -401,11 +401,11 @@ public class InscriptionSuitPanel : IView
             switch (suitMaxLvNum)
             {
                 case 2:
-                    num = 0;
+                    stateCode = 0;
                     break;
             }
         }
-        return num;
+        return stateCode;
 
 
     }
@@ -419,7 +419,7 @@ public class InscriptionSuitPanel : IView
     {
         // The count is reset for each call. Keys are unique, so at most one entry matches the
         // type.
-        int num = 0;
+        int maxLvCount = 0;
         foreach (var data in suitDataDic)
         {
             if (data.Key.Equals((int)type))
@@ -429,10 +429,10 @@ public class InscriptionSuitPanel : IView
                 {
                     if (list[i].strengthLevel.Equals(maxLv))
                     {
-                        num++;
+                        maxLvCount++;
                     }
                 }
-                if (num >= 8)
+                if (maxLvCount >= 8)
                 {
                     return true;
                 }
@@ -440,7 +440,7 @@ public class InscriptionSuitPanel : IView
                 {
                     return true;
                 }
-                if (num.Equals(curInscriptionBoxNum - 1))
+                if (maxLvCount.Equals(curInscriptionBoxNum - 1))
                 {
                     return true;
                 }
@@ -458,7 +458,7 @@ public class InscriptionSuitPanel : IView
     {
         _hundunList.Clear();
         string name = string.Empty;
-        float num = 0f;
+        float suitValue = 0f;
         // Level prefix shown in each row, for example "+15" at maxLv or "+0" in the base view.
         string suitLv = UtilTools.StringBuilder("+", lv);
 
@@ -470,14 +470,14 @@ public class InscriptionSuitPanel : IView
         _hundunList.Add(suitID);
 
         name = GetSuitName(_hundunList[0]);
-        num = GetSuitValue(_hundunList[0]);
-        hundunList[0].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 2, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), num));
+        suitValue = GetSuitValue(_hundunList[0]);
+        hundunList[0].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 2, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), suitValue));
         name = GetSuitName(_hundunList[1]);
-        num = GetSuitValue(_hundunList[1]);
-        hundunList[1].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 4, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), num));
+        suitValue = GetSuitValue(_hundunList[1]);
+        hundunList[1].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 4, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), suitValue));
         name = GetSuitName(_hundunList[2]);
-        num = GetSuitValue(_hundunList[2]);
-        hundunList[2].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 6, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), num));
+        suitValue = GetSuitValue(_hundunList[2]);
+        hundunList[2].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 6, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), suitValue));
 
         // Only an exact maxLv selects the top-level 8-piece text. Every other lv uses the base
         // text.
@@ -498,7 +498,7 @@ public class InscriptionSuitPanel : IView
     {
         _qiongqiList.Clear();
         string name = string.Empty;
-        float num = 0f;
+        float suitValue = 0f;
         string suitLv = UtilTools.StringBuilder("+", lv);
 
         int suitID = InscriptionDataManager.GetInscriptionSuitPackID((int)SuitType.qiongqi, 2, lv);
@@ -510,14 +510,14 @@ public class InscriptionSuitPanel : IView
 
 
         name = GetSuitName(_qiongqiList[0]);
-        num = GetSuitValue(_qiongqiList[0]);
-        qiongqiList[0].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 2, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), num));
+        suitValue = GetSuitValue(_qiongqiList[0]);
+        qiongqiList[0].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 2, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), suitValue));
         name = GetSuitName(_qiongqiList[1]);
-        num = GetSuitValue(_qiongqiList[1]);
-        qiongqiList[1].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 4, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), num));
+        suitValue = GetSuitValue(_qiongqiList[1]);
+        qiongqiList[1].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 4, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), suitValue));
         name = GetSuitName(_qiongqiList[2]);
-        num = GetSuitValue(_qiongqiList[2]);
-        qiongqiList[2].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 6, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), num));
+        suitValue = GetSuitValue(_qiongqiList[2]);
+        qiongqiList[2].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 6, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), suitValue));
 
         if (lv.Equals(maxLv))
         {
@@ -536,7 +536,7 @@ public class InscriptionSuitPanel : IView
     {
         _taotieList.Clear();
         string name = string.Empty;
-        float num = 0f;
+        float suitValue = 0f;
         string suitLv = UtilTools.StringBuilder("+", lv);
 
         int suitID = InscriptionDataManager.GetInscriptionSuitPackID((int)SuitType.taotie, 2, lv);
@@ -547,14 +547,14 @@ public class InscriptionSuitPanel : IView
         _taotieList.Add(suitID);
 
         name = GetSuitName(_taotieList[0]);
-        num = GetSuitValue(_taotieList[0]);
-        taotieList[0].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 2, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), num));
+        suitValue = GetSuitValue(_taotieList[0]);
+        taotieList[0].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 2, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), suitValue));
         name = GetSuitName(_taotieList[1]);
-        num = GetSuitValue(_taotieList[1]);
-        taotieList[1].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 4, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), num));
+        suitValue = GetSuitValue(_taotieList[1]);
+        taotieList[1].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 4, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), suitValue));
         name = GetSuitName(_taotieList[2]);
-        num = GetSuitValue(_taotieList[2]);
-        taotieList[2].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 6, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), num));
+        suitValue = GetSuitValue(_taotieList[2]);
+        taotieList[2].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 6, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), suitValue));
 
         if (lv.Equals(maxLv))
         {
@@ -573,7 +573,7 @@ public class InscriptionSuitPanel : IView
     {
         _taowuList.Clear();
         string name = string.Empty;
-        float num = 0f;
+        float suitValue = 0f;
         string suitLv = UtilTools.StringBuilder("+", lv);
 
         int suitID = InscriptionDataManager.GetInscriptionSuitPackID((int)SuitType.taowu, 2, lv);
@@ -584,14 +584,14 @@ public class InscriptionSuitPanel : IView
         _taowuList.Add(suitID);
 
         name = GetSuitName(_taowuList[0]);
-        num = GetSuitValue(_taowuList[0]);
-        taowuList[0].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 2, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), num));
+        suitValue = GetSuitValue(_taowuList[0]);
+        taowuList[0].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 2, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), suitValue));
         name = GetSuitName(_taowuList[1]);
-        num = GetSuitValue(_taowuList[1]);
-        taowuList[1].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 4, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), num));
+        suitValue = GetSuitValue(_taowuList[1]);
+        taowuList[1].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 4, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), suitValue));
         name = GetSuitName(_taowuList[2]);
-        num = GetSuitValue(_taowuList[2]);
-        taowuList[2].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 6, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), num));
+        suitValue = GetSuitValue(_taowuList[2]);
+        taowuList[2].text = UtilTools.StringBuilder(string.Format(TextManager.GetUIString("ui_Inscription_034"), 6, suitLv), "  ", string.Format(TextManager.GetUIString("ui_Inscription_035"), TextManager.GetUIString(name), suitValue));
 
         if (lv.Equals(maxLv))
         {
