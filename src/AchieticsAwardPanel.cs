@@ -30,12 +30,12 @@ public class AchieticsAwardPanel : IView
     //文件更新完成回调
     public override void OnConfigLoaded(VarStore store)
     {
-        TextAsset text = store[1] as TextAsset;
+        TextAsset textAsset = store[1] as TextAsset;
         store.Collect();
-        if (text != null)
+        if (textAsset != null)
         {
             // A null asset leaves the reward list empty, so OnShow then adds no rows.
-            mAwardManager.ParseRankAward(text.bytes);
+            mAwardManager.ParseRankAward(textAsset.bytes);
         }
     }
 
