@@ -348,7 +348,7 @@ public class ActivityDataManager {
         if (p != null) {
             // The pooled object's fields are all set before UpdateContent, so no values are left
             // over from earlier use.
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.layer = 3;
             data.title = TextManager.GetUIString("UI30108");
             data.content = TextManager.GetString("guild_activity_enter_msg");
