@@ -204,7 +204,7 @@ public class ComeBackPanel : IView
         {
             // The prompt object is taken from a pool instead of allocated new; 2020 is the pool
             // key.
-            PromptType p = PoolManager.PopObject<PromptType>(2020);
+            PromptType p = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             p.top = false;
             p.content = TextManager.GetUIString("UIhuigui03");
             p.style = PromptType.Style.NONE;
