@@ -221,38 +221,38 @@ public class CommonRewardPlanPanel1 : IView
 	public static void ShowItems(PackItemInfo info, UIGridItem item)
 	{
 		// An item without an "Icon" child is skipped entirely, label included.
-		Transform transform = item.transform.FindChild("Icon");
-		if (!(transform == null))
+		Transform icon = item.transform.FindChild("Icon");
+		if (!(icon == null))
 		{
-			ItemObjectShow.SingleItemShow(info, transform, 0, null, false, 0f, 0f);
-			UILabel uILabel = item.mScripts[3] as UILabel;
-			if (uILabel != null)
+			ItemObjectShow.SingleItemShow(info, icon, 0, null, false, 0f, 0f);
+			UILabel nameLabel = item.mScripts[3] as UILabel;
+			if (nameLabel != null)
 			{
 				switch (info.quality)
 				{
 				case 0:
-					uILabel.color = Color.white;
+					nameLabel.color = Color.white;
 					break;
 				case 1:
-					uILabel.color = new Color(0.42f, 0.84f, 0f);
+					nameLabel.color = new Color(0.42f, 0.84f, 0f);
 					break;
 				case 2:
-					uILabel.color = new Color(0.067f, 0.533f, 1f);
+					nameLabel.color = new Color(0.067f, 0.533f, 1f);
 					break;
 				case 3:
-					uILabel.color = new Color(0.5f, 0f, 0.5f);
+					nameLabel.color = new Color(0.5f, 0f, 0.5f);
 					break;
 				case 4:
-					uILabel.color = new Color(1f, 0.38f, 0f);
+					nameLabel.color = new Color(1f, 0.38f, 0f);
 					break;
 				case 5:
-					uILabel.color = new Color(1f, 0.75f, 0f);
+					nameLabel.color = new Color(1f, 0.75f, 0f);
 					break;
 				default:
-					uILabel.color = Color.white;
+					nameLabel.color = Color.white;
 					break;
 				}
-				uILabel.text = TextManager.GetNameString(info.itemId);
+				nameLabel.text = TextManager.GetNameString(info.itemId);
 			}
 		}
 	}
@@ -260,35 +260,35 @@ public class CommonRewardPlanPanel1 : IView
 	private void RefSpNormalItem()
 	{
 		mTempReward.Clear();
-		string[] array;
+		string[] giftTokens;
 		if (m_index == 4)
 		{
 			// The gift string has the same "id:value,id:value" format as a reward's ItemId.
-			array = Config.share_Gift_1.Split(',', ':');
+			giftTokens = Config.share_Gift_1.Split(',', ':');
 		}
 		else if (m_index == 3)
 		{
-			array = Config.share_Gift_2.Split(',', ':');
+			giftTokens = Config.share_Gift_2.Split(',', ':');
 		}
 		else
 		{
-			array = Config.share_Gift_2.Split(',', ':');
+			giftTokens = Config.share_Gift_2.Split(',', ':');
 		}
-		for (int i = 0; i < array.Length / 2; i++)
+		for (int i = 0; i < giftTokens.Length / 2; i++)
 		{
 			ActiviRewardItem rewardItem = new ActiviRewardItem();
-			rewardItem.Id = array[i * 2];
+			rewardItem.Id = giftTokens[i * 2];
 			ItemInfo itemInfo = UtilsProp.GetItemInfo(rewardItem.Id);
 			if (itemInfo != null)
 			{
 				rewardItem.itemId = rewardItem.Id;
 				if (rewardItem.Id.Contains("Equip"))
 				{
-					rewardItem.quality = UtilTools.IntParse(array[i * 2 + 1]);
+					rewardItem.quality = UtilTools.IntParse(giftTokens[i * 2 + 1]);
 				}
 				else
 				{
-					rewardItem.stackNumber = UtilTools.IntParse(array[i * 2 + 1]);
+					rewardItem.stackNumber = UtilTools.IntParse(giftTokens[i * 2 + 1]);
 					rewardItem.quality = itemInfo.iColorLevel;
 				}
 				rewardItem.iconPath = UtilsProp.GetItemIconPath(itemInfo);
@@ -302,34 +302,34 @@ public class CommonRewardPlanPanel1 : IView
 		// There are six fixed slots here as well, each with a matching title label in mItem.
 		for (int j = 0; j < 6; j++)
 		{
-			Transform transform = m_pan2.transform.FindChild("GameSlot" + j);
-			if (transform != null)
+			Transform slot = m_pan2.transform.FindChild("GameSlot" + j);
+			if (slot != null)
 			{
 				if (j < mTempReward.Count)
 				{
 					ActiviRewardItem activiRewardItem = mTempReward[j] as ActiviRewardItem;
 					if (activiRewardItem != null)
 					{
-						ItemObjectShow.SingleItemShow(activiRewardItem, transform, 0, null, false, 0f, 0f);
+						ItemObjectShow.SingleItemShow(activiRewardItem, slot, 0, null, false, 0f, 0f);
 						mItem[j].text = TextManager.GetNameString(activiRewardItem.Id);
-						transform.gameObject.SetActive(true);
+						slot.gameObject.SetActive(true);
 						mItem[j].gameObject.SetActive(true);
 					}
 					else
 					{
-						transform.gameObject.SetActive(false);
+						slot.gameObject.SetActive(false);
 						mItem[j].gameObject.SetActive(false);
 					}
 				}
 				else
 				{
-					transform.gameObject.SetActive(false);
+					slot.gameObject.SetActive(false);
 					mItem[j].gameObject.SetActive(false);
 				}
 			}
 			else
 			{
-				transform.gameObject.SetActive(false);
+				slot.gameObject.SetActive(false);
 				mItem[j].gameObject.SetActive(false);
 			}
 		}
@@ -346,11 +346,11 @@ public class CommonRewardPlanPanel1 : IView
 				// ItemId is a list of "id:value" pairs separated by commas, for example
 				// "Equip_a:4,Prop_b:10". That string gives 4 tokens, so 2 rewards. A trailing odd
 				// token is dropped by the Length / 2 loop.
-				string[] array = activiRewardInfo.ItemId.Split(',', ':');
-				for (int i = 0; i < array.Length / 2; i++)
+				string[] itemTokens = activiRewardInfo.ItemId.Split(',', ':');
+				for (int i = 0; i < itemTokens.Length / 2; i++)
 				{
 					ActiviRewardItem activiRewardItem = new ActiviRewardItem();
-					activiRewardItem.Id = array[i * 2];
+					activiRewardItem.Id = itemTokens[i * 2];
 					ItemInfo itemInfo = UtilsProp.GetItemInfo(activiRewardItem.Id);
 					// An id that is not found in the item table is still added to the list, but
 					// with only its Id set.
@@ -362,11 +362,11 @@ public class CommonRewardPlanPanel1 : IView
 						// item table.
 						if (activiRewardItem.Id.Contains("Equip"))
 						{
-							activiRewardItem.quality = UtilTools.IntParse(array[i * 2 + 1]);
+							activiRewardItem.quality = UtilTools.IntParse(itemTokens[i * 2 + 1]);
 						}
 						else
 						{
-							activiRewardItem.stackNumber = UtilTools.IntParse(array[i * 2 + 1]);
+							activiRewardItem.stackNumber = UtilTools.IntParse(itemTokens[i * 2 + 1]);
 							activiRewardItem.quality = itemInfo.iColorLevel;
 						}
 						activiRewardItem.iconPath = UtilsProp.GetItemIconPath(itemInfo);
@@ -565,24 +565,24 @@ public class CommonRewardPlanPanel1 : IView
 			{
 				return;
 			}
-			string[] array = activiRewardInfo.ItemId.Split(',', ':');
+			string[] itemTokens = activiRewardInfo.ItemId.Split(',', ':');
 			// The pairs are rebuilt the same way as in UpdateActiviNormalItem, so that the slot
 			// index maps to the same reward shown in that slot.
-			for (int i = 0; i < array.Length / 2; i++)
+			for (int i = 0; i < itemTokens.Length / 2; i++)
 			{
 				ActiviRewardItem activiRewardItem = new ActiviRewardItem();
-				activiRewardItem.Id = array[i * 2];
+				activiRewardItem.Id = itemTokens[i * 2];
 				ItemInfo itemInfo = UtilsProp.GetItemInfo(activiRewardItem.Id);
 				if (itemInfo != null)
 				{
 					activiRewardItem.itemId = activiRewardItem.Id;
 					if (activiRewardItem.Id.Contains("Equip"))
 					{
-						activiRewardItem.quality = UtilTools.IntParse(array[i * 2 + 1]);
+						activiRewardItem.quality = UtilTools.IntParse(itemTokens[i * 2 + 1]);
 					}
 					else
 					{
-						activiRewardItem.stackNumber = UtilTools.IntParse(array[i * 2 + 1]);
+						activiRewardItem.stackNumber = UtilTools.IntParse(itemTokens[i * 2 + 1]);
 						activiRewardItem.quality = itemInfo.iColorLevel;
 					}
 					activiRewardItem.iconPath = UtilsProp.GetItemIconPath(itemInfo);
@@ -647,13 +647,13 @@ public class CommonRewardPlanPanel1 : IView
 	{
 		// This orders rows by ascending reward Id. The casts throw if a non-ActiviRewardInfo entry
 		// is passed in.
-		ActiviRewardInfo activiRewardInfo = (ActiviRewardInfo)x;
-		ActiviRewardInfo activiRewardInfo2 = (ActiviRewardInfo)y;
-		if (activiRewardInfo.Id < activiRewardInfo2.Id)
+		ActiviRewardInfo rewardX = (ActiviRewardInfo)x;
+		ActiviRewardInfo rewardY = (ActiviRewardInfo)y;
+		if (rewardX.Id < rewardY.Id)
 		{
 			return -1;
 		}
-		if (activiRewardInfo.Id > activiRewardInfo2.Id)
+		if (rewardX.Id > rewardY.Id)
 		{
 			return 1;
 		}
@@ -759,8 +759,7 @@ public class CommonRewardPlanPanel1 : IView
 		DateTime localDataTime = GameDefine.GetLocalDataTime();
 		// An invalid end date from the server makes the DateTime constructor throw.
 		DateTime dateTime = new DateTime(info.EndYear, info.EndMonth, info.EndDay, info.EndHour, info.EndMins, 0);
-		long num = dateTime.Ticks - localDataTime.Ticks;
-		TimeSpan timeSpan = new TimeSpan(num);
+		TimeSpan timeSpan = new TimeSpan(dateTime.Ticks - localDataTime.Ticks);
 		return (int)timeSpan.TotalMinutes;
 	}
 
@@ -807,49 +806,49 @@ public class CommonRewardPlanPanel1 : IView
 		mActiviRewardDatas3.Sort(IsShowRankList);
 		mActiviRewardDatas2.Sort(IsShowRankList);
 		mActiviRewardDatas1.Sort(IsShowRankList);
-		List<object> list = new List<object>();
-		list.Clear();
-		int count2 = mActiviRewardDatas3.Count;
-		int count3 = mActiviRewardDatas2.Count;
-		int count4 = mActiviRewardDatas1.Count;
-		if (count2 > 0)
+		List<object> rows = new List<object>();
+		rows.Clear();
+		int claimableCount = mActiviRewardDatas3.Count;
+		int stateOneCount = mActiviRewardDatas2.Count;
+		int otherCount = mActiviRewardDatas1.Count;
+		if (claimableCount > 0)
 		{
-			for (int j = 0; j < count2; j++)
+			for (int j = 0; j < claimableCount; j++)
 			{
-				ActiviRewardInfo activiRewardInfo2 = mActiviRewardDatas3[j] as ActiviRewardInfo;
-				if (activiRewardInfo2 != null)
+				ActiviRewardInfo activiRewardInfo = mActiviRewardDatas3[j] as ActiviRewardInfo;
+				if (activiRewardInfo != null)
 				{
-					list.Add(activiRewardInfo2);
+					rows.Add(activiRewardInfo);
 				}
 			}
 		}
-		if (count3 > 0)
+		if (stateOneCount > 0)
 		{
-			for (int k = 0; k < count3; k++)
+			for (int k = 0; k < stateOneCount; k++)
 			{
-				ActiviRewardInfo activiRewardInfo3 = mActiviRewardDatas2[k] as ActiviRewardInfo;
-				if (activiRewardInfo3 != null)
+				ActiviRewardInfo activiRewardInfo = mActiviRewardDatas2[k] as ActiviRewardInfo;
+				if (activiRewardInfo != null)
 				{
-					list.Add(activiRewardInfo3);
+					rows.Add(activiRewardInfo);
 				}
 			}
 		}
-		if (count4 > 0)
+		if (otherCount > 0)
 		{
-			for (int l = 0; l < count4; l++)
+			for (int l = 0; l < otherCount; l++)
 			{
-				ActiviRewardInfo activiRewardInfo4 = mActiviRewardDatas1[l] as ActiviRewardInfo;
-				if (activiRewardInfo4 != null)
+				ActiviRewardInfo activiRewardInfo = mActiviRewardDatas1[l] as ActiviRewardInfo;
+				if (activiRewardInfo != null)
 				{
-					list.Add(activiRewardInfo4);
+					rows.Add(activiRewardInfo);
 				}
 			}
 		}
 		// An empty result does not clear the grid, so the previous rows stay visible.
-		if (list.Count > 0)
+		if (rows.Count > 0)
 		{
 			mNormalView.ClearCustomGrid();
-			mNormalView.AddCustomDataList(list);
+			mNormalView.AddCustomDataList(rows);
 		}
 	}
 
@@ -929,39 +928,39 @@ public class CommonRewardPlanPanel1 : IView
 		mActiviRewardDatas1.Sort(IsShowRankList);
 		mActiviRewardDatas2.Sort(IsShowRankList);
 		mActiviRewardDatas3.Sort(IsShowRankList);
-		int count = mActiviRewardDatas1.Count;
-		int count2 = mActiviRewardDatas2.Count;
-		int count3 = mActiviRewardDatas3.Count;
-		if (count > 0)
+		int claimableCount = mActiviRewardDatas1.Count;
+		int stateOneCount = mActiviRewardDatas2.Count;
+		int otherCount = mActiviRewardDatas3.Count;
+		if (claimableCount > 0)
 		{
-			for (int j = 0; j < count; j++)
+			for (int j = 0; j < claimableCount; j++)
 			{
-				ActiviRewardInfo activiRewardInfo2 = mActiviRewardDatas1[j] as ActiviRewardInfo;
-				if (activiRewardInfo2 != null)
+				ActiviRewardInfo activiRewardInfo = mActiviRewardDatas1[j] as ActiviRewardInfo;
+				if (activiRewardInfo != null)
 				{
-					mActiviRewardDatas.Add(activiRewardInfo2);
+					mActiviRewardDatas.Add(activiRewardInfo);
 				}
 			}
 		}
-		if (count2 > 0)
+		if (stateOneCount > 0)
 		{
-			for (int k = 0; k < count2; k++)
+			for (int k = 0; k < stateOneCount; k++)
 			{
-				ActiviRewardInfo activiRewardInfo3 = mActiviRewardDatas2[k] as ActiviRewardInfo;
-				if (activiRewardInfo3 != null)
+				ActiviRewardInfo activiRewardInfo = mActiviRewardDatas2[k] as ActiviRewardInfo;
+				if (activiRewardInfo != null)
 				{
-					mActiviRewardDatas.Add(activiRewardInfo3);
+					mActiviRewardDatas.Add(activiRewardInfo);
 				}
 			}
 		}
-		if (count3 > 0)
+		if (otherCount > 0)
 		{
-			for (int l = 0; l < count3; l++)
+			for (int l = 0; l < otherCount; l++)
 			{
-				ActiviRewardInfo activiRewardInfo4 = mActiviRewardDatas3[l] as ActiviRewardInfo;
-				if (activiRewardInfo4 != null)
+				ActiviRewardInfo activiRewardInfo = mActiviRewardDatas3[l] as ActiviRewardInfo;
+				if (activiRewardInfo != null)
 				{
-					mActiviRewardDatas.Add(activiRewardInfo4);
+					mActiviRewardDatas.Add(activiRewardInfo);
 				}
 			}
 		}
