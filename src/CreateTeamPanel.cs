@@ -463,7 +463,7 @@ public class CreateTeamPanel : IView
 
     public void OnCallSystemText(IView view, params object[] args)
     {
-        PromptType types = PoolManager.PopObject<PromptType>(2020);    //显示系统提示
+        PromptType types = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);    //显示系统提示
         types.top = false;
         types.content = TextManager.GetString("UISentence0031");
         types.style = PromptType.Style.OK;
@@ -479,7 +479,7 @@ public class CreateTeamPanel : IView
     }
     public void OnCallSystemText1(IView view, params object[] args)
     {
-        PromptType types = PoolManager.PopObject<PromptType>(2020);    //显示系统提示
+        PromptType types = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);    //显示系统提示
         types.top = false;
         types.content = TextManager.GetString("UISentence0011");
         types.style = PromptType.Style.OK;
@@ -495,7 +495,7 @@ public class CreateTeamPanel : IView
     }
     public void OnCallSystemText2(IView view, params object[] args)
     {
-        PromptType types = PoolManager.PopObject<PromptType>(2020);    //显示系统提示
+        PromptType types = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);    //显示系统提示
         types.top = false;
         string sentence = TextManager.GetString("UI10066");
         types.content = string.Format(
@@ -585,9 +585,9 @@ public class CreateTeamPanel : IView
         leffect.itemid = m_rewardID;
         // The link payload is "RoleName#rewardID". For example, a role "Ann" with reward "1001"
         // gives "Ann#1001".
-        string str1 = ObjectManager.mRole.RoleName + "#" + m_rewardID;
-        string str4 = TextManager.GetString("UISentence0002");
-        UrlData imagurl2 = new UrlData(UrlData.UrlType.TeamActivityProp, str4, str1);
+        string payload = ObjectManager.mRole.RoleName + "#" + m_rewardID;
+        string linkText = TextManager.GetString("UISentence0002");
+        UrlData imagurl2 = new UrlData(UrlData.UrlType.TeamActivityProp, linkText, payload);
         imagurl2.quality = 3;
         List<UrlData> items = new List<UrlData>();
         items.Add(leffect);
@@ -596,15 +596,15 @@ public class CreateTeamPanel : IView
         // The key is built from m_Level + 3, so m_Level 3 gives "UISentence0006". The single "000"
         // prefix only yields a four-digit suffix while m_Level + 3 stays below 10.
         string sentence = TextManager.GetString(string.Format("UISentence000{0}", m_Level + 3));
-        string text = TextManager.GetString("UISentence0001", leffect.ShowText, sentence, imagurl2.ShowText);
+        string message = TextManager.GetString("UISentence0001", leffect.ShowText, sentence, imagurl2.ShowText);
         foreach (var item in items)
         {
             // Each plain display text in the localized sentence is swapped for its link-encoded
             // form. This only works if the ShowText strings appear verbatim in the formatted text.
-            text = text.Replace(item.ShowText, item.ToString());
+            message = message.Replace(item.ShowText, item.ToString());
         }
         int channelID = 1;// channel
-        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, channelID, 0, WideString.ToWideString(text));
+        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, channelID, 0, WideString.ToWideString(message));
     }
 
     static void OnButtonClickInfo(object data = null)
@@ -625,11 +625,11 @@ public class CreateTeamPanel : IView
         {
             string name = data as string;
 
-            string text = string.Format(TextManager.GetUIString("UI90013"), name);
-            PromptType textType = PoolManager.PopObject<PromptType>(2020);
+            string content = string.Format(TextManager.GetUIString("UI90013"), name);
+            PromptType textType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             textType.layer = 3;
             textType.title = TextManager.GetUIString("UI50022");
-            textType.content = text;
+            textType.content = content;
             textType.style = PromptType.Style.CANCEL;
             textType.callback_ok = ConfirmKickOffMember;
             textType.okParam = name;
@@ -675,11 +675,11 @@ public class CreateTeamPanel : IView
         SystemText s = view as SystemText;
         if (s != null)
         {
-            PromptType text = PoolManager.PopObject<PromptType>(2020);
-            text.top = false;
-            text.content = TextManager.GetUIString("UI50032");
-            text.style = PromptType.Style.NONE;
-            s.AddText(text);
+            PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
+            prompt.top = false;
+            prompt.content = TextManager.GetUIString("UI50032");
+            prompt.style = PromptType.Style.NONE;
+            s.AddText(prompt);
         }
     }
 
@@ -708,11 +708,11 @@ public class CreateTeamPanel : IView
         {
             Information info = args[0] as Information;
             List<SystemBtnItem> listBtn = args[1] as List<SystemBtnItem>;
-            SystemBtnList list = view as SystemBtnList;
-            if (list != null)
+            SystemBtnList btnList = view as SystemBtnList;
+            if (btnList != null)
             {
-                list.SetButtonList(listBtn);
-                list.ShowInfo(info);
+                btnList.SetButtonList(listBtn);
+                btnList.ShowInfo(info);
             }
         }
     }
@@ -720,21 +720,21 @@ public class CreateTeamPanel : IView
 
     public static void ClickMember(TeamMemberInfo temp, bool isTeamLeader = true)
     {
-        List<SystemBtnItem> list = new List<SystemBtnItem>();
-        list.Add(new SystemBtnItem(TextManager.GetString("UI50010"), OnButtonClickInfo, temp));
-        list.Add(new SystemBtnItem(TextManager.GetString("UI50011"), OnButtonClickChat, temp.name));
-        list.Add(new SystemBtnItem(TextManager.GetString("UI50021"), OnButtonClickAddFriend, temp.name));
-        list.Add(new SystemBtnItem(TextManager.GetString("UI50031"), OnButtonClickBack, null));
+        List<SystemBtnItem> buttons = new List<SystemBtnItem>();
+        buttons.Add(new SystemBtnItem(TextManager.GetString("UI50010"), OnButtonClickInfo, temp));
+        buttons.Add(new SystemBtnItem(TextManager.GetString("UI50011"), OnButtonClickChat, temp.name));
+        buttons.Add(new SystemBtnItem(TextManager.GetString("UI50021"), OnButtonClickAddFriend, temp.name));
+        buttons.Add(new SystemBtnItem(TextManager.GetString("UI50031"), OnButtonClickBack, null));
         if (isTeamLeader)
         {
-            list.Add(new SystemBtnItem(TextManager.GetString("UI90011"), OnButtonClickKickOffMember, temp.name));
+            buttons.Add(new SystemBtnItem(TextManager.GetString("UI90011"), OnButtonClickKickOffMember, temp.name));
         }
         Information info = new Information(temp.name, temp.country, temp.level, temp.guildname, temp.sex, temp.job, false);
         if (!GUIManager.HasView<SystemBtnList>())
         {
             GUIManager.ShowView<SystemBtnList>();
         }
-        GUIManager.CallViewFunc<SystemBtnList>(CallClickMember, info, list);
+        GUIManager.CallViewFunc<SystemBtnList>(CallClickMember, info, buttons);
         return;
 
     }
@@ -742,7 +742,7 @@ public class CreateTeamPanel : IView
 
     public void OnCallSystemText4(IView view, params object[] args)
     {
-        PromptType types = PoolManager.PopObject<PromptType>(2020);    //显示系统提示
+        PromptType types = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);    //显示系统提示
         types.top = false;
         types.content = TextManager.GetString("UISentence0027");
         types.style = PromptType.Style.OK;
@@ -931,7 +931,7 @@ public class CreateTeamPanel : IView
             // here of whether a match is running.
             if (m_lblMatching.text == TextManager.GetString("UI231025"))
             {
-                PromptType textType = PoolManager.PopObject<PromptType>(2020);
+                PromptType textType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 textType.layer = 3;
                 textType.title = TextManager.GetUIString("UI30108");
                 textType.content = TextManager.GetUIString("UI231022");
@@ -1239,16 +1239,16 @@ public class CreateTeamPanel : IView
         {
             return;
         }
-        List<string> list = new List<string>();
+        List<string> memberNames = new List<string>();
         for (int i = 0; i < m_teamMemberInfo.Count; i++)
         {
-            list.Add(m_teamMemberInfo[i].name);
+            memberNames.Add(m_teamMemberInfo[i].name);
         }
-        if (!list.Contains(m_readyName[0]))
+        if (!memberNames.Contains(m_readyName[0]))
         {
             m_readyName[0] = string.Empty;
         }
-        if (!list.Contains(m_readyName[1]))
+        if (!memberNames.Contains(m_readyName[1]))
         {
             m_readyName[1] = string.Empty;
         }
