@@ -308,19 +308,19 @@ public class CrossServerFightOverPanel : IView
 	/// Both the name and the server id must match, because players on different servers can share a
 	/// name. If there is no role, nothing is highlighted.
 	/// </summary>
-	void bMySelf(string name, UILabel uILabel1, UILabel uILabel2, int nServerID)
+	void bMySelf(string name, UILabel nameLabel, UILabel scoreLabel, int nServerID)
 	{
-		if(!mLabelColors.ContainsKey(uILabel1)) mLabelColors[uILabel1] = uILabel1.color;
-		if(!mLabelColors.ContainsKey(uILabel2)) mLabelColors[uILabel2] = uILabel2.color;
+		if(!mLabelColors.ContainsKey(nameLabel)) mLabelColors[nameLabel] = nameLabel.color;
+		if(!mLabelColors.ContainsKey(scoreLabel)) mLabelColors[scoreLabel] = scoreLabel.color;
 		if(ObjectManager.mRole != null && ObjectManager.mRole.Name.Equals(name)
 		    && ObjectManager.mRole.serverID == nServerID)
 		{
-			uILabel2.color = uILabel1.color = ColorDefine.Green;
+			scoreLabel.color = nameLabel.color = ColorDefine.Green;
 		}
 		else
 		{
-			uILabel1.color = mLabelColors[uILabel1];
-			uILabel2.color = mLabelColors[uILabel2];
+			nameLabel.color = mLabelColors[nameLabel];
+			scoreLabel.color = mLabelColors[scoreLabel];
 		}
 	}
 
