@@ -510,7 +510,7 @@ public partial class EquipmenetMain : IView, IDataView
         SystemText systemText = view as SystemText;
         if (systemText != null)
         {
-            PromptType _promptType = PoolManager.PopObject<PromptType>(2020);
+            PromptType _promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             _promptType.top = false;
             _promptType.content = TextManager.GetUIString("equip_smelt_012");
             _promptType.style = PromptType.Style.NONE;
@@ -642,7 +642,7 @@ public partial class EquipmenetMain : IView, IDataView
 
     public void OnCallSystemText2(IView view, params object[] args)
     {
-        PromptType _promptType = PoolManager.PopObject<PromptType>(2020);
+        PromptType _promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         _promptType.top = true;
         _promptType.title = TextManager.GetUIString("UI50022");
         _promptType.content = TextManager.GetString("equip_smelt_001");
@@ -839,7 +839,7 @@ public partial class EquipmenetMain : IView, IDataView
 
     private void OnCallSystemText3(IView view, params object[] args)
     {
-        PromptType _promptType = PoolManager.PopObject<PromptType>(2020);
+        PromptType _promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         _promptType.top = true;
         _promptType.title = TextManager.GetUIString("UI50022");
         _promptType.content = TextManager.GetString("UI120026");
@@ -859,7 +859,7 @@ public partial class EquipmenetMain : IView, IDataView
     {
         string msg = UtilTools.StringBuilder(TextManager.GetUIString("UI120036"),
             string.Empty);
-        PromptType _promptType = PoolManager.PopObject<PromptType>(2020);
+        PromptType _promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         _promptType.top = true;
         _promptType.title = TextManager.GetUIString("UI50022");
         _promptType.content = msg;
@@ -1127,7 +1127,7 @@ public partial class EquipmenetMain : IView, IDataView
         // sends the current slot list.
         if(hasHighLevel || hasOrange)
         {
-            PromptType _promptType = PoolManager.PopObject<PromptType>(2020);
+            PromptType _promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             _promptType.layer = 3;
             _promptType.title = TextManager.GetUIString("UI120014");
             if(hasHighLevel && (!hasOrange))
