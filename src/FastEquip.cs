@@ -282,9 +282,9 @@ public class FastEquip : IDataView
                 return;
             }
             int i;
-            int num1 = fastEquips.size;
+            int equipCount = fastEquips.size;
             bool bequip = false;
-            for (i = 0; i < num1; i++)
+            for (i = 0; i < equipCount; i++)
             {
                 if (!fastEquips[i].info.IsEquip())
                 {
@@ -350,12 +350,12 @@ public class FastEquip : IDataView
 		// This is called when a worn slot changes. If the newly worn item is at least as strong as
 		// the queued candidate for that slot, the candidate is dropped. A head entry is removed
 		// through DoFastEquip so the panel moves on to the next prompt.
-		int num = fastEquips.size;
-		if( num == 0 )
+		int equipCount = fastEquips.size;
+		if( equipCount == 0 )
 		{
 			return;
 		}
-		for( int i = 0; i < num; i ++ )
+		for( int i = 0; i < equipCount; i ++ )
 		{
             if (!fastEquips[i].info.IsEquip())
             {
@@ -609,12 +609,12 @@ public class FastEquip : IDataView
 		if( view_id == mPackViewID )
 		{
 			int equipPos = obj_index;
-            int num = fastEquips.size;
-            if (num <= 0)
+            int equipCount = fastEquips.size;
+            if (equipCount <= 0)
             {
                 return ;
             }
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < equipCount; i++)
             {
                 if(fastEquips[i].equipPos == equipPos)
                 {
