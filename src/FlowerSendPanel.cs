@@ -344,8 +344,8 @@ public class FlowerSendPanel : IView
 
         // A label that does not parse gives the IntParse default, which then counts as affordable
         // whenever the player's money is at least that value.
-        int num = UtilTools.IntParse(label.text);
-        if (num > hasMoney)
+        int cost = UtilTools.IntParse(label.text);
+        if (cost > hasMoney)
         {
             bl = false;
         }
