@@ -89,8 +89,8 @@ public class GodPointTipper : RedPointTipper
     /// </summary>
     void OnGodListen(SysUtils.VarList args)
     {
-        int num = 2;
-        int head = args.GetInt(num++);
+        int index = 2;
+        int head = args.GetInt(index++);
         LegendGodTool.LegendGodMsg msg = (LegendGodTool.LegendGodMsg)head;
         switch (msg)
         {
