@@ -382,16 +382,16 @@ public class GuildDataManager
 		string newContent = args[0] as string;
 		if (newContent == null)
 			return;
-		SystemText view2 = view as SystemText;
-		if (null != view2)
+		SystemText systemText = view as SystemText;
+		if (null != systemText)
 		{
 			// Every notice in this class pops the same pooled prompt type from pool key 2020. Keep
 			// that key consistent across the helpers.
-			PromptType info = PoolManager.PopObject<PromptType>(2020);
+			PromptType info = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			info.top = false;
 			info.content = newContent;
 			info.style = PromptType.Style.NONE;
-			view2.AddText(info);
+			systemText.AddText(info);
 		}
 	}
 	/// <summary>
@@ -400,74 +400,74 @@ public class GuildDataManager
 	/// </summary>
 	public static void OnCallSystemText(IView view, params object[] args)
 	{
-		SystemText view2 = view as SystemText;
-		if (null != view2)
+		SystemText systemText = view as SystemText;
+		if (null != systemText)
 		{
-			PromptType info = PoolManager.PopObject<PromptType>(2020);
+			PromptType info = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			info.top = false;
 			info.content = TextManager.GetString("ui_form_guild_61");
 			info.style = PromptType.Style.NONE;
-			view2.AddText(info);
+			systemText.AddText(info);
 		}
 	}
 	public static void OnCallSystemText1(IView view, params object[] args)
 	{
-		SystemText view2 = view as SystemText;
-		if (null != view2)
+		SystemText systemText = view as SystemText;
+		if (null != systemText)
 		{
-			PromptType info = PoolManager.PopObject<PromptType>(2020);
+			PromptType info = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			info.top = false;
 			info.content = TextManager.GetString("ui_form_guild_50");
 			info.style = PromptType.Style.NONE;
-			view2.AddText(info);
+			systemText.AddText(info);
 		}
 	}
 	public static void OnCallSystemText2(IView view, params object[] args)
 	{
-		SystemText view2 = view as SystemText;
-		if (null != view2)
+		SystemText systemText = view as SystemText;
+		if (null != systemText)
 		{
-			PromptType info = PoolManager.PopObject<PromptType>(2020);
+			PromptType info = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			info.top = false;
 			info.content = TextManager.GetString("ui_form_guild_57");
 			info.style = PromptType.Style.NONE;
-			view2.AddText(info);
+			systemText.AddText(info);
 		}
 	}
 	public static void OnCallSystemText3(IView view, params object[] args)
 	{
-		SystemText view2 = view as SystemText;
-		if (null != view2)
+		SystemText systemText = view as SystemText;
+		if (null != systemText)
 		{
-			PromptType info = PoolManager.PopObject<PromptType>(2020);
+			PromptType info = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			info.top = false;
 			info.content = TextManager.GetString("ui_form_guild_62");
 			info.style = PromptType.Style.NONE;
-			view2.AddText(info);
+			systemText.AddText(info);
 		}
 	}
 	public static void OnCallSystemText4(IView view, params object[] args)
 	{
-		SystemText view2 = view as SystemText;
-		if (null != view2)
+		SystemText systemText = view as SystemText;
+		if (null != systemText)
 		{
-			PromptType info = PoolManager.PopObject<PromptType>(2020);
+			PromptType info = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			info.top = false;
 			info.content = TextManager.GetString("UI460008");
 			info.style = PromptType.Style.NONE;
-			view2.AddText(info);
+			systemText.AddText(info);
 		}
 	}
 	public static void OnCallSystemText5(IView view, params object[] args)
 	{
-		SystemText view2 = view as SystemText;
-		if (null != view2)
+		SystemText systemText = view as SystemText;
+		if (null != systemText)
 		{
-			PromptType info = PoolManager.PopObject<PromptType>(2020);
+			PromptType info = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			info.top = false;
 			info.content = TextManager.GetString("UI460007");
 			info.style = PromptType.Style.NONE;
-			view2.AddText(info);
+			systemText.AddText(info);
 		}
 	}
     /// <summary>
@@ -902,14 +902,14 @@ public class GuildDataManager
         string userName = args[0] as string;
         if (userName == null)
             return;
-        SystemText view2 = view as SystemText;
-        if (null != view2)
+        SystemText systemText = view as SystemText;
+        if (null != systemText)
         {
-            PromptType info = PoolManager.PopObject<PromptType>(2020);
+            PromptType info = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             info.top = false;
             info.content = TextManager.GetString("UI460006", userName);
             info.style = PromptType.Style.NONE;
-            view2.AddText(info);
+            systemText.AddText(info);
         }
     }
 
