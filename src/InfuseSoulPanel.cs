@@ -136,37 +136,37 @@ public class InfuseSoulPanel : IView
             return;
         }
 
-        int num = args.GetInt(index++);
+        int curNum = args.GetInt(index++);
         int time = args.GetInt(index++);
 
         HandleAndShowItemNum();
-        HandleAndShowState(num);
-        JudgeAndShowUseIllustration(num, time);
-        HandleSureBtn(num);
+        HandleAndShowState(curNum);
+        JudgeAndShowUseIllustration(curNum, time);
+        HandleSureBtn(curNum);
     }
 
     //分别处理当前数量并显示状态
-    private void HandleAndShowState(int num)
+    private void HandleAndShowState(int curNum)
     {
         UILabel infuseSoulLbl = GetInfuseSoulLabel();
 
         if (sliderNode != null && infuseSoulLbl != null)
         {
-            string context = UtilTools.StringBuilder(num, "/", needMaxNum);
+            string context = UtilTools.StringBuilder(curNum, "/", needMaxNum);
 
-            float quotient = num / needMaxNum;
+            float quotient = curNum / needMaxNum;
 
             ShowInfuseSoulState(infuseSoulLbl, context, quotient);
         }
     }
 
     //分别处理总时间并显示使用说明
-    private void JudgeAndShowUseIllustration(int num, int time)
+    private void JudgeAndShowUseIllustration(int curNum, int time)
     {
         string content = string.Empty;
 
         //满时隐藏确认按钮，并调整显示位置
-        if (IsReachMaxNum(num))
+        if (IsReachMaxNum(curNum))
         {
             content = TextManager.GetUIString("UIMount0062");
 
@@ -191,11 +191,11 @@ public class InfuseSoulPanel : IView
     }
 
     //处理确认按钮
-    private void HandleSureBtn(int num)
+    private void HandleSureBtn(int curNum)
     {
         if (sureBtn != null)
         {
-            if (IsReachMaxNum(num))
+            if (IsReachMaxNum(curNum))
             {
                 sureBtn.gameObject.SetActive(false);
             }
@@ -307,11 +307,11 @@ public class InfuseSoulPanel : IView
     //获取需要的最大数量
     private string GetNeedMaxNum()
     {
-        string num = ParseAndGetConfigData()[1];
+        string maxNum = ParseAndGetConfigData()[1];
 
-        if (!string.IsNullOrEmpty(num))
+        if (!string.IsNullOrEmpty(maxNum))
         {
-            return num;
+            return maxNum;
         }
         return null;
     }
@@ -362,9 +362,9 @@ public class InfuseSoulPanel : IView
     }
 
     //判断是否达到最大数量
-    private bool IsReachMaxNum(float num)
+    private bool IsReachMaxNum(float curNum)
     {
-        if (num.Equals(needMaxNum))
+        if (curNum.Equals(needMaxNum))
         {
             return true;
         }
@@ -378,18 +378,16 @@ public class InfuseSoulPanel : IView
 
         if (!string.IsNullOrEmpty(itemID))
         {
-            int num = PackageDataManager.Instance.GetItemCountByItemId(itemID);
-
-            return num;
+            return PackageDataManager.Instance.GetItemCountByItemId(itemID);
         }
 
         return -1;
     }
 
     //判断缺少道具
-    private bool IsLackItem(int num)
+    private bool IsLackItem(int itemNum)
     {
-        if (num <= 0)
+        if (itemNum <= 0)
         {
             return true;
         }
@@ -422,10 +420,10 @@ public class InfuseSoulPanel : IView
             }
 
             //获取背包道具数量
-            int num = GetPackageItemNum();
+            int itemNum = GetPackageItemNum();
 
             //如果背包数量不足，提示玩家
-            if (IsLackItem(num))
+            if (IsLackItem(itemNum))
             {
                 SystemText.ShowMsgTips(TextManager.GetString("UIMount0063"));
                 return;
@@ -461,9 +459,9 @@ public class InfuseSoulPanel : IView
     }
 
     //显示物品数量
-    private void ShowItemNum(UILabel lbl, int num)
+    private void ShowItemNum(UILabel lbl, int itemNum)
     {
-        lbl.text = num.ToString();
+        lbl.text = itemNum.ToString();
     }
 
     //显示灌灵状态，内容，分响比
