@@ -860,7 +860,7 @@ public class InscriptionSoulCrystalPanel : IView
                 }
             }
             //发送分解
-            int num = 0;
+            int decomposeCount = 0;
             string decomposeStr = string.Empty;
             if (selectedList != null && selectedList.Count > 0)
             {
@@ -872,9 +872,9 @@ public class InscriptionSoulCrystalPanel : IView
                     {
                         continue;
                     }
-                    num++;
+                    decomposeCount++;
                     // The IDs are sent as one comma-separated string together with their count
-                    // num, for the bag viewport.
+                    // decomposeCount, for the bag viewport.
                     decomposeStr += UtilTools.StringBuilder(selectedList[i].uniqueID);
                     if (i != selectedList.Count - 1)
                     {
@@ -882,11 +882,11 @@ public class InscriptionSoulCrystalPanel : IView
                     }
                 }
             }
-            if (decomposeStr.Length > 0 && num > 0)
+            if (decomposeStr.Length > 0 && decomposeCount > 0)
             {
                 // The request is sent only when at least one selected ID was written.
                 GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_INSCRIPTION, 5
-                   , InscriptionContainerManager.VIEWPORT_INSCRIPTION_BAG, num, decomposeStr);
+                   , InscriptionContainerManager.VIEWPORT_INSCRIPTION_BAG, decomposeCount, decomposeStr);
             }
         }
     }
@@ -1021,14 +1021,14 @@ public class InscriptionSoulCrystalPanel : IView
     /// 显示预计可获得结晶值Lbl
     /// </summary>
     /// <param name="isShow"></param>
-    private void ShowAddSoulCrystalNum(int num, bool isShow)
+    private void ShowAddSoulCrystalNum(int addNum, bool isShow)
     {
         if (addSoulCrystalNumLbl != null)
         {
             if (isShow)
             {
                 addSoulCrystalNumLbl.gameObject.SetActive(true);
-                addSoulCrystalNumLbl.text = UtilTools.StringBuilder("(", "+", num.ToString(), ")");
+                addSoulCrystalNumLbl.text = UtilTools.StringBuilder("(", "+", addNum.ToString(), ")");
             }
             else
             {
