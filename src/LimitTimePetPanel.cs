@@ -329,8 +329,8 @@ public class LimitTimePetPanel : IView {
                 m_tempGiftDataList.Clear();
                 m_uidList.Clear();
                 //写背包
-                int num = (int)args.GetInt(3);
-                for (int i = 0; i < num; i++) {
+                int giftCount = (int)args.GetInt(3);
+                for (int i = 0; i < giftCount; i++) {
                     PetGift tempGift = new PetGift();
                     tempGift.id = args.GetString(4 + i * 3);
                     tempGift.uid = args.GetString(4 + i * 3 + 1);
@@ -969,9 +969,9 @@ public class LimitTimePetPanel : IView {
         TimerManager.ClearTimerWithPrefix("TPB");
         TimerManager.ClearTimerWithPrefix("TS");
     }
-    private void LockButtons(bool flag) {
-        mbtnAgain.gameObject.SetActive(flag);
-        mbtnBack.gameObject.SetActive(flag);
+    private void LockButtons(bool show) {
+        mbtnAgain.gameObject.SetActive(show);
+        mbtnBack.gameObject.SetActive(show);
     }
 
     #endregion
