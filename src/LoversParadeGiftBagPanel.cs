@@ -128,14 +128,14 @@ public class LoversParadeGiftBagPanel : IView
             PackItemInfo mPackItemInfo = new PackItemInfo();
 
             string itemid = strs[i * 2];
-            int num = UtilTools.IntParse(strs[i*2+1]);
+            int itemCount = UtilTools.IntParse(strs[i*2+1]);
             // Entries with a zero or unparsable count are skipped.
-            if (num == 0)
+            if (itemCount == 0)
             {
                 continue;
             }
 
-            mPackItemInfo = Instance.Get<ShowTip>().GetItemInfo(itemid, num);
+            mPackItemInfo = Instance.Get<ShowTip>().GetItemInfo(itemid, itemCount);
             // Items without an icon path are left out of the grid.
             if (!string.IsNullOrEmpty(mPackItemInfo.iconPath))
             {
