@@ -313,11 +313,11 @@ public class MountBloodTipsLittlePanel : IBloodPanelTab
     /// </summary>
     public static void DisplayBaseProps( PropPack addPack, ref List<UILabel> propList, int colorType = -1 )
     {
-        int num = 0;
+        int labelIndex = 0;
         if ( addPack == null )
         {
 
-            for ( int i = num; i < propList.Count; i++ )
+            for ( int i = labelIndex; i < propList.Count; i++ )
             {
                 propList[i].gameObject.SetActive( false );
             }
@@ -327,12 +327,12 @@ public class MountBloodTipsLittlePanel : IBloodPanelTab
 
         foreach ( string key in addPack.Keys )
         {
-            if ( num >= propList.Count )
+            if ( labelIndex >= propList.Count )
             {
                 break;
             }
 
-            propList[num].gameObject.SetActive( true );
+            propList[labelIndex].gameObject.SetActive( true );
             string removeAddString = key;
 
             if ( removeAddString.Equals( "MinAttackAdd" ) )
@@ -358,23 +358,23 @@ public class MountBloodTipsLittlePanel : IBloodPanelTab
 
             if ( colorType == -1 )
             {
-                propList[num].text = UtilTools.StringBuilder( TextManager.GetUIString( removeAddString ), "        ", tempStr );
-                propList[num].color = ColorDefine.Grey;
+                propList[labelIndex].text = UtilTools.StringBuilder( TextManager.GetUIString( removeAddString ), "        ", tempStr );
+                propList[labelIndex].color = ColorDefine.Grey;
             }
             else
             {
                 tempStr = LabelTool.Quality(tempStr, colorType);
-                propList[num].text = UtilTools.StringBuilder( LabelTool.Quality( TextManager.GetUIString( removeAddString ),colorType ), "        ", tempStr );
-                propList[num].color = ColorDefine.White;
+                propList[labelIndex].text = UtilTools.StringBuilder( LabelTool.Quality( TextManager.GetUIString( removeAddString ),colorType ), "        ", tempStr );
+                propList[labelIndex].color = ColorDefine.White;
             }
 
-            num++;
+            labelIndex++;
         }
 
         // 显示无隐藏的使用GameObject组件
-        if ( num < propList.Count )
+        if ( labelIndex < propList.Count )
         {
-            for ( int i = num; i < propList.Count; i++ )
+            for ( int i = labelIndex; i < propList.Count; i++ )
             {
                 propList[i].gameObject.SetActive( false );
             }
@@ -384,11 +384,11 @@ public class MountBloodTipsLittlePanel : IBloodPanelTab
     // 传递参数是属性包，属性列表，使用什么字体颜色
     public static void DisplayAdditionProps(PropPack addPack, ref List<UILabel> propList, int colorType = -1)
     {
-        int num = 0;
+        int labelIndex = 0;
 
         if (addPack == null)
         {
-            for (int i = num; i < propList.Count; i++)
+            for (int i = labelIndex; i < propList.Count; i++)
             {
                 propList[i].gameObject.SetActive(false);
             }
@@ -398,12 +398,12 @@ public class MountBloodTipsLittlePanel : IBloodPanelTab
 
         foreach (string key in addPack.Keys)
         {
-            if (num >= propList.Count)
+            if (labelIndex >= propList.Count)
             {
                 break;
             }
 
-            propList[num].gameObject.SetActive(true);
+            propList[labelIndex].gameObject.SetActive(true);
             string removeAddString = key;
 
             if (removeAddString.Equals("MinAttackAdd"))
@@ -429,22 +429,22 @@ public class MountBloodTipsLittlePanel : IBloodPanelTab
 
             if (colorType == -1)
             {
-                propList[num].text = UtilTools.StringBuilder(TextManager.GetUIString(removeAddString), "      ", tempStr);
-                propList[num].color = ColorDefine.Grey;
+                propList[labelIndex].text = UtilTools.StringBuilder(TextManager.GetUIString(removeAddString), "      ", tempStr);
+                propList[labelIndex].color = ColorDefine.Grey;
             }
             else
             {
                 tempStr = LabelTool.Quality(tempStr, colorType);
-                propList[num].text = UtilTools.StringBuilder(LabelTool.Quality(TextManager.GetUIString(removeAddString), colorType), "      ", tempStr);
-                propList[num].color = ColorDefine.White;
+                propList[labelIndex].text = UtilTools.StringBuilder(LabelTool.Quality(TextManager.GetUIString(removeAddString), colorType), "      ", tempStr);
+                propList[labelIndex].color = ColorDefine.White;
             }
 
-            num++;
+            labelIndex++;
         }
         // 显示无隐藏的使用GameObject组件
-        if (num < propList.Count)
+        if (labelIndex < propList.Count)
         {
-            for (int i = num; i < propList.Count; i++)
+            for (int i = labelIndex; i < propList.Count; i++)
             {
                 propList[i].gameObject.SetActive(false);
             }
@@ -456,11 +456,11 @@ public class MountBloodTipsLittlePanel : IBloodPanelTab
     /// </summary>
     public static void DisplayPropValues(PropPack addPack, ref List<UILabel> propList )
     {
-        int num = 0;
+        int labelIndex = 0;
 
         if ( addPack == null )
         {
-            for ( int i = num; i < propList.Count; i++ )
+            for ( int i = labelIndex; i < propList.Count; i++ )
             {
                 propList[i].gameObject.SetActive( false );
             }
@@ -470,12 +470,12 @@ public class MountBloodTipsLittlePanel : IBloodPanelTab
 
         foreach ( string key in addPack.Keys )
         {
-            if ( num >= propList.Count )
+            if ( labelIndex >= propList.Count )
             {
                 break;
             }
 
-            propList[num].gameObject.SetActive( true );
+            propList[labelIndex].gameObject.SetActive( true );
             string removeAddString = key;
 
             if ( removeAddString.Equals( "MinAttackAdd" ) )
@@ -488,14 +488,14 @@ public class MountBloodTipsLittlePanel : IBloodPanelTab
             }
 
             string valueStr = TextManager.GetString("UIBlood0091", addPack.GetPropValue( key ).ToString());
-            propList[num].text = valueStr;
-            num++;
+            propList[labelIndex].text = valueStr;
+            labelIndex++;
         }
 
         // 显示无隐藏的使用GameObject组件
-        if ( num < propList.Count )
+        if ( labelIndex < propList.Count )
         {
-            for ( int i = num; i < propList.Count; i++ )
+            for ( int i = labelIndex; i < propList.Count; i++ )
             {
                 propList[i].gameObject.SetActive( false );
             }
