@@ -566,23 +566,23 @@ public class NationInfoInformation : NationInfoSubUI
             return;
         }
 
-        VarList list = args[0] as VarList;
-        if (list == null) 
+        VarList varList = args[0] as VarList;
+        if (varList == null) 
         {
             return;
         }
         // args[1] is the index of the first official record in the list. Each record takes four
         // slots: name, sex, job and office. The loop reads whole records until the list runs out.
         int index = (int)args[1];
-        int info_count = list.GetCount();
+        int info_count = varList.GetCount();
         Dictionary<int, NationOfficialObject.OfficialData> tempDict = new Dictionary<int,NationOfficialObject.OfficialData>();
         while (index < info_count)
         {
             NationOfficialObject.OfficialData data = new NationOfficialObject.OfficialData();
-            data.name = list.GetWideStr(index++);
-            data.sex = list.GetInt(index++);
-            data.job = list.GetInt(index++);
-            data.officail = list.GetInt(index++);
+            data.name = varList.GetWideStr(index++);
+            data.sex = varList.GetInt(index++);
+            data.job = varList.GetInt(index++);
+            data.officail = varList.GetInt(index++);
 
 			// Records are keyed by office, so a later record for the same office replaces an
 			// earlier one.
@@ -933,8 +933,8 @@ public class NationInfoInformation : NationInfoSubUI
             return;
         }
 
-        VarList list = args[0] as VarList;
-        if (list == null)
+        VarList varList = args[0] as VarList;
+        if (varList == null)
         {
             return;
         }
@@ -945,17 +945,17 @@ public class NationInfoInformation : NationInfoSubUI
         // official notice. Any other id consumes only its id slot, so its text would then be read
         // as the next id.
         int index = (int)args[1];
-        int info_count = list.GetCount();
+        int info_count = varList.GetCount();
         while (index < info_count)
         {
-            int noticeID = list.GetInt(index++);
+            int noticeID = varList.GetInt(index++);
             if( noticeID == 0 )    //国王公告
             {
-                kingNoticeStr = list.GetWideStr(index++);
+                kingNoticeStr = varList.GetWideStr(index++);
             }
             else if( noticeID == 1 )   //官员公告
             {
-                officialNoticeStr = list.GetWideStr(index++);
+                officialNoticeStr = varList.GetWideStr(index++);
             }
 
 
