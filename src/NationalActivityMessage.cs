@@ -314,7 +314,7 @@ public class NationalActivityMessage
     {
         string stStily = string.Empty;
         stStily = TextManager.GetUIString("UI232003");
-        var ptData = PoolManager.PopObject<PromptType>(2020);
+        var ptData = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         ptData.layer = 3;
         ptData.title = TextManager.GetUIString("UI50022");
         ptData.content = stStily;
@@ -339,7 +339,7 @@ public class NationalActivityMessage
     /// </summary>
     public static void OnCallSystemText(IView view, params object[] args)
     {
-        var data = PoolManager.PopObject<PromptType>(2020);
+        var data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         data.top = false;
         data.content = TextManager.GetUIString("UI232015");
         data.style = PromptType.Style.OK;
