@@ -347,7 +347,7 @@ public class OutSideBossPanel : IView
         MapBossInfo info = item.oData as MapBossInfo;
         UILabel name = item.mScripts[0] as UILabel;
         UILabel level = item.mScripts[1] as UILabel;
-        UILabel num = item.mScripts[2] as UILabel;
+        UILabel numLabel = item.mScripts[2] as UILabel;
         string key = "scene_name_" + info.ID.ToString();
         name.text = TextManager.GetSysString(key);
         if (Language.LanguageVersion == Language.LanguageType.China || Language.LanguageVersion == Language.LanguageType.Taiwan)
@@ -359,7 +359,7 @@ public class OutSideBossPanel : IView
         {
             level.text = TextManager.GetString("UI17006") + info.level.ToString();
         }
-        num.text = TextManager.GetString("OutsideBoss03", info.num.ToString());
+        numLabel.text = TextManager.GetString("OutsideBoss03", info.num.ToString());
 
     }
     /// <summary>
@@ -552,7 +552,7 @@ public class OutSideBossPanel : IView
         {
             string title = TextManager.GetUIString("UI100006");
             string content = TextManager.GetUIString("UI100007");
-            PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+            PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             prompt.layer = (int)(MsgLayer.ALWAYS);
             prompt.title = title;
             prompt.content = content;
@@ -570,7 +570,7 @@ public class OutSideBossPanel : IView
         {
             string title = TextManager.GetUIString("UI100006");
             string content = TextManager.GetUIString("OutsideBoss07");
-            PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+            PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             prompt.layer = (int)(MsgLayer.ALWAYS);
             prompt.title = title;
             prompt.content = content;
@@ -584,7 +584,7 @@ public class OutSideBossPanel : IView
         {
             string title = TextManager.GetUIString("UI100006");
             string content = TextManager.GetUIString("UI100009");
-            PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+            PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             prompt.layer = (int)(MsgLayer.ALWAYS);
             prompt.title = title;
             prompt.content = content;
@@ -602,19 +602,19 @@ public class OutSideBossPanel : IView
         if (isValid)
         {
             var netInstance = Instance.Get<Game>().mGameClient;
-            ZenvaLor.Interface.IGameSceneObj obj = netInstance.GetCurrentPlayer();
-            if (obj == null)
+            ZenvaLor.Interface.IGameSceneObj player = netInstance.GetCurrentPlayer();
+            if (player == null)
             {
                 LogSystem.LogWarning("IGameSceneObj player null");
                 return;
             }
             int fightState = 0;
-            obj.QueryPropInt("FightState", ref fightState);
+            player.QueryPropInt("FightState", ref fightState);
             // A fight state of 1 blocks teleporting, and pathfinding is offered instead.
             if (fightState == 1)
             {
 
-                PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+                PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 prompt.layer = (int)(MsgLayer.ALWAYS);
                 prompt.title = TextManager.GetUIString("UI100006");
                 prompt.content = TextManager.GetUIString("UI100008");
@@ -634,7 +634,7 @@ public class OutSideBossPanel : IView
             param.targetSceneId = m_mapBossInfo[_index].ID;
             param.transferPrice = transferPrice;
 
-            PromptType prompt2 = PoolManager.PopObject<PromptType>(2020);
+            PromptType prompt2 = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             prompt2.layer = (int)(MsgLayer.ALWAYS);
             prompt2.title = title;
             prompt2.content = UtilTools.StringBuilder(content, "\n\n", price);
@@ -647,7 +647,7 @@ public class OutSideBossPanel : IView
 
         string title2 = TextManager.GetUIString("UI100006");
         string content2 = TextManager.GetUIString("UI100010");
-        PromptType prompt3 = PoolManager.PopObject<PromptType>(2020);
+        PromptType prompt3 = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         prompt3.layer = (int)(MsgLayer.ALWAYS);
         prompt3.title = title2;
         prompt3.content = content2;
