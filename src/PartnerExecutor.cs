@@ -1229,11 +1229,11 @@ public class PartnerExecutor
             SystemText script = view as SystemText;
             if (script != null)
             {
-                PromptType text = PoolManager.PopObject<PromptType>(PROMPT_POOL_COUNT);
-                text.top = false;
-                text.content = TextManager.GetString("drink_activity_info_2");
-                text.style = PromptType.Style.FAILED;
-                script.AddText(text);
+                PromptType prompt = PoolManager.PopObject<PromptType>(PROMPT_POOL_COUNT);
+                prompt.top = false;
+                prompt.content = TextManager.GetString("drink_activity_info_2");
+                prompt.style = PromptType.Style.FAILED;
+                script.AddText(prompt);
             }
         }
 
@@ -1242,11 +1242,11 @@ public class PartnerExecutor
             SystemText script = view as SystemText;
             if (script != null)
             {
-                PromptType text = PoolManager.PopObject<PromptType>(PROMPT_POOL_COUNT);
-                text.top = false;
-                text.content = TextManager.GetString("drink_activity_info_10");
-                text.style = PromptType.Style.FAILED;
-                script.AddText(text);
+                PromptType prompt = PoolManager.PopObject<PromptType>(PROMPT_POOL_COUNT);
+                prompt.top = false;
+                prompt.content = TextManager.GetString("drink_activity_info_10");
+                prompt.style = PromptType.Style.FAILED;
+                script.AddText(prompt);
             }
         }
 
