@@ -127,13 +127,13 @@ public class PetDataManager : IDataView
     {
         if (view_id == PetContainerViewId)
         {
-            IGameViewObj obj = Instance.Get<Game>().mGameClient.GetViewObj(view_id, obj_index);
-            if (obj != null)
+            IGameViewObj viewObj = Instance.Get<Game>().mGameClient.GetViewObj(view_id, obj_index);
+            if (viewObj != null)
             {
                 // The view object's "Config" string must match a petConfigDic key, or the add is
                 // ignored and neither the delegates nor the server message are reached.
                 String configID = String.Empty;
-                obj.QueryPropString("Config", ref configID);
+                viewObj.QueryPropString("Config", ref configID);
                 if (!petConfigDic.ContainsKey(configID))
                     return;
                 // This is the shared config instance, not a copy: after Clone and CheckPetVo the
@@ -142,7 +142,7 @@ public class PetDataManager : IDataView
                 PetInfoVo petVo = this.petConfigDic[configID];
                 petVo.objIndex = obj_index;
                 petVo.Activate();
-                PetInfoVo.Clone(obj, ref petVo);
+                PetInfoVo.Clone(viewObj, ref petVo);
                 if (petVo != null)
                 {
                     CheckPetVo(petVo);
@@ -157,11 +157,11 @@ public class PetDataManager : IDataView
         }
         else if (view_id.Equals(PetSkillViewId))
         {
-            IGameViewObj obj = Instance.Get<Game>().mGameClient.GetViewObj(view_id, obj_index);
-            if (obj != null)
+            IGameViewObj viewObj = Instance.Get<Game>().mGameClient.GetViewObj(view_id, obj_index);
+            if (viewObj != null)
             {
                 String configID = String.Empty;
-                obj.QueryPropString("Config", ref configID);
+                viewObj.QueryPropString("Config", ref configID);
                 // In the skill view, object index 1 carries the owning pet's config and the
                 // remaining indexes carry its skills; the owner is resolved from that object, not
                 // from the skill itself.
@@ -179,9 +179,9 @@ public class PetDataManager : IDataView
                         if (petVo != null)
                         {
                             int skillLevel = 0;
-                            obj.QueryPropInt("Level", ref skillLevel);
+                            viewObj.QueryPropInt("Level", ref skillLevel);
                             int lv = 0;
-                            obj.QueryPropInt("RebirthType", ref lv);
+                            viewObj.QueryPropInt("RebirthType", ref lv);
                             // bookSkill is set when a skill slot was emptied after relife; the
                             // next new skill refills that same slot (obj_index - 1) and the state
                             // returns to normal.
@@ -268,11 +268,11 @@ public class PetDataManager : IDataView
             }
             // For a single skill removal the owner is read from object index 1, which is still
             // present.
-            IGameViewObj obj = Instance.Get<Game>().mGameClient.GetViewObj(view_id, 1);
-            if (obj_index != 1 && obj != null)
+            IGameViewObj viewObj = Instance.Get<Game>().mGameClient.GetViewObj(view_id, 1);
+            if (obj_index != 1 && viewObj != null)
             {
                 string petSkillName = string.Empty;
-                obj.QueryPropString("Config", ref petSkillName);
+                viewObj.QueryPropString("Config", ref petSkillName);
                 String belongPet = GetSkillBelongPet(petSkillName);
                 if (!String.IsNullOrEmpty(belongPet))
                 {
@@ -313,17 +313,17 @@ public class PetDataManager : IDataView
     {
         if (view_id.Equals(PetContainerViewId))
         {
-            IGameViewObj obj = Instance.Get<Game>().mGameClient.GetViewObj(view_id, obj_index);
-            if (obj != null)
+            IGameViewObj viewObj = Instance.Get<Game>().mGameClient.GetViewObj(view_id, obj_index);
+            if (viewObj != null)
             {
                 String configID = String.Empty;
-                obj.QueryPropString("Config", ref configID);
+                viewObj.QueryPropString("Config", ref configID);
                 if (!petConfigDic.ContainsKey(configID))
                     return;
                 PetInfoVo petVo = this.petConfigDic[configID];
                 petVo.objIndex = obj_index;
                 petVo.Activate();
-                PetInfoVo.Clone(obj, ref petVo);
+                PetInfoVo.Clone(viewObj, ref petVo);
                 CheckPetVo(petVo);
 				// A change of "Work" means the fighting pet may have changed, so it is looked up
 				// again before notifying.
@@ -344,11 +344,11 @@ public class PetDataManager : IDataView
 		}
         else if (view_id.Equals(PetSkillViewId))
         {
-            IGameViewObj obj = Instance.Get<Game>().mGameClient.GetViewObj(view_id, obj_index);
-            if (obj != null)
+            IGameViewObj viewObj = Instance.Get<Game>().mGameClient.GetViewObj(view_id, obj_index);
+            if (viewObj != null)
             {
                 String configID = String.Empty;
-                obj.QueryPropString("Config", ref configID);
+                viewObj.QueryPropString("Config", ref configID);
                 // Existing skills only get their level updated; unseen skills are appended,
                 // without the bookSkill slot handling used on add.
                 IGameViewObj petobj = Instance.Get<Game>().mGameClient.GetViewObj(view_id, 1);
@@ -363,7 +363,7 @@ public class PetDataManager : IDataView
                         if (petVo != null)
                         {
                             int skillLevel = 0;
-                            obj.QueryPropInt("Level", ref skillLevel);
+                            viewObj.QueryPropInt("Level", ref skillLevel);
                             if (petVo.skilllDic.ContainsKey(configID))
                                 petVo.skilllDic[configID] = skillLevel;
                             else
@@ -463,20 +463,20 @@ public class PetDataManager : IDataView
         int capacity = view.GetCapacity();
         for (int i = 0; i < capacity; i++)
         {
-            IGameViewObj obj = view.GetViewObjByIdent(i + 1);
-            if (obj != null)
+            IGameViewObj viewObj = view.GetViewObjByIdent(i + 1);
+            if (viewObj != null)
             {
                 // The view object's "Config" string is the key into petConfigDic; pets whose
                 // config is not loaded are skipped.
                 String configID = String.Empty;
-                obj.QueryPropString("Config", ref configID);
+                viewObj.QueryPropString("Config", ref configID);
                 if (petConfigDic.ContainsKey(configID))
                 {
                     // The config entry itself is filled from the view object and stored in
                     // petVoDic, so both dictionaries hold the same instance for an owned pet.
                     PetInfoVo petVo = petConfigDic[configID];
                     petVo.objIndex = i + 1;
-                    PetInfoVo.Clone(obj, ref petVo);
+                    PetInfoVo.Clone(viewObj, ref petVo);
                     CheckPetVo(petVo);
                     GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_PET,4,petVo.uniqueID);
                 }
