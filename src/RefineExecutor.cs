@@ -259,7 +259,7 @@ public partial class StrengthenPanel : IView {
                         case ChooseRefineType.ZhiZun:
                             string str = string.Empty;
                             str = TextManager.GetUIString("UIpay000022");
-                            PromptType okPT = PoolManager.PopObject<PromptType>(2020);
+                            PromptType okPT = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                             okPT.layer = 3;
                             okPT.title = TextManager.GetUIString("UI50022");
                             okPT.content = str;
@@ -411,7 +411,7 @@ public partial class StrengthenPanel : IView {
                         case ChooseRefineType.ZhiZun:
                             string str = string.Empty;
                             str = TextManager.GetUIString("UIpay000022");
-                            PromptType okPT = PoolManager.PopObject<PromptType>(2020);
+                            PromptType okPT = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                             okPT.layer = 3;
                             okPT.title = TextManager.GetUIString("UI50022");
                             okPT.content = str;
@@ -906,7 +906,7 @@ public partial class StrengthenPanel : IView {
             {
                 return;
             }
-            PromptType pt = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.title = TextManager.GetUIString("UI170040");
             pt.content = (string)args[0];
