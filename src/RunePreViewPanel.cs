@@ -132,32 +132,32 @@ public class RunePreViewPanel : IView
         {
             return;
         }
-        int num = list.Count;
-        GameObject obj = UnityEngine.Object.Instantiate(mRewardObj) as GameObject;
-        if (obj == null)
+        int rewardCount = list.Count;
+        GameObject frameObj = UnityEngine.Object.Instantiate(mRewardObj) as GameObject;
+        if (frameObj == null)
         {
             return;
         }
-        obj.SetActive(true);
-        obj.transform.parent = mRewardObj.transform.parent;
-        obj.transform.localScale = Vector3.one;
+        frameObj.SetActive(true);
+        frameObj.transform.parent = mRewardObj.transform.parent;
+        frameObj.transform.localScale = Vector3.one;
         GameObjectInfo info = new GameObjectInfo();
-        info.obj = obj;
-        info.num = num;
+        info.obj = frameObj;
+        info.num = rewardCount;
         if (!objList.Contains(info))
         {
             objList.Add(info);
         }
         //init bg size
-        Transform bgtrans = obj.transform.FindChild("bg");
-        setBgRect(num,bgtrans);
+        Transform bgtrans = frameObj.transform.FindChild("bg");
+        setBgRect(rewardCount,bgtrans);
         //init title
-        Transform titletrans = obj.transform.FindChild("title");
-        setTitle(num, id, titletrans);
+        Transform titletrans = frameObj.transform.FindChild("title");
+        setTitle(rewardCount, id, titletrans);
 
         if (!itemObjDic.ContainsKey(id))
         {
-            itemObjDic.Add(id, obj);
+            itemObjDic.Add(id, frameObj);
         }
     }
 
@@ -242,19 +242,19 @@ public class RunePreViewPanel : IView
         {
             return;
         }
-        int num = list.Count;
-        GameObject obj = new GameObject();
-        // obj becomes null when the id has no frame, which ends the chain of frames at this point.
-        itemObjDic.TryGetValue(id,out obj);
-        if(obj==null)
+        int rewardCount = list.Count;
+        GameObject frameObj = new GameObject();
+        // frameObj becomes null when the id has no frame, which ends the chain of frames at this point.
+        itemObjDic.TryGetValue(id,out frameObj);
+        if(frameObj==null)
         {
             return;
         }
-        Transform boxtrans = obj.transform.FindChild("reward");
-        setRewardBox(num, id,boxtrans.gameObject,obj);
+        Transform boxtrans = frameObj.transform.FindChild("reward");
+        setRewardBox(rewardCount, id,boxtrans.gameObject,frameObj);
     }
 
-    private void setBgRect(int num,Transform bgtrans)
+    private void setBgRect(int rewardCount,Transform bgtrans)
     {
         if (bgtrans == null)
         {
@@ -265,7 +265,7 @@ public class RunePreViewPanel : IView
         {
             return;
         }
-        int height = 132 + (num - 1) / 6 * 85;
+        int height = 132 + (rewardCount - 1) / 6 * 85;
         bgSprite.SetRect(0, 0, 548, height);
         BoxCollider bg = bgSprite.GetComponent<BoxCollider>();
         if(bg==null)
@@ -278,7 +278,7 @@ public class RunePreViewPanel : IView
         bgSprite.transform.localPosition = Vector3.zero;
     }
 
-    private void setTitle(int num,string id,Transform titletrans)
+    private void setTitle(int rewardCount,string id,Transform titletrans)
     {
         if(titletrans==null)
         {
@@ -342,13 +342,13 @@ public class RunePreViewPanel : IView
             titleSp.spriteName = "chengzi";
         }
 
-        int height = 132 + (num - 1) / 6 * 85;
+        int height = 132 + (rewardCount - 1) / 6 * 85;
         titletrans.localPosition = new Vector3(-178,height/2-20,0);
     }
 
-    private void setRewardBox(int num,string id,GameObject obj,GameObject parent)
+    private void setRewardBox(int rewardCount,string id,GameObject boxObj,GameObject parent)
     {
-        if(obj==null)
+        if(boxObj==null)
         {
             return;
         }
@@ -358,19 +358,19 @@ public class RunePreViewPanel : IView
         TimerManager.DestroyTimer("initEachBtn");
         // One icon is created per timer tick rather than all at once; the same timer name is
         // reused, so any previous run is destroyed first.
-        TimerManager.AddTimerRepeat("initEachBtn",0,initEachBtn,num,id,obj,parent);
+        TimerManager.AddTimerRepeat("initEachBtn",0,initEachBtn,rewardCount,id,boxObj,parent);
     }
 
     private void initEachBtn(params object[] args)
     {
-        int num = (int)args[0];
+        int rewardCount = (int)args[0];
         string id = args[1] as string;
         if (id==null)
         {
             return;
         }
-        GameObject obj = args[2] as GameObject;
-        if(obj==null)
+        GameObject boxObj = args[2] as GameObject;
+        if(boxObj==null)
         {
             return;
         }
@@ -381,7 +381,7 @@ public class RunePreViewPanel : IView
         }
         // Once every icon of this frame exists, the timer is stopped and the next frame is
         // started, so frames fill strictly one after another in IDlist order.
-        if (mIndexBtn >= num)
+        if (mIndexBtn >= rewardCount)
         {
             TimerManager.DestroyTimer("initEachBtn");
             mIndexItem++;
@@ -393,7 +393,7 @@ public class RunePreViewPanel : IView
         }
         else
         {
-            GameObject box = UnityEngine.Object.Instantiate(obj) as GameObject;
+            GameObject box = UnityEngine.Object.Instantiate(boxObj) as GameObject;
             if(box==null)
             {
                 return;
@@ -422,8 +422,8 @@ public class RunePreViewPanel : IView
         {
             return;
         }
-        int num = list.Count;
-        int height = 132 + (num - 1) / 6 * 85;
+        int rewardCount = list.Count;
+        int height = 132 + (rewardCount - 1) / 6 * 85;
         // Icons sit in rows of six, 90 apart horizontally from x=-225, and rows step down 85 from
         // the top edge; index 7 goes to column 1, row 1.
         box.transform.localPosition = new Vector3(-225 + (index % 6) * 90, height / 2 - 85 - (index / 6) * 85, 0);
@@ -476,13 +476,13 @@ public class RunePreViewPanel : IView
         {
             return;
         }
-        RuneObjInfo obj = (RuneObjInfo)args[0];
+        RuneObjInfo runeInfo = (RuneObjInfo)args[0];
         RuneTipsPanel tipsPanel = view as RuneTipsPanel;
         if (tipsPanel != null)
         {
             // Opens the rune tips for the rune picked in OnClick; a call with any other argument
             // count is ignored.
-            tipsPanel.InitTipsPanel(obj, 6);
+            tipsPanel.InitTipsPanel(runeInfo, 6);
         }
     }
 }
