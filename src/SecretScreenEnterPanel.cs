@@ -209,19 +209,19 @@ public class SecretScreenEnterPanel : SecretEnterPanel
         int job = info.iJob;
         Dictionary<string, int> items = UtilTools.FormatKeyNumber(item.data.items);
 
-        GameObject obj = null;
+        GameObject equipObj = null;
         var itemPos = Vector3.zero;
         int count = 0;
         foreach (KeyValuePair<string, int> data in items)
         {
-            obj = PoolManager.PopPrefab(1014);
+            equipObj = PoolManager.PopPrefab(1014);
             if (equipList == null)
             {
                 continue;
             }
             // The slot is added to equipList before the checks below, so a skipped slot still
             // returns to the pool later, but it stays inactive and gets no position.
-            equipList.Add(obj);
+            equipList.Add(equipObj);
 
             ItemInfo itemInfo = UtilsProp.GetItemInfo(data.Key);
             if (itemInfo == null)
@@ -229,7 +229,7 @@ public class SecretScreenEnterPanel : SecretEnterPanel
                 continue;
             }
             TipContent content = new TipContent(itemInfo.strID, data.Value);
-            PackItemInfo info1 = Instance.Get<ShowTip>().GetItemInfo(itemInfo.strID, data.Value);
+            PackItemInfo packItemInfo = Instance.Get<ShowTip>().GetItemInfo(itemInfo.strID, data.Value);
             ItemInfo.Type type = UtilsProp.GetTypeByItemId(itemInfo.strID);
 
             EquipItemInfo equipInfo = itemInfo as EquipItemInfo;
@@ -239,20 +239,20 @@ public class SecretScreenEnterPanel : SecretEnterPanel
             {
                 continue;
             }
-            UIGridItem itemData = obj.GetComponent<UIGridItem>();
+            UIGridItem itemData = equipObj.GetComponent<UIGridItem>();
             itemData.oData = content;
 
-            ItemObjectShow.SingleItemShow(info1, obj.transform);
+            ItemObjectShow.SingleItemShow(packItemInfo, equipObj.transform);
             // Slots are spaced equipWidth + 20 apart, e.g. with a width of 80 the third slot
             // (count 2) sits at x = 200.
             itemPos.x = count * (equipWidth + 20);
-            obj.transform.parent = equips.transform;
-            obj.transform.localPosition = itemPos;
-            obj.transform.localScale = Vector3.one;
-            obj.gameObject.SetActive(true);
+            equipObj.transform.parent = equips.transform;
+            equipObj.transform.localPosition = itemPos;
+            equipObj.transform.localScale = Vector3.one;
+            equipObj.gameObject.SetActive(true);
             count++;
 
-            UIEventListener.Get(obj).onClick = OnShowTip;
+            UIEventListener.Get(equipObj).onClick = OnShowTip;
         }
         // The award button goes one slot width past the last laid-out slot; with no slots it sits
         // at x = equipWidth.
@@ -361,17 +361,17 @@ public class SecretScreenEnterPanel : SecretEnterPanel
 
     private void OnCallSystemText(IView view, params object[] args)
     {
-        var text = view as SystemText;
-        if (text == null)
+        var systemText = view as SystemText;
+        if (systemText == null)
         {
             return;
         }
-        var type = PoolManager.PopObject<PromptType>(2020);
+        var type = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         type.top = false;
         type.title = TextManager.GetUIString("UI30108");
         type.content = TextManager.GetString("UI16009");
         type.style = PromptType.Style.FAILED;
-        text.AddText(type);
+        systemText.AddText(type);
     }
     /// <summary>
     /// 进入篇
