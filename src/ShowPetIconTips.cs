@@ -182,13 +182,13 @@ public class ShowPetIconTips
     /// <returns></returns>
     private Vector2 SetLbsContext(ref UILabel lbObj, ref List<LbInfo> lbsList)
     {
-        string str2 = string.Empty;
+        string lines = string.Empty;
         foreach (LbInfo des in lbsList)
         {
             // Every line, including the last, ends with a newline before ForceBR is applied.
-            str2 += des.lb + "\n";
+            lines += des.lb + "\n";
         }
-        string str = UILabel.ForceBR(str2);
+        string str = UILabel.ForceBR(lines);
         //text赋值
         lbObj.text = (string)str;
 
