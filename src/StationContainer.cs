@@ -218,9 +218,9 @@ public class StationContainer : GuildContainer {
         if (index == 0) {//总堂
             GuildCfgManager.GuildBuildConfigInfo guildBuildConfigData = GuildCfgManager.GetGuildBuildConfigData(GuildCfgManager.GuildBuildType.HALL, lv);
             if (guildBuildConfigData != null) {
-                Transform str1 = mHallSlider.transform.FindChild("Label");
-                if(str1 != null){
-                    UILabel curType = str1.GetComponent<UILabel>();
+                Transform labelTrans = mHallSlider.transform.FindChild("Label");
+                if(labelTrans != null){
+                    UILabel curType = labelTrans.GetComponent<UILabel>();
                     if (curType != null) {
                          curType.text = UtilTools.StringBuilder(curProgress, "/", guildBuildConfigData.NeedExp);
                     }
@@ -612,7 +612,7 @@ public class StationContainer : GuildContainer {
     private void OnCallSystemText(IView view, params object[] args) {
         // The prompt object comes from the pool under key 2020; every prompt in this class uses
         // that same key.
-        PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+        PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         prompt.top = false;
         prompt.title = TextManager.GetUIString("UI50022");
         prompt.content = TextManager.GetUIString("UI20409");
@@ -627,7 +627,7 @@ public class StationContainer : GuildContainer {
     }
 
     private void OnCallSystemText1(IView view, params object[] args) {
-        PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+        PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         prompt.top = false;
         prompt.title = TextManager.GetUIString("UI50022");
         prompt.content = TextManager.GetUIString("UI20413");
@@ -643,7 +643,7 @@ public class StationContainer : GuildContainer {
 
     //跳进入公会提示
     private void OnCallSystemText2(IView view, params object[] args) {
-        PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+        PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         prompt.top = false;
         prompt.title = TextManager.GetUIString("UI50022");
         prompt.content = TextManager.GetUIString("UI20415");
@@ -778,7 +778,7 @@ public class StationContainer : GuildContainer {
                     mapName = TextManager.GetString(comparisionMapData.regionMapName);
                 }
             }
-            PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+            PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             prompt.layer = 3;
             prompt.title = TextManager.GetUIString("UI30108");
             prompt.content = TextManager.GetString("sys_task_nation_prompt", mapName);
