@@ -625,7 +625,7 @@ public class TaskDialoguePanel : IView
 	}
 
 
-	private void SetHeadModel3D(GameObject obj, TaskSentence sentence, int ijob = -1, int isex = -1)
+	private void SetHeadModel3D(GameObject modelObj, TaskSentence sentence, int ijob = -1, int isex = -1)
 	{
 		// A portrait from a load that finished earlier is removed so that only one UI model is
 		// live at a time.
@@ -634,7 +634,7 @@ public class TaskDialoguePanel : IView
 			ModelUIManager.DestroryUIModel(mUModelInfo);
 		}
 
-		if (obj == null)
+		if (modelObj == null)
 			return;
 
 		Vector3 vRolePos		= UtilTools.ParseVector3(sentence.vRolePos);
@@ -648,16 +648,16 @@ public class TaskDialoguePanel : IView
 		{
 			GetAllSetPos(ijob, isex, ref vRolePos,ref fRotationY,ref vCameraPos, ref vCameraRot);
 
-			if (ijob == (int)DefineConst.CONST_SOLDIER && isex == 2 && obj.GetComponent<WeaponHide>() == null)
-				obj.AddComponent<WeaponHide>();
+			if (ijob == (int)DefineConst.CONST_SOLDIER && isex == 2 && modelObj.GetComponent<WeaponHide>() == null)
+				modelObj.AddComponent<WeaponHide>();
 		}
 
 		// The role X is moved by -0.5 (5 / 10 as a float), and the last argument marks a speaker
 		// that is not the player.
-		mUModelInfo = ModelUIManager.CreateUIModel3(obj, fRotationY, vRolePos.x - 5 / (float)10, vRolePos.y, vRolePos.z, vCameraPos, vCameraRot, sentence.strShaderPath, sentence.Type != (int)TASK_DIALOG_TYPE.TDT_PLAYER);
+		mUModelInfo = ModelUIManager.CreateUIModel3(modelObj, fRotationY, vRolePos.x - 5 / (float)10, vRolePos.y, vRolePos.z, vCameraPos, vCameraRot, sentence.strShaderPath, sentence.Type != (int)TASK_DIALOG_TYPE.TDT_PLAYER);
 		if(sentence.fRoleScale > 0)
 		{
-			obj.transform.localScale = Vector3.one *sentence.fRoleScale;
+			modelObj.transform.localScale = Vector3.one *sentence.fRoleScale;
 		}
 
 		// The viewport corners reuse the shared LeftTop and LeftBottom transforms, which are moved
@@ -677,7 +677,7 @@ public class TaskDialoguePanel : IView
 		}	
 		mUModelInfo.camera.nearClipPlane = 0.01f;
 		mUModelInfo.vp.sourceCamera = GUIManager.GetCurrentCamera();
-		AnimationProxy animation = obj.GetComponent<AnimationProxy>();
+		AnimationProxy animation = modelObj.GetComponent<AnimationProxy>();
 
 		if(animation != null)
 		{
