@@ -40,40 +40,40 @@ public class ThirdRoleHorseTrainPanel : BaseHorsePanel
 	private void OnGridChange(UIGridItem item)
 	{
 		TrainHorseData trainHorseData = (TrainHorseData)item.oData;
-		UILabel uILabel = (UILabel)item.mScripts[0];
-		UILabel uILabel2 = (UILabel)item.mScripts[1];
+		UILabel qualityLabel = (UILabel)item.mScripts[0];
+		UILabel propLabel = (UILabel)item.mScripts[1];
 		if (trainHorseData.bInQuality)
 		{
-			uILabel2.color = Color.green;
+			propLabel.color = Color.green;
 		}
 		else
 		{
-			uILabel2.color = Color.grey;
+			propLabel.color = Color.grey;
 		}
 		// Sprites start at index 2; one is shown per possible star, filled for earned stars, e.g.
 		// 3 of 5 gives 3 filled and 2 empty.
 		for (int i = 2; i < item.mScripts.Length; i++)
 		{
-			UISprite uISprite = (UISprite)item.mScripts[i];
+			UISprite starSprite = (UISprite)item.mScripts[i];
 			if (i < trainHorseData.MaxStarNum + 2)
 			{
 				if (i - 2 < trainHorseData.CurrentStarNum)
 				{
-					uISprite.spriteName = "xingji1";
+					starSprite.spriteName = "xingji1";
 				}
 				else
 				{
-					uISprite.spriteName = "xingji2";
+					starSprite.spriteName = "xingji2";
 				}
-				uISprite.gameObject.SetActive(true);
+				starSprite.gameObject.SetActive(true);
 			}
 			else
 			{
-				uISprite.gameObject.SetActive(false);
+				starSprite.gameObject.SetActive(false);
 			}
 		}
-		uILabel.text = TextManager.GetString("UIMount0034", UtilTools.StringBuilder("ui_DataNums_", trainHorseData.QualityLevel));
-		string text = string.Empty;
+		qualityLabel.text = TextManager.GetString("UIMount0034", UtilTools.StringBuilder("ui_DataNums_", trainHorseData.QualityLevel));
+		string propText = string.Empty;
 		foreach (KeyValuePair<string, int> mAttributeDic in trainHorseData.mAttributeDic)
 		{
 			if (mAttributeDic.Value > 0)
@@ -82,19 +82,19 @@ public class ThirdRoleHorseTrainPanel : BaseHorsePanel
 				{
 					// Stored in tenths of a percent; integer division drops the last digit first,
 					// e.g. 125 becomes 12 then 1.2%.
-					text = text + TextManager.GetUIString(mAttributeDic.Key) + "   +" + (float)((float)(mAttributeDic.Value / 10) * 1f / 10f) + "%" + "\n";
+					propText = propText + TextManager.GetUIString(mAttributeDic.Key) + "   +" + (float)((float)(mAttributeDic.Value / 10) * 1f / 10f) + "%" + "\n";
 				}
 				else
 				{
-					text = text + TextManager.GetUIString(mAttributeDic.Key) + "   +" + mAttributeDic.Value + "\n";
+					propText = propText + TextManager.GetUIString(mAttributeDic.Key) + "   +" + mAttributeDic.Value + "\n";
 				}
 			}
 		}
-		if (text.Length > 0)
+		if (propText.Length > 0)
 		{
-			text = text.Remove(text.Length - 1, 1);
+			propText = propText.Remove(propText.Length - 1, 1);
 		}
-		uILabel2.text = text;
+		propLabel.text = propText;
 	}
 
 	public override void OnSetCurrent(LocalRideVo rideVo, MountsPanel.RemoteRideVo remote)
@@ -102,18 +102,18 @@ public class ThirdRoleHorseTrainPanel : BaseHorsePanel
 		// Clears the previous mount's rows and lock text before the new mount is applied.
 		RestPanel();
 		base.OnSetCurrent(rideVo, remote);
-		int num = 0;
+		int rideLevel = 0;
 		if (mCurRemoteRideVo != null)
 		{
-			num = mCurRemoteRideVo.level;
+			rideLevel = mCurRemoteRideVo.level;
 		}
 		else
 		{
-			num = rideVo.defaultLevel;
+			rideLevel = rideVo.defaultLevel;
 		}
 		// Unlocked only for mounts the viewed player owns that reach the configured level; unowned
 		// mounts always show the lock text.
-		bUnLock = mCurRemoteRideVo != null && num >= mOpenLevel;
+		bUnLock = mCurRemoteRideVo != null && rideLevel >= mOpenLevel;
 		if (!bUnLock)
 		{
 			mlabOpenConditionLabel.text = string.Format(TextManager.GetUIString("UIMount0032"), mOpenLevel);
@@ -160,7 +160,7 @@ public class ThirdRoleHorseTrainPanel : BaseHorsePanel
 	/// </summary>
 	private Dictionary<string, int> GetProps(int QulityLevel, int starLevel, int MaxStarNum)
 	{
-		Dictionary<string, int> dictionary = new Dictionary<string, int>();
+		Dictionary<string, int> props = new Dictionary<string, int>();
 		if (QulityLevel == 1)
 		{
 			RideStarInfo rideStarInfo = MountManager.GetRideStarInfo(curRideVo.id, QulityLevel, starLevel);
@@ -171,9 +171,9 @@ public class ThirdRoleHorseTrainPanel : BaseHorsePanel
 				{
 					for (int i = 0; i < rideStarPropPack.Keys.Count; i++)
 					{
-						if (!dictionary.ContainsKey(rideStarPropPack.Keys[i]))
+						if (!props.ContainsKey(rideStarPropPack.Keys[i]))
 						{
-							dictionary.Add(rideStarPropPack.Keys[i], (int)rideStarPropPack.GetPropValue(rideStarPropPack.Keys[i]));
+							props.Add(rideStarPropPack.Keys[i], (int)rideStarPropPack.GetPropValue(rideStarPropPack.Keys[i]));
 						}
 					}
 				}
@@ -181,38 +181,38 @@ public class ThirdRoleHorseTrainPanel : BaseHorsePanel
 		}
 		else
 		{
-			RideStarInfo rideStarInfo2 = MountManager.GetRideStarInfo(curRideVo.id, QulityLevel, starLevel);
-			RideStarInfo rideStarInfo3 = MountManager.GetRideStarInfo(curRideVo.id, QulityLevel - 1, MaxStarNum);
+			RideStarInfo curStarInfo = MountManager.GetRideStarInfo(curRideVo.id, QulityLevel, starLevel);
+			RideStarInfo prevStarInfo = MountManager.GetRideStarInfo(curRideVo.id, QulityLevel - 1, MaxStarNum);
 			// If either star entry is missing the tier gets no stats at all.
-			if (rideStarInfo2 != null && rideStarInfo3 != null)
+			if (curStarInfo != null && prevStarInfo != null)
 			{
-				PropPack rideStarPropPack2 = PropManager.GetRideStarPropPack(rideStarInfo2.PackageName);
-				PropPack rideStarPropPack3 = PropManager.GetRideStarPropPack(rideStarInfo3.PackageName);
-				if (rideStarPropPack2 != null)
+				PropPack curPropPack = PropManager.GetRideStarPropPack(curStarInfo.PackageName);
+				PropPack prevPropPack = PropManager.GetRideStarPropPack(prevStarInfo.PackageName);
+				if (curPropPack != null)
 				{
-					for (int j = 0; j < rideStarPropPack2.Keys.Count; j++)
+					for (int j = 0; j < curPropPack.Keys.Count; j++)
 					{
-						if (!dictionary.ContainsKey(rideStarPropPack2.Keys[j]))
+						if (!props.ContainsKey(curPropPack.Keys[j]))
 						{
-							dictionary.Add(rideStarPropPack2.Keys[j], (int)rideStarPropPack2.GetPropValue(rideStarPropPack2.Keys[j]));
+							props.Add(curPropPack.Keys[j], (int)curPropPack.GetPropValue(curPropPack.Keys[j]));
 						}
 					}
 				}
-				if (rideStarPropPack3 != null)
+				if (prevPropPack != null)
 				{
-					for (int k = 0; k < rideStarPropPack3.Keys.Count; k++)
+					for (int k = 0; k < prevPropPack.Keys.Count; k++)
 					{
 						// Only stats present in the current tier are reduced; stats only in the
 						// previous tier are left out.
-						if (dictionary.ContainsKey(rideStarPropPack3.Keys[k]))
+						if (props.ContainsKey(prevPropPack.Keys[k]))
 						{
-							dictionary[rideStarPropPack3.Keys[k]] -= (int)rideStarPropPack3.GetPropValue(rideStarPropPack3.Keys[k]);
+							props[prevPropPack.Keys[k]] -= (int)prevPropPack.GetPropValue(prevPropPack.Keys[k]);
 						}
 					}
 				}
 			}
 		}
-		return dictionary;
+		return props;
 	}
 
 	public override void OnDestroy()
