@@ -222,13 +222,13 @@ class WanLingAwardPanel : IView
     }
 
     /// <summary>
-    /// Flag 1 greys and disables the button with text UI15020. Flag 2 enables it with the same
-    /// text. Flag 3 greys and disables it with text UI20504. Any other value leaves the button
+    /// State 1 greys and disables the button with text UI15020. State 2 enables it with the same
+    /// text. State 3 greys and disables it with text UI20504. Any other value leaves the button
     /// unchanged.
     /// </summary>
-    private void SetBtn(int flag)
+    private void SetBtn(int state)
     {
-        if (flag == 1)
+        if (state == 1)
         {
             msure.isEnabled = false;
             UISprite us = msure.gameObject.GetComponent<UISprite>();
@@ -238,12 +238,12 @@ class WanLingAwardPanel : IView
             }
             msureLabel.text = TextManager.GetUIString("UI15020");
         }
-        else if (flag == 2)
+        else if (state == 2)
         {
             msure.isEnabled = true;
             msureLabel.text = TextManager.GetUIString("UI15020");     
         }
-        else if (flag == 3)
+        else if (state == 3)
         {
             msure.isEnabled = false;
             UISprite us = msure.gameObject.GetComponent<UISprite>();
