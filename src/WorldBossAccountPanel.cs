@@ -200,14 +200,14 @@ public class WorldBossAccountPanel : IView
             {
                 // Each reward icon is a copy of the template icon under ItemIcon. The copies are
                 // parented to the reward row, which sets their local position.
-                GameObject obj = Object.Instantiate(mIconObj) as GameObject;
-                if (obj == null)
+                GameObject iconObj = Object.Instantiate(mIconObj) as GameObject;
+                if (iconObj == null)
                 {
                     continue;
                 }
 
-                obj.transform.parent = mNormalAward.transform;
-                obj.transform.localScale = Vector3.one;
+                iconObj.transform.parent = mNormalAward.transform;
+                iconObj.transform.localScale = Vector3.one;
 
                 if (args.Count % 2 == 0)
                 {
@@ -218,7 +218,7 @@ public class WorldBossAccountPanel : IView
                     position.x = -0.5f * ((args.Count / 2) - 2 * i) * 100.0f + m_iStartX;
                     position.y = -30.0f;
                     position.z = 0.0f;
-                    obj.transform.localPosition = position;
+                    iconObj.transform.localPosition = position;
                 }
                 else
                 {
@@ -228,10 +228,10 @@ public class WorldBossAccountPanel : IView
                     position.x = -(args.Count / 2 - i) * 100 + m_iStartX;
                     position.y = -30;
                     position.z = 0;
-                    obj.transform.localPosition = position;
+                    iconObj.transform.localPosition = position;
                 }
-                ItemObjectShow.SingleItemShow((PackItemInfo)args[i], obj.transform, 0, null, false);
-                obj.SetActive(true);
+                ItemObjectShow.SingleItemShow((PackItemInfo)args[i], iconObj.transform, 0, null, false);
+                iconObj.SetActive(true);
             }
         }
 
@@ -240,14 +240,14 @@ public class WorldBossAccountPanel : IView
             List<object> args = MailPanel.GetAttachmentsInfo(string.Empty, data.rankAward);
             for (int i = 0; i < args.Count; i++)
             {
-                GameObject obj = Object.Instantiate(mIconObj) as GameObject;
-                if (obj == null)
+                GameObject iconObj = Object.Instantiate(mIconObj) as GameObject;
+                if (iconObj == null)
                 {
                     continue;
                 }
 
-                obj.transform.parent = mRankAward.transform;
-                obj.transform.localScale = Vector3.one;
+                iconObj.transform.parent = mRankAward.transform;
+                iconObj.transform.localScale = Vector3.one;
 
                 if (args.Count % 2 == 0)
                 {
@@ -255,7 +255,7 @@ public class WorldBossAccountPanel : IView
                     position.x = -0.5f * ((args.Count / 2) - 2 * i) * 100.0f + m_iStartX;
                     position.y = -200.0f;
                     position.z = 0.0f;
-                    obj.transform.localPosition = position;
+                    iconObj.transform.localPosition = position;
                 }
                 else
                 {
@@ -263,10 +263,10 @@ public class WorldBossAccountPanel : IView
                     position.x = -(args.Count / 2 - i) * 100 + m_iStartX;
                     position.y = -200;
                     position.z = 0;
-                    obj.transform.localPosition = position;
+                    iconObj.transform.localPosition = position;
                 }
-                ItemObjectShow.SingleItemShow((PackItemInfo)args[i], obj.transform, 0, null, false);
-                obj.SetActive(true);
+                ItemObjectShow.SingleItemShow((PackItemInfo)args[i], iconObj.transform, 0, null, false);
+                iconObj.SetActive(true);
             }
         }
 
