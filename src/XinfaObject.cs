@@ -209,10 +209,10 @@ public class XinfaObject : SubUIObject
         base.OnDestroy();
     }
 
-    public void OnMoneyDataChanged(int flag)
+    public void OnMoneyDataChanged(int moneyType)
     {
-        // Only flags 0 and 1 affect upgrade cost, so other money changes leave the tip as is.
-        if (flag == 0 || flag == 1)
+        // Only money types 0 and 1 affect upgrade cost, so other money changes leave the tip as is.
+        if (moneyType == 0 || moneyType == 1)
         {
             if (tip != null)
             {
@@ -243,9 +243,9 @@ public class XinfaObject : SubUIObject
         back.color = ColorDefine.White;
     }
 
-    string GetMoneyIcon(int flag)
+    string GetMoneyIcon(int moneyType)
     {
-        if (flag == 1)
+        if (moneyType == 1)
         {
             return "yuanbao";
         }
@@ -296,7 +296,7 @@ public class XinfaObject : SubUIObject
                 {
                     string strContent = string.Empty;
                     strContent = TextManager.GetUIString("UIpay000022");
-                    PromptType promptData = PoolManager.PopObject<PromptType>(2020);
+                    PromptType promptData = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                     promptData.layer = 3;
                     promptData.title = TextManager.GetUIString("UI50022");
                     promptData.content = strContent;
