@@ -690,8 +690,7 @@ public class InscriptionStrengPanel : IView
                 arrow.gameObject.SetActive(true);
                 propList[1].gameObject.SetActive(true);
                 // propList[1] previews the main stat at the reached level.
-                string str = CalculateMainPropData(newLv);
-                propList[1].text = str;
+                propList[1].text = CalculateMainPropData(newLv);
             }
             else
             {
@@ -1414,15 +1413,15 @@ public class InscriptionStrengPanel : IView
                     ShowAllBtnLb(true);
                 }
                 string curStrLv = markInfo.strengthLevel.ToString();
-                Strength_configDataVo data1 = InscriptionDataManager.GetInscriptionStrengthenInfo(curStrLv);
-                if (data1 != null)
+                Strength_configDataVo strengthInfo = InscriptionDataManager.GetInscriptionStrengthenInfo(curStrLv);
+                if (strengthInfo != null)
                 {
                     // The subtraction happens only if expSum can cover it, so expSum never goes
                     // negative here. In that case moneySum is left untouched as well.
-                    if (expSum >= data1.InscirptionExp)
+                    if (expSum >= strengthInfo.InscirptionExp)
                     {
-                        expSum -= data1.InscirptionExp;
-                        moneySum -= data1.Money;
+                        expSum -= strengthInfo.InscirptionExp;
+                        moneySum -= strengthInfo.Money;
                     }
                     else
                     {
