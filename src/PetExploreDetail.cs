@@ -479,8 +479,8 @@ public class PetExploreDetail : IView
         }
         PetInfoVo petVo = item.oData as PetInfoVo;
         UITexture mHead = item.mScripts[0] as UITexture;
-        PetStarUp info1 = PetConfigManager.GetStarInfoByIDAndStarLevel(petVo.petID, petVo.starLevel);
-        if (info1 == null)
+        PetStarUp starInfo = PetConfigManager.GetStarInfoByIDAndStarLevel(petVo.petID, petVo.starLevel);
+        if (starInfo == null)
         {
             LogSystem.Log("Pet Config Error,Not Found", petVo.starLevel, "Star Pet");
             return;
@@ -492,13 +492,13 @@ public class PetExploreDetail : IView
         {
             isChange = true;
         }
-        else if (!mHead.mainTexture.name.Equals(info1.headPic))
+        else if (!mHead.mainTexture.name.Equals(starInfo.headPic))
         {
             isChange = true;
         }
         if (isChange == true)
         {
-            UtilTools.SetMainTexture(mHead, UtilTools.StringBuilder(ResourceDefine.IconPeteadPath, info1.headPic));
+            UtilTools.SetMainTexture(mHead, UtilTools.StringBuilder(ResourceDefine.IconPeteadPath, starInfo.headPic));
         }
     }
 
