@@ -776,7 +776,7 @@ public class LimitGiftBagPanel : IView
             {
                 // The timer counts in seconds, so the remaining minutes are multiplied by 60, for
                 // example 90 minutes becomes 5400 seconds.
-                TimerManager.AddTimerCount("LimitGiftBagCountDown", count_down * 60, ActiveCountDwonPrompt, new object[] { data2 });
+                TimerManager.AddTimerCount("LimitGiftBagCountDown", count_down * GameDefine.Number.SECOND_FOR_1_MIN, ActiveCountDwonPrompt, new object[] { data2 });
             }
             else
             {
@@ -1022,7 +1022,7 @@ public class LimitGiftBagPanel : IView
                 {
                     // Each right-hand row uses the pack id as its timer name, so redrawing a row
                     // replaces that pack's timer.
-                    TimerManager.AddTimerCount(info.Id.ToString(), count_down * 60, ActiveCountDwon, new object[] { timeDic[info.Id], countTimes });
+                    TimerManager.AddTimerCount(info.Id.ToString(), count_down * GameDefine.Number.SECOND_FOR_1_MIN, ActiveCountDwon, new object[] { timeDic[info.Id], countTimes });
                 }
                 else if (countTimes != null)
                 {
@@ -1386,7 +1386,7 @@ public class LimitGiftBagPanel : IView
                 {
                     // All detail views share the "TipsPanel" timer name, so opening another pack
                     // replaces the previous countdown.
-                    TimerManager.AddTimerCount("TipsPanel", count_down * 60, ActivesCountDwon, new object[] { timesDic[id] });
+                    TimerManager.AddTimerCount("TipsPanel", count_down * GameDefine.Number.SECOND_FOR_1_MIN, ActivesCountDwon, new object[] { timesDic[id] });
                 }
                 else if (countDownTime != null)
                 {
