@@ -526,9 +526,9 @@ public class SoulStoneUpgrade : IBloodPanelTab {
 	private void SetStrengthPropContent(PropPack propPack, PropPack nextPack) {
 		if(m_ListPropLabel == null)
 			return;
-		int nLOp = m_ListPropLabel.Count;
+		int labelCount = m_ListPropLabel.Count;
 		int index = 0;
-		while(index < nLOp) {
+		while(index < labelCount) {
 			m_ListPropLabel[index].SetActive(false);
 			index++;
 		}
@@ -537,7 +537,7 @@ public class SoulStoneUpgrade : IBloodPanelTab {
 		// Only the first m_ListPropLabel.Count properties are shown, six as set up in
 		// InitComponent. Any extra keys are skipped.
 		foreach(string key in propPack.Keys) {
-			if(index < nLOp && m_ListPropLabel[index] != null) {
+			if(index < labelCount && m_ListPropLabel[index] != null) {
 				UILabel lblCurProp = m_ListPropLabel[index].transform.FindChild("CurProp").GetComponent<UILabel>();
 				UILabel lblNextProp = m_ListPropLabel[index].transform.FindChild("NextProp").GetComponent<UILabel>();
 				UISprite sprArrow = m_ListPropLabel[index].transform.FindChild("SprtArrow").GetComponent<UISprite>();
