@@ -26,47 +26,47 @@ public class GuideTool
 		{
 			// The collider centre is added as an offset from its transform. Only x and y are used,
 			// and z is ignored.
-			Vector3 vector = root.UIprefab.transform.InverseTransformPoint(boxCollider.transform.position);
-			result = new Vector4(vector.x + boxCollider.center.x, vector.y + boxCollider.center.y, boxCollider.size.x, boxCollider.size.y);
+			Vector3 colliderPos = root.UIprefab.transform.InverseTransformPoint(boxCollider.transform.position);
+			result = new Vector4(colliderPos.x + boxCollider.center.x, colliderPos.y + boxCollider.center.y, boxCollider.size.x, boxCollider.size.y);
 			return result;
 		}
 		// The child is looked up again here rather than reusing the earlier result, with the same
 		// path and prefab.
-		UIWidget component = IView.GetChild(path, view.UIprefab).GetComponent<UIWidget>();
-		if (component != null)
+		UIWidget widget = IView.GetChild(path, view.UIprefab).GetComponent<UIWidget>();
+		if (widget != null)
 		{
-			Vector3 vector2 = root.UIprefab.transform.InverseTransformPoint(component.transform.position);
+			Vector3 widgetPos = root.UIprefab.transform.InverseTransformPoint(widget.transform.position);
 			// Moves from the widget's pivot to its middle by half the width and/or height. Integer
 			// halves truncate: height 45 moves y by 22. A pivot not listed leaves result as
 			// Vector4NULL.
-			switch (component.rawPivot)
+			switch (widget.rawPivot)
 			{
 			case UIWidget.Pivot.TopLeft:
-				result = new Vector4(vector2.x + (float)(component.width / 2), vector2.y - (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x + (float)(widget.width / 2), widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Top:
-				result = new Vector4(vector2.x, vector2.y - (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x, widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.TopRight:
-				result = new Vector4(vector2.x - (float)(component.width / 2), vector2.y - (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Left:
-				result = new Vector4(vector2.x + (float)(component.width / 2), vector2.y, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x + (float)(widget.width / 2), widgetPos.y, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Center:
-				result = new Vector4(vector2.x, vector2.y, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x, widgetPos.y, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Right:
-				result = new Vector4(vector2.x - (float)(component.width / 2), vector2.y, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.BottomLeft:
-				result = new Vector4(vector2.x + (float)(component.width / 2), vector2.y + (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x + (float)(widget.width / 2), widgetPos.y + (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Bottom:
-				result = new Vector4(vector2.x, vector2.y + (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x, widgetPos.y + (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.BottomRight:
-				result = new Vector4(vector2.x - (float)(component.width / 2), vector2.y + (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y + (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			}
 			return result;
@@ -86,45 +86,45 @@ public class GuideTool
 		{
 			return result;
 		}
-		BoxCollider componentInChildren = packItem.GetComponentInChildren<BoxCollider>();
-		if (componentInChildren != null)
+		BoxCollider boxCollider = packItem.GetComponentInChildren<BoxCollider>();
+		if (boxCollider != null)
 		{
-			Vector3 vector = root.UIprefab.transform.InverseTransformPoint(componentInChildren.transform.position);
-			result = new Vector4(vector.x + componentInChildren.center.x, vector.y + componentInChildren.center.y, componentInChildren.size.x, componentInChildren.size.y);
+			Vector3 colliderPos = root.UIprefab.transform.InverseTransformPoint(boxCollider.transform.position);
+			result = new Vector4(colliderPos.x + boxCollider.center.x, colliderPos.y + boxCollider.center.y, boxCollider.size.x, boxCollider.size.y);
 			return result;
 		}
-		UIWidget component = packItem.GetComponent<UIWidget>();
-		if (component != null)
+		UIWidget widget = packItem.GetComponent<UIWidget>();
+		if (widget != null)
 		{
-			Vector3 vector2 = root.UIprefab.transform.InverseTransformPoint(component.transform.position);
-			switch (component.rawPivot)
+			Vector3 widgetPos = root.UIprefab.transform.InverseTransformPoint(widget.transform.position);
+			switch (widget.rawPivot)
 			{
 			case UIWidget.Pivot.TopLeft:
-				result = new Vector4(vector2.x + (float)(component.width / 2), vector2.y - (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x + (float)(widget.width / 2), widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Top:
-				result = new Vector4(vector2.x, vector2.y - (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x, widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.TopRight:
-				result = new Vector4(vector2.x - (float)(component.width / 2), vector2.y - (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Left:
-				result = new Vector4(vector2.x + (float)(component.width / 2), vector2.y, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x + (float)(widget.width / 2), widgetPos.y, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Center:
-				result = new Vector4(vector2.x, vector2.y, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x, widgetPos.y, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Right:
-				result = new Vector4(vector2.x - (float)(component.width / 2), vector2.y, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.BottomLeft:
-				result = new Vector4(vector2.x + (float)(component.width / 2), vector2.y + (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x + (float)(widget.width / 2), widgetPos.y + (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Bottom:
-				result = new Vector4(vector2.x, vector2.y + (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x, widgetPos.y + (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.BottomRight:
-				result = new Vector4(vector2.x - (float)(component.width / 2), vector2.y + (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y + (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			}
 			return result;
@@ -152,46 +152,46 @@ public class GuideTool
 		BoxCollider boxCollider = child.GetComponentInChildren<BoxCollider>();
 		if (boxCollider != null)
 		{
-			Vector3 vector = root.UIprefab.transform.InverseTransformPoint(boxCollider.transform.position);
+			Vector3 colliderPos = root.UIprefab.transform.InverseTransformPoint(boxCollider.transform.position);
 			// Collider centre minus half its size gives the lower-left corner. For example,
 			// position (100, 50), center (0, 0) and size (80, 40) give (60, 30).
-			result = new Vector4(vector.x - boxCollider.size.x / 2f + boxCollider.center.x, vector.y - boxCollider.size.y / 2f + boxCollider.center.y, boxCollider.size.x, boxCollider.size.y);
+			result = new Vector4(colliderPos.x - boxCollider.size.x / 2f + boxCollider.center.x, colliderPos.y - boxCollider.size.y / 2f + boxCollider.center.y, boxCollider.size.x, boxCollider.size.y);
 			return result;
 		}
-		UIWidget component = IView.GetChild(path, view.UIprefab).GetComponent<UIWidget>();
-		if (component != null)
+		UIWidget widget = IView.GetChild(path, view.UIprefab).GetComponent<UIWidget>();
+		if (widget != null)
 		{
-			Vector3 vector2 = root.UIprefab.transform.InverseTransformPoint(component.transform.position);
+			Vector3 widgetPos = root.UIprefab.transform.InverseTransformPoint(widget.transform.position);
 			// Moves from the pivot to the bottom-left corner by the full or half size. A TopLeft
 			// widget 80 high at y 50 gives y -30.
-			switch (component.rawPivot)
+			switch (widget.rawPivot)
 			{
 			case UIWidget.Pivot.TopLeft:
-				result = new Vector4(vector2.x, vector2.y - (float)component.height, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x, widgetPos.y - (float)widget.height, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Top:
-				result = new Vector4(vector2.x - (float)(component.width / 2), vector2.y - (float)component.height, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y - (float)widget.height, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.TopRight:
-				result = new Vector4(vector2.x - (float)component.width, vector2.y - (float)component.height, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)widget.width, widgetPos.y - (float)widget.height, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Left:
-				result = new Vector4(vector2.x, vector2.y - (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x, widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Center:
-				result = new Vector4(vector2.x - (float)(component.width / 2), vector2.y - (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Right:
-				result = new Vector4(vector2.x - (float)component.width, vector2.y - (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)widget.width, widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.BottomLeft:
-				result = new Vector4(vector2.x, vector2.y, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x, widgetPos.y, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Bottom:
-				result = new Vector4(vector2.x - (float)(component.width / 2), vector2.y, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.BottomRight:
-				result = new Vector4(vector2.x - (float)component.width, vector2.y, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)widget.width, widgetPos.y, (float)widget.width, (float)widget.height);
 				break;
 			}
 			return result;
@@ -209,45 +209,45 @@ public class GuideTool
 		{
 			return result;
 		}
-		BoxCollider componentInChildren = packItem.GetComponentInChildren<BoxCollider>();
-		if (componentInChildren != null)
+		BoxCollider boxCollider = packItem.GetComponentInChildren<BoxCollider>();
+		if (boxCollider != null)
 		{
-			Vector3 vector = root.UIprefab.transform.InverseTransformPoint(componentInChildren.transform.position);
-			result = new Vector4(vector.x - componentInChildren.size.x / 2f + componentInChildren.center.x, vector.y - componentInChildren.size.y / 2f + componentInChildren.center.y, componentInChildren.size.x, componentInChildren.size.y);
+			Vector3 colliderPos = root.UIprefab.transform.InverseTransformPoint(boxCollider.transform.position);
+			result = new Vector4(colliderPos.x - boxCollider.size.x / 2f + boxCollider.center.x, colliderPos.y - boxCollider.size.y / 2f + boxCollider.center.y, boxCollider.size.x, boxCollider.size.y);
 			return result;
 		}
-		UIWidget component = packItem.GetComponent<UIWidget>();
-		if (component != null)
+		UIWidget widget = packItem.GetComponent<UIWidget>();
+		if (widget != null)
 		{
-			Vector3 vector2 = root.UIprefab.transform.InverseTransformPoint(component.transform.position);
-			switch (component.rawPivot)
+			Vector3 widgetPos = root.UIprefab.transform.InverseTransformPoint(widget.transform.position);
+			switch (widget.rawPivot)
 			{
 			case UIWidget.Pivot.TopLeft:
-				result = new Vector4(vector2.x, vector2.y - (float)component.height, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x, widgetPos.y - (float)widget.height, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Top:
-				result = new Vector4(vector2.x - (float)(component.width / 2), vector2.y - (float)component.height, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y - (float)widget.height, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.TopRight:
-				result = new Vector4(vector2.x - (float)component.width, vector2.y - (float)component.height, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)widget.width, widgetPos.y - (float)widget.height, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Left:
-				result = new Vector4(vector2.x, vector2.y - (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x, widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Center:
-				result = new Vector4(vector2.x - (float)(component.width / 2), vector2.y - (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Right:
-				result = new Vector4(vector2.x - (float)component.width, vector2.y - (float)(component.height / 2), (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)widget.width, widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.BottomLeft:
-				result = new Vector4(vector2.x, vector2.y, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x, widgetPos.y, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.Bottom:
-				result = new Vector4(vector2.x - (float)(component.width / 2), vector2.y, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y, (float)widget.width, (float)widget.height);
 				break;
 			case UIWidget.Pivot.BottomRight:
-				result = new Vector4(vector2.x - (float)component.width, vector2.y, (float)component.width, (float)component.height);
+				result = new Vector4(widgetPos.x - (float)widget.width, widgetPos.y, (float)widget.width, (float)widget.height);
 				break;
 			}
 			return result;
@@ -275,99 +275,99 @@ public class GuideTool
 		BoxCollider boxCollider = child.GetComponentInChildren<BoxCollider>();
 		if (boxCollider != null)
 		{
-			Vector3 vector = root.UIprefab.transform.InverseTransformPoint(boxCollider.transform.position);
-			Vector3 zero = Vector3.zero;
-			zero.x = vector.x + boxCollider.center.x;
-			zero.y = vector.y + boxCollider.center.y;
-			zero.z = 0f;
-			result = zero;
+			Vector3 colliderPos = root.UIprefab.transform.InverseTransformPoint(boxCollider.transform.position);
+			Vector3 center = Vector3.zero;
+			center.x = colliderPos.x + boxCollider.center.x;
+			center.y = colliderPos.y + boxCollider.center.y;
+			center.z = 0f;
+			result = center;
 			return result;
 		}
-		UIWidget component = IView.GetChild(path, view.UIprefab).GetComponent<UIWidget>();
-		if (component != null)
+		UIWidget widget = IView.GetChild(path, view.UIprefab).GetComponent<UIWidget>();
+		if (widget != null)
 		{
-			Vector3 vector2 = root.UIprefab.transform.InverseTransformPoint(component.transform.position);
-			switch (component.rawPivot)
+			Vector3 widgetPos = root.UIprefab.transform.InverseTransformPoint(widget.transform.position);
+			switch (widget.rawPivot)
 			{
 			case UIWidget.Pivot.TopLeft:
 			{
-				Vector3 zero2 = Vector3.zero;
-				zero2.x = vector2.x + (float)(component.width / 2);
-				zero2.y = vector2.y - (float)(component.height / 2);
-				zero2.z = 0f;
-				result = zero2;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Top:
 			{
-				Vector3 zero3 = Vector3.zero;
-				zero3.x = vector2.x;
-				zero3.y = vector2.y - (float)(component.height / 2);
-				zero3.z = 0f;
-				result = zero3;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x;
+				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.TopRight:
 			{
-				Vector3 zero4 = Vector3.zero;
-				zero4.x = vector2.x - (float)(component.width / 2);
-				zero4.y = vector2.y - (float)(component.height / 2);
-				zero4.z = 0f;
-				result = zero4;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Left:
 			{
-				Vector3 zero5 = Vector3.zero;
-				zero5.x = vector2.x + (float)(component.width / 2);
-				zero5.y = vector2.y;
-				zero5.z = 0f;
-				result = zero5;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.y = widgetPos.y;
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Center:
 			{
-				Vector3 zero6 = Vector3.zero;
-				zero6.x = vector2.x;
-				zero6.y = vector2.y;
-				zero6.z = 0f;
-				result = zero6;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x;
+				center.y = widgetPos.y;
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Right:
 			{
-				Vector3 zero7 = Vector3.zero;
-				zero7.x = vector2.x - (float)(component.width / 2);
-				zero7.y = vector2.y;
-				zero7.z = 0f;
-				result = zero7;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.y = widgetPos.y;
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.BottomLeft:
 			{
-				Vector3 zero8 = Vector3.zero;
-				zero8.x = vector2.x + (float)(component.width / 2);
-				zero8.y = vector2.y + (float)(component.height / 2);
-				zero8.z = 0f;
-				result = zero8;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Bottom:
 			{
-				Vector3 zero9 = Vector3.zero;
-				zero9.x = vector2.x;
-				zero9.y = vector2.y + (float)(component.height / 2);
-				zero9.z = 0f;
-				result = zero9;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x;
+				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.BottomRight:
 			{
-				Vector3 zero10 = Vector3.zero;
-				zero10.x = vector2.x - (float)(component.width / 2);
-				zero10.y = vector2.y + (float)(component.height / 2);
-				zero10.z = 0f;
-				result = zero10;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			}
@@ -384,102 +384,102 @@ public class GuideTool
 		{
 			return result;
 		}
-		BoxCollider componentInChildren = packItem.GetComponentInChildren<BoxCollider>();
-		if (componentInChildren != null)
+		BoxCollider boxCollider = packItem.GetComponentInChildren<BoxCollider>();
+		if (boxCollider != null)
 		{
-			Vector3 vector = root.UIprefab.transform.InverseTransformPoint(componentInChildren.transform.position);
-			Vector3 zero = Vector3.zero;
-			zero.x = vector.x + componentInChildren.center.x;
-			zero.y = vector.y + componentInChildren.center.y;
-			zero.z = 0f;
-			result = zero;
+			Vector3 colliderPos = root.UIprefab.transform.InverseTransformPoint(boxCollider.transform.position);
+			Vector3 center = Vector3.zero;
+			center.x = colliderPos.x + boxCollider.center.x;
+			center.y = colliderPos.y + boxCollider.center.y;
+			center.z = 0f;
+			result = center;
 			return result;
 		}
-		UIWidget component = packItem.GetComponent<UIWidget>();
-		if (component != null)
+		UIWidget widget = packItem.GetComponent<UIWidget>();
+		if (widget != null)
 		{
-			Vector3 vector2 = root.UIprefab.transform.InverseTransformPoint(component.transform.position);
-			switch (component.rawPivot)
+			Vector3 widgetPos = root.UIprefab.transform.InverseTransformPoint(widget.transform.position);
+			switch (widget.rawPivot)
 			{
 			case UIWidget.Pivot.TopLeft:
 			{
-				Vector3 zero2 = Vector3.zero;
-				zero2.x = vector2.x + (float)(component.width / 2);
-				zero2.y = vector2.y - (float)(component.height / 2);
-				zero2.z = 0f;
-				result = zero2;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Top:
 			{
-				Vector3 zero3 = Vector3.zero;
-				zero3.x = vector2.x;
-				zero3.y = vector2.y - (float)(component.height / 2);
-				zero3.z = 0f;
-				result = zero3;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x;
+				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.TopRight:
 			{
-				Vector3 zero4 = Vector3.zero;
-				zero4.x = vector2.x - (float)(component.width / 2);
-				zero4.y = vector2.y - (float)(component.height / 2);
-				zero4.z = 0f;
-				result = zero4;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Left:
 			{
-				Vector3 zero5 = Vector3.zero;
-				zero5.x = vector2.x + (float)(component.width / 2);
-				zero5.y = vector2.y;
-				zero5.z = 0f;
-				result = zero5;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.y = widgetPos.y;
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Center:
 			{
-				Vector3 zero6 = Vector3.zero;
-				zero6.x = vector2.x;
-				zero6.y = vector2.y;
-				zero6.z = 0f;
-				result = zero6;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x;
+				center.y = widgetPos.y;
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Right:
 			{
-				Vector3 zero7 = Vector3.zero;
-				zero7.x = vector2.x - (float)(component.width / 2);
-				zero7.y = vector2.y;
-				zero7.z = 0f;
-				result = zero7;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.y = widgetPos.y;
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.BottomLeft:
 			{
-				Vector3 zero8 = Vector3.zero;
-				zero8.x = vector2.x + (float)(component.width / 2);
-				zero8.y = vector2.y + (float)(component.height / 2);
-				zero8.z = 0f;
-				result = zero8;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Bottom:
 			{
-				Vector3 zero9 = Vector3.zero;
-				zero9.x = vector2.x;
-				zero9.y = vector2.y + (float)(component.height / 2);
-				zero9.z = 0f;
-				result = zero9;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x;
+				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.BottomRight:
 			{
-				Vector3 zero10 = Vector3.zero;
-				zero10.x = vector2.x - (float)(component.width / 2);
-				zero10.y = vector2.y + (float)(component.height / 2);
-				zero10.z = 0f;
-				result = zero10;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			}
@@ -549,139 +549,139 @@ public class GuideTool
 		BoxCollider boxCollider = child.GetComponentInChildren<BoxCollider>();
 		if (boxCollider != null)
 		{
-			Vector3 vector = root.UIprefab.transform.InverseTransformPoint(boxCollider.transform.position);
-			Vector3 zero = Vector3.zero;
-			zero.x = vector.x + boxCollider.center.x;
-			zero.y = vector.y + boxCollider.center.y;
-			zero.z = 0f;
-			result = zero;
+			Vector3 colliderPos = root.UIprefab.transform.InverseTransformPoint(boxCollider.transform.position);
+			Vector3 point = Vector3.zero;
+			point.x = colliderPos.x + boxCollider.center.x;
+			point.y = colliderPos.y + boxCollider.center.y;
+			point.z = 0f;
+			result = point;
 			// LeftBotton moves right a quarter of the width and up half the height. A 100 by 40
 			// collider gives (+25, +20). The Right variants mirror x, the Top variants mirror y,
 			// and Left/Right move half the width with no change in y.
 			if (dir == GuideData.GuideDirection.LeftBotton)
 			{
-				zero.x = boxCollider.size.x * 0.25f;
-				zero.y = boxCollider.size.y * 0.5f;
-				// zero is reused as the offset here; result already holds its earlier value.
-				result += zero;
+				point.x = boxCollider.size.x * 0.25f;
+				point.y = boxCollider.size.y * 0.5f;
+				// point is reused as the offset here; result already holds its earlier value.
+				result += point;
 			}
 			else if (dir == GuideData.GuideDirection.LeftTop)
 			{
-				zero.x = boxCollider.size.x * 0.25f;
-				zero.y = -boxCollider.size.y * 0.5f;
-				result += zero;
+				point.x = boxCollider.size.x * 0.25f;
+				point.y = -boxCollider.size.y * 0.5f;
+				result += point;
 			}
 			else if (dir == GuideData.GuideDirection.RightBotton)
 			{
-				zero.x = -boxCollider.size.x * 0.25f;
-				zero.y = boxCollider.size.y * 0.5f;
-				result += zero;
+				point.x = -boxCollider.size.x * 0.25f;
+				point.y = boxCollider.size.y * 0.5f;
+				result += point;
 			}
 			else if (dir == GuideData.GuideDirection.RightTop)
 			{
-				zero.x = -boxCollider.size.x * 0.25f;
-				zero.y = -boxCollider.size.y * 0.5f;
-				result += zero;
+				point.x = -boxCollider.size.x * 0.25f;
+				point.y = -boxCollider.size.y * 0.5f;
+				result += point;
 			}
 			else if (dir == GuideData.GuideDirection.Left)
 			{
-				zero.x = -boxCollider.size.x * 0.5f;
-				zero.y = 0f;
-				result += zero;
+				point.x = -boxCollider.size.x * 0.5f;
+				point.y = 0f;
+				result += point;
 			}
 			else if (dir == GuideData.GuideDirection.Right)
 			{
-				zero.x = boxCollider.size.x * 0.5f;
-				zero.y = 0f;
-				result += zero;
+				point.x = boxCollider.size.x * 0.5f;
+				point.y = 0f;
+				result += point;
 			}
 			return result;
 		}
-		UIWidget component = IView.GetChild(path, view.UIprefab).GetComponent<UIWidget>();
-		if (component != null)
+		UIWidget widget = IView.GetChild(path, view.UIprefab).GetComponent<UIWidget>();
+		if (widget != null)
 		{
-			Vector3 vector2 = root.UIprefab.transform.InverseTransformPoint(component.transform.position);
-			switch (component.rawPivot)
+			Vector3 widgetPos = root.UIprefab.transform.InverseTransformPoint(widget.transform.position);
+			switch (widget.rawPivot)
 			{
 			case UIWidget.Pivot.TopLeft:
 			{
-				Vector3 zero2 = Vector3.zero;
-				zero2.x = vector2.x + (float)(component.width / 2);
-				zero2.y = vector2.y - (float)(component.height / 2);
-				zero2.z = 0f;
-				result = zero2;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Top:
 			{
-				Vector3 zero3 = Vector3.zero;
-				zero3.x = vector2.x;
-				zero3.y = vector2.y - (float)(component.height / 2);
-				zero3.z = 0f;
-				result = zero3;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x;
+				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.TopRight:
 			{
-				Vector3 zero4 = Vector3.zero;
-				zero4.x = vector2.x - (float)(component.width / 2);
-				zero4.y = vector2.y - (float)(component.height / 2);
-				zero4.z = 0f;
-				result = zero4;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Left:
 			{
-				Vector3 zero5 = Vector3.zero;
-				zero5.x = vector2.x + (float)(component.width / 2);
-				zero5.y = vector2.y;
-				zero5.z = 0f;
-				result = zero5;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.y = widgetPos.y;
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Center:
 			{
-				Vector3 zero6 = Vector3.zero;
-				zero6.x = vector2.x;
-				zero6.y = vector2.y;
-				zero6.z = 0f;
-				result = zero6;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x;
+				center.y = widgetPos.y;
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Right:
 			{
-				Vector3 zero7 = Vector3.zero;
-				zero7.x = vector2.x - (float)(component.width / 2);
-				zero7.y = vector2.y;
-				zero7.z = 0f;
-				result = zero7;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.y = widgetPos.y;
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.BottomLeft:
 			{
-				Vector3 zero8 = Vector3.zero;
-				zero8.x = vector2.x + (float)(component.width / 2);
-				zero8.y = vector2.y + (float)(component.height / 2);
-				zero8.z = 0f;
-				result = zero8;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Bottom:
 			{
-				Vector3 zero9 = Vector3.zero;
-				zero9.x = vector2.x;
-				zero9.y = vector2.y + (float)(component.height / 2);
-				zero9.z = 0f;
-				result = zero9;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x;
+				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.BottomRight:
 			{
-				Vector3 zero10 = Vector3.zero;
-				zero10.x = vector2.x - (float)(component.width / 2);
-				zero10.y = vector2.y + (float)(component.height / 2);
-				zero10.z = 0f;
-				result = zero10;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			}
@@ -689,45 +689,45 @@ public class GuideTool
 			// above.
 			if (dir == GuideData.GuideDirection.LeftBotton)
 			{
-				Vector3 zero11 = Vector3.zero;
-				zero11.x = (float)component.width * 0.25f;
-				zero11.y = (float)component.height * 0.5f;
-				result += zero11;
+				Vector3 offset = Vector3.zero;
+				offset.x = (float)widget.width * 0.25f;
+				offset.y = (float)widget.height * 0.5f;
+				result += offset;
 			}
 			else if (dir == GuideData.GuideDirection.LeftTop)
 			{
-				Vector3 zero12 = Vector3.zero;
-				zero12.x = (float)component.width * 0.25f;
-				zero12.y = -(float)component.height * 0.5f;
-				result += zero12;
+				Vector3 offset = Vector3.zero;
+				offset.x = (float)widget.width * 0.25f;
+				offset.y = -(float)widget.height * 0.5f;
+				result += offset;
 			}
 			else if (dir == GuideData.GuideDirection.RightBotton)
 			{
-				Vector3 zero13 = Vector3.zero;
-				zero13.x = -(float)component.width * 0.25f;
-				zero13.y = (float)component.height * 0.5f;
-				result += zero13;
+				Vector3 offset = Vector3.zero;
+				offset.x = -(float)widget.width * 0.25f;
+				offset.y = (float)widget.height * 0.5f;
+				result += offset;
 			}
 			else if (dir == GuideData.GuideDirection.RightTop)
 			{
-				Vector3 zero14 = Vector3.zero;
-				zero14.x = -(float)component.width * 0.25f;
-				zero14.y = -(float)component.height * 0.5f;
-				result += zero14;
+				Vector3 offset = Vector3.zero;
+				offset.x = -(float)widget.width * 0.25f;
+				offset.y = -(float)widget.height * 0.5f;
+				result += offset;
 			}
 			else if (dir == GuideData.GuideDirection.Left)
 			{
-				Vector3 zero15 = Vector3.zero;
-				zero15.x = -(float)component.width * 0.5f;
-				zero15.y = 0f;
-				result += zero15;
+				Vector3 offset = Vector3.zero;
+				offset.x = -(float)widget.width * 0.5f;
+				offset.y = 0f;
+				result += offset;
 			}
 			else if (dir == GuideData.GuideDirection.Right)
 			{
-				Vector3 zero16 = Vector3.zero;
-				zero16.x = (float)component.width * 0.5f;
-				zero16.y = 0f;
-				result += zero16;
+				Vector3 offset = Vector3.zero;
+				offset.x = (float)widget.width * 0.5f;
+				offset.y = 0f;
+				result += offset;
 			}
 			return result;
 		}
@@ -745,182 +745,182 @@ public class GuideTool
 		{
 			return result;
 		}
-		BoxCollider componentInChildren = packItem.GetComponentInChildren<BoxCollider>();
-		if (componentInChildren != null)
+		BoxCollider boxCollider = packItem.GetComponentInChildren<BoxCollider>();
+		if (boxCollider != null)
 		{
-			Vector3 vector = root.UIprefab.transform.InverseTransformPoint(componentInChildren.transform.position);
-			Vector3 zero = Vector3.zero;
-			zero.x = vector.x + componentInChildren.center.x;
-			zero.y = vector.y + componentInChildren.center.y;
-			zero.z = 0f;
-			result = zero;
+			Vector3 colliderPos = root.UIprefab.transform.InverseTransformPoint(boxCollider.transform.position);
+			Vector3 point = Vector3.zero;
+			point.x = colliderPos.x + boxCollider.center.x;
+			point.y = colliderPos.y + boxCollider.center.y;
+			point.z = 0f;
+			result = point;
 			if (dir == GuideData.GuideDirection.LeftBotton)
 			{
-				zero.x = componentInChildren.size.x * 0.25f;
-				zero.y = componentInChildren.size.y * 0.5f;
-				result += zero;
+				point.x = boxCollider.size.x * 0.25f;
+				point.y = boxCollider.size.y * 0.5f;
+				result += point;
 			}
 			else if (dir == GuideData.GuideDirection.LeftTop)
 			{
-				zero.x = componentInChildren.size.x * 0.25f;
-				zero.y = -componentInChildren.size.y * 0.5f;
-				result += zero;
+				point.x = boxCollider.size.x * 0.25f;
+				point.y = -boxCollider.size.y * 0.5f;
+				result += point;
 			}
 			else if (dir == GuideData.GuideDirection.RightBotton)
 			{
-				zero.x = -componentInChildren.size.x * 0.25f;
-				zero.y = componentInChildren.size.y * 0.5f;
-				result += zero;
+				point.x = -boxCollider.size.x * 0.25f;
+				point.y = boxCollider.size.y * 0.5f;
+				result += point;
 			}
 			else if (dir == GuideData.GuideDirection.RightTop)
 			{
-				zero.x = -componentInChildren.size.x * 0.25f;
-				zero.y = -componentInChildren.size.y * 0.5f;
-				result += zero;
+				point.x = -boxCollider.size.x * 0.25f;
+				point.y = -boxCollider.size.y * 0.5f;
+				result += point;
 			}
 			else if (dir == GuideData.GuideDirection.Left)
 			{
-				zero.x = -componentInChildren.size.x * 0.5f;
-				zero.y = 0f;
-				result += zero;
+				point.x = -boxCollider.size.x * 0.5f;
+				point.y = 0f;
+				result += point;
 			}
 			else if (dir == GuideData.GuideDirection.Right)
 			{
-				zero.x = componentInChildren.size.x * 0.5f;
-				zero.y = 0f;
-				result += zero;
+				point.x = boxCollider.size.x * 0.5f;
+				point.y = 0f;
+				result += point;
 			}
 			return result;
 		}
-		UIWidget component = packItem.GetComponent<UIWidget>();
-		if (component != null)
+		UIWidget widget = packItem.GetComponent<UIWidget>();
+		if (widget != null)
 		{
-			Vector3 vector2 = root.UIprefab.transform.InverseTransformPoint(component.transform.position);
-			switch (component.rawPivot)
+			Vector3 widgetPos = root.UIprefab.transform.InverseTransformPoint(widget.transform.position);
+			switch (widget.rawPivot)
 			{
 			case UIWidget.Pivot.TopLeft:
 			{
-				Vector3 zero2 = Vector3.zero;
-				zero2.x = vector2.x + (float)(component.width / 2);
-				zero2.y = vector2.y - (float)(component.height / 2);
-				zero2.z = 0f;
-				result = zero2;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Top:
 			{
-				Vector3 zero3 = Vector3.zero;
-				zero3.x = vector2.x;
-				zero3.y = vector2.y - (float)(component.height / 2);
-				zero3.z = 0f;
-				result = zero3;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x;
+				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.TopRight:
 			{
-				Vector3 zero4 = Vector3.zero;
-				zero4.x = vector2.x - (float)(component.width / 2);
-				zero4.y = vector2.y - (float)(component.height / 2);
-				zero4.z = 0f;
-				result = zero4;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Left:
 			{
-				Vector3 zero5 = Vector3.zero;
-				zero5.x = vector2.x + (float)(component.width / 2);
-				zero5.y = vector2.y;
-				zero5.z = 0f;
-				result = zero5;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.y = widgetPos.y;
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Center:
 			{
-				Vector3 zero6 = Vector3.zero;
-				zero6.x = vector2.x;
-				zero6.y = vector2.y;
-				zero6.z = 0f;
-				result = zero6;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x;
+				center.y = widgetPos.y;
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Right:
 			{
-				Vector3 zero7 = Vector3.zero;
-				zero7.x = vector2.x - (float)(component.width / 2);
-				zero7.y = vector2.y;
-				zero7.z = 0f;
-				result = zero7;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.y = widgetPos.y;
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.BottomLeft:
 			{
-				Vector3 zero8 = Vector3.zero;
-				zero8.x = vector2.x + (float)(component.width / 2);
-				zero8.y = vector2.y + (float)(component.height / 2);
-				zero8.z = 0f;
-				result = zero8;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.Bottom:
 			{
-				Vector3 zero9 = Vector3.zero;
-				zero9.x = vector2.x;
-				zero9.y = vector2.y + (float)(component.height / 2);
-				zero9.z = 0f;
-				result = zero9;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x;
+				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			case UIWidget.Pivot.BottomRight:
 			{
-				Vector3 zero10 = Vector3.zero;
-				zero10.x = vector2.x - (float)(component.width / 2);
-				zero10.y = vector2.y + (float)(component.height / 2);
-				zero10.z = 0f;
-				result = zero10;
+				Vector3 center = Vector3.zero;
+				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.z = 0f;
+				result = center;
 				break;
 			}
 			}
 			if (dir == GuideData.GuideDirection.LeftBotton)
 			{
-				Vector3 zero11 = Vector3.zero;
-				zero11.x = (float)component.width * 0.25f;
-				zero11.y = (float)component.height * 0.5f;
-				result += zero11;
+				Vector3 offset = Vector3.zero;
+				offset.x = (float)widget.width * 0.25f;
+				offset.y = (float)widget.height * 0.5f;
+				result += offset;
 			}
 			else if (dir == GuideData.GuideDirection.LeftTop)
 			{
-				Vector3 zero12 = Vector3.zero;
-				zero12.x = (float)component.width * 0.25f;
-				zero12.y = -(float)component.height * 0.5f;
-				result += zero12;
+				Vector3 offset = Vector3.zero;
+				offset.x = (float)widget.width * 0.25f;
+				offset.y = -(float)widget.height * 0.5f;
+				result += offset;
 			}
 			else if (dir == GuideData.GuideDirection.RightBotton)
 			{
-				Vector3 zero13 = Vector3.zero;
-				zero13.x = -(float)component.width * 0.25f;
-				zero13.y = (float)component.height * 0.5f;
-				result += zero13;
+				Vector3 offset = Vector3.zero;
+				offset.x = -(float)widget.width * 0.25f;
+				offset.y = (float)widget.height * 0.5f;
+				result += offset;
 			}
 			else if (dir == GuideData.GuideDirection.RightTop)
 			{
-				Vector3 zero14 = Vector3.zero;
-				zero14.x = -(float)component.width * 0.25f;
-				zero14.y = -(float)component.height * 0.5f;
-				result += zero14;
+				Vector3 offset = Vector3.zero;
+				offset.x = -(float)widget.width * 0.25f;
+				offset.y = -(float)widget.height * 0.5f;
+				result += offset;
 			}
 			else if (dir == GuideData.GuideDirection.Left)
 			{
-				Vector3 zero15 = Vector3.zero;
-				zero15.x = -(float)component.width * 0.5f;
-				zero15.y = 0f;
-				result += zero15;
+				Vector3 offset = Vector3.zero;
+				offset.x = -(float)widget.width * 0.5f;
+				offset.y = 0f;
+				result += offset;
 			}
 			else if (dir == GuideData.GuideDirection.Right)
 			{
-				Vector3 zero16 = Vector3.zero;
-				zero16.x = (float)component.width * 0.5f;
-				zero16.y = 0f;
-				result += zero16;
+				Vector3 offset = Vector3.zero;
+				offset.x = (float)widget.width * 0.5f;
+				offset.y = 0f;
+				result += offset;
 			}
 			return result;
 		}
@@ -951,47 +951,47 @@ public class GuideTool
 	private static Vector2 Size2D(PolygonCollider2D col, ref Vector2 center)
 	{
 		int pathCount = col.pathCount;
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		float num4 = 0f;
+		float minX = 0f;
+		float maxX = 0f;
+		float minY = 0f;
+		float maxY = 0f;
 		for (int i = 0; i < pathCount; i++)
 		{
 			Vector2[] path = col.GetPath(i);
-			int num5 = path.Length;
-			for (int j = 0; j < num5; j++)
+			int pointCount = path.Length;
+			for (int j = 0; j < pointCount; j++)
 			{
-				if (path[j].x < num2)
+				if (path[j].x < maxX)
 				{
-					if (path[j].x < num)
+					if (path[j].x < minX)
 					{
-						num = path[j].x;
+						minX = path[j].x;
 					}
 				}
-				else if (path[j].x > num2)
+				else if (path[j].x > maxX)
 				{
-					num2 = path[j].x;
+					maxX = path[j].x;
 				}
-				if (path[j].y < num4)
+				if (path[j].y < maxY)
 				{
-					if (path[j].y < num3)
+					if (path[j].y < minY)
 					{
-						num3 = path[j].y;
+						minY = path[j].y;
 					}
 				}
-				else if (path[j].y > num4)
+				else if (path[j].y > maxY)
 				{
-					num4 = path[j].y;
+					maxY = path[j].y;
 				}
 			}
 		}
-		Vector2 zero = Vector2.zero;
-		zero.x = num2 - num;
-		zero.y = num4 - num3;
-		center = zero;
-		zero.x = Mathf.Abs(num - num2);
-		zero.y = Mathf.Abs(num3 - num4);
-		return zero;
+		Vector2 size = Vector2.zero;
+		size.x = maxX - minX;
+		size.y = maxY - minY;
+		center = size;
+		size.x = Mathf.Abs(minX - maxX);
+		size.y = Mathf.Abs(minY - maxY);
+		return size;
 	}
 
 	/// <summary>
@@ -1026,21 +1026,21 @@ public class GuideTool
 	public static Mesh GenerateColliderMask(UISprite mask, params GuideTool.Rect3D[] operatables)
 	{
 		Mesh mesh = new Mesh();
-		Vector2 vector = Vector2.zero;
+		Vector2 corner = Vector2.zero;
 		// Mask corners are centred on the sprite's origin. Integer division drops odd pixels:
 		// width 101 gives x from -50 to 50.
-		vector.x = (float)(-mask.width / 2);
-		vector.y = (float)(mask.height / 2);
-		Vector3 maskTopLeft = vector;
-		vector.x = (float)(mask.width / 2);
-		vector.y = (float)(mask.height / 2);
-		Vector3 maskTopRight = vector;
-		vector.x = (float)(mask.width / 2);
-		vector.y = (float)(-mask.height / 2);
-		Vector3 maskBottomRight = vector;
-		vector.x = (float)(-mask.width / 2);
-		vector.y = (float)(-mask.height / 2);
-		Vector3 maskBottomLeft = vector;
+		corner.x = (float)(-mask.width / 2);
+		corner.y = (float)(mask.height / 2);
+		Vector3 maskTopLeft = corner;
+		corner.x = (float)(mask.width / 2);
+		corner.y = (float)(mask.height / 2);
+		Vector3 maskTopRight = corner;
+		corner.x = (float)(mask.width / 2);
+		corner.y = (float)(-mask.height / 2);
+		Vector3 maskBottomRight = corner;
+		corner.x = (float)(-mask.width / 2);
+		corner.y = (float)(-mask.height / 2);
+		Vector3 maskBottomLeft = corner;
 		// At most two highlighted areas are supported. More returns null rather than a partial
 		// mesh. With zero areas the mesh has no vertices or triangles.
 		if (operatables.Length > 2)
@@ -1209,19 +1209,19 @@ public class GuideTool
 		public Rect3D(float left, float right, float bottom, float top, bool needCheckXY = false)
 		{
 			this.isPoint = false;
-			Vector2 vector = Vector2.zero;
-			vector.x = left;
-			vector.y = top;
-			this._topLeft = vector;
-			vector.x = right;
-			vector.y = top;
-			this._topRight = vector;
-			vector.x = right;
-			vector.y = bottom;
-			this._bottomRight = vector;
-			vector.x = left;
-			vector.y = bottom;
-			this._bottomLeft = vector;
+			Vector2 corner = Vector2.zero;
+			corner.x = left;
+			corner.y = top;
+			this._topLeft = corner;
+			corner.x = right;
+			corner.y = top;
+			this._topRight = corner;
+			corner.x = right;
+			corner.y = bottom;
+			this._bottomRight = corner;
+			corner.x = left;
+			corner.y = bottom;
+			this._bottomLeft = corner;
 			this._center = (this._topLeft + this._topRight + this._bottomRight + this._bottomLeft) / 4f;
 			if (needCheckXY)
 			{
