@@ -232,24 +232,24 @@ public class MainDevourPanel : IView
 				return;
 			}
 			SysUtils.VarList varList = SysUtils.VarList.GetVarList();
-			Dictionary<string, int> dictionary = new Dictionary<string, int>();
+			Dictionary<string, int> stackCounts = new Dictionary<string, int>();
 			// The server takes one uniqueId plus a count per stack. Picked units from the same
 			// stack are therefore merged into a single pair.
 			for (int i = 0; i < this.mSelectedSouls.Count; i++)
 			{
-				if (dictionary.ContainsKey(this.mSelectedSouls[i].uniqueId))
+				if (stackCounts.ContainsKey(this.mSelectedSouls[i].uniqueId))
 				{
-					dictionary[this.mSelectedSouls[i].uniqueId]++;
+					stackCounts[this.mSelectedSouls[i].uniqueId]++;
 				}
 				else
 				{
-					dictionary[this.mSelectedSouls[i].uniqueId] = 1;
+					stackCounts[this.mSelectedSouls[i].uniqueId] = 1;
 				}
 			}
-			foreach (KeyValuePair<string, int> current in dictionary)
+			foreach (KeyValuePair<string, int> pair in stackCounts)
 			{
-				varList.AddString(current.Key);
-				varList.AddInt(current.Value);
+				varList.AddString(pair.Key);
+				varList.AddInt(pair.Value);
 			}
 			// Mode 3 sends the hand-picked or auto-picked souls, and mode 6 in SureDevourBtn sends
 			// the bulk feed of one item. The slot index goes with each request.
@@ -322,12 +322,12 @@ public class MainDevourPanel : IView
 			else
 			{
 				this.mEffect.SetActive(true);
-				Vector3 vector = Vector3.zero;
-				vector.x = (float)this.mNextEXP.width;
-				vector.y = 5f;
-				vector.z = 0f;
+				Vector3 effectOffset = Vector3.zero;
+				effectOffset.x = (float)this.mNextEXP.width;
+				effectOffset.y = 5f;
+				effectOffset.z = 0f;
 				// Places the effect at the right end of the preview bar, 5 units up.
-				this.mEffect.transform.localPosition = this.mNextEXP.transform.localPosition + vector;
+				this.mEffect.transform.localPosition = this.mNextEXP.transform.localPosition + effectOffset;
 			}
 		}
 		this.ShowSelectedSouls();
@@ -361,42 +361,42 @@ public class MainDevourPanel : IView
 	private void ShowGridItem(UIGridItem item, string id)
 	{
 		string itemIconPath = UtilsProp.GetItemIconPath(id);
-		Item item2 = new Item();
-		item2.itemId = id;
-		item2.iconPath = itemIconPath;
-		item2.quality = 5;
-		item2.stackNumber = 1;
+		Item iconItem = new Item();
+		iconItem.itemId = id;
+		iconItem.iconPath = itemIconPath;
+		iconItem.quality = 5;
+		iconItem.stackNumber = 1;
 		string nameString = TextManager.GetNameString(id);
-		string text = string.Empty;
-		string text2 = string.Empty;
+		string propName = string.Empty;
+		string propValue = string.Empty;
 		List<object> soulBaseProperty = UtilsProp.GetSoulBaseProperty(id);
 		if (soulBaseProperty != null && soulBaseProperty.Count > 0)
 		{
 			BasePackInfo basePackInfo = soulBaseProperty[0] as BasePackInfo;
-			text = TextManager.GetUIString(basePackInfo.ValueName);
-			text2 = UtilTools.StringBuilder(new object[]
+			propName = TextManager.GetUIString(basePackInfo.ValueName);
+			propValue = UtilTools.StringBuilder(new object[]
 			{
 				"+",
 				basePackInfo.ValueNum
 			});
 		}
-		Transform transform = item.transform.FindChild("Icon");
-		if (transform != null)
+		Transform iconTransform = item.transform.FindChild("Icon");
+		if (iconTransform != null)
 		{
-			ItemObjectShow.SingleItemShow(item2, transform, 0, null, false, 0f, 0f);
+			ItemObjectShow.SingleItemShow(iconItem, iconTransform, 0, null, false, 0f, 0f);
 		}
-		UILabel uILabel = item.mScripts[0] as UILabel;
-		if (uILabel != null)
+		UILabel nameLabel = item.mScripts[0] as UILabel;
+		if (nameLabel != null)
 		{
-			uILabel.text = nameString;
+			nameLabel.text = nameString;
 		}
-		UILabel uILabel2 = item.mScripts[1] as UILabel;
-		if (uILabel2 != null)
+		UILabel propLabel = item.mScripts[1] as UILabel;
+		if (propLabel != null)
 		{
-			uILabel2.text = UtilTools.StringBuilder(new object[]
+			propLabel.text = UtilTools.StringBuilder(new object[]
 			{
-				text,
-				text2
+				propName,
+				propValue
 			});
 		}
 	}
@@ -411,23 +411,23 @@ public class MainDevourPanel : IView
 		{
 			return;
 		}
-		Dictionary<string, PackItemInfo> dictionary = new Dictionary<string, PackItemInfo>();
+		Dictionary<string, PackItemInfo> souls = new Dictionary<string, PackItemInfo>();
 		Dictionary<string, PackItemInfo> certainKindOfItems = PackageDataManager.Instance.GetCertainKindOfItems("Soul");
 		if (certainKindOfItems == null)
 		{
 			return;
 		}
-		foreach (string current in certainKindOfItems.Keys)
+		foreach (string key in certainKindOfItems.Keys)
 		{
-			string itemId = certainKindOfItems[current].itemId;
+			string itemId = certainKindOfItems[key].itemId;
 			if (itemId == "Soul2610000")
 			{
 				SoulItemInfo soulItemInfo = ItemManager.GetSoulItemInfo(itemId);
 				if (soulItemInfo != null)
 				{
-					if (!dictionary.ContainsKey(current))
+					if (!souls.ContainsKey(key))
 					{
-						dictionary.Add(current, certainKindOfItems[current]);
+						souls.Add(key, certainKindOfItems[key]);
 					}
 				}
 			}
@@ -439,39 +439,39 @@ public class MainDevourPanel : IView
 		}
 		int mLevel = ObjectManager.mRole.mLevel;
 		string boxSoulByIndex = Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(this.soulPos);
-		SoulItemInfo soulItemInfo2 = ItemManager.GetSoulItemInfo(boxSoulByIndex);
-		if (soulItemInfo2 == null)
+		SoulItemInfo stepInfo = ItemManager.GetSoulItemInfo(boxSoulByIndex);
+		if (stepInfo == null)
 		{
 			return;
 		}
 		int soulDevourCountByIndex = Instance.Get<RoleEquipmentInfo>().GetSoulDevourCountByIndex(this.soulPos);
-		int num = soulItemInfo2.iUpLevel;
-		int num2 = 0;
-		while (mLevel >= num)
+		int upLevel = stepInfo.iUpLevel;
+		int allowedCount = 0;
+		while (mLevel >= upLevel)
 		{
-			num2 += soulItemInfo2.iUpAmount;
-			string strUpItem = soulItemInfo2.strUpItem;
+			allowedCount += stepInfo.iUpAmount;
+			string strUpItem = stepInfo.strUpItem;
 			if (strUpItem == null || strUpItem == string.Empty)
 			{
 				break;
 			}
-			soulItemInfo2 = ItemManager.GetSoulItemInfo(strUpItem);
-			if (soulItemInfo2 == null)
+			stepInfo = ItemManager.GetSoulItemInfo(strUpItem);
+			if (stepInfo == null)
 			{
 				return;
 			}
-			num = soulItemInfo2.iUpLevel;
+			upLevel = stepInfo.iUpLevel;
 		}
-		num2 -= soulDevourCountByIndex;
-		foreach (PackItemInfo current2 in dictionary.Values)
+		allowedCount -= soulDevourCountByIndex;
+		foreach (PackItemInfo soul in souls.Values)
 		{
-			for (int i = 0; i < current2.stackNumber; i++)
+			for (int i = 0; i < soul.stackNumber; i++)
 			{
 				PackItemInfo packItemInfo = new PackItemInfo();
-				packItemInfo.uniqueId = current2.uniqueId;
-				packItemInfo.itemId = current2.itemId;
-				packItemInfo.iconPath = current2.iconPath;
-				packItemInfo.quality = current2.quality;
+				packItemInfo.uniqueId = soul.uniqueId;
+				packItemInfo.itemId = soul.itemId;
+				packItemInfo.iconPath = soul.iconPath;
+				packItemInfo.quality = soul.quality;
 				packItemInfo.stackNumber = 1;
 				this.mSelectedSoul2610000.Add(packItemInfo);
 			}
@@ -484,8 +484,8 @@ public class MainDevourPanel : IView
 		this.AutoChooseSoul2610000();
 		// The bulk feed is sized to finish the current step exactly. The count turns red and the
 		// confirm button is disabled until enough units are owned.
-		int num = this.aExp - this.cExp;
-		if (this.mSelectedSoul2610000.Count < num)
+		int neededCount = this.aExp - this.cExp;
+		if (this.mSelectedSoul2610000.Count < neededCount)
 		{
 			this.mAutoDevourCountCost.text = UtilTools.StringBuilder(new object[]
 			{
@@ -493,7 +493,7 @@ public class MainDevourPanel : IView
 				this.mSelectedSoul2610000.Count.ToString(),
 				"[-]",
 				"/",
-				num.ToString()
+				neededCount.ToString()
 			});
 		}
 		else
@@ -502,10 +502,10 @@ public class MainDevourPanel : IView
 			{
 				this.mSelectedSoul2610000.Count.ToString(),
 				"/",
-				num.ToString()
+				neededCount.ToString()
 			});
 		}
-		if (this.mSelectedSoul2610000.Count < num)
+		if (this.mSelectedSoul2610000.Count < neededCount)
 		{
 			this.mSureAutoDevourBtn.isEnabled = false;
 		}
@@ -513,25 +513,25 @@ public class MainDevourPanel : IView
 		{
 			this.mSureAutoDevourBtn.isEnabled = true;
 		}
-		long num2 = 0L;
+		long goldCost = 0L;
 		int count = this.mSelectedSoul2610000.Count;
 		// No cost is shown while the count is short, because the feed can't be confirmed then.
-		if (count < num)
+		if (count < neededCount)
 		{
-			num2 = 0L;
+			goldCost = 0L;
 		}
 		else
 		{
-			num2 = this.computeGoldCost(num);
+			goldCost = this.computeGoldCost(neededCount);
 		}
 		long mGold = Instance.Get<MoneyData>().MGold;
-		if (mGold >= num2)
+		if (mGold >= goldCost)
 		{
 			this.mAutoDevourMoneyCost.text = UtilTools.StringBuilder(new object[]
 			{
 				mGold.ToString(),
 				"/",
-				num2.ToString()
+				goldCost.ToString()
 			});
 		}
 		else
@@ -542,7 +542,7 @@ public class MainDevourPanel : IView
 				mGold.ToString(),
 				"[-]",
 				"/",
-				num2.ToString()
+				goldCost.ToString()
 			});
 		}
 	}
@@ -554,39 +554,39 @@ public class MainDevourPanel : IView
 			return;
 		}
 		SysUtils.VarList varList = SysUtils.VarList.GetVarList();
-		Dictionary<string, int> dictionary = new Dictionary<string, int>();
-		dictionary.Clear();
-		int num = 0;
+		Dictionary<string, int> stackCounts = new Dictionary<string, int>();
+		stackCounts.Clear();
+		int sendCount = 0;
 		int count = this.mSelectedSoul2610000.Count;
 		// The bulk feed never sends more units than are missing for the current step (aExp -
 		// cExp). If fewer units are owned, it sends them all.
-		int num2 = this.aExp - this.cExp;
-		if (count < num2)
+		int neededCount = this.aExp - this.cExp;
+		if (count < neededCount)
 		{
-			num = count;
+			sendCount = count;
 		}
 		else
 		{
-			num = num2;
+			sendCount = neededCount;
 		}
 		// Nothing is sent when no units are owned or the step is already full.
-		if (num > 0)
+		if (sendCount > 0)
 		{
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < sendCount; i++)
 			{
-				if (dictionary.ContainsKey(this.mSelectedSoul2610000[i].uniqueId))
+				if (stackCounts.ContainsKey(this.mSelectedSoul2610000[i].uniqueId))
 				{
-					dictionary[this.mSelectedSoul2610000[i].uniqueId]++;
+					stackCounts[this.mSelectedSoul2610000[i].uniqueId]++;
 				}
 				else
 				{
-					dictionary[this.mSelectedSoul2610000[i].uniqueId] = 1;
+					stackCounts[this.mSelectedSoul2610000[i].uniqueId] = 1;
 				}
 			}
-			foreach (KeyValuePair<string, int> current in dictionary)
+			foreach (KeyValuePair<string, int> pair in stackCounts)
 			{
-				varList.AddString(current.Key);
-				varList.AddInt(current.Value);
+				varList.AddString(pair.Key);
+				varList.AddInt(pair.Value);
 			}
 			GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_SOUL_INLAY, new object[]
 			{
@@ -603,28 +603,28 @@ public class MainDevourPanel : IView
 		{
 			return;
 		}
-		Dictionary<string, PackItemInfo> dictionary = new Dictionary<string, PackItemInfo>();
+		Dictionary<string, PackItemInfo> souls = new Dictionary<string, PackItemInfo>();
 		Dictionary<string, PackItemInfo> certainKindOfItems = PackageDataManager.Instance.GetCertainKindOfItems("Soul");
 		if (certainKindOfItems == null)
 		{
 			return;
 		}
-		foreach (string current in certainKindOfItems.Keys)
+		foreach (string key in certainKindOfItems.Keys)
 		{
-			string itemId = certainKindOfItems[current].itemId;
+			string itemId = certainKindOfItems[key].itemId;
 			SoulItemInfo soulItemInfo = ItemManager.GetSoulItemInfo(itemId);
 			if (soulItemInfo != null)
 			{
 				if (soulItemInfo.iSoulClass == 1)
 				{
-					if (!dictionary.ContainsKey(current))
+					if (!souls.ContainsKey(key))
 					{
-						dictionary.Add(current, certainKindOfItems[current]);
+						souls.Add(key, certainKindOfItems[key]);
 					}
 				}
 			}
 		}
-		if (dictionary.Count == 0)
+		if (souls.Count == 0)
 		{
 			if (!GUIManager.HasView<SystemText>())
 			{
@@ -642,48 +642,48 @@ public class MainDevourPanel : IView
 		}
 		int mLevel = ObjectManager.mRole.mLevel;
 		string boxSoulByIndex = Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(this.soulPos);
-		SoulItemInfo soulItemInfo2 = ItemManager.GetSoulItemInfo(boxSoulByIndex);
-		if (soulItemInfo2 == null)
+		SoulItemInfo stepInfo = ItemManager.GetSoulItemInfo(boxSoulByIndex);
+		if (stepInfo == null)
 		{
 			return;
 		}
 		int soulDevourCountByIndex = Instance.Get<RoleEquipmentInfo>().GetSoulDevourCountByIndex(this.soulPos);
-		int num = soulItemInfo2.iUpLevel;
-		int num2 = 0;
-		while (mLevel >= num)
+		int upLevel = stepInfo.iUpLevel;
+		int allowedCount = 0;
+		while (mLevel >= upLevel)
 		{
-			num2 += soulItemInfo2.iUpAmount;
-			string strUpItem = soulItemInfo2.strUpItem;
+			allowedCount += stepInfo.iUpAmount;
+			string strUpItem = stepInfo.strUpItem;
 			if (strUpItem == null || strUpItem == string.Empty)
 			{
 				break;
 			}
-			soulItemInfo2 = ItemManager.GetSoulItemInfo(strUpItem);
-			if (soulItemInfo2 == null)
+			stepInfo = ItemManager.GetSoulItemInfo(strUpItem);
+			if (stepInfo == null)
 			{
 				return;
 			}
-			num = soulItemInfo2.iUpLevel;
+			upLevel = stepInfo.iUpLevel;
 		}
-		num2 -= soulDevourCountByIndex;
+		allowedCount -= soulDevourCountByIndex;
 		this.mSelectedSouls.Clear();
-		foreach (PackItemInfo current2 in dictionary.Values)
+		foreach (PackItemInfo soul in souls.Values)
 		{
 			// The same limit is checked before each stack and before each unit, so filling stops
 			// mid-stack once the level-allowed remainder or six slots is reached.
-			if (this.mSelectedSouls.Count >= num2 || this.mSelectedSouls.Count >= 6)
+			if (this.mSelectedSouls.Count >= allowedCount || this.mSelectedSouls.Count >= 6)
 			{
 				break;
 			}
-			for (int i = 0; i < current2.stackNumber; i++)
+			for (int i = 0; i < soul.stackNumber; i++)
 			{
 				PackItemInfo packItemInfo = new PackItemInfo();
-				packItemInfo.uniqueId = current2.uniqueId;
-				packItemInfo.itemId = current2.itemId;
-				packItemInfo.iconPath = current2.iconPath;
-				packItemInfo.quality = current2.quality;
+				packItemInfo.uniqueId = soul.uniqueId;
+				packItemInfo.itemId = soul.itemId;
+				packItemInfo.iconPath = soul.iconPath;
+				packItemInfo.quality = soul.quality;
 				packItemInfo.stackNumber = 1;
-				if (this.mSelectedSouls.Count >= num2 || this.mSelectedSouls.Count >= 6)
+				if (this.mSelectedSouls.Count >= allowedCount || this.mSelectedSouls.Count >= 6)
 				{
 					break;
 				}
@@ -712,16 +712,16 @@ public class MainDevourPanel : IView
 		int soulDevourCountByIndex = Instance.Get<RoleEquipmentInfo>().GetSoulDevourCountByIndex(this.soulPos);
 		// Only the current step is partly filled, so the first threshold subtracts the progress
 		// already made. Every later step starts from zero and needs its full iUpAmount.
-		int num = soulItemInfo.iUpAmount - soulDevourCountByIndex;
-		long num2 = 0L;
+		int stepNeed = soulItemInfo.iUpAmount - soulDevourCountByIndex;
+		long goldCost = 0L;
 		// Each pass completes one upgrade step: it adds that step's gold cost and spends the items
 		// still missing for it. For example, with a need of 10, 4 already devoured and 20 items,
 		// the first step costs 6 items, leaving 14. The next step needs its full iUpAmount, and
 		// the loop stops once the remaining items can't complete a step.
-		while (_num >= num)
+		while (_num >= stepNeed)
 		{
-			num2 += (long)soulItemInfo.iUpLevelCost;
-			_num -= num;
+			goldCost += (long)soulItemInfo.iUpLevelCost;
+			_num -= stepNeed;
 			string strUpItem = soulItemInfo.strUpItem;
 			if (strUpItem == null || strUpItem == string.Empty)
 			{
@@ -732,22 +732,22 @@ public class MainDevourPanel : IView
 			{
 				return 0L;
 			}
-			num = soulItemInfo.iUpAmount;
+			stepNeed = soulItemInfo.iUpAmount;
 		}
-		return num2;
+		return goldCost;
 	}
 
 	private void ShowSelectedSouls()
 	{
-		long num = this.computeGoldCost(this.mSelectedSouls.Count);
+		long goldCost = this.computeGoldCost(this.mSelectedSouls.Count);
 		long mGold = Instance.Get<MoneyData>().MGold;
-		if (mGold >= num)
+		if (mGold >= goldCost)
 		{
 			this.mCostLb.text = UtilTools.StringBuilder(new object[]
 			{
 				mGold.ToString(),
 				"/",
-				num.ToString()
+				goldCost.ToString()
 			});
 		}
 		else
@@ -758,19 +758,19 @@ public class MainDevourPanel : IView
 				mGold.ToString(),
 				"[-]",
 				"/",
-				num.ToString()
+				goldCost.ToString()
 			});
 		}
 		for (int i = 0; i < 6; i++)
 		{
-			int num2 = (i < this.mSelectedSouls.Count) ? 1 : 0;
-			if (num2 == 1)
+			int slotType = (i < this.mSelectedSouls.Count) ? 1 : 0;
+			if (slotType == 1)
 			{
-				this.ShowSingleSoul(this.mSoulsDisplay[i].transform, num2, this.mSelectedSouls[i]);
+				this.ShowSingleSoul(this.mSoulsDisplay[i].transform, slotType, this.mSelectedSouls[i]);
 			}
 			else
 			{
-				this.ShowSingleSoul(this.mSoulsDisplay[i].transform, num2, null);
+				this.ShowSingleSoul(this.mSoulsDisplay[i].transform, slotType, null);
 			}
 		}
 		// The preview adds each picked soul's iSoulPoint, then clamps to aExp. Souls with no data
@@ -802,11 +802,11 @@ public class MainDevourPanel : IView
 			else
 			{
 				this.mEffect.SetActive(true);
-				Vector3 vector = Vector3.zero;
-				vector.x = (float)this.mNextEXP.width;
-				vector.y = 5f;
-				vector.z = 0f;
-				this.mEffect.transform.localPosition = this.mNextEXP.transform.localPosition + vector;
+				Vector3 effectOffset = Vector3.zero;
+				effectOffset.x = (float)this.mNextEXP.width;
+				effectOffset.y = 5f;
+				effectOffset.z = 0f;
+				this.mEffect.transform.localPosition = this.mNextEXP.transform.localPosition + effectOffset;
 			}
 		}
 	}
@@ -816,11 +816,11 @@ public class MainDevourPanel : IView
 	/// </summary>
 	private void ShowSingleSoul(Transform trans, int type, PackItemInfo info = null)
 	{
-		GameObject gameObject = trans.FindChild("icon").gameObject;
-		UITexture component = gameObject.GetComponent<UITexture>();
-		GameObject gameObject2 = trans.FindChild("Quality").gameObject;
-		UISprite component2 = gameObject2.GetComponent<UISprite>();
-		if (component == null || component2 == null)
+		GameObject iconObject = trans.FindChild("icon").gameObject;
+		UITexture iconTexture = iconObject.GetComponent<UITexture>();
+		GameObject qualityObject = trans.FindChild("Quality").gameObject;
+		UISprite qualitySprite = qualityObject.GetComponent<UISprite>();
+		if (iconTexture == null || qualitySprite == null)
 		{
 			return;
 		}
@@ -831,8 +831,8 @@ public class MainDevourPanel : IView
 		else
 		{
 			ItemObjectShow.SingleItemShow(null, trans, 0, null, false, 0f, 0f);
-			component.material = null;
-			component2.spriteName = "+ 1";
+			iconTexture.material = null;
+			qualitySprite.spriteName = "+ 1";
 		}
 	}
 
@@ -850,20 +850,20 @@ public class MainDevourPanel : IView
 		// second the timer destroys the copies, matching the tween length.
 		for (int i = 0; i < this.mSelectedSouls.Count; i++)
 		{
-			GameObject gameObject = CacheObjects.Instantiate(this.mEffect) as GameObject;
-			if (gameObject != null)
+			GameObject effectCopy = CacheObjects.Instantiate(this.mEffect) as GameObject;
+			if (effectCopy != null)
 			{
-				gameObject.transform.parent = UIprefab.transform;
-				gameObject.transform.localPosition = this.mSoulsDisplay[i].transform.localPosition;
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.SetActive(true);
-				this.mEffects.Add(gameObject);
-				Vector3 vector = Vector3.zero;
-				vector.x = (float)this.mNextEXP.width;
-				vector.y = 0f;
-				vector.z = 0f;
-				Vector3 endpos = this.mNextEXP.transform.localPosition + vector;
-				TweenerManager.Instance.BeginPosition(gameObject, 1f, endpos, string.Empty, 0f);
+				effectCopy.transform.parent = UIprefab.transform;
+				effectCopy.transform.localPosition = this.mSoulsDisplay[i].transform.localPosition;
+				effectCopy.transform.localScale = Vector3.one;
+				effectCopy.SetActive(true);
+				this.mEffects.Add(effectCopy);
+				Vector3 barOffset = Vector3.zero;
+				barOffset.x = (float)this.mNextEXP.width;
+				barOffset.y = 0f;
+				barOffset.z = 0f;
+				Vector3 endpos = this.mNextEXP.transform.localPosition + barOffset;
+				TweenerManager.Instance.BeginPosition(effectCopy, 1f, endpos, string.Empty, 0f);
 			}
 		}
 		// Grows the current bar to the preview width over the same one second, before FreshMainUI
@@ -888,8 +888,8 @@ public class MainDevourPanel : IView
 		{
 			return;
 		}
-		int num = (int)args[0];
-		int num2 = (int)args[1];
+		int oldExp = (int)args[0];
+		int oldMaxExp = (int)args[1];
 		for (int i = 0; i < this.mEffects.Count; i++)
 		{
 			if (this.mEffects[i] != null)
@@ -902,7 +902,7 @@ public class MainDevourPanel : IView
 		// new devoured count with nothing picked.
 		this.mSelectedSouls.Clear();
 		this.FreshMainUI();
-		if (num == num2)
+		if (oldExp == oldMaxExp)
 		{
 			this.mAnimation.gameObject.SetActive(true);
 			this.mAnimation.Reset(1);
@@ -924,28 +924,28 @@ public class MainDevourPanel : IView
 		{
 			return;
 		}
-		Dictionary<string, PackItemInfo> dictionary = new Dictionary<string, PackItemInfo>();
+		Dictionary<string, PackItemInfo> souls = new Dictionary<string, PackItemInfo>();
 		Dictionary<string, PackItemInfo> certainKindOfItems = PackageDataManager.Instance.GetCertainKindOfItems("Soul");
 		if (certainKindOfItems == null)
 		{
 			return;
 		}
-		foreach (string current in certainKindOfItems.Keys)
+		foreach (string key in certainKindOfItems.Keys)
 		{
-			string itemId = certainKindOfItems[current].itemId;
+			string itemId = certainKindOfItems[key].itemId;
 			SoulItemInfo soulItemInfo = ItemManager.GetSoulItemInfo(itemId);
 			if (soulItemInfo != null)
 			{
 				if (soulItemInfo.iSoulClass == 1)
 				{
-					if (!dictionary.ContainsKey(current))
+					if (!souls.ContainsKey(key))
 					{
-						dictionary.Add(current, certainKindOfItems[current]);
+						souls.Add(key, certainKindOfItems[key]);
 					}
 				}
 			}
 		}
-		if (dictionary == null || dictionary.Count == 0)
+		if (souls == null || souls.Count == 0)
 		{
 			if (!GUIManager.HasView<SystemText>())
 			{
@@ -958,45 +958,45 @@ public class MainDevourPanel : IView
 			return;
 		}
 		this.mSoulsList.Clear();
-		List<PackItemInfo> list = new List<PackItemInfo>();
-		foreach (PackItemInfo current2 in dictionary.Values)
+		List<PackItemInfo> units = new List<PackItemInfo>();
+		foreach (PackItemInfo soul in souls.Values)
 		{
 			// Expands each stack into one entry per unit, so single units can be picked from a
 			// stack.
-			for (int i = 0; i < current2.stackNumber; i++)
+			for (int i = 0; i < soul.stackNumber; i++)
 			{
 				PackItemInfo packItemInfo = new PackItemInfo();
-				packItemInfo.uniqueId = current2.uniqueId;
-				packItemInfo.itemId = current2.itemId;
-				packItemInfo.iconPath = current2.iconPath;
-				packItemInfo.quality = current2.quality;
+				packItemInfo.uniqueId = soul.uniqueId;
+				packItemInfo.itemId = soul.itemId;
+				packItemInfo.iconPath = soul.iconPath;
+				packItemInfo.quality = soul.quality;
 				packItemInfo.stackNumber = 1;
-				list.Add(packItemInfo);
+				units.Add(packItemInfo);
 			}
 		}
 		// For each picked soul, removes one matching copy from the expanded stacks. A stack with
 		// several picked units loses only that many copies.
 		for (int i = 0; i < this.mSelectedSouls.Count; i++)
 		{
-			for (int j = 0; j < list.Count; j++)
+			for (int j = 0; j < units.Count; j++)
 			{
-				if (this.mSelectedSouls[i].uniqueId == list[j].uniqueId)
+				if (this.mSelectedSouls[i].uniqueId == units[j].uniqueId)
 				{
-					list.RemoveAt(j);
+					units.RemoveAt(j);
 					break;
 				}
 			}
 		}
-		List<object> list2 = new List<object>();
-		foreach (PackItemInfo current3 in list)
+		List<object> unpicked = new List<object>();
+		foreach (PackItemInfo unit in units)
 		{
-			current3.isSelected = false;
-			list2.Add(current3);
+			unit.isSelected = false;
+			unpicked.Add(unit);
 		}
-		List<object> list3 = new List<object>();
+		List<object> unpickedRows = new List<object>();
 		// Picked souls come first and are flagged selected, followed by the remaining unpicked
 		// copies, so the grid shows the current selection at the top.
-		for (int i = 0; i < this.mSelectedSouls.Count + list2.Count; i++)
+		for (int i = 0; i < this.mSelectedSouls.Count + unpicked.Count; i++)
 		{
 			if (i < this.mSelectedSouls.Count)
 			{
@@ -1005,12 +1005,12 @@ public class MainDevourPanel : IView
 			}
 			else
 			{
-				list3.Add(list2[i - this.mSelectedSouls.Count]);
+				unpickedRows.Add(unpicked[i - this.mSelectedSouls.Count]);
 			}
 		}
-		for (int i = 0; i < list3.Count; i++)
+		for (int i = 0; i < unpickedRows.Count; i++)
 		{
-			this.mSoulsList.Add(list3[i]);
+			this.mSoulsList.Add(unpickedRows[i]);
 		}
 		this.mDevourUI.SetActive(false);
 		this.mSelectUI.SetActive(true);
@@ -1031,10 +1031,10 @@ public class MainDevourPanel : IView
 		}
 		PackItemInfo packItemInfo = item.oData as PackItemInfo;
 		this.ShowGridItem(item, packItemInfo.itemId);
-		UISprite uISprite = item.mScripts[2] as UISprite;
-		if (uISprite != null)
+		UISprite selectedMark = item.mScripts[2] as UISprite;
+		if (selectedMark != null)
 		{
-			uISprite.gameObject.SetActive(packItemInfo.isSelected);
+			selectedMark.gameObject.SetActive(packItemInfo.isSelected);
 		}
 	}
 
@@ -1057,15 +1057,15 @@ public class MainDevourPanel : IView
 			return;
 		}
 		int soulDevourCountByIndex = Instance.Get<RoleEquipmentInfo>().GetSoulDevourCountByIndex(this.soulPos);
-		int num = soulItemInfo.iUpLevel;
-		int num2 = 0;
+		int upLevel = soulItemInfo.iUpLevel;
+		int allowedCount = 0;
 		// Adds up the experience of every upgrade step the role's level allows, starting from the
 		// equipped soul. For example, with level 30, step A (iUpLevel 20, amount 10) and step B
 		// (iUpLevel 40), only A counts, so the total is 10. Devoured progress is subtracted after
 		// the loop to give how many more items may be picked.
-		while (mLevel >= num)
+		while (mLevel >= upLevel)
 		{
-			num2 += soulItemInfo.iUpAmount;
+			allowedCount += soulItemInfo.iUpAmount;
 			string strUpItem = soulItemInfo.strUpItem;
 			if (strUpItem == null || strUpItem == string.Empty)
 			{
@@ -1076,16 +1076,16 @@ public class MainDevourPanel : IView
 			{
 				return;
 			}
-			num = soulItemInfo.iUpLevel;
+			upLevel = soulItemInfo.iUpLevel;
 		}
-		num2 -= soulDevourCountByIndex;
+		allowedCount -= soulDevourCountByIndex;
 		// Toggles first, then undoes the toggle if the pick would pass the level-allowed remainder
 		// or the six visible slots, so a rejected pick stays unselected.
 		PackItemInfo packItemInfo = this.mGrid.GetSelected() as PackItemInfo;
 		packItemInfo.isSelected = !packItemInfo.isSelected;
 		if (packItemInfo.isSelected)
 		{
-			if (this.mSelectedSouls.Count >= num2 || this.mSelectedSouls.Count >= 6)
+			if (this.mSelectedSouls.Count >= allowedCount || this.mSelectedSouls.Count >= 6)
 			{
 				packItemInfo.isSelected = false;
 				return;
@@ -1105,10 +1105,10 @@ public class MainDevourPanel : IView
 	{
 		this.soulId = Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(this.soulPos);
 		SoulItemInfo soulItemInfo = ItemManager.GetSoulItemInfo(this.soulId);
-		// num stays 1 if the level property can't be read.
+		// level stays 1 if the level property can't be read.
 		IGameSceneObj currentPlayer = Instance.Get<Game>().mGameClient.GetCurrentPlayer();
-		int num = 1;
-		currentPlayer.QueryPropInt("Level", ref num);
+		int level = 1;
+		currentPlayer.QueryPropInt("Level", ref level);
 		// A maxed soul and a role below iUpLevel both reject the action with a prompt. The check
 		// returns true only when neither applies.
 		if (string.IsNullOrEmpty(soulItemInfo.strUpItem) || soulItemInfo.strUpItem.Equals("0"))
@@ -1123,7 +1123,7 @@ public class MainDevourPanel : IView
 			});
 			return false;
 		}
-		if (num < soulItemInfo.iUpLevel)
+		if (level < soulItemInfo.iUpLevel)
 		{
 			if (!GUIManager.HasView<SystemText>())
 			{
