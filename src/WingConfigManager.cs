@@ -35,9 +35,9 @@ public class WingConfigManager
 		{
 			ResourceDefine.XMLPath,
 			"FuwenMain"
-		}), false, delegate(VarStore args1)
+		}), false, delegate(VarStore args)
 		{
-			TextAsset textAsset = args1[0] as TextAsset;
+			TextAsset textAsset = args[0] as TextAsset;
 			if (textAsset == null)
 			{
 				LogSystem.LogWarning(new object[]
@@ -99,9 +99,9 @@ public class WingConfigManager
 						}
 						else
 						{
-							List<string> list = new List<string>();
-							list.Add(runeConfigInfo.strID);
-							WingConfigManager.suitRuneConfigs.Add(runeConfigInfo.suitType, list);
+							List<string> runeIds = new List<string>();
+							runeIds.Add(runeConfigInfo.strID);
+							WingConfigManager.suitRuneConfigs.Add(runeConfigInfo.suitType, runeIds);
 						}
 						if (WingConfigManager.runeQualityConfigs.ContainsKey(runeConfigInfo.iColorLevel))
 						{
@@ -112,16 +112,16 @@ public class WingConfigManager
 						}
 						else
 						{
-							List<RuneConfigInfo> list2 = new List<RuneConfigInfo>();
-							list2.Add(runeConfigInfo);
-							WingConfigManager.runeQualityConfigs.Add(runeConfigInfo.iColorLevel, list2);
+							List<RuneConfigInfo> qualityRunes = new List<RuneConfigInfo>();
+							qualityRunes.Add(runeConfigInfo);
+							WingConfigManager.runeQualityConfigs.Add(runeConfigInfo.iColorLevel, qualityRunes);
 						}
 					}
 				}
 				loadStatus[0] = true;
 				// The asset is unloaded only after every node has been copied into RuneConfigInfo
 				// objects.
-				ResourceManager.UnloadAsset(args1);
+				ResourceManager.UnloadAsset(args);
 				UtilTools.OnStringFileLoaded(completeCallback, totalRecordNum, loadStatus);
 			}
 		}, null);
@@ -187,8 +187,8 @@ public class WingConfigManager
 	/// </summary>
 	public static WingStarConfig GetStarConfigByStarLevel(WingInfoVo wingVo, int starLevel)
 	{
-		int num = UtilTools.IntParse(wingVo.configID, 0);
-		int num2 = num * 100 + starLevel;
+		int wingId = UtilTools.IntParse(wingVo.configID, 0);
+		int starKey = wingId * 100 + starLevel;
 		WingStarConfigList wingStarConfigList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_WINGPENETRATION) as WingStarConfigList;
 		if (wingStarConfigList != null)
 		{
@@ -197,7 +197,7 @@ public class WingConfigManager
 			{
 				for (int i = 0; i < list.Length; i++)
 				{
-					if (list[i].starLevel == num2)
+					if (list[i].starLevel == starKey)
 					{
 						return list[i];
 					}
@@ -209,7 +209,7 @@ public class WingConfigManager
 			LogSystem.LogWarning(new object[]
 			{
 				"WingConfigManager::GetStarConfigByStarLevel asset Error :  = ",
-				num2
+				starKey
 			});
 			return null;
 		}
@@ -331,8 +331,8 @@ public class WingConfigManager
 	/// </summary>
 	public static string GetWingModelByStar(string configID, int nStar)
 	{
-		int num = UtilTools.IntParse(configID, 0);
-		int num2 = num * 100 + nStar;
+		int wingId = UtilTools.IntParse(configID, 0);
+		int starKey = wingId * 100 + nStar;
 		WingStarConfigList wingStarConfigList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_WINGPENETRATION) as WingStarConfigList;
 		WingStarConfig wingStarConfig = null;
 		if (wingStarConfigList != null)
@@ -342,7 +342,7 @@ public class WingConfigManager
 			{
 				for (int i = 0; i < list.Length; i++)
 				{
-					if (list[i].starLevel == num2)
+					if (list[i].starLevel == starKey)
 					{
 						wingStarConfig = list[i];
 						break;
@@ -355,7 +355,7 @@ public class WingConfigManager
 			LogSystem.LogWarning(new object[]
 			{
 				"WingConfigManager::GetStarConfigByStarLevel asset Error :  = ",
-				num2
+				starKey
 			});
 			return string.Empty;
 		}
@@ -394,14 +394,14 @@ public class WingConfigManager
 	/// </summary>
 	public static RuneConfigInfo GetRuneConfigByID(string runeConfigID, int quality)
 	{
-		string text = UtilTools.StringBuilder(new object[]
+		string qualityId = UtilTools.StringBuilder(new object[]
 		{
 			runeConfigID,
 			quality
 		});
-		if (WingConfigManager.runeConfigDic.ContainsKey(text))
+		if (WingConfigManager.runeConfigDic.ContainsKey(qualityId))
 		{
-			return WingConfigManager.runeConfigDic[text];
+			return WingConfigManager.runeConfigDic[qualityId];
 		}
 		if (WingConfigManager.runeConfigDic.ContainsKey(runeConfigID))
 		{
@@ -416,10 +416,10 @@ public class WingConfigManager
 	/// </summary>
 	public static RuneConfigInfo GetGoldRuneInfo(int index, int nJob)
 	{
-		List<string> list = new List<string>(WingConfigManager.runeConfigDic.Keys);
-		for (int i = 0; i < list.Count; i++)
+		List<string> keys = new List<string>(WingConfigManager.runeConfigDic.Keys);
+		for (int i = 0; i < keys.Count; i++)
 		{
-			RuneConfigInfo runeConfigInfo = WingConfigManager.runeConfigDic[list[i]];
+			RuneConfigInfo runeConfigInfo = WingConfigManager.runeConfigDic[keys[i]];
 			if (runeConfigInfo != null && !string.IsNullOrEmpty(runeConfigInfo.BaptiseBasePackage) && runeConfigInfo.jobLimit == nJob && runeConfigInfo.pos == index)
 			{
 				return runeConfigInfo;
@@ -535,29 +535,29 @@ public class WingConfigManager
 	/// </summary>
 	public static List<object> GetSuitInfoList()
 	{
-		List<object> list = new List<object>();
-		List<int> list2 = new List<int>(WingConfigManager.suitRuneConfigs.Keys);
-		List<string> list3 = new List<string>();
-		for (int i = 0; i < list2.Count; i++)
+		List<object> suitInfos = new List<object>();
+		List<int> suitTypes = new List<int>(WingConfigManager.suitRuneConfigs.Keys);
+		List<string> suitNames = new List<string>();
+		for (int i = 0; i < suitTypes.Count; i++)
 		{
-			string suitNameString = WingTool.GetSuitNameString(list2[i]);
+			string suitNameString = WingTool.GetSuitNameString(suitTypes[i]);
 			string nameString = TextManager.GetNameString(suitNameString);
-			if (!list3.Contains(nameString))
+			if (!suitNames.Contains(nameString))
 			{
-				list3.Add(nameString);
+				suitNames.Add(nameString);
 				SuitInfo suitInfo = new SuitInfo();
 				suitInfo.Name = nameString;
-				List<string> list4 = new List<string>();
-				WingConfigManager.suitRuneConfigs.TryGetValue(list2[i], out list4);
-				if (list4.Count != 0)
+				List<string> runeIds = new List<string>();
+				WingConfigManager.suitRuneConfigs.TryGetValue(suitTypes[i], out runeIds);
+				if (runeIds.Count != 0)
 				{
-					suitInfo.Quality = WingConfigManager.runeConfigDic[list4[0]].iColorLevel;
+					suitInfo.Quality = WingConfigManager.runeConfigDic[runeIds[0]].iColorLevel;
 				}
-				suitInfo.SuitType = list2[i];
-				list.Add(suitInfo);
+				suitInfo.SuitType = suitTypes[i];
+				suitInfos.Add(suitInfo);
 			}
 		}
-		return list;
+		return suitInfos;
 	}
 
 	/// <summary>
@@ -567,12 +567,12 @@ public class WingConfigManager
 	/// </summary>
 	public static void GetRuneRumingSuitProp(ref PropPack suitPack, ref int iSuitLvl)
 	{
-		int num = 0;
+		int slotPos = 0;
 		PropPack propPack = null;
 		for (int i = 0; i < WingTool.runeSlotCount; i++)
 		{
-			num = i + WingTool.runeSlotStartPos;
-			RuneObjInfo runeObjInfoByIndex = Instance.Get<WingDataManager>().GetRuneObjInfoByIndex(num);
+			slotPos = i + WingTool.runeSlotStartPos;
+			RuneObjInfo runeObjInfoByIndex = Instance.Get<WingDataManager>().GetRuneObjInfoByIndex(slotPos);
 			if (runeObjInfoByIndex == null)
 			{
 				iSuitLvl = 0;
@@ -757,13 +757,13 @@ public class WingConfigManager
 	/// </summary>
 	public static PropPack GetWingAddPackage(WingInfoVo wingVo, int strLevel)
 	{
-		int num = UtilTools.IntParse(wingVo.configID, 0);
+		int wingId = UtilTools.IntParse(wingVo.configID, 0);
 		if (strLevel == 0)
 		{
 			strLevel = 1;
 		}
-		string value = (num * 10000 + strLevel).ToString();
-		return PropManager.GetWingPropPack(value);
+		string packageKey = (wingId * 10000 + strLevel).ToString();
+		return PropManager.GetWingPropPack(packageKey);
 	}
 
 	/// <summary>
@@ -776,9 +776,9 @@ public class WingConfigManager
 		{
 			return null;
 		}
-		int num = UtilTools.IntParse(wingVo.configID, 0);
-		string value = (num * 10000 + 1000 + starLevel).ToString();
-		return PropManager.GetWingPropPack(value);
+		int wingId = UtilTools.IntParse(wingVo.configID, 0);
+		string packageKey = (wingId * 10000 + 1000 + starLevel).ToString();
+		return PropManager.GetWingPropPack(packageKey);
 	}
 
 	public static void GetWingFightValue(WingInfoVo wingVo, ref int fightValue)
@@ -828,20 +828,20 @@ public class WingConfigManager
 		if (runeBasePackage != null && runeRandomPackage != null)
 		{
 			PropPack propPack = new PropPack();
-			float num = 0f;
-			foreach (string current in runeRandomPackage.Keys)
+			float propValue = 0f;
+			foreach (string randomKey in runeRandomPackage.Keys)
 			{
-				num = runeRandomPackage.GetPropValue(current);
-				propPack.SetPropValue(current, num);
-				if (runeBasePackage.Contains(current))
+				propValue = runeRandomPackage.GetPropValue(randomKey);
+				propPack.SetPropValue(randomKey, propValue);
+				if (runeBasePackage.Contains(randomKey))
 				{
 					propPack.CombinePack(runeBasePackage);
 				}
 			}
-			foreach (string current2 in runeBasePackage.Keys)
+			foreach (string baseKey in runeBasePackage.Keys)
 			{
-				num = runeBasePackage.GetPropValue(current2);
-				propPack.SetPropValue(current2, num);
+				propValue = runeBasePackage.GetPropValue(baseKey);
+				propPack.SetPropValue(baseKey, propValue);
 			}
 			return propPack;
 		}
@@ -871,20 +871,20 @@ public class WingConfigManager
 		if (runeBasePackage != null && runeRandomPackage != null)
 		{
 			PropPack propPack = new PropPack();
-			float num = 0f;
-			foreach (string current in runeRandomPackage.Keys)
+			float propValue = 0f;
+			foreach (string randomKey in runeRandomPackage.Keys)
 			{
-				num = runeRandomPackage.GetPropValue(current);
-				propPack.SetPropValue(current, num);
-				if (runeBasePackage.Contains(current))
+				propValue = runeRandomPackage.GetPropValue(randomKey);
+				propPack.SetPropValue(randomKey, propValue);
+				if (runeBasePackage.Contains(randomKey))
 				{
 					propPack.CombinePack(runeBasePackage);
 				}
 			}
-			foreach (string current2 in runeBasePackage.Keys)
+			foreach (string baseKey in runeBasePackage.Keys)
 			{
-				num = runeBasePackage.GetPropValue(current2);
-				propPack.SetPropValue(current2, num);
+				propValue = runeBasePackage.GetPropValue(baseKey);
+				propPack.SetPropValue(baseKey, propValue);
 			}
 			return propPack;
 		}
@@ -910,16 +910,16 @@ public class WingConfigManager
 		if (runeBasePackage != null && runeRandomPackage != null)
 		{
 			PropPack propPack = new PropPack();
-			float num = 0f;
+			float propValue = 0f;
 			for (int i = 0; i < runeRandomPackage.Keys.Count; i++)
 			{
-				num = runeRandomPackage.GetPropValue(runeRandomPackage.Keys[i]);
-				propPack.AddPropValue(runeRandomPackage.Keys[i], num);
+				propValue = runeRandomPackage.GetPropValue(runeRandomPackage.Keys[i]);
+				propPack.AddPropValue(runeRandomPackage.Keys[i], propValue);
 			}
 			for (int j = 0; j < runeBasePackage.Keys.Count; j++)
 			{
-				num = runeBasePackage.GetPropValue(runeBasePackage.Keys[j]);
-				propPack.AddPropValue(runeBasePackage.Keys[j], num);
+				propValue = runeBasePackage.GetPropValue(runeBasePackage.Keys[j]);
+				propPack.AddPropValue(runeBasePackage.Keys[j], propValue);
 			}
 			return propPack;
 		}
@@ -952,16 +952,16 @@ public class WingConfigManager
 		if (runeBasePackage != null && runeRandomPackage != null)
 		{
 			PropPack propPack = new PropPack();
-			float num = 0f;
+			float propValue = 0f;
 			for (int i = 0; i < runeRandomPackage.Keys.Count; i++)
 			{
-				num = runeRandomPackage.GetPropValue(runeRandomPackage.Keys[i]);
-				propPack.AddPropValue(runeRandomPackage.Keys[i], num);
+				propValue = runeRandomPackage.GetPropValue(runeRandomPackage.Keys[i]);
+				propPack.AddPropValue(runeRandomPackage.Keys[i], propValue);
 			}
 			for (int j = 0; j < runeBasePackage.Keys.Count; j++)
 			{
-				num = runeBasePackage.GetPropValue(runeBasePackage.Keys[j]);
-				propPack.AddPropValue(runeBasePackage.Keys[j], num);
+				propValue = runeBasePackage.GetPropValue(runeBasePackage.Keys[j]);
+				propPack.AddPropValue(runeBasePackage.Keys[j], propValue);
 			}
 			return propPack;
 		}
