@@ -119,28 +119,28 @@ public class FourStageSoulDataMgr
 	/// </summary>
 	public static bool IsPassiveSkillAffectedByFourStageSoul(string strPassiveSkillId)
 	{
-		string text = ObjectManager.mRole.job.ToString();
+		string strJob = ObjectManager.mRole.job.ToString();
 		Soulextra_base_packDataList soulextra_base_packDataList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_SOULEXTRA_BASE_PACK) as Soulextra_base_packDataList;
 		if (soulextra_base_packDataList != null)
 		{
 			// The level is not needed here but GetIdAndLvl requires a ref target.
-			float num = 0f;
+			float skillLevel = 0f;
 			for (int i = 0; i < soulextra_base_packDataList.list.Length; i++)
 			{
 				Soulextra_base_packDataVo soulextra_base_packDataVo = soulextra_base_packDataList.list[i];
 				if (soulextra_base_packDataVo != null)
 				{
-					if (soulextra_base_packDataVo.Job.Contains(text) && !string.IsNullOrEmpty(soulextra_base_packDataVo.PassiveSkill))
+					if (soulextra_base_packDataVo.Job.Contains(strJob) && !string.IsNullOrEmpty(soulextra_base_packDataVo.PassiveSkill))
 					{
-						string text2 = string.Empty;
-						GetIdAndLvl(soulextra_base_packDataVo.PassiveSkill, ref text2, ref num, ":"[0]);
-						if (text2 == strPassiveSkillId)
+						string passiveSkillId = string.Empty;
+						GetIdAndLvl(soulextra_base_packDataVo.PassiveSkill, ref passiveSkillId, ref skillLevel, ":"[0]);
+						if (passiveSkillId == strPassiveSkillId)
 						{
 							return true;
 						}
-						string text3 = string.Empty;
-						GetIdAndLvl(soulextra_base_packDataVo.SVSPassiveSkill, ref text3, ref num, ":"[0]);
-						if (text3 == strPassiveSkillId)
+						string svsPassiveSkillId = string.Empty;
+						GetIdAndLvl(soulextra_base_packDataVo.SVSPassiveSkill, ref svsPassiveSkillId, ref skillLevel, ":"[0]);
+						if (svsPassiveSkillId == strPassiveSkillId)
 						{
 							return true;
 						}
@@ -157,7 +157,7 @@ public class FourStageSoulDataMgr
 	/// </summary>
 	public static List<stSkillData> GetSkillPackInfo(int nEquipPos)
 	{
-		List<stSkillData> list = new List<stSkillData>();
+		List<stSkillData> skillList = new List<stSkillData>();
 		Soul_base_packDataVo soulBasePackData = GetSoulBasePackData(nEquipPos);
 		string strJob = ObjectManager.mRole.job.ToString();
 		if (soulBasePackData != null)
@@ -167,26 +167,26 @@ public class FourStageSoulDataMgr
 			{
 				// Both ',' and ';' split here, so ids and their paired values sit in one flat
 				// array.
-				string[] array = soulBasePackData.BaseSkillPackage.Split(",;".ToCharArray());
-				if (array != null)
+				string[] packParts = soulBasePackData.BaseSkillPackage.Split(",;".ToCharArray());
+				if (packParts != null)
 				{
-					string empty = string.Empty;
-					for (int i = 0; i < array.Length; i++)
+					string packId = string.Empty;
+					for (int i = 0; i < packParts.Length; i++)
 					{
 						// The index is advanced twice per pass, so only even positions are read as
 						// package ids; each odd entry after a ',' or ';' is skipped, e.g.
 						// "3,1;5,1" yields packages 3 and 5.
-						empty = array[i++];
-						Soulskill_base_packDataVo soulSkillBasePack = GetSoulSkillBasePack(UtilTools.IntParse(empty, 0), strJob);
+						packId = packParts[i++];
+						Soulskill_base_packDataVo soulSkillBasePack = GetSoulSkillBasePack(UtilTools.IntParse(packId, 0), strJob);
 						if (soulSkillBasePack != null)
 						{
 							stSkillData = new stSkillData();
 							stSkillData.ID = soulSkillBasePack.ID;
 							stSkillData.PkgId = soulSkillBasePack.PkgId;
 							stSkillData.BattleAbility = soulSkillBasePack.BattleAbility;
-							float value = 0f;
-							GetIdAndLvl(soulSkillBasePack.Skill, ref stSkillData.XinfaId, ref value, ":"[0]);
-							stSkillData.XinfaAddLvl = (int)value;
+							float xinfaLevel = 0f;
+							GetIdAndLvl(soulSkillBasePack.Skill, ref stSkillData.XinfaId, ref xinfaLevel, ":"[0]);
+							stSkillData.XinfaAddLvl = (int)xinfaLevel;
 							// Name and icon stay empty when the xinfa or its skill is not found,
 							// but the entry is still added.
 							SkillData.XinfaInfo xinfaInfo = SkillData.GetXinfaInfo(stSkillData.XinfaId);
@@ -199,27 +199,27 @@ public class FourStageSoulDataMgr
 									stSkillData.SkillPicName = skillInfo._spriteName;
 								}
 							}
-							list.Add(stSkillData);
+							skillList.Add(stSkillData);
 						}
 					}
 				}
 			}
 			if (!string.IsNullOrEmpty(soulBasePackData.AddPackage))
 			{
-				string[] array2 = soulBasePackData.AddPackage.Split(";".ToCharArray());
-				if (array2 != null && array2.Length >= 2)
+				string[] addPackages = soulBasePackData.AddPackage.Split(";".ToCharArray());
+				if (addPackages != null && addPackages.Length >= 2)
 				{
 					// Index 1 gives the entry for the minimum bonus and the last index gives the
 					// maximum; index 0 is never read.
-					string text = array2[1];
-					string text2 = array2[array2.Length - 1];
-					string[] array3 = text.Split(",".ToCharArray());
-					string[] array4 = text2.Split(",".ToCharArray());
+					string minEntry = addPackages[1];
+					string maxEntry = addPackages[addPackages.Length - 1];
+					string[] minParts = minEntry.Split(",".ToCharArray());
+					string[] maxParts = maxEntry.Split(",".ToCharArray());
 					// One entry is added for both extra packs, so the minimum and maximum bonus
 					// land on the same row.
 					stSkillData = new stSkillData();
-					Soulextra_base_packDataVo soulSkillExtraPack = GetSoulSkillExtraPack(UtilTools.IntParse(array3[0], 0), strJob);
-					Soulextra_base_packDataVo soulSkillExtraPack2 = GetSoulSkillExtraPack(UtilTools.IntParse(array4[0], 0), strJob);
+					Soulextra_base_packDataVo soulSkillExtraPack = GetSoulSkillExtraPack(UtilTools.IntParse(minParts[0], 0), strJob);
+					Soulextra_base_packDataVo soulSkillExtraPack2 = GetSoulSkillExtraPack(UtilTools.IntParse(maxParts[0], 0), strJob);
 					if (soulSkillExtraPack != null)
 					{
 						stSkillData.ID = soulSkillExtraPack.ID;
@@ -275,11 +275,11 @@ public class FourStageSoulDataMgr
 						}
 						stSkillData.MaxLevel = soulSkillExtraPack2.Level;
 					}
-					list.Add(stSkillData);
+					skillList.Add(stSkillData);
 				}
 			}
 		}
-		return list;
+		return skillList;
 	}
 
 	/// <summary>
@@ -288,31 +288,31 @@ public class FourStageSoulDataMgr
 	/// </summary>
 	private static string GetPropValueStr(float fPropValue, bool isRate)
 	{
-		int num = (int)fPropValue;
+		int wholeValue = (int)fPropValue;
 		if (isRate)
 		{
-			if (num % 100 != 0)
+			if (wholeValue % 100 != 0)
 			{
 				return UtilTools.StringBuilder(string.Format("{0:N1}", fPropValue / 100f), "%");
 			}
-			return UtilTools.StringBuilder(num / 100, "%");
+			return UtilTools.StringBuilder(wholeValue / 100, "%");
 		}
-		return num.ToString();
+		return wholeValue.ToString();
 	}
 
 	/// <summary>
 	/// Splits "id:value" into its parts, e.g. "1001:3" gives "1001" and 3. On empty input or a
 	/// missing separator both outputs are reset and false is returned.
 	/// </summary>
-	private static bool GetIdAndLvl(string str, ref string strId, ref float fValue, char flag)
+	private static bool GetIdAndLvl(string str, ref string strId, ref float fValue, char separator)
 	{
 		if (!string.IsNullOrEmpty(str))
 		{
-			string[] array = UtilTools.Split(str, flag);
-			if (array != null && array.Length >= 2)
+			string[] parts = UtilTools.Split(str, separator);
+			if (parts != null && parts.Length >= 2)
 			{
-				strId = array[0];
-				fValue = UtilTools.FloatParse(array[1], 0f);
+				strId = parts[0];
+				fValue = UtilTools.FloatParse(parts[1], 0f);
 				return true;
 			}
 		}
@@ -332,10 +332,10 @@ public class FourStageSoulDataMgr
 		isExtraPack = false;
 		if (soulSkillBasePack != null)
 		{
-			string empty = string.Empty;
-			GetIdAndLvl(soulSkillBasePack.Skill, ref empty, ref fAddMinValue, ":"[0]);
+			string xinfaId = string.Empty;
+			GetIdAndLvl(soulSkillBasePack.Skill, ref xinfaId, ref fAddMinValue, ":"[0]);
 			iBattleAbility = soulSkillBasePack.BattleAbility;
-			SkillData.XinfaInfo xinfaInfo = SkillData.GetXinfaInfo(empty);
+			SkillData.XinfaInfo xinfaInfo = SkillData.GetXinfaInfo(xinfaId);
 			if (xinfaInfo != null)
 			{
 				SkillData.SkillInfo skillInfo = SkillData.GetSkillInfo(xinfaInfo.skillID);
@@ -355,9 +355,9 @@ public class FourStageSoulDataMgr
 				iLevel = soulSkillExtraPack.Level;
 				if (!string.IsNullOrEmpty(soulSkillExtraPack.PassiveSkill))
 				{
-					string empty2 = string.Empty;
-					GetIdAndLvl(soulSkillExtraPack.PassiveSkill, ref empty2, ref fAddMinValue, ":"[0]);
-					SkillData.PassiveSkill passivitySkill = SkillData.GetPassivitySkill(UtilTools.IntParse(empty2, 0));
+					string passiveSkillId = string.Empty;
+					GetIdAndLvl(soulSkillExtraPack.PassiveSkill, ref passiveSkillId, ref fAddMinValue, ":"[0]);
+					SkillData.PassiveSkill passivitySkill = SkillData.GetPassivitySkill(UtilTools.IntParse(passiveSkillId, 0));
 					if (passivitySkill != null)
 					{
 						return true;
