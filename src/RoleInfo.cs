@@ -643,7 +643,7 @@ public static class SoulDescriptionTip
             string strTemp = string.Empty;
             bool isEquip = false;
             PropNode node = new PropNode();
-            int num = 0;
+            int requiredCount = 0;
             if (strText.Contains(STR_WEAPON))
             {
                 // Only the first "{0:1}" marker is used. The search for the next "{" starts 5
@@ -656,11 +656,11 @@ public static class SoulDescriptionTip
 
                 // The count starts 3 characters after that "{". Example: with "{0:1}{1:3}",
                 // m_nFindIndex1 points at "{1:3}", m_nFindIndex2 at its "}", and the text read is
-                // "3", so num is 3. Unparsable text gives 0.
-                num = UtilTools.IntParse(strText.Substring(m_nFindIndex1 + 3, m_nFindIndex2 - m_nFindIndex1 - 3), 0);
-                // Format replaces {0} with an empty string and {1} with num. This strips the
+                // "3", so requiredCount is 3. Unparsable text gives 0.
+                requiredCount = UtilTools.IntParse(strText.Substring(m_nFindIndex1 + 3, m_nFindIndex2 - m_nFindIndex1 - 3), 0);
+                // Format replaces {0} with an empty string and {1} with requiredCount. This strips the
                 // marker and prints the count, so the text must contain no other format items.
-                strText = string.Format(strText, string.Empty, num);
+                strText = string.Format(strText, string.Empty, requiredCount);
 
                 // The formatted text must contain a ':' between the name and the property. Without
                 // one, strPropArr[1] is out of range.
@@ -669,7 +669,7 @@ public static class SoulDescriptionTip
                 strProp = strPropArr[1];
                 // A bonus counts as reached once the owned weapon count is at least the bonus's
                 // required count. Reached bonuses are shown green, others grey.
-                if (m_nWeaponCount >= num)
+                if (m_nWeaponCount >= requiredCount)
                 {
                     strName = LabelTool.GreenString(strName);
                     strProp = LabelTool.GreenString(strProp);
@@ -689,13 +689,13 @@ public static class SoulDescriptionTip
                 m_nFindIndex1 = strText.IndexOf("{", m_nFindIndex1 + 5);
                 m_nFindIndex2 = strText.IndexOf("}", m_nFindIndex1 + 1);
 
-                num = UtilTools.IntParse(strText.Substring(m_nFindIndex1 + 3, m_nFindIndex2 - m_nFindIndex1 - 3), 0);
-                strText = string.Format(strText, string.Empty, num);
+                requiredCount = UtilTools.IntParse(strText.Substring(m_nFindIndex1 + 3, m_nFindIndex2 - m_nFindIndex1 - 3), 0);
+                strText = string.Format(strText, string.Empty, requiredCount);
 
                 string[] strPropArr = UtilTools.Split(strText, ':');
                 strName = strPropArr[0];
                 strProp = strPropArr[1];
-                if (m_nClothCount >= num)
+                if (m_nClothCount >= requiredCount)
                 {
                     strName = LabelTool.GreenString(strName);
                     strProp = LabelTool.GreenString(strProp);
@@ -717,7 +717,7 @@ public static class SoulDescriptionTip
             node.strDesc = strName;
             node.strProp = strProp;
             node.isEquip = isEquip;
-            node.num = num;
+            node.num = requiredCount;
             node.equipType = strTemp;
             return node;
         }
@@ -870,13 +870,13 @@ public class StarLevelInfoPanel : IView
     public override void OnShow(object arge)
     {
         base.OnShow();
-        // The argument is the number of levels reached, and the first num labels turn golden.
+        // The argument is the number of levels reached, and the first reachedCount labels turn golden.
         // Values above 6 go past the array, and a null argument throws. Labels already golden are
         // never reset to another colour.
-        int num = UtilTools.IntParse(arge.ToString(), 0);
-        if (num == 0) return;
+        int reachedCount = UtilTools.IntParse(arge.ToString(), 0);
+        if (reachedCount == 0) return;
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < reachedCount; i++)
         {
             lbls[i].color = color;
         }
