@@ -218,10 +218,10 @@ public class ReceiveFoodPanel : IView
         scoreTotal = args.GetInt(i++);
         // count[0..9] are the ten food kinds that score, count[10] is not used for dropping here,
         // and count[11] is the bomb count.
-        for (int num = 0; num < 12; num++)
+        for (int kind = 0; kind < 12; kind++)
         {
             i ++;
-            count[num] = args.GetInt(i++);
+            count[kind] = args.GetInt(i++);
         }
     
   		scoreLabel.text = TextManager.GetUIString("UI232004") + scoreTotal.ToString();
@@ -339,15 +339,15 @@ public class ReceiveFoodPanel : IView
 		// until one is left; if all ten are empty the loop stops and the empty kind still drops.
 		while(count[flag - 1] == 0)
 		{
-			int num = 0;
+			int emptyKinds = 0;
 			for(int i = 0; i < FOOD_ADDSCROE_TOTAL; i++)
 			{
 				if(count[i] == 0)
 				{
-					num++;
+					emptyKinds++;
 				}
 			}
-			if(num == FOOD_ADDSCROE_TOTAL)
+			if(emptyKinds == FOOD_ADDSCROE_TOTAL)
 			{
 				break;
 			}
