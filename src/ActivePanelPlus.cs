@@ -342,19 +342,19 @@ public class ActivePanelPlus
         ActiviRewardInfo info = item.oData as ActiviRewardInfo;
         UISprite or = item.mScripts[0] as UISprite;
 
-        int n1 = 0;
+        int activeValue = 0;
 
         if (ActiveValueRecord.QueryMemById(mVauleID) != null)
         {
-            n1 = ActiveValueRecord.QueryMemById(mVauleID).count;
+            activeValue = ActiveValueRecord.QueryMemById(mVauleID).count;
         }
 
-        int n2 = info.LockNum;
+        int lockNum = info.LockNum;
 
         Transform trans = item.transform.FindChild("level1/light");
         if (trans != null)
         {
-            if (n1 >= n2)
+            if (activeValue >= lockNum)
             {
                 int state = info.IsPick;
                 if (state == (int)GetAwardState.ACT_AWARD_STATE_CAN)
@@ -452,19 +452,19 @@ public class ActivePanelPlus
         }
 
 
-        int n1 = 0;
+        int activeValue = 0;
 
         if (ActiveValueRecord.QueryMemById(mVauleID) != null)
         {
-            n1 = ActiveValueRecord.QueryMemById(mVauleID).count;
+            activeValue = ActiveValueRecord.QueryMemById(mVauleID).count;
         }
 
-        int n2 = info.LockNum;
+        int lockNum = info.LockNum;
 
         // The claim button is enabled once the player's points reach the box threshold, unless the
         // box is already claimed. The server decides whether a claim succeeds. Below the
         // threshold, the button is disabled but keeps the claim caption.
-        if (n1 >= n2)
+        if (activeValue >= lockNum)
         {
             int state = info.IsPick;
 
@@ -828,11 +828,11 @@ public class ActivePanelPlus
     {
         // Skips one field that this panel does not use before the activity count.
         p++;
-        int num = args.GetInt(p++);
+        int activityCount = args.GetInt(p++);
 
         mActiviStateDatas.Clear();
         mActiviStateList.Clear();
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < activityCount; i++)
         {
             ActiviStateList item = new ActiviStateList();
             item.Id = args.GetInt(p++);
@@ -918,10 +918,10 @@ public class ActivePanelPlus
 
         // A positive count merges entries into mTempReward3 and keeps ids not sent this time. A
         // zero count clears it entirely.
-        int num = args.GetInt(p++);
-        if (num > 0)
+        int tempRewardCount = args.GetInt(p++);
+        if (tempRewardCount > 0)
         {
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < tempRewardCount; i++)
             {
                 ActiviData data = new ActiviData();
                 data.Id = args.GetInt(p++);
@@ -1013,8 +1013,8 @@ public class ActivePanelPlus
         // reward id.
         if (mGameActiveType == (int)PlanDataManager.GameActivityType.ACTIVITY_TYPE_BUY_ITEM)
         {
-            int count2 = args.GetInt(p++);
-            for (int i = 0; i < count2; i++)
+            int changeItemCount = args.GetInt(p++);
+            for (int i = 0; i < changeItemCount; i++)
             {
                 int Id2 = args.GetInt(p++);
                 if (mActiviRewardList.ContainsKey(Id2))
@@ -1173,13 +1173,13 @@ public class ActivePanelPlus
     void RefActVaule()
     {
 
-        int n1 = 0;
+        int activeValue = 0;
         if (ActiveValueRecord.QueryMemById(mVauleID) != null)
         {
-            n1 = ActiveValueRecord.QueryMemById(mVauleID).count;
+            activeValue = ActiveValueRecord.QueryMemById(mVauleID).count;
         }
-        mlabActVaule.WriteConstomNumText(n1.ToString(), "lv", string.Empty);
-        laodSprite.fillAmount = (float)n1 / loadFourBoxLength;
+        mlabActVaule.WriteConstomNumText(activeValue.ToString(), "lv", string.Empty);
+        laodSprite.fillAmount = (float)activeValue / loadFourBoxLength;
     }
 
     /// <summary>
@@ -1189,13 +1189,13 @@ public class ActivePanelPlus
     /// </summary>
     void RefData()
     {
-        int n1 = mActiviRewardDatas.Count;
+        int rewardCount = mActiviRewardDatas.Count;
         mActiviRewardDatas1.Clear();
         mActiviRewardDatas2.Clear();
         mActiviRewardDatas3.Clear();
-        if (n1 > 0)
+        if (rewardCount > 0)
         {
-            for (int i = 0; i < n1; i++)
+            for (int i = 0; i < rewardCount; i++)
             {
                 ActiviRewardInfo item = mActiviRewardDatas[i] as ActiviRewardInfo;
                 if (item != null)
