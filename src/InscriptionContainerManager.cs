@@ -489,7 +489,7 @@ public class InscriptionContainerManager : IDataView
     //获取该套装已经满级的魂体数量
     public int GetNowMaxLvSuitNums(int fsuitType)
     {
-        int num = 0;
+        int fullLevelCount = 0;
         // GetValue(i) reads by position, so every entry in the box dictionary is counted.
         for (int i = 0; i < this.inscriptionBoxDic.Count; i++)
         {
@@ -498,16 +498,16 @@ public class InscriptionContainerManager : IDataView
             {
                 if (info.suitType == fsuitType && info.strengthLevel == 15)
                 {
-                    num++;
+                    fullLevelCount++;
                 }
             }
         }
-        return num;
+        return fullLevelCount;
     }
     //获取该套装已存在的魂体数量
     public int GetNowSuitNums(int fsuitType)
     {
-        int num = 0;
+        int suitCount = 0;
         for (int i = 0; i < this.inscriptionBoxDic.Count; i++)
         {
             InscriptionBagInfo info = inscriptionBoxDic.GetValue(i);
@@ -515,19 +515,19 @@ public class InscriptionContainerManager : IDataView
             {
                 if (info.suitType == fsuitType)
                 {
-                    num++;
+                    suitCount++;
                 }
             }
         }
-        return num;
+        return suitCount;
     }
     //特定魂体装备或强化后激活的套装
     public int GetNextSuitNums(InscriptionBagInfo fInfo)
     { 
-        int num = 0;
+        int suitCount = 0;
         if (fInfo != null)
         {
-            num = GetNowSuitNums(fInfo.suitType);
+            suitCount = GetNowSuitNums(fInfo.suitType);
             bool IsNow = false;
             for (int i = 0; i < this.inscriptionBoxDic.Count; i++)
             {
@@ -542,9 +542,9 @@ public class InscriptionContainerManager : IDataView
                 }
             }
             if (!IsNow)
-                num++;
+                suitCount++;
         }
-        return num;
+        return suitCount;
     }
     //特定位置的魂体是否达到满级
     public bool IsMaxLvInBox(InscriptionBagInfo fInfo)
