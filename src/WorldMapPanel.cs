@@ -211,9 +211,9 @@ public class WorldMapPanel : IView
         {
             return;
         }
-        int num =list.GetInt(startIndex++);
+        int fieldCount =list.GetInt(startIndex++);
         // A count of zero clears the bosses so markers from an earlier reply are not drawn again.
-        if (num.Equals(0))
+        if (fieldCount.Equals(0))
         {
             if (bossInfoList != null && bossInfoList.Count > 0)
             {
@@ -229,7 +229,7 @@ public class WorldMapPanel : IView
             int tempValue = 0;
             // The loop steps by 2 because the count covers two fields per boss, an id and a packed
             // position.
-            for (int i = 0; i < num; i+= 2)
+            for (int i = 0; i < fieldCount; i+= 2)
             {
                 CrossServerBossInfo bossInfo = new CrossServerBossInfo();
                 // bossId
@@ -302,10 +302,10 @@ public class WorldMapPanel : IView
         drivingList.Clear();
         notDrivingList.Clear();
         //正在押镖的坐标集
-        int num = args.GetInt(index++);
+        int fieldCount = args.GetInt(index++);
         // Steps by 3 because the count covers three fields per moving cart: guild name, packed
         // position and server id.
-        for (int i = 0; i < num; i += 3)
+        for (int i = 0; i < fieldCount; i += 3)
         {
             CarPostion carInfo = new CarPostion();
             //车的名字发布镖局的帮派名
