@@ -208,11 +208,11 @@ public class PropManager
 			if (Mathf.Abs(propValue) >= 1.401298E-45f)
 			{
 				PropPackValue propPackValue = new PropPackValue();
-				string text = pack.Keys[i];
-				propPackValue.isRate = text.Contains("Rate");
+				string propKey = pack.Keys[i];
+				propPackValue.isRate = propKey.Contains("Rate");
 				propPackValue.fPropValue = propValue;
 				// The key is turned into display text here; isRate is decided from the raw key.
-				propPackValue.strPropName = TextManager.GetString(text);
+				propPackValue.strPropName = TextManager.GetString(propKey);
 				list.Add(propPackValue);
 			}
 		}
@@ -225,37 +225,37 @@ public class PropManager
 	/// </summary>
 	public static void RemoveNonePack(PropPack totalPack)
 	{
-		int num = 0;
+		int roleJob = 0;
 		CRoleObject mRole = ObjectManager.mRole;
 		if (mRole != null)
 		{
-			num = mRole.job;
+			roleJob = mRole.job;
 		}
 		// Removals are collected first because a collection cannot change while foreach walks its
 		// Keys. A key can be added twice, so Remove runs twice on it.
-		List<string> list = new List<string>();
-		foreach (string current in totalPack.Keys)
+		List<string> removeKeys = new List<string>();
+		foreach (string key in totalPack.Keys)
 		{
-			float propValue = totalPack.GetPropValue(current);
+			float propValue = totalPack.GetPropValue(key);
 			if (propValue == 0f)
 			{
-				list.Add(current);
+				removeKeys.Add(key);
 			}
-			if ("Str".Equals(current))
+			if ("Str".Equals(key))
 			{
-				if (!RoleRefinProInfo.IsWuliJob(num))
+				if (!RoleRefinProInfo.IsWuliJob(roleJob))
 				{
-					list.Add(current);
+					removeKeys.Add(key);
 				}
 			}
-			else if ("Ing".Equals(current) && RoleRefinProInfo.IsWuliJob(num))
+			else if ("Ing".Equals(key) && RoleRefinProInfo.IsWuliJob(roleJob))
 			{
-				list.Add(current);
+				removeKeys.Add(key);
 			}
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < removeKeys.Count; i++)
 		{
-			totalPack.Remove(list[i]);
+			totalPack.Remove(removeKeys[i]);
 		}
 	}
 }
