@@ -1019,13 +1019,13 @@ public class MessageHandSkills
         {
             return;
         }
-        CGameObject obj = ObjectManager.FindObject(ident);
-        if (obj != null)
+        CGameObject target = ObjectManager.FindObject(ident);
+        if (target != null)
         {
             PlayEffectContorl effect = Instance.Get<PlayEffectContorl>();
             if (effect != null)
             {
-                effect.PlayEffect(effectID, obj, null, false);
+                effect.PlayEffect(effectID, target, null, false);
             }
         }
         else
@@ -1471,10 +1471,10 @@ public class MessageHandSkills
         // This is a bubble sort that repeats passes until one pass makes no swap. left only moves
         // forward while no swap has happened yet in the current pass.
         int left = 0, right = arr.Length - 1;
-        bool flag = true;
-        while (flag)
+        bool swapped = true;
+        while (swapped)
         {
-            flag = false;
+            swapped = false;
             for (int i = left; i < right; i++)
             {
                 if (temarr[i] > temarr[i + 1])
@@ -1487,11 +1487,11 @@ public class MessageHandSkills
                     arr[i] = arr[i + 1];
                     arr[i + 1] = ventp;
 
-                    flag = true;
+                    swapped = true;
                 }
                 else
                 {
-                    if (!flag)
+                    if (!swapped)
                     {
                         left = i == 0 ? 0 : i - 1;                          
                     }
