@@ -671,10 +671,10 @@ public class GuildListPanel : IView
         }
 
         int index = (int)args[1];
-        // This local flag shadows the field and holds the server's result code. 1 means the guild
+        // This local result holds the server's result code. 1 means the guild
         // was created.
-        int flag = var.GetInt(index++);
-        if (flag == 1)
+        int result = var.GetInt(index++);
+        if (result == 1)
         {
             string name = var.GetWideStr(index++);
             string tStr = TextManager.GetString("ui_guild_003", name);
@@ -737,13 +737,13 @@ public class GuildListPanel : IView
         tempListUnits.Clear();
         // Response layout: a count, then 9 values per guild in the order read below. index has to
         // advance through every field so that each entry starts at the right offset.
-        int num = var.GetInt(index++);
+        int guildCount = var.GetInt(index++);
         // A zero count still leaves the grid cleared, so an empty result shows an empty list.
-        if (num == 0)
+        if (guildCount == 0)
         {
             return;
         }
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < guildCount; i++)
         {
             GuildData.GuildListUnit unit = new GuildData.GuildListUnit();
             unit.rank = var.GetInt(index++);
