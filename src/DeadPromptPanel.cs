@@ -175,26 +175,26 @@ public class DeadPromptPanel : IView
             TimerManager.AddTimerCount("DeadPromptPanel", reviveCountdown, OnReviveCountdown);
             return;
         }
-        // value is the spacing between buttons and value1 the x of the first one. With 3 buttons:
+        // spacing is the gap between buttons and firstX the x of the first one. With 3 buttons:
         // -210, 0, 210. With 4: -220, -55, 105, 245 after the +10 and +15 nudges. Counts of 1 or
         // 5+ put every button at x 0.
         int length = results.Length;
-        int value = 0;//间隔值
-        int value1 = 0;//间隔偏移值
+        int spacing = 0;//间隔值
+        int firstX = 0;//间隔偏移值
         if (length == 2)
         {
-            value = 300;
-            value1 = 0 - 150;
+            spacing = 300;
+            firstX = 0 - 150;
         }
         else if (length == 3)
         {
-            value = 210;
-            value1 = 0 - 210;
+            spacing = 210;
+            firstX = 0 - 210;
         }
         else if (length == 4)
         {
-            value = 155;
-            value1 = 0 - 220;
+            spacing = 155;
+            firstX = 0 - 220;
         }
         string content = string.Empty;
         for (int i = 0; i < length; ++i)
@@ -210,15 +210,15 @@ public class DeadPromptPanel : IView
                 Vector3 v = Vector3.zero;
                 if (length == 4 && i == 1)
                 {
-                    v.x = value1 + value * i + 10;
+                    v.x = firstX + spacing * i + 10;
                 }
                 else if (length == 4 && i == 2)
                 {
-                    v.x = value1 + value * i + 15;
+                    v.x = firstX + spacing * i + 15;
                 }
                 else
                 {
-                    v.x = value1 + value * i;
+                    v.x = firstX + spacing * i;
                 }
                 v.y = -161f;
                 v.z = 0;
