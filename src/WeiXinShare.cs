@@ -29,14 +29,14 @@ public class WeiXinShare  {
 
         // Any nonzero result is taken as a cancel, and only 0 tells the server of the share. Text
         // that is not a number throws here.
-        int flag = System.Convert.ToInt32(result);
+        int resultCode = System.Convert.ToInt32(result);
         //分享取消;
-        if (flag != 0)
+        if (resultCode != 0)
         {
             GUIManager.CallViewFunc<SystemText>(OnCallSystemText, TextManager.GetString("ui_share_002"));
         }
         //分享成功;
-        else if(flag == 0)
+        else if(resultCode == 0)
         {
             GUIManager.CallViewFunc<SystemText>(OnCallSystemText, TextManager.GetString("ui_share_001"));
             //分享成功通知服务器;
