@@ -17,17 +17,17 @@ public class RightChatItemEx : ChatItemEx
 		pos.y = 20.4f;
 		pos.z = 0;
 		LabelName.transform.localPosition = pos;
-		float num = 30f;
-		m_labBg.width = (int) LabelText.textSize.x + (int) num;
+		float padding = 30f;
+		m_labBg.width = (int) LabelText.textSize.x + (int) padding;
 		m_labBg.height = LabelText.height;
-		float num2 = 0f;
-		pos.x = num2 + num / 2f - 10f;
+		float textStart = 0f;
+		pos.x = textStart + padding / 2f - 10f;
 		pos.y = -18f;
 		pos.z = 0;
 		LabelText.transform.localPosition = pos;
 		// The right edge of the bubble lines up with the right edge of the label, and the bubble
 		// reaches left by the text width plus half the padding.
-		pos.x = LabelText.transform.localPosition.x + LabelText.width - LabelText.textSize.x - (num / 2f);
+		pos.x = LabelText.transform.localPosition.x + LabelText.width - LabelText.textSize.x - (padding / 2f);
 		pos.y = -8f;
 		pos.z = 0f;
 		m_labBg.transform.localPosition = pos;
