@@ -12,12 +12,12 @@ public class LeftChatItemEx : ChatItemEx
 		Vector3 pos_1 = pos;
 		LabelName.transform.localPosition = pos_1;
 		pos_1.x += LabelName.width;
-		float num = 30f;
+		float padding = 30f;
 		// The bubble is the text width plus 30 pixels of padding.
-		m_labBg.width = (int) LabelText.textSize.x + (int) num;
+		m_labBg.width = (int) LabelText.textSize.x + (int) padding;
 		m_labBg.height = LabelText.height;
 		// Text starts 15 pixels, half the padding, in from x = 66.
-		pos.x = 66f + num / 2;
+		pos.x = 66f + padding / 2;
 		pos.y = -18f;
 		pos.z = 0;
 		LabelText.transform.localPosition = pos;
