@@ -24,19 +24,19 @@ public class RankRed : RankMainView
             headIcon.spriteName = UtilTools.StringBuilder("touxiang_job", curMode.strIcon);
         }
         //ranknum
-        UISprite num = item.mScripts[1] as UISprite;
-        if (num != null)
+        UISprite rankSprite = item.mScripts[1] as UISprite;
+        if (rankSprite != null)
         {
             // Medal sprites cover places 1 to 3; from place 4 on, the numeric label shows the
             // place instead.
             if (rank.localNum > 3)
             {
-                num.enabled = false;
+                rankSprite.enabled = false;
             }
             else
             {
-                num.enabled = true;
-                num.spriteName = UtilTools.StringBuilder("paiming", rank.localNum);
+                rankSprite.enabled = true;
+                rankSprite.spriteName = UtilTools.StringBuilder("paiming", rank.localNum);
             }
         }
         //name
