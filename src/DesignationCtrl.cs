@@ -393,7 +393,7 @@ public class DesignationCtrl
         DesignationInfo info = item.oData as DesignationInfo;
         if (info == null) { return; }
         UISprite icon = item.mScripts[0] as UISprite;
-        UILabel text = item.mScripts[1] as UILabel;
+        UILabel titleLabel = item.mScripts[1] as UILabel;
         DesignationDataInfo dataInfo = ItemManager.GetDesignationDataByID(info.id);
         if (dataInfo == null)
         {
@@ -404,19 +404,19 @@ public class DesignationCtrl
         icon.MakePixelPerfect();
         if (dataInfo.TitleID.Equals("302"))
         {
-            text.text = TextManager.GetString("UITitle009");
-            icon.width = text.width + 60;
+            titleLabel.text = TextManager.GetString("UITitle009");
+            icon.width = titleLabel.width + 60;
             icon.type = UISprite.Type.Sliced;
         }
         else if (dataInfo.TitleID.Equals("501"))
         {
-            text.text = TextManager.GetString("UITitle010");
-            icon.width = text.width + 60;
+            titleLabel.text = TextManager.GetString("UITitle010");
+            icon.width = titleLabel.width + 60;
             icon.type = UISprite.Type.Sliced;
         }
         else
         {
-            text.text = string.Empty;
+            titleLabel.text = string.Empty;
             icon.type = UISprite.Type.Simple;
         }
     }
@@ -430,13 +430,13 @@ public class DesignationCtrl
     {
         Transform label = m_putOnBtn.transform.FindChild("Label");
         if (label == null) { return; }
-        UILabel text = label.GetComponent<UILabel>();
-        if (text == null) { return; }
-        if (text.text.Equals(TextManager.GetString("UI80002")))
+        UILabel btnLabel = label.GetComponent<UILabel>();
+        if (btnLabel == null) { return; }
+        if (btnLabel.text.Equals(TextManager.GetString("UI80002")))
         {
             GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_TITLE, new object[] { (int)DesignationCtrl.CS_FaBaoMsg.TALISMAN_ORDER_UP, UtilTools.IntParse(m_currentID) });
         }
-        else if (text.text.Equals(TextManager.GetString("UITitle006")))
+        else if (btnLabel.text.Equals(TextManager.GetString("UITitle006")))
         {
             GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_TITLE, new object[] { (int)DesignationCtrl.CS_FaBaoMsg.TALISMAN_LEVEL_UP, UtilTools.IntParse(m_currentID) });
         }
@@ -472,16 +472,16 @@ public class DesignationCtrl
         Transform label = m_putOnBtn.transform.FindChild("Label");
         if (label == null) { return; }
 
-        UILabel text = label.GetComponent<UILabel>();
-        if (text == null) { return; }
+        UILabel btnLabel = label.GetComponent<UILabel>();
+        if (btnLabel == null) { return; }
 
         if (info.id.Equals(curDesignID))
         {
-            text.text = TextManager.GetString("UI80002");
+            btnLabel.text = TextManager.GetString("UI80002");
         }
         else
         {
-            text.text = TextManager.GetString("UITitle006");
+            btnLabel.text = TextManager.GetString("UITitle006");
         }
 
         if (!info.available)
