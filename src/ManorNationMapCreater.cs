@@ -487,18 +487,18 @@ public class ManorNationMapCreater : MapZoomer
         // separately.
         if (lbShenHaiYiGong != null)
         {
-            GameObject go2 = lbShenHaiYiGong.gameObject;
-            if (go2 != null)
+            GameObject labelObject = lbShenHaiYiGong.gameObject;
+            if (labelObject != null)
             {
-                UnityEngine.Object.Destroy(go2);
+                UnityEngine.Object.Destroy(labelObject);
             }
         }
         if (lbShenHaiYiGongGrade != null)
         {
-            GameObject go3 = lbShenHaiYiGongGrade.gameObject;
-            if (go3 != null)
+            GameObject gradeObject = lbShenHaiYiGongGrade.gameObject;
+            if (gradeObject != null)
             {
-                UnityEngine.Object.Destroy(go3);
+                UnityEngine.Object.Destroy(gradeObject);
             }
         }
 
