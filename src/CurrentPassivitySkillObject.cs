@@ -142,9 +142,9 @@ public class CurrentPassivitySkillObject : SubUIObject
         if (skillDescPropPack != null)
         {
             skillDescPropPack.Sort();
-            int num = skillDescPropPack.Keys.Count;
+            int keyCount = skillDescPropPack.Keys.Count;
 
-            string[] args = new string[num];
+            string[] args = new string[keyCount];
             int i = 0;
 
             foreach (string key in skillDescPropPack.Keys)
