@@ -39,9 +39,9 @@ public class RedPackStatusPanel : IView
         if (item == null) return;
         RedPackPanel.RedPackStatusInfo data =
             item.oData as RedPackPanel.RedPackStatusInfo;
-        int num = 0;
-        UILabel record0 = item.mScripts[num++] as UILabel;
-        UILabel record1 = item.mScripts[num++] as UILabel;
+        int scriptIndex = 0;
+        UILabel record0 = item.mScripts[scriptIndex++] as UILabel;
+        UILabel record1 = item.mScripts[scriptIndex++] as UILabel;
         var nationName = NationData.GetNationName(data.packNation);
         record0.text = TextManager.GetString("UI50118", data.packName,
             nationName);
