@@ -142,8 +142,8 @@ public class HelpOtherClaimAwardPanel : IView
         {
             PackItemInfo packItemInfo = new PackItemInfo();
             string itequipemId = strTemp[i * 2];
-            int num = UtilTools.IntParse(strTemp[i * 2 + 1]);
-            packItemInfo = Instance.Get<ShowTip>().GetItemInfo(itequipemId, num);
+            int itemCount = UtilTools.IntParse(strTemp[i * 2 + 1]);
+            packItemInfo = Instance.Get<ShowTip>().GetItemInfo(itequipemId, itemCount);
             // Items the tip lookup cannot resolve to an icon are skipped rather than shown blank.
             if (string.IsNullOrEmpty(packItemInfo.iconPath))
                 continue;
