@@ -574,20 +574,20 @@ public class UtilTools
             {
                 continue;
             }
-            int num = pair.Length > 1 ? IntParse(pair[1], 1) : 1;
+            int amount = pair.Length > 1 ? IntParse(pair[1], 1) : 1;
             AwardItem item = new AwardItem();
             item.itemId = pair[0];
             item.name = pair[0];
             if (UtilsProp.GetTypeByItemId(pair[0]) == ItemInfo.Type.Equip)
             {
                 item.type = AwardItem.AwardType.Equip;
-                item.quality = num;
+                item.quality = amount;
                 item.num = 1;
             }
             else
             {
                 item.type = AwardItem.AwardType.Item;
-                item.num = num;
+                item.num = amount;
             }
             list.Add(item);
         }
