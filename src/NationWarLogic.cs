@@ -311,10 +311,10 @@ public class NationWarLogic
     
     void OnCallNationWar(IView view, params object[] args)
     {
-        NationWarPromptText text = view as NationWarPromptText;
-        if (text != null)
+        NationWarPromptText promptText = view as NationWarPromptText;
+        if (promptText != null)
         {
-            text.AddNationWar(TextManager.GetString("ui_nationWar_006"), Color.white);
+            promptText.AddNationWar(TextManager.GetString("ui_nationWar_006"), Color.white);
         }
     }
 
