@@ -80,9 +80,9 @@ public class BundleManager
                     if (www != null)
                     {
                         Object uobj = null;
-                        string strPath2 = UtilTools.StringBuilder(new object[] { aInfo.mstrBundlePath, GetTypeSuffix(aInfo.meAType) });
+                        string strAssetName = UtilTools.StringBuilder(new object[] { aInfo.mstrBundlePath, GetTypeSuffix(aInfo.meAType) });
 
-                        uobj = www.Load(strPath2);
+                        uobj = www.Load(strAssetName);
 
                         lCallback(uobj);
                     }
@@ -104,7 +104,7 @@ public class BundleManager
             // main bundle's callback is the only place that assigns it.
             AssetBundle wwwMain = null;
             string strDependBundle = UtilTools.StringBuilder(new object[] { "Depends/", aInfo.mstrDependBundle});
-            string strPath3 = UtilTools.StringBuilder(new object[] { "Bundles/", aInfo.mstrBundlePath});
+            string strMainBundle = UtilTools.StringBuilder(new object[] { "Bundles/", aInfo.mstrBundlePath});
 
             // Two-slot completion flag shared by both loader callbacks: slot 0 is the shared
             // bundle, slot 1 the main bundle. OnLoadBundleFinished returns early until both slots
@@ -144,7 +144,7 @@ public class BundleManager
             }
 
             // Main 
-            AssBundleLoader.LoadAssetAsync(strPath3, (object[] para) =>
+            AssBundleLoader.LoadAssetAsync(strMainBundle, (object[] para) =>
             {
                 LoadState[1] = 1;
                 wwwMain = para[0] as AssetBundle;
@@ -619,9 +619,9 @@ public class BundleManager
                 if (www != null)
                 {
                     Object uobj = null;
-                    string strPath2 = UtilTools.StringBuilder(new object[] { aInfo.mstrBundlePath, GetTypeSuffix(aInfo.meAType) });
+                    string strAssetName = UtilTools.StringBuilder(new object[] { aInfo.mstrBundlePath, GetTypeSuffix(aInfo.meAType) });
 
-                    uobj = www.Load(strPath2);
+                    uobj = www.Load(strAssetName);
 
                     lCallback(uobj);
                 }
@@ -655,7 +655,7 @@ public class BundleManager
             AssetBundle wwwMain = null;
 
             string strDependBundle = UtilTools.StringBuilder(new object[] { "Depends/", aInfo.mstrDependBundle });
-            string strPath2 = UtilTools.StringBuilder(new object[] { "Bundles/", aInfo.mstrBundlePath });
+            string strMainBundle = UtilTools.StringBuilder(new object[] { "Bundles/", aInfo.mstrBundlePath });
 
             // 0--depend
             // 1--main
@@ -684,7 +684,7 @@ public class BundleManager
             }
 
             // Main 
-            AssBundleLoader.LoadAsset(strPath2, (object[] para) =>
+            AssBundleLoader.LoadAsset(strMainBundle, (object[] para) =>
             {
                 LoadState[1] = 1;
                 wwwMain = para[0] as AssetBundle;
