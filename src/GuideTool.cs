@@ -1315,12 +1315,12 @@ public class GuideTool
 		{
 			get
 			{
-				Vector2 zero = Vector2.zero;
+				Vector2 result = Vector2.zero;
 				// Assumes topLeft lies left of and above bottomRight; otherwise the components
 				// come out negative. A point rect gives (0, 0).
-				zero.x = this._bottomRight.x - this._topLeft.x;
-				zero.y = this._topLeft.y - this._bottomRight.y;
-				return zero;
+				result.x = this._bottomRight.x - this._topLeft.x;
+				result.y = this._topLeft.y - this._bottomRight.y;
+				return result;
 			}
 		}
 
