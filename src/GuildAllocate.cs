@@ -187,9 +187,9 @@ public class GuildAllocate : IGuildCrossPanelTab
     /// </summary>
     private void AddSymbol(string p)
     {
-        int length1 = NGUIText.StripSymbols(mInput.value).Length;
-        int length2 = NGUIText.StripSymbols(p).Length;
-        if (length1 + length2 + 10 < MaxInputLimit * 2) 
+        int inputLength = NGUIText.StripSymbols(mInput.value).Length;
+        int symbolLength = NGUIText.StripSymbols(p).Length;
+        if (inputLength + symbolLength + 10 < MaxInputLimit * 2) 
         {
             mInput.value += p;
         }
@@ -969,16 +969,16 @@ public class GuildAllocate : IGuildCrossPanelTab
     /// </summary>
     private void PeriodTimerCount(int count, params object[] args)
     {
-        int count22 = (int)args[0];
-        if (count22 == 0)
+        int phase = (int)args[0];
+        if (phase == 0)
         {
             mPreBattaleTime.text = string.Format(TextManager.GetUIString("UILeagueWar56"), GameDefine.ConvertSecsToMinute(count));
         }
-        else if (count22 == 1)
+        else if (phase == 1)
         {
             mPreBattaleTime.text = string.Format(TextManager.GetUIString("UILeagueWar57"), GameDefine.ConvertSecsToMinute(count));
         }
-        else if (count22 == 2)
+        else if (phase == 2)
         {
             mPreBattaleTime.text = string.Format(TextManager.GetUIString("UILeagueWar82"), GameDefine.ConvertSecsToMinute(count));
         }
