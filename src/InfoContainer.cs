@@ -94,20 +94,20 @@ public class InfoContainer : GuildContainer
 		guildDeclaration_btn = base.GetChild<UIButton>("Declaration");
 		guildImpeach_btn = base.GetChild<UIButton>("Impeach");
 		// Each overlay is optional in the prefab; every later use checks for null.
-		GameObject child = GetChild("GuildLog");
-		if (child != null)
+		GameObject logRoot = GetChild("GuildLog");
+		if (logRoot != null)
 		{
-			log = new GuildLogContainer(child);
+			log = new GuildLogContainer(logRoot);
 		}
-		GameObject child2 = GetChild("GuildDeclaration");
-		if (child2 != null)
+		GameObject declarationRoot = GetChild("GuildDeclaration");
+		if (declarationRoot != null)
 		{
-			declaration = new GuildDeclarationContainer(child2);
+			declaration = new GuildDeclarationContainer(declarationRoot);
 		}
-		GameObject child3 = GetChild("GuildImpeach");
-		if (child3 != null)
+		GameObject impeachRoot = GetChild("GuildImpeach");
+		if (impeachRoot != null)
 		{
-			impeach = new GuildImpeachContainer(child3);
+			impeach = new GuildImpeachContainer(impeachRoot);
 		}
 		guildAnnouncement_lbl.defaultText = TextManager.GetUIString("UI20354");
 	}
@@ -247,10 +247,10 @@ public class InfoContainer : GuildContainer
 				}
 				else
 				{
-					string text = guildAnnouncement_lbl.value;
+					string notice = guildAnnouncement_lbl.value;
 					// Filtered words are replaced before the text is converted and sent.
-					text = FilterManager.FilterWords(text);
-					WideString content = WideString.ToWideString(text);
+					notice = FilterManager.FilterWords(notice);
+					WideString content = WideString.ToWideString(notice);
 					GuildDataManager.ModifyGuildNotice(content);
 				}
 			}
