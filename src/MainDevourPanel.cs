@@ -438,8 +438,7 @@ public class MainDevourPanel : IView
 			return;
 		}
 		int mLevel = ObjectManager.mRole.mLevel;
-		string boxSoulByIndex = Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(this.soulPos);
-		SoulItemInfo stepInfo = ItemManager.GetSoulItemInfo(boxSoulByIndex);
+		SoulItemInfo stepInfo = ItemManager.GetSoulItemInfo(Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(this.soulPos));
 		if (stepInfo == null)
 		{
 			return;
@@ -611,8 +610,7 @@ public class MainDevourPanel : IView
 		}
 		foreach (string key in certainKindOfItems.Keys)
 		{
-			string itemId = certainKindOfItems[key].itemId;
-			SoulItemInfo soulItemInfo = ItemManager.GetSoulItemInfo(itemId);
+			SoulItemInfo soulItemInfo = ItemManager.GetSoulItemInfo(certainKindOfItems[key].itemId);
 			if (soulItemInfo != null)
 			{
 				if (soulItemInfo.iSoulClass == 1)
@@ -641,8 +639,7 @@ public class MainDevourPanel : IView
 			return;
 		}
 		int mLevel = ObjectManager.mRole.mLevel;
-		string boxSoulByIndex = Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(this.soulPos);
-		SoulItemInfo stepInfo = ItemManager.GetSoulItemInfo(boxSoulByIndex);
+		SoulItemInfo stepInfo = ItemManager.GetSoulItemInfo(Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(this.soulPos));
 		if (stepInfo == null)
 		{
 			return;
@@ -703,8 +700,7 @@ public class MainDevourPanel : IView
 	/// </summary>
 	private long computeGoldCost(int _num)
 	{
-		string boxSoulByIndex = Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(this.soulPos);
-		SoulItemInfo soulItemInfo = ItemManager.GetSoulItemInfo(boxSoulByIndex);
+		SoulItemInfo soulItemInfo = ItemManager.GetSoulItemInfo(Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(this.soulPos));
 		if (soulItemInfo == null)
 		{
 			return 0L;
@@ -816,10 +812,8 @@ public class MainDevourPanel : IView
 	/// </summary>
 	private void ShowSingleSoul(Transform trans, int type, PackItemInfo info = null)
 	{
-		GameObject iconObject = trans.FindChild("icon").gameObject;
-		UITexture iconTexture = iconObject.GetComponent<UITexture>();
-		GameObject qualityObject = trans.FindChild("Quality").gameObject;
-		UISprite qualitySprite = qualityObject.GetComponent<UISprite>();
+		UITexture iconTexture = trans.FindChild("icon").gameObject.GetComponent<UITexture>();
+		UISprite qualitySprite = trans.FindChild("Quality").gameObject.GetComponent<UISprite>();
 		if (iconTexture == null || qualitySprite == null)
 		{
 			return;
@@ -932,8 +926,7 @@ public class MainDevourPanel : IView
 		}
 		foreach (string key in certainKindOfItems.Keys)
 		{
-			string itemId = certainKindOfItems[key].itemId;
-			SoulItemInfo soulItemInfo = ItemManager.GetSoulItemInfo(itemId);
+			SoulItemInfo soulItemInfo = ItemManager.GetSoulItemInfo(certainKindOfItems[key].itemId);
 			if (soulItemInfo != null)
 			{
 				if (soulItemInfo.iSoulClass == 1)
@@ -1050,8 +1043,7 @@ public class MainDevourPanel : IView
 			return;
 		}
 		int mLevel = ObjectManager.mRole.mLevel;
-		string boxSoulByIndex = Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(this.soulPos);
-		SoulItemInfo soulItemInfo = ItemManager.GetSoulItemInfo(boxSoulByIndex);
+		SoulItemInfo soulItemInfo = ItemManager.GetSoulItemInfo(Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(this.soulPos));
 		if (soulItemInfo == null)
 		{
 			return;
