@@ -731,16 +731,16 @@ public class OneOnOneFightPanel : IView
             }
 
             GameObject go = mPetSpriteList[nCurPetPos];
-            UITexture tex2 = GetChild<UITexture>("PetHeadTex", go);
-            UISprite spr2 = GetChild<UISprite>("Quality", go);
-            if (tex2 == null || spr2 == null)
+            UITexture headTex = GetChild<UITexture>("PetHeadTex", go);
+            UISprite qualitySprite = GetChild<UISprite>("Quality", go);
+            if (headTex == null || qualitySprite == null)
             {
                 return;
             }
             ItemInfo item = ItemManager.GetItemInfo(pvo.activeItem);
-            spr2.spriteName = "touxiangdi" + item.iColorLevel;
+            qualitySprite.spriteName = "touxiangdi" + item.iColorLevel;
             PetStarUp starUpInfo = PetConfigManager.GetStarInfoByIDAndStarLevel(pvo.petID, pvo.starLevel);
-            UtilTools.SetMainTexture(tex2, ResourceDefine.IconPeteadPath + starUpInfo.headPic);
+            UtilTools.SetMainTexture(headTex, ResourceDefine.IconPeteadPath + starUpInfo.headPic);
             mSelectedPetId[nCurPetPos] = pvo.uniqueID;
             nCurPetPos = (int)SelectPetPos.None;
         }
@@ -765,18 +765,18 @@ public class OneOnOneFightPanel : IView
             }
 
             GameObject go = mPetSpriteList[nCurPetPos];
-            UITexture tex2 = GetChild<UITexture>("PetHeadTex", go);
-            UISprite spr2 = GetChild<UISprite>("Quality", go);
-            if (tex2 == null || spr2 == null)
+            UITexture headTex = GetChild<UITexture>("PetHeadTex", go);
+            UISprite qualitySprite = GetChild<UISprite>("Quality", go);
+            if (headTex == null || qualitySprite == null)
             {
                 return;
             }
 
             // Companion quality is offset by one to match the frame sprite numbering.
-            spr2.spriteName = "touxiangdi" + (legendInfo.mQuality + 1);
-            if (tex2 != null)
+            qualitySprite.spriteName = "touxiangdi" + (legendInfo.mQuality + 1);
+            if (headTex != null)
             {
-                UtilTools.SetMainTexture(tex2, ResourceDefine.godSkillIconPath + legendInfo.mNpcId);
+                UtilTools.SetMainTexture(headTex, ResourceDefine.godSkillIconPath + legendInfo.mNpcId);
             }
             mSelectedPetId[nCurPetPos] = legendInfo.mGodUid;
             nCurPetPos = (int)SelectPetPos.None;
