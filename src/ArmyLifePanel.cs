@@ -876,17 +876,17 @@ internal class ArmyLifePanel : IView
             // At one past the configured maximum rank, the maximum itself is used for the
             // upper-bound test. That way a player who has completed every rank still falls inside
             // the last range.
-            int temp = 90;
+            int upperRankLv = 90;
             if (mNowRankLv != RankConfigData.mArmyLifeMaxLv + 1)
             {
-                temp = mNowRankLv;
+                upperRankLv = mNowRankLv;
             }
             else
             {
-                temp = RankConfigData.mArmyLifeMaxLv;
+                upperRankLv = RankConfigData.mArmyLifeMaxLv;
             }
 
-            if (arrCfgMinLv[i] <= mNowRankLv && arrCfgMaxLv[i] >= temp)
+            if (arrCfgMinLv[i] <= mNowRankLv && arrCfgMaxLv[i] >= upperRankLv)
             {
                 this.mMixRankLv = arrCfgMinLv[i];
                 this.mMaxRankLv = arrCfgMaxLv[i];
