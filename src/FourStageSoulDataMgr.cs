@@ -218,62 +218,62 @@ public class FourStageSoulDataMgr
 					// One entry is added for both extra packs, so the minimum and maximum bonus
 					// land on the same row.
 					stSkillData = new stSkillData();
-					Soulextra_base_packDataVo soulSkillExtraPack = GetSoulSkillExtraPack(UtilTools.IntParse(minParts[0], 0), strJob);
-					Soulextra_base_packDataVo soulSkillExtraPack2 = GetSoulSkillExtraPack(UtilTools.IntParse(maxParts[0], 0), strJob);
-					if (soulSkillExtraPack != null)
+					Soulextra_base_packDataVo minExtraPack = GetSoulSkillExtraPack(UtilTools.IntParse(minParts[0], 0), strJob);
+					Soulextra_base_packDataVo maxExtraPack = GetSoulSkillExtraPack(UtilTools.IntParse(maxParts[0], 0), strJob);
+					if (minExtraPack != null)
 					{
-						stSkillData.ID = soulSkillExtraPack.ID;
-						stSkillData.PkgId = soulSkillExtraPack.PkgId;
-						stSkillData.BattleAbility = soulSkillExtraPack.BattleAbility;
-						stSkillData.Level = soulSkillExtraPack.Level;
-						if (!string.IsNullOrEmpty(soulSkillExtraPack.PassiveSkill))
+						stSkillData.ID = minExtraPack.ID;
+						stSkillData.PkgId = minExtraPack.PkgId;
+						stSkillData.BattleAbility = minExtraPack.BattleAbility;
+						stSkillData.Level = minExtraPack.Level;
+						if (!string.IsNullOrEmpty(minExtraPack.PassiveSkill))
 						{
-							GetIdAndLvl(soulSkillExtraPack.PassiveSkill, ref stSkillData.PassiveSkillId, ref stSkillData.AddMinValue, ":"[0]);
+							GetIdAndLvl(minExtraPack.PassiveSkill, ref stSkillData.PassiveSkillId, ref stSkillData.AddMinValue, ":"[0]);
 							SkillData.PassiveSkill passivitySkill = SkillData.GetPassivitySkill(UtilTools.IntParse(stSkillData.PassiveSkillId, 0));
 							if (passivitySkill != null)
 							{
 								stSkillData.SkillName = passivitySkill.name;
 								stSkillData.SkillPicName = passivitySkill.spriteName;
-								stSkillData.SkillDesc = soulSkillExtraPack.Desc;
+								stSkillData.SkillDesc = minExtraPack.Desc;
 							}
 						}
-						else if (!string.IsNullOrEmpty(soulSkillExtraPack.PropPackage))
+						else if (!string.IsNullOrEmpty(minExtraPack.PropPackage))
 						{
-							List<PropPackValue> packValue = PropManager.GetPackValue(PropManager.GetSoulAdd_base_pack(soulSkillExtraPack.PropPackage));
-							if (packValue != null && packValue.Count > 0)
+							List<PropPackValue> minPackValues = PropManager.GetPackValue(PropManager.GetSoulAdd_base_pack(minExtraPack.PropPackage));
+							if (minPackValues != null && minPackValues.Count > 0)
 							{
-								stSkillData.PropPackageId = soulSkillExtraPack.PropPackage;
-								stSkillData.PropName = packValue[0].strPropName;
-								stSkillData.IsRate = packValue[0].isRate;
+								stSkillData.PropPackageId = minExtraPack.PropPackage;
+								stSkillData.PropName = minPackValues[0].strPropName;
+								stSkillData.IsRate = minPackValues[0].isRate;
 								// The value is cut to a whole number before it is stored, while
 								// AddMaxValue keeps the fraction.
-								stSkillData.AddMinValue = (int)packValue[0].fPropValue;
-								stSkillData.PropImg = soulSkillExtraPack.PropImg;
+								stSkillData.AddMinValue = (int)minPackValues[0].fPropValue;
+								stSkillData.PropImg = minExtraPack.PropImg;
 							}
 						}
 					}
 					// This branch fills the Max fields only; when it is null, MaxLevel and
 					// AddMaxValue stay 0.
-					if (soulSkillExtraPack2 != null)
+					if (maxExtraPack != null)
 					{
-						if (!string.IsNullOrEmpty(soulSkillExtraPack2.PassiveSkill))
+						if (!string.IsNullOrEmpty(maxExtraPack.PassiveSkill))
 						{
-							GetIdAndLvl(soulSkillExtraPack2.PassiveSkill, ref stSkillData.MaxPassiveSkillId, ref stSkillData.AddMaxValue, ":"[0]);
+							GetIdAndLvl(maxExtraPack.PassiveSkill, ref stSkillData.MaxPassiveSkillId, ref stSkillData.AddMaxValue, ":"[0]);
 						}
-						else if (!string.IsNullOrEmpty(soulSkillExtraPack2.PropPackage))
+						else if (!string.IsNullOrEmpty(maxExtraPack.PropPackage))
 						{
-							List<PropPackValue> packValue2 = PropManager.GetPackValue(PropManager.GetSoulAdd_base_pack(soulSkillExtraPack2.PropPackage));
-							if (packValue2 != null && packValue2.Count > 0)
+							List<PropPackValue> maxPackValues = PropManager.GetPackValue(PropManager.GetSoulAdd_base_pack(maxExtraPack.PropPackage));
+							if (maxPackValues != null && maxPackValues.Count > 0)
 							{
 								// MaxPropPackageId and PropImg are read from the second extra pack.
-								stSkillData.MaxPropPackageId = soulSkillExtraPack2.PropPackage;
-								stSkillData.PropName = packValue2[0].strPropName;
-								stSkillData.AddMaxValue = packValue2[0].fPropValue;
-								stSkillData.IsRate = packValue2[0].isRate;
-								stSkillData.PropImg = soulSkillExtraPack2.PropImg;
+								stSkillData.MaxPropPackageId = maxExtraPack.PropPackage;
+								stSkillData.PropName = maxPackValues[0].strPropName;
+								stSkillData.AddMaxValue = maxPackValues[0].fPropValue;
+								stSkillData.IsRate = maxPackValues[0].isRate;
+								stSkillData.PropImg = maxExtraPack.PropImg;
 							}
 						}
-						stSkillData.MaxLevel = soulSkillExtraPack2.Level;
+						stSkillData.MaxLevel = maxExtraPack.Level;
 					}
 					skillList.Add(stSkillData);
 				}
