@@ -96,9 +96,9 @@ public class FubenPanel
             if (currentBossinfo != null)
             {
                 mgridAward.ClearCustomGrid();
-                Guild_pve_boss_awardDataVo temp = CrossTeamBossData.GetBossAwardByIdAndDiff(currentBossinfo.BossID, nDifficulty);
-                if (null == temp.mAwardItemlist) { return; }
-                int itemCount = temp.mAwardItemlist.Count;
+                Guild_pve_boss_awardDataVo bossAward = CrossTeamBossData.GetBossAwardByIdAndDiff(currentBossinfo.BossID, nDifficulty);
+                if (null == bossAward.mAwardItemlist) { return; }
+                int itemCount = bossAward.mAwardItemlist.Count;
 
                 // With fewer than five rewards scrolling is turned off; five or more turns it back
                 // on.
@@ -114,7 +114,7 @@ public class FubenPanel
 
                 for (int j = 0; j < itemCount; j++)
                 {
-                    mgridAward.AddCustomData(temp.mAwardItemlist[j]);
+                    mgridAward.AddCustomData(bossAward.mAwardItemlist[j]);
                 }
                 mgridAward.UpdateCustomView();
             }
@@ -231,9 +231,9 @@ public class FubenPanel
             // boss is found the reward list is left empty.
             mgridAward.ClearCustomGrid();
             if (currentBossinfo == null) { return; }
-            Guild_pve_boss_awardDataVo temp = CrossTeamBossData.GetBossAwardByIdAndDiff(currentBossinfo.BossID, nDifficulty);
-            if (null == temp.mAwardItemlist) { return; }
-            int itemCount = temp.mAwardItemlist.Count;
+            Guild_pve_boss_awardDataVo bossAward = CrossTeamBossData.GetBossAwardByIdAndDiff(currentBossinfo.BossID, nDifficulty);
+            if (null == bossAward.mAwardItemlist) { return; }
+            int itemCount = bossAward.mAwardItemlist.Count;
             if (itemCount < 5)
             {
                 mscrollView.enabled = false;
@@ -244,7 +244,7 @@ public class FubenPanel
             }
             for (int j = 0; j < itemCount; j++)
             {
-                mgridAward.AddCustomData(temp.mAwardItemlist[j]);
+                mgridAward.AddCustomData(bossAward.mAwardItemlist[j]);
             }
             mgridAward.UpdateCustomView();
         }
