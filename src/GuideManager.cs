@@ -1274,13 +1274,13 @@ public class GuideManager
 
             // The special hand needs a live widget. A configured point is not used here, so
             // without a readable path the unit fails.
-            GameObject obj = null;
+            GameObject handTarget = null;
             if (mGuideInfo.speHandUnit.readPath)
             {
-                obj = GuideTool.GetViewObject(mGuideInfo.speHandUnit.viewName, mGuideInfo.speHandUnit.path);
+                handTarget = GuideTool.GetViewObject(mGuideInfo.speHandUnit.viewName, mGuideInfo.speHandUnit.path);
             }
 
-            if (obj == null)
+            if (handTarget == null)
             {
                 LogSystem.LogWarning("GuideFunctionToDo----->Guide Data error : vector3 is null");
                 SendGuideUnNormalDate();
@@ -1293,12 +1293,12 @@ public class GuideManager
                 AddEventCallBack(mGuideInfo);
                 // The hand rotates around the widget's world position, using the configured radius
                 // and speed.
-                guideView.ShowSpeHandRotate(mGuideInfo.cover, mGuideInfo.mask, obj.transform.position,
+                guideView.ShowSpeHandRotate(mGuideInfo.cover, mGuideInfo.mask, handTarget.transform.position,
                     mGuideInfo.speHandUnit.radius, mGuideInfo.speHandUnit.speed, null);
             }
             else
             {
-                guideView.ShowSpeHandRotate(mGuideInfo.cover, mGuideInfo.mask, obj.transform.position,
+                guideView.ShowSpeHandRotate(mGuideInfo.cover, mGuideInfo.mask, handTarget.transform.position,
                     mGuideInfo.speHandUnit.radius, mGuideInfo.speHandUnit.speed, GuideCallBack);
             }
         }
@@ -1396,13 +1396,13 @@ public class GuideManager
         {
             case (int)GuideData.CallbackFlag.JOYSTICK_DRAG:
                 {
-                    GameObject obj = GuideTool.GetViewObject(info.callbackViewName, info.callbackPath);
-                    if (obj == null)
+                    GameObject callbackObject = GuideTool.GetViewObject(info.callbackViewName, info.callbackPath);
+                    if (callbackObject == null)
                     {
                         LogSystem.LogWarning("Guide Data error : AddEventCallBack target is null;view = ", info.callbackViewName, " path = ", info.callbackPath);
                         return;
                     }
-                    VCJoystickDragEvent _event = obj.AddComponent<VCJoystickDragEvent>();
+                    VCJoystickDragEvent _event = callbackObject.AddComponent<VCJoystickDragEvent>();
                     _event.SetCallBack(GuideCallBack, info.fAutoTimer);
                     // For joystick drags, callbackValue holds the required drag direction as an
                     // integer.
@@ -1412,75 +1412,75 @@ public class GuideManager
                 break;
             case (int)GuideData.CallbackFlag.BUTTON_CLICK:
                 {
-                    GameObject obj = null;
+                    GameObject callbackObject = null;
                     // For pack data units the click target is the pack item found by item ID, not
                     // the configured view path.
                     if (info.bPackData)
                     {
-                        obj = GuideTool.GetPackItem(info.itemID);
+                        callbackObject = GuideTool.GetPackItem(info.itemID);
                     }
                     else
                     {
-                        obj = GuideTool.GetViewObject(info.callbackViewName, info.callbackPath);
+                        callbackObject = GuideTool.GetViewObject(info.callbackViewName, info.callbackPath);
                     }
-                    if (obj == null)
+                    if (callbackObject == null)
                     {
                         LogSystem.LogWarning("Guide Data error : AddEventCallBack target is null;view = ", info.callbackViewName, " path = ", info.callbackPath);
                         return;
                     }
-                    ButtonClickEvent _event = obj.AddComponent<ButtonClickEvent>();
+                    ButtonClickEvent _event = callbackObject.AddComponent<ButtonClickEvent>();
                     _event.SetCallBack(GuideCallBack, info.fAutoTimer);
                 }
                 break;
             case (int)GuideData.CallbackFlag.OBJECT_DRAG:
                 {
-                    GameObject obj = GuideTool.GetViewObject(info.callbackViewName, info.callbackPath);
-                    if (obj == null)
+                    GameObject callbackObject = GuideTool.GetViewObject(info.callbackViewName, info.callbackPath);
+                    if (callbackObject == null)
                     {
                         LogSystem.LogWarning("Guide Data error : AddEventCallBack target is null;view = ", info.callbackViewName, " path = ", info.callbackPath);
                         return;
                     }
-                    ObjectDragEvent _event = obj.AddComponent<ObjectDragEvent>();
+                    ObjectDragEvent _event = callbackObject.AddComponent<ObjectDragEvent>();
                     _event.SetCallBack(GuideCallBack, info.fAutoTimer);
                 }
                 break;
             case (int)GuideData.CallbackFlag.BUTTONCLICK_PRESS:
                 {
-                    GameObject obj = null;
+                    GameObject callbackObject = null;
                     if (info.bPackData)
                     {
-                        obj = GuideTool.GetPackItem(info.itemID);
+                        callbackObject = GuideTool.GetPackItem(info.itemID);
                     }
                     else
                     {
-                        obj = GuideTool.GetViewObject(info.callbackViewName, info.callbackPath);
+                        callbackObject = GuideTool.GetViewObject(info.callbackViewName, info.callbackPath);
                     }
-                    if (obj == null)
+                    if (callbackObject == null)
                     {
                         LogSystem.LogWarning("Guide Data error : AddEventCallBack target is null;view = ", info.callbackViewName, " path = ", info.callbackPath);
                         return;
                     }
-                    ButtonClickOrPressEvent _event = obj.AddComponent<ButtonClickOrPressEvent>();
+                    ButtonClickOrPressEvent _event = callbackObject.AddComponent<ButtonClickOrPressEvent>();
                     _event.SetCallBack(GuideCallBack, info.fAutoTimer);
                 }
                 break;
             case (int)GuideData.CallbackFlag.BUTTON_PRESS:
                 {
-                    GameObject obj = null;
+                    GameObject callbackObject = null;
                     if (info.bPackData)
                     {
-                        obj = GuideTool.GetPackItem(info.itemID);
+                        callbackObject = GuideTool.GetPackItem(info.itemID);
                     }
                     else
                     {
-                        obj = GuideTool.GetViewObject(info.callbackViewName, info.callbackPath);
+                        callbackObject = GuideTool.GetViewObject(info.callbackViewName, info.callbackPath);
                     }
-                    if (obj == null)
+                    if (callbackObject == null)
                     {
                         LogSystem.LogWarning("Guide Data error : AddEventCallBack target is null;view = ", info.callbackViewName, " path = ", info.callbackPath);
                         return;
                     }
-                    ButtonPressEvent _event = obj.AddComponent<ButtonPressEvent>();
+                    ButtonPressEvent _event = callbackObject.AddComponent<ButtonPressEvent>();
                     _event.SetCallBack(GuideCallBack, info.fAutoTimer);
                 }
                 break;
@@ -1932,10 +1932,10 @@ public class GuideManager
             try
             {
                 GameObject prefab = args[0] as GameObject;
-                GameObject obj = UnityEngine.Object.Instantiate(prefab) as GameObject;
-                obj.transform.parent = point;
-                obj.transform.localPosition = Vector3.zero;
-                obj.transform.localScale = Vector3.one;
+                GameObject marker = UnityEngine.Object.Instantiate(prefab) as GameObject;
+                marker.transform.parent = point;
+                marker.transform.localPosition = Vector3.zero;
+                marker.transform.localScale = Vector3.one;
 
                 if (callback != null)
                     callback();
@@ -1979,8 +1979,8 @@ public class GuideManager
             try
             {
                 GameObject prefab = args[0] as GameObject;
-                GameObject obj = UnityEngine.Object.Instantiate(prefab) as GameObject;
-                obj.transform.position = point;
+                GameObject marker = UnityEngine.Object.Instantiate(prefab) as GameObject;
+                marker.transform.position = point;
 
                 if (!isCallBack)
                 {
@@ -1989,7 +1989,7 @@ public class GuideManager
                 }
                 else
                 {
-                    Guide3DMoveEvent _event = obj.AddComponent<Guide3DMoveEvent>();
+                    Guide3DMoveEvent _event = marker.AddComponent<Guide3DMoveEvent>();
 
                     if (distance > 0)
                         _event.SetDistance(distance);
@@ -2001,8 +2001,8 @@ public class GuideManager
             {
                 // If the marker cannot be created, an empty object is placed at the same point, so
                 // the step can still advance.
-                GameObject obj = new GameObject("Guide3DMove");
-                obj.transform.position = point;
+                GameObject marker = new GameObject("Guide3DMove");
+                marker.transform.position = point;
 
                 if (!isCallBack)
                 {
@@ -2011,7 +2011,7 @@ public class GuideManager
                 }
                 else
                 {
-                    Guide3DMoveEvent _event = obj.AddComponent<Guide3DMoveEvent>();
+                    Guide3DMoveEvent _event = marker.AddComponent<Guide3DMoveEvent>();
 
                     if (distance > 0)
                         _event.SetDistance(distance);
