@@ -702,9 +702,9 @@ public class HangUpSkill {
             }
         } else {
             if (bCastSkill) {
-                string str = GetSpe_Skill(distance);
-                if (!string.IsNullOrEmpty(str))
-                    return str;
+                string skillId = GetSpe_Skill(distance);
+                if (!string.IsNullOrEmpty(skillId))
+                    return skillId;
             }
         }
 
@@ -759,7 +759,7 @@ public class HangUpSkill {
 
                 return GetNor_Skill(distance, bUseSkill);
             } else {
-                string str = comboSkills[comboIndex].id;
+                string skillId = comboSkills[comboIndex].id;
 
                 comboIndex++;
                 combo_timer = Time.realtimeSinceStartup;
@@ -773,7 +773,7 @@ public class HangUpSkill {
                     }
                 }
 
-                return str;
+                return skillId;
             }
         }
     }
@@ -789,10 +789,10 @@ public class HangUpSkill {
         // Empty slots and skills whose Cast check fails are skipped by recursion, which goes at
         // most ten levels deep.
         if (currentHangUpSkillList[skillIndex] != null && !string.IsNullOrEmpty(currentHangUpSkillList[skillIndex].id) && currentHangUpSkillList[skillIndex].Cast(distance)) {
-            string str = currentHangUpSkillList[skillIndex].id;
+            string skillId = currentHangUpSkillList[skillIndex].id;
 
             skillIndex++;
-            return str;
+            return skillId;
         } else {
             skillIndex++;
             return GetSpe_Skill(distance);
