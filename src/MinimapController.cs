@@ -649,11 +649,11 @@ public class MinimapController
 
             Transform trans = unitInfo.go.transform;
 
-            Vector3 temp = m_playerIcon.transform.localPosition + deltaDistance * distanceScale;
-            if (CheckInDistance(temp, m_playerIcon.transform.localPosition))
+            Vector3 newPos = m_playerIcon.transform.localPosition + deltaDistance * distanceScale;
+            if (CheckInDistance(newPos, m_playerIcon.transform.localPosition))
             {
                 trans.gameObject.SetActive(true);
-                trans.localPosition = temp;
+                trans.localPosition = newPos;
             }
             else
             {
@@ -673,8 +673,8 @@ public class MinimapController
                 vec2unitPos.y = pos.z;
                 Vector3 deltaDistance = vec2unitPos - rolePreviousPos;
 
-                Vector3 temp = m_playerIcon.transform.localPosition + deltaDistance * distanceScale;
-                if (CheckInDistance(temp, m_playerIcon.transform.localPosition))
+                Vector3 newPos = m_playerIcon.transform.localPosition + deltaDistance * distanceScale;
+                if (CheckInDistance(newPos, m_playerIcon.transform.localPosition))
                 {
                     // The activeInHierarchy checks avoid calling SetActive again when the state
                     // has not changed.
@@ -682,7 +682,7 @@ public class MinimapController
                     {
                         infoKey.SetActive(true);
                     }
-                    infoKey.transform.localPosition = temp;
+                    infoKey.transform.localPosition = newPos;
                 }
                 else
                 {
@@ -703,14 +703,14 @@ public class MinimapController
             vec2unitPos.y = pos.z;
             Vector3 deltaDistance = vec2unitPos - rolePreviousPos;
 
-            Vector3 temp = m_playerIcon.transform.localPosition + deltaDistance * distanceScale;
-            if (CheckInDistance(temp, m_playerIcon.transform.localPosition))
+            Vector3 newPos = m_playerIcon.transform.localPosition + deltaDistance * distanceScale;
+            if (CheckInDistance(newPos, m_playerIcon.transform.localPosition))
             {
                 if (!go.activeInHierarchy)
                 {
                     go.SetActive(true);
                 }
-                go.transform.localPosition = temp;
+                go.transform.localPosition = newPos;
             }
             else
             {
@@ -755,9 +755,9 @@ public class MinimapController
 
     void SetMapOffset(Vector2 rolePos)
     {
-        var temp = Vector2.zero;
-        temp.x = mapWidth / 2f;
-        temp.y = mapHeight / 2f;
+        var halfMap = Vector2.zero;
+        halfMap.x = mapWidth / 2f;
+        halfMap.y = mapHeight / 2f;
 
         var tempCenter = Vector2.zero;
         tempCenter.x = mapSize / 2f;
@@ -766,7 +766,7 @@ public class MinimapController
         // rolePos / mapToRealScale gives the texture pixel. Adding half the map and subtracting
         // half the view moves the UV origin so the role sits at the view centre. Dividing by the
         // map size then gives the UV.
-        var offset = rolePos / mapToRealScale + sceneOffset + temp - tempCenter;
+        var offset = rolePos / mapToRealScale + sceneOffset + halfMap - tempCenter;
         var uvTemp = Vector2.zero;
         uvTemp.x = offset.x / mapWidth;
         uvTemp.y = offset.y / mapHeight;
