@@ -223,8 +223,7 @@ public class WingConfigManager
 		{
 			return null;
 		}
-		WingConfigInfo defaultWingByJob = WingConfigManager.GetDefaultWingByJob(mRole.job);
-		return defaultWingByJob;
+		return WingConfigManager.GetDefaultWingByJob(mRole.job);
 	}
 
 	public static WingConfigInfo GetDefaultWingByRes(string res)
@@ -238,8 +237,7 @@ public class WingConfigManager
 		{
 			return null;
 		}
-		WingConfigInfo defaultWingByJob = WingConfigManager.GetDefaultWingByJob(modelInfo.iJob);
-		return defaultWingByJob;
+		return WingConfigManager.GetDefaultWingByJob(modelInfo.iJob);
 	}
 
 	public static WingConfigInfo GetDefaultWingByJob(int iJob)
@@ -610,10 +608,10 @@ public class WingConfigManager
 	/// </summary>
 	public static int SortRuneBag(PackItemInfo vo1, PackItemInfo vo2)
 	{
-		RuneConfigInfo runeConfigByID = WingConfigManager.GetRuneConfigByID(vo1.itemId, vo1.quality);
-		RuneConfigInfo runeConfigByID2 = WingConfigManager.GetRuneConfigByID(vo2.itemId, vo2.quality);
+		RuneConfigInfo config1 = WingConfigManager.GetRuneConfigByID(vo1.itemId, vo1.quality);
+		RuneConfigInfo config2 = WingConfigManager.GetRuneConfigByID(vo2.itemId, vo2.quality);
 		int result = 0;
-		if (runeConfigByID == null || runeConfigByID2 == null)
+		if (config1 == null || config2 == null)
 		{
 			LogSystem.LogWarning(new object[]
 			{
@@ -624,17 +622,17 @@ public class WingConfigManager
 			});
 			return result;
 		}
-		if (runeConfigByID.iColorLevel != runeConfigByID2.iColorLevel)
+		if (config1.iColorLevel != config2.iColorLevel)
 		{
-			result = runeConfigByID2.iColorLevel.CompareTo(runeConfigByID.iColorLevel);
+			result = config2.iColorLevel.CompareTo(config1.iColorLevel);
 		}
-		else if (runeConfigByID.suitType != runeConfigByID2.suitType)
+		else if (config1.suitType != config2.suitType)
 		{
-			result = runeConfigByID.suitType.CompareTo(runeConfigByID2.suitType);
+			result = config1.suitType.CompareTo(config2.suitType);
 		}
 		else
 		{
-			result = runeConfigByID.pos.CompareTo(runeConfigByID2.pos);
+			result = config1.pos.CompareTo(config2.pos);
 		}
 		return result;
 	}
@@ -644,10 +642,10 @@ public class WingConfigManager
 	/// </summary>
 	public static int SortRuneSelectBag(PackItemInfo vo1, PackItemInfo vo2)
 	{
-		RuneConfigInfo runeConfigByID = WingConfigManager.GetRuneConfigByID(vo1.itemId, vo1.quality);
-		RuneConfigInfo runeConfigByID2 = WingConfigManager.GetRuneConfigByID(vo2.itemId, vo2.quality);
+		RuneConfigInfo config1 = WingConfigManager.GetRuneConfigByID(vo1.itemId, vo1.quality);
+		RuneConfigInfo config2 = WingConfigManager.GetRuneConfigByID(vo2.itemId, vo2.quality);
 		int result = 0;
-		if (runeConfigByID == null || runeConfigByID2 == null)
+		if (config1 == null || config2 == null)
 		{
 			LogSystem.LogWarning(new object[]
 			{
@@ -658,17 +656,17 @@ public class WingConfigManager
 			});
 			return result;
 		}
-		if (runeConfigByID.iColorLevel != runeConfigByID2.iColorLevel)
+		if (config1.iColorLevel != config2.iColorLevel)
 		{
-			result = runeConfigByID.iColorLevel.CompareTo(runeConfigByID2.iColorLevel);
+			result = config1.iColorLevel.CompareTo(config2.iColorLevel);
 		}
-		else if (runeConfigByID.pos != runeConfigByID2.pos)
+		else if (config1.pos != config2.pos)
 		{
-			result = runeConfigByID.pos.CompareTo(runeConfigByID2.pos);
+			result = config1.pos.CompareTo(config2.pos);
 		}
 		else
 		{
-			result = runeConfigByID.suitType.CompareTo(runeConfigByID2.suitType);
+			result = config1.suitType.CompareTo(config2.suitType);
 		}
 		return result;
 	}
@@ -747,8 +745,7 @@ public class WingConfigManager
 
 	public static PropPack GetWingAddPackage(WingInfoVo wingVo)
 	{
-		int wingStrenLevel = Instance.Get<WingDataManager>().wingStrenLevel;
-		return WingConfigManager.GetWingAddPackage(wingVo, wingStrenLevel);
+		return WingConfigManager.GetWingAddPackage(wingVo, Instance.Get<WingDataManager>().wingStrenLevel);
 	}
 
 	/// <summary>
@@ -762,8 +759,7 @@ public class WingConfigManager
 		{
 			strLevel = 1;
 		}
-		string packageKey = (wingId * 10000 + strLevel).ToString();
-		return PropManager.GetWingPropPack(packageKey);
+		return PropManager.GetWingPropPack((wingId * 10000 + strLevel).ToString());
 	}
 
 	/// <summary>
@@ -777,8 +773,7 @@ public class WingConfigManager
 			return null;
 		}
 		int wingId = UtilTools.IntParse(wingVo.configID, 0);
-		string packageKey = (wingId * 10000 + 1000 + starLevel).ToString();
-		return PropManager.GetWingPropPack(packageKey);
+		return PropManager.GetWingPropPack((wingId * 10000 + 1000 + starLevel).ToString());
 	}
 
 	public static void GetWingFightValue(WingInfoVo wingVo, ref int fightValue)
