@@ -130,7 +130,7 @@ public class MainDevourPanel : IView
 			}
 			ResourceManager.UnloadAsset(args);
 		}, null);
-		for (int i = 0; i < 6; i++)
+		for (int i = 0; i < maxSoulNumber; i++)
 		{
 			this.mSoulsDisplay.Add(this.GetChild(UtilTools.StringBuilder(new object[]
 			{
@@ -668,7 +668,7 @@ public class MainDevourPanel : IView
 		{
 			// The same limit is checked before each stack and before each unit, so filling stops
 			// mid-stack once the level-allowed remainder or six slots is reached.
-			if (this.mSelectedSouls.Count >= allowedCount || this.mSelectedSouls.Count >= 6)
+			if (this.mSelectedSouls.Count >= allowedCount || this.mSelectedSouls.Count >= maxSoulNumber)
 			{
 				break;
 			}
@@ -680,7 +680,7 @@ public class MainDevourPanel : IView
 				packItemInfo.iconPath = soul.iconPath;
 				packItemInfo.quality = soul.quality;
 				packItemInfo.stackNumber = 1;
-				if (this.mSelectedSouls.Count >= allowedCount || this.mSelectedSouls.Count >= 6)
+				if (this.mSelectedSouls.Count >= allowedCount || this.mSelectedSouls.Count >= maxSoulNumber)
 				{
 					break;
 				}
@@ -757,7 +757,7 @@ public class MainDevourPanel : IView
 				goldCost.ToString()
 			});
 		}
-		for (int i = 0; i < 6; i++)
+		for (int i = 0; i < maxSoulNumber; i++)
 		{
 			int slotType = (i < this.mSelectedSouls.Count) ? 1 : 0;
 			if (slotType == 1)
@@ -1077,7 +1077,7 @@ public class MainDevourPanel : IView
 		packItemInfo.isSelected = !packItemInfo.isSelected;
 		if (packItemInfo.isSelected)
 		{
-			if (this.mSelectedSouls.Count >= allowedCount || this.mSelectedSouls.Count >= 6)
+			if (this.mSelectedSouls.Count >= allowedCount || this.mSelectedSouls.Count >= maxSoulNumber)
 			{
 				packItemInfo.isSelected = false;
 				return;
