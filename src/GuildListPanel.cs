@@ -129,12 +129,12 @@ public class GuildListPanel : IView
                 long difSec = totlesec - value;
                 if (difSec <= 0)
                     return;
-                if (difSec >= 24 * 60 * 60)
+                if (difSec >= GameDefine.Number.SECOND_FOR_1_DAY)
                     return;
                 // Remaining wait = one day minus the time elapsed since leaving. For example,
                 // leaving 3600 s ago leaves 86400 - 3600 = 82800 s, shown as 23:00:00. Values
                 // outside (0, 86400) show no countdown.
-                mlLeftTime = 24 * 60 * 60 - difSec;
+                mlLeftTime = GameDefine.Number.SECOND_FOR_1_DAY - difSec;
 
                 if (mlblCountTime != null)
                     mlblCountTime.gameObject.SetActive(true);
@@ -160,7 +160,7 @@ public class GuildListPanel : IView
         {
             long hh, mm, ss;
             // For example, 3725 s gives hh = 1, mm = 2, ss = 5.
-            hh = mlLeftTime / 3600;
+            hh = mlLeftTime / GameDefine.Number.SECOND_FOR_1_HOUR;
             mm = ((mlLeftTime / 60) % 60);
             ss = (mlLeftTime % 60);
             // Caps the hours shown at 24.
