@@ -288,7 +288,7 @@ public class UtilTools
     public static string TimeFormat(long seconds)
     {
         if (seconds < 0) seconds = 0;
-        return string.Format("{0:00}:{1:00}:{2:00}", seconds / 3600, seconds % 3600 / 60, seconds % 60);
+        return string.Format("{0:00}:{1:00}:{2:00}", seconds / GameDefine.Number.SECOND_FOR_1_HOUR, seconds % GameDefine.Number.SECOND_FOR_1_HOUR / GameDefine.Number.SECOND_FOR_1_MIN, seconds % GameDefine.Number.SECOND_FOR_1_MIN);
     }
 
     /// <summary>
@@ -297,7 +297,7 @@ public class UtilTools
     public static string TimeShortFormat(long seconds)
     {
         if (seconds < 0) seconds = 0;
-        return string.Format("{0:00}:{1:00}", seconds / 60, seconds % 60);
+        return string.Format("{0:00}:{1:00}", seconds / GameDefine.Number.SECOND_FOR_1_MIN, seconds % GameDefine.Number.SECOND_FOR_1_MIN);
     }
 
     /// <summary>
