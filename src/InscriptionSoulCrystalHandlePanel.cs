@@ -177,25 +177,25 @@ public class InscriptionSoulCrystalHandlePanel : IView
     /// <summary>
     /// 当前与需要消耗的灵能数量
     /// </summary>
-    /// <param name="num">Number.</param>
-    public void ShowSoulCrystalNum(int num)
+    /// <param name="requiredNum">Number.</param>
+    public void ShowSoulCrystalNum(int requiredNum)
     {
         if (soulCrystalNumLbl != null)
         {
             // Shows owned/required, e.g. "120/50".
-            soulCrystalNumLbl.text = UtilTools.StringBuilder(curSoulCrystalNum, "/", num);
+            soulCrystalNumLbl.text = UtilTools.StringBuilder(curSoulCrystalNum, "/", requiredNum);
         }
     }
 
     /// <summary>
     /// 当前与需要消耗的铜钱数量
     /// </summary>
-    /// <param name="num">Number.</param>
-    void ShowCopperNum(long num)
+    /// <param name="requiredNum">Number.</param>
+    void ShowCopperNum(long requiredNum)
     {
         if (copperNumLbl != null)
         {
-            copperNumLbl.text = UtilTools.StringBuilder(ownCopperNum, "/", num);
+            copperNumLbl.text = UtilTools.StringBuilder(ownCopperNum, "/", requiredNum);
         }
     }
     #endregion
