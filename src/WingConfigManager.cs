@@ -132,14 +132,14 @@ public class WingConfigManager
 		WingConfigInfoList wingConfigInfoList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_WINGMAIN) as WingConfigInfoList;
 		if (wingConfigInfoList != null)
 		{
-			WingConfigInfo[] list = wingConfigInfoList.list;
-			if (list != null)
+			WingConfigInfo[] configs = wingConfigInfoList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].configID == wingConfigID)
+					if (configs[i].configID == wingConfigID)
 					{
-						return list[i];
+						return configs[i];
 					}
 				}
 			}
@@ -157,14 +157,14 @@ public class WingConfigManager
 		WingStrengthenConfigList wingStrengthenConfigList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_WINGSTRENGTHEN) as WingStrengthenConfigList;
 		if (wingStrengthenConfigList != null)
 		{
-			WingStrengthenConfig[] list = wingStrengthenConfigList.list;
-			if (list != null)
+			WingStrengthenConfig[] configs = wingStrengthenConfigList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].strenLevel == strenLevel)
+					if (configs[i].strenLevel == strenLevel)
 					{
-						return list[i];
+						return configs[i];
 					}
 				}
 			}
@@ -192,14 +192,14 @@ public class WingConfigManager
 		WingStarConfigList wingStarConfigList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_WINGPENETRATION) as WingStarConfigList;
 		if (wingStarConfigList != null)
 		{
-			WingStarConfig[] list = wingStarConfigList.list;
-			if (list != null)
+			WingStarConfig[] configs = wingStarConfigList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].starLevel == starKey)
+					if (configs[i].starLevel == starKey)
 					{
-						return list[i];
+						return configs[i];
 					}
 				}
 			}
@@ -245,14 +245,14 @@ public class WingConfigManager
 		WingConfigInfoList wingConfigInfoList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_WINGMAIN) as WingConfigInfoList;
 		if (wingConfigInfoList != null)
 		{
-			WingConfigInfo[] list = wingConfigInfoList.list;
-			if (list != null)
+			WingConfigInfo[] configs = wingConfigInfoList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].JobLimit == iJob)
+					if (configs[i].JobLimit == iJob)
 					{
-						return list[i];
+						return configs[i];
 					}
 				}
 			}
@@ -335,14 +335,14 @@ public class WingConfigManager
 		WingStarConfig wingStarConfig = null;
 		if (wingStarConfigList != null)
 		{
-			WingStarConfig[] list = wingStarConfigList.list;
-			if (list != null)
+			WingStarConfig[] configs = wingStarConfigList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].starLevel == starKey)
+					if (configs[i].starLevel == starKey)
 					{
-						wingStarConfig = list[i];
+						wingStarConfig = configs[i];
 						break;
 					}
 				}
@@ -450,14 +450,14 @@ public class WingConfigManager
 		RuneLevelConfigList runeLevelConfigList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_FUWENLEVEL) as RuneLevelConfigList;
 		if (runeLevelConfigList != null)
 		{
-			RuneLevelConfig[] list = runeLevelConfigList.list;
-			if (list != null)
+			RuneLevelConfig[] configs = runeLevelConfigList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].ID == strenLevel)
+					if (configs[i].ID == strenLevel)
 					{
-						return list[i];
+						return configs[i];
 					}
 				}
 			}
@@ -478,14 +478,14 @@ public class WingConfigManager
 		FuwensoulDataList fuwensoulDataList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_FUWENSOUL) as FuwensoulDataList;
 		if (fuwensoulDataList != null)
 		{
-			FuwensoulDataVo[] list = fuwensoulDataList.list;
-			if (list != null)
+			FuwensoulDataVo[] suits = fuwensoulDataList.list;
+			if (suits != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < suits.Length; i++)
 				{
-					if (list[i].suitType == suitType && list[i].suitLevel == activeLevel && list[i].suitNum == suitNum)
+					if (suits[i].suitType == suitType && suits[i].suitLevel == activeLevel && suits[i].suitNum == suitNum)
 					{
-						return list[i];
+						return suits[i];
 					}
 				}
 			}
@@ -506,12 +506,12 @@ public class WingConfigManager
 	{
 		if (WingConfigManager.runeSuitConfigs.ContainsKey(suitType))
 		{
-			List<RuneSuitConfig> list = WingConfigManager.runeSuitConfigs[suitType];
-			for (int i = 0; i < list.Count; i++)
+			List<RuneSuitConfig> suitConfigs = WingConfigManager.runeSuitConfigs[suitType];
+			for (int i = 0; i < suitConfigs.Count; i++)
 			{
-				if (list[i].suitNum == suitNum)
+				if (suitConfigs[i].suitNum == suitNum)
 				{
-					return list[i];
+					return suitConfigs[i];
 				}
 			}
 		}
@@ -683,14 +683,14 @@ public class WingConfigManager
 		RuneSuitLevelConfigList runeSuitLevelConfigList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_FUWENSOULLEVEL) as RuneSuitLevelConfigList;
 		if (runeSuitLevelConfigList != null)
 		{
-			RuneSuitLevelConfig[] list = runeSuitLevelConfigList.list;
-			if (list != null)
+			RuneSuitLevelConfig[] configs = runeSuitLevelConfigList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].suitLevel == runeLevel)
+					if (configs[i].suitLevel == runeLevel)
 					{
-						return list[i];
+						return configs[i];
 					}
 				}
 			}
@@ -712,14 +712,14 @@ public class WingConfigManager
 		RuneSuitLevelConfigList runeSuitLevelConfigList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_FUWENSOULLEVEL) as RuneSuitLevelConfigList;
 		if (runeSuitLevelConfigList != null)
 		{
-			RuneSuitLevelConfig[] list = runeSuitLevelConfigList.list;
-			if (list != null)
+			RuneSuitLevelConfig[] configs = runeSuitLevelConfigList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].minLevel <= runeLevel && list[i].maxLevel >= runeLevel)
+					if (configs[i].minLevel <= runeLevel && configs[i].maxLevel >= runeLevel)
 					{
-						return list[i].suitLevel;
+						return configs[i].suitLevel;
 					}
 				}
 			}
