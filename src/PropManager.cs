@@ -200,7 +200,7 @@ public class PropManager
 		{
 			return null;
 		}
-		List<PropPackValue> list = new List<PropPackValue>();
+		List<PropPackValue> packValues = new List<PropPackValue>();
 		for (int i = 0; i < pack.Keys.Count; i++)
 		{
 			float propValue = pack.GetPropValue(pack.Keys[i]);
@@ -213,10 +213,10 @@ public class PropManager
 				propPackValue.fPropValue = propValue;
 				// The key is turned into display text here; isRate is decided from the raw key.
 				propPackValue.strPropName = TextManager.GetString(propKey);
-				list.Add(propPackValue);
+				packValues.Add(propPackValue);
 			}
 		}
-		return list;
+		return packValues;
 	}
 
 	/// <summary>
