@@ -129,12 +129,12 @@ public class GuildListPanel : IView
                 long difSec = totlesec - value;
                 if (difSec <= 0)
                     return;
-                if (difSec >= 24 * 60 * 60)
+                if (difSec >= GameDefine.Number.SECOND_FOR_1_DAY)
                     return;
                 // Remaining wait = one day minus the time elapsed since leaving. For example,
                 // leaving 3600 s ago leaves 86400 - 3600 = 82800 s, shown as 23:00:00. Values
                 // outside (0, 86400) show no countdown.
-                mlLeftTime = 24 * 60 * 60 - difSec;
+                mlLeftTime = GameDefine.Number.SECOND_FOR_1_DAY - difSec;
 
                 if (mlblCountTime != null)
                     mlblCountTime.gameObject.SetActive(true);
@@ -160,7 +160,7 @@ public class GuildListPanel : IView
         {
             long hh, mm, ss;
             // For example, 3725 s gives hh = 1, mm = 2, ss = 5.
-            hh = mlLeftTime / 3600;
+            hh = mlLeftTime / GameDefine.Number.SECOND_FOR_1_HOUR;
             mm = ((mlLeftTime / 60) % 60);
             ss = (mlLeftTime % 60);
             // Caps the hours shown at 24.
@@ -671,10 +671,10 @@ public class GuildListPanel : IView
         }
 
         int index = (int)args[1];
-        // This local flag shadows the field and holds the server's result code. 1 means the guild
+        // This local result holds the server's result code. 1 means the guild
         // was created.
-        int flag = var.GetInt(index++);
-        if (flag == 1)
+        int result = var.GetInt(index++);
+        if (result == 1)
         {
             string name = var.GetWideStr(index++);
             string tStr = TextManager.GetString("ui_guild_003", name);
@@ -737,13 +737,13 @@ public class GuildListPanel : IView
         tempListUnits.Clear();
         // Response layout: a count, then 9 values per guild in the order read below. index has to
         // advance through every field so that each entry starts at the right offset.
-        int num = var.GetInt(index++);
+        int guildCount = var.GetInt(index++);
         // A zero count still leaves the grid cleared, so an empty result shows an empty list.
-        if (num == 0)
+        if (guildCount == 0)
         {
             return;
         }
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < guildCount; i++)
         {
             GuildData.GuildListUnit unit = new GuildData.GuildListUnit();
             unit.rank = var.GetInt(index++);

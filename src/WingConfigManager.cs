@@ -35,9 +35,9 @@ public class WingConfigManager
 		{
 			ResourceDefine.XMLPath,
 			"FuwenMain"
-		}), false, delegate(VarStore args1)
+		}), false, delegate(VarStore args)
 		{
-			TextAsset textAsset = args1[0] as TextAsset;
+			TextAsset textAsset = args[0] as TextAsset;
 			if (textAsset == null)
 			{
 				LogSystem.LogWarning(new object[]
@@ -99,9 +99,9 @@ public class WingConfigManager
 						}
 						else
 						{
-							List<string> list = new List<string>();
-							list.Add(runeConfigInfo.strID);
-							WingConfigManager.suitRuneConfigs.Add(runeConfigInfo.suitType, list);
+							List<string> runeIds = new List<string>();
+							runeIds.Add(runeConfigInfo.strID);
+							WingConfigManager.suitRuneConfigs.Add(runeConfigInfo.suitType, runeIds);
 						}
 						if (WingConfigManager.runeQualityConfigs.ContainsKey(runeConfigInfo.iColorLevel))
 						{
@@ -112,16 +112,16 @@ public class WingConfigManager
 						}
 						else
 						{
-							List<RuneConfigInfo> list2 = new List<RuneConfigInfo>();
-							list2.Add(runeConfigInfo);
-							WingConfigManager.runeQualityConfigs.Add(runeConfigInfo.iColorLevel, list2);
+							List<RuneConfigInfo> qualityRunes = new List<RuneConfigInfo>();
+							qualityRunes.Add(runeConfigInfo);
+							WingConfigManager.runeQualityConfigs.Add(runeConfigInfo.iColorLevel, qualityRunes);
 						}
 					}
 				}
 				loadStatus[0] = true;
 				// The asset is unloaded only after every node has been copied into RuneConfigInfo
 				// objects.
-				ResourceManager.UnloadAsset(args1);
+				ResourceManager.UnloadAsset(args);
 				UtilTools.OnStringFileLoaded(completeCallback, totalRecordNum, loadStatus);
 			}
 		}, null);
@@ -132,14 +132,14 @@ public class WingConfigManager
 		WingConfigInfoList wingConfigInfoList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_WINGMAIN) as WingConfigInfoList;
 		if (wingConfigInfoList != null)
 		{
-			WingConfigInfo[] list = wingConfigInfoList.list;
-			if (list != null)
+			WingConfigInfo[] configs = wingConfigInfoList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].configID == wingConfigID)
+					if (configs[i].configID == wingConfigID)
 					{
-						return list[i];
+						return configs[i];
 					}
 				}
 			}
@@ -157,14 +157,14 @@ public class WingConfigManager
 		WingStrengthenConfigList wingStrengthenConfigList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_WINGSTRENGTHEN) as WingStrengthenConfigList;
 		if (wingStrengthenConfigList != null)
 		{
-			WingStrengthenConfig[] list = wingStrengthenConfigList.list;
-			if (list != null)
+			WingStrengthenConfig[] configs = wingStrengthenConfigList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].strenLevel == strenLevel)
+					if (configs[i].strenLevel == strenLevel)
 					{
-						return list[i];
+						return configs[i];
 					}
 				}
 			}
@@ -187,19 +187,19 @@ public class WingConfigManager
 	/// </summary>
 	public static WingStarConfig GetStarConfigByStarLevel(WingInfoVo wingVo, int starLevel)
 	{
-		int num = UtilTools.IntParse(wingVo.configID, 0);
-		int num2 = num * 100 + starLevel;
+		int wingId = UtilTools.IntParse(wingVo.configID, 0);
+		int starKey = wingId * 100 + starLevel;
 		WingStarConfigList wingStarConfigList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_WINGPENETRATION) as WingStarConfigList;
 		if (wingStarConfigList != null)
 		{
-			WingStarConfig[] list = wingStarConfigList.list;
-			if (list != null)
+			WingStarConfig[] configs = wingStarConfigList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].starLevel == num2)
+					if (configs[i].starLevel == starKey)
 					{
-						return list[i];
+						return configs[i];
 					}
 				}
 			}
@@ -209,7 +209,7 @@ public class WingConfigManager
 			LogSystem.LogWarning(new object[]
 			{
 				"WingConfigManager::GetStarConfigByStarLevel asset Error :  = ",
-				num2
+				starKey
 			});
 			return null;
 		}
@@ -223,8 +223,7 @@ public class WingConfigManager
 		{
 			return null;
 		}
-		WingConfigInfo defaultWingByJob = WingConfigManager.GetDefaultWingByJob(mRole.job);
-		return defaultWingByJob;
+		return WingConfigManager.GetDefaultWingByJob(mRole.job);
 	}
 
 	public static WingConfigInfo GetDefaultWingByRes(string res)
@@ -238,8 +237,7 @@ public class WingConfigManager
 		{
 			return null;
 		}
-		WingConfigInfo defaultWingByJob = WingConfigManager.GetDefaultWingByJob(modelInfo.iJob);
-		return defaultWingByJob;
+		return WingConfigManager.GetDefaultWingByJob(modelInfo.iJob);
 	}
 
 	public static WingConfigInfo GetDefaultWingByJob(int iJob)
@@ -247,14 +245,14 @@ public class WingConfigManager
 		WingConfigInfoList wingConfigInfoList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_WINGMAIN) as WingConfigInfoList;
 		if (wingConfigInfoList != null)
 		{
-			WingConfigInfo[] list = wingConfigInfoList.list;
-			if (list != null)
+			WingConfigInfo[] configs = wingConfigInfoList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].JobLimit == iJob)
+					if (configs[i].JobLimit == iJob)
 					{
-						return list[i];
+						return configs[i];
 					}
 				}
 			}
@@ -331,20 +329,20 @@ public class WingConfigManager
 	/// </summary>
 	public static string GetWingModelByStar(string configID, int nStar)
 	{
-		int num = UtilTools.IntParse(configID, 0);
-		int num2 = num * 100 + nStar;
+		int wingId = UtilTools.IntParse(configID, 0);
+		int starKey = wingId * 100 + nStar;
 		WingStarConfigList wingStarConfigList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_WINGPENETRATION) as WingStarConfigList;
 		WingStarConfig wingStarConfig = null;
 		if (wingStarConfigList != null)
 		{
-			WingStarConfig[] list = wingStarConfigList.list;
-			if (list != null)
+			WingStarConfig[] configs = wingStarConfigList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].starLevel == num2)
+					if (configs[i].starLevel == starKey)
 					{
-						wingStarConfig = list[i];
+						wingStarConfig = configs[i];
 						break;
 					}
 				}
@@ -355,7 +353,7 @@ public class WingConfigManager
 			LogSystem.LogWarning(new object[]
 			{
 				"WingConfigManager::GetStarConfigByStarLevel asset Error :  = ",
-				num2
+				starKey
 			});
 			return string.Empty;
 		}
@@ -394,14 +392,14 @@ public class WingConfigManager
 	/// </summary>
 	public static RuneConfigInfo GetRuneConfigByID(string runeConfigID, int quality)
 	{
-		string text = UtilTools.StringBuilder(new object[]
+		string qualityId = UtilTools.StringBuilder(new object[]
 		{
 			runeConfigID,
 			quality
 		});
-		if (WingConfigManager.runeConfigDic.ContainsKey(text))
+		if (WingConfigManager.runeConfigDic.ContainsKey(qualityId))
 		{
-			return WingConfigManager.runeConfigDic[text];
+			return WingConfigManager.runeConfigDic[qualityId];
 		}
 		if (WingConfigManager.runeConfigDic.ContainsKey(runeConfigID))
 		{
@@ -416,10 +414,10 @@ public class WingConfigManager
 	/// </summary>
 	public static RuneConfigInfo GetGoldRuneInfo(int index, int nJob)
 	{
-		List<string> list = new List<string>(WingConfigManager.runeConfigDic.Keys);
-		for (int i = 0; i < list.Count; i++)
+		List<string> keys = new List<string>(WingConfigManager.runeConfigDic.Keys);
+		for (int i = 0; i < keys.Count; i++)
 		{
-			RuneConfigInfo runeConfigInfo = WingConfigManager.runeConfigDic[list[i]];
+			RuneConfigInfo runeConfigInfo = WingConfigManager.runeConfigDic[keys[i]];
 			if (runeConfigInfo != null && !string.IsNullOrEmpty(runeConfigInfo.BaptiseBasePackage) && runeConfigInfo.jobLimit == nJob && runeConfigInfo.pos == index)
 			{
 				return runeConfigInfo;
@@ -452,14 +450,14 @@ public class WingConfigManager
 		RuneLevelConfigList runeLevelConfigList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_FUWENLEVEL) as RuneLevelConfigList;
 		if (runeLevelConfigList != null)
 		{
-			RuneLevelConfig[] list = runeLevelConfigList.list;
-			if (list != null)
+			RuneLevelConfig[] configs = runeLevelConfigList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].ID == strenLevel)
+					if (configs[i].ID == strenLevel)
 					{
-						return list[i];
+						return configs[i];
 					}
 				}
 			}
@@ -480,14 +478,14 @@ public class WingConfigManager
 		FuwensoulDataList fuwensoulDataList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_FUWENSOUL) as FuwensoulDataList;
 		if (fuwensoulDataList != null)
 		{
-			FuwensoulDataVo[] list = fuwensoulDataList.list;
-			if (list != null)
+			FuwensoulDataVo[] suits = fuwensoulDataList.list;
+			if (suits != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < suits.Length; i++)
 				{
-					if (list[i].suitType == suitType && list[i].suitLevel == activeLevel && list[i].suitNum == suitNum)
+					if (suits[i].suitType == suitType && suits[i].suitLevel == activeLevel && suits[i].suitNum == suitNum)
 					{
-						return list[i];
+						return suits[i];
 					}
 				}
 			}
@@ -508,12 +506,12 @@ public class WingConfigManager
 	{
 		if (WingConfigManager.runeSuitConfigs.ContainsKey(suitType))
 		{
-			List<RuneSuitConfig> list = WingConfigManager.runeSuitConfigs[suitType];
-			for (int i = 0; i < list.Count; i++)
+			List<RuneSuitConfig> suitConfigs = WingConfigManager.runeSuitConfigs[suitType];
+			for (int i = 0; i < suitConfigs.Count; i++)
 			{
-				if (list[i].suitNum == suitNum)
+				if (suitConfigs[i].suitNum == suitNum)
 				{
-					return list[i];
+					return suitConfigs[i];
 				}
 			}
 		}
@@ -535,29 +533,29 @@ public class WingConfigManager
 	/// </summary>
 	public static List<object> GetSuitInfoList()
 	{
-		List<object> list = new List<object>();
-		List<int> list2 = new List<int>(WingConfigManager.suitRuneConfigs.Keys);
-		List<string> list3 = new List<string>();
-		for (int i = 0; i < list2.Count; i++)
+		List<object> suitInfos = new List<object>();
+		List<int> suitTypes = new List<int>(WingConfigManager.suitRuneConfigs.Keys);
+		List<string> suitNames = new List<string>();
+		for (int i = 0; i < suitTypes.Count; i++)
 		{
-			string suitNameString = WingTool.GetSuitNameString(list2[i]);
+			string suitNameString = WingTool.GetSuitNameString(suitTypes[i]);
 			string nameString = TextManager.GetNameString(suitNameString);
-			if (!list3.Contains(nameString))
+			if (!suitNames.Contains(nameString))
 			{
-				list3.Add(nameString);
+				suitNames.Add(nameString);
 				SuitInfo suitInfo = new SuitInfo();
 				suitInfo.Name = nameString;
-				List<string> list4 = new List<string>();
-				WingConfigManager.suitRuneConfigs.TryGetValue(list2[i], out list4);
-				if (list4.Count != 0)
+				List<string> runeIds = new List<string>();
+				WingConfigManager.suitRuneConfigs.TryGetValue(suitTypes[i], out runeIds);
+				if (runeIds.Count != 0)
 				{
-					suitInfo.Quality = WingConfigManager.runeConfigDic[list4[0]].iColorLevel;
+					suitInfo.Quality = WingConfigManager.runeConfigDic[runeIds[0]].iColorLevel;
 				}
-				suitInfo.SuitType = list2[i];
-				list.Add(suitInfo);
+				suitInfo.SuitType = suitTypes[i];
+				suitInfos.Add(suitInfo);
 			}
 		}
-		return list;
+		return suitInfos;
 	}
 
 	/// <summary>
@@ -567,12 +565,12 @@ public class WingConfigManager
 	/// </summary>
 	public static void GetRuneRumingSuitProp(ref PropPack suitPack, ref int iSuitLvl)
 	{
-		int num = 0;
+		int slotPos = 0;
 		PropPack propPack = null;
 		for (int i = 0; i < WingTool.runeSlotCount; i++)
 		{
-			num = i + WingTool.runeSlotStartPos;
-			RuneObjInfo runeObjInfoByIndex = Instance.Get<WingDataManager>().GetRuneObjInfoByIndex(num);
+			slotPos = i + WingTool.runeSlotStartPos;
+			RuneObjInfo runeObjInfoByIndex = Instance.Get<WingDataManager>().GetRuneObjInfoByIndex(slotPos);
 			if (runeObjInfoByIndex == null)
 			{
 				iSuitLvl = 0;
@@ -610,10 +608,10 @@ public class WingConfigManager
 	/// </summary>
 	public static int SortRuneBag(PackItemInfo vo1, PackItemInfo vo2)
 	{
-		RuneConfigInfo runeConfigByID = WingConfigManager.GetRuneConfigByID(vo1.itemId, vo1.quality);
-		RuneConfigInfo runeConfigByID2 = WingConfigManager.GetRuneConfigByID(vo2.itemId, vo2.quality);
+		RuneConfigInfo config1 = WingConfigManager.GetRuneConfigByID(vo1.itemId, vo1.quality);
+		RuneConfigInfo config2 = WingConfigManager.GetRuneConfigByID(vo2.itemId, vo2.quality);
 		int result = 0;
-		if (runeConfigByID == null || runeConfigByID2 == null)
+		if (config1 == null || config2 == null)
 		{
 			LogSystem.LogWarning(new object[]
 			{
@@ -624,17 +622,17 @@ public class WingConfigManager
 			});
 			return result;
 		}
-		if (runeConfigByID.iColorLevel != runeConfigByID2.iColorLevel)
+		if (config1.iColorLevel != config2.iColorLevel)
 		{
-			result = runeConfigByID2.iColorLevel.CompareTo(runeConfigByID.iColorLevel);
+			result = config2.iColorLevel.CompareTo(config1.iColorLevel);
 		}
-		else if (runeConfigByID.suitType != runeConfigByID2.suitType)
+		else if (config1.suitType != config2.suitType)
 		{
-			result = runeConfigByID.suitType.CompareTo(runeConfigByID2.suitType);
+			result = config1.suitType.CompareTo(config2.suitType);
 		}
 		else
 		{
-			result = runeConfigByID.pos.CompareTo(runeConfigByID2.pos);
+			result = config1.pos.CompareTo(config2.pos);
 		}
 		return result;
 	}
@@ -644,10 +642,10 @@ public class WingConfigManager
 	/// </summary>
 	public static int SortRuneSelectBag(PackItemInfo vo1, PackItemInfo vo2)
 	{
-		RuneConfigInfo runeConfigByID = WingConfigManager.GetRuneConfigByID(vo1.itemId, vo1.quality);
-		RuneConfigInfo runeConfigByID2 = WingConfigManager.GetRuneConfigByID(vo2.itemId, vo2.quality);
+		RuneConfigInfo config1 = WingConfigManager.GetRuneConfigByID(vo1.itemId, vo1.quality);
+		RuneConfigInfo config2 = WingConfigManager.GetRuneConfigByID(vo2.itemId, vo2.quality);
 		int result = 0;
-		if (runeConfigByID == null || runeConfigByID2 == null)
+		if (config1 == null || config2 == null)
 		{
 			LogSystem.LogWarning(new object[]
 			{
@@ -658,17 +656,17 @@ public class WingConfigManager
 			});
 			return result;
 		}
-		if (runeConfigByID.iColorLevel != runeConfigByID2.iColorLevel)
+		if (config1.iColorLevel != config2.iColorLevel)
 		{
-			result = runeConfigByID.iColorLevel.CompareTo(runeConfigByID2.iColorLevel);
+			result = config1.iColorLevel.CompareTo(config2.iColorLevel);
 		}
-		else if (runeConfigByID.pos != runeConfigByID2.pos)
+		else if (config1.pos != config2.pos)
 		{
-			result = runeConfigByID.pos.CompareTo(runeConfigByID2.pos);
+			result = config1.pos.CompareTo(config2.pos);
 		}
 		else
 		{
-			result = runeConfigByID.suitType.CompareTo(runeConfigByID2.suitType);
+			result = config1.suitType.CompareTo(config2.suitType);
 		}
 		return result;
 	}
@@ -685,14 +683,14 @@ public class WingConfigManager
 		RuneSuitLevelConfigList runeSuitLevelConfigList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_FUWENSOULLEVEL) as RuneSuitLevelConfigList;
 		if (runeSuitLevelConfigList != null)
 		{
-			RuneSuitLevelConfig[] list = runeSuitLevelConfigList.list;
-			if (list != null)
+			RuneSuitLevelConfig[] configs = runeSuitLevelConfigList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].suitLevel == runeLevel)
+					if (configs[i].suitLevel == runeLevel)
 					{
-						return list[i];
+						return configs[i];
 					}
 				}
 			}
@@ -714,14 +712,14 @@ public class WingConfigManager
 		RuneSuitLevelConfigList runeSuitLevelConfigList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_FUWENSOULLEVEL) as RuneSuitLevelConfigList;
 		if (runeSuitLevelConfigList != null)
 		{
-			RuneSuitLevelConfig[] list = runeSuitLevelConfigList.list;
-			if (list != null)
+			RuneSuitLevelConfig[] configs = runeSuitLevelConfigList.list;
+			if (configs != null)
 			{
-				for (int i = 0; i < list.Length; i++)
+				for (int i = 0; i < configs.Length; i++)
 				{
-					if (list[i].minLevel <= runeLevel && list[i].maxLevel >= runeLevel)
+					if (configs[i].minLevel <= runeLevel && configs[i].maxLevel >= runeLevel)
 					{
-						return list[i].suitLevel;
+						return configs[i].suitLevel;
 					}
 				}
 			}
@@ -747,8 +745,7 @@ public class WingConfigManager
 
 	public static PropPack GetWingAddPackage(WingInfoVo wingVo)
 	{
-		int wingStrenLevel = Instance.Get<WingDataManager>().wingStrenLevel;
-		return WingConfigManager.GetWingAddPackage(wingVo, wingStrenLevel);
+		return WingConfigManager.GetWingAddPackage(wingVo, Instance.Get<WingDataManager>().wingStrenLevel);
 	}
 
 	/// <summary>
@@ -757,13 +754,12 @@ public class WingConfigManager
 	/// </summary>
 	public static PropPack GetWingAddPackage(WingInfoVo wingVo, int strLevel)
 	{
-		int num = UtilTools.IntParse(wingVo.configID, 0);
+		int wingId = UtilTools.IntParse(wingVo.configID, 0);
 		if (strLevel == 0)
 		{
 			strLevel = 1;
 		}
-		string value = (num * 10000 + strLevel).ToString();
-		return PropManager.GetWingPropPack(value);
+		return PropManager.GetWingPropPack((wingId * 10000 + strLevel).ToString());
 	}
 
 	/// <summary>
@@ -776,9 +772,8 @@ public class WingConfigManager
 		{
 			return null;
 		}
-		int num = UtilTools.IntParse(wingVo.configID, 0);
-		string value = (num * 10000 + 1000 + starLevel).ToString();
-		return PropManager.GetWingPropPack(value);
+		int wingId = UtilTools.IntParse(wingVo.configID, 0);
+		return PropManager.GetWingPropPack((wingId * 10000 + 1000 + starLevel).ToString());
 	}
 
 	public static void GetWingFightValue(WingInfoVo wingVo, ref int fightValue)
@@ -828,20 +823,20 @@ public class WingConfigManager
 		if (runeBasePackage != null && runeRandomPackage != null)
 		{
 			PropPack propPack = new PropPack();
-			float num = 0f;
-			foreach (string current in runeRandomPackage.Keys)
+			float propValue = 0f;
+			foreach (string randomKey in runeRandomPackage.Keys)
 			{
-				num = runeRandomPackage.GetPropValue(current);
-				propPack.SetPropValue(current, num);
-				if (runeBasePackage.Contains(current))
+				propValue = runeRandomPackage.GetPropValue(randomKey);
+				propPack.SetPropValue(randomKey, propValue);
+				if (runeBasePackage.Contains(randomKey))
 				{
 					propPack.CombinePack(runeBasePackage);
 				}
 			}
-			foreach (string current2 in runeBasePackage.Keys)
+			foreach (string baseKey in runeBasePackage.Keys)
 			{
-				num = runeBasePackage.GetPropValue(current2);
-				propPack.SetPropValue(current2, num);
+				propValue = runeBasePackage.GetPropValue(baseKey);
+				propPack.SetPropValue(baseKey, propValue);
 			}
 			return propPack;
 		}
@@ -871,20 +866,20 @@ public class WingConfigManager
 		if (runeBasePackage != null && runeRandomPackage != null)
 		{
 			PropPack propPack = new PropPack();
-			float num = 0f;
-			foreach (string current in runeRandomPackage.Keys)
+			float propValue = 0f;
+			foreach (string randomKey in runeRandomPackage.Keys)
 			{
-				num = runeRandomPackage.GetPropValue(current);
-				propPack.SetPropValue(current, num);
-				if (runeBasePackage.Contains(current))
+				propValue = runeRandomPackage.GetPropValue(randomKey);
+				propPack.SetPropValue(randomKey, propValue);
+				if (runeBasePackage.Contains(randomKey))
 				{
 					propPack.CombinePack(runeBasePackage);
 				}
 			}
-			foreach (string current2 in runeBasePackage.Keys)
+			foreach (string baseKey in runeBasePackage.Keys)
 			{
-				num = runeBasePackage.GetPropValue(current2);
-				propPack.SetPropValue(current2, num);
+				propValue = runeBasePackage.GetPropValue(baseKey);
+				propPack.SetPropValue(baseKey, propValue);
 			}
 			return propPack;
 		}
@@ -910,16 +905,16 @@ public class WingConfigManager
 		if (runeBasePackage != null && runeRandomPackage != null)
 		{
 			PropPack propPack = new PropPack();
-			float num = 0f;
+			float propValue = 0f;
 			for (int i = 0; i < runeRandomPackage.Keys.Count; i++)
 			{
-				num = runeRandomPackage.GetPropValue(runeRandomPackage.Keys[i]);
-				propPack.AddPropValue(runeRandomPackage.Keys[i], num);
+				propValue = runeRandomPackage.GetPropValue(runeRandomPackage.Keys[i]);
+				propPack.AddPropValue(runeRandomPackage.Keys[i], propValue);
 			}
 			for (int j = 0; j < runeBasePackage.Keys.Count; j++)
 			{
-				num = runeBasePackage.GetPropValue(runeBasePackage.Keys[j]);
-				propPack.AddPropValue(runeBasePackage.Keys[j], num);
+				propValue = runeBasePackage.GetPropValue(runeBasePackage.Keys[j]);
+				propPack.AddPropValue(runeBasePackage.Keys[j], propValue);
 			}
 			return propPack;
 		}
@@ -952,16 +947,16 @@ public class WingConfigManager
 		if (runeBasePackage != null && runeRandomPackage != null)
 		{
 			PropPack propPack = new PropPack();
-			float num = 0f;
+			float propValue = 0f;
 			for (int i = 0; i < runeRandomPackage.Keys.Count; i++)
 			{
-				num = runeRandomPackage.GetPropValue(runeRandomPackage.Keys[i]);
-				propPack.AddPropValue(runeRandomPackage.Keys[i], num);
+				propValue = runeRandomPackage.GetPropValue(runeRandomPackage.Keys[i]);
+				propPack.AddPropValue(runeRandomPackage.Keys[i], propValue);
 			}
 			for (int j = 0; j < runeBasePackage.Keys.Count; j++)
 			{
-				num = runeBasePackage.GetPropValue(runeBasePackage.Keys[j]);
-				propPack.AddPropValue(runeBasePackage.Keys[j], num);
+				propValue = runeBasePackage.GetPropValue(runeBasePackage.Keys[j]);
+				propPack.AddPropValue(runeBasePackage.Keys[j], propValue);
 			}
 			return propPack;
 		}
