@@ -334,8 +334,8 @@ public class EquipmentTipsPanel : IView
     {
         if (m_equipData.quality >= 4)
         {
-            string str = TextManager.GetUIString("UI" + (70006 + m_equipData.quality));
-            string strall = string.Format(str, TextManager.GetNameString(m_equipData.itemId));
+            string sellFormat = TextManager.GetUIString("UI" + (70006 + m_equipData.quality));
+            string strall = string.Format(sellFormat, TextManager.GetNameString(m_equipData.itemId));
 
             PromptType data = PoolManager.PopObject<PromptType>(2020);
             data.layer = 3;
@@ -492,8 +492,8 @@ public class EquipmentTipsPanel : IView
     {
         int strenopenlimit = UtilTools.IntParse(GameConfigManager.GetConfigDataById("StrengBtn"), 0);
         int curLv = 0;
-        IGameSceneObj obj = Instance.Get<Game>().mGameClient.GetCurrentPlayer();
-        obj.QueryPropInt("Level", ref curLv);
+        IGameSceneObj player = Instance.Get<Game>().mGameClient.GetCurrentPlayer();
+        player.QueryPropInt("Level", ref curLv);
 
         return curLv >= strenopenlimit ? true : false;
     }
@@ -1012,7 +1012,7 @@ public class EquipmentTipsPanel : IView
         /// <summary>
         /// flag selects the UINumLabel glyph set used for the digits.
         /// </summary>
-        private UINumLabel CreateArtLabel(int posX, int posY, int labelSize, string content, string flag = "",string labelName = "ArtLabelObj", UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft)
+        private UINumLabel CreateArtLabel(int posX, int posY, int labelSize, string content, string style = "",string labelName = "ArtLabelObj", UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft)
         {
             UINumLabel labelObj = UnityEngine.Object.Instantiate(m_ArtLabelObj) as UINumLabel;
             labelObj.ChangeFont();
@@ -1029,7 +1029,7 @@ public class EquipmentTipsPanel : IView
             labelObj.transform.localPosition = lbPos;
             labelObj.fontSize = labelSize;
 
-            labelObj.WriteConstomNumText(content, flag, string.Empty);
+            labelObj.WriteConstomNumText(content, style, string.Empty);
             labelObj.name = labelName;
 
             labelObj.gameObject.SetActive(true);
@@ -1078,9 +1078,9 @@ public class EquipmentTipsPanel : IView
             return goInst;
         }
 
-        private GameObject CreateOneObject(float posX, int posY, GameObject obj, string objName = "Object")
+        private GameObject CreateOneObject(float posX, int posY, GameObject prefab, string objName = "Object")
         {
-            GameObject goInst = UnityEngine.Object.Instantiate(obj) as GameObject;
+            GameObject goInst = UnityEngine.Object.Instantiate(prefab) as GameObject;
             goInst.transform.parent = m_transCurContent;
             goInst.transform.localScale = Vector3.one;
 
@@ -2657,9 +2657,9 @@ public class EquipmentTipsPanel : IView
                 int strHeight = 20;
                 int marginHeight = 34;
 
-                EquipItemInfo item = ItemManager.GetEquipItemInfo(m_info.itemId);
+                EquipItemInfo equipItem = ItemManager.GetEquipItemInfo(m_info.itemId);
                 // This does not null-check the item config, unlike eiInfo.
-                int index = UtilsProp.GetEquipPosition(item.strEquipType);
+                int index = UtilsProp.GetEquipPosition(equipItem.strEquipType);
 
                 RoleRefinProInfo itemInfo = RefineDataManager.GetItemInfoByJob(index.ToString(), m_Job);
                 EquipmentInfo eInfo = m_info.additional as EquipmentInfo;
@@ -3549,9 +3549,9 @@ public class EquipmentTipsPanel : IView
                     }
                     else if (Language.LanguageVersion == Language.LanguageType.Russia)
                     {
-                        string str = TextManager.GetUIString("UI600090");
+                        string maxLevelText = TextManager.GetUIString("UI600090");
                         CreateColorLabel(0, (int)RealHeight(addScroll) - 15, 18, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
-                        CreateColorLabel(0, (int)RealHeight(addScroll) - 30, 18, COLOR_YELLOW, str, "maxLvLabel", UIWidget.Pivot.Top);
+                        CreateColorLabel(0, (int)RealHeight(addScroll) - 30, 18, COLOR_YELLOW, maxLevelText, "maxLvLabel", UIWidget.Pivot.Top);
                     }
                     else
                     {
@@ -3694,18 +3694,18 @@ public class EquipmentTipsPanel : IView
             if (currentPack != null && currentPack.Keys != null)
             { 
                 int propCount = currentPack.Keys.Count + 2;
-                string[] str = new string[propCount];
+                string[] formatArgs = new string[propCount];
                 int index = 0;
-                str[index++] = cloud.ToString();
-                str[index++] = order.ToString();
+                formatArgs[index++] = cloud.ToString();
+                formatArgs[index++] = order.ToString();
 
                 foreach (string item in currentPack.Keys)
                 {
-                    str[index] = LabelTool.RedString(currentPack.GetPropValue(item).ToString());
+                    formatArgs[index] = LabelTool.RedString(currentPack.GetPropValue(item).ToString());
                     index++;
                 }
 
-                currentStr = string.Format(uistring, str);
+                currentStr = string.Format(uistring, formatArgs);
             }
 
             return currentStr;
@@ -3964,15 +3964,15 @@ public class EquipmentTipsPanel : IView
 
             if (openType == OPENTYPE.PACKPANEL)
             {
-                EquipItemInfo item = ItemManager.GetEquipItemInfo(info.itemId);
+                EquipItemInfo equipItem = ItemManager.GetEquipItemInfo(info.itemId);
 
-                if (item == null)
+                if (equipItem == null)
                 {
                     LogSystem.LogWarning("item info error");
                     return;
                 }
 
-                int pos = UtilsProp.GetEquipPosition(item.strEquipType);
+                int pos = UtilsProp.GetEquipPosition(equipItem.strEquipType);
 
                 if (pos == 0)
                 {
