@@ -621,10 +621,10 @@ public class GuildBuildPanel : IView
         {
             if (texture != null)
             {
-                string str = UtilsProp.GetItemIconPath(packItemInfo.itemId);
-                if (str != null)
+                string iconPath = UtilsProp.GetItemIconPath(packItemInfo.itemId);
+                if (iconPath != null)
                 {
-                    UtilTools.SetMainTexture(texture, str);
+                    UtilTools.SetMainTexture(texture, iconPath);
                 }
             }
             if (sprite != null)
@@ -637,12 +637,12 @@ public class GuildBuildPanel : IView
             }
             if (lbl != null)
             {
-                int num = packItemInfo.stackNumber;
+                int stackCount = packItemInfo.stackNumber;
                 // A stack count is shown only when it is above 1; a single item shows no number.
-                if (num > 1)
+                if (stackCount > 1)
                 {
                     lbl.gameObject.SetActive(true);
-                    lbl.text = num.ToString();
+                    lbl.text = stackCount.ToString();
                 }
                 else
                 {
@@ -685,10 +685,10 @@ public class GuildBuildPanel : IView
         {
             if (texture != null)
             {
-                string str = UtilsProp.GetItemIconPath(packItemInfo.itemId);
-                if (str != null)
+                string iconPath = UtilsProp.GetItemIconPath(packItemInfo.itemId);
+                if (iconPath != null)
                 {
-                    UtilTools.SetMainTexture(texture, str);
+                    UtilTools.SetMainTexture(texture, iconPath);
                 }
             }
             if (sprite != null)
@@ -701,11 +701,11 @@ public class GuildBuildPanel : IView
             }
             if (lbl != null)
             {
-                int num = packItemInfo.stackNumber;
-                if (num > 1)
+                int stackCount = packItemInfo.stackNumber;
+                if (stackCount > 1)
                 {
                     lbl.gameObject.SetActive(true);
-                    lbl.text = num.ToString();
+                    lbl.text = stackCount.ToString();
                 }
                 else
                 {
@@ -763,10 +763,10 @@ public class GuildBuildPanel : IView
         // expected to always be a PackItemInfo here.
         if (texture != null)
         {
-            string str = UtilsProp.GetItemIconPath(packItemInfo.itemId);
-            if (str != null)
+            string iconPath = UtilsProp.GetItemIconPath(packItemInfo.itemId);
+            if (iconPath != null)
             {
-                UtilTools.SetMainTexture(texture, str);
+                UtilTools.SetMainTexture(texture, iconPath);
             }
         }
         if (sprite != null)
@@ -818,10 +818,10 @@ public class GuildBuildPanel : IView
         PackItemInfo packItemInfo = item.oData as PackItemInfo;
         if (texture != null)
         {
-            string str = UtilsProp.GetItemIconPath(packItemInfo.itemId);
-            if (str != null)
+            string iconPath = UtilsProp.GetItemIconPath(packItemInfo.itemId);
+            if (iconPath != null)
             {
-                UtilTools.SetMainTexture(texture, str);
+                UtilTools.SetMainTexture(texture, iconPath);
             }
         }
         if (sprite != null)
@@ -834,11 +834,11 @@ public class GuildBuildPanel : IView
         }
         if (lbl != null)
         {
-            int num = packItemInfo.stackNumber;
-            if (num > 1)
+            int stackCount = packItemInfo.stackNumber;
+            if (stackCount > 1)
             {
                 lbl.gameObject.SetActive(true);
-                lbl.text = num.ToString();
+                lbl.text = stackCount.ToString();
                 // Turns on the label's integer-conversion display for stack counts shown in the
                 // boss reward grid.
                 lbl.mIntConvert = true;
@@ -948,10 +948,10 @@ public class GuildBuildPanel : IView
             //设置选中框父物体
             if (mGuildAchitectureUIGrid != null)
             {
-                Transform item = mGuildAchitectureUIGrid.GetSelectedItem();
-                if (item != null)
+                Transform selectedItem = mGuildAchitectureUIGrid.GetSelectedItem();
+                if (selectedItem != null)
                 {
-                    this.m_selectFrame.transform.parent = item.transform;
+                    this.m_selectFrame.transform.parent = selectedItem.transform;
                     this.m_selectFrame.transform.localPosition = Vector3.zero;
                     this.m_selectFrame.gameObject.SetActive(true);
 
@@ -1152,10 +1152,10 @@ public class GuildBuildPanel : IView
         UITexture texture = item.mScripts[1] as UITexture;
         if (texture != null)
         {
-            string str = UtilsProp.GetItemIconPath(json.itemID);
-            if (str != null)
+            string iconPath = UtilsProp.GetItemIconPath(json.itemID);
+            if (iconPath != null)
             {
-                UtilTools.SetMainTexture(texture, str);
+                UtilTools.SetMainTexture(texture, iconPath);
             }
         }
 
@@ -1354,10 +1354,10 @@ public class GuildBuildPanel : IView
 
                         if (texture1 != null)
                         {
-                            string str = UtilsProp.GetItemIconPath(json.itemIdList[0]);
-                            if (str != null)
+                            string iconPath = UtilsProp.GetItemIconPath(json.itemIdList[0]);
+                            if (iconPath != null)
                             {
-                                UtilTools.SetMainTexture(texture1, str);
+                                UtilTools.SetMainTexture(texture1, iconPath);
                             }
                         }
 
@@ -1387,10 +1387,10 @@ public class GuildBuildPanel : IView
 
                         if (texture1 != null)
                         {
-                            string str = UtilsProp.GetItemIconPath(json.itemIdList[0]);
-                            if (str != null)
+                            string iconPath = UtilsProp.GetItemIconPath(json.itemIdList[0]);
+                            if (iconPath != null)
                             {
-                                UtilTools.SetMainTexture(texture1, str);
+                                UtilTools.SetMainTexture(texture1, iconPath);
                             }
                         }
 
@@ -1412,10 +1412,10 @@ public class GuildBuildPanel : IView
 
                         if (texture2 != null)
                         {
-                            string str = UtilsProp.GetItemIconPath(json.itemIdList[1]);
-                            if (str != null)
+                            string iconPath = UtilsProp.GetItemIconPath(json.itemIdList[1]);
+                            if (iconPath != null)
                             {
-                                UtilTools.SetMainTexture(texture2, str);
+                                UtilTools.SetMainTexture(texture2, iconPath);
                             }
                         }
 
@@ -1446,10 +1446,10 @@ public class GuildBuildPanel : IView
 
                         if (texture1 != null)
                         {
-                            string str = UtilsProp.GetItemIconPath(json.itemIdList[0]);
-                            if (str != null)
+                            string iconPath = UtilsProp.GetItemIconPath(json.itemIdList[0]);
+                            if (iconPath != null)
                             {
-                                UtilTools.SetMainTexture(texture1, str);
+                                UtilTools.SetMainTexture(texture1, iconPath);
                             }
                         }
 
@@ -1471,10 +1471,10 @@ public class GuildBuildPanel : IView
 
                         if (texture2 != null)
                         {
-                            string str = UtilsProp.GetItemIconPath(json.itemIdList[1]);
-                            if (str != null)
+                            string iconPath = UtilsProp.GetItemIconPath(json.itemIdList[1]);
+                            if (iconPath != null)
                             {
-                                UtilTools.SetMainTexture(texture2, str);
+                                UtilTools.SetMainTexture(texture2, iconPath);
                             }
                         }
 
@@ -1496,10 +1496,10 @@ public class GuildBuildPanel : IView
 
                         if (texture3 != null)
                         {
-                            string str = UtilsProp.GetItemIconPath(json.itemIdList[2]);
-                            if (str != null)
+                            string iconPath = UtilsProp.GetItemIconPath(json.itemIdList[2]);
+                            if (iconPath != null)
                             {
-                                UtilTools.SetMainTexture(texture3, str);
+                                UtilTools.SetMainTexture(texture3, iconPath);
                             }
                         }
 
@@ -1957,10 +1957,10 @@ public class GuildBuildPanel : IView
                 {
                     if (this.bossName != null)
                     {
-                        string str = TextManager.GetNameString(this.devilDemonInfo.bossIdList[0]);
-                        if (!string.IsNullOrEmpty(str))
+                        string bossNameText = TextManager.GetNameString(this.devilDemonInfo.bossIdList[0]);
+                        if (!string.IsNullOrEmpty(bossNameText))
                         {
-                            this.bossName.text = str;
+                            this.bossName.text = bossNameText;
                         }
                     }
                     if (this.curTimes != null)
@@ -2615,10 +2615,10 @@ public class GuildBuildPanel : IView
             if (this.mGuildAchitectureUIGrid != null)
             {
                 this.mGuildAchitectureUIGrid.SetSelect(index);
-                Transform item = this.mGuildAchitectureUIGrid.GetSelectedItem();
-                if (item != null)
+                Transform selectedItem = this.mGuildAchitectureUIGrid.GetSelectedItem();
+                if (selectedItem != null)
                 {
-                    this.m_selectFrame.transform.parent = item.transform;
+                    this.m_selectFrame.transform.parent = selectedItem.transform;
                     this.m_selectFrame.transform.localPosition = Vector3.zero;
                     this.m_selectFrame.gameObject.SetActive(true);
                 }
@@ -2991,26 +2991,26 @@ public class GuildBuildPanel : IView
     public override void OnConfigLoaded(VarStore store)
     {
         string url = store[0] as string;
-        TextAsset text = store[1] as TextAsset;
+        TextAsset configAsset = store[1] as TextAsset;
         // The store is recycled once the URL and asset have been read from it.
         store.Collect();
-        if (text != null)
+        if (configAsset != null)
         {
             if (url.Contains("guild_building_trade_config"))
             {
-                this.guildTradeCfgManager.Init(text.bytes);
+                this.guildTradeCfgManager.Init(configAsset.bytes);
             }
             else if (url.Contains("guild_building_mine_config"))
             {
-                this.guildMineCfgManager.Init(text.bytes);
+                this.guildMineCfgManager.Init(configAsset.bytes);
             }
             else if (url.Contains("guild_building_tech_config"))
             {
-                this.guildLibCfgManager.InitBuildingTech(text.bytes);
+                this.guildLibCfgManager.InitBuildingTech(configAsset.bytes);
             }
             else if (url.Contains("tech_point_config"))
             {
-                this.guildLibCfgManager.InitTechPoint(text.bytes);
+                this.guildLibCfgManager.InitTechPoint(configAsset.bytes);
             }
         }
     }
@@ -3552,10 +3552,10 @@ public class GuildBuildPanel : IView
             }
             if (this.bossName != null)
             {
-                string str = TextManager.GetNameString(devilInfo.bossIdList[0]);
-                if (!string.IsNullOrEmpty(str))
+                string bossNameText = TextManager.GetNameString(devilInfo.bossIdList[0]);
+                if (!string.IsNullOrEmpty(bossNameText))
                 {
-                    this.bossName.text = str;
+                    this.bossName.text = bossNameText;
                 }
             }
             string objName = NPCManager.GetObjectResouce(devilInfo.bossIdList[0]);
