@@ -660,10 +660,10 @@ public class CGameObject
 		    GameObjectUtils.SetActive(mFBX,visible);
 		}
 	}
-	public void SetActive(bool flag)
+	public void SetActive(bool active)
     {
         if( mVisualTrans != null ){
-		    GameObjectUtils.SetActive(mVisualTrans.gameObject,flag);
+		    GameObjectUtils.SetActive(mVisualTrans.gameObject,active);
         }
 	}
     /// <summary>
@@ -700,8 +700,8 @@ public class CGameObject
 
         ResourceManager.LoadAsset("Prefabs/Effect/NPC/E6000601_03", delegate(VarStore args)
         {
-            GameObject obj = args[0] as GameObject;
-            if (null != obj)
+            GameObject prefab = args[0] as GameObject;
+            if (null != prefab)
             {
                 // The model may have been destroyed while the asset was loading.
                 if(mFBX == null)
@@ -709,7 +709,7 @@ public class CGameObject
                     return;
                 }
 
-                taskGuideObject = CacheObjects.Instantiate(obj, Vector3.zero, Quaternion.identity) as GameObject;
+                taskGuideObject = CacheObjects.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
                 if (taskGuideObject != null)
                 {
                     taskGuideObject.transform.parent = mFbxHeadPoint != null ? mFbxHeadPoint.transform : mFBX.transform;
@@ -1020,9 +1020,9 @@ public class CGameObject
     /// stand). A switchable skill uses its skill move or idle action and the matching horse
     /// actions.
     /// </summary>
-    private void InnerMoveStateFuntion(bool flag)
+    private void InnerMoveStateFuntion(bool moving)
     {
-        mMoveState = flag;
+        mMoveState = moving;
         if (mDead == 1)
         {
             return;
@@ -1917,10 +1917,10 @@ public class CGameObject
     {
         for (int i = 0; i < bLinkDatas.Count; i++)
         {
-            CGameObject obj = ObjectManager.FindObject(bLinkDatas[i].strident);
-            if (obj is CNpcObject && CNpcObject.bObjIsGod(obj))
+            CGameObject linkedObj = ObjectManager.FindObject(bLinkDatas[i].strident);
+            if (linkedObj is CNpcObject && CNpcObject.bObjIsGod(linkedObj))
             {
-                CNpcObject npc = obj as CNpcObject;
+                CNpcObject npc = linkedObj as CNpcObject;
                 return npc;
             }
         }
@@ -1935,10 +1935,10 @@ public class CGameObject
     {
         for (int i = 0; i < bLinkDatas.Count; i++)
         {
-            CGameObject obj = ObjectManager.FindObject(bLinkDatas[i].targetIdent);
-            if (obj != null)
+            CGameObject linkedObj = ObjectManager.FindObject(bLinkDatas[i].targetIdent);
+            if (linkedObj != null)
             {
-                return obj;
+                return linkedObj;
             }
         }
         return null;
@@ -2100,22 +2100,22 @@ public class CGameObject
         {
             return;
         }
-        CGameObject obj = args[0] as CGameObject;
-        bool flag = (bool)args[1];
-        if (obj != null && obj.mstrIdent.Equals(linkData.targetIdent))
+        CGameObject changedObj = args[0] as CGameObject;
+        bool added = (bool)args[1];
+        if (changedObj != null && changedObj.mstrIdent.Equals(linkData.targetIdent))
         {
-            if (flag == true)
+            if (added == true)
             {
                 if (linkData.loss)
                 {
                     LogSystem.LogWarning("link target is appear , ident = ", linkData.targetIdent);
                     linkData.loss = false;
-                    linkData.target = obj;
+                    linkData.target = changedObj;
                     if (mDynamicUnit != null)
                     {
                         linkData.self = mDynamicUnit;
                         linkData.state = LinkState.SUCCESS;
-                        obj.BLinkTo(linkData);
+                        changedObj.BLinkTo(linkData);
                         // 记录头顶角标真实状态
                         OnActive(linkData.cacheActive);
                     }
@@ -2559,11 +2559,11 @@ public class CGameObject
             {
                 if (args != null)
                 {
-                    GameObject obj = args[0] as GameObject;
+                    GameObject prefab = args[0] as GameObject;
                     args.Collect();
-                    if (null != obj)
+                    if (null != prefab)
                     {
-                        GameObject go = CacheObjects.Instantiate(obj, Vector3.zero, Quaternion.identity) as GameObject;
+                        GameObject go = CacheObjects.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
                         if (go != null)
                         {
                             if( mDynamicUnit != null )
@@ -2745,18 +2745,18 @@ public class CGameObject
 	private void HijackArrowLoadComplete(VarStore args)
 	{
 		m_IsLoadingHijackArrow = false;
-		Object obj = args[0] as Object;
+		Object prefab = args[0] as Object;
 		args.Collect();
-		if (obj == null)
+		if (prefab == null)
 		{
 			return;
 		}
 		if (this == null)
 		{
-			CacheObjects.DestoryObject(obj);
+			CacheObjects.DestoryObject(prefab);
 			return;
 		}
-		m_ObjHijackArrow = CacheObjects.Instantiate(obj, Vector3.zero, Quaternion.identity) as GameObject;
+		m_ObjHijackArrow = CacheObjects.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
 		if (m_ObjHijackArrow != null)
 		{
 			Transform trsHeadPos = mFbxHeadPoint != null ? mFbxHeadPoint.transform : null;
@@ -2855,14 +2855,14 @@ public class CGameObject
             GameObjectManager.RemoveModelData(mstrIdent, GameBatch.ModelType.WING);
             return;
         }
-        GameObject obj = args[0] as GameObject;
-        if (null != obj)
+        GameObject prefab = args[0] as GameObject;
+        if (null != prefab)
         {
 			string path = args[1].ToString();
-            moWingModel = CacheObjects.Instantiate(obj, Vector3.zero, Quaternion.identity) as GameObject;
+            moWingModel = CacheObjects.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
             if (moWingModel != null)
             {
-                moWingModel.transform.localScale = obj.transform.localScale;
+                moWingModel.transform.localScale = prefab.transform.localScale;
                 moWingModel.name = AssemblerControl.WINGMODEL;
 
 				GameObjectManager.AddModelData(mstrIdent,GameBatch.ModelType.WING,path,this);
