@@ -319,13 +319,13 @@ public class MagicWeaponPanel
         string configDataById = GameConfigManager.GetConfigDataById("FaBaoPanel_AllHoleProp_job" + this.mMyJob);
         if (!string.IsNullOrEmpty(configDataById))
         {
-            string[] array = UtilTools.Split(configDataById, ',', 0);
-            for (int i = 0; i < array.Length; i++)
+            string[] propNames = UtilTools.Split(configDataById, ',', 0);
+            for (int i = 0; i < propNames.Length; i++)
             {
                 // Add throws on a duplicate key, so the config must not repeat a property name.
                 // ClearDicData empties the dictionary on every InitPanel, so a re-init does not
                 // hit existing keys.
-                this.mAllHolePropDic.Add(array[i], 0);
+                this.mAllHolePropDic.Add(propNames[i], 0);
             }
         }
     }
@@ -359,11 +359,11 @@ public class MagicWeaponPanel
     {
         if (sceneObj != null)
         {
-            int num = -1;
-            sceneObj.QueryPropInt("TalismanCloud", ref num);
-            if (num != -1)
+            int cloud = -1;
+            sceneObj.QueryPropInt("TalismanCloud", ref cloud);
+            if (cloud != -1)
             {
-                this.mFaBaoLvInfo.mSkyLv = num;
+                this.mFaBaoLvInfo.mSkyLv = cloud;
                 this.ShowFaBaoSkyInfo(this.mFaBaoLvInfo.mSkyLv);
                 this.ShowBarLv(this.mFaBaoLvInfo.mLv);
                 this.ShowBarPer();
@@ -376,11 +376,11 @@ public class MagicWeaponPanel
     {
         if (sceneObj != null)
         {
-            int num = -1;
-            sceneObj.QueryPropInt("TalismanOrder", ref num);
-            if (num != -1)
+            int order = -1;
+            sceneObj.QueryPropInt("TalismanOrder", ref order);
+            if (order != -1)
             {
-                this.mFaBaoLvInfo.mStepLv = num;
+                this.mFaBaoLvInfo.mStepLv = order;
                 this.ShowFaBaoStep(this.mFaBaoLvInfo.mStepLv);
                 this.ShowBarLv(this.mFaBaoLvInfo.mLv);
                 this.ShowBarPer();
@@ -393,11 +393,11 @@ public class MagicWeaponPanel
     {
         if (sceneObj != null)
         {
-            int num = -1;
-            sceneObj.QueryPropInt("TalismanLevel", ref num);
-            if (num != -1)
+            int level = -1;
+            sceneObj.QueryPropInt("TalismanLevel", ref level);
+            if (level != -1)
             {
-                this.mFaBaoLvInfo.mLv = num;
+                this.mFaBaoLvInfo.mLv = level;
                 // The level label shows the raw value even above MaxLevel. The stored level is
                 // then clamped so that later table lookups that take mLv, such as ShowBarPer, stay
                 // inside the configured range. GetRealData reads the raw property again wherever
@@ -464,10 +464,10 @@ public class MagicWeaponPanel
 
     private void OnSkillRecordChange(params object[] args)
     {
-        int num = (int)args[0];
+        int slot = (int)args[0];
         // Shortcut record 5 matches the slot that ShowFabaoSkillIcon reads with
         // GetShortCutSkill(5), so only changes to that slot refresh the icon.
-        if (num == 5)
+        if (slot == 5)
         {
             this.ShowFabaoSkillIcon();
         }
@@ -484,13 +484,13 @@ public class MagicWeaponPanel
     {
         // Values the server sends in message 622 begin at index 2, so the sub-type is read there.
         // Each case then reads its own fields in sequence from the index after that.
-        int num = 2;
-        int msgType = args.GetInt(num++);
+        int index = 2;
+        int msgType = args.GetInt(index++);
         switch (msgType)
         {
             case 1:
             {
-                int result = args.GetInt(num++);
+                int result = args.GetInt(index++);
                 if (result == 0)
                 {
                     this.SetBlingEffect_LvProp();
@@ -499,7 +499,7 @@ public class MagicWeaponPanel
             }
             case 2:
             {
-                int result = args.GetInt(num++);
+                int result = args.GetInt(index++);
                 if (result == 0)
                 {
                     this.SetBlingEffect_LvProp();
@@ -510,12 +510,12 @@ public class MagicWeaponPanel
                 // Each hole record is three ints in a row: hole index, star count and success
                 // value. The loop reads records until the list runs out. A hole index that arrives
                 // again overwrites the earlier entry instead of adding a second one.
-                while (num < args.GetCount())
+                while (index < args.GetCount())
                 {
                     MagicWeaponPanel.AttachNodeInfo attachNodeInfo = new MagicWeaponPanel.AttachNodeInfo();
-                    attachNodeInfo.mIdx = args.GetInt(num++);
-                    attachNodeInfo.mStarNums = args.GetInt(num++);
-                    int successValue = args.GetInt(num++);
+                    attachNodeInfo.mIdx = args.GetInt(index++);
+                    attachNodeInfo.mStarNums = args.GetInt(index++);
+                    int successValue = args.GetInt(index++);
                     // The success value arrives scaled by 100. Integer division turns it into a
                     // whole percent, so 7550 becomes 75 and the fraction is dropped.
                     attachNodeInfo.mSuccessPer = successValue / 100;
@@ -534,10 +534,10 @@ public class MagicWeaponPanel
                 break;
             case 4:
             {
-                int isSuccess = args.GetInt(num++);
-                int holeIdx = args.GetInt(num++);
-                int starNums = args.GetInt(num++);
-                int successPer = args.GetInt(num++);
+                int isSuccess = args.GetInt(index++);
+                int holeIdx = args.GetInt(index++);
+                int starNums = args.GetInt(index++);
+                int successPer = args.GetInt(index++);
                 // The same scaling applies here as in the full hole list: 10000 becomes 100, which
                 // ClickProtectBtn treats as a guaranteed success.
                 successPer /= 100;
@@ -579,7 +579,7 @@ public class MagicWeaponPanel
             }
             case 5:
             {
-                int result = args.GetInt(num++);
+                int result = args.GetInt(index++);
                 if (result == 0)
                 {
                     this.ShowFabaoSkillIcon();
@@ -669,7 +669,7 @@ public class MagicWeaponPanel
                 {
                     int itemCountByItemId = PackageDataManager.Instance.GetItemCountByItemId(needItemId);
                     int needItemCount = upLevelInfoByLevel.NeedItemCount;
-                    string text = UtilTools.StringBuilder(new object[]
+                    string countText = UtilTools.StringBuilder(new object[]
                     {
                         itemCountByItemId,
                         "/",
@@ -681,7 +681,7 @@ public class MagicWeaponPanel
                         // dividing by zero. The "have/need" text is still updated.
                         this.mSlider.value = (float)itemCountByItemId / (float)needItemCount;
                     }
-                    this.mlbItemNum.text = text;
+                    this.mlbItemNum.text = countText;
                 }
             }
         }
@@ -707,22 +707,22 @@ public class MagicWeaponPanel
 
     private void ShowLeftStarNumsInfo()
     {
-        foreach (KeyValuePair<int, MagicWeaponPanel.AttachNodeInfo> current in this.mAttachInfoDic)
+        foreach (KeyValuePair<int, MagicWeaponPanel.AttachNodeInfo> entry in this.mAttachInfoDic)
         {
-            if (this.mLeftStarNumDic.ContainsKey(current.Key))
+            if (this.mLeftStarNumDic.ContainsKey(entry.Key))
             {
-                this.mLeftStarNumDic[current.Key].SetStarNum(current.Value.mStarNums);
+                this.mLeftStarNumDic[entry.Key].SetStarNum(entry.Value.mStarNums);
             }
         }
     }
 
     private void ShowLeftStarChooseInfo()
     {
-        foreach (KeyValuePair<int, MagicWeaponPanel.AttachNodeInfo> current in this.mAttachInfoDic)
+        foreach (KeyValuePair<int, MagicWeaponPanel.AttachNodeInfo> entry in this.mAttachInfoDic)
         {
-            if (this.mLeftStarNumDic.ContainsKey(current.Key))
+            if (this.mLeftStarNumDic.ContainsKey(entry.Key))
             {
-                this.mLeftStarNumDic[current.Key].SetChooseSp(this.mNowSelectAttachIdx, (MagicWeaponPanel.HoleNo)current.Key);
+                this.mLeftStarNumDic[entry.Key].SetChooseSp(this.mNowSelectAttachIdx, (MagicWeaponPanel.HoleNo)entry.Key);
             }
         }
     }
@@ -765,8 +765,8 @@ public class MagicWeaponPanel
         if (roleEquipmentInfo != null)
         {
             PackItemInfo equipDataByIndex = roleEquipmentInfo.GetEquipDataByIndex(this.mFaBaoEquIdx);
-            List<object> list = new List<object>();
-            list.Clear();
+            List<object> rows = new List<object>();
+            rows.Clear();
             List<object> equipBaseProperty = UtilsProp.GetEquipBaseProperty(equipDataByIndex.itemId, equipDataByIndex.quality);
             if (equipBaseProperty != null && equipBaseProperty.Count > 0)
             {
@@ -778,12 +778,12 @@ public class MagicWeaponPanel
                     if (basePackInfo != null)
                     {
                         string propName = TextManager.GetUIString(RoleRefinProInfo.GetIngOrStr(ObjectManager.mRole.job, basePackInfo.ValueName));
-                        string str = UtilTools.StringBuilder(new object[]
+                        string valueText = UtilTools.StringBuilder(new object[]
                         {
                             " ",
                             basePackInfo.ValueNum
                         });
-                        string str2 = string.Empty;
+                        string bonusText = string.Empty;
                         // BreakDefendRate never gets a strengthen bonus suffix. For other
                         // properties, the increment list is matched to the base list by position
                         // i, so both lists must come in the same order.
@@ -798,8 +798,8 @@ public class MagicWeaponPanel
                                 List<object> equipStrengthenIncrementByLv = UtilsProp.GetEquipStrengthenIncrementByLv(equipDataByIndex, equipBoxLvByIndex);
                                 if (equipStrengthenIncrementByLv != null && i < equipStrengthenIncrementByLv.Count)
                                 {
-                                    BasePackInfo basePackInfo2 = equipStrengthenIncrementByLv[i] as BasePackInfo;
-                                    str2 = UtilTools.StringBuilder(new object[]
+                                    BasePackInfo incrementInfo = equipStrengthenIncrementByLv[i] as BasePackInfo;
+                                    bonusText = UtilTools.StringBuilder(new object[]
                                     {
                                         "[",
                                         "FFFFFF",
@@ -810,7 +810,7 @@ public class MagicWeaponPanel
                                         "00FF00",
                                         "]",
                                         "+",
-                                        basePackInfo2.ValueNum,
+                                        incrementInfo.ValueNum,
                                         "[-]",
                                         "[",
                                         "FFFFFF",
@@ -826,16 +826,16 @@ public class MagicWeaponPanel
                             "[",
                             "E8D9BC",
                             "]",
-                            str,
+                            valueText,
                             "[-]",
-                            str2
+                            bonusText
                         });
-                        list.Add(propGridInfo);
+                        rows.Add(propGridInfo);
                     }
                 }
             }
             this.mgdBaseProp.ClearCustomGrid();
-            this.mgdBaseProp.AddCustomDataList(list);
+            this.mgdBaseProp.AddCustomDataList(rows);
         }
     }
 
@@ -848,64 +848,64 @@ public class MagicWeaponPanel
         MagicWeaponPanel.PropGridInfo propGridInfo = item.oData as MagicWeaponPanel.PropGridInfo;
         if (propGridInfo != null)
         {
-            int num = 0;
-            UILabel uILabel = item.mScripts[num++] as UILabel;
-            UILabel uILabel2 = item.mScripts[num++] as UILabel;
-            if (uILabel != null)
+            int scriptIndex = 0;
+            UILabel nameLabel = item.mScripts[scriptIndex++] as UILabel;
+            UILabel valueLabel = item.mScripts[scriptIndex++] as UILabel;
+            if (nameLabel != null)
             {
-                uILabel.text = propGridInfo.strName;
+                nameLabel.text = propGridInfo.strName;
             }
-            if (uILabel2 != null)
+            if (valueLabel != null)
             {
-                uILabel2.text = propGridInfo.strValue;
+                valueLabel.text = propGridInfo.strValue;
             }
         }
     }
 
     private List<object> GetProps(PropPack package)
     {
-        List<object> list = new List<object>();
-        foreach (string current in package.Keys)
+        List<object> props = new List<object>();
+        foreach (string propName in package.Keys)
         {
-            string text = package.GetPropValue(current).ToString();
+            string propValue = package.GetPropValue(propName).ToString();
             // Zero or negative values are left out, so a pack that only holds zeros produces an
             // empty list rather than null.
-            if (UtilTools.FloatParse(text, 0f) > 0f)
+            if (UtilTools.FloatParse(propValue, 0f) > 0f)
             {
-                list.Add(new BasePackInfo
+                props.Add(new BasePackInfo
                 {
-                    ValueName = current,
-                    ValueNum = text
+                    ValueName = propName,
+                    ValueNum = propValue
                 });
             }
         }
-        return list;
+        return props;
     }
 
     private void GetStarAllDamage(PropPack package)
     {
-        int num = 0;
+        int value = 0;
         if (package == null)
         {
             return;
         }
-        foreach (string current in package.Keys)
+        foreach (string propName in package.Keys)
         {
-            float propValue = package.GetPropValue(current);
-            string text = propValue.ToString();
+            float propValue = package.GetPropValue(propName);
+            string valueText = propValue.ToString();
             // Only positive values are summed. A key that appears in several packs adds up, so two
             // packs with 300 each give 600. Values are read back through IntParse, so a
             // non-integer value falls back to 0.
-            if (!string.IsNullOrEmpty(text) && UtilTools.FloatParse(text, 0f) > 0f)
+            if (!string.IsNullOrEmpty(valueText) && UtilTools.FloatParse(valueText, 0f) > 0f)
             {
-                if (this.dicStarAll.ContainsKey(current))
+                if (this.dicStarAll.ContainsKey(propName))
                 {
-                    num = UtilTools.IntParse(text, 0);
-                    this.dicStarAll[current] += num;
+                    value = UtilTools.IntParse(valueText, 0);
+                    this.dicStarAll[propName] += value;
                 }
                 else
                 {
-                    this.dicStarAll.Add(current, UtilTools.IntParse(text, 0));
+                    this.dicStarAll.Add(propName, UtilTools.IntParse(valueText, 0));
                 }
             }
         }
@@ -917,16 +917,16 @@ public class MagicWeaponPanel
         // grid once cloud, order and level have each been received at least once.
         if (this.mFaBaoLvInfo != null && this.mFaBaoLvInfo.isOk())
         {
-            List<object> list = new List<object>();
-            list.Clear();
-            int num = 0;
+            List<object> rows = new List<object>();
+            rows.Clear();
+            int talismanLevel = 0;
             CGameObject mRole = ObjectManager.mRole;
             if (mRole != null && mRole.mDataObject != null)
             {
-                mRole.mDataObject.QueryPropInt("TalismanLevel", ref num);
+                mRole.mDataObject.QueryPropInt("TalismanLevel", ref talismanLevel);
                 // The pack is chosen from the raw TalismanLevel property rather than mLv, because
                 // mLv may have been clamped to MaxLevel.
-                PropPack faBaoPropPack = PropManager.GetFaBaoPropPack(FaBaoConfigManager.GetGetLevlPackgeIDByLevel(this.mFaBaoLvInfo.mSkyLv, this.mFaBaoLvInfo.mStepLv, num, this.mMyJob).ToString());
+                PropPack faBaoPropPack = PropManager.GetFaBaoPropPack(FaBaoConfigManager.GetGetLevlPackgeIDByLevel(this.mFaBaoLvInfo.mSkyLv, this.mFaBaoLvInfo.mStepLv, talismanLevel, this.mMyJob).ToString());
                 if (faBaoPropPack != null)
                 {
                     List<object> props = this.GetProps(faBaoPropPack);
@@ -947,43 +947,43 @@ public class MagicWeaponPanel
                                 }));
                                 propGridInfo.strName = strName;
                                 propGridInfo.strValue = strValue;
-                                list.Add(propGridInfo);
+                                rows.Add(propGridInfo);
                             }
                         }
                     }
                     string configDataById = GameConfigManager.GetConfigDataById("FaBaoLvProp_Name_job" + this.mMyJob);
-                    string[] array = UtilTools.Split(configDataById, ';', 0);
+                    string[] tierEntries = UtilTools.Split(configDataById, ';', 0);
                     // The per-job config holds one entry per cloud tier. Preview rows are added
                     // for the tiers from the current sky level onward, using zero-based indices.
                     // For example, with sky level 2 and MaxCloud 4, entries 2 and 3 are listed.
                     // Nothing is added at sky level 0 or at MaxCloud, or when the entry count does
                     // not match MaxCloud.
-                    if (array.Length == FaBaoConfigManager.MaxCloud && this.mFaBaoLvInfo.mSkyLv < FaBaoConfigManager.MaxCloud && this.mFaBaoLvInfo.mSkyLv > 0)
+                    if (tierEntries.Length == FaBaoConfigManager.MaxCloud && this.mFaBaoLvInfo.mSkyLv < FaBaoConfigManager.MaxCloud && this.mFaBaoLvInfo.mSkyLv > 0)
                     {
                         for (int j = this.mFaBaoLvInfo.mSkyLv; j < FaBaoConfigManager.MaxCloud; j++)
                         {
-                            string[] array2 = UtilTools.Split(array[j], ',', 0);
-                            for (int k = 0; k < array2.Length; k++)
+                            string[] tierProps = UtilTools.Split(tierEntries[j], ',', 0);
+                            for (int k = 0; k < tierProps.Length; k++)
                             {
-                                MagicWeaponPanel.PropGridInfo propGridInfo2 = new MagicWeaponPanel.PropGridInfo();
-                                string text = UtilTools.StringBuilder(new object[]
+                                MagicWeaponPanel.PropGridInfo tierRow = new MagicWeaponPanel.PropGridInfo();
+                                string nameKey = UtilTools.StringBuilder(new object[]
                                 {
-                                    array2[k],
+                                    tierProps[k],
                                     "_Name"
                                 });
-                                string text2 = UtilTools.StringBuilder(new object[]
+                                string valueKey = UtilTools.StringBuilder(new object[]
                                 {
-                                    array2[k],
+                                    tierProps[k],
                                     "_Value"
                                 });
-                                propGridInfo2.strName = TextManager.GetUIString(text);
-                                propGridInfo2.strValue = TextManager.GetUIString(text2);
-                                list.Add(propGridInfo2);
+                                tierRow.strName = TextManager.GetUIString(nameKey);
+                                tierRow.strValue = TextManager.GetUIString(valueKey);
+                                rows.Add(tierRow);
                             }
                         }
                     }
                     this.mgdLvProp.ClearCustomGrid();
-                    this.mgdLvProp.AddCustomDataList(list);
+                    this.mgdLvProp.AddCustomDataList(rows);
                 }
             }
         }
@@ -998,16 +998,16 @@ public class MagicWeaponPanel
         MagicWeaponPanel.PropGridInfo propGridInfo = item.oData as MagicWeaponPanel.PropGridInfo;
         if (propGridInfo != null)
         {
-            int num = 0;
-            UILabel uILabel = item.mScripts[num++] as UILabel;
-            UILabel uILabel2 = item.mScripts[num++] as UILabel;
-            if (uILabel != null)
+            int scriptIndex = 0;
+            UILabel nameLabel = item.mScripts[scriptIndex++] as UILabel;
+            UILabel valueLabel = item.mScripts[scriptIndex++] as UILabel;
+            if (nameLabel != null)
             {
-                uILabel.text = propGridInfo.strName;
+                nameLabel.text = propGridInfo.strName;
             }
-            if (uILabel2 != null)
+            if (valueLabel != null)
             {
-                uILabel2.text = propGridInfo.strValue;
+                valueLabel.text = propGridInfo.strValue;
             }
         }
     }
@@ -1015,24 +1015,24 @@ public class MagicWeaponPanel
     private void AddAllHoleData()
     {
         int job = ObjectManager.mRole.job;
-        List<object> list = new List<object>();
-        List<string> list2 = new List<string>();
+        List<object> rows = new List<object>();
+        List<string> keys = new List<string>();
         // The keys are copied first because writing to a Dictionary while enumerating it throws in
         // .NET. The values are then reset to 0 before the totals are added up again.
-        foreach (KeyValuePair<string, int> current in this.mAllHolePropDic)
+        foreach (KeyValuePair<string, int> entry in this.mAllHolePropDic)
         {
-            list2.Add(current.Key);
+            keys.Add(entry.Key);
         }
-        for (int i = 0; i < list2.Count; i++)
+        for (int i = 0; i < keys.Count; i++)
         {
-            if (this.mAllHolePropDic.ContainsKey(list2[i]))
+            if (this.mAllHolePropDic.ContainsKey(keys[i]))
             {
-                this.mAllHolePropDic[list2[i]] = 0;
+                this.mAllHolePropDic[keys[i]] = 0;
             }
         }
-        foreach (KeyValuePair<int, MagicWeaponPanel.AttachNodeInfo> current2 in this.mAttachInfoDic)
+        foreach (KeyValuePair<int, MagicWeaponPanel.AttachNodeInfo> holeEntry in this.mAttachInfoDic)
         {
-            int starPackgeIDByStar = FaBaoConfigManager.GetStarPackgeIDByStar(current2.Value.mIdx, current2.Value.mStarNums, job);
+            int starPackgeIDByStar = FaBaoConfigManager.GetStarPackgeIDByStar(holeEntry.Value.mIdx, holeEntry.Value.mStarNums, job);
             if (starPackgeIDByStar != -1)
             {
                 PropPack faBaoPropPack = PropManager.GetFaBaoPropPack(starPackgeIDByStar.ToString());
@@ -1044,45 +1044,45 @@ public class MagicWeaponPanel
                         BasePackInfo basePackInfo = props[j] as BasePackInfo;
                         if (basePackInfo != null)
                         {
-                            int num = UtilTools.IntParse(basePackInfo.ValueNum, 0);
+                            int value = UtilTools.IntParse(basePackInfo.ValueNum, 0);
                             // Properties that are not in the per-job list are dropped from the
                             // totals. The list is built only once, in AddAllHoleProp.
                             if (this.mAllHolePropDic.ContainsKey(basePackInfo.ValueName))
                             {
-                                this.mAllHolePropDic[basePackInfo.ValueName] += num;
+                                this.mAllHolePropDic[basePackInfo.ValueName] += value;
                             }
                         }
                     }
                 }
             }
         }
-        foreach (KeyValuePair<string, int> current3 in this.mAllHolePropDic)
+        foreach (KeyValuePair<string, int> propEntry in this.mAllHolePropDic)
         {
             MagicWeaponPanel.PropGridInfo propGridInfo = new MagicWeaponPanel.PropGridInfo();
             // A property whose total is still 0 is listed in the default colour with the "no
             // property" text, so the grid always shows every configured property.
-            if (current3.Value != 0)
+            if (propEntry.Value != 0)
             {
-                propGridInfo.strName = LabelTool.GreenString(TextManager.GetUIString(RoleRefinProInfo.GetIngOrStr(ObjectManager.mRole.job, current3.Key)));
+                propGridInfo.strName = LabelTool.GreenString(TextManager.GetUIString(RoleRefinProInfo.GetIngOrStr(ObjectManager.mRole.job, propEntry.Key)));
                 propGridInfo.strValue = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
                 {
                     TextManager.GetUIString("ui_FaBaoInfo_add"),
-                    current3.Value
+                    propEntry.Value
                 }));
             }
             else
             {
-                propGridInfo.strName = TextManager.GetUIString(RoleRefinProInfo.GetIngOrStr(ObjectManager.mRole.job, current3.Key));
+                propGridInfo.strName = TextManager.GetUIString(RoleRefinProInfo.GetIngOrStr(ObjectManager.mRole.job, propEntry.Key));
                 propGridInfo.strValue = UtilTools.StringBuilder(new object[]
                 {
                     TextManager.GetUIString("ui_FaBaoInfo_add"),
                     TextManager.GetUIString("ui_FaBaoInfo_NoProp")
                 });
             }
-            list.Add(propGridInfo);
+            rows.Add(propGridInfo);
         }
         this.mgdAllHoleProp.ClearCustomGrid();
-        this.mgdAllHoleProp.AddCustomDataList(list);
+        this.mgdAllHoleProp.AddCustomDataList(rows);
     }
 
     private void OnAllHolePropGridChange(UIGridItem item)
@@ -1094,16 +1094,16 @@ public class MagicWeaponPanel
         MagicWeaponPanel.PropGridInfo propGridInfo = item.oData as MagicWeaponPanel.PropGridInfo;
         if (propGridInfo != null)
         {
-            int num = 0;
-            UILabel uILabel = item.mScripts[num++] as UILabel;
-            UILabel uILabel2 = item.mScripts[num++] as UILabel;
-            if (uILabel != null)
+            int scriptIndex = 0;
+            UILabel nameLabel = item.mScripts[scriptIndex++] as UILabel;
+            UILabel valueLabel = item.mScripts[scriptIndex++] as UILabel;
+            if (nameLabel != null)
             {
-                uILabel.text = propGridInfo.strName;
+                nameLabel.text = propGridInfo.strName;
             }
-            if (uILabel2 != null)
+            if (valueLabel != null)
             {
-                uILabel2.text = propGridInfo.strValue;
+                valueLabel.text = propGridInfo.strValue;
             }
         }
     }
@@ -1219,22 +1219,22 @@ public class MagicWeaponPanel
         }
         fLbItemName.text = LabelTool.Quality(TextManager.GetNameString(fItemId), itemInfo.iColorLevel);
         int itemCountByItemId = PackageDataManager.Instance.GetItemCountByItemId(fItemId);
-        int num = fNeedNums;
-        string text = itemCountByItemId.ToString();
+        int needCount = fNeedNums;
+        string haveText = itemCountByItemId.ToString();
         // The owned count shows red when it is below the requirement and green when it meets it.
-        if (itemCountByItemId < num)
+        if (itemCountByItemId < needCount)
         {
-            text = LabelTool.RedString(text);
+            haveText = LabelTool.RedString(haveText);
         }
         else
         {
-            text = LabelTool.GreenString(text);
+            haveText = LabelTool.GreenString(haveText);
         }
         flb.text = UtilTools.StringBuilder(new object[]
         {
-            text,
+            haveText,
             "/",
-            num
+            needCount
         });
         fQuality.spriteName = UtilTools.StringBuilder(new object[]
         {
@@ -1319,7 +1319,7 @@ public class MagicWeaponPanel
         if (this.mAttachInfoDic.ContainsKey((int)this.mNowSelectAttachIdx))
         {
             MagicWeaponPanel.AttachNodeInfo attachNodeInfo = this.mAttachInfoDic[(int)this.mNowSelectAttachIdx];
-            List<object> list = new List<object>();
+            List<object> currentRows = new List<object>();
             int starPackgeIDByStar = FaBaoConfigManager.GetStarPackgeIDByStar(attachNodeInfo.mIdx, attachNodeInfo.mStarNums, this.mMyJob);
             if (starPackgeIDByStar != -1)
             {
@@ -1337,7 +1337,7 @@ public class MagicWeaponPanel
                         if (basePackInfo != null && this.mAllHolePropDic.ContainsKey(basePackInfo.ValueName))
                         {
                             string propName = TextManager.GetUIString(RoleRefinProInfo.GetIngOrStr(ObjectManager.mRole.job, basePackInfo.ValueName));
-                            string str = UtilTools.StringBuilder(new object[]
+                            string valueText = UtilTools.StringBuilder(new object[]
                             {
                                 " ",
                                 basePackInfo.ValueNum
@@ -1346,19 +1346,19 @@ public class MagicWeaponPanel
                             propGridInfo.strValue = UtilTools.StringBuilder(new object[]
                             {
                                 TextManager.GetUIString("ui_FaBaoInfo_add"),
-                                str
+                                valueText
                             });
-                            list.Add(propGridInfo);
+                            currentRows.Add(propGridInfo);
                         }
                     }
                 }
             }
-            List<object> list2 = new List<object>();
-            List<string> list3 = new List<string>();
+            List<object> nextRows = new List<object>();
+            List<string> nextNames = new List<string>();
             // Once the next star would pass MaxStarLv, no next column is built.
             // SetPropMaxStarProp(true) then hides its title and moves the current column across.
-            int num = attachNodeInfo.mStarNums + 1;
-            if (num <= FaBaoConfigManager.MaxStarLv)
+            int nextStar = attachNodeInfo.mStarNums + 1;
+            if (nextStar <= FaBaoConfigManager.MaxStarLv)
             {
                 this.SetPropMaxStarProp(false);
                 int starPackgeIDByStar2 = FaBaoConfigManager.GetStarPackgeIDByStar(attachNodeInfo.mIdx, attachNodeInfo.mStarNums + 1, this.mMyJob);
@@ -1368,24 +1368,24 @@ public class MagicWeaponPanel
                     List<object> props2 = this.GetProps(faBaoPropPack2);
                     for (int j = 0; j < props2.Count; j++)
                     {
-                        BasePackInfo basePackInfo2 = props2[j] as BasePackInfo;
-                        MagicWeaponPanel.PropGridInfo propGridInfo2 = new MagicWeaponPanel.PropGridInfo();
-                        if (basePackInfo2 != null && this.mAllHolePropDic.ContainsKey(basePackInfo2.ValueName))
+                        BasePackInfo nextPackInfo = props2[j] as BasePackInfo;
+                        MagicWeaponPanel.PropGridInfo nextRow = new MagicWeaponPanel.PropGridInfo();
+                        if (nextPackInfo != null && this.mAllHolePropDic.ContainsKey(nextPackInfo.ValueName))
                         {
-                            string text = TextManager.GetUIString(RoleRefinProInfo.GetIngOrStr(ObjectManager.mRole.job, basePackInfo2.ValueName));
-                            string text2 = UtilTools.StringBuilder(new object[]
+                            string propName = TextManager.GetUIString(RoleRefinProInfo.GetIngOrStr(ObjectManager.mRole.job, nextPackInfo.ValueName));
+                            string valueText = UtilTools.StringBuilder(new object[]
                             {
                                 " ",
-                                basePackInfo2.ValueNum
+                                nextPackInfo.ValueNum
                             });
-                            list3.Add(text);
-                            propGridInfo2.strName = LabelTool.GreenString(text);
-                            propGridInfo2.strValue = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
+                            nextNames.Add(propName);
+                            nextRow.strName = LabelTool.GreenString(propName);
+                            nextRow.strValue = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
                             {
                                 TextManager.GetUIString("ui_FaBaoInfo_add"),
-                                text2
+                                valueText
                             }));
-                            list2.Add(propGridInfo2);
+                            nextRows.Add(nextRow);
                         }
                     }
                 }
@@ -1397,55 +1397,55 @@ public class MagicWeaponPanel
             // When the current star level grants none of the tracked properties, each property of
             // the next level is listed with a value of 0. This keeps the left column aligned with
             // what the next star adds.
-            if (list.Count == 0)
+            if (currentRows.Count == 0)
             {
-                for (int k = 0; k < list3.Count; k++)
+                for (int k = 0; k < nextNames.Count; k++)
                 {
-                    MagicWeaponPanel.PropGridInfo propGridInfo3 = new MagicWeaponPanel.PropGridInfo();
-                    propGridInfo3.strName = list3[k];
-                    propGridInfo3.strValue = UtilTools.StringBuilder(new object[]
+                    MagicWeaponPanel.PropGridInfo zeroRow = new MagicWeaponPanel.PropGridInfo();
+                    zeroRow.strName = nextNames[k];
+                    zeroRow.strValue = UtilTools.StringBuilder(new object[]
                     {
                         TextManager.GetUIString("ui_FaBaoInfo_add"),
                         "0"
                     });
-                    list.Add(propGridInfo3);
+                    currentRows.Add(zeroRow);
                 }
             }
-            int count = list.Count;
-            int count2 = list2.Count;
+            int count = currentRows.Count;
+            int count2 = nextRows.Count;
             // The current-star and next-star lists are interleaved into one grid, current then
             // next, so each row shows both side by side. The shorter list is first padded with
             // blank entries. For example, 3 current rows and 1 next row become 3 and 3, and the
             // grid receives 6 items: c0, n0, c1, blank, c2, blank.
-            int num2 = (count >= count2) ? count : count2;
+            int rowCount = (count >= count2) ? count : count2;
             if (count > count2)
             {
                 for (int l = 0; l < count - count2; l++)
                 {
-                    MagicWeaponPanel.PropGridInfo propGridInfo4 = new MagicWeaponPanel.PropGridInfo();
-                    propGridInfo4.strName = string.Empty;
-                    propGridInfo4.strValue = string.Empty;
-                    list2.Add(propGridInfo4);
+                    MagicWeaponPanel.PropGridInfo blankRow = new MagicWeaponPanel.PropGridInfo();
+                    blankRow.strName = string.Empty;
+                    blankRow.strValue = string.Empty;
+                    nextRows.Add(blankRow);
                 }
             }
             else if (count < count2)
             {
                 for (int m = 0; m < count2 - count; m++)
                 {
-                    MagicWeaponPanel.PropGridInfo propGridInfo5 = new MagicWeaponPanel.PropGridInfo();
-                    propGridInfo5.strName = string.Empty;
-                    propGridInfo5.strValue = string.Empty;
-                    list.Add(propGridInfo5);
+                    MagicWeaponPanel.PropGridInfo blankRow = new MagicWeaponPanel.PropGridInfo();
+                    blankRow.strName = string.Empty;
+                    blankRow.strValue = string.Empty;
+                    currentRows.Add(blankRow);
                 }
             }
-            List<object> list4 = new List<object>();
-            for (int n = 0; n < num2; n++)
+            List<object> gridRows = new List<object>();
+            for (int n = 0; n < rowCount; n++)
             {
-                list4.Add(list[n]);
-                list4.Add(list2[n]);
+                gridRows.Add(currentRows[n]);
+                gridRows.Add(nextRows[n]);
             }
             this.mgdNowProp.ClearCustomGrid();
-            this.mgdNowProp.AddCustomDataList(list4);
+            this.mgdNowProp.AddCustomDataList(gridRows);
         }
     }
 
@@ -1458,16 +1458,16 @@ public class MagicWeaponPanel
         MagicWeaponPanel.PropGridInfo propGridInfo = item.oData as MagicWeaponPanel.PropGridInfo;
         if (propGridInfo != null)
         {
-            int num = 0;
-            UILabel uILabel = item.mScripts[num++] as UILabel;
-            UILabel uILabel2 = item.mScripts[num++] as UILabel;
-            if (uILabel != null)
+            int scriptIndex = 0;
+            UILabel nameLabel = item.mScripts[scriptIndex++] as UILabel;
+            UILabel valueLabel = item.mScripts[scriptIndex++] as UILabel;
+            if (nameLabel != null)
             {
-                uILabel.text = propGridInfo.strName;
+                nameLabel.text = propGridInfo.strName;
             }
-            if (uILabel2 != null)
+            if (valueLabel != null)
             {
-                uILabel2.text = propGridInfo.strValue;
+                valueLabel.text = propGridInfo.strValue;
             }
         }
     }
@@ -1479,17 +1479,17 @@ public class MagicWeaponPanel
         if (fSelect == MagicWeaponPanel.HoleNo.NULL)
         {
             this.SetTweenObjAct(MagicWeaponPanel.FabaoTweenType.Left_To_Right_Begin);
-            Vector3 value = Vector3.zero;
-            value.x = this.mHolePart_Right_X;
-            value.y = this.mobjHoleNode.transform.localPosition.y;
-            value.z = this.mobjHoleNode.transform.localPosition.z;
-            Vector3 value2 = Vector3.zero;
-            value2.x = this.mHolePart_Left_X;
-            value2.y = this.mobjHoleNode.transform.localPosition.y;
-            value2.z = this.mobjHoleNode.transform.localPosition.z;
-            CTweenPosition cTweenPosition = TweenerManager.Instance.BeginPosition(this.mobjHoleNode, this.mTweenTransTime, value, string.Empty, 0f);
-            cTweenPosition.from = value2;
-            cTweenPosition.to = value;
+            Vector3 rightPos = Vector3.zero;
+            rightPos.x = this.mHolePart_Right_X;
+            rightPos.y = this.mobjHoleNode.transform.localPosition.y;
+            rightPos.z = this.mobjHoleNode.transform.localPosition.z;
+            Vector3 leftPos = Vector3.zero;
+            leftPos.x = this.mHolePart_Left_X;
+            leftPos.y = this.mobjHoleNode.transform.localPosition.y;
+            leftPos.z = this.mobjHoleNode.transform.localPosition.z;
+            CTweenPosition cTweenPosition = TweenerManager.Instance.BeginPosition(this.mobjHoleNode, this.mTweenTransTime, rightPos, string.Empty, 0f);
+            cTweenPosition.from = leftPos;
+            cTweenPosition.to = rightPos;
             cTweenPosition.PlayForward();
             // Both pending timers are cancelled first, so the end step of an interrupted slide
             // cannot set the node states after this slide has started.
@@ -1506,17 +1506,17 @@ public class MagicWeaponPanel
     private void HoleInfoToLeft()
     {
         this.SetTweenObjAct(MagicWeaponPanel.FabaoTweenType.Right_To_Left_Begin);
-        Vector3 value = Vector3.zero;
-        value.x = this.mHolePart_Left_X;
-        value.y = this.mobjHoleNode.transform.localPosition.y;
-        value.z = this.mobjHoleNode.transform.localPosition.z;
-        Vector3 value2 = Vector3.zero;
-        value2.x = this.mHolePart_Right_X;
-        value2.y = this.mobjHoleNode.transform.localPosition.y;
-        value2.z = this.mobjHoleNode.transform.localPosition.z;
-        CTweenPosition cTweenPosition = TweenerManager.Instance.BeginPosition(this.mobjHoleNode, this.mTweenTransTime, value, string.Empty, 0f);
-        cTweenPosition.from = value2;
-        cTweenPosition.to = value;
+        Vector3 leftPos = Vector3.zero;
+        leftPos.x = this.mHolePart_Left_X;
+        leftPos.y = this.mobjHoleNode.transform.localPosition.y;
+        leftPos.z = this.mobjHoleNode.transform.localPosition.z;
+        Vector3 rightPos = Vector3.zero;
+        rightPos.x = this.mHolePart_Right_X;
+        rightPos.y = this.mobjHoleNode.transform.localPosition.y;
+        rightPos.z = this.mobjHoleNode.transform.localPosition.z;
+        CTweenPosition cTweenPosition = TweenerManager.Instance.BeginPosition(this.mobjHoleNode, this.mTweenTransTime, leftPos, string.Empty, 0f);
+        cTweenPosition.from = rightPos;
+        cTweenPosition.to = leftPos;
         cTweenPosition.PlayForward();
         this.DestroyTimerManger();
         TimerManager.AddDelayTimer(this.mToLeftTimerName, this.mTweenTransTime, new TimerManager.TimerManagerHandler(this.OnFinishLeftMove));
@@ -1618,13 +1618,13 @@ public class MagicWeaponPanel
 
     private void TipCancalProt()
     {
-        string text = string.Format(TextManager.GetUIString("ui_FaBaoInfo_quxiaoBaodi"), new object[0]);
+        string content = string.Format(TextManager.GetUIString("ui_FaBaoInfo_quxiaoBaodi"), new object[0]);
         PromptType promptType = PoolManager.PopObject<PromptType>(2020);
         promptType.style = PromptType.Style.CANCEL;
         promptType.layer = 3;
         promptType.title = string.Empty;
         promptType.callback_ok = new PromptType.CallFunction(this.Confirm);
-        promptType.content = text;
+        promptType.content = content;
         GUIManager.ShowView<SystemPrompt>(promptType);
     }
 
@@ -1823,12 +1823,12 @@ public class MagicWeaponPanel
         {
             if (Instance.Get<ButtonCoolTimerManager>().Click(fobj, this.btnCoolTime))
             {
-                int num = 0;
-                int num2 = 0;
-                int num3 = 0;
-                this.GetRealData(ref num, ref num2, ref num3);
+                int cloud = 0;
+                int order = 0;
+                int level = 0;
+                this.GetRealData(ref cloud, ref order, ref level);
                 // The max check uses the raw level property, not the clamped mLv.
-                if (this.IsMaxLevel(num, num2, num3))
+                if (this.IsMaxLevel(cloud, order, level))
                 {
                     this.NoticeStr(TextManager.GetUIString("ui_FaBao_MaxLevel"));
                     return;
@@ -1970,661 +1970,661 @@ public class MagicWeaponPanel
     {
         // Each lookup stops the method at the first missing node, leaving every field after it
         // null. The order of the lookups decides which widgets still get bound.
-        Transform transform = this.m_fatherTrans.FindChild("LeftPartNode/fabaoInfoNode/chongTianLv");
-        if (object.ReferenceEquals(transform, null))
+        Transform child = this.m_fatherTrans.FindChild("LeftPartNode/fabaoInfoNode/chongTianLv");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mlbTianLv = transform.GetComponent<UILabel>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/fabaoInfoNode/stepLv");
-        if (object.ReferenceEquals(transform, null))
+        this.mlbTianLv = child.GetComponent<UILabel>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/fabaoInfoNode/stepLv");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mspStepLv = transform.GetComponent<UISprite>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/fabaoInfoNode/LvSprite/lvLabel");
-        if (object.ReferenceEquals(transform, null))
+        this.mspStepLv = child.GetComponent<UISprite>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/fabaoInfoNode/LvSprite/lvLabel");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mLv = transform.GetComponent<UINumLabel>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/StrengthNode/lv");
-        if (object.ReferenceEquals(transform, null))
+        this.mLv = child.GetComponent<UINumLabel>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/StrengthNode/lv");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mlbStrengthLv = transform.GetComponent<UILabel>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/StrengthNode/SkillInfoBtn");
-        if (object.ReferenceEquals(transform, null))
+        this.mlbStrengthLv = child.GetComponent<UILabel>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/StrengthNode/SkillInfoBtn");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mspStrengthArr = transform.GetComponent<UIButton>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/percentNode/LevelUpBtn");
-        if (object.ReferenceEquals(transform, null))
+        this.mspStrengthArr = child.GetComponent<UIButton>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/percentNode/LevelUpBtn");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mbtnUp = transform.GetComponent<UISprite>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/PreviewBtn");
-        if (object.ReferenceEquals(transform, null))
+        this.mbtnUp = child.GetComponent<UISprite>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/PreviewBtn");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mbtnPreView = transform.GetComponent<UISprite>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn");
-        if (object.ReferenceEquals(transform, null))
+        this.mbtnPreView = child.GetComponent<UISprite>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mbtnAllStarAdd = transform.GetComponent<UIButton>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos");
-        if (object.ReferenceEquals(transform, null))
+        this.mbtnAllStarAdd = child.GetComponent<UIButton>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.objAllStarAddInfos = transform.gameObject;
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos");
-        if (object.ReferenceEquals(transform, null))
+        this.objAllStarAddInfos = child.gameObject;
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.objAllStarAddPanel = transform.gameObject;
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo1");
-        if (object.ReferenceEquals(transform, null))
+        this.objAllStarAddPanel = child.gameObject;
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo1");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo1/lblinfo1");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo1/lblinfo1");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo2");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo2");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo2/lblinfo2");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo2/lblinfo2");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo3");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo3");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo3/lblinfo3");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo3/lblinfo3");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo4");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo4");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo4/lblinfo4");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo4/lblinfo4");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo5");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo5");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo5/lblinfo5");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo5/lblinfo5");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo6");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo6");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo6/lblinfo6");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo6/lblinfo6");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo7");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo7");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo7/lblinfo7");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo7/lblinfo7");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo8");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo8");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo8/lblinfo8");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo8/lblinfo8");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo9");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo9");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo9/lblinfo9");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo9/lblinfo9");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo10");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo10");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo10/lblinfo10");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo10/lblinfo10");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo11");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo11");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo11/lblinfo11");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/AllStartAddInfos/Panel/Infos/lblinfo11/lblinfo11");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.AllStarLabelList.Add(transform.GetComponent<UILabel>());
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/lblShowTotalDamage");
-        if (object.ReferenceEquals(transform, null))
+        this.AllStarLabelList.Add(child.GetComponent<UILabel>());
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/AllStarAddBtn/lblShowTotalDamage");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mlblShowTotalDamage = transform.GetComponent<UILabel>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/UpBtn");
-        if (object.ReferenceEquals(transform, null))
+        this.mlblShowTotalDamage = child.GetComponent<UILabel>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/UpBtn");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mbtnStarUp = transform.GetComponent<UIButton>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/starUpMax");
-        if (object.ReferenceEquals(transform, null))
+        this.mbtnStarUp = child.GetComponent<UIButton>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/starUpMax");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mspStarUpMax = transform.GetComponent<UISprite>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarPropNode/rightLb");
-        if (object.ReferenceEquals(transform, null))
+        this.mspStarUpMax = child.GetComponent<UISprite>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarPropNode/rightLb");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mlbNextPropTitle = transform.GetComponent<UILabel>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarPropNode/leftLb");
-        if (object.ReferenceEquals(transform, null))
+        this.mlbNextPropTitle = child.GetComponent<UILabel>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarPropNode/leftLb");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mblNowPropTitle = transform.GetComponent<UILabel>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/SucceedSprite");
-        if (object.ReferenceEquals(transform, null))
+        this.mblNowPropTitle = child.GetComponent<UILabel>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/SucceedSprite");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.succeedSprite = transform.GetComponent<UISprite>();
+        this.succeedSprite = child.GetComponent<UISprite>();
         this.succeedSprite.gameObject.SetActive(false);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltLeft/icon");
-        if (object.ReferenceEquals(transform, null))
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltLeft/icon");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mLeftLevelUpItemIcon = transform.GetComponent<UITexture>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltLeft/Quality");
-        if (object.ReferenceEquals(transform, null))
+        this.mLeftLevelUpItemIcon = child.GetComponent<UITexture>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltLeft/Quality");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mLeftLevelUpItemQuality = transform.GetComponent<UISprite>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltLeft/name");
-        if (object.ReferenceEquals(transform, null))
+        this.mLeftLevelUpItemQuality = child.GetComponent<UISprite>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltLeft/name");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mlbLeftItemNums = transform.GetComponent<UILabel>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltLeft/itemName");
-        if (object.ReferenceEquals(transform, null))
+        this.mlbLeftItemNums = child.GetComponent<UILabel>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltLeft/itemName");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mlbLeftItemName = transform.GetComponent<UILabel>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/icon");
-        if (object.ReferenceEquals(transform, null))
+        this.mlbLeftItemName = child.GetComponent<UILabel>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/icon");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mRightLevelUpItemIcon = transform.GetComponent<UITexture>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/Quality");
-        if (object.ReferenceEquals(transform, null))
+        this.mRightLevelUpItemIcon = child.GetComponent<UITexture>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/Quality");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mRightLevelUpItemQuality = transform.GetComponent<UISprite>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltLeft");
-        if (object.ReferenceEquals(transform, null))
+        this.mRightLevelUpItemQuality = child.GetComponent<UISprite>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltLeft");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mLeftItemNode = transform.gameObject;
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight");
-        if (object.ReferenceEquals(transform, null))
+        this.mLeftItemNode = child.gameObject;
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mRightItemNode = transform.gameObject;
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/dianJiShouHui");
-        if (object.ReferenceEquals(transform, null))
+        this.mRightItemNode = child.gameObject;
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/dianJiShouHui");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.objCloseHoleInfo = transform.gameObject;
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/name");
-        if (object.ReferenceEquals(transform, null))
+        this.objCloseHoleInfo = child.gameObject;
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/name");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mlbRightItemNums = transform.GetComponent<UILabel>();
+        this.mlbRightItemNums = child.GetComponent<UILabel>();
         if (object.ReferenceEquals(this.mlbRightItemNums, null))
         {
             return;
         }
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/itemName");
-        if (object.ReferenceEquals(transform, null))
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/itemName");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mlbRightItemName = transform.GetComponent<UILabel>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/ChooseToggle");
-        if (object.ReferenceEquals(transform, null))
+        this.mlbRightItemName = child.GetComponent<UILabel>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/ChooseToggle");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mbtnFastFight = transform.GetComponent<UIButton>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/ChooseToggle/Checkmark");
-        if (object.ReferenceEquals(transform, null))
+        this.mbtnFastFight = child.GetComponent<UIButton>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/SoltRight/ChooseToggle/Checkmark");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mspFastFigth = transform.GetComponent<UISprite>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/successPerLb");
-        if (object.ReferenceEquals(transform, null))
+        this.mspFastFigth = child.GetComponent<UISprite>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/successPerLb");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mlbSuccessPer = transform.GetComponent<UILabel>();
+        this.mlbSuccessPer = child.GetComponent<UILabel>();
         if (object.ReferenceEquals(this.mlbSuccessPer, null))
         {
             return;
         }
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/baodiLb");
-        if (object.ReferenceEquals(transform, null))
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/baodiLb");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mlbProtStr = transform.GetComponent<UILabel>();
+        this.mlbProtStr = child.GetComponent<UILabel>();
         if (object.ReferenceEquals(this.mlbProtStr, null))
         {
             return;
         }
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/baodiLb_2");
-        if (object.ReferenceEquals(transform, null))
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarUpNode/baodiLb_2");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mlbNoProtStr = transform.GetComponent<UILabel>();
+        this.mlbNoProtStr = child.GetComponent<UILabel>();
         if (object.ReferenceEquals(this.mlbNoProtStr, null))
         {
             return;
         }
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarPropNode/NowScrollView/Grid");
-        if (object.ReferenceEquals(transform, null))
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarPropNode/NowScrollView/Grid");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mgdNowProp = transform.GetComponent<UIGrid>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode");
-        if (object.ReferenceEquals(transform, null))
+        this.mgdNowProp = child.GetComponent<UIGrid>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mobjHoleNode = transform.gameObject;
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode");
-        if (object.ReferenceEquals(transform, null))
+        this.mobjHoleNode = child.gameObject;
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mobjFaBaoNode = transform.gameObject;
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/basePropNode/ScrollView/Grid");
-        if (object.ReferenceEquals(transform, null))
+        this.mobjFaBaoNode = child.gameObject;
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/basePropNode/ScrollView/Grid");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mgdBaseProp = transform.GetComponent<UIGrid>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/lvPropNode/ScrollView/Grid");
-        if (object.ReferenceEquals(transform, null))
+        this.mgdBaseProp = child.GetComponent<UIGrid>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/lvPropNode/ScrollView/Grid");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mgdLvProp = transform.GetComponent<UIGrid>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/baGuaPropNode/ScrollView/Grid");
-        if (object.ReferenceEquals(transform, null))
+        this.mgdLvProp = child.GetComponent<UIGrid>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/FaBaoInfoNode/baGuaPropNode/ScrollView/Grid");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mgdAllHoleProp = transform.GetComponent<UIGrid>();
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_0");
-        if (object.ReferenceEquals(transform, null))
+        this.mgdAllHoleProp = child.GetComponent<UIGrid>();
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_0");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        UISprite component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_1");
-        if (object.ReferenceEquals(transform, null))
+        UISprite starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_1");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_2");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_2");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_3");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_3");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_4");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_4");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_5");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_5");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_6");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_6");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_7");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_7");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_8");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_8");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_9");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_9");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_10");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_10");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_11");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_11");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_12");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_12");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_13");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_13");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_14");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_14");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_15");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_15");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_16");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_16");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_17");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_17");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_18");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_18");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_19");
-        if (object.ReferenceEquals(transform, null))
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/Stars/Star_19");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        component = transform.GetComponent<UISprite>();
-        this.mStarsList.Add(component);
+        starSprite = child.GetComponent<UISprite>();
+        this.mStarsList.Add(starSprite);
         // The star labels are stored under keys 1 to MaxHoleNums, matching the HoleNo values and
         // the hole indices from the server.
         for (int i = 1; i <= FaBaoConfigManager.MaxHoleNums; i++)
         {
             MagicWeaponPanel.LeftStarInfo leftStarInfo = new MagicWeaponPanel.LeftStarInfo();
-            transform = this.m_fatherTrans.FindChild(UtilTools.StringBuilder(new object[]
+            child = this.m_fatherTrans.FindChild(UtilTools.StringBuilder(new object[]
             {
                 "LeftPartNode/attachNode/AttachBtn_",
                 i,
                 "/starNums"
             }));
-            if (object.ReferenceEquals(transform, null))
+            if (object.ReferenceEquals(child, null))
             {
                 return;
             }
-            leftStarInfo.mlbStarNum = transform.GetComponent<UILabel>();
+            leftStarInfo.mlbStarNum = child.GetComponent<UILabel>();
             if (object.ReferenceEquals(leftStarInfo.mlbStarNum, null))
             {
                 return;
             }
-            transform = this.m_fatherTrans.FindChild(UtilTools.StringBuilder(new object[]
+            child = this.m_fatherTrans.FindChild(UtilTools.StringBuilder(new object[]
             {
                 "LeftPartNode/attachNode/AttachBtn_",
                 i,
                 "/StarSp"
             }));
-            if (object.ReferenceEquals(transform, null))
+            if (object.ReferenceEquals(child, null))
             {
                 return;
             }
-            leftStarInfo.mspStar = transform.GetComponent<UISprite>();
+            leftStarInfo.mspStar = child.GetComponent<UISprite>();
             if (object.ReferenceEquals(leftStarInfo.mspStar, null))
             {
                 return;
             }
-            transform = this.m_fatherTrans.FindChild(UtilTools.StringBuilder(new object[]
+            child = this.m_fatherTrans.FindChild(UtilTools.StringBuilder(new object[]
             {
                 "LeftPartNode/attachNode/AttachBtn_",
                 i,
                 "/chooseSp"
             }));
-            if (object.ReferenceEquals(transform, null))
+            if (object.ReferenceEquals(child, null))
             {
                 return;
             }
-            leftStarInfo.mspChoose = transform.GetComponent<UISprite>();
+            leftStarInfo.mspChoose = child.GetComponent<UISprite>();
             if (object.ReferenceEquals(leftStarInfo.mspChoose, null))
             {
                 return;
             }
             this.mLeftStarNumDic.Add(i, leftStarInfo);
         }
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_1/icon");
-        if (object.ReferenceEquals(transform, null))
+        child = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_1/icon");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mHole_1 = transform.GetComponent<UISprite>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_2/icon");
-        if (object.ReferenceEquals(transform, null))
+        this.mHole_1 = child.GetComponent<UISprite>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_2/icon");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mHole_2 = transform.GetComponent<UISprite>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_3/icon");
-        if (object.ReferenceEquals(transform, null))
+        this.mHole_2 = child.GetComponent<UISprite>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_3/icon");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mHole_3 = transform.GetComponent<UISprite>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_4/icon");
-        if (object.ReferenceEquals(transform, null))
+        this.mHole_3 = child.GetComponent<UISprite>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_4/icon");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mHole_4 = transform.GetComponent<UISprite>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_5/icon");
-        if (object.ReferenceEquals(transform, null))
+        this.mHole_4 = child.GetComponent<UISprite>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_5/icon");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mHole_5 = transform.GetComponent<UISprite>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_6/icon");
-        if (object.ReferenceEquals(transform, null))
+        this.mHole_5 = child.GetComponent<UISprite>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_6/icon");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mHole_6 = transform.GetComponent<UISprite>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_7/icon");
-        if (object.ReferenceEquals(transform, null))
+        this.mHole_6 = child.GetComponent<UISprite>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_7/icon");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mHole_7 = transform.GetComponent<UISprite>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_8/icon");
-        if (object.ReferenceEquals(transform, null))
+        this.mHole_7 = child.GetComponent<UISprite>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/attachNode/AttachBtn_8/icon");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mHole_8 = transform.GetComponent<UISprite>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/SkillInfoBtn");
-        if (object.ReferenceEquals(transform, null))
+        this.mHole_8 = child.GetComponent<UISprite>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/SkillInfoBtn");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mtxSkillInfo = transform.GetComponent<UITexture>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/percentNode/PowerPercent");
-        if (object.ReferenceEquals(transform, null))
+        this.mtxSkillInfo = child.GetComponent<UITexture>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/percentNode/PowerPercent");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mSlider = transform.GetComponent<UISlider>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/percentNode/lbItem");
-        if (object.ReferenceEquals(transform, null))
+        this.mSlider = child.GetComponent<UISlider>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/percentNode/lbItem");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mlbItemNum = transform.GetComponent<UILabel>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/percentNode/LvSprite/lvLabel");
-        if (object.ReferenceEquals(transform, null))
+        this.mlbItemNum = child.GetComponent<UILabel>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/percentNode/LvSprite/lvLabel");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mlbFabaoLv = transform.GetComponent<UINumLabel>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/fabaoModelNode");
-        if (object.ReferenceEquals(transform, null))
+        this.mlbFabaoLv = child.GetComponent<UINumLabel>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/fabaoModelNode");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.modelParent = transform.gameObject;
-        transform = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/titleNode/AddProplLabel");
-        if (object.ReferenceEquals(transform, null))
+        this.modelParent = child.gameObject;
+        child = this.m_fatherTrans.FindChild("RightPartNode/holeInfoNode/StarNode/titleNode/AddProplLabel");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
-        this.mlbStarsName = transform.GetComponent<UILabel>();
-        transform = this.m_fatherTrans.FindChild("LeftPartNode/leftBack/back1");
-        if (object.ReferenceEquals(transform, null))
+        this.mlbStarsName = child.GetComponent<UILabel>();
+        child = this.m_fatherTrans.FindChild("LeftPartNode/leftBack/back1");
+        if (object.ReferenceEquals(child, null))
         {
             return;
         }
@@ -2632,7 +2632,7 @@ public class MagicWeaponPanel
         // returning.
         this.SkillInfoObj = this.m_fatherTrans.FindChild("LeftPartNode/MagicSkillDes").gameObject;
         this.SkillInfo = this.m_fatherTrans.FindChild("LeftPartNode/MagicSkillDes/MagicSkillDes").GetComponent<UILabel>();
-        this.mtxLeftBackBagua = transform.GetComponent<UITexture>();
+        this.mtxLeftBackBagua = child.GetComponent<UITexture>();
         UtilTools.SetMainTexture(this.mtxLeftBackBagua, UtilTools.StringBuilder(new object[]
         {
             ResourceDefine.UIBGTexPath,
@@ -2648,15 +2648,15 @@ public class MagicWeaponPanel
         }
         // 100 is used as the starting minimum, so any star count below it replaces it. An empty
         // dictionary is handled earlier and gives 0.
-        int num = 100;
-        foreach (KeyValuePair<int, MagicWeaponPanel.AttachNodeInfo> current in this.mAttachInfoDic)
+        int minStar = 100;
+        foreach (KeyValuePair<int, MagicWeaponPanel.AttachNodeInfo> entry in this.mAttachInfoDic)
         {
-            if (num > current.Value.mStarNums)
+            if (minStar > entry.Value.mStarNums)
             {
-                num = current.Value.mStarNums;
+                minStar = entry.Value.mStarNums;
             }
         }
-        return num;
+        return minStar;
     }
 
     private void ShowAllStartAddDamage()
@@ -2688,23 +2688,23 @@ public class MagicWeaponPanel
             package = PropManager.GetFaBaoPropPack(faBaoStarAll[i].strPropNum);
             this.GetStarAllDamage(package);
         }
-        int num = 0;
-        int num2 = 0;
+        int decHurtRate = 0;
+        int addHurtRate = 0;
         if (this.dicStarAll != null && this.dicStarAll.Count > 0)
         {
             if (this.dicStarAll.ContainsKey("DecHurtRate"))
             {
-                num = this.dicStarAll["DecHurtRate"];
+                decHurtRate = this.dicStarAll["DecHurtRate"];
             }
             if (this.dicStarAll.ContainsKey("AddHurtRate"))
             {
-                num2 = this.dicStarAll["AddHurtRate"];
+                addHurtRate = this.dicStarAll["AddHurtRate"];
             }
             // The totals are stored in hundredths of a percent, so a raw 1250 is shown as 12.5.
             this.mlblShowTotalDamage.text = TextManager.GetString("ui_FaBaoInfo_xingjishuxing", new object[]
             {
-                (float)num * 0.01f,
-                (float)num2 * 0.01f
+                (float)decHurtRate * 0.01f,
+                (float)addHurtRate * 0.01f
             });
             this.mlblShowTotalDamage.color = ColorDefine.Red;
         }
@@ -2717,11 +2717,11 @@ public class MagicWeaponPanel
             // An odd minimum star is rounded up to the next even number of lit labels, since the
             // labels come in title and value pairs. For example, min 5 gives 6 green labels (3
             // pairs) and min 4 gives 4.
-            int num = iMinStar % 2;
-            num += iMinStar;
+            int litCount = iMinStar % 2;
+            litCount += iMinStar;
             for (int i = 0; i < this.AllStarLabelList.Count; i++)
             {
-                if (i < num)
+                if (i < litCount)
                 {
                     this.AllStarLabelList[i].color = ColorDefine.Green;
                 }
@@ -2744,19 +2744,19 @@ public class MagicWeaponPanel
 
     private void TweenInOut(bool tweenIn, GameObject obj, EventDelegate.Callback del = null)
     {
-        Vector3 value = Vector3.zero;
+        Vector3 targetPos = Vector3.zero;
         if (tweenIn)
         {
             // y = 339 slides the info list into view. Tweening out moves it to -400, and the
             // callback hides the panel after that tween.
-            value.y = 339f;
+            targetPos.y = 339f;
             this.objAllStarAddPanel.SetActive(true);
-            TweenerManager.Instance.BeginPosition(obj, 0.4f, value, string.Empty, 0f);
+            TweenerManager.Instance.BeginPosition(obj, 0.4f, targetPos, string.Empty, 0f);
         }
         else
         {
-            value.y = -400f;
-            CTweenPosition cTweenPosition = TweenerManager.Instance.BeginPosition(obj, 0.4f, value, string.Empty, 0f);
+            targetPos.y = -400f;
+            CTweenPosition cTweenPosition = TweenerManager.Instance.BeginPosition(obj, 0.4f, targetPos, string.Empty, 0f);
             cTweenPosition.callback = del;
         }
     }
@@ -2789,10 +2789,10 @@ public class MagicWeaponPanel
                 {
                     mStepLv = FaBaoConfigManager.MaxOrder;
                 }
-                bool flag = false;
-                bool flag2 = false;
-                this.BCloudOrder(ref flag, ref flag2);
-                string text = string.Empty;
+                bool nextCloud = false;
+                bool nextOrder = false;
+                this.BCloudOrder(ref nextCloud, ref nextOrder);
+                string skillText = string.Empty;
                 RoleEquipmentInfo roleEquipmentInfo = Instance.Get<RoleEquipmentInfo>();
                 if (roleEquipmentInfo != null)
                 {
@@ -2831,7 +2831,7 @@ public class MagicWeaponPanel
                         });
                         return;
                     }
-                    FaBaoSkillInfo nextSkillID = this.GetNextSkillID(flag, equipDataByIndex.itemId, mSkyLv, mStepLv);
+                    FaBaoSkillInfo nextSkillID = this.GetNextSkillID(nextCloud, equipDataByIndex.itemId, mSkyLv, mStepLv);
                     if (nextSkillID == null)
                     {
                         LogSystem.LogWarning(new object[]
@@ -2857,7 +2857,7 @@ public class MagicWeaponPanel
                         });
                         return;
                     }
-                    text = UtilTools.StringBuilder(new object[]
+                    skillText = UtilTools.StringBuilder(new object[]
                     {
                         LabelTool.YellowString(TextManager.GetUIString("UI234103")),
                         "\n",
@@ -2865,9 +2865,9 @@ public class MagicWeaponPanel
                         "\n\n",
                         LabelTool.YellowString(TextManager.GetUIString("UI234104")),
                         "\n",
-                        this.ShowSkillDes(TextManager.GetUIString(nextSkillID.UIdes), skillDescPropPack2, mSkyLv, flag ? 1 : (mStepLv + 1))
+                        this.ShowSkillDes(TextManager.GetUIString(nextSkillID.UIdes), skillDescPropPack2, mSkyLv, nextCloud ? 1 : (mStepLv + 1))
                     });
-                    this.SkillInfo.text = text;
+                    this.SkillInfo.text = skillText;
                 }
             }
             this.SkillInfoObj.gameObject.SetActive(!activeSelf);
@@ -2917,16 +2917,16 @@ public class MagicWeaponPanel
     /// </summary>
     private void BCloudOrder(ref bool bc, ref bool bo)
     {
-        int num = 0;
-        int num2 = 0;
-        int num3 = 0;
-        this.GetRealData(ref num, ref num2, ref num3);
-        if (num3 == FaBaoConfigManager.MaxLevel + 1)
+        int cloud = 0;
+        int order = 0;
+        int level = 0;
+        this.GetRealData(ref cloud, ref order, ref level);
+        if (level == FaBaoConfigManager.MaxLevel + 1)
         {
             bo = true;
-            if (num2 == FaBaoConfigManager.MaxOrder)
+            if (order == FaBaoConfigManager.MaxOrder)
             {
-                if (num > -1 && num < FaBaoConfigManager.MaxCloud)
+                if (cloud > -1 && cloud < FaBaoConfigManager.MaxCloud)
                 {
                     bc = true;
                 }
@@ -2944,24 +2944,24 @@ public class MagicWeaponPanel
             // The format arguments are {0} = cloud, {1} = order, then each pack value shown in
             // red, in the order of the pack's keys. The localized string must use that layout.
             count += 2;
-            string[] array = new string[count];
-            int num = 0;
-            array[num++] = cloud.ToString();
-            array[num++] = order.ToString();
-            foreach (string current in currentPack.Keys)
+            string[] formatArgs = new string[count];
+            int index = 0;
+            formatArgs[index++] = cloud.ToString();
+            formatArgs[index++] = order.ToString();
+            foreach (string propName in currentPack.Keys)
             {
-                array[num] = LabelTool.RedString(currentPack.GetPropValue(current).ToString());
-                num++;
+                formatArgs[index] = LabelTool.RedString(currentPack.GetPropValue(propName).ToString());
+                index++;
             }
-            result = string.Format(uistring, array);
+            result = string.Format(uistring, formatArgs);
         }
-        int num2 = 0;
-        int num3 = 0;
-        int num4 = 0;
-        this.GetRealData(ref num2, ref num3, ref num4);
+        int currentCloud = 0;
+        int currentOrder = 0;
+        int currentLevel = 0;
+        this.GetRealData(ref currentCloud, ref currentOrder, ref currentLevel);
         // At full max, any description built for an order above MaxOrder, which is the "next"
         // part, is replaced by the max-level text.
-        if (this.IsMaxLevel(num2, num3, num4) && order > FaBaoConfigManager.MaxOrder)
+        if (this.IsMaxLevel(currentCloud, currentOrder, currentLevel) && order > FaBaoConfigManager.MaxOrder)
         {
             result = TextManager.GetUIString("ui_FaBao_MaxLevel");
         }
@@ -3001,15 +3001,15 @@ public class MagicWeaponPanel
 
     private void GetRealData(ref int c, ref int o, ref int l)
     {
-        int num = -1;
-        int num2 = -1;
-        int num3 = -1;
-        ObjectManager.mRole.mDataObject.QueryPropInt("TalismanLevel", ref num3);
-        ObjectManager.mRole.mDataObject.QueryPropInt("TalismanOrder", ref num2);
-        ObjectManager.mRole.mDataObject.QueryPropInt("TalismanCloud", ref num);
-        c = num;
-        o = num2;
-        l = num3;
+        int cloud = -1;
+        int order = -1;
+        int level = -1;
+        ObjectManager.mRole.mDataObject.QueryPropInt("TalismanLevel", ref level);
+        ObjectManager.mRole.mDataObject.QueryPropInt("TalismanOrder", ref order);
+        ObjectManager.mRole.mDataObject.QueryPropInt("TalismanCloud", ref cloud);
+        c = cloud;
+        o = order;
+        l = level;
     }
 
     private void LoadFaBaoModel()
@@ -3066,8 +3066,8 @@ public class MagicWeaponPanel
         {
             return;
         }
-        string text = args[0] as string;
-        if (go == null || string.IsNullOrEmpty(text))
+        string modelName = args[0] as string;
+        if (go == null || string.IsNullOrEmpty(modelName))
         {
             return;
         }
@@ -3078,43 +3078,43 @@ public class MagicWeaponPanel
             DestroyUtils.GameDestory(this.model);
         }
         this.model = go;
-        this.model.name = text;
-        float num = this.model.transform.localScale.x;
-        if (num < 0.01f)
+        this.model.name = modelName;
+        float loadedScale = this.model.transform.localScale.x;
+        if (loadedScale < 0.01f)
         {
-            num = 1f;
+            loadedScale = 1f;
         }
         this.model.transform.parent = this.modelParent.transform;
         string configDataById = GameConfigManager.GetConfigDataById("FaBaoPanel_Pos_Scale_job_" + this.mMyJob);
-        string[] array = UtilTools.Split(configDataById, ';', 0);
+        string[] parts = UtilTools.Split(configDataById, ';', 0);
         // The config must read "x,y,z;sx,sy,sz". Any other shape leaves the model with its default
         // position, scale, layer and shader, although it is still parented and shown.
-        if (array.Length == 2)
+        if (parts.Length == 2)
         {
-            string[] array2 = UtilTools.Split(array[0], ',', 0);
-            string[] array3 = UtilTools.Split(array[1], ',', 0);
-            if (array2.Length == 3 && array3.Length == 3)
+            string[] position = UtilTools.Split(parts[0], ',', 0);
+            string[] scale = UtilTools.Split(parts[1], ',', 0);
+            if (position.Length == 3 && scale.Length == 3)
             {
                 Vector3 localPosition = Vector3.zero;
                 Vector3 localScale = Vector3.zero;
-                localPosition.x = UtilTools.FloatParse(array2[0], 0f);
-                localPosition.y = UtilTools.FloatParse(array2[1], 0f);
-                localPosition.z = UtilTools.FloatParse(array2[2], 0f);
-                localScale.x = UtilTools.FloatParse(array3[0], 0f);
-                localScale.y = UtilTools.FloatParse(array3[1], 0f);
-                localScale.z = UtilTools.FloatParse(array3[2], 0f);
+                localPosition.x = UtilTools.FloatParse(position[0], 0f);
+                localPosition.y = UtilTools.FloatParse(position[1], 0f);
+                localPosition.z = UtilTools.FloatParse(position[2], 0f);
+                localScale.x = UtilTools.FloatParse(scale[0], 0f);
+                localScale.y = UtilTools.FloatParse(scale[1], 0f);
+                localScale.z = UtilTools.FloatParse(scale[2], 0f);
                 this.model.transform.localPosition = localPosition;
                 // Only the x value from the config is used, so the model always gets a uniform
                 // scale. The configured y and z are parsed but have no effect.
                 this.model.transform.localScale = Vector3.one * localScale.x;
-                AnimationProxy component = this.model.GetComponent<AnimationProxy>();
-                Instance.Get<ActionControl>().DoAction(component, ActionName.AC_STAND, string.Empty, null);
+                AnimationProxy animationProxy = this.model.GetComponent<AnimationProxy>();
+                Instance.Get<ActionControl>().DoAction(animationProxy, ActionName.AC_STAND, string.Empty, null);
                 UtilTools.ChangeShader(this.model);
                 Instance.Get<LightShaderConst>().SetLightConst(4);
                 // This ratio compares the model's world x scale with the scale it loaded with. The
                 // particles are then scaled by the same amount. A loaded scale below 0.01 counts
                 // as 1, which avoids dividing by a near-zero value.
-                float scaleFactor = Mathf.Abs(this.model.transform.localToWorldMatrix.m00) / num;
+                float scaleFactor = Mathf.Abs(this.model.transform.localToWorldMatrix.m00) / loadedScale;
                 NGUITools.AdjustParticlesToUI(this.model, scaleFactor);
                 ModelLoadEffect[] componentsInChildren = this.model.GetComponentsInChildren<ModelLoadEffect>(true);
                 if (componentsInChildren != null && componentsInChildren.Length > 0)
@@ -3193,21 +3193,21 @@ public class MagicWeaponPanel
         this.succeedSprite.MakePixelPerfect();
         this.succeedSprite.alpha = 1f;
         this.succeedSprite.gameObject.SetActive(true);
-        TweenScale component = this.succeedSprite.GetComponent<TweenScale>();
-        component.ResetToBeginning();
-        component.PlayForward();
+        TweenScale tweenScale = this.succeedSprite.GetComponent<TweenScale>();
+        tweenScale.ResetToBeginning();
+        tweenScale.PlayForward();
         // The scale tween runs first, then ShowSucceedSpriteEnd fades the sprite with its alpha
         // tween.
-        component.SetOnFinished(new EventDelegate.Callback(this.ShowSucceedSpriteEnd));
+        tweenScale.SetOnFinished(new EventDelegate.Callback(this.ShowSucceedSpriteEnd));
     }
 
     private void ShowSucceedSpriteEnd()
     {
-        TweenAlpha component = this.succeedSprite.GetComponent<TweenAlpha>();
-        if (component)
+        TweenAlpha tweenAlpha = this.succeedSprite.GetComponent<TweenAlpha>();
+        if (tweenAlpha)
         {
-            component.ResetToBeginning();
-            component.PlayForward();
+            tweenAlpha.ResetToBeginning();
+            tweenAlpha.PlayForward();
         }
     }
 
@@ -3221,19 +3221,19 @@ public class MagicWeaponPanel
                 UIGridItem customGridItem = this.mgdLvProp.GetCustomGridItem(i);
                 if (customGridItem != null && customGridItem.mScripts.Length >= 2)
                 {
-                    UILabel uILabel = customGridItem.mScripts[0] as UILabel;
-                    UILabel uILabel2 = customGridItem.mScripts[1] as UILabel;
-                    if (uILabel != null && uILabel2 != null)
+                    UILabel nameLabel = customGridItem.mScripts[0] as UILabel;
+                    UILabel valueLabel = customGridItem.mScripts[1] as UILabel;
+                    if (nameLabel != null && valueLabel != null)
                     {
-                        LabelBlingEffect labelBlingEffect = uILabel.GetComponent<LabelBlingEffect>();
-                        if (labelBlingEffect != null)
+                        LabelBlingEffect nameBling = nameLabel.GetComponent<LabelBlingEffect>();
+                        if (nameBling != null)
                         {
-                            labelBlingEffect.PlayEffect(0);
+                            nameBling.PlayEffect(0);
                         }
-                        LabelBlingEffect labelBlingEffect2 = uILabel2.GetComponent<LabelBlingEffect>();
-                        if (labelBlingEffect2 != null)
+                        LabelBlingEffect valueBling = valueLabel.GetComponent<LabelBlingEffect>();
+                        if (valueBling != null)
                         {
-                            labelBlingEffect2.PlayEffect(0);
+                            valueBling.PlayEffect(0);
                         }
                     }
                 }
@@ -3255,19 +3255,19 @@ public class MagicWeaponPanel
                 UIGridItem customGridItem = this.mgdNowProp.GetCustomGridItem(i);
                 if (customGridItem != null && customGridItem.mScripts.Length >= 2)
                 {
-                    UILabel uILabel = customGridItem.mScripts[0] as UILabel;
-                    UILabel uILabel2 = customGridItem.mScripts[1] as UILabel;
-                    if (uILabel != null && uILabel2 != null)
+                    UILabel nameLabel = customGridItem.mScripts[0] as UILabel;
+                    UILabel valueLabel = customGridItem.mScripts[1] as UILabel;
+                    if (nameLabel != null && valueLabel != null)
                     {
-                        LabelBlingEffect labelBlingEffect = uILabel.GetComponent<LabelBlingEffect>();
-                        if (labelBlingEffect != null)
+                        LabelBlingEffect nameBling = nameLabel.GetComponent<LabelBlingEffect>();
+                        if (nameBling != null)
                         {
-                            labelBlingEffect.PlayEffect(0);
+                            nameBling.PlayEffect(0);
                         }
-                        LabelBlingEffect labelBlingEffect2 = uILabel2.GetComponent<LabelBlingEffect>();
-                        if (labelBlingEffect2 != null)
+                        LabelBlingEffect valueBling = valueLabel.GetComponent<LabelBlingEffect>();
+                        if (valueBling != null)
                         {
-                            labelBlingEffect2.PlayEffect(0);
+                            valueBling.PlayEffect(0);
                         }
                     }
                 }
