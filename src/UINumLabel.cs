@@ -18,19 +18,19 @@ public class UINumLabel : UILabel
     }
 
     /// <summary>
-    /// Shows num in the glyph set flag; end follows as plain text.
+    /// Shows number in the glyph set style; end follows as plain text.
     /// </summary>
-    public void WriteConstomNumText(string num, string flag, string end = "")
+    public void WriteConstomNumText(string number, string style, string end = "")
     {
         mBuilder.Length = 0;
-        if (num != null)
+        if (number != null)
         {
-            for (int i = 0; i < num.Length; i++)
+            for (int i = 0; i < number.Length; i++)
             {
-                char c = num[i];
+                char c = number[i];
                 if (!char.IsLetter(c) && !char.IsWhiteSpace(c))
                 {
-                    mBuilder.Append(flag);
+                    mBuilder.Append(style);
                 }
                 mBuilder.Append(c);
             }
