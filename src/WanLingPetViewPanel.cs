@@ -653,19 +653,19 @@ class WanLingPetViewPanel : IView
     /// <param name="btn"></param>
     /// <param name="back"></param>
     /// <param name="flag"></param>
-    private void SetOneGiftBox(ref UIButton btn, ref UISprite back, int flag)
+    private void SetOneGiftBox(ref UIButton btn, ref UISprite back, int giftType)
     {
-        if (flag == (int)EGiftType.eGiftT_Fourth)
+        if (giftType == (int)EGiftType.eGiftT_Fourth)
         {
             //开可领取状态
             back.gameObject.SetActive(true);
         }
-        else if (flag == (int)EGiftType.eGiftT_Fifth)
+        else if (giftType == (int)EGiftType.eGiftT_Fifth)
         {
             //关不可领取状态
             back.gameObject.SetActive(false);
         }
-        else if (flag == (int)EGiftType.eGiftT_NoneTook)
+        else if (giftType == (int)EGiftType.eGiftT_NoneTook)
         {
             //关闭领取状态
             back.gameObject.SetActive(false);
@@ -1712,9 +1712,9 @@ class WanLingPetViewPanel : IView
         var dataManager = Instance.Get<PetDataManager>();
         if (dataManager != null)
         {
-            foreach (var keyValuePair in dataManager.petVoDic)
+            foreach (var petEntry in dataManager.petVoDic)
             {
-                CheckPetVo(keyValuePair.Value);
+                CheckPetVo(petEntry.Value);
             }
         }
     }
@@ -2075,10 +2075,10 @@ class WanLingPetViewPanel : IView
             else
             {
                 //普通宠物显示激活物品的品阶颜色
-                ItemInfo item = ItemManager.GetItemInfo(petInfo.activeItem);
-                if (item != null)
+                ItemInfo itemInfo = ItemManager.GetItemInfo(petInfo.activeItem);
+                if (itemInfo != null)
                 {
-                    m_lb_petName.text = LabelTool.Quality(TextManager.GetNameString(petInfo.petName), item.iColorLevel);
+                    m_lb_petName.text = LabelTool.Quality(TextManager.GetNameString(petInfo.petName), itemInfo.iColorLevel);
                 }
             }
         }
@@ -2121,10 +2121,10 @@ class WanLingPetViewPanel : IView
         //设定品阶背景颜色
         private void ShowBackQuity(string activeItem)
         {
-            ItemInfo item = ItemManager.GetItemInfo(activeItem);
-            if (item != null)
+            ItemInfo itemInfo = ItemManager.GetItemInfo(activeItem);
+            if (itemInfo != null)
             {
-                m_sp_pet_back_quality.spriteName = UtilTools.StringBuilder("backPro", item.iColorLevel.ToString());
+                m_sp_pet_back_quality.spriteName = UtilTools.StringBuilder("backPro", itemInfo.iColorLevel.ToString());
                 return;
             }
         }
