@@ -459,15 +459,15 @@ public class ActivePanel : IView
         // Keys are award values as strings, the same keys used in levels. A key with no matching
         // box is ignored.
         status = UtilTools.FormatKeyNumberDot(awards);
-        foreach (string str in status.Keys)
+        foreach (string levelKey in status.Keys)
         {
-            if (levels.ContainsKey(str))
+            if (levels.ContainsKey(levelKey))
             {
-                StateSprite box = levels[str];
+                StateSprite box = levels[levelKey];
                 if (box != null)
                 {
                     Transform child = box.transform.FindChild("light");
-                    int tiredvalue = status[str];
+                    int tiredvalue = status[levelKey];
                     // Chest state 0 is a normal chest, 1 is normal with the "light" child shown,
                     // and 2 is disabled with the light hidden. Any other value leaves the chest
                     // unchanged.
@@ -1031,8 +1031,8 @@ public class ActivePanel : IView
         {
             for (int i = 0; i < timeArry.Length; i++)
             {
-                string str = timeArry[i];
-                string[] tiem = str.Split(',');
+                string timeEntry = timeArry[i];
+                string[] tiem = timeEntry.Split(',');
                 if (tiem.Length == 2)
                 {
                     //数据容错处理，如果没有进入时间断里的任意时间段
@@ -1049,8 +1049,8 @@ public class ActivePanel : IView
             // through to the last window.
             if(beginTime==0||endTime==0)
             {
-                string str = timeArry[timeArry.Length-1] ;
-                string[] tiem = str.Split(',');
+                string timeEntry = timeArry[timeArry.Length-1] ;
+                string[] tiem = timeEntry.Split(',');
                 if (tiem.Length == 2)
                 {
                     beginTime = TimeToSecond(tiem[0]);
@@ -1074,9 +1074,9 @@ public class ActivePanel : IView
         // empty id.
         string awardThing = TaskManager.GetDailyByType(vo.type).awardthing;
         string[] titemArry = awardThing.Split(',');
-        int num = titemArry.Length;
+        int awardCount = titemArry.Length;
         string[] awardID;
-        if (num > awardIconNum)
+        if (awardCount > awardIconNum)
         {
             awardID = new string[awardIconNum];
             for (int i = 0; i < awardIconNum; i++)
@@ -1086,8 +1086,8 @@ public class ActivePanel : IView
         }
         else
         {
-            awardID = new string[num];
-            for (int i = 0; i < num; i++)
+            awardID = new string[awardCount];
+            for (int i = 0; i < awardCount; i++)
             {
                 awardID[i] = titemArry[i];
             }
@@ -1121,7 +1121,7 @@ public class ActivePanel : IView
         int i = 0;
         UILabel size = item.mScripts[i++] as UILabel;
         UILabel title = item.mScripts[i++] as UILabel;
-        UILabel num = item.mScripts[i++] as UILabel;
+        UILabel countLabel = item.mScripts[i++] as UILabel;
         UIButton button = item.mScripts[i++] as UIButton;
         UISprite info1 = item.mScripts[i++] as UISprite;
         UILabel info2 = item.mScripts[i] as UILabel;
@@ -1153,19 +1153,19 @@ public class ActivePanel : IView
             title.text = TextManager.GetString("name_quality_4", TextManager.GetString(temp.title));
             if (vo.total == 0)
             {
-                num.gameObject.SetActive(false);
+                countLabel.gameObject.SetActive(false);
             }
             else
             {
-                num.gameObject.SetActive(true);
+                countLabel.gameObject.SetActive(true);
                 if (temp.indexkind == 2)
                 {
-                    num.fontSize = 22;
-                    num.text = GameDefine.ConvertSecsToHours(vo.residueNum);
+                    countLabel.fontSize = 22;
+                    countLabel.text = GameDefine.ConvertSecsToHours(vo.residueNum);
                 }
                 else
                 {
-                    num.text = TextManager.GetString("UI_richang_01", vo.residueNum, vo.total);
+                    countLabel.text = TextManager.GetString("UI_richang_01", vo.residueNum, vo.total);
                 }
             }
             if (temp.activevalue == 0)
@@ -1211,8 +1211,8 @@ public class ActivePanel : IView
                     for (int j = 0; j < awardID.Length; j++)
                     {
                         goods[j].gameObject.SetActive(true);
-                        ItemInfo item1 = UtilsProp.GetItemInfo(awardID[j]);
-                        UtilTools.SetMainTexture(goods[j], UtilTools.StringBuilder(ResourceDefine.IconItemPath, item1.strPhoto));
+                        ItemInfo awardItem = UtilsProp.GetItemInfo(awardID[j]);
+                        UtilTools.SetMainTexture(goods[j], UtilTools.StringBuilder(ResourceDefine.IconItemPath, awardItem.strPhoto));
                     }
                     for (int j = awardID.Length; j < awardIconNum; j++)
                     {
@@ -1359,7 +1359,7 @@ public class ActivePanel : IView
         int i = 0;
         UILabel size = item.mScripts[i++] as UILabel;
         UILabel title = item.mScripts[i++] as UILabel;
-        UILabel num = item.mScripts[i++] as UILabel;
+        UILabel countLabel = item.mScripts[i++] as UILabel;
         UIButton button = item.mScripts[i++] as UIButton;
         UISprite info1 = item.mScripts[i++] as UISprite;
         UILabel info2 = item.mScripts[i] as UILabel;
@@ -1383,32 +1383,32 @@ public class ActivePanel : IView
             // at its own label position.
             if (temp.title.Equals("ActivityTitle_11"))
             {
-                if (num != null)
+                if (countLabel != null)
                 {
-                    num.gameObject.SetActive(true);//精力值活动特殊处理
+                    countLabel.gameObject.SetActive(true);//精力值活动特殊处理
                     int tiredValue = GetTiredValue();
-                    num.transform.localPosition = new Vector3(78, -30, 0);
-                    num.text = UILabel.ForceBR(TextManager.GetString("UISecretPet027", tiredValue));
+                    countLabel.transform.localPosition = new Vector3(78, -30, 0);
+                    countLabel.text = UILabel.ForceBR(TextManager.GetString("UISecretPet027", tiredValue));
                 }
             }
             else  if (vo.total == 0) //无数据则隐藏
             {
-                num.gameObject.SetActive(false);
+                countLabel.gameObject.SetActive(false);
             }
             else
             {
-                num.gameObject.SetActive(true);
-                num.transform.localPosition = new Vector3(74, -22, 0);
+                countLabel.gameObject.SetActive(true);
+                countLabel.transform.localPosition = new Vector3(74, -22, 0);
                 // indexkind 2 stores a duration in residueNum, shown as hours, not as a count.
                 if (temp.indexkind == 2)//显示的是时间
                 {
-                    num.fontSize = 22;
+                    countLabel.fontSize = 22;
 
-                    num.text = GameDefine.ConvertSecsToHours(vo.residueNum);
+                    countLabel.text = GameDefine.ConvertSecsToHours(vo.residueNum);
                 }
                 else//倒数数字
                 {
-                    num.text = TextManager.GetString("UI_richang_01", vo.residueNum, vo.total);
+                    countLabel.text = TextManager.GetString("UI_richang_01", vo.residueNum, vo.total);
                 }
               
             }
@@ -1437,8 +1437,8 @@ public class ActivePanel : IView
                     for (int j = 0; j < awardID.Length; j++)
                     {
                         goods[j].gameObject.SetActive(true);
-                        ItemInfo item1 = UtilsProp.GetItemInfo(awardID[j],0);
-                        UtilTools.SetMainTexture(goods[j], UtilTools.StringBuilder(ResourceDefine.IconItemPath, item1.strPhoto));
+                        ItemInfo awardItem = UtilsProp.GetItemInfo(awardID[j],0);
+                        UtilTools.SetMainTexture(goods[j], UtilTools.StringBuilder(ResourceDefine.IconItemPath, awardItem.strPhoto));
                     }
                     for (int j = awardID.Length; j < awardIconNum; j++)
                     {
@@ -2099,10 +2099,10 @@ public class ActivePanel : IView
         {
             GUIManager.ShowView<SystemText>();
         }
-        SystemText text = view as SystemText;
-        if (text != null)
+        SystemText systemText = view as SystemText;
+        if (systemText != null)
         {
-            text.AddText(ptemp);
+            systemText.AddText(ptemp);
         }
     }
 
@@ -2164,15 +2164,15 @@ public class ActivePanel : IView
         {
             return;
         }
-        SystemText text = view as SystemText;
-        if (text != null)
+        SystemText systemText = view as SystemText;
+        if (systemText != null)
         {
             PromptType ptemp = PoolManager.PopObject<PromptType>(2020);
             ptemp.top = false;
             ptemp.title = TextManager.GetUIString("UI30108");
             ptemp.content = TextManager.GetString("activity_prompt_num");
             ptemp.style = PromptType.Style.FAILED;
-            text.AddText(ptemp);
+            systemText.AddText(ptemp);
         }
     }
 
