@@ -666,7 +666,7 @@ public partial class GUIManager
 
     private static void ScreenShot(IView pView, OnScreenShot callback, params object[] args)
     {
-        System.Object obj = args[0];
+        System.Object userArg = args[0];
 
         // A screenshot is taken only for a black-background window that hides its 3D model and
         // actually has one, and never during a CG. In every other case the window is shown
@@ -689,7 +689,7 @@ public partial class GUIManager
             FirstPersonCameraControl controller = Camera.main.GetComponent<FirstPersonCameraControl>();
             if (controller != null)
             {
-                controller.ScreenShot(new Rect(0f, 0f, Screen.width, Screen.height), OnScreenShotCall, new object[] { pView, callback, obj });
+                controller.ScreenShot(new Rect(0f, 0f, Screen.width, Screen.height), OnScreenShotCall, new object[] { pView, callback, userArg });
                 return;
             }
         }
@@ -698,7 +698,7 @@ public partial class GUIManager
         if (callback != null)
         {
             // args is rewrapped to match the one-element shape OnScreenShotReady reads.
-            callback(pView, new object[] { obj });
+            callback(pView, new object[] { userArg });
         }
     }
 
@@ -1566,14 +1566,14 @@ public partial class GUIManager
     /// 当查找计算出的值与Max时，对所有同种UI重新改变层级
     /// </summary>
     /// <param name="flag">0:bottom,2:top</param>
-    private static void AllChangeLayer(int flag, int count, IView view)
+    private static void AllChangeLayer(int uiFlag, int count, IView view)
     {
         // flag is the band index (0 to 6) and must match the currentDepth key and the uiFlag of
         // views in that band.
-        if (flag < 0 || flag > 6) return;
+        if (uiFlag < 0 || uiFlag > 6) return;
         // Repacking runs only when adding count more panels would push the band counter to Max or
         // beyond. Otherwise the caller keeps incrementing the existing counter.
-        if (!layer.OutOfIndex(currentDepth[flag] + count)) return;
+        if (!layer.OutOfIndex(currentDepth[uiFlag] + count)) return;
 
         CustomList<UIPanel> tempPanelList = new CustomList<UIPanel>();
         for (int i = m_UIViewDic.Count - 1; i >= 0; i--)
@@ -1582,7 +1582,7 @@ public partial class GUIManager
             IView viewTemp = m_UIViewDic[go];
             if (viewTemp != null && viewTemp.IsShow())
             {
-                if (m_UIViewDic[go].uiFlag == flag)
+                if (m_UIViewDic[go].uiFlag == uiFlag)
                 {
                   // The view being moved is left out here. Its panels are numbered by the caller
                   // after this repack, so they end up above every other view in the band.
@@ -1602,70 +1602,70 @@ public partial class GUIManager
         // Sorting by current depth keeps the relative order of the remaining panels when they are
         // renumbered from slot 2 upward.
         tempPanelList.Sort(new PanelComparer<UIPanel>());
-        currentDepth[flag] = 1;
+        currentDepth[uiFlag] = 1;
         int tempLength = tempPanelList.Length;
         // If even the remaining panels alone do not fit, depths are left as they are and the
         // counter stays reset to 1.
-        if (layer.OutOfIndex(currentDepth[flag] + tempLength))
+        if (layer.OutOfIndex(currentDepth[uiFlag] + tempLength))
         {
             LogSystem.LogWarning("layer.OutOfIndex");
             return;
         }
 
-        if (flag == 0)
+        if (uiFlag == 0)
         {
             for (int i = 0; i < tempLength; i++)
             {
-                currentDepth[flag]++;
-                tempPanelList[i].depth = layer.MoveToBottom(currentDepth[flag]);
+                currentDepth[uiFlag]++;
+                tempPanelList[i].depth = layer.MoveToBottom(currentDepth[uiFlag]);
             }
         }
-        else if (flag == 1)
+        else if (uiFlag == 1)
         {
             for (int i = 0; i < tempLength; i++)
             {
-                currentDepth[flag]++;
-                tempPanelList[i].depth = layer.NormalAdd(currentDepth[flag]);
+                currentDepth[uiFlag]++;
+                tempPanelList[i].depth = layer.NormalAdd(currentDepth[uiFlag]);
             }
         }
-        else if (flag == 2)
+        else if (uiFlag == 2)
         {
             for (int i = 0; i < tempLength; i++)
             {
-                currentDepth[flag]++;
-                tempPanelList[i].depth = layer.MoveToTop(currentDepth[flag]);
+                currentDepth[uiFlag]++;
+                tempPanelList[i].depth = layer.MoveToTop(currentDepth[uiFlag]);
             }
         }
-        else if (flag == 3)
+        else if (uiFlag == 3)
         {
             for (int i = 0; i < tempLength; i++)
             {
-                currentDepth[flag]++;
-                tempPanelList[i].depth = layer.MoveToEffect(currentDepth[flag]);
+                currentDepth[uiFlag]++;
+                tempPanelList[i].depth = layer.MoveToEffect(currentDepth[uiFlag]);
             }
         }
-        else if (flag == 4)
+        else if (uiFlag == 4)
         {
             for (int i = 0; i < tempLength; i++)
             {
-                currentDepth[flag]++;
-                tempPanelList[i].depth = layer.MoveToGuide(currentDepth[flag]);
+                currentDepth[uiFlag]++;
+                tempPanelList[i].depth = layer.MoveToGuide(currentDepth[uiFlag]);
             }
         }
-        else if (flag == 5)
+        else if (uiFlag == 5)
         {
             for (int i = 0; i < tempLength; i++)
             {
-                currentDepth[flag]++;
-                tempPanelList[i].depth = layer.MoveToSystemPrompt(currentDepth[flag]);
+                currentDepth[uiFlag]++;
+                tempPanelList[i].depth = layer.MoveToSystemPrompt(currentDepth[uiFlag]);
             }
         }
-        else if (flag == 6)
+        else if (uiFlag == 6)
         {
             for (int i = 0; i < tempLength; i++)
             {
-                currentDepth[flag]++;
-                tempPanelList[i].depth = layer.MoveToLoading(currentDepth[flag]);
+                currentDepth[uiFlag]++;
+                tempPanelList[i].depth = layer.MoveToLoading(currentDepth[uiFlag]);
             }
         }
 
