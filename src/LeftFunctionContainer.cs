@@ -954,29 +954,29 @@ public class LeftFunctionContainer : MainViewContainer
 
     private void OnFightLegendGodCallBack(LegendGodInfo info, bool firstAdd, bool bCreateView)
     {
-        // flag is computed here but never read; only beforeFightLegendGod can change, and only on
+        // showPopup is computed here but never read; only beforeFightLegendGod can change, and only on
         // a first add that is not from view creation.
-        var flag = false;
+        var showPopup = false;
         if (!firstAdd)
         {
-            flag = true;
+            showPopup = true;
         }
         else
         {
             if (beforeFightLegendGod != null && bCreateView)
             {
-                flag = false;
+                showPopup = false;
             }
             else
             {
                 if (beforeFightLegendGod == null && !bCreateView)
                 {
-                    flag = false;
+                    showPopup = false;
                     beforeFightLegendGod = info;
                 }
                 else
                 {
-                    flag = true;
+                    showPopup = true;
                 }
             }
         }
@@ -1020,17 +1020,17 @@ public class LeftFunctionContainer : MainViewContainer
     void OnFightPetCallback(PetInfoVo petVo, bool firstAdd, bool bCreateView)
     {
         mFightPet = petVo;
-        // flag is true only for a change after the first add; a first add never shows the stat
+        // showPopup is true only for a change after the first add; a first add never shows the stat
         // popup. It also fixes the first pet seen as the baseline for later comparisons, but only
         // when it does not come from view creation.
-        bool flag = !firstAdd;
+        bool showPopup = !firstAdd;
         if (!firstAdd)
         {
-            flag = true;
+            showPopup = true;
         }
         else
         {
-            flag = false;
+            showPopup = false;
             if (beforeFightPet == null && !bCreateView)
             {
                 beforeFightPet = petVo;
@@ -1038,7 +1038,7 @@ public class LeftFunctionContainer : MainViewContainer
         }
         // No popup while the pet panel is open or when the pet has not changed. PropPack values
         // are compared per property name, and zero differences are skipped.
-        if (flag && beforeFightPet != petVo && !GUIManager.HasView("PetPanel"))
+        if (showPopup && beforeFightPet != petVo && !GUIManager.HasView("PetPanel"))
         {
             PropPack beforePropPak = new PropPack();
             if (beforeFightPet != null)
@@ -1260,17 +1260,17 @@ public class LeftFunctionContainer : MainViewContainer
 
     void OnCallRonglian(IView view, params object[] args)
     {
-        SystemText text = (view as SystemText);
-        if (text != null)
+        SystemText systemText = (view as SystemText);
+        if (systemText != null)
         {
             string displayText = TextManager.GetUIString("UI210054");
-            text.mForgeInfo.Add(displayText);
+            systemText.mForgeInfo.Add(displayText);
 
             // The effect only starts when the queue held nothing before this add; later entries
             // are assumed to be picked up by the running effect.
-            if (text.mForgeInfo.Count < 2)
+            if (systemText.mForgeInfo.Count < 2)
             {
-                text.ForgeLabelEffect();
+                systemText.ForgeLabelEffect();
             }
         }
     }
@@ -1286,14 +1286,14 @@ public class LeftFunctionContainer : MainViewContainer
         {
             return;
         }
-        SystemText text = (view as SystemText);
-        if (text != null)
+        SystemText systemText = (view as SystemText);
+        if (systemText != null)
         {
-            text.mForgeInfo.Add(display_text);
+            systemText.mForgeInfo.Add(display_text);
 
-            if (text.mForgeInfo.Count < 2)
+            if (systemText.mForgeInfo.Count < 2)
             {
-                text.ForgeLabelEffect();
+                systemText.ForgeLabelEffect();
             }
         }
     }
@@ -1567,23 +1567,20 @@ public class LeftFunctionContainer : MainViewContainer
                 }
                 // Seconds are split into hours, minutes and seconds. Example: 3725 gives 1 hour, 2
                 // minutes and 5 seconds, shown as 01:02:05; 125 gives 02:05; 9 gives 09.
-                int hour = count / 3600;
-                int min = (count % 3600) / 60;
-                int seconds = count % 60;
+                int hour = count / GameDefine.Number.SECOND_FOR_1_HOUR;
+                int min = (count % GameDefine.Number.SECOND_FOR_1_HOUR) / GameDefine.Number.SECOND_FOR_1_MIN;
+                int seconds = count % GameDefine.Number.SECOND_FOR_1_MIN;
                 if (hour > 0)
                 {
-                    string str = string.Format("{0:D2}:{1:D2}:{2:D2}", hour, min, seconds);
-                    label.text = str;
+                    label.text = string.Format("{0:D2}:{1:D2}:{2:D2}", hour, min, seconds);
                 }
                 else if (min > 0)
                 {
-                    string str = string.Format("{0:D2}:{1:D2}", min, seconds);
-                    label.text = str;
+                    label.text = string.Format("{0:D2}:{1:D2}", min, seconds);
                 }
                 else
                 {
-                    string str = string.Format("{0:D2}", seconds);
-                    label.text = str;
+                    label.text = string.Format("{0:D2}", seconds);
                 }
             }
             else
@@ -1629,13 +1626,13 @@ public class LeftFunctionContainer : MainViewContainer
                 if (cd > 0)
                 {
                     mask = true;
-                    BtnCoolDown component = this.petCDMask.GetComponent<BtnCoolDown>();
-                    if (!component)
+                    BtnCoolDown coolDown = this.petCDMask.GetComponent<BtnCoolDown>();
+                    if (!coolDown)
                     {
-                        component = this.petCDMask.AddComponent<BtnCoolDown>();
+                        coolDown = this.petCDMask.AddComponent<BtnCoolDown>();
                     }
 
-                    component.StartCD(cd, true);
+                    coolDown.StartCD(cd, true);
                 }
             }
         }
