@@ -609,7 +609,7 @@ public class ServerGiftPanel : IView
             string[] idlistarr = fItemStr.Split(new char[] { ':', ',' });
             if (idlistarr.Length > 0)
             {
-                List<object> list = new List<object>();
+                List<object> rows = new List<object>();
                 for (int i = 0; i < idlistarr.Length / 2; ++i)
                 {
                     FristRechageItem recharge = new FristRechageItem();
@@ -617,8 +617,8 @@ public class ServerGiftPanel : IView
 
                     // Ids that are not known items are still added, just without an icon, name
                     // quality or count.
-                    ItemInfo item = UtilsProp.GetItemInfo(recharge.Id, 0);
-                    if (item != null)
+                    ItemInfo itemInfo = UtilsProp.GetItemInfo(recharge.Id, 0);
+                    if (itemInfo != null)
                     {
                         recharge.itemId = recharge.Id;
 
@@ -631,19 +631,19 @@ public class ServerGiftPanel : IView
                         else
                         {
                             recharge.stackNumber = UtilTools.IntParse(idlistarr[i * 2 + 1], -1);
-                            recharge.quality = item.iColorLevel;
+                            recharge.quality = itemInfo.iColorLevel;
                         }
-                        recharge.iconPath = UtilsProp.GetItemIconPath(item);
+                        recharge.iconPath = UtilsProp.GetItemIconPath(itemInfo);
 
                     }
-                    list.Add(recharge);
+                    rows.Add(recharge);
                 }
                 // The grid is cleared only when the string is non-empty, so an empty item string
                 // leaves the previous popup contents in place.
                 fGrid.ClearCustomGrid();
-                if (list.Count > 0)
+                if (rows.Count > 0)
                 {
-                    fGrid.AddCustomDataList(list);
+                    fGrid.AddCustomDataList(rows);
                 }
 
             }
@@ -871,9 +871,9 @@ public class ServerGiftPanel : IView
     #endregion
 
     #region 服务器升级
-    void SetStarDes(UILabel lb, string str, int num)
+    void SetStarDes(UILabel lb, string key, int count)
     {
-        lb.text = TextManager.GetString(str, num);
+        lb.text = TextManager.GetString(key, count);
     }
 
     void ClickStarDes()
@@ -1017,12 +1017,12 @@ public class ServerGiftPanel : IView
     /// This places a tier icon along the vertical fire texture, measured from its centre and
     /// shifted down by 10. For example, a rate of 0.25 on height 400 at y=0 gives -110.
     /// </summary>
-    void SetItemSpPos(GameObject obj, int value, int maxValue, float startPos, float allSize)
+    void SetItemSpPos(GameObject itemObj, int value, int maxValue, float startPos, float allSize)
     {
-        Vector3 starVec = obj.transform.localPosition;
+        Vector3 starVec = itemObj.transform.localPosition;
         float rate = (float)value / maxValue;
         starVec.y = startPos + rate * allSize - allSize / 2 - 10;
-        obj.transform.localPosition = starVec;
+        itemObj.transform.localPosition = starVec;
     }
 
     void SetStarsPos(int firstNum, int secondNum, int maxNum)
