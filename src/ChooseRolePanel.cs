@@ -155,10 +155,10 @@ public class ChooseRolePanel : IView
     /// </summary>
     public void OnSelectGridItem(int iSelectIndex, bool active, bool select)
     {
-        Transform item = mRoleGrid.GetSelectedItem();
-        if (item != null)
+        Transform selectedItem = mRoleGrid.GetSelectedItem();
+        if (selectedItem != null)
         {
-            UISprite background = item.transform.Find("back").GetComponent<UISprite>();
+            UISprite background = selectedItem.transform.Find("back").GetComponent<UISprite>();
             background.spriteName = active ? "renwukuang1" : "renwukuang";
         }
         else
@@ -1106,10 +1106,10 @@ public class ChooseRolePanel : IView
     {
         ResourceManager.LoadAsset(UtilTools.StringBuilder("Prefabs/Effect/Model/", effect), (VarStore args) =>
         {
-            UnityEngine.Object item = args[0] as UnityEngine.Object;
-            if (item != null)
+            UnityEngine.Object prefab = args[0] as UnityEngine.Object;
+            if (prefab != null)
             {
-                GameObject go = CacheObjects.Instantiate(item, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject go = CacheObjects.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
                 if (go != null)
                 {
                     go.name = effect;
