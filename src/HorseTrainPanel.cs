@@ -227,14 +227,14 @@ public class HorseTrainPanel
     /// <param name="rate2"></param>
     /// <param name="qadd"></param>
     /// <param name="addvaule"></param>
-    void SetSliderBar(int maxexp, int num, float rate2, float qadd, float addvaule)
+    void SetSliderBar(int maxexp, int addItemCount, float rate2, float qadd, float addvaule)
     {
         // 进度条长度
         float barValue = (mCurRemoteRideVo.RideExp * 1.0f / maxexp * 1.0f);
         mSliderBar.value = barValue;
 
         // 假进度条长度
-        int KeJiaBarWidth = (int)(mSliderBgWidth * (barValue + ((rate2 / 100f) * num)));
+        int KeJiaBarWidth = (int)(mSliderBgWidth * (barValue + ((rate2 / 100f) * addItemCount)));
         // isfull is set from the unclamped width, before it is raised to the minimum, so AddItem
         // refuses more items once the preview reaches the end.
         isfull = KeJiaBarWidth >= mSliderBgWidth;
@@ -249,7 +249,7 @@ public class HorseTrainPanel
         // Label exp is current exp plus the tier's own AddExp plus count * per-item AddExp, capped
         // at maxexp. Example: 40 + 10 + 3 * 20 = 110 with maxexp 100 shows 100/100.
         current += (int)qadd;
-        current += (int)(num * addvaule);
+        current += (int)(addItemCount * addvaule);
         if (current > maxexp)
             current = maxexp;
         mlabSliderLable.text = TextManager.GetString("UIMount0040", current + "/" + maxexp);
@@ -475,7 +475,7 @@ public class HorseTrainPanel
             }
         }
         mIndex.text = TextManager.GetString("UIMount0034", UtilTools.StringBuilder("ui_DataNums_", data.QualityLevel));
-        string str = string.Empty;
+        string propText = string.Empty;
         foreach (var v in data.mAttributeDic)
         {
             if (v.Value > 0)
@@ -484,24 +484,24 @@ public class HorseTrainPanel
                 // shown as 1.25 trimmed by GetFloatOneLast with a % sign.
                 if (!mPrecentPropList.Contains(v.Key))
                 {
-                    str = UtilTools.StringBuilder(str, TextManager.GetUIString(v.Key), "   +", v.Value, "\n");
+                    propText = UtilTools.StringBuilder(propText, TextManager.GetUIString(v.Key), "   +", v.Value, "\n");
                 }
                 else
                 {
                     var floatValue = ((float)v.Value) * 0.01f;
                     floatValue = UtilTools.GetFloatOneLast(floatValue);
-                    str = UtilTools.StringBuilder(str, TextManager.GetUIString(v.Key), "   +", floatValue, "%", "\n");
+                    propText = UtilTools.StringBuilder(propText, TextManager.GetUIString(v.Key), "   +", floatValue, "%", "\n");
                 }
                 
             }
         }
         // Drops the trailing newline from the last line; nothing is removed when no prop was
         // positive.
-        if (str.Length > 0)
+        if (propText.Length > 0)
         {
-            str = str.Remove(str.Length - 1, 1);
+            propText = propText.Remove(propText.Length - 1, 1);
         }
-        mAttribute.text = str;
+        mAttribute.text = propText;
     }
 
     void ResetPanel()
@@ -952,18 +952,18 @@ public class HorseTrainPanel
 		// No new tip opens while one is already showing.
 		if (!GUIManager.HasView<ItemTipPanel>())
         {
-            PackItemInfo item = new PackItemInfo();
+            PackItemInfo packItem = new PackItemInfo();
             var info = ItemManager.GetItemInfo(itemID);
             if (info == null)
             {
-                item = null;
+                packItem = null;
             }
             else
             {
-                item.itemId = itemID;
-                item.iconPath = UtilTools.StringBuilder(ResourceDefine.IconItemPath, info.strPhoto);
-                item.quality = info.iColorLevel;
-                GUIManager.ShowView<ItemTipPanel>(item);
+                packItem.itemId = itemID;
+                packItem.iconPath = UtilTools.StringBuilder(ResourceDefine.IconItemPath, info.strPhoto);
+                packItem.quality = info.iColorLevel;
+                GUIManager.ShowView<ItemTipPanel>(packItem);
             }
         }
     }
@@ -974,10 +974,10 @@ public class HorseTrainPanel
         // 点击升级 之后会 播放 辉光 和 光效
         // 播放星级 那时的光特效  get
         var startIndex = mCurRemoteRideVo.qualityLevel - 1;
-        UIGridItem item = mStarGrid.GetCustomGridItem(startIndex);
-        if (item != null)
+        UIGridItem starItem = mStarGrid.GetCustomGridItem(startIndex);
+        if (starItem != null)
         {
-            var labEffect = ((UILabel)item.mScripts[1]).GetComponent<LabelBlingEffect>();
+            var labEffect = ((UILabel)starItem.mScripts[1]).GetComponent<LabelBlingEffect>();
             if (labEffect != null)
             {
                 labEffect.PlayEffect();
@@ -987,7 +987,7 @@ public class HorseTrainPanel
             if (starInex > -1)
             {
                 // +2 skips the index and attribute labels before the star slots.
-                ShowShineStarEffect(((UISprite)item.mScripts[starInex + 2]).transform);
+                ShowShineStarEffect(((UISprite)starItem.mScripts[starInex + 2]).transform);
             } 
         }
         onclickupstar = false;
@@ -1082,9 +1082,9 @@ public class HorseTrainPanel
     {
         mHorseCanAddItems.Clear();
         var canAddDataList = new List<object>();   // 背包查找物品， 首字母为T,则是新增加的物品（碎片拆分出来的物品）
-        foreach (var item in MountManager.GetAllRideAddItemDic())
+        foreach (var entry in MountManager.GetAllRideAddItemDic())
         {
-            var info = PackageDataManager.Instance.GetItemByItemType(item.Key);
+            var info = PackageDataManager.Instance.GetItemByItemType(entry.Key);
             if (info != null)
             {
                 // Materials are one stacked entry; other items add one entry per copy, each with
@@ -1092,7 +1092,7 @@ public class HorseTrainPanel
                 if (info.itemType == "PartItem")
                 {
                     canAddDataList.Add(info);
-                    mHorseCanAddItems.Add(item.Value);
+                    mHorseCanAddItems.Add(entry.Value);
                 }
                 else
                 {
@@ -1106,7 +1106,7 @@ public class HorseTrainPanel
                         temp.quality = info.quality;
                         temp._iconPath = info._iconPath;   // Icon
                         canAddDataList.Add(temp);
-                        mHorseCanAddItems.Add(item.Value);
+                        mHorseCanAddItems.Add(entry.Value);
                     }
                 }
             }
@@ -1209,13 +1209,13 @@ public class HorseTrainPanel
         /// 则先提示，再点击提升
         if (mCurRemoteRideVo.qualityLevel == 1 && mCurRemoteRideVo.RideExp == 0)
         {
-            string str = null;
-            str = TextManager.GetUIString("UIMount0051");
+            string content = null;
+            content = TextManager.GetUIString("UIMount0051");
             PromptType data = PoolManager.PopObject<PromptType>(2020);
             data.layer = 3;
 
             data.title = TextManager.GetUIString("UI50022");
-            data.content = str;
+            data.content = content;
             data.style = PromptType.Style.CANCEL;
             //判定提示界面的确认按钮回调  
             data.callback_ok = (PromptType thisdata) =>
