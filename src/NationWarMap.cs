@@ -249,21 +249,21 @@ public class NationWarMap
         {
             return;
         }
-        SysUtils.VarList value = args[0] as SysUtils.VarList;
-        if (value == null)
+        SysUtils.VarList varList = args[0] as SysUtils.VarList;
+        if (varList == null)
         {
             return;
         }
 
         HideOfficialObject();
         int iVarStart = (int)args[1];
-        int count = value.GetCount();
+        int count = varList.GetCount();
         iVarStart++;
         while (iVarStart < count)
         {
-            int iOfficialType = value.GetInt(iVarStart++);
-            int x = value.GetInt(iVarStart++);
-            int y = value.GetInt(iVarStart++);
+            int iOfficialType = varList.GetInt(iVarStart++);
+            int x = varList.GetInt(iVarStart++);
+            int y = varList.GetInt(iVarStart++);
             GameObject officialObj;
             // Types 1 to 5 are the keys filled in Init. Unknown types are read and skipped.
             if (officials.TryGetValue(iOfficialType, out officialObj) && officialObj != null)
@@ -309,9 +309,9 @@ public class NationWarMap
         {
             return;
         }
-        int num = (int)args[0];
+        int flagId = (int)args[0];
         NationWarFlagUnit unit;
-        if (flagUnits.TryGetValue(num, out unit))
+        if (flagUnits.TryGetValue(flagId, out unit))
         {
             if (gantanhaoEffect != null)
             {
@@ -635,31 +635,31 @@ public class NationWarMap
             return;
         }
 
-        SysUtils.VarList value = args[0] as SysUtils.VarList;
-        if (value == null)
+        SysUtils.VarList varList = args[0] as SysUtils.VarList;
+        if (varList == null)
         {
             return;
         }
-        int count = value.GetCount();
+        int count = varList.GetCount();
 
         int iVarStart = 5;
         while (iVarStart < count)
         {
-            int num = value.GetInt(iVarStart++);
-            long hp = value.GetInt64(iVarStart++);
-            long maxhp = value.GetInt64(iVarStart++);
+            int flagId = varList.GetInt(iVarStart++);
+            long hp = varList.GetInt64(iVarStart++);
+            long maxhp = varList.GetInt64(iVarStart++);
             Vector3 position = Vector3.zero;
-            position.x = value.GetFloat(iVarStart++);
+            position.x = varList.GetFloat(iVarStart++);
             // The height is fixed. Only x and z come from the server and are used for pathing and
             // drawing.
             position.y = 100;
-            position.z = value.GetFloat(iVarStart++);
+            position.z = varList.GetFloat(iVarStart++);
 
-            int cantAttack = value.GetInt(iVarStart++);
-            int camp = value.GetInt(iVarStart++);
+            int cantAttack = varList.GetInt(iVarStart++);
+            int camp = varList.GetInt(iVarStart++);
 
             NationWarFlagUnit unit;
-            if (flagUnits.TryGetValue(num, out unit))
+            if (flagUnits.TryGetValue(flagId, out unit))
             {
                 unit.CurHP = hp;
                 unit.MaxHP = maxhp;
@@ -703,31 +703,31 @@ public class NationWarMap
             return;
         }
 
-        SysUtils.VarList value = args[0] as SysUtils.VarList;
-        if (value == null)
+        SysUtils.VarList varList = args[0] as SysUtils.VarList;
+        if (varList == null)
         {
             return;
         }
-        int count = value.GetCount();
+        int count = varList.GetCount();
 
         int iVarStart = 3;
         iVarStart++;
         iVarStart++;
         while (iVarStart < count)
         {
-            int num = value.GetInt(iVarStart++);
-            long hp = value.GetInt64(iVarStart++);
-            long maxhp = value.GetInt64(iVarStart++);
+            int flagId = varList.GetInt(iVarStart++);
+            long hp = varList.GetInt64(iVarStart++);
+            long maxhp = varList.GetInt64(iVarStart++);
             Vector3 position = Vector3.zero;
-            position.x = value.GetFloat(iVarStart++);
+            position.x = varList.GetFloat(iVarStart++);
             position.y = 100;
-            position.z = value.GetFloat(iVarStart++);
+            position.z = varList.GetFloat(iVarStart++);
 
-            int camp = value.GetInt(iVarStart++);
-            int attackPrompt = value.GetInt(iVarStart++);
+            int camp = varList.GetInt(iVarStart++);
+            int attackPrompt = varList.GetInt(iVarStart++);
 
             NationWarFlagUnit unit;
-            if (flagUnits.TryGetValue(num, out unit))
+            if (flagUnits.TryGetValue(flagId, out unit))
             {
                 unit.CurHP = hp;
                 unit.MaxHP = maxhp;
