@@ -270,8 +270,8 @@ public class TeamRankInfo : IView
             {
                 // Field 4 has this form: a session number, then "|"-separated entries. Each entry
                 // starts with a "yyyy.mm.dd" date, and an optional "_" suffix is dropped.
-                var value = datalistOut.GetString(4);
-                var dt = value.Split('|');
+                var dataText = datalistOut.GetString(4);
+                var dt = dataText.Split('|');
                 if (mlblCrossServerFightTitle != null)
                 {
                     // The session number starts at zero, so 0 is shown as the first session.
@@ -463,7 +463,7 @@ public class TeamRankInfo : IView
         // Slots are shared by all groups, so every one of the 15 is reset before a group is drawn.
         // Otherwise the previous group's names and stars would stay.
         ClearTeamInfo();
-        Pre32RankInfo item;
+        Pre32RankInfo rankInfo;
         int nIndex = GetInfoIndex();
         for (int j = 0; j < SHOWMAXNUM; j++)
         {
@@ -473,28 +473,28 @@ public class TeamRankInfo : IView
             {
                 return;
             }
-            item = mpre32InfoList[nIndex] as Pre32RankInfo;
+            rankInfo = mpre32InfoList[nIndex] as Pre32RankInfo;
             nIndex++;
 
             // A row with no name is an empty bracket place. It is greyed and gets no server, badge
             // or later-column entry.
-            if (!string.IsNullOrEmpty(item.strName))
+            if (!string.IsNullOrEmpty(rankInfo.strName))
             {
-                m_GuildBgInfoListPrel32[j].GuildName.text = item.strName;
+                m_GuildBgInfoListPrel32[j].GuildName.text = rankInfo.strName;
             }
             else
             {
                 SetSpriteTeamColorLost(m_GuildBgInfoListPrel32[j]);
                 continue;
             }
-            SetMyGuildNameColor(item, m_GuildBgInfoListPrel32[j].GuildName);
-            SetServerName(item.nServerId, m_GuildBgInfoListPrel32[j].lblServer);
-            SetGuildBorder(item, m_GuildBgInfoListPrel32[j]);
+            SetMyGuildNameColor(rankInfo, m_GuildBgInfoListPrel32[j].GuildName);
+            SetServerName(rankInfo.nServerId, m_GuildBgInfoListPrel32[j].lblServer);
+            SetGuildBorder(rankInfo, m_GuildBgInfoListPrel32[j]);
 
             // raceNo holds the round in its hundreds; for example 3203 / 100 = 32. The bracket
             // cases use it to see how far a team got: 32, 16 or 8 in the group bracket, and 4, 2
             // or 1 in the final eight.
-            int raceno = item.raceNo / 100;
+            int raceno = rankInfo.raceNo / 100;
             switch (curCompetition)
             {
                 case CrossServerFightMainPanel.CrossServerFightCompetition.UNIT_MATCH_CONTENT_32:
@@ -514,12 +514,12 @@ public class TeamRankInfo : IView
                                 // Later columns have no text of their own. They copy slot j and
                                 // then get their own win or loss colour.
                                 int midindex = GetRand16Index(j);
-                                SetTeamInfo(m_GuildBgInfoListPrel32[midindex], item, j);
+                                SetTeamInfo(m_GuildBgInfoListPrel32[midindex], rankInfo, j);
                             }
                         }
                         else
                         {
-                            SetWinCount(m_GuildBgInfoListPrel32[j].starsList, item.nWinNum);
+                            SetWinCount(m_GuildBgInfoListPrel32[j].starsList, rankInfo.nWinNum);
                         }
                         break;
                     }
@@ -530,7 +530,7 @@ public class TeamRankInfo : IView
                             || (curCompetition == CrossServerFightMainPanel.CrossServerFightCompetition.UNIT_MATCH_CONTENT_2 && raceno == 4)
                             )
                         {
-                            SetWinCount(m_GuildBgInfoListPrel32[j].starsList, item.nWinNum);
+                            SetWinCount(m_GuildBgInfoListPrel32[j].starsList, rankInfo.nWinNum);
                             SetSpriteTeamColorLost(m_GuildBgInfoListPrel32[j]);
                         }
                         else if (raceno == 16 || raceno == 2)
@@ -539,15 +539,15 @@ public class TeamRankInfo : IView
                             {
                                 SetSpriteTeamColorLost(m_GuildBgInfoListPrel32[j]);
                                 int midindex = GetRand16Index(j);
-                                SetTeamInfo(m_GuildBgInfoListPrel32[midindex], item, j);
+                                SetTeamInfo(m_GuildBgInfoListPrel32[midindex], rankInfo, j);
                                 SetSpriteTeamColorLost(m_GuildBgInfoListPrel32[midindex]);
                             }
                             else
                             {
                                 SetSpriteTeamColorWin(m_GuildBgInfoListPrel32[j]);
                                 int midindex = GetRand16Index(j);
-                                SetTeamInfo(m_GuildBgInfoListPrel32[midindex], item, j);
-                                SetWinCount(m_GuildBgInfoListPrel32[midindex].starsList, item.nWinNum);
+                                SetTeamInfo(m_GuildBgInfoListPrel32[midindex], rankInfo, j);
+                                SetWinCount(m_GuildBgInfoListPrel32[midindex].starsList, rankInfo.nWinNum);
                             }
                         }
 
@@ -555,7 +555,7 @@ public class TeamRankInfo : IView
                         {
                             SetSpriteTeamColorWin(m_GuildBgInfoListPrel32[j]);
                             int midindex = GetRand16Index(j);
-                            SetTeamInfo(m_GuildBgInfoListPrel32[midindex], item, j);
+                            SetTeamInfo(m_GuildBgInfoListPrel32[midindex], rankInfo, j);
                             SetSpriteTeamColorWin(m_GuildBgInfoListPrel32[midindex]);
                             // The top half of the bracket (slots 0-3) feeds slot 12 and the bottom
                             // half (4-7) feeds slot 13. Slot 14 is the final winner.
@@ -568,7 +568,7 @@ public class TeamRankInfo : IView
                             {
                                 lastindex = 13;
                             }
-                            SetTeamInfo(m_GuildBgInfoListPrel32[lastindex], item, j);
+                            SetTeamInfo(m_GuildBgInfoListPrel32[lastindex], rankInfo, j);
                         }
                         break;
                     }
@@ -585,7 +585,7 @@ public class TeamRankInfo : IView
                         {
                             SetSpriteTeamColorLost(m_GuildBgInfoListPrel32[j]);
                             int midindex = GetRand16Index(j);
-                            SetTeamInfo(m_GuildBgInfoListPrel32[midindex], item, j);
+                            SetTeamInfo(m_GuildBgInfoListPrel32[midindex], rankInfo, j);
                             SetSpriteTeamColorLost(m_GuildBgInfoListPrel32[midindex]);
                         }
                         else if (raceno == 8 || raceno == 1)
@@ -594,7 +594,7 @@ public class TeamRankInfo : IView
                             {
                                 SetSpriteTeamColorLost(m_GuildBgInfoListPrel32[j]);
                                 int midindex = GetRand16Index(j);
-                                SetTeamInfo(m_GuildBgInfoListPrel32[midindex], item, j);
+                                SetTeamInfo(m_GuildBgInfoListPrel32[midindex], rankInfo, j);
                                 SetSpriteTeamColorLost(m_GuildBgInfoListPrel32[midindex]);
 
                                 int lastindex = 0;
@@ -606,14 +606,14 @@ public class TeamRankInfo : IView
                                 {
                                     lastindex = 13;
                                 }
-                                SetTeamInfo(m_GuildBgInfoListPrel32[lastindex], item, j);
+                                SetTeamInfo(m_GuildBgInfoListPrel32[lastindex], rankInfo, j);
                                 SetSpriteTeamColorLost(m_GuildBgInfoListPrel32[lastindex]);
                             }
                             else
                             {
                                 SetSpriteTeamColorWin(m_GuildBgInfoListPrel32[j]);
                                 int midindex = GetRand16Index(j);
-                                SetTeamInfo(m_GuildBgInfoListPrel32[midindex], item, j);
+                                SetTeamInfo(m_GuildBgInfoListPrel32[midindex], rankInfo, j);
 
                                 SetSpriteTeamColorWin(m_GuildBgInfoListPrel32[midindex]);
                                 int lastindex = 0;
@@ -625,15 +625,15 @@ public class TeamRankInfo : IView
                                 {
                                     lastindex = 13;
                                 }
-                                SetTeamInfo(m_GuildBgInfoListPrel32[lastindex], item, j);
-                                SetWinCount(m_GuildBgInfoListPrel32[lastindex].starsList, item.nWinNum);
+                                SetTeamInfo(m_GuildBgInfoListPrel32[lastindex], rankInfo, j);
+                                SetWinCount(m_GuildBgInfoListPrel32[lastindex].starsList, rankInfo.nWinNum);
                             }
                         }
                         else
                         {
                             SetSpriteTeamColorWin(m_GuildBgInfoListPrel32[j]);
                             int midindex = GetRand16Index(j);
-                            SetTeamInfo(m_GuildBgInfoListPrel32[midindex], item, j);
+                            SetTeamInfo(m_GuildBgInfoListPrel32[midindex], rankInfo, j);
                             SetSpriteTeamColorWin(m_GuildBgInfoListPrel32[midindex]);
                             int lastindex = 0;
                             if (j < 4)
@@ -645,8 +645,8 @@ public class TeamRankInfo : IView
                                 lastindex = 13;
                             }
                             SetSpriteTeamColorWin(m_GuildBgInfoListPrel32[lastindex]);
-                            SetTeamInfo(m_GuildBgInfoListPrel32[lastindex], item, j);
-                            SetTeamInfo(m_GuildBgInfoListPrel32[14], item, j);
+                            SetTeamInfo(m_GuildBgInfoListPrel32[lastindex], rankInfo, j);
+                            SetTeamInfo(m_GuildBgInfoListPrel32[14], rankInfo, j);
                             SetSpriteTeamColorWin(m_GuildBgInfoListPrel32[14]);
                         }
                         break;
@@ -657,7 +657,7 @@ public class TeamRankInfo : IView
                     {
                         SetSpriteTeamColorWin(m_GuildBgInfoListPrel32[j]);
                         int midindex = GetRand16Index(j);
-                        SetTeamInfo(m_GuildBgInfoListPrel32[midindex], item, j);
+                        SetTeamInfo(m_GuildBgInfoListPrel32[midindex], rankInfo, j);
                         SetSpriteTeamColorWin(m_GuildBgInfoListPrel32[midindex]);
                         int lastindex = 0;
                         if (j < 4)
@@ -669,8 +669,8 @@ public class TeamRankInfo : IView
                             lastindex = 13;
                         }
                         SetSpriteTeamColorWin(m_GuildBgInfoListPrel32[lastindex]);
-                        SetTeamInfo(m_GuildBgInfoListPrel32[lastindex], item, j);
-                        SetTeamInfo(m_GuildBgInfoListPrel32[14], item, j);
+                        SetTeamInfo(m_GuildBgInfoListPrel32[lastindex], rankInfo, j);
+                        SetTeamInfo(m_GuildBgInfoListPrel32[14], rankInfo, j);
                         SetSpriteTeamColorWin(m_GuildBgInfoListPrel32[14]);
                         break;
                     }
@@ -727,11 +727,11 @@ public class TeamRankInfo : IView
         SetMyGuildNameColor(info, guildBgInfo.GuildName);
     }
 
-    private void SetServerName(int p, UILabel uILabel)
+    private void SetServerName(int p, UILabel serverLabel)
     {
-        if (uILabel != null)
+        if (serverLabel != null)
         {
-            uILabel.text = "(" + ServerStateManager.GetServerNameByID(p.ToString()) + ")";
+            serverLabel.text = "(" + ServerStateManager.GetServerNameByID(p.ToString()) + ")";
         }
     }
 
@@ -739,13 +739,13 @@ public class TeamRankInfo : IView
     {
         // strBorder is "badge,border". Any other form leaves the badge and border hidden, as
         // ClearTeamInfo left them.
-        string[] array = (rankinfo.strBorder ?? string.Empty).Split(',');
-        if (array != null && array.Length == 2)
+        string[] borderParts = (rankinfo.strBorder ?? string.Empty).Split(',');
+        if (borderParts != null && borderParts.Length == 2)
         {
             guildinfo.texBadge.gameObject.SetActive(true);
             guildinfo.textBoder.gameObject.SetActive(true);
-            UtilTools.SetMainTexture(guildinfo.texBadge, ResourceDefine.IconCrossServerFightTeamPath + array[0]);
-            UtilTools.SetMainTexture(guildinfo.textBoder, ResourceDefine.IconCrossServerFightTeamPath + array[1]);
+            UtilTools.SetMainTexture(guildinfo.texBadge, ResourceDefine.IconCrossServerFightTeamPath + borderParts[0]);
+            UtilTools.SetMainTexture(guildinfo.textBoder, ResourceDefine.IconCrossServerFightTeamPath + borderParts[1]);
         }
     }
 
@@ -768,12 +768,12 @@ public class TeamRankInfo : IView
     {
         for (int i = 0; i < mpre32InfoList.Count; i++)
         {
-            Pre32RankInfo item = mpre32InfoList[i] as Pre32RankInfo;
-            if (item == null)
+            Pre32RankInfo rankInfo = mpre32InfoList[i] as Pre32RankInfo;
+            if (rankInfo == null)
             {
                 return 0;
             }
-            if (item.nIndex == 1 && item.nTeamId == curGroupIndex)
+            if (rankInfo.nIndex == 1 && rankInfo.nTeamId == curGroupIndex)
             {
                 return i;
             }
@@ -889,11 +889,11 @@ public class TeamRankInfo : IView
         {
             lblServer.text = string.Empty;
         }
-        string[] array = (info.strBorder ?? string.Empty).Split(',');
-        if (array != null && array.Length == 2)
+        string[] borderParts = (info.strBorder ?? string.Empty).Split(',');
+        if (borderParts != null && borderParts.Length == 2)
         {
-            UtilTools.SetMainTexture(texBadge, ResourceDefine.IconCrossServerFightTeamPath + array[0]);
-            UtilTools.SetMainTexture(textBoder, ResourceDefine.IconCrossServerFightTeamPath + array[1]);
+            UtilTools.SetMainTexture(texBadge, ResourceDefine.IconCrossServerFightTeamPath + borderParts[0]);
+            UtilTools.SetMainTexture(textBoder, ResourceDefine.IconCrossServerFightTeamPath + borderParts[1]);
         }
         // Each drawn row lets the data class decide whether the next page of three is needed, so
         // rows load while scrolling.
@@ -1165,29 +1165,29 @@ public class TeamRankInfo : IView
             // users of callback slot 5 may share it.
             if (pages.ContainsKey(start) && pages[start])
             {
-                int num = data.GetInt(p++);
-                PreliminariesRankInfo item = null;
-                List<object> list = new List<object>();
+                int rowCount = data.GetInt(p++);
+                PreliminariesRankInfo rankInfo = null;
+                List<object> rankInfos = new List<object>();
                 string name = string.Empty;
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < rowCount; i++)
                 {
-                    item = new PreliminariesRankInfo();
+                    rankInfo = new PreliminariesRankInfo();
                     // The rank comes from the reply's start position and goes up by one for each
                     // row.
-                    item.nRank = start++;
+                    rankInfo.nRank = start++;
                     // Each row has three fields. Only the middle one, the "|"-separated score
                     // string, is used.
                     p++;
-                    item.player_score = data.GetString(p++);
+                    rankInfo.player_score = data.GetString(p++);
                     p++;
-                    list.Add(item);
+                    rankInfos.Add(rankInfo);
                     totalItem++;
                 }
-                for (int k = 0; k < list.Count; k++)
+                for (int k = 0; k < rankInfos.Count; k++)
                 {
                     if (null != m_onReciveRankInfo)
                     {
-                        m_onReciveRankInfo(list[k], list.Count - 1 == k);
+                        m_onReciveRankInfo(rankInfos[k], rankInfos.Count - 1 == k);
                     }
                 }
             }
@@ -1316,26 +1316,26 @@ public class TeamRankInfo : IView
             // arrives after a new request is dropped.
             if (pages.ContainsKey(nSearchPage) && pages[nSearchPage])
             {
-                int num = data.GetInt(p++);
-                Pre32RankInfo item = null;
-                List<Pre32RankInfo> list = new List<Pre32RankInfo>();
+                int rowCount = data.GetInt(p++);
+                Pre32RankInfo rankInfo = null;
+                List<Pre32RankInfo> rankInfos = new List<Pre32RankInfo>();
                 string name = string.Empty;
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < rowCount; i++)
                 {
-                    item = new Pre32RankInfo();
+                    rankInfo = new Pre32RankInfo();
                     // nIndex first gets the row position. player_score then replaces it with field
                     // 1 whenever the string has at least two fields.
-                    item.nIndex = start++;
+                    rankInfo.nIndex = start++;
                     p++;
-                    item.player_score = data.GetString(p++);
+                    rankInfo.player_score = data.GetString(p++);
                     p++;
-                    list.Add(item);
+                    rankInfos.Add(rankInfo);
                 }
-                for (int k = 0; k < list.Count; k++)
+                for (int k = 0; k < rankInfos.Count; k++)
                 {
                     if (null != m_onReciveRankInfo)
                     {
-                        m_onReciveRankInfo(list[k], list.Count - 1 == k);
+                        m_onReciveRankInfo(rankInfos[k], rankInfos.Count - 1 == k);
                     }
                 }
             }
