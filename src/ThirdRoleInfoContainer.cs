@@ -193,10 +193,10 @@ public class ThirdRoleInfoContainer : ThirdBase
         {
             mBoxs[i] = GetChild("RoleInfo/Equipments/Slot" + i);
             
-            GameObject obj = GetChild("RoleInfo/Equipments/Slot" + i + "/Item");
-            if (obj != null)
+            GameObject slotItem = GetChild("RoleInfo/Equipments/Slot" + i + "/Item");
+            if (slotItem != null)
             {
-                mIcons[i] = obj.transform;
+                mIcons[i] = slotItem.transform;
             }
             mspDefault[i] = this.GetChild<UISprite>("RoleInfo/Equipments/Slot" + i + "/itemFrame/backPad");
             mSouls[i] = this.GetChild<UISpriteAnimation>("RoleInfo/Equipments/Slot" + i + "/Effect/SoulRing");
@@ -712,9 +712,9 @@ public class ThirdRoleInfoContainer : ThirdBase
         // per-item stride right after. Items start at 11 + count * stride. With count 3, stride 2
         // and gear stride 12, the gear count is read at 15, the stride at 16, the first item at 17
         // and the second at 29.
-        int num = args.GetInt(9 + len * index);
+        int gearCount = args.GetInt(9 + len * index);
         int offset = args.GetInt(10 + len * index);
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < gearCount; i++)
         {
             Item additional = new Item();
             EquipmentInfo equipments = new EquipmentInfo();
@@ -753,20 +753,20 @@ public class ThirdRoleInfoContainer : ThirdBase
 
         // The refine block follows the gear block, with its count and stride at 12 and 13 past the
         // same base. Each entry holds an equip position and four refine values.
-        int num2 = args.GetInt(12 + len * index + num * offset);
-        int offset2 = args.GetInt(13 + len * index + num * offset);
-        for (int j = 0; j < num2; j++)
+        int refineCount = args.GetInt(12 + len * index + gearCount * offset);
+        int offset2 = args.GetInt(13 + len * index + gearCount * offset);
+        for (int j = 0; j < refineCount; j++)
         {
-            int equipPosition = args.GetInt(14 + len * index + num * offset + j * offset2);
+            int equipPosition = args.GetInt(14 + len * index + gearCount * offset + j * offset2);
             EquipmentInfo equipInfo2 = GetEquipmentInfoByPosition(equipPosition);
             // Refine data for a position with no parsed item is dropped.
             if (equipInfo2 == null) continue;
             // Cleared first, so a second refresh does not stack the same four values twice.
             equipInfo2.refineData.Clear();
-            int attr1 = args.GetInt(14 + len * index + num * offset + j * offset2 + 1);
-            int attr2 = args.GetInt(14 + len * index + num * offset + j * offset2 + 2);
-            int attr3 = args.GetInt(14 + len * index + num * offset + j * offset2 + 3);
-            int attr4 = args.GetInt(14 + len * index + num * offset + j * offset2 + 4);
+            int attr1 = args.GetInt(14 + len * index + gearCount * offset + j * offset2 + 1);
+            int attr2 = args.GetInt(14 + len * index + gearCount * offset + j * offset2 + 2);
+            int attr3 = args.GetInt(14 + len * index + gearCount * offset + j * offset2 + 3);
+            int attr4 = args.GetInt(14 + len * index + gearCount * offset + j * offset2 + 4);
             equipInfo2.refineData.Add(attr1);
             equipInfo2.refineData.Add(attr2);
             equipInfo2.refineData.Add(attr3);
@@ -814,8 +814,8 @@ public class ThirdRoleInfoContainer : ThirdBase
         {
             return null;
         }
-        int num = mRoleEquipments.Count;
-        for (int i = 0; i < num; i++)
+        int count = mRoleEquipments.Count;
+        for (int i = 0; i < count; i++)
         {
             if (mRoleEquipments[i] != null)
             {
