@@ -460,14 +460,14 @@ public class SkillButtonContainer : MainViewContainer
                 //把按钮的位置固定回来
                 isResetNormalSkill = false;
                 Instance.Get<VirtualKeyControl>().OnKeyCodeBinding((int)keyCodes[index], new VirtualKeyInfo(SkillData.GetShortCutSkill(index), VirtualKeyLock.UnLock));
-                // In chariot modes all 11 buttons are hidden, then the first num are shown, where
-                // num comes from ShapeChangeDataManager for the mode.
+                // In chariot modes all 11 buttons are hidden, then the first skillCount are shown, where
+                // skillCount comes from ShapeChangeDataManager for the mode.
                 for (int i = 0; i < 11; i++)
                 {
                     mbtnSkillAttacks[i].gameObject.SetActive(false);
                 }
-                int num = ShapeChangeDataManager.GetSkillNumByType((int)Instance.Get<SkillManager>().isCrossBoss);
-                for (int i = 0; i < num; i++)
+                int skillCount = ShapeChangeDataManager.GetSkillNumByType((int)Instance.Get<SkillManager>().isCrossBoss);
+                for (int i = 0; i < skillCount; i++)
                 {
                     mbtnSkillAttacks[i].gameObject.SetActive(true);
                 }
@@ -981,7 +981,7 @@ public class SkillButtonContainer : MainViewContainer
         }
     }
 
-    private bool SetChangeSkillIcon(string skillIndexName, int flag)
+    private bool SetChangeSkillIcon(string skillIndexName, int shortcutIndex)
     {
         // Config value lists the button slot for each shortcut index, comma separated, e.g.
         // "0,2,3" puts shortcut 1 on button 2.
@@ -989,12 +989,12 @@ public class SkillButtonContainer : MainViewContainer
         if (string.IsNullOrEmpty(skillIndex))
             return false;
         string[] intex = UtilTools.Split(skillIndex, ',');
-        if (flag >= intex.Length)
+        if (shortcutIndex >= intex.Length)
             return false;
         // Key of the mapped button is bound to the skill at the shortcut index, not at the button
         // index.
-        Instance.Get<VirtualKeyControl>().OnKeyCodeBinding((int)keyCodes[UtilTools.IntParse(intex[flag])],
-            new VirtualKeyInfo(SkillData.GetShortCutSkill(flag), VirtualKeyLock.UnLock));
+        Instance.Get<VirtualKeyControl>().OnKeyCodeBinding((int)keyCodes[UtilTools.IntParse(intex[shortcutIndex])],
+            new VirtualKeyInfo(SkillData.GetShortCutSkill(shortcutIndex), VirtualKeyLock.UnLock));
         for (int i = 0; i < 11; i++)
         {
             mbtnSkillAttacks[i].gameObject.SetActive(false);
@@ -1003,11 +1003,11 @@ public class SkillButtonContainer : MainViewContainer
         {
             mbtnSkillAttacks[UtilTools.IntParse(intex[i])].gameObject.SetActive(true);
         }
-        int realPostion = UtilTools.IntParse(intex[flag]);
+        int realPostion = UtilTools.IntParse(intex[shortcutIndex]);
         UISprite tempSprite = mbtnSkillAttacks[realPostion] as UISprite;
         if (tempSprite == null) return false;
         tempSprite.atlas = SkillData.currentData.m_CrossBossAtlas;
-        string skillName = SkillData.GetShortCutSkill(flag);
+        string skillName = SkillData.GetShortCutSkill(shortcutIndex);
         if (string.IsNullOrEmpty(skillName))
             return false;
         string spirteName = TextManager.GetUIString(UtilTools.StringBuilder("crossboss_skill_sprite_", skillName));
