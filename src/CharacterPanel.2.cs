@@ -55,13 +55,13 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         // The window keys below are added with Add, one per eFashionWndType. If this works like a
         // Dictionary, Add throws on a key that is already present. This map is never cleared in
         // this method, so a second OnStart on the same instance would fail at the first Add.
-        GameObject obj = null;
+        GameObject fashionWnd = null;
 
-        obj = this.GetChild("SubUI/Cloth/bag");
-        m_DicFashionWnd.Add(eFashionWndType.Fashion, obj);
+        fashionWnd = this.GetChild("SubUI/Cloth/bag");
+        m_DicFashionWnd.Add(eFashionWndType.Fashion, fashionWnd);
 
-        obj = this.GetChild("SubUI/Cloth/dic");
-        m_DicFashionWnd.Add(eFashionWndType.Appearance, obj);
+        fashionWnd = this.GetChild("SubUI/Cloth/dic");
+        m_DicFashionWnd.Add(eFashionWndType.Appearance, fashionWnd);
 
         m_helpBtn = this.GetChild("SubUI/Cloth/bag/left/help");
         m_ClothDicBtn = this.GetChild("SubUI/Cloth/bag/left/dic");
@@ -103,11 +103,11 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         m_ClothWbtn = this.GetChild("SubUI/Cloth/weapon");
         m_ClothCbtn = this.GetChild("SubUI/Cloth/cloth");
         m_ObjAppearanceChanged = this.GetChild("SubUI/Cloth/picChanged");
-        obj = this.GetChild("SubUI/Cloth/dic/weapon");
-        m_DicFashionWnd.Add(eFashionWndType.Appearance_Weapon, obj);
+        fashionWnd = this.GetChild("SubUI/Cloth/dic/weapon");
+        m_DicFashionWnd.Add(eFashionWndType.Appearance_Weapon, fashionWnd);
 
-        obj = this.GetChild("SubUI/Cloth/dic/cloth");
-        m_DicFashionWnd.Add(eFashionWndType.Appearance_Cloth, obj);
+        fashionWnd = this.GetChild("SubUI/Cloth/dic/cloth");
+        m_DicFashionWnd.Add(eFashionWndType.Appearance_Cloth, fashionWnd);
 
         closeDic = this.GetChild("SubUI/Cloth/dic/close");
         m_dicEquipW = this.GetChild("SubUI/Cloth/dic/weaponL");
@@ -138,8 +138,8 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 
         m_TabPhantomWeapon = this.GetChild<UIButton>("SubUI/Cloth/phantom/right/btnWeapon");
         m_TabPhantomCloth = this.GetChild<UIButton>("SubUI/Cloth/phantom/right/btnCloth");
-        obj = this.GetChild("SubUI/Cloth/phantom");
-        m_DicFashionWnd.Add(eFashionWndType.Phantom, obj);
+        fashionWnd = this.GetChild("SubUI/Cloth/phantom");
+        m_DicFashionWnd.Add(eFashionWndType.Phantom, fashionWnd);
 
         m_BtnCloseCombine = this.GetChild("SubUI/Cloth/phantom/left/btnReturn");
 
@@ -148,10 +148,10 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         m_GridPhantomProp.BindCustomCallBack(OnGridPhantomPropChanged);
         m_GridPhantomProp.StartCustom();
 
-        obj = this.GetChild("SubUI/Cloth/phantom/right/weapon");
-        m_DicFashionWnd.Add(eFashionWndType.Phantom_Weapon, obj);
-        obj = this.GetChild("SubUI/Cloth/phantom/right/cloth");
-        m_DicFashionWnd.Add(eFashionWndType.Phantom_Cloth, obj);
+        fashionWnd = this.GetChild("SubUI/Cloth/phantom/right/weapon");
+        m_DicFashionWnd.Add(eFashionWndType.Phantom_Weapon, fashionWnd);
+        fashionWnd = this.GetChild("SubUI/Cloth/phantom/right/cloth");
+        m_DicFashionWnd.Add(eFashionWndType.Phantom_Cloth, fashionWnd);
 
         m_ObjEffectChooseWnd = this.GetChild("SubUI/Cloth/phantom/right/effectChoose");
         m_PhantamChooseSelect = GetChild("SubUI/Cloth/phantom/right/effectChoose/select");
@@ -177,8 +177,8 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         m_GridPhantomChoose.SelectItem = OnClickGridPhantomEffectItem;
         m_GridPhantomChoose.StartCustom();
 
-        obj = this.GetChild("SubUI/Cloth/phantom/right/unLockEffect");
-        m_DicFashionWnd.Add(eFashionWndType.Phantom_Effect_Unlock, obj);
+        fashionWnd = this.GetChild("SubUI/Cloth/phantom/right/unLockEffect");
+        m_DicFashionWnd.Add(eFashionWndType.Phantom_Effect_Unlock, fashionWnd);
         m_GridPhantomUnlock = this.GetChild<UIGrid>("SubUI/Cloth/phantom/right/unLockEffect/listView/Grid");
         m_GridPhantomUnlock.BindCustomCallBack(OnGridPhantomUnlockChanged);
         m_GridPhantomUnlock.SelectItem = OnClickGridPhantomUnlockItem;
@@ -188,8 +188,8 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 
         m_PhantomUnlockItemSelect = this.GetChild("SubUI/Cloth/phantom/right/unLockEffect/select");
 
-        obj = this.GetChild("SubUI/Cloth/phantom/right/rechargeBag");
-        m_DicFashionWnd.Add(eFashionWndType.Phantom_Recharge_Bag, obj);
+        fashionWnd = this.GetChild("SubUI/Cloth/phantom/right/rechargeBag");
+        m_DicFashionWnd.Add(eFashionWndType.Phantom_Recharge_Bag, fashionWnd);
         m_BtnRechargeConfirm = this.GetChild("SubUI/Cloth/phantom/right/rechargeBag/btnConfirm");
         m_LblAddPhantomTime = this.GetChild<UILabel>("SubUI/Cloth/phantom/right/rechargeBag/lblAddTime");
         // The label starts with the text for an added time of 0 until a recharge item is chosen.
