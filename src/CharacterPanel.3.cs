@@ -669,9 +669,9 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         tempData.content = (string)args[0];
         tempData.style = PromptType.Style.OK;
 
-        SystemText text = view as SystemText;
-        if (text != null)
-            text.AddText(tempData);
+        SystemText systemText = view as SystemText;
+        if (systemText != null)
+            systemText.AddText(tempData);
     }
 
     private void OnClickLocker()
