@@ -397,11 +397,11 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         //装配下一个;
         for (int i = 0; i < m_TaskWaitAssemble.Count; i++)
         {
-            var item = m_TaskWaitAssemble[i];
+            var waitingTask = m_TaskWaitAssemble[i];
             // Drops the queued entry that matches the weapon and cloth just built, so that request
             // is not assembled a second time.
-            if (item.strWeapon == param.weaponId
-                && item.strCloth == param.clothId)
+            if (waitingTask.strWeapon == param.weaponId
+                && waitingTask.strCloth == param.clothId)
             {
                 m_TaskWaitAssemble.RemoveAt(i);
                 break;
@@ -801,14 +801,14 @@ public partial class CharacterPanel : IView, IDataView, IRecord
     }
     #endregion
     //清除红点
-    public void setClothRed(bool flag)
+    public void setClothRed(bool show)
     {
-        m_clothRed.SetActive(flag);
+        m_clothRed.SetActive(show);
     }
 
-    public void setDesignRed(bool flag)
+    public void setDesignRed(bool show)
     {
-        m_designRed.SetActive(flag);
+        m_designRed.SetActive(show);
     }
 
     /// <summary>
