@@ -182,17 +182,17 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         }
         else if (null != mAblity && mAblity.Contains(sender))
         {
-            string text = "UIAblity000";
+            string tipKey = "UIAblity000";
             int index = (int)mAblity.IndexOf(sender);
             // Index 0-9 gets an extra "0", so keys read UIAblity00000 to UIAblity00009 and then
             // UIAblity00010 onward. The key always has two digits after "UIAblity000".
             if (index < 10)
             {
-                text = UtilTools.StringBuilder(text, "0", index);
+                tipKey = UtilTools.StringBuilder(tipKey, "0", index);
             }
             else
             {
-                text = UtilTools.StringBuilder(text, index);
+                tipKey = UtilTools.StringBuilder(tipKey, index);
             }
             if (mAblityTip != null && index < mAblity.Count)
             {
@@ -202,14 +202,14 @@ public partial class CharacterPanel : IView, IDataView, IRecord
                 pos.x = -40;
                 pos.y = -36;
                 mAblityTip.transform.localPosition = pos;
-                string str = TextManager.GetString(text);
+                string tipText = TextManager.GetString(tipKey);
                 {
-                    mAblityTiptxt.text = str;
+                    mAblityTiptxt.text = tipText;
                     int xSize = 100;
                     // Tip height grows by rows of text: about 19 pixels per character across a
                     // 100-pixel width. For example, 12 characters give 228/100 = 2, so the
                     // background becomes 22*3 = 66 high and the label 19*3 = 57.
-                    int col = (19 * str.Length) / xSize;
+                    int col = (19 * tipText.Length) / xSize;
                     mAblityTipbg.SetRect(0, 0, xSize, 22 * (col + 1));
                     mAblityTiptxt.SetRect(0, 0, xSize, 19 * (col + 1));
                     // The same sizes are applied again after 0.1 seconds, so any later relayout of
@@ -655,18 +655,18 @@ public partial class CharacterPanel : IView, IDataView, IRecord
     //军阶生涯  接收军阶生涯人数
     private void OnReceiveAmryLifeInfo(VarList list)
     {
-        // Only reply type 9 with flag 1 opens the army-life panel, passing the count string, and
+        // Only reply type 9 with state 1 opens the army-life panel, passing the count string, and
         // only if that panel is not already open.
         int type = (int)list.GetInt(2);
         if (type == 9)//军阶生涯查询人数
         {
-            int flag = (int)list.GetInt(3);
-            if (flag == 1)
+            int state = (int)list.GetInt(3);
+            if (state == 1)
             {
-                string num = list.GetString(4);
+                string countText = list.GetString(4);
                 if (!GUIManager.HasView<ArmyLifePanel>())
                 {
-                    GUIManager.ShowView<ArmyLifePanel>(num);
+                    GUIManager.ShowView<ArmyLifePanel>(countText);
                 }
             }
         }
