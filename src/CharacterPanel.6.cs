@@ -427,70 +427,70 @@ public partial class CharacterPanel : IView,IDataView,IRecord
 
     void BindAttribution()
     {
-        CGameObject obj = ObjectManager.mRole;
-        if (obj != null)
+        CGameObject role = ObjectManager.mRole;
+        if (role != null)
         {
-            BindPropManager.BindProp(obj, "Name", OnNameChanged, true);
-            BindPropManager.BindProp(obj, "Level", OnLevelChanged, true);
-            BindPropManager.BindProp(obj, "BattleAbility", OnBattleAbilityChanged, true);
-            BindPropManager.BindProp(obj, "Nation", OnNationChanged, true);
-            BindPropManager.BindProp(obj, "Str", OnSTRChanged, true);
-            BindPropManager.BindProp(obj, "Ing", OnINTChanged, true);
-            BindPropManager.BindProp(obj, "Dex", OnAGLChanged, true);
-            BindPropManager.BindProp(obj, "Sta", OnSTAChanged, true);
-            BindPropManager.BindProp(obj, "MinAttack", OnATKChanged, true);
-            BindPropManager.BindProp(obj, "MaxAttack", OnATKChanged, true);
-            BindPropManager.BindProp(obj, "Defend", OnDEFChanged, true);
-            BindPropManager.BindProp(obj, "Hit", OnHitChanged, true);
-            BindPropManager.BindProp(obj, "Miss", OnDODGEChanged, true);
-            BindPropManager.BindProp(obj, "Crit", OnCritChanged, true);
-            BindPropManager.BindProp(obj, "Toug", OnCRITRChanged, true);
-            BindPropManager.BindProp(obj, "HP", OnHPChanged, true);
-            BindPropManager.BindProp(obj, "MaxHP", OnHPChanged, true);
-            BindPropManager.BindProp(obj, "PlayerExp", OnExpChanged, true);
-            BindPropManager.BindProp(obj, "PlayerUpgradeExp", OnExpChanged, true);
+            BindPropManager.BindProp(role, "Name", OnNameChanged, true);
+            BindPropManager.BindProp(role, "Level", OnLevelChanged, true);
+            BindPropManager.BindProp(role, "BattleAbility", OnBattleAbilityChanged, true);
+            BindPropManager.BindProp(role, "Nation", OnNationChanged, true);
+            BindPropManager.BindProp(role, "Str", OnSTRChanged, true);
+            BindPropManager.BindProp(role, "Ing", OnINTChanged, true);
+            BindPropManager.BindProp(role, "Dex", OnAGLChanged, true);
+            BindPropManager.BindProp(role, "Sta", OnSTAChanged, true);
+            BindPropManager.BindProp(role, "MinAttack", OnATKChanged, true);
+            BindPropManager.BindProp(role, "MaxAttack", OnATKChanged, true);
+            BindPropManager.BindProp(role, "Defend", OnDEFChanged, true);
+            BindPropManager.BindProp(role, "Hit", OnHitChanged, true);
+            BindPropManager.BindProp(role, "Miss", OnDODGEChanged, true);
+            BindPropManager.BindProp(role, "Crit", OnCritChanged, true);
+            BindPropManager.BindProp(role, "Toug", OnCRITRChanged, true);
+            BindPropManager.BindProp(role, "HP", OnHPChanged, true);
+            BindPropManager.BindProp(role, "MaxHP", OnHPChanged, true);
+            BindPropManager.BindProp(role, "PlayerExp", OnExpChanged, true);
+            BindPropManager.BindProp(role, "PlayerUpgradeExp", OnExpChanged, true);
 
             // Weapon, wing and cloth changes rebuild the model, either the fashion preview or the
             // standard model, depending on the open tab.
-            BindPropManager.BindProp(obj, CharacterPanel.EQUIPTYPE_WEAPON, OnWeaponChanged, false);
-            BindPropManager.BindProp(obj, "Wing", UpdateDefualtView, false);
-            BindPropManager.BindProp(obj, CharacterPanel.EQUIPTYPE_CLOTH, OnClothChanged, false);
+            BindPropManager.BindProp(role, CharacterPanel.EQUIPTYPE_WEAPON, OnWeaponChanged, false);
+            BindPropManager.BindProp(role, "Wing", UpdateDefualtView, false);
+            BindPropManager.BindProp(role, CharacterPanel.EQUIPTYPE_CLOTH, OnClothChanged, false);
 
-            BindPropManager.BindProp(obj, "BreakDefendRate", OnRAChanged, true);
-            BindPropManager.BindProp(obj, "HealRate", OnRECOVERChanged, true);
-            BindPropManager.BindProp(obj, "AddHurtRate", OnADDChanged, true);
-            BindPropManager.BindProp(obj, "DecHurtRate", OnREDUCEChanged, true);
-            BindPropManager.BindProp(obj, "ResistVertigo", OnRDIZZINESSChanged, true);
-            BindPropManager.BindProp(obj, "ResistSilent", OnRSILENTChanged, true);
-            BindPropManager.BindProp(obj, "ResistDecSpeed", OnRRETARDChanged, true);
-            BindPropManager.BindProp(obj, "ResistRestrict", OnRRESTRICTIONChanged, true);
+            BindPropManager.BindProp(role, "BreakDefendRate", OnRAChanged, true);
+            BindPropManager.BindProp(role, "HealRate", OnRECOVERChanged, true);
+            BindPropManager.BindProp(role, "AddHurtRate", OnADDChanged, true);
+            BindPropManager.BindProp(role, "DecHurtRate", OnREDUCEChanged, true);
+            BindPropManager.BindProp(role, "ResistVertigo", OnRDIZZINESSChanged, true);
+            BindPropManager.BindProp(role, "ResistSilent", OnRSILENTChanged, true);
+            BindPropManager.BindProp(role, "ResistDecSpeed", OnRRETARDChanged, true);
+            BindPropManager.BindProp(role, "ResistRestrict", OnRRESTRICTIONChanged, true);
 
-            BindPropManager.BindProp(obj, "DecVertigo", OnTDIZZINESSChanged, true);
-            BindPropManager.BindProp(obj, "DecSilent", OnTSILENTChanged, true);
-            BindPropManager.BindProp(obj, "DecDecSpeed", OnTRETARDChanged, true);
-            BindPropManager.BindProp(obj, "DecRestrict", OnTRESTRICTIONChanged, true);
+            BindPropManager.BindProp(role, "DecVertigo", OnTDIZZINESSChanged, true);
+            BindPropManager.BindProp(role, "DecSilent", OnTSILENTChanged, true);
+            BindPropManager.BindProp(role, "DecDecSpeed", OnTRETARDChanged, true);
+            BindPropManager.BindProp(role, "DecRestrict", OnTRESTRICTIONChanged, true);
 
-            BindPropManager.BindProp(obj, "PublicOfficeCurrentLevel", RankNameChange, true);
+            BindPropManager.BindProp(role, "PublicOfficeCurrentLevel", RankNameChange, true);
 
-            BindPropManager.BindProp(obj, "PlayerSign", OnPlayerSignChanged, true);
+            BindPropManager.BindProp(role, "PlayerSign", OnPlayerSignChanged, true);
 
             //暴伤承受
-            BindPropManager.BindProp(obj, "ExtraCritDamage", ExtraCritDamageRateChange, true);
-            BindPropManager.BindProp(obj, "DecCritDamage", DecCritDamageRateChange, true);
+            BindPropManager.BindProp(role, "ExtraCritDamage", ExtraCritDamageRateChange, true);
+            BindPropManager.BindProp(role, "DecCritDamage", DecCritDamageRateChange, true);
 
-            BindPropManager.BindProp(obj, "AddDamageRate", AddDamageRateChange, true);//增加伤害
-            BindPropManager.BindProp(obj, "DecDamageRate", DecDamageRateChange, true);//减少伤害
+            BindPropManager.BindProp(role, "AddDamageRate", AddDamageRateChange, true);//增加伤害
+            BindPropManager.BindProp(role, "DecDamageRate", DecDamageRateChange, true);//减少伤害
 
-            BindPropManager.BindProp(obj, "VertigoHit", VertigoHitChange, true);//附加晕眩几率
-            BindPropManager.BindProp(obj, "SilentHit", SilentHitChange, true);//附加沉默几率
-            BindPropManager.BindProp(obj, "DecSpeedHit", DecSpeedHitChange, true);//附加减速几率
-            BindPropManager.BindProp(obj, "RestrictHit", RestrictHitChange, true);//附加定身几率
-            BindPropManager.BindProp(obj, "BanRestroeHPHit", BanRestroeHPHitChange, true);//附加禁疗几率
-            BindPropManager.BindProp(obj, "ResistBanRestroeHP", ResistBanRestroeHPChange, true);//抗禁疗
-            BindPropManager.BindProp(obj, "DecBanRestroeHP", DecBanRestroeHPChange, true);//减禁疗
+            BindPropManager.BindProp(role, "VertigoHit", VertigoHitChange, true);//附加晕眩几率
+            BindPropManager.BindProp(role, "SilentHit", SilentHitChange, true);//附加沉默几率
+            BindPropManager.BindProp(role, "DecSpeedHit", DecSpeedHitChange, true);//附加减速几率
+            BindPropManager.BindProp(role, "RestrictHit", RestrictHitChange, true);//附加定身几率
+            BindPropManager.BindProp(role, "BanRestroeHPHit", BanRestroeHPHitChange, true);//附加禁疗几率
+            BindPropManager.BindProp(role, "ResistBanRestroeHP", ResistBanRestroeHPChange, true);//抗禁疗
+            BindPropManager.BindProp(role, "DecBanRestroeHP", DecBanRestroeHPChange, true);//减禁疗
 
-            BindPropManager.BindProp(obj, "Appearance", OnPropAppearanceChanged, true);
-            BindPropManager.BindProp(obj, "ClothPhantomEffect", OnPropClothPhantomEffectChanged, false);
+            BindPropManager.BindProp(role, "Appearance", OnPropAppearanceChanged, true);
+            BindPropManager.BindProp(role, "ClothPhantomEffect", OnPropClothPhantomEffectChanged, false);
             Instance.Get<MoneyData>().RegistCallback(OnUpdateArmyContrib);
         }
     }
