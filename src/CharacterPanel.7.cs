@@ -602,7 +602,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
             int times = selectedItem - (mCurrentPackageData.mCapactity - mCurrentPackageData.mLockedGrid) + 1;
 
             int cost = mUnlockCost * times;
-            string text = TextManager.GetString("UI00012", new object[2] { cost.ToString(), times.ToString() });
+            string promptText = TextManager.GetString("UI00012", new object[2] { cost.ToString(), times.ToString() });
             PromptType data = PoolManager.PopObject<PromptType>(PoolObjHandleType.PromptType);
             data.layer = GUILayerManager.LAYER_EFFECT_SHOW;
             data.style = PromptType.Style.CANCEL;
@@ -618,10 +618,10 @@ public partial class CharacterPanel : IView, IDataView, IRecord
             else
             {
                 data.callback_ok = ConfirmQuit;
-                text = TextManager.GetUIString("UIpay000022");
+                promptText = TextManager.GetUIString("UIpay000022");
             }
 
-            data.content = text;
+            data.content = promptText;
             // The zero-based index travels with the prompt. ConfirmUnLockGrid adds 1 before
             // sending it.
             data.okParam = selectedItem;
