@@ -352,11 +352,11 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 
 					// Passed to ArmyLifePanel as one comma-separated string in the same order the
 					// values were received.
-					string str = UtilTools.StringBuilder(juLv, ",", ywTsNo, ",", ywTsTimes, ",", yzTsNo, ",", yzTsTimes, ",", lgTsNo, ",",
+					string lifeInfo = UtilTools.StringBuilder(juLv, ",", ywTsNo, ",", ywTsTimes, ",", yzTsNo, ",", yzTsTimes, ",", lgTsNo, ",",
 						lgTsTimes);
 					if (!GUIManager.HasView<ArmyLifePanel>())
 					{
-						GUIManager.ShowView<ArmyLifePanel>(str);
+						GUIManager.ShowView<ArmyLifePanel>(lifeInfo);
 					}
 				}
 
@@ -803,7 +803,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 	void OnCallSystemPromptData(IView view, params object[] args)
 	{
 		RankUnit unit = (RankUnit)args[0];
-		int flag = (int)args[1];
+		int result = (int)args[1];
 
 		SystemPrompt prompt = view as SystemPrompt;
 		PromptType data = PoolManager.PopObject<PromptType>(2020);
@@ -811,15 +811,15 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 		data.layer = 3;
 		data.title = TextManager.GetString("rank_title");
 
-		// The prompt text key is built from the flag, for example "rank_server_callback_0". The
+		// The prompt text key is built from the result, for example "rank_server_callback_0". The
 		// required item count is formatted into it.
-		data.content = TextManager.GetString(UtilTools.StringBuilder("rank_server_callback_", flag), unit.itemCount);
+		data.content = TextManager.GetString(UtilTools.StringBuilder("rank_server_callback_", result), unit.itemCount);
 		data.style = PromptType.Style.CANCEL;
 		data.callback_ok = delegate (PromptType value)
 		{
 			// The item count is checked again when OK is pressed. The upgrade request goes out
 			// only if enough items are held; otherwise the player is shown the shortage message
-			// (flag 2).
+			// (result 2).
 			int count = PackageDataManager.Instance.GetCertainKindItemCount("ToolItem", mRankItemID);
 			if (count >= unit.itemCount)
 			{
@@ -835,12 +835,12 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 	}
 
 	/// <summary>
-	/// Flag 0 asks for confirmation before upgrading and is skipped at the top rank. Other flags
+	/// Result 0 asks for confirmation before upgrading and is skipped at the top rank. Other results
 	/// show a one-line result message.
 	/// </summary>
-	void RankPrompt(int flag)
+	void RankPrompt(int result)
 	{
-		if (flag == 0)
+		if (result == 0)
 		{
 			RankUnit nextRankUnit = RankConfigData.GetRankUnit(selfRankIndex + 1);
 			if (nextRankUnit != null)
@@ -849,7 +849,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 				{
 					GUIManager.ShowView<SystemPrompt>();
 				}
-				GUIManager.CallViewFunc<SystemPrompt>(OnCallSystemPromptData, nextRankUnit, flag);
+				GUIManager.CallViewFunc<SystemPrompt>(OnCallSystemPromptData, nextRankUnit, result);
 			}
 		}
 		else
@@ -858,12 +858,12 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 			{
 				GUIManager.ShowView<SystemText>();
 			}
-			GUIManager.CallViewFunc<SystemText>(OnCallSystemTextFlag, flag);
+			GUIManager.CallViewFunc<SystemText>(OnCallSystemTextFlag, result);
 		}
 	}
 
 	/// <summary>
-	/// Expects exactly one argument, the flag. Anything else is ignored.
+	/// Expects exactly one argument, the result. Anything else is ignored.
 	/// </summary>
 	void OnCallSystemTextFlag(IView view, params object[] args)
 	{
@@ -872,15 +872,15 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 			return;
 		}
 
-		int flag = (int)args[0];
+		int result = (int)args[0];
 
 		SystemText prompt = view as SystemText;
 		PromptType data = PoolManager.PopObject<PromptType>(2020);
 
 		data.top = false;
 		data.title = TextManager.GetString("rank_title");
-		data.content = TextManager.GetString(UtilTools.StringBuilder("rank_server_callback_", flag));
-		data.style = flag == 1 ? PromptType.Style.SUCCESS : PromptType.Style.FAILED;
+		data.content = TextManager.GetString(UtilTools.StringBuilder("rank_server_callback_", result));
+		data.style = result == 1 ? PromptType.Style.SUCCESS : PromptType.Style.FAILED;
 		prompt.AddText(data);
 	}
 
@@ -920,11 +920,11 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 		int[] tempStart = new int[4];
 		int[] tempEnd = new int[4];
 
-		string str = GameConfigManager.GetConfigDataById("AmryLifeLv");
-		if (string.IsNullOrEmpty(str))
+		string configValue = GameConfigManager.GetConfigDataById("AmryLifeLv");
+		if (string.IsNullOrEmpty(configValue))
 			return -1;
 
-		string[] arr = UtilTools.Split(str, ',');
+		string[] arr = UtilTools.Split(configValue, ',');
 		if (arr.Length != 4)
 			return -1;
 
