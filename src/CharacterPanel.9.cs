@@ -585,11 +585,11 @@ public partial class CharacterPanel : IView, IDataView, IRecord
                     string[] arrUnlockEffectIds = UtilTools.Split(strUnlockEffects, ',');
                     if (arrUnlockEffectIds != null && arrUnlockEffectIds.Length > 0)
                     {
-                        List<FashionphantomDataVo> list = node.list;
+                        List<FashionphantomDataVo> phantomList = node.list;
                         FashionphantomDataVo vo = null;
-                        for (int j = 0; j < list.Count; ++j)
+                        for (int j = 0; j < phantomList.Count; ++j)
                         {
-                            vo = list[j];
+                            vo = phantomList[j];
                             for (int n = 0; n < arrUnlockEffectIds.Length; n++)
                             {
                                 // Cloth also treats the default effect as unlocked here. The
@@ -632,11 +632,11 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 
                     if (arrUnlockEffectIds != null && arrUnlockEffectIds.Length > 0)
                     {
-                        List<FashionphantomDataVo> list = node.list;
+                        List<FashionphantomDataVo> phantomList = node.list;
                         FashionphantomDataVo vo = null;
-                        for (int j = 0; j < list.Count; ++j)
+                        for (int j = 0; j < phantomList.Count; ++j)
                         {
-                            vo = list[j];
+                            vo = phantomList[j];
                             for (int n=0;n<arrUnlockEffectIds.Length;n++)
                             {
                                 if (vo.ID == arrUnlockEffectIds[n])
@@ -698,7 +698,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
     {
         m_RechargeItemSelect.SetActive(false);
 
-        List<FashionphantomDataVo> list = CharacterDataManager.GetFashionphantomDataByJob();
+        List<FashionphantomDataVo> phantomList = CharacterDataManager.GetFashionphantomDataByJob();
         FashionphantomDataVo dataVo = null;
         m_GridPhantomRecharge.ClearCustomGrid();
         bool isUnlock = false;
@@ -723,9 +723,9 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         for (int i = 0; i < keyList.Count; ++i)
         {
             PackItemInfo packItem = dicCertainKindItems[keyList[i]];
-            for (int j = 0; j < list.Count; ++j)
+            for (int j = 0; j < phantomList.Count; ++j)
             {
-                dataVo = list[j];
+                dataVo = phantomList[j];
                 // Default effects and configs for the other equipment type are skipped.
                 if (dataVo.ID.ToUpper().Contains(DEFAULT_EFFECT_FASHIONID) || dataVo.EquipType != strEquipType)
                 {
@@ -849,7 +849,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 
         for (int i = 0; i < listbaseProp.Count; ++i)
         {
-            object[] item = new object[3];
+            object[] rowData = new object[3];
             BasePackInfo packItem = listbaseProp[i] as BasePackInfo;
             BasePackInfo matchedPackItem = null;
             if (packItem != null)
@@ -878,29 +878,29 @@ public partial class CharacterPanel : IView, IDataView, IRecord
                 matchedPackItem.ValueNum = "0";
             }
 
-            item[0] = packItem;
-            item[1] = matchedPackItem;
+            rowData[0] = packItem;
+            rowData[1] = matchedPackItem;
             // Every row carries the phantom-valid flag of the active tab so the grid can show the
             // phantom column as enabled or disabled.
-            item[2] = isEnable;
-            m_GridPhantomProp.AddCustomData(item);
+            rowData[2] = isEnable;
+            m_GridPhantomProp.AddCustomData(rowData);
         }
 
         // Phantom props with no base counterpart become rows whose base side is a zero-valued
         // copy, so the grid lists the union of both prop sets.
         for (int i = 0; i < listPhantomProp.Count; ++i)
         {
-            object[] item = new object[3];
+            object[] rowData = new object[3];
             BasePackInfo packItem = listPhantomProp[i] as BasePackInfo;
             if (packItem != null)
             {
                 BasePackInfo emptyPackItem = new BasePackInfo();
                 emptyPackItem.ValueName = packItem.ValueName;
                 emptyPackItem.ValueNum = "0";
-                item[0] = emptyPackItem;
-                item[1] = packItem;
-                item[2] = isEnable;
-                m_GridPhantomProp.AddCustomData(item);
+                rowData[0] = emptyPackItem;
+                rowData[1] = packItem;
+                rowData[2] = isEnable;
+                m_GridPhantomProp.AddCustomData(rowData);
             }
         }
         m_GridPhantomProp.UpdateCustomView();
