@@ -102,13 +102,13 @@ public partial class CharacterPanel : IView, IDataView, IRecord
                 {
                     item.gameObject.SetActive(true);
                     UtilTools.SetMainTexture(texTexture1, UtilTools.StringBuilder(ResourceDefine.interfaceSkillPhantomPath, fashionData.Icon));
-                    string str1=string.Empty;
-                    string str2=string.Empty;
+                    string addDesc=string.Empty;
+                    string weaponDesc=string.Empty;
                     // The first part of the description goes to the "add" label and the second to
                     // the weapon label.
-                    SplitPhantomEffectDesc(fashionData.EffectDesc, ref str1, ref str2);
-                    lblDescAdd.text = str1;
-                    lblWeaponDesc.text = str2;
+                    SplitPhantomEffectDesc(fashionData.EffectDesc, ref addDesc, ref weaponDesc);
+                    lblDescAdd.text = addDesc;
+                    lblWeaponDesc.text = weaponDesc;
                     lbl1.gameObject.SetActive(false);
                 }
                 else
@@ -122,32 +122,32 @@ public partial class CharacterPanel : IView, IDataView, IRecord
     }
 
     /// <summary>
-    /// Splits an effect description on commas. For "a,b", str1 gets the UI text for a and str2 gets
-    /// the UI text for b. Anything after the second part is ignored. With a single part, only str1
+    /// Splits an effect description on commas. For "a,b", addDesc gets the UI text for a and weaponDesc gets
+    /// the UI text for b. Anything after the second part is ignored. With a single part, only addDesc
     /// is filled. A null split result leaves both strings empty.
     /// </summary>
-    private void SplitPhantomEffectDesc(string str, ref string str1, ref string str2)
+    private void SplitPhantomEffectDesc(string desc, ref string addDesc, ref string weaponDesc)
     {
-        string[] vecDesc = UtilTools.Split(str, ',');
+        string[] vecDesc = UtilTools.Split(desc, ',');
         // The out strings are cleared first, so callers never see values from an earlier call.
-        str1 = string.Empty;
-        str2 = string.Empty;
+        addDesc = string.Empty;
+        weaponDesc = string.Empty;
         if (vecDesc != null)
         {
             if (vecDesc.Length >= 2)
             {
                 if (!string.IsNullOrEmpty(vecDesc[0]))
                 {
-                    str1 = TextManager.GetUIString(vecDesc[0]);
+                    addDesc = TextManager.GetUIString(vecDesc[0]);
                 }
                 if (!string.IsNullOrEmpty(vecDesc[1]))
                 {
-                    str2 = TextManager.GetUIString(vecDesc[1]);
+                    weaponDesc = TextManager.GetUIString(vecDesc[1]);
                 }
             }
             else if (vecDesc.Length == 1)
             {
-                str1 = TextManager.GetUIString(vecDesc[0]);
+                addDesc = TextManager.GetUIString(vecDesc[0]);
             }
         }
     }
@@ -863,14 +863,14 @@ public class CharacterSuitSwitch : System.IDisposable
 		}
 
 		// flag为ture表示该按钮响应消息，否则不响应消息
-		public void Active(bool flag)
+		public void Active(bool active)
 		{
 			// Besides the button, this also sets the global StrengthenRoleController.g_IsEnable
 			// flag, so every call affects that flag too.
-			isActive = flag;
-			uiButtonCom.isEnabled = flag;
+			isActive = active;
+			uiButtonCom.isEnabled = active;
 
-			StrengthenRoleController.g_IsEnable = flag;
+			StrengthenRoleController.g_IsEnable = active;
 		}
 
 		public bool IsSelect
