@@ -86,11 +86,11 @@ public class SkillProcessControl : MonoBehaviour {
     private void initData()
     {
 		ResourceManager.LoadAsset(ResourceDefine.XMLPath + "char_skill_range", (store) => {
-			var obj = store[0] as TextAsset;
+			var textAsset = store[0] as TextAsset;
 			store.Collect();
-	        if (obj != null)
+	        if (textAsset != null)
 	        {
-	            TinyBinaryXml.TbXmlDocument xmlCSV = TbXml.Load(obj.bytes);
+	            TinyBinaryXml.TbXmlDocument xmlCSV = TbXml.Load(textAsset.bytes);
 	            List<TbXmlNode> miscs = xmlCSV.docNode.GetNodes("Object/Property");
 	            if (miscs != null)
 	            {
