@@ -300,10 +300,10 @@ public class LegendGodFirstPropPanel : SubUIObject
             PropPack propPackage = PropManager.GetLegendGodLvPropPack(package);
             if (propPackage != null)
             {
-                List<LegendGodTool.PropInfo> list = GetProps(propPackage);
-                for (int i = 0; i < list.Count; i++)
+                List<LegendGodTool.PropInfo> props = GetProps(propPackage);
+                for (int i = 0; i < props.Count; i++)
                 {
-                    LegendGodTool.PropInfo pInfo = list[i];
+                    LegendGodTool.PropInfo pInfo = props[i];
                     if (!mPackPropDic.ContainsKey(pInfo.mName))
                     {
                         float v = pInfo.mValue;
@@ -496,18 +496,18 @@ public class LegendGodFirstPropPanel : SubUIObject
     }
     private void SetValueToDic(Dictionary<string, ShowPropInfo> fCombinDic, Dictionary<string, ShowPropInfo> fDic)
     {
-        List<string> list = new List<string>();
+        List<string> keys = new List<string>();
         foreach (KeyValuePair<string, ShowPropInfo> pair in fDic)
         {
-            list.Add(pair.Key);
+            keys.Add(pair.Key);
         }
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < keys.Count; i++)
         {
-            if (fDic.ContainsKey(list[i]) && fCombinDic.ContainsKey(list[i]))
+            if (fDic.ContainsKey(keys[i]) && fCombinDic.ContainsKey(keys[i]))
             {
                 // The combined entry object is shared, not copied, between the base and state
                 // tables.
-                fDic[list[i]] = fCombinDic[list[i]];
+                fDic[keys[i]] = fCombinDic[keys[i]];
             }
         }
     }
@@ -703,10 +703,10 @@ public class LegendGodFirstPropPanel : SubUIObject
             if (propPackage != null)
             {
 
-                List<LegendGodTool.PropInfo> list = GetProps(propPackage);
-                for (int j = 0; j < list.Count; j++)
+                List<LegendGodTool.PropInfo> props = GetProps(propPackage);
+                for (int j = 0; j < props.Count; j++)
                 {
-                    LegendGodTool.PropInfo pInfo = list[j];
+                    LegendGodTool.PropInfo pInfo = props[j];
                     if (!fMatrixGodPropDic.ContainsKey(pInfo.mName))
                     {
                         fMatrixGodPropDic.Add(pInfo.mName, pInfo.mValue);
@@ -714,7 +714,7 @@ public class LegendGodFirstPropPanel : SubUIObject
                     else if (fMatrixGodPropDic.ContainsKey(pInfo.mName))
                     {
                         float propValues = fMatrixGodPropDic[pInfo.mName] + pInfo.mValue;
-                        fMatrixGodPropDic[list[j].mName] = propValues;
+                        fMatrixGodPropDic[props[j].mName] = propValues;
                     }
                 }
             }
@@ -728,18 +728,18 @@ public class LegendGodFirstPropPanel : SubUIObject
     private bool IsContainList(List<string> sourceList, List<string> destList)
     {
         if (sourceList == null || destList == null) return false;
-        int num = 0;
+        int matchCount = 0;
         for (int i = 0; i < destList.Count; i++)
         {
             for (int j = 0; j < sourceList.Count; j++)
             {
                 if (destList[i] == sourceList[j])
                 {
-                    num++;
+                    matchCount++;
                 }
             }
         }
-        if (num == destList.Count) return true;
+        if (matchCount == destList.Count) return true;
         return false;
     }
     /// <summary>
@@ -774,12 +774,12 @@ public class LegendGodFirstPropPanel : SubUIObject
             PropPack propPackage = PropManager.GetLegendGodLvPropPack(package);
             if (propPackage != null)
             {
-                List<LegendGodTool.PropInfo> list = GetProps(propPackage);
-                for (int i = 0; i < list.Count; i++)
+                List<LegendGodTool.PropInfo> props = GetProps(propPackage);
+                for (int i = 0; i < props.Count; i++)
                 {
                     // Add will throw if the pack yields the same name twice; the dictionary starts
                     // empty on each call.
-                    dic.Add(list[i].mName, list[i].mValue);
+                    dic.Add(props[i].mName, props[i].mValue);
                 }
             }
         }
@@ -799,7 +799,7 @@ public class LegendGodFirstPropPanel : SubUIObject
         int curLv = 0;
         for (int i = maxLv; i > 0; i--)
         {
-            int num = 0;
+            int reachedCount = 0;
             for (int j = 0; j < mSelectList.Count; j++)
             {
                 if (mLegendGodInfoDic.ContainsKey(mSelectList[j].mHangGodId))
@@ -810,12 +810,12 @@ public class LegendGodFirstPropPanel : SubUIObject
                         int stepLv = godInfo.mStepLv;
                         if (stepLv >= i)
                         {
-                            num++;
+                            reachedCount++;
                         }
                     }
                 }
             }
-            if (num >= fNeedNum)
+            if (reachedCount >= fNeedNum)
             {
                 curLv = i;
                 break;
@@ -844,10 +844,10 @@ public class LegendGodFirstPropPanel : SubUIObject
                         PropPack propPackage = PropManager.GetLegendGodLvPropPack(package);
                         if (propPackage != null)
                         {
-                            List<LegendGodTool.PropInfo> list = GetProps(propPackage);
-                            for (int j = 0; j < list.Count; j++)
+                            List<LegendGodTool.PropInfo> props = GetProps(propPackage);
+                            for (int j = 0; j < props.Count; j++)
                             {
-                                LegendGodTool.PropInfo pInfo = list[j];
+                                LegendGodTool.PropInfo pInfo = props[j];
                                 if (!mMatrixPropDic.ContainsKey(pInfo.mName))
                                 {
                                     mMatrixPropDic.Add(pInfo.mName, pInfo.mValue);
@@ -855,7 +855,7 @@ public class LegendGodFirstPropPanel : SubUIObject
                                 else
                                 {
                                     float propValues = mMatrixPropDic[pInfo.mName] + pInfo.mValue;
-                                    mMatrixPropDic[list[j].mName] = propValues;
+                                    mMatrixPropDic[props[j].mName] = propValues;
                                 }
                             }
                         }
@@ -902,7 +902,7 @@ public class LegendGodFirstPropPanel : SubUIObject
     }
     private List<LegendGodTool.PropInfo> GetProps(PropPack package)
     {
-        List<LegendGodTool.PropInfo> list = new List<LegendGodTool.PropInfo>();
+        List<LegendGodTool.PropInfo> props = new List<LegendGodTool.PropInfo>();
         foreach (string key in package.Keys)
         {
             // Values are truncated to int, and zero or negative entries are left out, so they
@@ -913,10 +913,10 @@ public class LegendGodFirstPropPanel : SubUIObject
                 LegendGodTool.PropInfo info = new LegendGodTool.PropInfo();
                 info.mName = key;
                 info.mValue = value;
-                list.Add(info);
+                props.Add(info);
             }
         }
-        return list;
+        return props;
     }
     public void BlingEffect()
     {
@@ -926,12 +926,12 @@ public class LegendGodFirstPropPanel : SubUIObject
         {
             for(int i =0;i<count_0;i++)
             {
-                UIGridItem item = mbasePropGrid.GetCustomGridItem(i);
+                UIGridItem gridItem = mbasePropGrid.GetCustomGridItem(i);
                 // The check is Length >= 1, yet index 2 is read below; a shorter array throws.
-                if ( item != null && item.mScripts.Length>=1)  
+                if ( gridItem != null && gridItem.mScripts.Length>=1)  
                 {
-                    UILabel lbName = item.mScripts[1]as UILabel;
-                    UILabel lbValue = item.mScripts[2] as UILabel;
+                    UILabel lbName = gridItem.mScripts[1]as UILabel;
+                    UILabel lbValue = gridItem.mScripts[2] as UILabel;
                     if(lbName != null)
                     {
                         LabelBlingEffect bling = lbName.GetComponent<LabelBlingEffect>();
@@ -956,10 +956,10 @@ public class LegendGodFirstPropPanel : SubUIObject
         {
             for (int i = 0; i < count_1; i++)
             {
-                UIGridItem item = mStatePropGrid.GetCustomGridItem(i);
-                if (item != null && item.mScripts.Length >= 1)
+                UIGridItem gridItem = mStatePropGrid.GetCustomGridItem(i);
+                if (gridItem != null && gridItem.mScripts.Length >= 1)
                 {
-                    UILabel lbInfo = item.mScripts[0] as UILabel;
+                    UILabel lbInfo = gridItem.mScripts[0] as UILabel;
                     if (lbInfo != null)
                     {
                         LabelBlingEffect bling = lbInfo.GetComponent<LabelBlingEffect>();
