@@ -196,7 +196,7 @@ public class OneOnOneCrossServerFightRankPanel : IView
             {
                 int pos = 0;
                 RankInfo info = null;
-                List<object> list = new List<object>();
+                List<object> rankInfos = new List<object>();
                 for (int i = 0; i < row; ++i)
                 {
                     info = new RankInfo();
@@ -213,19 +213,19 @@ public class OneOnOneCrossServerFightRankPanel : IView
                     info.player_level = args.GetInt(pos++);                 //level
                     info.player_job = args.GetInt(pos++);                   //job
                     info.player_nation = args.GetInt(pos++);                //nation
-                    list.Add(info);
+                    rankInfos.Add(info);
                     ++totalItem;
                 }
 
                 //排序
-                list.Sort();
-                for (int i = 0; i < list.Count; ++i)
+                rankInfos.Sort();
+                for (int i = 0; i < rankInfos.Count; ++i)
                 {
                     if (m_onReciveRankInfo != null)
                     {
                         // The second argument is true only for the last row so the grid view
                         // refreshes once per page rather than per row.
-                        m_onReciveRankInfo.Invoke(list[i], list.Count - 1 == i);
+                        m_onReciveRankInfo.Invoke(rankInfos[i], rankInfos.Count - 1 == i);
                     }
                 }
             }
@@ -279,7 +279,7 @@ public class OneOnOneCrossServerFightRankPanel : IView
                 int count = data.GetInt(p++);
                 CrossRankInfo info = null;
                 string strFormate = string.Empty;
-                List<object> list = new List<object>();
+                List<object> rankInfos = new List<object>();
                 for (int i = 0; i < count; ++i)
                 {
                     info = new CrossRankInfo();
@@ -294,18 +294,18 @@ public class OneOnOneCrossServerFightRankPanel : IView
                     if (!string.IsNullOrEmpty(strFormate))
                     {
                         info.info = strFormate;
-                        list.Add(info);
+                        rankInfos.Add(info);
                     }
                     ++totalItem;
                 }
 
                 //排序
-                list.Sort();
-                for (int i = 0; i < list.Count; ++i)
+                rankInfos.Sort();
+                for (int i = 0; i < rankInfos.Count; ++i)
                 {
                     if (m_onReciveRankInfo != null)
                     {
-                        m_onReciveRankInfo.Invoke(list[i], list.Count - 1 == i);
+                        m_onReciveRankInfo.Invoke(rankInfos[i], rankInfos.Count - 1 == i);
                     }
                 }
             }
@@ -449,13 +449,13 @@ public class OneOnOneCrossServerFightRankPanel : IView
 
     public override void OnConfigLoaded(VarStore store)
     {
-        TextAsset text = store[1] as TextAsset;
+        TextAsset configAsset = store[1] as TextAsset;
         // The store is collected after taking the asset, so later access to store entries is not
         // expected here.
         store.Collect();
-        if (text != null)
+        if (configAsset != null)
         {
-            crossServerFightDataManager.InitPVPLevelInfos(text.bytes);
+            crossServerFightDataManager.InitPVPLevelInfos(configAsset.bytes);
         }
     }
 
