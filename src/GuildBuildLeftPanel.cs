@@ -116,12 +116,12 @@ public class GuildBuildLeftPanel : IView
             }
             else
             {
-                CrossServerFightCountPanel obj = GUIManager.GetViewRuning<CrossServerFightCountPanel>("CrossServerFightCountPanel");
-                if (obj != null)
+                CrossServerFightCountPanel countPanel = GUIManager.GetViewRuning<CrossServerFightCountPanel>("CrossServerFightCountPanel");
+                if (countPanel != null)
                 {
                     CrossServerFightCountPanel.ServerInfo info = new CrossServerFightCountPanel.ServerInfo();
                     info.time = time;
-                    obj.UpdateTime(info);
+                    countPanel.UpdateTime(info);
                 }
             }
         }
@@ -307,13 +307,13 @@ public class GuildBuildLeftPanel : IView
                 {
                     for (int j = 0; j < devilDemonData.RankAwards[i].AwardItems.Count; j++ )
                     {
-                        PackItemInfo item = new PackItemInfo();
+                        PackItemInfo awardItem = new PackItemInfo();
                         string itemID = devilDemonData.RankAwards[i].AwardItems[j].itemID;
-                        int num  = devilDemonData.RankAwards[i].AwardItems[j].num;
-                        item = Instance.Get<ShowTip>().GetItemInfo(itemID, num);
-                        if (!string.IsNullOrEmpty(item.iconPath))
+                        int itemCount  = devilDemonData.RankAwards[i].AwardItems[j].num;
+                        awardItem = Instance.Get<ShowTip>().GetItemInfo(itemID, itemCount);
+                        if (!string.IsNullOrEmpty(awardItem.iconPath))
                         {
-                            curAwardList.Add(item);
+                            curAwardList.Add(awardItem);
                         }
                     }
                     // If every item in the tier lacks an icon path, the grid is not rebuilt and
@@ -361,13 +361,13 @@ public class GuildBuildLeftPanel : IView
                 // relies on the same ordering when it reads index - 1 as the next-better tier.
                 for (int j = 0; j < devilData.RankAwards[0].AwardItems.Count; j++)
                 {
-                    PackItemInfo item = new PackItemInfo();
+                    PackItemInfo awardItem = new PackItemInfo();
                     string itemID = devilData.RankAwards[0].AwardItems[j].itemID;
-                    int num = devilData.RankAwards[0].AwardItems[j].num;
-                    item = Instance.Get<ShowTip>().GetItemInfo(itemID, num);
-                    if (!string.IsNullOrEmpty(item.iconPath))
+                    int itemCount = devilData.RankAwards[0].AwardItems[j].num;
+                    awardItem = Instance.Get<ShowTip>().GetItemInfo(itemID, itemCount);
+                    if (!string.IsNullOrEmpty(awardItem.iconPath))
                     {
-                        forwardAwardList.Add(item);
+                        forwardAwardList.Add(awardItem);
                     }
                 }
                 if (forwardAwardList != null && forwardAwardList.Count > 0)
@@ -389,13 +389,13 @@ public class GuildBuildLeftPanel : IView
                         {
                             for (int j = 0; j < devilData.RankAwards[(index - 1)].AwardItems.Count; j++)
                             {
-                                PackItemInfo item = new PackItemInfo();
+                                PackItemInfo awardItem = new PackItemInfo();
                                 string itemID = devilData.RankAwards[(index - 1)].AwardItems[j].itemID;
-                                int num = devilData.RankAwards[(index - 1)].AwardItems[j].num;
-                                item = Instance.Get<ShowTip>().GetItemInfo(itemID, num);
-                                if (!string.IsNullOrEmpty(item.iconPath))
+                                int itemCount = devilData.RankAwards[(index - 1)].AwardItems[j].num;
+                                awardItem = Instance.Get<ShowTip>().GetItemInfo(itemID, itemCount);
+                                if (!string.IsNullOrEmpty(awardItem.iconPath))
                                 {
-                                    forwardAwardList.Add(item);
+                                    forwardAwardList.Add(awardItem);
                                 }
                             }
                             if (forwardAwardList != null && forwardAwardList.Count > 0)
@@ -439,7 +439,7 @@ public class GuildBuildLeftPanel : IView
         // missing are skipped.
         UITexture icon = GetChild<UITexture>("icon", item.gameObject);
         UISprite quality = GetChild<UISprite>("Quality", item.gameObject);
-        UILabel num = GetChild<UILabel>("stackNumber", item.gameObject);
+        UILabel stackLabel = GetChild<UILabel>("stackNumber", item.gameObject);
 
         PackItemInfo curItem = item.oData as PackItemInfo;
         if (icon != null)
@@ -458,20 +458,20 @@ public class GuildBuildLeftPanel : IView
                 quality.spriteName = UtilTools.StringBuilder("quality", infoItem.iColorLevel);
             }
         }
-        if (num != null)
+        if (stackLabel != null)
         {
             int stackNumber = curItem.stackNumber;
             // The count is shown only for stacks larger than one, so a single item shows no
             // number.
             if (stackNumber > 1)
             {
-                num.gameObject.SetActive(true);
-                num.text = stackNumber.ToString();
-                num.mIntConvert = true;
+                stackLabel.gameObject.SetActive(true);
+                stackLabel.text = stackNumber.ToString();
+                stackLabel.mIntConvert = true;
             }
             else
             {
-                num.gameObject.SetActive(false);
+                stackLabel.gameObject.SetActive(false);
             }
         }
         UIEventListener.Get(item.gameObject).onClick = OnShowCurAwardInfo;
@@ -480,12 +480,12 @@ public class GuildBuildLeftPanel : IView
     //展示当前排名可得的奖励
     private void OnShowCurAwardInfo(GameObject go)
     {
-        UIGridItem item = NGUITools.FindInParents<UIGridItem>(go);
-        if (item == null)
+        UIGridItem gridItem = NGUITools.FindInParents<UIGridItem>(go);
+        if (gridItem == null)
         {
             return;
         }
-        PackItemInfo curItem = item.oData as PackItemInfo;
+        PackItemInfo curItem = gridItem.oData as PackItemInfo;
         if (curItem != null)
         {
             Instance.Get<ShowTip>().ShowItemTip(curItem);
@@ -502,7 +502,7 @@ public class GuildBuildLeftPanel : IView
 
         UITexture icon = GetChild<UITexture>("icon", item.gameObject);
         UISprite quality = GetChild<UISprite>("Quality", item.gameObject);
-        UILabel num = GetChild<UILabel>("stackNumber", item.gameObject);
+        UILabel stackLabel = GetChild<UILabel>("stackNumber", item.gameObject);
 
         PackItemInfo curItem = item.oData as PackItemInfo;
         if (icon != null)
@@ -521,18 +521,18 @@ public class GuildBuildLeftPanel : IView
                 quality.spriteName = UtilTools.StringBuilder("quality", infoItem.iColorLevel);
             }
         }
-        if (num != null)
+        if (stackLabel != null)
         {
             int stackNumber = curItem.stackNumber;
             if (stackNumber > 1)
             {
-                num.gameObject.SetActive(true);
-                num.text = stackNumber.ToString();
-                num.mIntConvert = true;
+                stackLabel.gameObject.SetActive(true);
+                stackLabel.text = stackNumber.ToString();
+                stackLabel.mIntConvert = true;
             }
             else
             {
-                num.gameObject.SetActive(false);
+                stackLabel.gameObject.SetActive(false);
             }
         }
         UIEventListener.Get(item.gameObject).onClick = OnShowSprintAwardInfo;
@@ -541,12 +541,12 @@ public class GuildBuildLeftPanel : IView
     //展示上一档排名可得的奖励
     private void OnShowSprintAwardInfo(GameObject go)
     {
-        UIGridItem item = NGUITools.FindInParents<UIGridItem>(go);
-        if (item == null)
+        UIGridItem gridItem = NGUITools.FindInParents<UIGridItem>(go);
+        if (gridItem == null)
         {
             return;
         }
-        PackItemInfo curItem = item.oData as PackItemInfo;
+        PackItemInfo curItem = gridItem.oData as PackItemInfo;
         if (curItem != null)
         {
             Instance.Get<ShowTip>().ShowItemTip(curItem);
