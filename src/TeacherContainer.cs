@@ -41,41 +41,41 @@ public class TeacherContainer : SubUIObject
         taskGoBtn = this.GetChild<UIButton>("task/normal/goBtn");
         // Reward slots are hidden until filled; their order here is the index ShowTaskItemTips
         // uses into taskAwards.
-        GameObject item = GetChild("task/normal/item1");
-        if ( item != null ) {
-            taskTrans.Add(item.transform);
-            item.SetActive(false);
+        GameObject taskItem = GetChild("task/normal/item1");
+        if ( taskItem != null ) {
+            taskTrans.Add(taskItem.transform);
+            taskItem.SetActive(false);
         }
-        item = GetChild("task/normal/item2");
-        if ( item != null ) {
-            taskTrans.Add(item.transform);
-            item.SetActive(false);
+        taskItem = GetChild("task/normal/item2");
+        if ( taskItem != null ) {
+            taskTrans.Add(taskItem.transform);
+            taskItem.SetActive(false);
         }
-        item = GetChild("task/normal/item3");
-        if ( item != null ) {
-            taskTrans.Add(item.transform);
-            item.SetActive(false);
+        taskItem = GetChild("task/normal/item3");
+        if ( taskItem != null ) {
+            taskTrans.Add(taskItem.transform);
+            taskItem.SetActive(false);
         }
-        item = GetChild("task/normal/item4");
-        if ( item != null ) {
-            taskTrans.Add(item.transform);
-            item.SetActive(false);
+        taskItem = GetChild("task/normal/item4");
+        if ( taskItem != null ) {
+            taskTrans.Add(taskItem.transform);
+            taskItem.SetActive(false);
         }
 
         // 徒弟UI
-        item = GetChild("Item1");
-        if ( item != null ) {
-            pupilContainers.Add(new PupilUnitContainer(item));
+        taskItem = GetChild("Item1");
+        if ( taskItem != null ) {
+            pupilContainers.Add(new PupilUnitContainer(taskItem));
         }
 
-        item = GetChild("Item2");
-        if ( item != null ) {
-            pupilContainers.Add(new PupilUnitContainer(item));
+        taskItem = GetChild("Item2");
+        if ( taskItem != null ) {
+            pupilContainers.Add(new PupilUnitContainer(taskItem));
         }
 
-        item = GetChild("Item3");
-        if ( item != null ) {
-            pupilContainers.Add(new PupilUnitContainer(item));
+        taskItem = GetChild("Item3");
+        if ( taskItem != null ) {
+            pupilContainers.Add(new PupilUnitContainer(taskItem));
         }
     }
 
@@ -195,23 +195,23 @@ public class TeacherContainer : SubUIObject
     void GiveUpTask ()
     {
         if ( taskData != null ) {
-            string str = string.Empty;
-            str = TextManager.GetUIString("UI340113");
+            string content = string.Empty;
+            content = TextManager.GetUIString("UI340113");
 
             // Any SystemPrompt already open is closed first so this confirmation replaces it.
-            PromptType item = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
-            item.layer = (int)GameUILayer.GUILayerSystemPrompt;
-            item.title = TextManager.GetUIString("UI50022");
-            item.content = str;
-            item.style = PromptType.Style.CANCEL;
+            PromptType prompt = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
+            prompt.layer = (int)GameUILayer.GUILayerSystemPrompt;
+            prompt.title = TextManager.GetUIString("UI50022");
+            prompt.content = content;
+            prompt.style = PromptType.Style.CANCEL;
             // The task travels with the prompt, so the one given up is the task shown when the
             // prompt opened, even if taskData changes meanwhile.
-            item.okParam = taskData;
-            item.callback_ok = new PromptType.CallFunction(ConfirmGiveUpTask);
+            prompt.okParam = taskData;
+            prompt.callback_ok = new PromptType.CallFunction(ConfirmGiveUpTask);
             if ( GUIManager.HasView<SystemPrompt>() ) {
                 GUIManager.DestroyView<SystemPrompt>();
             }
-            GUIManager.ShowView<SystemPrompt>(item);
+            GUIManager.ShowView<SystemPrompt>(prompt);
         }
     }
 
@@ -349,10 +349,10 @@ public class TeacherContainer : SubUIObject
             return;
         }
 
-        int flag = 0;
-        sceneObj.QueryPropInt("MasterAprtcState", ref flag);
+        int syncState = 0;
+        sceneObj.QueryPropInt("MasterAprtcState", ref syncState);
         // Only a state of 1 counts as shared; any other value shows the error part.
-        bSync = (flag == 1);
+        bSync = (syncState == 1);
         if ( bSync ) {
             if ( taskData != null ) {
                 if ( normal != null ) {
