@@ -146,11 +146,11 @@ public class NationOperateLog : NationInfoSubUI
             // would read past the end.
             while (nIndex < nCount)
             {
-                NationOperateUnit value = new NationOperateUnit();
-                value.type = (NationData.ENationOfficialOTPLogType)neetData.GetInt(nIndex++);
-                value.content= neetData.GetWideStr(nIndex++);
-                value.time = neetData.GetInt64(nIndex++);
-                logs.Add(value);
+                NationOperateUnit unit = new NationOperateUnit();
+                unit.type = (NationData.ENationOfficialOTPLogType)neetData.GetInt(nIndex++);
+                unit.content= neetData.GetWideStr(nIndex++);
+                unit.time = neetData.GetInt64(nIndex++);
+                logs.Add(unit);
             }
             count++;
         }
@@ -177,15 +177,15 @@ public class NationOperateLog : NationInfoSubUI
         string ret = string.Empty;
         if (data != null)
         {
-            string[] value = null;
+            string[] parts = null;
             DateTime date = GameDefine.ConvertSecsToDateTime(data.time);
             List<string> parameters = new List<string>();
             parameters.Add("" + date.Month);
             parameters.Add("" + date.Day);
             if (!string.IsNullOrEmpty(data.content))
             {
-                value = data.content.Split(':');
-                if (value != null && value.Length > 0)
+                parts = data.content.Split(':');
+                if (parts != null && parts.Length > 0)
                 {
                     switch (data.type)
                     {
@@ -194,35 +194,35 @@ public class NationOperateLog : NationInfoSubUI
                             {
                                 // Expects exactly two fields, for example "A:B" gives month, day,
                                 // A, B.
-                                if (value.Length != 2)
+                                if (parts.Length != 2)
                                 {
                                     parameters.Add(string.Empty);
                                     parameters.Add(string.Empty);
                                 }
                                 else
                                 { 
-                                    parameters.Add(value[0]);
-                                    parameters.Add(value[1]);
+                                    parameters.Add(parts[0]);
+                                    parameters.Add(parts[1]);
                                 }
                             }
                             break;
                         // 新任命官员产生
                         case NationData.ENationOfficialOTPLogType.NATION_OFFICIAL_OTP_LOG_official_set:
                             {
-                                if (value.Length != 2)
+                                if (parts.Length != 2)
                                 {
                                     parameters.Add(string.Empty);
                                     parameters.Add(string.Empty);
                                 }
                                 else
                                 {
-                                    parameters.Add(value[0]);
+                                    parameters.Add(parts[0]);
                                     // The second field is a position id when it parses as a number
                                     // and is shown by its position name. Otherwise the raw text is
                                     // used.
-                                    int officialType = UtilTools.IntParse(value[1], -1);
+                                    int officialType = UtilTools.IntParse(parts[1], -1);
                                     if (officialType == -1)
-                                        parameters.Add(value[1]);
+                                        parameters.Add(parts[1]);
                                     else
                                     {
                                         parameters.Add(NationData.GetNationPositionName(officialType));
@@ -238,13 +238,13 @@ public class NationOperateLog : NationInfoSubUI
                                 // minute, text.
                                 parameters.Add("" + date.Hour);
                                 parameters.Add("" + date.Minute);
-                                if (value.Length != 1)
+                                if (parts.Length != 1)
                                 {
                                     parameters.Add(string.Empty);
                                 }
                                 else
                                 {
-                                    parameters.Add(value[0]);
+                                    parameters.Add(parts[0]);
                                 }
                             }
                             break;
@@ -253,18 +253,18 @@ public class NationOperateLog : NationInfoSubUI
                             {
                                 // Split always returns at least one element here, so the first
                                 // field is always added.
-                                if (value.Length > 0)
+                                if (parts.Length > 0)
                                 {
-                                    parameters.Add(value[0]);
+                                    parameters.Add(parts[0]);
                                 }
                             }
                             break;
                         // 玩家转国
                         case NationData.ENationOfficialOTPLogType.NATION_OFFICIAL_OTP_LOG_join_country:
                             {
-                                if (value.Length > 0)
+                                if (parts.Length > 0)
                                 {
-                                    parameters.Add(value[0]);
+                                    parameters.Add(parts[0]);
                                 }
                             }
                             break;
@@ -520,14 +520,14 @@ public class NationSelectionPanel : IView
         int count = neetData.GetInt(nIndex++);
         for (int i = 0; i < count; i++)
         {
-            var value = new ApplyerDataUnit();
-            value.num = neetData.GetInt(nIndex++);
-            value.name = neetData.GetWideStr(nIndex++);
-            value.count = neetData.GetInt(nIndex++);
-            value.SetGuildName( neetData.GetWideStr(nIndex++));
-            applyers.Add(value);
+            var applyer = new ApplyerDataUnit();
+            applyer.num = neetData.GetInt(nIndex++);
+            applyer.name = neetData.GetWideStr(nIndex++);
+            applyer.count = neetData.GetInt(nIndex++);
+            applyer.SetGuildName( neetData.GetWideStr(nIndex++));
+            applyers.Add(applyer);
             nIndex++;
-            value.job = neetData.GetInt(nIndex++);
+            applyer.job = neetData.GetInt(nIndex++);
         }
 
         if (nBegin == flags)
