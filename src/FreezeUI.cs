@@ -274,31 +274,31 @@ public class FreezeUI : MonoBehaviour
         return SkillControl.GetSkillTotalCD(mstrSkillID);
     }
 
-    protected void SetEnable(bool flag)
+    protected void SetEnable(bool enable)
     {
-        enabled = flag;
+        enabled = enable;
     }
 
-    protected void SetGoActive(Component mono, bool flag)
+    protected void SetGoActive(Component mono, bool active)
     {
-        if (mono != null && mono.gameObject.activeSelf != flag)
+        if (mono != null && mono.gameObject.activeSelf != active)
         {
-            mono.gameObject.SetActive(flag);
+            mono.gameObject.SetActive(active);
         }
     }
 
-    protected void SetGoEnabled(Collider collider, bool flag)
+    protected void SetGoEnabled(Collider collider, bool enable)
     {
-        if (collider != null && collider.enabled != flag)
+        if (collider != null && collider.enabled != enable)
         {
-            collider.enabled = flag;
+            collider.enabled = enable;
         }
     }
 
-    protected void SetMaskActive(bool flag)
+    protected void SetMaskActive(bool active)
     {
-        SetGoActive(msprMask, flag);
-        if (flag)
+        SetGoActive(msprMask, active);
+        if (active)
         {
             SetMaskFillAmount(1f);
         }
@@ -331,11 +331,11 @@ public class FreezeUI : MonoBehaviour
         }
     }
 
-    protected void SetLabStorage(int num)
+    protected void SetLabStorage(int count)
     {
         if (mLabStorage != null)
         {
-            mLabStorage.text = num.ToString();
+            mLabStorage.text = count.ToString();
         }
     }
 
