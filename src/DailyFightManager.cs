@@ -78,9 +78,9 @@ public enum SCGuideBattleMsg
         if (null == content)
             return;
 
-        NationWarPromptText text = view as NationWarPromptText;
-        if (text != null)
-            text.AddNationWar(content, Color.white);
+        NationWarPromptText promptText = view as NationWarPromptText;
+        if (promptText != null)
+            promptText.AddNationWar(content, Color.white);
     }
 
     static void OnCallNWarOver(IView view, params object[] args)
@@ -174,7 +174,7 @@ public enum SCGuideBattleMsg
                 int protectFlag = args.GetInt(baseIndex++);
                 int owner = args.GetInt(baseIndex++);
                 int percent = args.GetInt(baseIndex++);
-                string text = string.Empty;
+                string message = string.Empty;
                 // Protected flags produce no prompt. Only unprotected ones show a capture
                 // percentage.
                 if (protectFlag == 1)
@@ -183,12 +183,12 @@ public enum SCGuideBattleMsg
                 }
                 else
                 {
-                    text = TextManager.GetString("DailyFight_3", NationData.GetZhanQiName(owner), percent);
+                    message = TextManager.GetString("DailyFight_3", NationData.GetZhanQiName(owner), percent);
                     // Each view is shown before CallViewFunc so that the call always finds an
                     // instance to run on.
                     if (!GUIManager.HasView<NationWarPromptText>())
                         GUIManager.ShowView<NationWarPromptText>();
-                    GUIManager.CallViewFunc<NationWarPromptText>(OnCallNationWar,text);
+                    GUIManager.CallViewFunc<NationWarPromptText>(OnCallNationWar,message);
 
                 }
                 break;
@@ -230,8 +230,8 @@ public enum SCGuideBattleMsg
                 {
                     int country = args.GetInt(baseIndex++);
                     string name = args.GetWideStr(baseIndex++);
-                    int num = args.GetInt(baseIndex++);
-                    string txt = TextManager.GetString("DailyFight_1",NationData.GetNationName(country),name,num);
+                    int killCount = args.GetInt(baseIndex++);
+                    string txt = TextManager.GetString("DailyFight_1",NationData.GetNationName(country),name,killCount);
                     if (!GUIManager.HasView<NationWarPromptText>())
                         GUIManager.ShowView<NationWarPromptText>();
                     GUIManager.CallViewFunc<NationWarPromptText>(OnCallNationWar,txt);
@@ -241,8 +241,8 @@ public enum SCGuideBattleMsg
                 {
                     string name1 = args.GetWideStr(baseIndex++); 
                     string name2 = args.GetWideStr(baseIndex++); 
-                    int num = args.GetInt(baseIndex++);
-                    string txt = TextManager.GetString("DailyFight_2", name1, name2,num);
+                    int killCount = args.GetInt(baseIndex++);
+                    string txt = TextManager.GetString("DailyFight_2", name1, name2,killCount);
                     if (!GUIManager.HasView<NationWarPromptText>())
                         GUIManager.ShowView<NationWarPromptText>();
                     GUIManager.CallViewFunc<NationWarPromptText>(OnCallNationWar,txt);
@@ -252,8 +252,8 @@ public enum SCGuideBattleMsg
                 {
                     int country = args.GetInt(baseIndex++);
                     string name = args.GetWideStr(baseIndex++);
-                    int num = args.GetInt(baseIndex++);
-                    string txt = TextManager.GetString("DailyFight_5",NationData.GetNationName(country),name,num);
+                    int killCount = args.GetInt(baseIndex++);
+                    string txt = TextManager.GetString("DailyFight_5",NationData.GetNationName(country),name,killCount);
                     if (!GUIManager.HasView<NationWarPromptText>())
                         GUIManager.ShowView<NationWarPromptText>();
                     GUIManager.CallViewFunc<NationWarPromptText>(OnCallNationWar,txt);
@@ -318,12 +318,12 @@ public enum SCGuideBattleMsg
             case SCGuideBattleMsg.SC_GUIDE_BATTLE_sweep_sccuss:
                 {
                     int level = args.GetInt(baseIndex++);
-                    int num = args.GetInt(baseIndex++);
+                    int sweepCount = args.GetInt(baseIndex++);
                     //活动提示界面更新次数
                     ActivityPrompt panel = GUIManager.GetViewRuning<ActivityPrompt>("ActivityPrompt");
                     if (null != panel)
                     {
-                        panel.UpdateLblNum(level, num);
+                        panel.UpdateLblNum(level, sweepCount);
                     }
                     //上线进入场景清cd
                     ReQuestDailyFightStamp();
