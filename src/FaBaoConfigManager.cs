@@ -72,8 +72,8 @@ public class FaBaoConfigManager
         InitFaBaoHoleStarUp();
 		ResourceManager.LoadAsset (UtilTools.StringBuilder (ResourceDefine.XMLPath, "talisman_nirvana"), false, (VarStore store) => {
 			
-			UnityEngine.TextAsset text = store [0] as UnityEngine.TextAsset;
-			if (text == null) {
+			UnityEngine.TextAsset textAsset = store [0] as UnityEngine.TextAsset;
+			if (textAsset == null) {
 				LogSystem.LogWarning ("EquipStrengthenConfiger::talisman_nirvana data Error1!!");	
 				// The flag is still set on failure, so a missing table cannot stall the completion
 				// callback.
@@ -81,14 +81,14 @@ public class FaBaoConfigManager
 				UtilTools.OnStringFileLoaded (completeCallback, packageLength, loadStatus);
 				return;
 			}
-			TbXmlDoc doc = TbXml.Load (text.bytes);
+			TbXmlDoc doc = TbXml.Load (textAsset.bytes);
 			
 			TbXmlNode xmlnode = doc.docNode;
-			List<TbXmlNode> list = xmlnode.GetNodes ("Object/Property");
-			if (list != null) {
-				int count = list.Count;
+			List<TbXmlNode> nodes = xmlnode.GetNodes ("Object/Property");
+			if (nodes != null) {
+				int count = nodes.Count;
 				for (int i = 0; i < count; i++) {
-					TbXmlNode data = list [i];
+					TbXmlNode data = nodes [i];
 					FaBaoUpCloud vo = new FaBaoUpCloud ();
 					vo.ID = data.GetIntValue ("ID", 0);
 					vo.Job = data.GetIntValue ("Job", 0);
@@ -122,8 +122,8 @@ public class FaBaoConfigManager
 
 		ResourceManager.LoadAsset (UtilTools.StringBuilder (ResourceDefine.XMLPath, "talisman_skill"), false, (VarStore store) => {
 			
-			UnityEngine.TextAsset text = store [0] as UnityEngine.TextAsset;
-			if (text == null) {
+			UnityEngine.TextAsset textAsset = store [0] as UnityEngine.TextAsset;
+			if (textAsset == null) {
 				LogSystem.LogWarning ("EquipStrengthenConfiger::talisman_skill data Error1!!");	
 				// This table uses slot 2 and the star table uses slot 1; the slot numbers are not
 				// in load order.
@@ -131,14 +131,14 @@ public class FaBaoConfigManager
 				UtilTools.OnStringFileLoaded (completeCallback, packageLength, loadStatus);
 				return;
 			}
-			TbXmlDoc doc = TbXml.Load (text.bytes);
+			TbXmlDoc doc = TbXml.Load (textAsset.bytes);
 			
 			TbXmlNode xmlnode = doc.docNode;
-			List<TbXmlNode> list = xmlnode.GetNodes ("Object/Property");
-			if (list != null) {
-				int count = list.Count;
+			List<TbXmlNode> nodes = xmlnode.GetNodes ("Object/Property");
+			if (nodes != null) {
+				int count = nodes.Count;
 				for (int i = 0; i < count; i++) {
-					TbXmlNode data = list [i];
+					TbXmlNode data = nodes [i];
 					FaBaoSkillInfo vo = new FaBaoSkillInfo ();
 					vo.ID = data.GetIntValue ("ID", 0);
                     vo.Job = data.GetIntValue("Job", 0);
@@ -182,20 +182,20 @@ public class FaBaoConfigManager
 
 		ResourceManager.LoadAsset (UtilTools.StringBuilder (ResourceDefine.XMLPath, "talisman_star_suit_modify_pack"), false, (VarStore store) => {
 			
-			UnityEngine.TextAsset text = store [0] as UnityEngine.TextAsset;
-			if (text == null) {
+			UnityEngine.TextAsset textAsset = store [0] as UnityEngine.TextAsset;
+			if (textAsset == null) {
 				LogSystem.LogWarning ("EquipStrengthenConfiger::talisman_star_suit_modify_pack data Error1!!");	
 				loadStatus [1] = true;
 				UtilTools.OnStringFileLoaded (completeCallback, packageLength, loadStatus);
 				return;
 			}
-			TbXmlDoc doc = TbXml.Load (text.bytes);
+			TbXmlDoc doc = TbXml.Load (textAsset.bytes);
 			TbXmlNode xmlnode = doc.docNode;
-			List<TbXmlNode> list = xmlnode.GetNodes ("Object/Property");
-			if (list != null) {
-				int count = list.Count;
+			List<TbXmlNode> nodes = xmlnode.GetNodes ("Object/Property");
+			if (nodes != null) {
+				int count = nodes.Count;
 				for (int i = 0; i < count; i++) {
-					TbXmlNode data = list [i];
+					TbXmlNode data = nodes [i];
 					FaBaoStarAll vo = new FaBaoStarAll ();
 					vo.StarNum = data.GetIntValue ("StarNum", 0);
 					vo.strPropNum = data.GetStringValue ("AddPackage");
