@@ -306,12 +306,12 @@ public class LegendGodGodTipInfoPanel: SubUIObject
         List<BasePackInfo> nums = new List<BasePackInfo>();
         foreach (string info in package.Keys)
         {
-            string num = package.GetPropValue(info).ToString();
-            if (UtilTools.FloatParse(num) > 0f)
+            string valueText = package.GetPropValue(info).ToString();
+            if (UtilTools.FloatParse(valueText) > 0f)
             {
                 BasePackInfo temp = new BasePackInfo();
                 temp.ValueName = info;
-                temp.ValueNum = num;
+                temp.ValueNum = valueText;
                 nums.Add(temp);
             }
         }
@@ -341,11 +341,11 @@ public class LegendGodGodTipInfoPanel: SubUIObject
     }
     void SetListDataByDic(Dictionary<string, float> fDic, ref List<object> list)
     {
-        foreach (var item in fDic)
+        foreach (var entry in fDic)
         {
             LegendGodTool.PropInfo info = new LegendGodTool.PropInfo();
-            info.mName = item.Key;
-            info.mValue = item.Value;
+            info.mName = entry.Key;
+            info.mValue = entry.Value;
             list.Add(info);
         }
     }
