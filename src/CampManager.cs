@@ -36,14 +36,14 @@ public class CampManager
 	/// <summary>
 	/// True only when both objects exist and their mCamp values are equal.
 	/// </summary>
-	private static bool GetPlayerCampType(CGameObject obj1,CGameObject obj2)
+	private static bool GetPlayerCampType(CGameObject attacker,CGameObject attacked)
 	{
-		if(obj1 == null || obj2 == null)
+		if(attacker == null || attacked == null)
 		{
 			return false;
 		}
 	
-		if(obj1.mCamp == obj2.mCamp)
+		if(attacker.mCamp == attacked.mCamp)
 		{
 			return true;
 		}
@@ -84,48 +84,48 @@ public class CampManager
 		return false;
 	}
 	
-	private static bool bSameNation(CGameObject obj1,CGameObject obj2)
+	private static bool bSameNation(CGameObject attacker,CGameObject attacked)
 	{
-		if(obj1 == null || obj2 == null)
+		if(attacker == null || attacked == null)
 		{
 			return false;
 		}
 		
-		return obj1.Nation == obj2.Nation;
+		return attacker.Nation == attacked.Nation;
 	}
 	
-	private static bool bSameGuild(CGameObject obj1,CGameObject obj2)
+	private static bool bSameGuild(CGameObject attacker,CGameObject attacked)
 	{
-		if(obj1 == null || obj2 == null)
+		if(attacker == null || attacked == null)
 		{
 			return false;
 		}
 		
 		// Two characters without a guild are never guildmates, because an empty name on either
 		// side returns false.
-		if(string.IsNullOrEmpty(obj1.mstrGuildName) || string.IsNullOrEmpty(obj2.mstrGuildName))
+		if(string.IsNullOrEmpty(attacker.mstrGuildName) || string.IsNullOrEmpty(attacked.mstrGuildName))
 		{
 			return false;
 		}
 		
-		return obj1.mstrGuildName == obj2.mstrGuildName;
+		return attacker.mstrGuildName == attacked.mstrGuildName;
 	}
 	
-	private static bool bInSameTeam(CGameObject obj1,CGameObject obj2)
+	private static bool bInSameTeam(CGameObject attacker,CGameObject attacked)
 	{
-		// One-directional: only obj1's team record is searched, looking for obj2's name in column
-		// 1. obj2 must be a player, so an NPC is never a teammate.
-		if(obj1 == null || obj2 == null || obj1.mDataObject == null || obj2.mDataObject == null)
+		// One-directional: only attacker's team record is searched, looking for attacked's name in column
+		// 1. attacked must be a player, so an NPC is never a teammate.
+		if(attacker == null || attacked == null || attacker.mDataObject == null || attacked.mDataObject == null)
 		{
 			return false;
 		}
 		
-		if(obj2.miType != CGameObject.OBJECT_TYPES_ENUM.TYPE_PLAYER)
+		if(attacked.miType != CGameObject.OBJECT_TYPES_ENUM.TYPE_PLAYER)
 		{
 			return false;
 		}
 		
-		ZenvaLor.GameRecord record = obj1.mDataObject.GetGameRecordByName("team_rec");
+		ZenvaLor.GameRecord record = attacker.mDataObject.GetGameRecordByName("team_rec");
 		if(record == null)
 		{
 			return false;
@@ -137,7 +137,7 @@ public class CampManager
 			string strName = record.GetWideStr(i,1);
 			if(string.IsNullOrEmpty(strName) == false)
 			{
-				if(strName == obj2.Name)
+				if(strName == attacked.Name)
 				{
 					return true;
 				}
