@@ -240,12 +240,12 @@ public class HurtRankPanel
 		long lHurt = vary.GetInt64(nOffset++);
         SetRoleHurtInfo(args1, lHurt);
 
-        int num = vary.GetInt(nOffset++);
+        int rankCount = vary.GetInt(nOffset++);
         List<object> lisInfo = new List<object>();
         string pname = string.Empty;
         int rank = 0;
         long hurt = 0;
-        for(int i = 0; i < num;i++)
+        for(int i = 0; i < rankCount;i++)
         {
             rank = vary.GetInt(nOffset++);
             pname = vary.GetWideStr(nOffset++);
