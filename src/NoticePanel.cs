@@ -226,9 +226,9 @@ public class NoticePanel  {
             }
             muiCurSprite = subItem.GetComponent<UISprite>();
             muiCurSprite.spriteName = "zuobianyeqian-down";
-            NoticeInfo item1 = item.oData as NoticeInfo;
+            NoticeInfo notice = item.oData as NoticeInfo;
 
-            FreshSelectNoticInfo(item1);
+            FreshSelectNoticInfo(notice);
         }
     }
 
