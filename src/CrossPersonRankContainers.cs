@@ -162,11 +162,11 @@ public class CrossPersonRankContainers : SubUIObject
         // 59, and 190 cached rows asks for only 10.
         if (bSend == true && drag == true )
         {
-            int a = item.GetIndex();
-            int b = datas.Count;
-            if (a >= b - 3)
+            int rowIndex = item.GetIndex();
+            int cachedCount = datas.Count;
+            if (rowIndex >= cachedCount - 3)
             {
-                RankManager.GetGlobalRank(rankName, b, b + 20 > max ? max - b : 20);
+                RankManager.GetGlobalRank(rankName, cachedCount, cachedCount + 20 > max ? max - cachedCount : 20);
                 drag = false;
             }
         }
