@@ -136,11 +136,11 @@ public class AwardPointTipper : RedPointTipper
             {
                 for (int i = nRow; i < nRow + nRows; i++)
                 {
-                    int flag = -1;
+                    int state = -1;
 
-                    player.QueryRecordInt(strRecordName, i, 0, ref flag);
+                    player.QueryRecordInt(strRecordName, i, 0, ref state);
 
-                    if (flag == 3 || flag == 2)
+                    if (state == 3 || state == 2)
                     {
                         player.QueryRecordInt(strRecordName, i, (int)FestivalSubConfigItemState.PROGRESS, ref receive);
 
@@ -194,10 +194,10 @@ public class AwardPointTipper : RedPointTipper
 
             if (player.FindRecord(strRecordName))
             {
-                int flag = -1;
-                player.QueryRecordInt(strRecordName, nRow, 0, ref flag);
+                int state = -1;
+                player.QueryRecordInt(strRecordName, nRow, 0, ref state);
 
-                if (flag == 3 || flag == 2)
+                if (state == 3 || state == 2)
                 {
                     player.QueryRecordInt(strRecordName, nRow, (int)FestivalSubConfigItemState.PROGRESS, ref receive);
 
