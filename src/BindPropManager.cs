@@ -40,33 +40,33 @@ public class BindPropManager
 
 	public static void BindProp(ObjectID strIdent, string prop, BindCallBackDelelage callback, bool FirstCall, ZenvaLor.Interface.IGameSceneObj sceneObj)
 	{
-		DictionaryEx<string, List<BindCallBackDelelage>> dictionaryEx;
-		if (BindPropManager.callBackTable.TryGetValue(strIdent, out dictionaryEx))
+		DictionaryEx<string, List<BindCallBackDelelage>> propTable;
+		if (BindPropManager.callBackTable.TryGetValue(strIdent, out propTable))
 		{
-			List<BindCallBackDelelage> list;
-			if (dictionaryEx.TryGetValue(prop, out list))
+			List<BindCallBackDelelage> callbackList;
+			if (propTable.TryGetValue(prop, out callbackList))
 			{
 				// The same callback is stored only once per property, so binding it twice does not
 				// make it fire twice.
-				if (!list.Contains(callback))
+				if (!callbackList.Contains(callback))
 				{
-					list.Add(callback);
+					callbackList.Add(callback);
 				}
 			}
 			else
 			{
-				list = new List<BindCallBackDelelage>();
-				list.Add(callback);
-				dictionaryEx.Add(prop, list);
+				callbackList = new List<BindCallBackDelelage>();
+				callbackList.Add(callback);
+				propTable.Add(prop, callbackList);
 			}
 		}
 		else
 		{
-			dictionaryEx = new DictionaryEx<string, List<BindCallBackDelelage>>();
-			List<BindCallBackDelelage> list2 = new List<BindCallBackDelelage>();
-			list2.Add(callback);
-			dictionaryEx.Add(prop, list2);
-			BindPropManager.callBackTable[strIdent] = dictionaryEx;
+			propTable = new DictionaryEx<string, List<BindCallBackDelelage>>();
+			List<BindCallBackDelelage> callbackList = new List<BindCallBackDelelage>();
+			callbackList.Add(callback);
+			propTable.Add(prop, callbackList);
+			BindPropManager.callBackTable[strIdent] = propTable;
 		}
 		if (FirstCall && callback != null)
 		{
@@ -81,27 +81,27 @@ public class BindPropManager
 
 	public static void UnBindAllProp(ObjectID strIdent)
 	{
-		DictionaryEx<string, List<BindCallBackDelelage>> dictionaryEx;
-		if (BindPropManager.callBackTable.TryGetValue(strIdent, out dictionaryEx))
+		DictionaryEx<string, List<BindCallBackDelelage>> propTable;
+		if (BindPropManager.callBackTable.TryGetValue(strIdent, out propTable))
 		{
-			dictionaryEx.Clear();
+			propTable.Clear();
 			BindPropManager.callBackTable.Remove(strIdent);
 		}
 	}
 
 	private static bool UnBindProp(ObjectID strIdent, string prop, BindCallBackDelelage callback)
 	{
-		DictionaryEx<string, List<BindCallBackDelelage>> dictionaryEx;
-		List<BindCallBackDelelage> list;
+		DictionaryEx<string, List<BindCallBackDelelage>> propTable;
+		List<BindCallBackDelelage> callbackList;
 		// Empty lists and empty object entries are pruned, so IsHaveBind reflects live bindings
 		// only.
-		if (BindPropManager.callBackTable.TryGetValue(strIdent, out dictionaryEx) && dictionaryEx.TryGetValue(prop, out list) && list.Contains(callback))
+		if (BindPropManager.callBackTable.TryGetValue(strIdent, out propTable) && propTable.TryGetValue(prop, out callbackList) && callbackList.Contains(callback))
 		{
-			list.Remove(callback);
-			if (list.Count == 0)
+			callbackList.Remove(callback);
+			if (callbackList.Count == 0)
 			{
-				dictionaryEx.Remove(prop);
-				if (dictionaryEx.Count == 0)
+				propTable.Remove(prop);
+				if (propTable.Count == 0)
 				{
 					BindPropManager.callBackTable.Remove(strIdent);
 				}
@@ -135,14 +135,14 @@ public class BindPropManager
 	/// </summary>
 	public static void CallBackProp(ObjectID strIdent, string prop, ZenvaLor.Interface.IGameSceneObj sceneObj)
 	{
-		DictionaryEx<string, List<BindCallBackDelelage>> dictionaryEx;
-		List<BindCallBackDelelage> list;
-		if (BindPropManager.callBackTable.TryGetValue(strIdent, out dictionaryEx) && dictionaryEx.TryGetValue(prop, out list))
+		DictionaryEx<string, List<BindCallBackDelelage>> propTable;
+		List<BindCallBackDelelage> callbackList;
+		if (BindPropManager.callBackTable.TryGetValue(strIdent, out propTable) && propTable.TryGetValue(prop, out callbackList))
 		{
-			BindCallBackDelelage[] callbacks = list.ToArray();
+			BindCallBackDelelage[] callbacks = callbackList.ToArray();
 			for (int i = 0, count = callbacks.Length; i < count; i++)
 			{
-				if (callbacks[i] != null && list.Contains(callbacks[i]))
+				if (callbacks[i] != null && callbackList.Contains(callbacks[i]))
 				{
 					callbacks[i].Invoke(sceneObj);
 				}
