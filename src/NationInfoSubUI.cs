@@ -86,21 +86,21 @@ public class NationInfoSubUI : SubUIObject
 		// opened again.
 		if (coolBtns != null && coolBtns.Count > 0)
 		{
-			foreach (UIButton key in coolBtns.Keys)
+			foreach (UIButton button in coolBtns.Keys)
 			{
-				if (key == null)
+				if (button == null)
 				{
 					continue;
 				}
-				if (coolBtns[key] == null)
+				if (coolBtns[button] == null)
 				{
 					continue;
 				}
-				if (coolBtns[key].button != null)
+				if (coolBtns[button].button != null)
 				{
-					coolBtns[key].button.isEnabled = true;
+					coolBtns[button].button.isEnabled = true;
 				}
-				UILabel componentInChildren = key.GetComponentInChildren<UILabel>();
+				UILabel componentInChildren = button.GetComponentInChildren<UILabel>();
 				if (componentInChildren != null)
 				{
 					componentInChildren.color = Color.white;
@@ -117,9 +117,9 @@ public class NationInfoSubUI : SubUIObject
 	{
 		if (DestroyBtn.Count > 0)
 		{
-			foreach (UIButton current in DestroyBtn)
+			foreach (UIButton button in DestroyBtn)
 			{
-				coolBtns.Remove(current);
+				coolBtns.Remove(button);
 			}
 			DestroyBtn.Clear();
 		}
@@ -127,19 +127,19 @@ public class NationInfoSubUI : SubUIObject
 		{
 			return;
 		}
-		foreach (UIButton current2 in coolBtns.Keys)
+		foreach (UIButton button in coolBtns.Keys)
 		{
 			// Uses real time, so the three-second lock still runs while the game time scale is
 			// changed or paused.
-			if (coolBtns[current2] != null && Time.realtimeSinceStartup - coolBtns[current2].click >= 3f)
+			if (coolBtns[button] != null && Time.realtimeSinceStartup - coolBtns[button].click >= 3f)
 			{
-				coolBtns[current2].button.isEnabled = true;
-				UILabel componentInChildren = current2.GetComponentInChildren<UILabel>();
+				coolBtns[button].button.isEnabled = true;
+				UILabel componentInChildren = button.GetComponentInChildren<UILabel>();
 				if (componentInChildren != null)
 				{
 					componentInChildren.color = Color.white;
 				}
-				DestroyBtn.Add(current2);
+				DestroyBtn.Add(button);
 			}
 		}
 	}
