@@ -88,9 +88,9 @@ public class RewardChargePanel : IView
         }
         else if (type == 2 && args.GetInt(p++) == mActiviID)
         {
-            int num = args.GetInt(p++);
+            int rowCount = args.GetInt(p++);
             List<object> rewards = new List<object>();
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < rowCount; i++)
             {
                 ActiviRewardInfo info = new ActiviRewardInfo();
                 info.Id = args.GetInt(p++);
