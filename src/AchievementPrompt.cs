@@ -51,10 +51,10 @@ public class AchievementPrompt : IView {
     /// enumeration. Example: two entries of id "x" with 5 and 3 become one entry of 8.
     /// </summary>
     public List<AwardItem> CombineItem(ref AwardVo vo, bool value = true) {
-        List<AwardItem> array = UtilTools.AwardVoToList(vo, value);
+        List<AwardItem> items = UtilTools.AwardVoToList(vo, value);
         Dictionary<string, AwardItem> map = new Dictionary<string, AwardItem>();
-        for(int i = 0;i < array.Count;i++) {
-            AwardItem data = array[i];
+        for(int i = 0;i < items.Count;i++) {
+            AwardItem data = items[i];
             if(data.type == AwardItem.AwardType.Item || data.isValue) {
                 if(map.ContainsKey(data.itemId)) {
                     map[data.itemId].num += data.num;
@@ -63,11 +63,11 @@ public class AchievementPrompt : IView {
                 }
             }
         }
-        array.Clear();
+        items.Clear();
         foreach(AwardItem item in map.Values) {
-            array.Add(item);
+            items.Add(item);
         }
-        return array;
+        return items;
     }
 
     private void SetAwardValue(AwardItem awardItem) {
