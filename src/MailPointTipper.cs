@@ -64,16 +64,16 @@ public class MailPointTipper : RedPointTipper
     /// </summary>
     void OnMailMessageCallback(SysUtils.VarList args)
     {
-        int num = 2;
-        int type = args.GetInt(num++);
+        int index = 2;
+        int type = args.GetInt(index++);
 
         if (type == (Int32)MailActType.UPDATE)
         {
-            this.mailCount = args.GetInt(num++);
+            this.mailCount = args.GetInt(index++);
         }
         else if (type == (Int32)MailActType.GETAWARDS)
         {
-            this.mailCount = args.GetInt(num++);
+            this.mailCount = args.GetInt(index++);
         }
 
         ShowRed = mailCount > 0;
