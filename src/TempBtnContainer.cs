@@ -73,8 +73,8 @@ public class TempBtnContainer : MainViewContainer {
         return true;
     }
 
-    public void SetBtnActive(bool flag)
+    public void SetBtnActive(bool active)
     {
-        teamWork.gameObject.SetActive(flag);
+        teamWork.gameObject.SetActive(active);
     }
 }
