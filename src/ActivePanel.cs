@@ -1006,7 +1006,7 @@ public class ActivePanel : IView
         // is kept. For example, "12:30:15" gives 12*3600 + 30*60 + 15 = 45015.
         DateTime datetime = Convert.ToDateTime(timer);
 
-        int totalSec = datetime.Hour * 3600 + datetime.Minute * 60 + datetime.Second;
+        int totalSec = datetime.Hour * GameDefine.Number.SECOND_FOR_1_HOUR + datetime.Minute * GameDefine.Number.SECOND_FOR_1_MIN + datetime.Second;
         return totalSec;
     }
     /// <summary>
