@@ -679,7 +679,7 @@ public class GuildData
             strParam.Add(clickTime.Day.ToString());
             // The time of day is passed as seconds since midnight, for example 14:05 becomes
             // 50700, before it is formatted.
-            strParam.Add(GameDefine.ConvertSecsToMinute(clickTime.Hour * 3600 + clickTime.Minute * 60));
+            strParam.Add(GameDefine.ConvertSecsToMinute(clickTime.Hour * GameDefine.Number.SECOND_FOR_1_HOUR + clickTime.Minute * GameDefine.Number.SECOND_FOR_1_MIN));
             // With empty content, the line is still formatted with just the three time parameters.
             if (!string.IsNullOrEmpty(unit.content))
             {
