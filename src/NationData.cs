@@ -261,7 +261,7 @@ public class NationData
         int dayOfWeek = (int)now.DayOfWeek;
         // DayOfWeek has Sunday = 0; (d + 6) % 7 moves it to 6 and Monday to 0, so the week starts
         // on Monday.
-        int current = (dayOfWeek + 7 - 1) % 7 * 86400 + now.Hour * 3600 + now.Minute * 60 + now.Second;
+        int current = (dayOfWeek + 7 - 1) % 7 * GameDefine.Number.SECOND_FOR_1_DAY + now.Hour * GameDefine.Number.SECOND_FOR_1_HOUR + now.Minute * GameDefine.Number.SECOND_FOR_1_MIN + now.Second;
         int applyStart = NationSelectionConfig.GetTotalTimerByWeek(nationSelectionInfo.apply_start_timer);
         int voteStart = NationSelectionConfig.GetTotalTimerByWeek(nationSelectionInfo.vote_start_timer);
         int voteEnd = NationSelectionConfig.GetTotalTimerByWeek(nationSelectionInfo.vote_end_timer);
@@ -440,7 +440,7 @@ public class NationData
                 // Convert.ToDateTime throws on text it cannot parse as a time, and nothing here
                 // catches it.
                 DateTime time = Convert.ToDateTime(parts[1]);
-                dayTime.timer = time.Hour * 3600 + time.Minute * 60 + time.Second;
+                dayTime.timer = time.Hour * GameDefine.Number.SECOND_FOR_1_HOUR + time.Minute * GameDefine.Number.SECOND_FOR_1_MIN + time.Second;
             }
             return dayTime;
         }
@@ -451,7 +451,7 @@ public class NationData
         /// </summary>
         public static int GetTotalTimerByWeek(DayTimeStruct day)
         {
-            int weekSeconds = ((int)day.week + 7 - 1) % 7 * 86400;
+            int weekSeconds = ((int)day.week + 7 - 1) % 7 * GameDefine.Number.SECOND_FOR_1_DAY;
             return weekSeconds + day.timer;
         }
     }
