@@ -494,15 +494,15 @@ public class ThirdRoleInfoContainer : ThirdBase
         // Expects exactly the six arguments packed by ClickEquipmentIcon. Fewer than six means the
         // call is dropped.
         if (view == null || args == null || args.Length < 6) return;
-        EquipmentTipsPanel par1 = view as EquipmentTipsPanel;
-        PackItemInfo par2 = args[0] as PackItemInfo;
-        int par3 = (int)args[1];
-        string par4 = args[2] as string;
-        int par5 = (int)args[3];
-        int par6 = (int)args[4];
-        List<string> par7 = args[5] as List<string>;
-        if(par1 != null)
-        par1.ThirdTipsPanelParam(mRoleInfo.job, par2, 5, par3, par4, par5, par6, par7);
+        EquipmentTipsPanel tipsPanel = view as EquipmentTipsPanel;
+        PackItemInfo packItemInfo = args[0] as PackItemInfo;
+        int level = (int)args[1];
+        string soul = args[2] as string;
+        int talismanCloud = (int)args[3];
+        int talismanOrder = (int)args[4];
+        List<string> gemList = args[5] as List<string>;
+        if(tipsPanel != null)
+        tipsPanel.ThirdTipsPanelParam(mRoleInfo.job, packItemInfo, 5, level, soul, talismanCloud, talismanOrder, gemList);
     }
 
     /// <summary>
@@ -754,23 +754,23 @@ public class ThirdRoleInfoContainer : ThirdBase
         // The refine block follows the gear block, with its count and stride at 12 and 13 past the
         // same base. Each entry holds an equip position and four refine values.
         int refineCount = args.GetInt(12 + len * index + gearCount * offset);
-        int offset2 = args.GetInt(13 + len * index + gearCount * offset);
+        int refineOffset = args.GetInt(13 + len * index + gearCount * offset);
         for (int j = 0; j < refineCount; j++)
         {
-            int equipPosition = args.GetInt(14 + len * index + gearCount * offset + j * offset2);
-            EquipmentInfo equipInfo2 = GetEquipmentInfoByPosition(equipPosition);
+            int equipPosition = args.GetInt(14 + len * index + gearCount * offset + j * refineOffset);
+            EquipmentInfo refineEquip = GetEquipmentInfoByPosition(equipPosition);
             // Refine data for a position with no parsed item is dropped.
-            if (equipInfo2 == null) continue;
+            if (refineEquip == null) continue;
             // Cleared first, so a second refresh does not stack the same four values twice.
-            equipInfo2.refineData.Clear();
-            int attr1 = args.GetInt(14 + len * index + gearCount * offset + j * offset2 + 1);
-            int attr2 = args.GetInt(14 + len * index + gearCount * offset + j * offset2 + 2);
-            int attr3 = args.GetInt(14 + len * index + gearCount * offset + j * offset2 + 3);
-            int attr4 = args.GetInt(14 + len * index + gearCount * offset + j * offset2 + 4);
-            equipInfo2.refineData.Add(attr1);
-            equipInfo2.refineData.Add(attr2);
-            equipInfo2.refineData.Add(attr3);
-            equipInfo2.refineData.Add(attr4);
+            refineEquip.refineData.Clear();
+            int attr1 = args.GetInt(14 + len * index + gearCount * offset + j * refineOffset + 1);
+            int attr2 = args.GetInt(14 + len * index + gearCount * offset + j * refineOffset + 2);
+            int attr3 = args.GetInt(14 + len * index + gearCount * offset + j * refineOffset + 3);
+            int attr4 = args.GetInt(14 + len * index + gearCount * offset + j * refineOffset + 4);
+            refineEquip.refineData.Add(attr1);
+            refineEquip.refineData.Add(attr2);
+            refineEquip.refineData.Add(attr3);
+            refineEquip.refineData.Add(attr4);
         }
         FreshView();
     }
