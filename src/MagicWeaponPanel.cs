@@ -1361,14 +1361,14 @@ public class MagicWeaponPanel
             if (nextStar <= FaBaoConfigManager.MaxStarLv)
             {
                 this.SetPropMaxStarProp(false);
-                int starPackgeIDByStar2 = FaBaoConfigManager.GetStarPackgeIDByStar(attachNodeInfo.mIdx, attachNodeInfo.mStarNums + 1, this.mMyJob);
-                PropPack faBaoPropPack2 = PropManager.GetFaBaoPropPack(starPackgeIDByStar2.ToString());
-                if (faBaoPropPack2 != null)
+                int nextStarPackageId = FaBaoConfigManager.GetStarPackgeIDByStar(attachNodeInfo.mIdx, attachNodeInfo.mStarNums + 1, this.mMyJob);
+                PropPack nextStarPack = PropManager.GetFaBaoPropPack(nextStarPackageId.ToString());
+                if (nextStarPack != null)
                 {
-                    List<object> props2 = this.GetProps(faBaoPropPack2);
-                    for (int j = 0; j < props2.Count; j++)
+                    List<object> nextProps = this.GetProps(nextStarPack);
+                    for (int j = 0; j < nextProps.Count; j++)
                     {
-                        BasePackInfo nextPackInfo = props2[j] as BasePackInfo;
+                        BasePackInfo nextPackInfo = nextProps[j] as BasePackInfo;
                         MagicWeaponPanel.PropGridInfo nextRow = new MagicWeaponPanel.PropGridInfo();
                         if (nextPackInfo != null && this.mAllHolePropDic.ContainsKey(nextPackInfo.ValueName))
                         {
@@ -1412,15 +1412,15 @@ public class MagicWeaponPanel
                 }
             }
             int count = currentRows.Count;
-            int count2 = nextRows.Count;
+            int nextCount = nextRows.Count;
             // The current-star and next-star lists are interleaved into one grid, current then
             // next, so each row shows both side by side. The shorter list is first padded with
             // blank entries. For example, 3 current rows and 1 next row become 3 and 3, and the
             // grid receives 6 items: c0, n0, c1, blank, c2, blank.
-            int rowCount = (count >= count2) ? count : count2;
-            if (count > count2)
+            int rowCount = (count >= nextCount) ? count : nextCount;
+            if (count > nextCount)
             {
-                for (int l = 0; l < count - count2; l++)
+                for (int l = 0; l < count - nextCount; l++)
                 {
                     MagicWeaponPanel.PropGridInfo blankRow = new MagicWeaponPanel.PropGridInfo();
                     blankRow.strName = string.Empty;
@@ -1428,9 +1428,9 @@ public class MagicWeaponPanel
                     nextRows.Add(blankRow);
                 }
             }
-            else if (count < count2)
+            else if (count < nextCount)
             {
-                for (int m = 0; m < count2 - count; m++)
+                for (int m = 0; m < nextCount - count; m++)
                 {
                     MagicWeaponPanel.PropGridInfo blankRow = new MagicWeaponPanel.PropGridInfo();
                     blankRow.strName = string.Empty;
@@ -1776,13 +1776,13 @@ public class MagicWeaponPanel
                     }
                     else
                     {
-                        int itemCountByItemId2 = PackageDataManager.Instance.GetItemCountByItemId(upStarInfo.mProtectItemId);
+                        int protectItemCount = PackageDataManager.Instance.GetItemCountByItemId(upStarInfo.mProtectItemId);
                         int mProtectNeedNums = upStarInfo.mProtectNeedNums;
                         if (itemCountByItemId < mUpItemNeedNums)
                         {
                             this.PopLinkPanel(mUpItemId, this.mbtnStarUp.gameObject.transform.position);
                         }
-                        else if (itemCountByItemId2 < mProtectNeedNums)
+                        else if (protectItemCount < mProtectNeedNums)
                         {
                             this.PopLinkPanel(upStarInfo.mProtectItemId, this.mbtnStarUp.gameObject.transform.position);
                         }
@@ -2831,8 +2831,8 @@ public class MagicWeaponPanel
                         });
                         return;
                     }
-                    FaBaoSkillInfo nextSkillID = this.GetNextSkillID(nextCloud, equipDataByIndex.itemId, mSkyLv, mStepLv);
-                    if (nextSkillID == null)
+                    FaBaoSkillInfo nextSkillInfo = this.GetNextSkillID(nextCloud, equipDataByIndex.itemId, mSkyLv, mStepLv);
+                    if (nextSkillInfo == null)
                     {
                         LogSystem.LogWarning(new object[]
                         {
@@ -2848,12 +2848,12 @@ public class MagicWeaponPanel
                         });
                         return;
                     }
-                    PropPack skillDescPropPack2 = PropManager.GetSkillDescPropPack(nextSkillID.MagicSkillID);
-                    if (skillDescPropPack2 == null)
+                    PropPack nextSkillDescPack = PropManager.GetSkillDescPropPack(nextSkillInfo.MagicSkillID);
+                    if (nextSkillDescPack == null)
                     {
                         LogSystem.LogWarning(new object[]
                         {
-                            "ReadPropPack is faild " + nextSkillID.MagicSkillID
+                            "ReadPropPack is faild " + nextSkillInfo.MagicSkillID
                         });
                         return;
                     }
@@ -2865,7 +2865,7 @@ public class MagicWeaponPanel
                         "\n\n",
                         LabelTool.YellowString(TextManager.GetUIString("UI234104")),
                         "\n",
-                        this.ShowSkillDes(TextManager.GetUIString(nextSkillID.UIdes), skillDescPropPack2, mSkyLv, nextCloud ? 1 : (mStepLv + 1))
+                        this.ShowSkillDes(TextManager.GetUIString(nextSkillInfo.UIdes), nextSkillDescPack, mSkyLv, nextCloud ? 1 : (mStepLv + 1))
                     });
                     this.SkillInfo.text = skillText;
                 }
