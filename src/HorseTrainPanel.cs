@@ -763,12 +763,12 @@ public class HorseTrainPanel
         else
         {
             var info = MountManager.GetRideStarInfo(curRideVo.id, QulityLevel, starLevel);
-            var info2 = MountManager.GetRideStarInfo(curRideVo.id, QulityLevel - 1, MaxStarNum);
+            var prevQualityInfo = MountManager.GetRideStarInfo(curRideVo.id, QulityLevel - 1, MaxStarNum);
             //以下两部分累加，作为属性集  根据前端需求做处理.
-            if (info != null && info2 != null)
+            if (info != null && prevQualityInfo != null)
             {
                 PropPack p = PropManager.GetRideStarPropPack(info.PackageName);
-                PropPack p2 = PropManager.GetRideStarPropPack(info2.PackageName);
+                PropPack prevQualityPack = PropManager.GetRideStarPropPack(prevQualityInfo.PackageName);
                 if (p != null)
                 {
                     for (int i = 0; i < p.Keys.Count; i++)
@@ -779,15 +779,15 @@ public class HorseTrainPanel
                         }
                     }
                 }
-                if (p2 != null)
+                if (prevQualityPack != null)
                 {
-                    for (int i = 0; i < p2.Keys.Count; i++)
+                    for (int i = 0; i < prevQualityPack.Keys.Count; i++)
                     {
-                        if (kep.ContainsKey(p2.Keys[i]))
+                        if (kep.ContainsKey(prevQualityPack.Keys[i]))
                         {
                             // Subtracts the previous tier's max-star value; keys only in the
                             // previous tier are ignored.
-                            kep[p2.Keys[i]] -= (int)p2.GetPropValue(p2.Keys[i]);
+                            kep[prevQualityPack.Keys[i]] -= (int)prevQualityPack.GetPropValue(prevQualityPack.Keys[i]);
                         }
                     }
                 }
