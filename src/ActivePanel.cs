@@ -513,15 +513,15 @@ public class ActivePanel : IView
             Transform tempTTF = activeGrid.transform.parent;
             if (tempTTF != null)
             {
-                UIPanel tempP1 = tempTTF.GetComponent<UIPanel>();
-                if (tempP1 != null)
+                UIPanel listPanel = tempTTF.GetComponent<UIPanel>();
+                if (listPanel != null)
                 {
                     // A UIPanel one depth above the list panel is added so the box, effect and
                     // black back draw over the scrolling lists. OnFinishTween removes it again.
-                    UIPanel tempP2 = addPanelGo.gameObject.AddComponent<UIPanel>();
-                    if (tempP2 != null)
+                    UIPanel addedPanel = addPanelGo.gameObject.AddComponent<UIPanel>();
+                    if (addedPanel != null)
                     {
-                        tempP2.depth = tempP1.depth + 1;
+                        addedPanel.depth = listPanel.depth + 1;
                     }
                 }
             }
@@ -556,12 +556,12 @@ public class ActivePanel : IView
     }
     private void OnFinishTween()
     {
-        UIPanel tempP1 = addPanelGo.gameObject.GetComponent<UIPanel>();
-        if (tempP1 != null)
+        UIPanel addedPanel = addPanelGo.gameObject.GetComponent<UIPanel>();
+        if (addedPanel != null)
         {
             // DestroyImmediate removes the temporary panel in the same frame, so the box drops
             // back into the list panel's draw order at once.
-            GameObject.DestroyImmediate(tempP1);
+            GameObject.DestroyImmediate(addedPanel);
         }
         spFullSceenBlackBack.gameObject.SetActive(false);
         fifthBoxBack.gameObject.SetActive(true);
@@ -2113,12 +2113,12 @@ public class ActivePanel : IView
 
         if (records != null && records.Count > 0)
         {
-            TaskItemData data1 = records[0];
-            if (data1 == null)
+            TaskItemData firstRecord = records[0];
+            if (firstRecord == null)
             {
                 return;
             }
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, 18, data1.taskNo);
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, 18, firstRecord.taskNo);
         }
     }
 
