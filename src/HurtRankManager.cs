@@ -235,10 +235,10 @@ public class HurtRankPanel
 		// Index 3 follows the sub-type read by HurtRankManager. The layout is the own "rank-hurt"
 		// string, then the total damage, a count, and for each entry a rank, name and damage.
 		int nOffset = 3;
-		string args1 = vary.GetWideStr(nOffset++);
+		string selfRankInfo = vary.GetWideStr(nOffset++);
 
 		long lHurt = vary.GetInt64(nOffset++);
-        SetRoleHurtInfo(args1, lHurt);
+        SetRoleHurtInfo(selfRankInfo, lHurt);
 
         int rankCount = vary.GetInt(nOffset++);
         List<object> lisInfo = new List<object>();
