@@ -1714,10 +1714,10 @@ public partial class GUIManager
                 delta -= curView.MODEL_Z;
                 if (curPanels.Count > 1)
                 {
-                    int count1 = curPanels.Count;
+                    int panelCount = curPanels.Count;
                     // Starts at 0, so child panels at positive z never reduce the offset.
                     float panelMinZ = 0;
-                    for (int j = 0; j < count1; j++)
+                    for (int j = 0; j < panelCount; j++)
                     {
                         if (curPanels[j] == null || curPanels[j] == cur || curPanels[j].gameObject == null)
                         { continue; }
