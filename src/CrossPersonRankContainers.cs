@@ -193,7 +193,7 @@ public class CrossPersonRankContainers : SubUIObject
             return;
         }
         drag = true;
-        int index1 = par.GetInt(index++);
+        int startIndex = par.GetInt(index++);
         index++;
         int len = par.GetInt(index++);
         // len 1 carries a page of rows. len 10 is treated as the end of the list.
@@ -201,36 +201,36 @@ public class CrossPersonRankContainers : SubUIObject
         {
             // Drops a repeated or stale page whose start is already cached, so rows are not
             // duplicated.
-            if (datas.Count > index1)
+            if (datas.Count > startIndex)
             {
                 return;
             }
-            int len2 = par.GetInt(index++);
+            int rowCount = par.GetInt(index++);
             // A short page means the server has no more rows.
-            if (len2 < 20)
+            if (rowCount < 20)
             {
                 bSend = false;
             }
             else
             {
                 bSend = true; // 允许下次再发送
-                if ((datas.Count + len2) >= max)
+                if ((datas.Count + rowCount) >= max)
                 {
                     //客户端缓存最多200条数据。 每次请求时候(请求的起始序号+返回的数据条数 >=max)时 不允许发送下次请求。
                     bSend = false;  
                 }
             }
-            for (int i = 0; i < len2; i++)
+            for (int i = 0; i < rowCount; i++)
             {
                 // Each row is three values. The first is skipped, then the score string and the
                 // data string are read.
                 index++;
                 string strScore = par.GetString(index++);
                 string strData = par.GetString(index++);
-                DataParse(strData, strScore, index1 + i);
+                DataParse(strData, strScore, startIndex + i);
             }
             // add new data
-            AddData(len2);
+            AddData(rowCount);
         }
         else if (len == 10)
         {
