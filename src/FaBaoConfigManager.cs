@@ -95,11 +95,11 @@ public class FaBaoConfigManager
 					vo.Cloud = data.GetIntValue ("Cloud", 0);
 					vo.ItemID = data.GetStringValue ("ItemID");
 					
-					string costItem1 = data.GetStringValue ("CostItem");
-					if (!string.IsNullOrEmpty (costItem1)) {
+					string costItemText = data.GetStringValue ("CostItem");
+					if (!string.IsNullOrEmpty (costItemText)) {
 						// CostItem is stored as "item:count"; an empty value leaves CostItem null
 						// and CostItemCount at 0.
-						GameConfigManager.PropItem (costItem1, ref vo.CostItem, ref vo.CostItemCount);
+						GameConfigManager.PropItem (costItemText, ref vo.CostItem, ref vo.CostItemCount);
 					}
 					vo.NextItemID = data.GetStringValue ("NextItemID");
 					
