@@ -3232,12 +3232,12 @@ public class CGameObject
 				}
 				break;
 			case RideState.Horse_New:
-				bool bShow2 = true;
+				bool bShowNewHorse = true;
 				if (this is CRoleObject && TaskEffectContainer.IsGethering)
 				{
-					bShow2 = false;
+					bShowNewHorse = false;
 				}
-				if (bShow2 && mDynamicUnit != null)
+				if (bShowNewHorse && mDynamicUnit != null)
 				{
 					AssemblerControl.AssembleHorse(mDynamicUnit.ins, this, mDataObject);
 					SetGodNpcShow();
