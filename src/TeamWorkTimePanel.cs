@@ -55,13 +55,13 @@ public class TeamWorkTimePanel : IView
             string content = string.Empty;
             content = TextManager.GetUIString("UISentence0014");
 
-            PromptType param2 = PoolManager.PopObject<PromptType>(2020);
-            param2.layer = 3;
-            param2.title = TextManager.GetUIString("UI50022");
-            param2.content = content;
-            param2.style = PromptType.Style.CANCEL;
-            param2.callback_ok = ConfirmQuit;
-            GUIManager.ShowView<SystemPrompt>(param2);
+            PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+            prompt.layer = 3;
+            prompt.title = TextManager.GetUIString("UI50022");
+            prompt.content = content;
+            prompt.style = PromptType.Style.CANCEL;
+            prompt.callback_ok = ConfirmQuit;
+            GUIManager.ShowView<SystemPrompt>(prompt);
 
         }
     }
