@@ -823,11 +823,11 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         {
             if (!string.IsNullOrEmpty(strWeaponId))
             {
-                FashionInfo vo1 = ItemManager.GetFashionDataByID(strWeaponId);
-                if (vo1 != null)
+                FashionInfo weaponFashion = ItemManager.GetFashionDataByID(strWeaponId);
+                if (weaponFashion != null)
                 {
-                    listbaseProp = ClothTipPanel.GetFashionProp(vo1.property);
-                    listPhantomProp = ClothTipPanel.GetFashionPhantomProp(vo1.PhantomPackage);
+                    listbaseProp = ClothTipPanel.GetFashionProp(weaponFashion.property);
+                    listPhantomProp = ClothTipPanel.GetFashionPhantomProp(weaponFashion.PhantomPackage);
                 }
             }
 
@@ -837,11 +837,11 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         {
             if (!string.IsNullOrEmpty(strClothId))
             {
-                FashionInfo vo2 = ItemManager.GetFashionDataByID(strClothId);
-                if (vo2 != null)
+                FashionInfo clothFashion = ItemManager.GetFashionDataByID(strClothId);
+                if (clothFashion != null)
                 {
-                    listbaseProp = ClothTipPanel.GetFashionProp(vo2.property);
-                    listPhantomProp = ClothTipPanel.GetFashionPhantomProp(vo2.PhantomPackage);
+                    listbaseProp = ClothTipPanel.GetFashionProp(clothFashion.property);
+                    listPhantomProp = ClothTipPanel.GetFashionPhantomProp(clothFashion.PhantomPackage);
                 }
             }
             isEnable = m_IsClothPhantomValid;
