@@ -1010,7 +1010,7 @@ public class EquipmentTipsPanel : IView
         }
 
         /// <summary>
-        /// flag selects the UINumLabel glyph set used for the digits.
+        /// style selects the UINumLabel glyph set used for the digits.
         /// </summary>
         private UINumLabel CreateArtLabel(int posX, int posY, int labelSize, string content, string style = "",string labelName = "ArtLabelObj", UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft)
         {
