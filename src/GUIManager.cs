@@ -1565,10 +1565,10 @@ public partial class GUIManager
     /// <summary>
     /// 当查找计算出的值与Max时，对所有同种UI重新改变层级
     /// </summary>
-    /// <param name="flag">0:bottom,2:top</param>
+    /// <param name="uiFlag">0:bottom,2:top</param>
     private static void AllChangeLayer(int uiFlag, int count, IView view)
     {
-        // flag is the band index (0 to 6) and must match the currentDepth key and the uiFlag of
+        // uiFlag is the band index (0 to 6) and must match the currentDepth key and the uiFlag of
         // views in that band.
         if (uiFlag < 0 || uiFlag > 6) return;
         // Repacking runs only when adding count more panels would push the band counter to Max or
