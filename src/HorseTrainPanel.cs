@@ -223,7 +223,7 @@ public class HorseTrainPanel
     /// 进度条 刷新UI
     /// </summary>
     /// <param name="maxexp"></param>
-    /// <param name="num"></param>
+    /// <param name="addItemCount"></param>
     /// <param name="rate2"></param>
     /// <param name="qadd"></param>
     /// <param name="addvaule"></param>
