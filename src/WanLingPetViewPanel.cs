@@ -652,7 +652,7 @@ class WanLingPetViewPanel : IView
     /// </summary>
     /// <param name="btn"></param>
     /// <param name="back"></param>
-    /// <param name="flag"></param>
+    /// <param name="giftType"></param>
     private void SetOneGiftBox(ref UIButton btn, ref UISprite back, int giftType)
     {
         if (giftType == (int)EGiftType.eGiftT_Fourth)
