@@ -1006,8 +1006,7 @@ public class ActivePanel : IView
         // is kept. For example, "12:30:15" gives 12*3600 + 30*60 + 15 = 45015.
         DateTime datetime = Convert.ToDateTime(timer);
 
-        int totalSec = datetime.Hour * GameDefine.Number.SECOND_FOR_1_HOUR + datetime.Minute * GameDefine.Number.SECOND_FOR_1_MIN + datetime.Second;
-        return totalSec;
+        return datetime.Hour * GameDefine.Number.SECOND_FOR_1_HOUR + datetime.Minute * GameDefine.Number.SECOND_FOR_1_MIN + datetime.Second;
     }
     /// <summary>
     /// 限时活动获得活动时间
