@@ -1920,8 +1920,7 @@ public class CGameObject
             CGameObject linkedObj = ObjectManager.FindObject(bLinkDatas[i].strident);
             if (linkedObj is CNpcObject && CNpcObject.bObjIsGod(linkedObj))
             {
-                CNpcObject npc = linkedObj as CNpcObject;
-                return npc;
+                return linkedObj as CNpcObject;
             }
         }
 
