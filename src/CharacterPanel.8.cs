@@ -959,9 +959,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 
 		string path = TextManager.GetUIString(UtilTools.StringBuilder("ui_AmryLife_", index));
 
-		string fullPath = UtilTools.StringBuilder(ResourceDefine.ArmyLiftTextures, path);
-
-		return fullPath;
+		return UtilTools.StringBuilder(ResourceDefine.ArmyLiftTextures, path);
 	}
 
 	void CS_old_ArmyLifeInfo()
