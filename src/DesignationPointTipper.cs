@@ -64,8 +64,7 @@ public class DesignationPointTipper {
         }
         // Returns the live key list rather than a copy, so a later ReadAllData changes what
         // callers hold.
-        List<int> child = m_designList.mList;
-        return child;
+        return m_designList.mList;
     }
     /// <summary>
     ///  检查新称号
