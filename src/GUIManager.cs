@@ -941,8 +941,7 @@ public partial class GUIManager
 
     public static IView CreateView(string name)
     {
-        IView comp = Activator.CreateInstance(Type.GetType(name)) as IView;
-        return comp;
+        return Activator.CreateInstance(Type.GetType(name)) as IView;
     }
     public static T CreateView<T>() where T : IView
     {
