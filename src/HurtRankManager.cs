@@ -344,8 +344,7 @@ public class IViewComparer<T> : IComparer<T> where T:IView
             }
             else
             {
-                int retval = x.Depth.CompareTo(y.Depth);
-                return retval;
+                return x.Depth.CompareTo(y.Depth);
             }
         }
     }
