@@ -202,8 +202,7 @@ public class LanvaVan
     {
         if (mSnailAudioRoonKey != null && mSnailAudioRoonKey.Count > 0 && mSnailAudioRoonKey.ContainsKey(roomtype))
         {
-            SnailAudioHuserInfo snailAudioHuserInfo = GetSnailAudioRoom(mSnailAudioRoonKey[roomtype]);
-            return snailAudioHuserInfo;
+            return GetSnailAudioRoom(mSnailAudioRoonKey[roomtype]);
         }
         LogSystem.LogWarning("No roomtype = " + roomtype + " Snail Audio Room");
         return null;
