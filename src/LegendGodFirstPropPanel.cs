@@ -563,8 +563,7 @@ public class LegendGodFirstPropPanel : SubUIObject
         UILabel lbName = item.mScripts[1] as UILabel;
         UILabel lbInfo = item.mScripts[2] as UILabel;
         if (sInfo == null || img == null || lbName == null || lbInfo == null) return;
-        string imgName = TextManager.GetUIString("UI_FengShen_sp_" + sInfo.mPropName);
-        img.spriteName = imgName;
+        img.spriteName = TextManager.GetUIString("UI_FengShen_sp_" + sInfo.mPropName);
         lbName.text = UtilTools.StringBuilder(TextManager.GetUIString(sInfo.mPropName) + ":");
 
         string valStr = sInfo.mPropVal.ToString("0.#");
