@@ -476,8 +476,7 @@ public class SkillButtonContainer : MainViewContainer
                 {
                     tempSprite.atlas = SkillData.currentData.m_CrossBossAtlas;
                     // The sprite name is the slot number, e.g. slot 2 gives "lingdiskill2".
-                    string spirteName = "lingdiskill" + index;
-                    tempSprite.spriteName = spirteName;
+                    tempSprite.spriteName = "lingdiskill" + index;
                 }
             }
             else if (Instance.Get<SkillManager>().isCrossBoss == SkillManager.TaskChangeMode.Car)//氏族战车快捷键
@@ -1010,8 +1009,7 @@ public class SkillButtonContainer : MainViewContainer
         string skillName = SkillData.GetShortCutSkill(shortcutIndex);
         if (string.IsNullOrEmpty(skillName))
             return false;
-        string spirteName = TextManager.GetUIString(UtilTools.StringBuilder("crossboss_skill_sprite_", skillName));
-        tempSprite.spriteName = spirteName;
+        tempSprite.spriteName = TextManager.GetUIString(UtilTools.StringBuilder("crossboss_skill_sprite_", skillName));
         return true;
     }
     #endregion
