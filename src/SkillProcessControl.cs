@@ -1127,8 +1127,7 @@ public class SkillProcessControl : MonoBehaviour {
         pos.y = newPos.y + 1;
         pos.z = posZ;
 
-        Vector3 newInipos = pos;
-        return newInipos;
+        return pos;
     }
     private string[] GetsRealHitRangelistId(SkillInfo fskillInfo)
     {
