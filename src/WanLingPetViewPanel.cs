@@ -593,8 +593,7 @@ class WanLingPetViewPanel : IView
         UILabel nameLabel = item.mScripts[0] as UILabel;
         if (nameLabel != null)
         {
-            string name = item.oData as string;
-            nameLabel.text = name;
+            nameLabel.text = item.oData as string;
         }
     }
 
