@@ -332,26 +332,26 @@ public class MagicWeaponPanel
 
     private void BindFaBaoProp()
     {
-        CGameObject mRole = ObjectManager.mRole;
-        if (mRole != null)
+        CGameObject role = ObjectManager.mRole;
+        if (role != null)
         {
             // The final true argument is assumed to fire each handler right away. That would fill
             // mFaBaoLvInfo without waiting for a property change, which is why AddLvData can run
             // straight after binding.
-            BindPropManager.BindProp(mRole, "TalismanCloud", new BindCallBackDelelage(this.OnTalismanCloudChanged), true);
-            BindPropManager.BindProp(mRole, "TalismanOrder", new BindCallBackDelelage(this.OnTalismanOrderChanged), true);
-            BindPropManager.BindProp(mRole, "TalismanLevel", new BindCallBackDelelage(this.OnTalismanLevelChanged), true);
+            BindPropManager.BindProp(role, "TalismanCloud", new BindCallBackDelelage(this.OnTalismanCloudChanged), true);
+            BindPropManager.BindProp(role, "TalismanOrder", new BindCallBackDelelage(this.OnTalismanOrderChanged), true);
+            BindPropManager.BindProp(role, "TalismanLevel", new BindCallBackDelelage(this.OnTalismanLevelChanged), true);
         }
     }
 
     private void UnBindFaBaoProp()
     {
-        CGameObject mRole = ObjectManager.mRole;
-        if (mRole != null)
+        CGameObject role = ObjectManager.mRole;
+        if (role != null)
         {
-            BindPropManager.UnBindProp(mRole, "TalismanCloud", new BindCallBackDelelage(this.OnTalismanCloudChanged));
-            BindPropManager.UnBindProp(mRole, "TalismanOrder", new BindCallBackDelelage(this.OnTalismanOrderChanged));
-            BindPropManager.UnBindProp(mRole, "TalismanLevel", new BindCallBackDelelage(this.OnTalismanLevelChanged));
+            BindPropManager.UnBindProp(role, "TalismanCloud", new BindCallBackDelelage(this.OnTalismanCloudChanged));
+            BindPropManager.UnBindProp(role, "TalismanOrder", new BindCallBackDelelage(this.OnTalismanOrderChanged));
+            BindPropManager.UnBindProp(role, "TalismanLevel", new BindCallBackDelelage(this.OnTalismanLevelChanged));
         }
     }
 
@@ -920,10 +920,10 @@ public class MagicWeaponPanel
             List<object> rows = new List<object>();
             rows.Clear();
             int talismanLevel = 0;
-            CGameObject mRole = ObjectManager.mRole;
-            if (mRole != null && mRole.mDataObject != null)
+            CGameObject role = ObjectManager.mRole;
+            if (role != null && role.mDataObject != null)
             {
-                mRole.mDataObject.QueryPropInt("TalismanLevel", ref talismanLevel);
+                role.mDataObject.QueryPropInt("TalismanLevel", ref talismanLevel);
                 // The pack is chosen from the raw TalismanLevel property rather than mLv, because
                 // mLv may have been clamped to MaxLevel.
                 PropPack faBaoPropPack = PropManager.GetFaBaoPropPack(FaBaoConfigManager.GetGetLevlPackgeIDByLevel(this.mFaBaoLvInfo.mSkyLv, this.mFaBaoLvInfo.mStepLv, talismanLevel, this.mMyJob).ToString());
@@ -1650,14 +1650,14 @@ public class MagicWeaponPanel
                 if (upStarInfo != null)
                 {
                     int itemCountByItemId = PackageDataManager.Instance.GetItemCountByItemId(upStarInfo.mProtectItemId);
-                    int mProtectNeedNums = upStarInfo.mProtectNeedNums;
+                    int protectNeedCount = upStarInfo.mProtectNeedNums;
                     // At a 100% success chance, protection cannot be switched on and a notice is
                     // shown instead.
                     if (attachNodeInfo.mSuccessPer == 100)
                     {
                         SystemText.ShowNoneSystemText(TextManager.GetString("ui_FaBaoInfo_notUseBaoDiItem"));
                     }
-                    else if (itemCountByItemId < mProtectNeedNums)
+                    else if (itemCountByItemId < protectNeedCount)
                     {
                         this.PopLinkPanel(upStarInfo.mProtectItemId, this.mbtnFastFight.gameObject.transform.position);
                     }
@@ -1751,18 +1751,18 @@ public class MagicWeaponPanel
                 FaBaoHoleStarUpInfo upStarInfo = FaBaoConfigManager.GetUpStarInfo(starUpKey);
                 if (upStarInfo != null)
                 {
-                    string mUpItemId = upStarInfo.mUpItemId;
-                    int itemCountByItemId = PackageDataManager.Instance.GetItemCountByItemId(mUpItemId);
-                    int mUpItemNeedNums = upStarInfo.mUpItemNeedNums;
+                    string upItemId = upStarInfo.mUpItemId;
+                    int itemCountByItemId = PackageDataManager.Instance.GetItemCountByItemId(upItemId);
+                    int upItemNeedCount = upStarInfo.mUpItemNeedNums;
                     // The request sends sub-type 4, the hole index and the protection flag, where
                     // No is 0 and Use is 1. With protection on, both the star item and the
                     // protection item must be in stock. Otherwise the link panel for the missing
                     // item opens instead.
                     if (this.isUseFloorItem == MagicWeaponPanel.UseFloorItem.No)
                     {
-                        if (itemCountByItemId < mUpItemNeedNums)
+                        if (itemCountByItemId < upItemNeedCount)
                         {
-                            this.PopLinkPanel(mUpItemId, this.mbtnStarUp.gameObject.transform.position);
+                            this.PopLinkPanel(upItemId, this.mbtnStarUp.gameObject.transform.position);
                         }
                         else if (this.mNowSelectAttachIdx != MagicWeaponPanel.HoleNo.NULL)
                         {
@@ -1777,12 +1777,12 @@ public class MagicWeaponPanel
                     else
                     {
                         int protectItemCount = PackageDataManager.Instance.GetItemCountByItemId(upStarInfo.mProtectItemId);
-                        int mProtectNeedNums = upStarInfo.mProtectNeedNums;
-                        if (itemCountByItemId < mUpItemNeedNums)
+                        int protectNeedCount = upStarInfo.mProtectNeedNums;
+                        if (itemCountByItemId < upItemNeedCount)
                         {
-                            this.PopLinkPanel(mUpItemId, this.mbtnStarUp.gameObject.transform.position);
+                            this.PopLinkPanel(upItemId, this.mbtnStarUp.gameObject.transform.position);
                         }
-                        else if (protectItemCount < mProtectNeedNums)
+                        else if (protectItemCount < protectNeedCount)
                         {
                             this.PopLinkPanel(upStarInfo.mProtectItemId, this.mbtnStarUp.gameObject.transform.position);
                         }
@@ -2775,19 +2775,19 @@ public class MagicWeaponPanel
             }
             else
             {
-                int mSkyLv = 0;
-                int mStepLv = 0;
-                int mLv = 0;
-                this.GetRealData(ref mSkyLv, ref mStepLv, ref mLv);
+                int cloud = 0;
+                int order = 0;
+                int level = 0;
+                this.GetRealData(ref cloud, ref order, ref level);
                 // The cloud and order are clamped to their maximums so the skill lookup stays
                 // inside the table.
-                if (mSkyLv > FaBaoConfigManager.MaxCloud)
+                if (cloud > FaBaoConfigManager.MaxCloud)
                 {
-                    mSkyLv = FaBaoConfigManager.MaxCloud;
+                    cloud = FaBaoConfigManager.MaxCloud;
                 }
-                if (mStepLv > FaBaoConfigManager.MaxOrder)
+                if (order > FaBaoConfigManager.MaxOrder)
                 {
-                    mStepLv = FaBaoConfigManager.MaxOrder;
+                    order = FaBaoConfigManager.MaxOrder;
                 }
                 bool nextCloud = false;
                 bool nextOrder = false;
@@ -2805,7 +2805,7 @@ public class MagicWeaponPanel
                         });
                         return;
                     }
-                    FaBaoSkillInfo faBaoSkillInfo = FaBaoConfigManager.GetFaBaoSkillInfo(equipDataByIndex.itemId, mSkyLv, mStepLv);
+                    FaBaoSkillInfo faBaoSkillInfo = FaBaoConfigManager.GetFaBaoSkillInfo(equipDataByIndex.itemId, cloud, order);
                     if (faBaoSkillInfo == null)
                     {
                         LogSystem.LogWarning(new object[]
@@ -2815,9 +2815,9 @@ public class MagicWeaponPanel
                                 "ReadPropPack is faild ",
                                 equipDataByIndex.itemId,
                                 "mSkyLv",
-                                mSkyLv,
+                                cloud,
                                 "mStepLv",
-                                mStepLv
+                                order
                             })
                         });
                         return;
@@ -2831,7 +2831,7 @@ public class MagicWeaponPanel
                         });
                         return;
                     }
-                    FaBaoSkillInfo nextSkillInfo = this.GetNextSkillID(nextCloud, equipDataByIndex.itemId, mSkyLv, mStepLv);
+                    FaBaoSkillInfo nextSkillInfo = this.GetNextSkillID(nextCloud, equipDataByIndex.itemId, cloud, order);
                     if (nextSkillInfo == null)
                     {
                         LogSystem.LogWarning(new object[]
@@ -2841,9 +2841,9 @@ public class MagicWeaponPanel
                                 "ReadPropPack is faild ",
                                 equipDataByIndex.itemId,
                                 "mSkyLv",
-                                mSkyLv,
+                                cloud,
                                 "mStepLv",
-                                mStepLv
+                                order
                             })
                         });
                         return;
@@ -2861,11 +2861,11 @@ public class MagicWeaponPanel
                     {
                         LabelTool.YellowString(TextManager.GetUIString("UI234103")),
                         "\n",
-                        this.ShowSkillDes(TextManager.GetUIString(faBaoSkillInfo.UIdes), skillDescPropPack, mSkyLv, mStepLv),
+                        this.ShowSkillDes(TextManager.GetUIString(faBaoSkillInfo.UIdes), skillDescPropPack, cloud, order),
                         "\n\n",
                         LabelTool.YellowString(TextManager.GetUIString("UI234104")),
                         "\n",
-                        this.ShowSkillDes(TextManager.GetUIString(nextSkillInfo.UIdes), nextSkillDescPack, mSkyLv, nextCloud ? 1 : (mStepLv + 1))
+                        this.ShowSkillDes(TextManager.GetUIString(nextSkillInfo.UIdes), nextSkillDescPack, cloud, nextCloud ? 1 : (order + 1))
                     });
                     this.SkillInfo.text = skillText;
                 }
@@ -3014,9 +3014,9 @@ public class MagicWeaponPanel
 
     private void LoadFaBaoModel()
     {
-        IGameSceneObj mDataObject = ObjectManager.mRole.mDataObject;
-        string mstrModel = ObjectManager.mRole.mstrModel;
-        if (mDataObject == null && string.IsNullOrEmpty(mstrModel))
+        IGameSceneObj dataObject = ObjectManager.mRole.mDataObject;
+        string modelName = ObjectManager.mRole.mstrModel;
+        if (dataObject == null && string.IsNullOrEmpty(modelName))
         {
             return;
         }
@@ -3028,7 +3028,7 @@ public class MagicWeaponPanel
         {
             return;
         }
-        string wingModel = AssemblerControl.GetWingModel(mstrModel, itemId);
+        string wingModel = AssemblerControl.GetWingModel(modelName, itemId);
         if (string.IsNullOrEmpty(wingModel))
         {
             return;
