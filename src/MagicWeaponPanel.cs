@@ -316,10 +316,10 @@ public class MagicWeaponPanel
 
     private void AddAllHoleProp()
     {
-        string configDataById = GameConfigManager.GetConfigDataById("FaBaoPanel_AllHoleProp_job" + this.mMyJob);
-        if (!string.IsNullOrEmpty(configDataById))
+        string configValue = GameConfigManager.GetConfigDataById("FaBaoPanel_AllHoleProp_job" + this.mMyJob);
+        if (!string.IsNullOrEmpty(configValue))
         {
-            string[] propNames = UtilTools.Split(configDataById, ',', 0);
+            string[] propNames = UtilTools.Split(configValue, ',', 0);
             for (int i = 0; i < propNames.Length; i++)
             {
                 // Add throws on a duplicate key, so the config must not repeat a property name.
@@ -661,17 +661,17 @@ public class MagicWeaponPanel
     {
         if (this.mFaBaoLvInfo != null && this.mFaBaoLvInfo.isOk())
         {
-            FaBaoUpLevelInfo upLevelInfoByLevel = FaBaoConfigManager.GetUpLevelInfoByLevel(this.mFaBaoLvInfo.mSkyLv, this.mFaBaoLvInfo.mStepLv, this.mFaBaoLvInfo.mLv);
-            if (upLevelInfoByLevel != null)
+            FaBaoUpLevelInfo upLevelInfo = FaBaoConfigManager.GetUpLevelInfoByLevel(this.mFaBaoLvInfo.mSkyLv, this.mFaBaoLvInfo.mStepLv, this.mFaBaoLvInfo.mLv);
+            if (upLevelInfo != null)
             {
-                string needItemId = upLevelInfoByLevel.NeedItemId;
+                string needItemId = upLevelInfo.NeedItemId;
                 if (!string.IsNullOrEmpty(needItemId))
                 {
-                    int itemCountByItemId = PackageDataManager.Instance.GetItemCountByItemId(needItemId);
-                    int needItemCount = upLevelInfoByLevel.NeedItemCount;
+                    int haveCount = PackageDataManager.Instance.GetItemCountByItemId(needItemId);
+                    int needItemCount = upLevelInfo.NeedItemCount;
                     string countText = UtilTools.StringBuilder(new object[]
                     {
-                        itemCountByItemId,
+                        haveCount,
                         "/",
                         needItemCount
                     });
@@ -679,7 +679,7 @@ public class MagicWeaponPanel
                     {
                         // A required count of 0 leaves the slider where it was, which avoids
                         // dividing by zero. The "have/need" text is still updated.
-                        this.mSlider.value = (float)itemCountByItemId / (float)needItemCount;
+                        this.mSlider.value = (float)haveCount / (float)needItemCount;
                     }
                     this.mlbItemNum.text = countText;
                 }
@@ -690,12 +690,12 @@ public class MagicWeaponPanel
     private void ShowStrengthLv()
     {
         int equipPosition = UtilsProp.GetEquipPosition(this.mFaBaoEquipType);
-        int equipBoxLvByIndex = Instance.Get<RoleEquipmentInfo>().GetEquipBoxLvByIndex(equipPosition);
+        int boxLevel = Instance.Get<RoleEquipmentInfo>().GetEquipBoxLvByIndex(equipPosition);
         this.mlbStrengthLv.text = UtilTools.StringBuilder(new object[]
         {
             TextManager.GetUIString("UIWing0028"),
             TextManager.GetUIString("UI210026"),
-            equipBoxLvByIndex
+            boxLevel
         });
     }
 
@@ -764,10 +764,10 @@ public class MagicWeaponPanel
         RoleEquipmentInfo roleEquipmentInfo = Instance.Get<RoleEquipmentInfo>();
         if (roleEquipmentInfo != null)
         {
-            PackItemInfo equipDataByIndex = roleEquipmentInfo.GetEquipDataByIndex(this.mFaBaoEquIdx);
+            PackItemInfo faBaoEquip = roleEquipmentInfo.GetEquipDataByIndex(this.mFaBaoEquIdx);
             List<object> rows = new List<object>();
             rows.Clear();
-            List<object> equipBaseProperty = UtilsProp.GetEquipBaseProperty(equipDataByIndex.itemId, equipDataByIndex.quality);
+            List<object> equipBaseProperty = UtilsProp.GetEquipBaseProperty(faBaoEquip.itemId, faBaoEquip.quality);
             if (equipBaseProperty != null && equipBaseProperty.Count > 0)
             {
                 int count = equipBaseProperty.Count;
@@ -790,15 +790,15 @@ public class MagicWeaponPanel
                         if (!string.Equals(basePackInfo.ValueName, "BreakDefendRate"))
                         {
                             int equipPosition = UtilsProp.GetEquipPosition(this.mFaBaoEquipType);
-                            int equipBoxLvByIndex = Instance.Get<RoleEquipmentInfo>().GetEquipBoxLvByIndex(equipPosition);
+                            int boxLevel = Instance.Get<RoleEquipmentInfo>().GetEquipBoxLvByIndex(equipPosition);
                             // At strengthen level 0 the bonus bracket is left empty and only the
                             // base value is shown.
-                            if (equipBoxLvByIndex > 0)
+                            if (boxLevel > 0)
                             {
-                                List<object> equipStrengthenIncrementByLv = UtilsProp.GetEquipStrengthenIncrementByLv(equipDataByIndex, equipBoxLvByIndex);
-                                if (equipStrengthenIncrementByLv != null && i < equipStrengthenIncrementByLv.Count)
+                                List<object> strengthenIncrements = UtilsProp.GetEquipStrengthenIncrementByLv(faBaoEquip, boxLevel);
+                                if (strengthenIncrements != null && i < strengthenIncrements.Count)
                                 {
-                                    BasePackInfo incrementInfo = equipStrengthenIncrementByLv[i] as BasePackInfo;
+                                    BasePackInfo incrementInfo = strengthenIncrements[i] as BasePackInfo;
                                     bonusText = UtilTools.StringBuilder(new object[]
                                     {
                                         "[",
@@ -951,8 +951,8 @@ public class MagicWeaponPanel
                             }
                         }
                     }
-                    string configDataById = GameConfigManager.GetConfigDataById("FaBaoLvProp_Name_job" + this.mMyJob);
-                    string[] tierEntries = UtilTools.Split(configDataById, ';', 0);
+                    string configValue = GameConfigManager.GetConfigDataById("FaBaoLvProp_Name_job" + this.mMyJob);
+                    string[] tierEntries = UtilTools.Split(configValue, ';', 0);
                     // The per-job config holds one entry per cloud tier. Preview rows are added
                     // for the tiers from the current sky level onward, using zero-based indices.
                     // For example, with sky level 2 and MaxCloud 4, entries 2 and 3 are listed.
@@ -1032,10 +1032,10 @@ public class MagicWeaponPanel
         }
         foreach (KeyValuePair<int, MagicWeaponPanel.AttachNodeInfo> holeEntry in this.mAttachInfoDic)
         {
-            int starPackgeIDByStar = FaBaoConfigManager.GetStarPackgeIDByStar(holeEntry.Value.mIdx, holeEntry.Value.mStarNums, job);
-            if (starPackgeIDByStar != -1)
+            int starPackageId = FaBaoConfigManager.GetStarPackgeIDByStar(holeEntry.Value.mIdx, holeEntry.Value.mStarNums, job);
+            if (starPackageId != -1)
             {
-                PropPack faBaoPropPack = PropManager.GetFaBaoPropPack(starPackgeIDByStar.ToString());
+                PropPack faBaoPropPack = PropManager.GetFaBaoPropPack(starPackageId.ToString());
                 if (faBaoPropPack != null)
                 {
                     List<object> props = this.GetProps(faBaoPropPack);
@@ -1218,11 +1218,11 @@ public class MagicWeaponPanel
             return;
         }
         fLbItemName.text = LabelTool.Quality(TextManager.GetNameString(fItemId), itemInfo.iColorLevel);
-        int itemCountByItemId = PackageDataManager.Instance.GetItemCountByItemId(fItemId);
+        int haveCount = PackageDataManager.Instance.GetItemCountByItemId(fItemId);
         int needCount = fNeedNums;
-        string haveText = itemCountByItemId.ToString();
+        string haveText = haveCount.ToString();
         // The owned count shows red when it is below the requirement and green when it meets it.
-        if (itemCountByItemId < needCount)
+        if (haveCount < needCount)
         {
             haveText = LabelTool.RedString(haveText);
         }
@@ -1320,10 +1320,10 @@ public class MagicWeaponPanel
         {
             MagicWeaponPanel.AttachNodeInfo attachNodeInfo = this.mAttachInfoDic[(int)this.mNowSelectAttachIdx];
             List<object> currentRows = new List<object>();
-            int starPackgeIDByStar = FaBaoConfigManager.GetStarPackgeIDByStar(attachNodeInfo.mIdx, attachNodeInfo.mStarNums, this.mMyJob);
-            if (starPackgeIDByStar != -1)
+            int starPackageId = FaBaoConfigManager.GetStarPackgeIDByStar(attachNodeInfo.mIdx, attachNodeInfo.mStarNums, this.mMyJob);
+            if (starPackageId != -1)
             {
-                PropPack faBaoPropPack = PropManager.GetFaBaoPropPack(starPackgeIDByStar.ToString());
+                PropPack faBaoPropPack = PropManager.GetFaBaoPropPack(starPackageId.ToString());
                 if (faBaoPropPack != null)
                 {
                     List<object> props = this.GetProps(faBaoPropPack);
@@ -1649,7 +1649,7 @@ public class MagicWeaponPanel
                 FaBaoHoleStarUpInfo upStarInfo = FaBaoConfigManager.GetUpStarInfo(starUpKey);
                 if (upStarInfo != null)
                 {
-                    int itemCountByItemId = PackageDataManager.Instance.GetItemCountByItemId(upStarInfo.mProtectItemId);
+                    int protectItemCount = PackageDataManager.Instance.GetItemCountByItemId(upStarInfo.mProtectItemId);
                     int protectNeedCount = upStarInfo.mProtectNeedNums;
                     // At a 100% success chance, protection cannot be switched on and a notice is
                     // shown instead.
@@ -1657,7 +1657,7 @@ public class MagicWeaponPanel
                     {
                         SystemText.ShowNoneSystemText(TextManager.GetString("ui_FaBaoInfo_notUseBaoDiItem"));
                     }
-                    else if (itemCountByItemId < protectNeedCount)
+                    else if (protectItemCount < protectNeedCount)
                     {
                         this.PopLinkPanel(upStarInfo.mProtectItemId, this.mbtnFastFight.gameObject.transform.position);
                     }
@@ -1752,7 +1752,7 @@ public class MagicWeaponPanel
                 if (upStarInfo != null)
                 {
                     string upItemId = upStarInfo.mUpItemId;
-                    int itemCountByItemId = PackageDataManager.Instance.GetItemCountByItemId(upItemId);
+                    int upItemCount = PackageDataManager.Instance.GetItemCountByItemId(upItemId);
                     int upItemNeedCount = upStarInfo.mUpItemNeedNums;
                     // The request sends sub-type 4, the hole index and the protection flag, where
                     // No is 0 and Use is 1. With protection on, both the star item and the
@@ -1760,7 +1760,7 @@ public class MagicWeaponPanel
                     // item opens instead.
                     if (this.isUseFloorItem == MagicWeaponPanel.UseFloorItem.No)
                     {
-                        if (itemCountByItemId < upItemNeedCount)
+                        if (upItemCount < upItemNeedCount)
                         {
                             this.PopLinkPanel(upItemId, this.mbtnStarUp.gameObject.transform.position);
                         }
@@ -1778,7 +1778,7 @@ public class MagicWeaponPanel
                     {
                         int protectItemCount = PackageDataManager.Instance.GetItemCountByItemId(upStarInfo.mProtectItemId);
                         int protectNeedCount = upStarInfo.mProtectNeedNums;
-                        if (itemCountByItemId < upItemNeedCount)
+                        if (upItemCount < upItemNeedCount)
                         {
                             this.PopLinkPanel(upItemId, this.mbtnStarUp.gameObject.transform.position);
                         }
@@ -2796,8 +2796,8 @@ public class MagicWeaponPanel
                 RoleEquipmentInfo roleEquipmentInfo = Instance.Get<RoleEquipmentInfo>();
                 if (roleEquipmentInfo != null)
                 {
-                    PackItemInfo equipDataByIndex = roleEquipmentInfo.GetEquipDataByIndex(this.mFaBaoEquIdx);
-                    if (equipDataByIndex == null)
+                    PackItemInfo faBaoEquip = roleEquipmentInfo.GetEquipDataByIndex(this.mFaBaoEquIdx);
+                    if (faBaoEquip == null)
                     {
                         LogSystem.Log(new object[]
                         {
@@ -2805,7 +2805,7 @@ public class MagicWeaponPanel
                         });
                         return;
                     }
-                    FaBaoSkillInfo faBaoSkillInfo = FaBaoConfigManager.GetFaBaoSkillInfo(equipDataByIndex.itemId, cloud, order);
+                    FaBaoSkillInfo faBaoSkillInfo = FaBaoConfigManager.GetFaBaoSkillInfo(faBaoEquip.itemId, cloud, order);
                     if (faBaoSkillInfo == null)
                     {
                         LogSystem.LogWarning(new object[]
@@ -2813,7 +2813,7 @@ public class MagicWeaponPanel
                             string.Concat(new object[]
                             {
                                 "ReadPropPack is faild ",
-                                equipDataByIndex.itemId,
+                                faBaoEquip.itemId,
                                 "mSkyLv",
                                 cloud,
                                 "mStepLv",
@@ -2831,7 +2831,7 @@ public class MagicWeaponPanel
                         });
                         return;
                     }
-                    FaBaoSkillInfo nextSkillInfo = this.GetNextSkillID(nextCloud, equipDataByIndex.itemId, cloud, order);
+                    FaBaoSkillInfo nextSkillInfo = this.GetNextSkillID(nextCloud, faBaoEquip.itemId, cloud, order);
                     if (nextSkillInfo == null)
                     {
                         LogSystem.LogWarning(new object[]
@@ -2839,7 +2839,7 @@ public class MagicWeaponPanel
                             string.Concat(new object[]
                             {
                                 "ReadPropPack is faild ",
-                                equipDataByIndex.itemId,
+                                faBaoEquip.itemId,
                                 "mSkyLv",
                                 cloud,
                                 "mStepLv",
@@ -3022,8 +3022,8 @@ public class MagicWeaponPanel
         }
         string itemId = string.Empty;
         // Index 11 is the magic treasure equipment slot, the same value as mFaBaoEquIdx.
-        PackItemInfo equipDataByIndex = Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(11);
-        itemId = equipDataByIndex.itemId;
+        PackItemInfo faBaoEquip = Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(11);
+        itemId = faBaoEquip.itemId;
         if (string.IsNullOrEmpty(itemId))
         {
             return;
@@ -3085,8 +3085,8 @@ public class MagicWeaponPanel
             loadedScale = 1f;
         }
         this.model.transform.parent = this.modelParent.transform;
-        string configDataById = GameConfigManager.GetConfigDataById("FaBaoPanel_Pos_Scale_job_" + this.mMyJob);
-        string[] parts = UtilTools.Split(configDataById, ';', 0);
+        string configValue = GameConfigManager.GetConfigDataById("FaBaoPanel_Pos_Scale_job_" + this.mMyJob);
+        string[] parts = UtilTools.Split(configValue, ';', 0);
         // The config must read "x,y,z;sx,sy,sz". Any other shape leaves the model with its default
         // position, scale, layer and shader, although it is still parented and shown.
         if (parts.Length == 2)
@@ -3116,15 +3116,15 @@ public class MagicWeaponPanel
                 // as 1, which avoids dividing by a near-zero value.
                 float scaleFactor = Mathf.Abs(this.model.transform.localToWorldMatrix.m00) / loadedScale;
                 NGUITools.AdjustParticlesToUI(this.model, scaleFactor);
-                ModelLoadEffect[] componentsInChildren = this.model.GetComponentsInChildren<ModelLoadEffect>(true);
-                if (componentsInChildren != null && componentsInChildren.Length > 0)
+                ModelLoadEffect[] loadEffects = this.model.GetComponentsInChildren<ModelLoadEffect>(true);
+                if (loadEffects != null && loadEffects.Length > 0)
                 {
-                    for (int i = 0; i < componentsInChildren.Length; i++)
+                    for (int i = 0; i < loadEffects.Length; i++)
                     {
                         // Effects that finish loading later get the same particle scale and render
                         // queue when they are ready, because the adjustment above only reaches
                         // what already exists.
-                        componentsInChildren[i].LoadModelComplete = delegate(GameObject effect)
+                        loadEffects[i].LoadModelComplete = delegate(GameObject effect)
                         {
                             if (effect)
                             {
@@ -3178,13 +3178,13 @@ public class MagicWeaponPanel
 
     private void PopLinkPanel(string itemID, Vector3 clickPos)
     {
-        LinkVo linkByTypeAndConfigID = LinkDataManager.GetLinkByTypeAndConfigID(1, itemID);
-        if (linkByTypeAndConfigID == null)
+        LinkVo linkVo = LinkDataManager.GetLinkByTypeAndConfigID(1, itemID);
+        if (linkVo == null)
         {
             PetTool.Alert(TextManager.GetUIString("ui_fabao_needProtItem"));
             return;
         }
-        LinkTipPanel.Show(linkByTypeAndConfigID, clickPos, "MagicWeaponPanel", true);
+        LinkTipPanel.Show(linkVo, clickPos, "MagicWeaponPanel", true);
     }
 
     private void ShowSucceedSprite(string spriteName)
