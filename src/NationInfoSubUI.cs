@@ -100,10 +100,10 @@ public class NationInfoSubUI : SubUIObject
 				{
 					coolBtns[button].button.isEnabled = true;
 				}
-				UILabel componentInChildren = button.GetComponentInChildren<UILabel>();
-				if (componentInChildren != null)
+				UILabel label = button.GetComponentInChildren<UILabel>();
+				if (label != null)
 				{
-					componentInChildren.color = Color.white;
+					label.color = Color.white;
 				}
 			}
 			coolBtns.Clear();
@@ -134,10 +134,10 @@ public class NationInfoSubUI : SubUIObject
 			if (coolBtns[button] != null && Time.realtimeSinceStartup - coolBtns[button].click >= 3f)
 			{
 				coolBtns[button].button.isEnabled = true;
-				UILabel componentInChildren = button.GetComponentInChildren<UILabel>();
-				if (componentInChildren != null)
+				UILabel label = button.GetComponentInChildren<UILabel>();
+				if (label != null)
 				{
-					componentInChildren.color = Color.white;
+					label.color = Color.white;
 				}
 				DestroyBtn.Add(button);
 			}
@@ -155,10 +155,10 @@ public class NationInfoSubUI : SubUIObject
 		{
 			coolBtns[btn] = new CoolButton(btn, Time.realtimeSinceStartup);
 		}
-		UILabel componentInChildren = btn.GetComponentInChildren<UILabel>();
-		if (componentInChildren != null)
+		UILabel label = btn.GetComponentInChildren<UILabel>();
+		if (label != null)
 		{
-			componentInChildren.color = Color.grey;
+			label.color = Color.grey;
 		}
 		btn.isEnabled = false;
 	}
