@@ -207,14 +207,14 @@ public class PassivitySkillObject : SubUIObject
     }
 
     /// <summary>
-    /// flag is a skill state value: above 1 lights the icon, above 0 lights the guide, so 1 greys
+    /// skillState is a skill state value: above 1 lights the icon, above 0 lights the guide, so 1 greys
     /// both.
     /// </summary>
-    private void UnLock(int flag)
+    private void UnLock(int skillState)
     {
         if (icon != null)
         {
-            if (flag > 1)
+            if (skillState > 1)
             {
                 icon.color = ColorDefine.White;
             }
@@ -225,7 +225,7 @@ public class PassivitySkillObject : SubUIObject
         }
         if (guide != null)
         {
-            if (flag > 0)
+            if (skillState > 0)
             {
                 guide.color = ColorDefine.White;
         }
