@@ -459,15 +459,15 @@ public class ActivePanel : IView
         // Keys are award values as strings, the same keys used in levels. A key with no matching
         // box is ignored.
         status = UtilTools.FormatKeyNumberDot(awards);
-        foreach (string str in status.Keys)
+        foreach (string levelKey in status.Keys)
         {
-            if (levels.ContainsKey(str))
+            if (levels.ContainsKey(levelKey))
             {
-                StateSprite box = levels[str];
+                StateSprite box = levels[levelKey];
                 if (box != null)
                 {
                     Transform child = box.transform.FindChild("light");
-                    int tiredvalue = status[str];
+                    int tiredvalue = status[levelKey];
                     // Chest state 0 is a normal chest, 1 is normal with the "light" child shown,
                     // and 2 is disabled with the light hidden. Any other value leaves the chest
                     // unchanged.
@@ -513,15 +513,15 @@ public class ActivePanel : IView
             Transform tempTTF = activeGrid.transform.parent;
             if (tempTTF != null)
             {
-                UIPanel tempP1 = tempTTF.GetComponent<UIPanel>();
-                if (tempP1 != null)
+                UIPanel listPanel = tempTTF.GetComponent<UIPanel>();
+                if (listPanel != null)
                 {
                     // A UIPanel one depth above the list panel is added so the box, effect and
                     // black back draw over the scrolling lists. OnFinishTween removes it again.
-                    UIPanel tempP2 = addPanelGo.gameObject.AddComponent<UIPanel>();
-                    if (tempP2 != null)
+                    UIPanel addedPanel = addPanelGo.gameObject.AddComponent<UIPanel>();
+                    if (addedPanel != null)
                     {
-                        tempP2.depth = tempP1.depth + 1;
+                        addedPanel.depth = listPanel.depth + 1;
                     }
                 }
             }
@@ -556,12 +556,12 @@ public class ActivePanel : IView
     }
     private void OnFinishTween()
     {
-        UIPanel tempP1 = addPanelGo.gameObject.GetComponent<UIPanel>();
-        if (tempP1 != null)
+        UIPanel addedPanel = addPanelGo.gameObject.GetComponent<UIPanel>();
+        if (addedPanel != null)
         {
             // DestroyImmediate removes the temporary panel in the same frame, so the box drops
             // back into the list panel's draw order at once.
-            GameObject.DestroyImmediate(tempP1);
+            GameObject.DestroyImmediate(addedPanel);
         }
         spFullSceenBlackBack.gameObject.SetActive(false);
         fifthBoxBack.gameObject.SetActive(true);
@@ -1006,8 +1006,7 @@ public class ActivePanel : IView
         // is kept. For example, "12:30:15" gives 12*3600 + 30*60 + 15 = 45015.
         DateTime datetime = Convert.ToDateTime(timer);
 
-        int totalSec = datetime.Hour * 3600 + datetime.Minute * 60 + datetime.Second;
-        return totalSec;
+        return datetime.Hour * GameDefine.Number.SECOND_FOR_1_HOUR + datetime.Minute * GameDefine.Number.SECOND_FOR_1_MIN + datetime.Second;
     }
     /// <summary>
     /// 限时活动获得活动时间
@@ -1031,8 +1030,8 @@ public class ActivePanel : IView
         {
             for (int i = 0; i < timeArry.Length; i++)
             {
-                string str = timeArry[i];
-                string[] tiem = str.Split(',');
+                string timeEntry = timeArry[i];
+                string[] tiem = timeEntry.Split(',');
                 if (tiem.Length == 2)
                 {
                     //数据容错处理，如果没有进入时间断里的任意时间段
@@ -1049,8 +1048,8 @@ public class ActivePanel : IView
             // through to the last window.
             if(beginTime==0||endTime==0)
             {
-                string str = timeArry[timeArry.Length-1] ;
-                string[] tiem = str.Split(',');
+                string timeEntry = timeArry[timeArry.Length-1] ;
+                string[] tiem = timeEntry.Split(',');
                 if (tiem.Length == 2)
                 {
                     beginTime = TimeToSecond(tiem[0]);
@@ -1074,9 +1073,9 @@ public class ActivePanel : IView
         // empty id.
         string awardThing = TaskManager.GetDailyByType(vo.type).awardthing;
         string[] titemArry = awardThing.Split(',');
-        int num = titemArry.Length;
+        int awardCount = titemArry.Length;
         string[] awardID;
-        if (num > awardIconNum)
+        if (awardCount > awardIconNum)
         {
             awardID = new string[awardIconNum];
             for (int i = 0; i < awardIconNum; i++)
@@ -1086,8 +1085,8 @@ public class ActivePanel : IView
         }
         else
         {
-            awardID = new string[num];
-            for (int i = 0; i < num; i++)
+            awardID = new string[awardCount];
+            for (int i = 0; i < awardCount; i++)
             {
                 awardID[i] = titemArry[i];
             }
@@ -1121,7 +1120,7 @@ public class ActivePanel : IView
         int i = 0;
         UILabel size = item.mScripts[i++] as UILabel;
         UILabel title = item.mScripts[i++] as UILabel;
-        UILabel num = item.mScripts[i++] as UILabel;
+        UILabel countLabel = item.mScripts[i++] as UILabel;
         UIButton button = item.mScripts[i++] as UIButton;
         UISprite info1 = item.mScripts[i++] as UISprite;
         UILabel info2 = item.mScripts[i] as UILabel;
@@ -1153,19 +1152,19 @@ public class ActivePanel : IView
             title.text = TextManager.GetString("name_quality_4", TextManager.GetString(temp.title));
             if (vo.total == 0)
             {
-                num.gameObject.SetActive(false);
+                countLabel.gameObject.SetActive(false);
             }
             else
             {
-                num.gameObject.SetActive(true);
+                countLabel.gameObject.SetActive(true);
                 if (temp.indexkind == 2)
                 {
-                    num.fontSize = 22;
-                    num.text = GameDefine.ConvertSecsToHours(vo.residueNum);
+                    countLabel.fontSize = 22;
+                    countLabel.text = GameDefine.ConvertSecsToHours(vo.residueNum);
                 }
                 else
                 {
-                    num.text = TextManager.GetString("UI_richang_01", vo.residueNum, vo.total);
+                    countLabel.text = TextManager.GetString("UI_richang_01", vo.residueNum, vo.total);
                 }
             }
             if (temp.activevalue == 0)
@@ -1211,8 +1210,8 @@ public class ActivePanel : IView
                     for (int j = 0; j < awardID.Length; j++)
                     {
                         goods[j].gameObject.SetActive(true);
-                        ItemInfo item1 = UtilsProp.GetItemInfo(awardID[j]);
-                        UtilTools.SetMainTexture(goods[j], UtilTools.StringBuilder(ResourceDefine.IconItemPath, item1.strPhoto));
+                        ItemInfo awardItem = UtilsProp.GetItemInfo(awardID[j]);
+                        UtilTools.SetMainTexture(goods[j], UtilTools.StringBuilder(ResourceDefine.IconItemPath, awardItem.strPhoto));
                     }
                     for (int j = awardID.Length; j < awardIconNum; j++)
                     {
@@ -1359,7 +1358,7 @@ public class ActivePanel : IView
         int i = 0;
         UILabel size = item.mScripts[i++] as UILabel;
         UILabel title = item.mScripts[i++] as UILabel;
-        UILabel num = item.mScripts[i++] as UILabel;
+        UILabel countLabel = item.mScripts[i++] as UILabel;
         UIButton button = item.mScripts[i++] as UIButton;
         UISprite info1 = item.mScripts[i++] as UISprite;
         UILabel info2 = item.mScripts[i] as UILabel;
@@ -1383,32 +1382,32 @@ public class ActivePanel : IView
             // at its own label position.
             if (temp.title.Equals("ActivityTitle_11"))
             {
-                if (num != null)
+                if (countLabel != null)
                 {
-                    num.gameObject.SetActive(true);//精力值活动特殊处理
+                    countLabel.gameObject.SetActive(true);//精力值活动特殊处理
                     int tiredValue = GetTiredValue();
-                    num.transform.localPosition = new Vector3(78, -30, 0);
-                    num.text = UILabel.ForceBR(TextManager.GetString("UISecretPet027", tiredValue));
+                    countLabel.transform.localPosition = new Vector3(78, -30, 0);
+                    countLabel.text = UILabel.ForceBR(TextManager.GetString("UISecretPet027", tiredValue));
                 }
             }
             else  if (vo.total == 0) //无数据则隐藏
             {
-                num.gameObject.SetActive(false);
+                countLabel.gameObject.SetActive(false);
             }
             else
             {
-                num.gameObject.SetActive(true);
-                num.transform.localPosition = new Vector3(74, -22, 0);
+                countLabel.gameObject.SetActive(true);
+                countLabel.transform.localPosition = new Vector3(74, -22, 0);
                 // indexkind 2 stores a duration in residueNum, shown as hours, not as a count.
                 if (temp.indexkind == 2)//显示的是时间
                 {
-                    num.fontSize = 22;
+                    countLabel.fontSize = 22;
 
-                    num.text = GameDefine.ConvertSecsToHours(vo.residueNum);
+                    countLabel.text = GameDefine.ConvertSecsToHours(vo.residueNum);
                 }
                 else//倒数数字
                 {
-                    num.text = TextManager.GetString("UI_richang_01", vo.residueNum, vo.total);
+                    countLabel.text = TextManager.GetString("UI_richang_01", vo.residueNum, vo.total);
                 }
               
             }
@@ -1437,8 +1436,8 @@ public class ActivePanel : IView
                     for (int j = 0; j < awardID.Length; j++)
                     {
                         goods[j].gameObject.SetActive(true);
-                        ItemInfo item1 = UtilsProp.GetItemInfo(awardID[j],0);
-                        UtilTools.SetMainTexture(goods[j], UtilTools.StringBuilder(ResourceDefine.IconItemPath, item1.strPhoto));
+                        ItemInfo awardItem = UtilsProp.GetItemInfo(awardID[j],0);
+                        UtilTools.SetMainTexture(goods[j], UtilTools.StringBuilder(ResourceDefine.IconItemPath, awardItem.strPhoto));
                     }
                     for (int j = awardID.Length; j < awardIconNum; j++)
                     {
@@ -2099,10 +2098,10 @@ public class ActivePanel : IView
         {
             GUIManager.ShowView<SystemText>();
         }
-        SystemText text = view as SystemText;
-        if (text != null)
+        SystemText systemText = view as SystemText;
+        if (systemText != null)
         {
-            text.AddText(ptemp);
+            systemText.AddText(ptemp);
         }
     }
 
@@ -2113,12 +2112,12 @@ public class ActivePanel : IView
 
         if (records != null && records.Count > 0)
         {
-            TaskItemData data1 = records[0];
-            if (data1 == null)
+            TaskItemData firstRecord = records[0];
+            if (firstRecord == null)
             {
                 return;
             }
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, 18, data1.taskNo);
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, 18, firstRecord.taskNo);
         }
     }
 
@@ -2164,15 +2163,15 @@ public class ActivePanel : IView
         {
             return;
         }
-        SystemText text = view as SystemText;
-        if (text != null)
+        SystemText systemText = view as SystemText;
+        if (systemText != null)
         {
             PromptType ptemp = PoolManager.PopObject<PromptType>(2020);
             ptemp.top = false;
             ptemp.title = TextManager.GetUIString("UI30108");
             ptemp.content = TextManager.GetString("activity_prompt_num");
             ptemp.style = PromptType.Style.FAILED;
-            text.AddText(ptemp);
+            systemText.AddText(ptemp);
         }
     }
 

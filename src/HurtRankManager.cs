@@ -235,17 +235,17 @@ public class HurtRankPanel
 		// Index 3 follows the sub-type read by HurtRankManager. The layout is the own "rank-hurt"
 		// string, then the total damage, a count, and for each entry a rank, name and damage.
 		int nOffset = 3;
-		string args1 = vary.GetWideStr(nOffset++);
+		string selfRankInfo = vary.GetWideStr(nOffset++);
 
 		long lHurt = vary.GetInt64(nOffset++);
-        SetRoleHurtInfo(args1, lHurt);
+        SetRoleHurtInfo(selfRankInfo, lHurt);
 
-        int num = vary.GetInt(nOffset++);
+        int rankCount = vary.GetInt(nOffset++);
         List<object> lisInfo = new List<object>();
         string pname = string.Empty;
         int rank = 0;
         long hurt = 0;
-        for(int i = 0; i < num;i++)
+        for(int i = 0; i < rankCount;i++)
         {
             rank = vary.GetInt(nOffset++);
             pname = vary.GetWideStr(nOffset++);
@@ -344,8 +344,7 @@ public class IViewComparer<T> : IComparer<T> where T:IView
             }
             else
             {
-                int retval = x.Depth.CompareTo(y.Depth);
-                return retval;
+                return x.Depth.CompareTo(y.Depth);
             }
         }
     }

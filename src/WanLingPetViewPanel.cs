@@ -593,8 +593,7 @@ class WanLingPetViewPanel : IView
         UILabel nameLabel = item.mScripts[0] as UILabel;
         if (nameLabel != null)
         {
-            string name = item.oData as string;
-            nameLabel.text = name;
+            nameLabel.text = item.oData as string;
         }
     }
 
@@ -652,20 +651,20 @@ class WanLingPetViewPanel : IView
     /// </summary>
     /// <param name="btn"></param>
     /// <param name="back"></param>
-    /// <param name="flag"></param>
-    private void SetOneGiftBox(ref UIButton btn, ref UISprite back, int flag)
+    /// <param name="giftType"></param>
+    private void SetOneGiftBox(ref UIButton btn, ref UISprite back, int giftType)
     {
-        if (flag == (int)EGiftType.eGiftT_Fourth)
+        if (giftType == (int)EGiftType.eGiftT_Fourth)
         {
             //开可领取状态
             back.gameObject.SetActive(true);
         }
-        else if (flag == (int)EGiftType.eGiftT_Fifth)
+        else if (giftType == (int)EGiftType.eGiftT_Fifth)
         {
             //关不可领取状态
             back.gameObject.SetActive(false);
         }
-        else if (flag == (int)EGiftType.eGiftT_NoneTook)
+        else if (giftType == (int)EGiftType.eGiftT_NoneTook)
         {
             //关闭领取状态
             back.gameObject.SetActive(false);
@@ -1712,9 +1711,9 @@ class WanLingPetViewPanel : IView
         var dataManager = Instance.Get<PetDataManager>();
         if (dataManager != null)
         {
-            foreach (var keyValuePair in dataManager.petVoDic)
+            foreach (var petEntry in dataManager.petVoDic)
             {
-                CheckPetVo(keyValuePair.Value);
+                CheckPetVo(petEntry.Value);
             }
         }
     }
@@ -2075,10 +2074,10 @@ class WanLingPetViewPanel : IView
             else
             {
                 //普通宠物显示激活物品的品阶颜色
-                ItemInfo item = ItemManager.GetItemInfo(petInfo.activeItem);
-                if (item != null)
+                ItemInfo itemInfo = ItemManager.GetItemInfo(petInfo.activeItem);
+                if (itemInfo != null)
                 {
-                    m_lb_petName.text = LabelTool.Quality(TextManager.GetNameString(petInfo.petName), item.iColorLevel);
+                    m_lb_petName.text = LabelTool.Quality(TextManager.GetNameString(petInfo.petName), itemInfo.iColorLevel);
                 }
             }
         }
@@ -2121,10 +2120,10 @@ class WanLingPetViewPanel : IView
         //设定品阶背景颜色
         private void ShowBackQuity(string activeItem)
         {
-            ItemInfo item = ItemManager.GetItemInfo(activeItem);
-            if (item != null)
+            ItemInfo itemInfo = ItemManager.GetItemInfo(activeItem);
+            if (itemInfo != null)
             {
-                m_sp_pet_back_quality.spriteName = UtilTools.StringBuilder("backPro", item.iColorLevel.ToString());
+                m_sp_pet_back_quality.spriteName = UtilTools.StringBuilder("backPro", itemInfo.iColorLevel.ToString());
                 return;
             }
         }
