@@ -122,8 +122,8 @@ public class ActivityPanel : IView {
         activityName.text = TextManager.GetString(vo.name);
         levelRange.text = TextManager.GetString("Activity_Level", vo.level);
         descript.text = TextManager.GetString(vo.des);
-        bool flag = ActivityDataManager.CheckVisibleIcon(vo);
-        line.gameObject.SetActive(flag);
+        bool showLine = ActivityDataManager.CheckVisibleIcon(vo);
+        line.gameObject.SetActive(showLine);
         transport.gameObject.SetActive(vo.transport);
     }
 
