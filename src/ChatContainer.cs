@@ -93,9 +93,9 @@ public class ChatContainer : MainViewContainer
                 newGo.gameObject.transform.parent = mgrid.transform;
                 newGo.gameObject.transform.localScale = Vector3.one;
                 newGo.gameObject.transform.localPosition = Vector3.zero;
-                MainChatItem component = newGo.transform.GetComponent<MainChatItem>();
-                if( component != null )
-                    mMainChatItem.Add( component );
+                MainChatItem chatItem = newGo.transform.GetComponent<MainChatItem>();
+                if( chatItem != null )
+                    mMainChatItem.Add( chatItem );
             }
         }
 
@@ -192,8 +192,8 @@ public class ChatContainer : MainViewContainer
                 {
                     for (int iLoop = 0; iLoop < this.mMainChatItem.Count; iLoop++)
                     {
-                        MainChatItem component = this.mMainChatItem[iLoop].GetComponent<MainChatItem>();
-                        if (component != null && component.Data != null && component.Data.type == ChatDataManager.ChatType.Speaker)
+                        MainChatItem chatItem = this.mMainChatItem[iLoop].GetComponent<MainChatItem>();
+                        if (chatItem != null && chatItem.Data != null && chatItem.Data.type == ChatDataManager.ChatType.Speaker)
                         {
                             return;
                         }
@@ -521,11 +521,11 @@ public class ChatContainer : MainViewContainer
 
     #region
 
-    private void SetGoActive( Component mono, bool flag )
+    private void SetGoActive( Component mono, bool active )
     {
-        if( mono != null && mono.gameObject != null && mono.gameObject.activeSelf != flag )
+        if( mono != null && mono.gameObject != null && mono.gameObject.activeSelf != active )
         {
-            mono.gameObject.SetActive( flag );
+            mono.gameObject.SetActive( active );
         }
     }
 
@@ -1445,21 +1445,21 @@ public class ChatContainer : MainViewContainer
             if (this.m_label != null)
             {
                 int charIndex = this.m_labelName.GetCharacterIndexAtPosition(pos);
-                string text = this.m_labelName.text;
+                string nameText = this.m_labelName.text;
 
-                if (charIndex != -1 && charIndex < text.Length)
+                if (charIndex != -1 && charIndex < nameText.Length)
                 {
-                    int dd = text.LastIndexOf("]", charIndex);
+                    int dd = nameText.LastIndexOf("]", charIndex);
                     if (dd != -1)
                     {
                         dd++;
-                        int gg = text.IndexOf("[", dd);
+                        int gg = nameText.IndexOf("[", dd);
                         if (gg != -1)
                         {
-                            int dgg = text.IndexOf("[/url]", gg);
+                            int dgg = nameText.IndexOf("[/url]", gg);
                             if (dgg == -1 || dgg >= charIndex)
                             {
-                                return text.Substring(dd, (gg - dd));
+                                return nameText.Substring(dd, (gg - dd));
                             }
                         }
                     }
