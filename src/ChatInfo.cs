@@ -504,47 +504,47 @@ public class UrlData
     {
         // This is the two-field layout "type,name". Example: Name with "Bob" gives "0,Bob", which
         // FormatUrlData reads back as a Name link.
-        string str = UtilTools.StringBuilder(((int)type).ToString(), ",", name);
-        string val;
+        string urlText = UtilTools.StringBuilder(((int)type).ToString(), ",", name);
+        string link;
         if (type == UrlType.Equip || type == UrlType.Props || type == UrlType.Fuwen)
         {
             string qualityText = LabelTool.Quality(name, quality);
             // Equip, Props and Fuwen links are wrapped in an extra pair of brackets around the url
             // tag and show the name colored by quality. LinkUrl below gets no outer brackets.
-            val = string.Format("[[url={0}]{1}[/url]]", str, qualityText);
+            link = string.Format("[[url={0}]{1}[/url]]", urlText, qualityText);
         }
         else if (type == UrlType.LinkUrl)
         {
-            val = string.Format("[url={0}]{1}[/url]", str, LabelTool.Quality(name, quality));
+            link = string.Format("[url={0}]{1}[/url]", urlText, LabelTool.Quality(name, quality));
         }
         else
         {
-            val = string.Format("[[url={0}]{1}[/url]]", str, name);
+            link = string.Format("[[url={0}]{1}[/url]]", urlText, name);
         }
-        return val;
+        return link;
     }
 
     public static string Format(UrlData.UrlType type, string name, string id, string itemid, int quality = 0)
     {
-        string text = string.Empty;
+        string link = string.Empty;
         // This is the four-field layout "type,id,itemid,name". Example: Equip, id "7", itemid ""
         // and name "Sword" give "1,7,,Sword".
-        string str = UtilTools.StringBuilder(((int)type).ToString(), ",", id, ",", itemid, ",", name);
+        string urlText = UtilTools.StringBuilder(((int)type).ToString(), ",", id, ",", itemid, ",", name);
         if (type == UrlType.Equip || type == UrlType.Props || type == UrlType.Fuwen)
         {
-            text = string.Format("[[url={0}]{1}[/url]]", str, LabelTool.Quality(name, quality));
+            link = string.Format("[[url={0}]{1}[/url]]", urlText, LabelTool.Quality(name, quality));
         }
         else if (type == UrlType.LinkUrl)
         {
             // The name is underlined before the quality color is applied, so the tag order matters
             // for how the link renders.
-            text = string.Format("[url={0}]{1}[/url]", str, LabelTool.Quality(UtilTools.StringBuilder("[u]", name, "[/u]"), quality));
+            link = string.Format("[url={0}]{1}[/url]", urlText, LabelTool.Quality(UtilTools.StringBuilder("[u]", name, "[/u]"), quality));
         }
         else
         {
-            text = string.Format("[[url={0}]{1}[/url]]", str, name);
+            link = string.Format("[[url={0}]{1}[/url]]", urlText, name);
         }
-        return text;
+        return link;
     }
 
     public static UrlData FormatUrlData(string value)
