@@ -419,11 +419,11 @@ public class ChatPanel : IView
     void OnDelayTimerChatGrid(params object[] args)
     {
         // args[0] is the int passed by SetBarValue.
-        var value = (int)args[0];
+        var barValue = (int)args[0];
         if (m_grid != null)
         {
             m_grid.Reposition();
-            m_scrollBar.value = value;
+            m_scrollBar.value = barValue;
         }
 
     }
@@ -853,11 +853,11 @@ public class ChatPanel : IView
 
     private void AddSymbol(string p)
     {
-        int length = NGUIText.StripSymbols(m_input.value).Length;
-        int length2 = NGUIText.StripSymbols(p).Length;
+        int inputLength = NGUIText.StripSymbols(m_input.value).Length;
+        int symbolLength = NGUIText.StripSymbols(p).Length;
         // The extra 10 keeps room below the limit. Lengths are compared after stripping symbol
         // markup.
-        if (length + length2 + 10 < MaxInputLimit)
+        if (inputLength + symbolLength + 10 < MaxInputLimit)
             m_input.value += p;
     }
 
@@ -1194,21 +1194,21 @@ public class ChatPanel : IView
 
     void OnSendBtnClick()
     {
-        string text = m_input.value;
-        text = text.Trim();
-        if (!string.IsNullOrEmpty(text))
+        string message = m_input.value;
+        message = message.Trim();
+        if (!string.IsNullOrEmpty(message))
         {
             //GMdebug
-            if (text.StartsWith("/"))
+            if (message.StartsWith("/"))
             {
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GM, WideString.ToWideString(text.Substring(1)));
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GM, WideString.ToWideString(message.Substring(1)));
             }
             else
             {
                 // The limit is checked on the trimmed text as typed, before newlines are removed
                 // and links are expanded. Expanded links may therefore be longer than
                 // MaxInputLimit.
-                if (text.Length > MaxInputLimit)
+                if (message.Length > MaxInputLimit)
                 {
                     if (mType != ChatDataManager.ChatType.AllServerHorn)
                     {
@@ -1221,16 +1221,16 @@ public class ChatPanel : IView
 
                     return;
                 }
-                if (text.IndexOf("\n") > -1)
+                if (message.IndexOf("\n") > -1)
                 {
-                    text = text.Replace("\n", string.Empty);
+                    message = message.Replace("\n", string.Empty);
                 }
-                text = FilterManager.FilterWords(text);
+                message = FilterManager.FilterWords(message);
                 foreach (UrlData url in m_urlDatas)
                 {
                     // Link display texts are turned into their full encoded form only after word
                     // filtering, so the filter never touches link markup.
-                    text = text.Replace(url.ShowText, url.ToString());
+                    message = message.Replace(url.ShowText, url.ToString());
                 }
 
                 if (mType == ChatDataManager.ChatType.Private)
@@ -1240,7 +1240,7 @@ public class ChatPanel : IView
                     if (m_inputName.value != string.Empty)
                     {
                         GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT,
-                            (int)mType, (int)(0), WideString.ToWideString(text), WideString.ToWideString(m_inputName.value));
+                            (int)mType, (int)(0), WideString.ToWideString(message), WideString.ToWideString(m_inputName.value));
                         //发送给自己-密令
                         ZenvaLor.Interface.IGameObj mPlayer = Instance.Get<Game>().mGameClient.GetCurrentPlayer();
                         string mName = string.Empty;
@@ -1253,7 +1253,7 @@ public class ChatPanel : IView
 
                         if (ObjectManager.mRole != null)
                             ChatDataManager.AddSpeechInfos( mType , ChatDataManager.MessageType.NormalMessage,
-                                mName, text, ObjectManager.mRole.GuildName, intVipLevel,
+                                mName, message, ObjectManager.mRole.GuildName, intVipLevel,
                                 ObjectManager.mRole.Title, 0, ObjectManager.mRole.mstrModel, 
                                 GameDefine.GetTotleSeconds(), 0, m_inputName.value, string.Empty, 0, false, false);
                     }
@@ -1265,7 +1265,7 @@ public class ChatPanel : IView
                 //广播-临时队预留
                 else if (mType == ChatDataManager.ChatType.Complex)
                 {
-                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, (int)ChatDataManager.ChatType.Complex, (int)(0), WideString.ToWideString(text));
+                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, (int)ChatDataManager.ChatType.Complex, (int)(0), WideString.ToWideString(message));
                 }
                 //全服
                 else if (mType == ChatDataManager.ChatType.AllServerHorn)
@@ -1275,7 +1275,7 @@ public class ChatPanel : IView
                     if (count > 0)
                     {
                         GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT,
-                            (int)mType, (int)(0), WideString.ToWideString(text));
+                            (int)mType, (int)(0), WideString.ToWideString(message));
 
                         // Other messages already queued mean this one goes out in position
                         // Count+1.
@@ -1298,7 +1298,7 @@ public class ChatPanel : IView
                 }
                 else
                 {
-                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, (int)mType, (int)(0), WideString.ToWideString(text));
+                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, (int)mType, (int)(0), WideString.ToWideString(message));
                 }
             }
 
@@ -1615,10 +1615,10 @@ public class ChatPanel : IView
             return;
         }
         RedType type = (RedType)(int)args[0];
-        bool value = (bool)args[1];
+        bool showPoint = (bool)args[1];
         if (type == RedType.ChatGuildItem)
         {
-            m_guildpoint.SetActive(value);
+            m_guildpoint.SetActive(showPoint);
         }
     }
 
@@ -1727,13 +1727,13 @@ public class ChatPanel : IView
             return;
         }
 
-        string value = string.Empty;
-        value = TextManager.GetString("UISentence0013", new string[] { idStr[0] });
+        string promptText = string.Empty;
+        promptText = TextManager.GetString("UISentence0013", new string[] { idStr[0] });
 
         PromptType promptType = PoolManager.PopObject<PromptType>((int)PoolManager.PoolType.Prompt);
         promptType.layer = 3;
         promptType.title = TextManager.GetUIString("UI50022");
-        promptType.content = value;
+        promptType.content = promptText;
         promptType.style = PromptType.Style.CANCEL;
         promptType.callback_ok = ConfirmTeamActivityEnter;
         promptType.okParam = idStr;
@@ -1850,17 +1850,17 @@ public class ChatPanel : IView
     /// </summary>
     void OnSucceed(SysUtils.VarList args)
     {
-        int num = 2;
-        int subid = args.GetInt(num++);
+        int argIndex = 2;
+        int subid = args.GetInt(argIndex++);
         if (((int)ChatPanel.SubMessageId.GET_INFO) == subid)
         {
-            num++;
-            string headName = args.GetWideStr(num++);
-            int head = args.GetInt(num++);
-            int level = args.GetInt(num++);
-            int iJob = args.GetInt(num++);
-            int iSex = args.GetInt(num++);
-            string guildName = args.GetWideStr(num++);
+            argIndex++;
+            string headName = args.GetWideStr(argIndex++);
+            int head = args.GetInt(argIndex++);
+            int level = args.GetInt(argIndex++);
+            int iJob = args.GetInt(argIndex++);
+            int iSex = args.GetInt(argIndex++);
+            string guildName = args.GetWideStr(argIndex++);
             if (!GUIManager.HasView<SystemBtnList>())
             {
                 GUIManager.ShowView<SystemBtnList>();
