@@ -82,10 +82,10 @@ public class CrossChatPanel : IView
         base.isPop = true;
         base.isHideMainView = true;
         base.bEarlyZ = true;
-        Vector3 vector = Vector3.zero;
-        vector.x = 1020f;
-        vector.y = 580f;
-        base.maskSize = vector;
+        Vector3 frameSize = Vector3.zero;
+        frameSize.x = 1020f;
+        frameSize.y = 580f;
+        base.maskSize = frameSize;
         base.uiFlag = 2;
     }
 
@@ -93,13 +93,13 @@ public class CrossChatPanel : IView
     {
         // In the cross-server nation-war scene the AllCamp tab is hidden and OwnCamp takes its
         // place, so the panel opens on OwnCamp (index 1) rather than AllCamp (index 0).
-        bool flag = NationData.BInNationWarFightScene() && ActiveFunctionPrompt.bIsCrossWar;
-        if (flag)
+        bool inCrossWarScene = NationData.BInNationWarFightScene() && ActiveFunctionPrompt.bIsCrossWar;
+        if (inCrossWarScene)
         {
             m_tabs.list[0].gameObject.SetActive(false);
             m_tabs.list[1].transform.localPosition = m_tabs.list[0].transform.localPosition;
         }
-        this.OnShow((object)((!flag) ? 0 : 1));
+        this.OnShow((object)((!inCrossWarScene) ? 0 : 1));
     }
 
     public override void OnShow(object value)
@@ -150,8 +150,8 @@ public class CrossChatPanel : IView
         m_input = GetChild<SymbolInput>("component/BottomLeft/offset/Input");
         m_input.characterLimit = MaxInputLimit;
         mScrollView = GetChild<UIScrollView>("component/ChatScrollView");
-        GameObject child = GetChild("component/ChatScrollView/Grid");
-        m_grid = child.AddComponent<ChatGrid>();
+        GameObject gridObject = GetChild("component/ChatScrollView/Grid");
+        m_grid = gridObject.AddComponent<ChatGrid>();
         m_grid.arrangement = ChatGrid.Arrangement.Vertical;
         m_grid.cellWidth = 200f;
         m_grid.cellHeight = 75;
@@ -166,14 +166,14 @@ public class CrossChatPanel : IView
         m_scrollBar.onChange.Add(new EventDelegate(OnScrollBarChange));
         m_tip = GetChild<UISprite>("component/tip");
         m_tip.gameObject.SetActive(false);
-        GameObject child2 = GetChild("LeftChatItem", child);
-        child2.AddComponent<CrossLeftChatItem>();
+        GameObject chatItemTemplate = GetChild("LeftChatItem", gridObject);
+        chatItemTemplate.AddComponent<CrossLeftChatItem>();
         // Left items (other players) use pool 1002 and right items (own messages) use pool 1003.
         // GetChatItem and Reset rely on these same ids.
-        PoolManager.CreatePrefabPools(1002, child2, true);
-        child2 = GetChild("RightChatItem", child);
-        child2.AddComponent<CrossRightChatItem>();
-        PoolManager.CreatePrefabPools(1003, child2, true);
+        PoolManager.CreatePrefabPools(1002, chatItemTemplate, true);
+        chatItemTemplate = GetChild("RightChatItem", gridObject);
+        chatItemTemplate.AddComponent<CrossRightChatItem>();
+        PoolManager.CreatePrefabPools(1003, chatItemTemplate, true);
         m_tabs = GetChild<RadioButtonGroup>("component/Group");
         m_tabs.Init();
         m_tabs.GroupChangeEvent = OnSelectEvent;
@@ -239,15 +239,15 @@ public class CrossChatPanel : IView
     public void Add(ChatInfo chat)
     {
         // The view counts as being at the bottom when the bar is above 0.95.
-        bool flag = m_scrollBar.value > 0.95f;
+        bool nearBottom = m_scrollBar.value > 0.95f;
         // A line is auto-scrolled into view if the player sent it or the view is already near the
         // bottom.
-        if (chat.IsMainPlayer || flag)
+        if (chat.IsMainPlayer || nearBottom)
         {
             Show(chat);
             SetBarValue(1);
         }
-        else if (mPrefabsList.Count > 60)
+        else if (mPrefabsList.Count > LOCAMAXCACHE)
         {
             Show(chat);
             SetBarValue(1);
@@ -289,11 +289,11 @@ public class CrossChatPanel : IView
     private void OnDelayTimerChatGrid(params object[] args)
     {
         // args[0] must be the boxed int passed by SetBarValue.
-        int value = (int)args[0];
+        int barValue = (int)args[0];
         if (m_grid != null)
         {
             m_grid.Reposition();
-            m_scrollBar.value = value;
+            m_scrollBar.value = barValue;
         }
     }
 
@@ -327,9 +327,9 @@ public class CrossChatPanel : IView
         // Lengths are counted without symbol markup. A margin of 10 is kept free, for example: 100
         // visible characters plus a 5-character emoticon gives 115 + 10 = 125, which is under 128,
         // so the emoticon is added.
-        int num = NGUIText.StripSymbols(m_input.value).Length;
-        int num2 = NGUIText.StripSymbols(p).Length;
-        if (num + num2 + 10 < MaxInputLimit)
+        int inputLength = NGUIText.StripSymbols(m_input.value).Length;
+        int symbolLength = NGUIText.StripSymbols(p).Length;
+        if (inputLength + symbolLength + 10 < MaxInputLimit)
         {
             m_input.value += p;
         }
@@ -361,50 +361,50 @@ public class CrossChatPanel : IView
 
     private void OnSendBtnClick()
     {
-        string text = m_input.value;
-        text = text.Trim();
-        if (!string.IsNullOrEmpty(text))
+        string message = m_input.value;
+        message = message.Trim();
+        if (!string.IsNullOrEmpty(message))
         {
             // Lines starting with "/" are sent as a GM command without the slash. They skip the
             // level and length checks and the word filter.
-            if (text.StartsWith("/"))
+            if (message.StartsWith("/"))
             {
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GM, WideString.ToWideString(text.Substring(1)));
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GM, WideString.ToWideString(message.Substring(1)));
             }
             else
             {
-                int num = UtilTools.IntParse(GameConfigManager.GetConfigDataById("ChatWorldLevelLimit"), 0);
-                int num2 = UtilTools.IntParse(GameConfigManager.GetConfigDataById("ChatCountryLevelLimit"), 0);
+                int worldLevelLimit = UtilTools.IntParse(GameConfigManager.GetConfigDataById("ChatWorldLevelLimit"), 0);
+                int countryLevelLimit = UtilTools.IntParse(GameConfigManager.GetConfigDataById("ChatCountryLevelLimit"), 0);
                 int mLevel = ObjectManager.mRole.mLevel;
-                if (mType == ChatDataManager.ChatType.World && mLevel < num)
+                if (mType == ChatDataManager.ChatType.World && mLevel < worldLevelLimit)
                 {
                     SystemText.ShowNoneSystemText(TextManager.GetString("sys_chat_info_01"));
                     return;
                 }
-                if (mType == ChatDataManager.ChatType.Country && mLevel < num2)
+                if (mType == ChatDataManager.ChatType.Country && mLevel < countryLevelLimit)
                 {
                     SystemText.ShowNoneSystemText(TextManager.GetString("sys_chat_info_02"));
                     return;
                 }
                 // The length check runs on the trimmed text before newlines are removed and before
                 // filtering.
-                if (text.Length > MaxInputLimit)
+                if (message.Length > MaxInputLimit)
                 {
                     SystemText.ShowNoneSystemText(TextManager.GetString("sys_chat_info_03"));
                     return;
                 }
-                if (text.IndexOf("\n") > -1)
+                if (message.IndexOf("\n") > -1)
                 {
                     // Newlines are removed before filtering, so a word split across lines is still
                     // caught.
-                    text = text.Replace("\n", string.Empty);
+                    message = message.Replace("\n", string.Empty);
                 }
-                text = FilterManager.FilterWords(text);
+                message = FilterManager.FilterWords(message);
                 // Link placeholders are expanded after filtering, so the filter never changes the
                 // link encoding.
                 foreach (UrlData mUrlData in m_urlDatas)
                 {
-                    text = text.Replace(mUrlData.ShowText, mUrlData.ToString());
+                    message = message.Replace(mUrlData.ShowText, mUrlData.ToString());
                 }
                 // A Normal message needs a target name. The sender's own copy is added locally,
                 // taking its name and VIP level from the current player; both stay empty or 0 if
@@ -413,18 +413,18 @@ public class CrossChatPanel : IView
                 {
                     if (m_inputName.value != string.Empty)
                     {
-                        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, (int)mType, 0, WideString.ToWideString(text), WideString.ToWideString(m_inputName.value));
+                        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, (int)mType, 0, WideString.ToWideString(message), WideString.ToWideString(m_inputName.value));
                         IGameObj currentPlayer = Instance.Get<Game>().mGameClient.GetCurrentPlayer();
-                        string propValue = string.Empty;
-                        int propValue2 = 0;
+                        string senderName = string.Empty;
+                        int vipLevel = 0;
                         if (currentPlayer != null)
                         {
-                            currentPlayer.QueryPropStringW("Name", ref propValue);
-                            currentPlayer.QueryPropInt("VipLevel", ref propValue2);
+                            currentPlayer.QueryPropStringW("Name", ref senderName);
+                            currentPlayer.QueryPropInt("VipLevel", ref vipLevel);
                         }
                         if (ObjectManager.mRole != null)
                         {
-                            ChatDataManager.AddSpeechInfos(mType, ChatDataManager.MessageType.NormalMessage, propValue, text, ObjectManager.mRole.GuildName, propValue2, ObjectManager.mRole.Title, 0, ObjectManager.mRole.mstrModel, GameDefine.GetTotleSeconds(), 0, m_inputName.value, string.Empty);
+                            ChatDataManager.AddSpeechInfos(mType, ChatDataManager.MessageType.NormalMessage, senderName, message, ObjectManager.mRole.GuildName, vipLevel, ObjectManager.mRole.Title, 0, ObjectManager.mRole.mstrModel, GameDefine.GetTotleSeconds(), 0, m_inputName.value, string.Empty);
                         }
                     }
                     else
@@ -436,11 +436,11 @@ public class CrossChatPanel : IView
                 {
                     // The Complex channel is sent as channel 2, the same id the voice code uses
                     // for Normal and Complex.
-                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, 2, 0, WideString.ToWideString(text));
+                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, 2, 0, WideString.ToWideString(message));
                 }
                 else
                 {
-                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, (int)mType, 0, WideString.ToWideString(text));
+                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, (int)mType, 0, WideString.ToWideString(message));
                 }
             }
             if (Config.bEditor || Config.bWin || Config.bMac)
@@ -466,7 +466,7 @@ public class CrossChatPanel : IView
                 mTextHistorys.Remove(text);
             }
             // At most 128 entries are kept; the oldest is dropped first.
-            if (mTextHistorys.Count >= 128)
+            if (mTextHistorys.Count >= MAXHISTORY)
             {
                 mTextHistorys.Remove(mTextHistorys[0]);
             }
@@ -543,7 +543,7 @@ public class CrossChatPanel : IView
         // At 30 items the oldest one is recycled into its pool, but only while the tip is hidden.
         // While the tip is visible, items above 30 are kept and later destroyed by
         // DestoryTempObject.
-        if (mPrefabsList.Count >= 30 && !m_tip.gameObject.activeSelf)
+        if (mPrefabsList.Count >= MAXCACHE && !m_tip.gameObject.activeSelf)
         {
             chatItem = mPrefabsList[0];
             if (chatItem != null)
@@ -605,13 +605,13 @@ public class CrossChatPanel : IView
     private void DestoryTempObject()
     {
         // Items beyond the newest 30 are destroyed rather than pooled, so the pools stay bounded.
-        while (mPrefabsList.Count > 30)
+        while (mPrefabsList.Count > MAXCACHE)
         {
-            ChatItem item = mPrefabsList[0];
-            mPrefabsList.Remove(item);
-            if (item != null)
+            ChatItem oldest = mPrefabsList[0];
+            mPrefabsList.Remove(oldest);
+            if (oldest != null)
             {
-                UnityEngine.Object.Destroy(item.gameObject);
+                UnityEngine.Object.Destroy(oldest.gameObject);
             }
         }
     }
@@ -678,22 +678,22 @@ public class CrossChatPanel : IView
         if (args != null && args.Length > 0)
         {
             // args[1] is only read when args[0] is valid, so callers must pass both.
-            bool flag = (bool)args[0];
+            bool isShow = (bool)args[0];
             if (m_VoiceBg == null)
             {
                 return;
             }
             string code = (string)args[1];
-            ShowRecrdIng(flag, code);
+            ShowRecrdIng(isShow, code);
         }
     }
 
     public override void OnPress(GameObject sender, object param)
     {
-        bool flag = (bool)param;
+        bool isPressed = (bool)param;
         if (sender == m_speechButton.gameObject)
         {
-            OnSpeechPress(sender, flag);
+            OnSpeechPress(sender, isPressed);
         }
     }
 
@@ -715,8 +715,8 @@ public class CrossChatPanel : IView
                     {
                         if (!string.IsNullOrEmpty(m_inputName.value))
                         {
-                            bool flag = LanvaVan.Instane.SnailAudioMessageStart(2, m_inputName.value);
-                            ShowRecrdIng(flag, ChatItem.voiceStateName_003);
+                            bool started = LanvaVan.Instane.SnailAudioMessageStart(2, m_inputName.value);
+                            ShowRecrdIng(started, ChatItem.voiceStateName_003);
                         }
                         else
                         {
@@ -725,13 +725,13 @@ public class CrossChatPanel : IView
                     }
                     else if (mType == ChatDataManager.ChatType.Complex)
                     {
-                        bool flag2 = LanvaVan.Instane.SnailAudioMessageStart(2, string.Empty);
-                        ShowRecrdIng(flag2, ChatItem.voiceStateName_003);
+                        bool started = LanvaVan.Instane.SnailAudioMessageStart(2, string.Empty);
+                        ShowRecrdIng(started, ChatItem.voiceStateName_003);
                     }
                     else
                     {
-                        bool flag3 = LanvaVan.Instane.SnailAudioMessageStart((int)mType, string.Empty);
-                        ShowRecrdIng(flag3, ChatItem.voiceStateName_003);
+                        bool started = LanvaVan.Instane.SnailAudioMessageStart((int)mType, string.Empty);
+                        ShowRecrdIng(started, ChatItem.voiceStateName_003);
                     }
                 }
                 else
@@ -782,11 +782,11 @@ public class CrossChatPanel : IView
     {
         StopPlayAllVoiceMessage();
         // The voice button must be a direct child of the ChatItem.
-        ChatItem component = go.transform.parent.GetComponent<ChatItem>();
-        if (component != null)
+        ChatItem chatItem = go.transform.parent.GetComponent<ChatItem>();
+        if (chatItem != null)
         {
-            component.OnAudioClick();
-            mNowClickItem = component;
+            chatItem.OnAudioClick();
+            mNowClickItem = chatItem;
         }
     }
 
