@@ -319,12 +319,12 @@ public class CrossGuildRankContainers : SubUIObject
             return;
         }
 
-        int num = par.GetInt(index++);
+        int startPlace = par.GetInt(index++);
         index++;//dbid
 
         // The tier is worked out from the reply's starting place, not from curRankIndex, so a
         // reply that lands after the player has switched tiers still goes to the right cache.
-        GuildCrossData.GuildRankConfig rankConfig = GuildCrossData.GetGuildRankConfigByNum(num);
+        GuildCrossData.GuildRankConfig rankConfig = GuildCrossData.GetGuildRankConfigByNum(startPlace);
         if (rankConfig == null)
         {
             return;
@@ -340,7 +340,7 @@ public class CrossGuildRankContainers : SubUIObject
         {
             // A reply whose starting place is before cur has already been applied; taking it again
             // would duplicate rows.
-            if (rankDataList[rankConfig.rank].cur > num)
+            if (rankDataList[rankConfig.rank].cur > startPlace)
             {
                 //重复请求结果，导致数据错乱
                 return;
@@ -373,7 +373,7 @@ public class CrossGuildRankContainers : SubUIObject
                 string score = par.GetString(index++);
                 string strData = par.GetString(index++);
                 // Each entry gets its place as the starting place plus its offset in the reply.
-                DataParse(strData, score, rankDataList[rankConfig.rank], num + i);
+                DataParse(strData, score, rankDataList[rankConfig.rank], startPlace + i);
             }
 
             // Only the visible tier updates the grid; other tiers just fill their cache.
