@@ -56,17 +56,17 @@ public class DragonAudio
     /// </summary>
     static bool GetAutoSnailAudio(int type)
     {
-        string str = AutoPlaySnail + ((ChatDataManager.ChatType)type).ToString();
-        if (PlayerPrefs.GetInt(str, 0) == 1)
+        string prefKey = AutoPlaySnail + ((ChatDataManager.ChatType)type).ToString();
+        if (PlayerPrefs.GetInt(prefKey, 0) == 1)
             return true;
         return false;
     }
 
     static void SetAutoSnailAudio(int type, bool isOpen)
     {
-        int flag = isOpen == true ? 1 : 0;
-        string str = AutoPlaySnail + ((ChatDataManager.ChatType)type).ToString();
-        PlayerPrefs.SetInt(str, flag);
+        int openValue = isOpen == true ? 1 : 0;
+        string prefKey = AutoPlaySnail + ((ChatDataManager.ChatType)type).ToString();
+        PlayerPrefs.SetInt(prefKey, openValue);
     }
 
     /// <summary>
