@@ -345,8 +345,7 @@ public class EquipmenetShopPanel : IView
 
         // The slider fraction is index over button count; for example, index 3 of 7 buttons gives
         // about 0.43. It scrolls the left list so the chosen button is in view.
-        float val = m_radiobuttongroup.SelectedIndex * 1.0f / m_radiobuttongroup.list.Count;
-        mSlider.value = val;
+        mSlider.value = m_radiobuttongroup.SelectedIndex * 1.0f / m_radiobuttongroup.list.Count;
         mLeftview.UpdatePosition();
     }
 
@@ -461,9 +460,9 @@ public class EquipmenetShopPanel : IView
     /// </summary>
     SHOP_TYPE ShowShopByLevel(SHOP_TYPE type)
     {
-        string str = GameConfigManager.GetConfigDataById(NAME);
+        string levelConfig = GameConfigManager.GetConfigDataById(NAME);
 
-        string[] list = str.Split(',');
+        string[] openLevels = levelConfig.Split(',');
         int roleLevel = 0;
 
         if (ObjectManager.mRole != null)
@@ -471,11 +470,11 @@ public class EquipmenetShopPanel : IView
 
         SHOP_TYPE useType = type;
 
-        for (int i = 0; i < list.Length; i++)
+        for (int i = 0; i < openLevels.Length; i++)
         {
             // Button i exists only while i is less than the count of radio buttons. The config
             // list must not be longer than the button list.
-            if (roleLevel < UtilTools.IntParse(list[i]))
+            if (roleLevel < UtilTools.IntParse(openLevels[i]))
             {
                 m_radiobuttongroup.list[i].gameObject.SetActive(false);
                 useType = SHOP_TYPE.SHOP_TYPE_ACHIETICS;
@@ -589,8 +588,8 @@ public class EquipmenetShopPanel : IView
     {
         if (count > 0 && m_curShopType == SHOP_TYPE.SHOP_TYPE_BLACKSTORE)
         {
-            string text = UtilTools.TimeFormat(count);
-            m_freeTimeTips.text = TextManager.GetString("UI311020", text);
+            string timeText = UtilTools.TimeFormat(count);
+            m_freeTimeTips.text = TextManager.GetString("UI311020", timeText);
         }
     }
 
@@ -743,15 +742,15 @@ public class EquipmenetShopPanel : IView
             info.buyFlag = args.GetInt(p++);
             info.showState = args.GetInt(p++);
 
-            ItemInfo item = UtilsProp.GetItemInfo(info.itemId, info.quality);
-            if (item != null)
+            ItemInfo itemInfo = UtilsProp.GetItemInfo(info.itemId, info.quality);
+            if (itemInfo != null)
             {
                 // For non-equipment items the color quality comes from the item table rather than
                 // the server. Equipment keeps the quality the server sent.
-                if (item.type != ItemInfo.Type.Equip)
-                    info.quality = item.iColorLevel;
+                if (itemInfo.type != ItemInfo.Type.Equip)
+                    info.quality = itemInfo.iColorLevel;
 
-                info.iconPath = UtilsProp.GetItemIconPath(item);
+                info.iconPath = UtilsProp.GetItemIconPath(itemInfo);
             }
 
             mEquipGoodList.Add(info);
@@ -982,12 +981,12 @@ public class EquipmenetShopPanel : IView
 
             if (haveMoney < calcPrice)     //银两不足
             {
-                string text = string.Empty;
-                text = TextManager.GetUIString("UIpay000022");
+                string promptText = string.Empty;
+                promptText = TextManager.GetUIString("UIpay000022");
                 PromptType prompt = PoolManager.PopObject<PromptType>(2020);
                 prompt.layer = 3;
                 prompt.title = TextManager.GetUIString("UI50022");
-                prompt.content = text;
+                prompt.content = promptText;
                 prompt.style = PromptType.Style.CANCEL;
                 prompt.callback_ok = ConfirmQuit;
                 // Any open system prompt is destroyed first, so only this prompt is shown.
@@ -1843,12 +1842,12 @@ public class EquipmenetShopPanel : IView
         }
         else if (info.itemId.Contains("Jewel"))
         {
-            string value = string.Empty;
+            string baseValueText = string.Empty;
             List<object> baseProperty = UtilsProp.GetJewelBaseProperty(info.itemId);
             if (baseProperty != null && baseProperty.Count > 0)
             {
                 BasePackInfo bInfo = baseProperty[0] as BasePackInfo;
-                value = "+" + bInfo.ValueNum.ToString();
+                baseValueText = "+" + bInfo.ValueNum.ToString();
             }
 
             JewelItemInfo jewelInfo = ItemManager.GetJewelItemInfo(info.itemId);
@@ -1856,17 +1855,17 @@ public class EquipmenetShopPanel : IView
             m_lblNeedLv.color = Color.white;
             m_lblNeedJob.text = TextManager.GetString("Ui_wu");
             m_lblNeedJob.color = Color.gray;
-            m_lblBaseVaule.text = value;
+            m_lblBaseVaule.text = baseValueText;
             m_lblBaseVaule.color = Color.green;
         }
         else if (info.itemId.Contains("Soul"))
         {
-            string value = string.Empty;
+            string baseValueText = string.Empty;
             List<object> baseProperty = UtilsProp.GetSoulBaseProperty(info.itemId);
             if (baseProperty != null && baseProperty.Count > 0)
             {
                 BasePackInfo bInfo = baseProperty[0] as BasePackInfo;
-                value = TextManager.GetString(bInfo.ValueName) + "+" + bInfo.ValueNum.ToString();
+                baseValueText = TextManager.GetString(bInfo.ValueName) + "+" + bInfo.ValueNum.ToString();
             }
 
             SoulItemInfo soulInfo = ItemManager.GetSoulItemInfo(info.itemId);
@@ -1874,7 +1873,7 @@ public class EquipmenetShopPanel : IView
             m_lblNeedLv.color = Color.white;
             m_lblNeedJob.text = TextManager.GetString("Ui_wu");
             m_lblNeedJob.color = Color.gray;
-            m_lblBaseVaule.text = value;
+            m_lblBaseVaule.text = baseValueText;
             m_lblBaseVaule.color = Color.green;
         }
         else if (info.itemId.Contains("Fuwen"))
@@ -1915,15 +1914,15 @@ public class EquipmenetShopPanel : IView
     {
         int one = iClasslimit / 10;
         int two = iClasslimit % 10;
-        string str = string.Empty;
+        string jobText = string.Empty;
         if (one > 0)
-            str += TextManager.GetString("Job" + one);
+            jobText += TextManager.GetString("Job" + one);
         if (two > 0)
         {
-            str += " ";
-            str += TextManager.GetString("Job" + two);
+            jobText += " ";
+            jobText += TextManager.GetString("Job" + two);
         }
-        m_lblNeedJob.text = str;
+        m_lblNeedJob.text = jobText;
         m_lblNeedJob.color = Color.white;
         if (one != job && two != job)
         {
