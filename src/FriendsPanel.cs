@@ -136,10 +136,10 @@ public class FriendsPanel : IView
 		isPop = true;
 		isHideMainView = true;
 		bEarlyZ = true;
-		Vector3 zero = Vector3.zero;
-		zero.x = 1036f;
-		zero.y = 575f;
-		maskSize = zero;
+		Vector3 frameSize = Vector3.zero;
+		frameSize.x = 1036f;
+		frameSize.y = 575f;
+		maskSize = frameSize;
 	}
 
 	public static void OpenTeacherAndPupilView(TeacherPupilEm rela)
@@ -288,37 +288,37 @@ public class FriendsPanel : IView
 		friendApplyRecord.RegistCallback(OnApplyInfoChanged);
 		if (friendApplyRecord.Data != null && friendApplyRecord.Data.Count > 0)
 		{
-			bool flag = false;
-			bool flag2 = false;
+			bool addFriendMarked = false;
+			bool partnerMarked = false;
 			for (int i = 0; i < friendApplyRecord.Data.Count; i++)
 			{
 				FriendApplyRecord.FriendApplyMemData friendApplyMemData = friendApplyRecord.Data[i];
-				if (friendApplyMemData.applyType == 0 && !flag)
+				if (friendApplyMemData.applyType == 0 && !addFriendMarked)
 				{
-					flag = true;
+					addFriendMarked = true;
 					if (leftgrid != null && leftgrid.mDataSource.Count > 0)
 					{
 						// Index 3 is the add-friend tab in the full tab order; slot 1 of that item
 						// is its red prompt marker for pending applyType 0 requests. The guard
 						// only checks Count > 0, so it assumes at least four tabs exist.
-						UIGridItem customGridItem = leftgrid.GetCustomGridItem(3);
-						customGridItem.mScripts[1].gameObject.SetActive(true);
+						UIGridItem addFriendTab = leftgrid.GetCustomGridItem(3);
+						addFriendTab.mScripts[1].gameObject.SetActive(true);
 					}
 				}
 				else
 				{
-					if (friendApplyMemData.applyType != 1 || flag2)
+					if (friendApplyMemData.applyType != 1 || partnerMarked)
 					{
 						continue;
 					}
-					flag2 = true;
+					partnerMarked = true;
 					if (leftgrid != null && leftgrid.mDataSource.Count > 2)
 					{
 						// Index 2 is the partner tab; slot 1 is its red prompt marker for
 						// applyType 1 requests. Each flag lights its marker once, on the first
 						// matching request only.
-						UIGridItem customGridItem2 = leftgrid.GetCustomGridItem(2);
-						customGridItem2.mScripts[1].gameObject.SetActive(true);
+						UIGridItem partnerTab = leftgrid.GetCustomGridItem(2);
+						partnerTab.mScripts[1].gameObject.SetActive(true);
 					}
 				}
 			}
@@ -341,10 +341,10 @@ public class FriendsPanel : IView
 		if (!(ObjectManager.mRole == null))
 		{
 			ObjectManager.mRole.OnObjectPropertyChange("FacebookInviteCntAll");
-			int val = Mathf.Min(ObjectManager.mRole.miFacebookInviteCntAll, FriendsDataManager.miTotalMaxShareNum);
+			int inviteCount = Mathf.Min(ObjectManager.mRole.miFacebookInviteCntAll, FriendsDataManager.miTotalMaxShareNum);
 			if (mLabFaceBookTitle != null)
 			{
-				mLabFaceBookTitle.text = TextManager.GetString("UIFB001", val, FriendsDataManager.miTotalMaxShareNum);
+				mLabFaceBookTitle.text = TextManager.GetString("UIFB001", inviteCount, FriendsDataManager.miTotalMaxShareNum);
 			}
 			UpdateGridFaceBookCount();
 		}
@@ -357,10 +357,10 @@ public class FriendsPanel : IView
 			return;
 		}
 		moFaceBook.SetActive(true);
-		int val = Mathf.Min(ObjectManager.mRole.miFacebookInviteCntAll, FriendsDataManager.miTotalMaxShareNum);
+		int inviteCount = Mathf.Min(ObjectManager.mRole.miFacebookInviteCntAll, FriendsDataManager.miTotalMaxShareNum);
 		if (mLabFaceBookTitle != null)
 		{
-			mLabFaceBookTitle.text = TextManager.GetString("UIFB001", val, FriendsDataManager.miTotalMaxShareNum);
+			mLabFaceBookTitle.text = TextManager.GetString("UIFB001", inviteCount, FriendsDataManager.miTotalMaxShareNum);
 		}
 		if (mFaceBookRecord != null)
 		{
@@ -375,57 +375,57 @@ public class FriendsPanel : IView
 			return;
 		}
 		CRoleObject mRole = ObjectManager.mRole;
-		int num = 0;
+		int scriptIndex = 0;
 		FriendsDataManager.FaceBookInfoData faceBookInfoData = item.oData as FriendsDataManager.FaceBookInfoData;
 		// The first two script slots are skipped; layout slots 2 to 5 are label, invite button,
 		// receive button and reward icon.
-		num++;
-		num++;
-		UILabel uILabel = item.mScripts[num++] as UILabel;
-		UIButton uIButton = item.mScripts[num++] as UIButton;
-		UIButton uIButton2 = item.mScripts[num++] as UIButton;
-		UISprite uISprite = item.mScripts[num++] as UISprite;
+		scriptIndex++;
+		scriptIndex++;
+		UILabel progressLabel = item.mScripts[scriptIndex++] as UILabel;
+		UIButton inviteButton = item.mScripts[scriptIndex++] as UIButton;
+		UIButton receiveButton = item.mScripts[scriptIndex++] as UIButton;
+		UISprite rewardIcon = item.mScripts[scriptIndex++] as UISprite;
 		// Progress is capped at the row threshold. For example, FriendsNum 10 with 13 invites
 		// shows 10 of 10.
-		uILabel.text = TextManager.GetString("UIFB002", faceBookInfoData.FriendsNum, Mathf.Min(faceBookInfoData.FriendsNum, mRole.miFacebookInviteCntAll), faceBookInfoData.FriendsNum);
+		progressLabel.text = TextManager.GetString("UIFB002", faceBookInfoData.FriendsNum, Mathf.Min(faceBookInfoData.FriendsNum, mRole.miFacebookInviteCntAll), faceBookInfoData.FriendsNum);
 		PackItemInfo itemInfo = Singleton<ObjManager>.Instance.Get<ShowTip>().GetItemInfo("CapitalSilver", faceBookInfoData.iSilver);
-		ItemObjectShow.SingleItemShow(itemInfo, uISprite.transform);
-		string text = string.Empty;
+		ItemObjectShow.SingleItemShow(itemInfo, rewardIcon.transform);
+		string inviteKey = string.Empty;
 		// Invite stays enabled until the total invite count reaches this row's threshold. Receive
 		// is enabled only in the Complete state.
 		if (mRole.miFacebookInviteCntAll < faceBookInfoData.FriendsNum)
 		{
-			uIButton.isEnabled = true;
-			text = "UIFB003";
+			inviteButton.isEnabled = true;
+			inviteKey = "UIFB003";
 		}
 		else
 		{
-			uIButton.isEnabled = false;
-			text = "UIFB004";
+			inviteButton.isEnabled = false;
+			inviteKey = "UIFB004";
 		}
-		UILabel child = GetChild<UILabel>("Label", uIButton.gameObject);
-		if (child != null)
+		UILabel inviteLabel = GetChild<UILabel>("Label", inviteButton.gameObject);
+		if (inviteLabel != null)
 		{
-			child.text = TextManager.GetString(text);
+			inviteLabel.text = TextManager.GetString(inviteKey);
 		}
-		uIButton2.isEnabled = faceBookInfoData.status == FriendsDataManager.EnumFBBtn.Complete;
-		string text2 = string.Empty;
+		receiveButton.isEnabled = faceBookInfoData.status == FriendsDataManager.EnumFBBtn.Complete;
+		string receiveKey = string.Empty;
 		if (faceBookInfoData.status == FriendsDataManager.EnumFBBtn.Complete)
 		{
-			text2 = "UIFB005";
+			receiveKey = "UIFB005";
 		}
 		else if (faceBookInfoData.status == FriendsDataManager.EnumFBBtn.Collected)
 		{
-			text2 = "UIFB006";
+			receiveKey = "UIFB006";
 		}
 		else
 		{
-			text2 = "UIFB005";
+			receiveKey = "UIFB005";
 		}
-		UILabel child2 = GetChild<UILabel>("Label", uIButton2.gameObject);
-		if (child2 != null)
+		UILabel receiveLabel = GetChild<UILabel>("Label", receiveButton.gameObject);
+		if (receiveLabel != null)
 		{
-			child2.text = TextManager.GetString(text2);
+			receiveLabel.text = TextManager.GetString(receiveKey);
 		}
 	}
 
@@ -440,8 +440,8 @@ public class FriendsPanel : IView
 		{
 			return;
 		}
-		List<object> list = new List<object>();
-		bool flag = false;
+		List<object> rows = new List<object>();
+		bool statusChanged = false;
 		for (int i = 0; i < mFacebookDataList.Count; i++)
 		{
 			FriendsDataManager.FaceBookInfoData faceBookInfoData = mFacebookDataList[i];
@@ -456,14 +456,14 @@ public class FriendsPanel : IView
 				if ((int)faceBookInfoData.status != item.status)
 				{
 					faceBookInfoData.status = (FriendsDataManager.EnumFBBtn)item.status;
-					flag = true;
+					statusChanged = true;
 				}
 			}
-			list.Add(faceBookInfoData);
+			rows.Add(faceBookInfoData);
 		}
-		if (flag)
+		if (statusChanged)
 		{
-			mFaceBookGrid.AddCustomDataList(list);
+			mFaceBookGrid.AddCustomDataList(rows);
 		}
 	}
 
@@ -473,16 +473,16 @@ public class FriendsPanel : IView
 		{
 			return;
 		}
-		List<object> list = new List<object>();
+		List<object> rows = new List<object>();
 		for (int i = 0; i < mFacebookDataList.Count; i++)
 		{
 			FriendsDataManager.FaceBookInfoData faceBookInfoData = mFacebookDataList[i];
 			if (faceBookInfoData != null)
 			{
-				list.Add(faceBookInfoData);
+				rows.Add(faceBookInfoData);
 			}
 		}
-		mFaceBookGrid.AddCustomDataList(list);
+		mFaceBookGrid.AddCustomDataList(rows);
 	}
 
 	private void CheckFaceBookRedPrompt()
@@ -624,21 +624,21 @@ public class FriendsPanel : IView
 		}
 	}
 
-	public void OnSetFriendApplyFlag(bool flag, int type = 0)
+	public void OnSetFriendApplyFlag(bool show, int type = 0)
 	{
 		if (type == 0)
 		{
 			if (leftgrid != null && leftgrid.mDataSource.Count > 0)
 			{
-				UIGridItem customGridItem = leftgrid.GetCustomGridItem(3);
-				customGridItem.mScripts[1].gameObject.SetActive(flag);
+				UIGridItem addFriendTab = leftgrid.GetCustomGridItem(3);
+				addFriendTab.mScripts[1].gameObject.SetActive(show);
 			}
 			return;
 		}
 		if (type == 1 && leftgrid != null && leftgrid.mDataSource.Count > 2)
 		{
-			UIGridItem customGridItem2 = leftgrid.GetCustomGridItem(2);
-			customGridItem2.mScripts[1].gameObject.SetActive(flag);
+			UIGridItem partnerTab = leftgrid.GetCustomGridItem(2);
+			partnerTab.mScripts[1].gameObject.SetActive(show);
 		}
 	}
 
@@ -651,7 +651,7 @@ public class FriendsPanel : IView
 		if (m_curType != Type.Black)
 		{
 			FriendItemData friendItemData = item.oData as FriendItemData;
-			int num = 0;
+			int scriptIndex = 0;
 			if (friendItemData == null)
 			{
 				return;
@@ -659,70 +659,70 @@ public class FriendsPanel : IView
 			// Offline entries are drawn at half alpha; the icon tint below tests that same 0.5 to
 			// gray them out.
 			float alpha = ((friendItemData.online == 1) ? 1f : 0.5f);
-			UILabel uILabel = item.mScripts[num++] as UILabel;
-			if (uILabel != null)
+			UILabel label = item.mScripts[scriptIndex++] as UILabel;
+			if (label != null)
 			{
-				uILabel.text = NationData.GetNationName(friendItemData.country);
-				uILabel.alpha = alpha;
+				label.text = NationData.GetNationName(friendItemData.country);
+				label.alpha = alpha;
 			}
-			uILabel = (item.mScripts[num++] as UILabel);
-			if (uILabel != null)
+			label = (item.mScripts[scriptIndex++] as UILabel);
+			if (label != null)
 			{
-				uILabel.text = UtilTools.StringBuilder(friendItemData.name, "    ", "[DEBC55]", "Lv.", friendItemData.level, "[-]");
-				uILabel.alpha = alpha;
+				label.text = UtilTools.StringBuilder(friendItemData.name, "    ", "[DEBC55]", "Lv.", friendItemData.level, "[-]");
+				label.alpha = alpha;
 			}
-			uILabel = (item.mScripts[num++] as UILabel);
-			if (uILabel != null)
+			label = (item.mScripts[scriptIndex++] as UILabel);
+			if (label != null)
 			{
-				uILabel.text = TextManager.GetString(UtilTools.StringBuilder("Job", friendItemData.job));
-				uILabel.alpha = alpha;
+				label.text = TextManager.GetString(UtilTools.StringBuilder("Job", friendItemData.job));
+				label.alpha = alpha;
 			}
-			uILabel = (item.mScripts[num++] as UILabel);
-			if (uILabel != null)
+			label = (item.mScripts[scriptIndex++] as UILabel);
+			if (label != null)
 			{
-				uILabel.text = UtilTools.StringBuilder(TextManager.GetUIString("UI50009"), " : ", friendItemData.power);
-				uILabel.alpha = alpha;
+				label.text = UtilTools.StringBuilder(TextManager.GetUIString("UI50009"), " : ", friendItemData.power);
+				label.alpha = alpha;
 			}
 			Type type = (Type)friendItemData.type;
-			UIButton uIButton = item.mScripts[num++] as UIButton;
-			if (uIButton != null)
+			UIButton button = item.mScripts[scriptIndex++] as UIButton;
+			if (button != null)
 			{
-				UIEventListener.Get(uIButton.gameObject).onClick = OnButtonClickOK;
-				uIButton.gameObject.SetActive((type == Type.Apply) ? true : false);
+				UIEventListener.Get(button.gameObject).onClick = OnButtonClickOK;
+				button.gameObject.SetActive((type == Type.Apply) ? true : false);
 			}
-			uIButton = (item.mScripts[num++] as UIButton);
-			if (uIButton != null)
+			button = (item.mScripts[scriptIndex++] as UIButton);
+			if (button != null)
 			{
-				UIEventListener.Get(uIButton.gameObject).onClick = OnButtonClickCancel;
-				uIButton.gameObject.SetActive((type == Type.Apply || type == Type.Black) ? true : false);
+				UIEventListener.Get(button.gameObject).onClick = OnButtonClickCancel;
+				button.gameObject.SetActive((type == Type.Apply || type == Type.Black) ? true : false);
 			}
-			uIButton = (item.mScripts[num++] as UIButton);
-			if (uIButton != null)
+			button = (item.mScripts[scriptIndex++] as UIButton);
+			if (button != null)
 			{
-				UIEventListener.Get(uIButton.gameObject).onClick = OnButtonClickInvite;
-				uIButton.gameObject.SetActive((type == Type.Recommend) ? true : false);
+				UIEventListener.Get(button.gameObject).onClick = OnButtonClickInvite;
+				button.gameObject.SetActive((type == Type.Recommend) ? true : false);
 			}
-			uIButton = (item.mScripts[num++] as UIButton);
-			if (uIButton != null)
+			button = (item.mScripts[scriptIndex++] as UIButton);
+			if (button != null)
 			{
-				UIEventListener.Get(uIButton.gameObject).onClick = OnButtonClickAction;
-				uIButton.gameObject.SetActive((type == Type.Nearby || type == Type.Enemy || type == Type.Friend) ? true : false);
+				UIEventListener.Get(button.gameObject).onClick = OnButtonClickAction;
+				button.gameObject.SetActive((type == Type.Nearby || type == Type.Enemy || type == Type.Friend) ? true : false);
 			}
-			UISprite uISprite = item.mScripts[num++] as UISprite;
-			if (!(uISprite != null))
+			UISprite portrait = item.mScripts[scriptIndex++] as UISprite;
+			if (!(portrait != null))
 			{
 				return;
 			}
-			uISprite.color = ((alpha == 0.5f) ? Color.gray : Color.white);
+			portrait.color = ((alpha == 0.5f) ? Color.gray : Color.white);
 			if (friendItemData.sex == 1)
 			{
 				// Portrait sprites are paired per job, odd for sex 1 and even otherwise. For
 				// example, job 3 gives touxiang_job5 or touxiang_job6.
-				uISprite.spriteName = UtilTools.StringBuilder("touxiang_job", friendItemData.job * 2 - 1);
+				portrait.spriteName = UtilTools.StringBuilder("touxiang_job", friendItemData.job * 2 - 1);
 			}
 			else
 			{
-				uISprite.spriteName = UtilTools.StringBuilder("touxiang_job", friendItemData.job * 2);
+				portrait.spriteName = UtilTools.StringBuilder("touxiang_job", friendItemData.job * 2);
 			}
 		}
 		else
@@ -731,48 +731,48 @@ public class FriendsPanel : IView
 			// (1), nation (0), job (2), remove (5) and portrait (8) are shown.
 			for (int i = 0; i < item.mScripts.Length; i++)
 			{
-				MonoBehaviour monoBehaviour = item.mScripts[i];
-				monoBehaviour.gameObject.SetActive(false);
+				MonoBehaviour script = item.mScripts[i];
+				script.gameObject.SetActive(false);
 			}
 			BlackItemData blackItemData = item.oData as BlackItemData;
 			int iJob = RoleConfigManager.GetModelInfo(blackItemData.modelId).iJob;
 			int iSex = RoleConfigManager.GetModelInfo(blackItemData.modelId).iSex;
-			UILabel uILabel = item.mScripts[1] as UILabel;
-			if (uILabel != null)
+			UILabel label = item.mScripts[1] as UILabel;
+			if (label != null)
 			{
-				uILabel.gameObject.SetActive(true);
-				uILabel.text = blackItemData.name;
+				label.gameObject.SetActive(true);
+				label.text = blackItemData.name;
 			}
-			UISprite uISprite2 = item.mScripts[8] as UISprite;
-			if (uISprite2 != null)
+			UISprite portrait = item.mScripts[8] as UISprite;
+			if (portrait != null)
 			{
-				uISprite2.gameObject.SetActive(true);
+				portrait.gameObject.SetActive(true);
 				if (iSex == 1)
 				{
-					uISprite2.spriteName = UtilTools.StringBuilder("touxiang_job", iJob * 2 - 1);
+					portrait.spriteName = UtilTools.StringBuilder("touxiang_job", iJob * 2 - 1);
 				}
 				else
 				{
-					uISprite2.spriteName = UtilTools.StringBuilder("touxiang_job", iJob * 2);
+					portrait.spriteName = UtilTools.StringBuilder("touxiang_job", iJob * 2);
 				}
 			}
-			uILabel = (item.mScripts[0] as UILabel);
-			if (uILabel != null)
+			label = (item.mScripts[0] as UILabel);
+			if (label != null)
 			{
-				uILabel.gameObject.SetActive(true);
-				uILabel.text = NationData.GetNationName(blackItemData.ination);
+				label.gameObject.SetActive(true);
+				label.text = NationData.GetNationName(blackItemData.ination);
 			}
-			UIButton uIButton = item.mScripts[5] as UIButton;
-			if (uIButton != null)
+			UIButton button = item.mScripts[5] as UIButton;
+			if (button != null)
 			{
-				uIButton.gameObject.SetActive(true);
-				UIEventListener.Get(uIButton.gameObject).onClick = OnButtonClickCancel;
+				button.gameObject.SetActive(true);
+				UIEventListener.Get(button.gameObject).onClick = OnButtonClickCancel;
 			}
-			uILabel = (item.mScripts[2] as UILabel);
-			if (uILabel != null)
+			label = (item.mScripts[2] as UILabel);
+			if (label != null)
 			{
-				uILabel.gameObject.SetActive(true);
-				uILabel.text = TextManager.GetString(UtilTools.StringBuilder("Job", iJob));
+				label.gameObject.SetActive(true);
+				label.text = TextManager.GetString(UtilTools.StringBuilder("Job", iJob));
 			}
 		}
 	}
@@ -873,10 +873,10 @@ public class FriendsPanel : IView
 		Transform selectedItem = leftgrid.GetSelectedItem();
 		if (selectedItem != null)
 		{
-			UISprite component = selectedItem.GetComponent<UISprite>();
-			if (component != null)
+			UISprite tabSprite = selectedItem.GetComponent<UISprite>();
+			if (tabSprite != null)
 			{
-				component.spriteName = (active ? "zuobianyeqian-down" : "zuobianyeqian-up");
+				tabSprite.spriteName = (active ? "zuobianyeqian-down" : "zuobianyeqian-up");
 			}
 		}
 		else
@@ -891,12 +891,12 @@ public class FriendsPanel : IView
 		{
 			return;
 		}
-		string text = item.oData as string;
-		if (!string.IsNullOrEmpty(text))
+		string textKey = item.oData as string;
+		if (!string.IsNullOrEmpty(textKey))
 		{
-			int num = 0;
-			UILabel uILabel = item.mScripts[num++] as UILabel;
-			uILabel.text = TextManager.GetString(text);
+			int scriptIndex = 0;
+			UILabel label = item.mScripts[scriptIndex++] as UILabel;
+			label.text = TextManager.GetString(textKey);
 		}
 	}
 
@@ -921,98 +921,98 @@ public class FriendsPanel : IView
 		{
 			return;
 		}
-		Transform transform = item.transform;
+		Transform row = item.transform;
 		// Rows are pooled and shared between apply and recommend entries, so every child is hidden
 		// before the matching parts are reshown.
-		for (int i = 0; i < transform.childCount; i++)
+		for (int i = 0; i < row.childCount; i++)
 		{
-			transform.GetChild(i).gameObject.SetActive(false);
+			row.GetChild(i).gameObject.SetActive(false);
 		}
 		try
 		{
-			UILabel component = transform.FindChild("Name").GetComponent<UILabel>();
-			UILabel component2 = transform.FindChild("Level").GetComponent<UILabel>();
-			UILabel component3 = transform.FindChild("Job").GetComponent<UILabel>();
-			UILabel component4 = transform.FindChild("Power").GetComponent<UILabel>();
-			UILabel component5 = transform.FindChild("ApplyType").GetComponent<UILabel>();
-			UISprite component6 = transform.FindChild("Icon").GetComponent<UISprite>();
-			GameObject gameObject = transform.FindChild("BtnAction").gameObject;
-			GameObject gameObject2 = transform.FindChild("BtnOk").gameObject;
-			GameObject gameObject3 = transform.FindChild("BtnCancel").gameObject;
-			GameObject gameObject4 = transform.FindChild("IconBack").gameObject;
-			transform.FindChild("Sprite").gameObject.SetActive(true);
-			if (gameObject4 != null)
+			UILabel nameLabel = row.FindChild("Name").GetComponent<UILabel>();
+			UILabel levelLabel = row.FindChild("Level").GetComponent<UILabel>();
+			UILabel jobLabel = row.FindChild("Job").GetComponent<UILabel>();
+			UILabel powerLabel = row.FindChild("Power").GetComponent<UILabel>();
+			UILabel applyTypeLabel = row.FindChild("ApplyType").GetComponent<UILabel>();
+			UISprite icon = row.FindChild("Icon").GetComponent<UISprite>();
+			GameObject actionButton = row.FindChild("BtnAction").gameObject;
+			GameObject okButton = row.FindChild("BtnOk").gameObject;
+			GameObject cancelButton = row.FindChild("BtnCancel").gameObject;
+			GameObject iconBack = row.FindChild("IconBack").gameObject;
+			row.FindChild("Sprite").gameObject.SetActive(true);
+			if (iconBack != null)
 			{
-				gameObject4.SetActive(true);
+				iconBack.SetActive(true);
 			}
 			object oData = item.oData;
 			if (oData is FriendApplyRecord.FriendApplyMemData)
 			{
 				FriendApplyRecord.FriendApplyMemData info = oData as FriendApplyRecord.FriendApplyMemData;
-				component.text = info.name;
-				component.gameObject.SetActive(true);
-				component2.text = UtilTools.StringBuilder(TextManager.GetUIString("UI210002"), info.level.ToString());
-				component2.gameObject.SetActive(true);
-				component3.text = TextManager.GetString(UtilTools.StringBuilder("Job", info.job));
-				component3.gameObject.SetActive(true);
-				component4.text = UtilTools.StringBuilder(TextManager.GetUIString("UI50009"), " : ", info.battleAbility);
-				component4.gameObject.SetActive(true);
+				nameLabel.text = info.name;
+				nameLabel.gameObject.SetActive(true);
+				levelLabel.text = UtilTools.StringBuilder(TextManager.GetUIString("UI210002"), info.level.ToString());
+				levelLabel.gameObject.SetActive(true);
+				jobLabel.text = TextManager.GetString(UtilTools.StringBuilder("Job", info.job));
+				jobLabel.gameObject.SetActive(true);
+				powerLabel.text = UtilTools.StringBuilder(TextManager.GetUIString("UI50009"), " : ", info.battleAbility);
+				powerLabel.gameObject.SetActive(true);
 				if (info.sex == 1)
 				{
-					component6.spriteName = UtilTools.StringBuilder("touxiang_job", info.job * 2 - 1);
+					icon.spriteName = UtilTools.StringBuilder("touxiang_job", info.job * 2 - 1);
 				}
 				else
 				{
-					component6.spriteName = UtilTools.StringBuilder("touxiang_job", info.job * 2);
+					icon.spriteName = UtilTools.StringBuilder("touxiang_job", info.job * 2);
 				}
-				component6.gameObject.SetActive(true);
-				gameObject2.gameObject.SetActive(true);
-				gameObject3.gameObject.SetActive(true);
+				icon.gameObject.SetActive(true);
+				okButton.gameObject.SetActive(true);
+				cancelButton.gameObject.SetActive(true);
 				// Accept (2) and reject (7) carry applyType as subMsg, so a partner request is
 				// answered separately from a friend request.
 				int subMsg = 0;
 				if (info.applyType == 0)
 				{
-					component5.text = TextManager.GetUIString("UI50043");
+					applyTypeLabel.text = TextManager.GetUIString("UI50043");
 					subMsg = 0;
 				}
 				else if (info.applyType == 1)
 				{
-					component5.text = TextManager.GetUIString("UI50044");
+					applyTypeLabel.text = TextManager.GetUIString("UI50044");
 					subMsg = 1;
 				}
-				component5.gameObject.SetActive(true);
-				UIEventListener.Get(gameObject2).onClick = delegate
+				applyTypeLabel.gameObject.SetActive(true);
+				UIEventListener.Get(okButton).onClick = delegate
 				{
 					GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_FRIEND, 2, info.uid, subMsg);
 				};
-				UIEventListener.Get(gameObject3).onClick = delegate
+				UIEventListener.Get(cancelButton).onClick = delegate
 				{
 					GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_FRIEND, 7, info.uid, subMsg);
 				};
 			}
 			else if (oData is FriendItemData)
 			{
-				FriendItemData info2 = oData as FriendItemData;
-				component.text = info2.name;
-				component.gameObject.SetActive(true);
-				component2.text = UtilTools.StringBuilder(TextManager.GetUIString("UI210002"), info2.level.ToString());
-				component2.gameObject.SetActive(true);
-				component3.text = TextManager.GetString(UtilTools.StringBuilder("Job", info2.job));
-				component3.gameObject.SetActive(true);
-				component4.text = UtilTools.StringBuilder(TextManager.GetUIString("UI50009"), " : ", info2.power);
-				component4.gameObject.SetActive(true);
-				if (info2.sex == 1)
+				FriendItemData friendInfo = oData as FriendItemData;
+				nameLabel.text = friendInfo.name;
+				nameLabel.gameObject.SetActive(true);
+				levelLabel.text = UtilTools.StringBuilder(TextManager.GetUIString("UI210002"), friendInfo.level.ToString());
+				levelLabel.gameObject.SetActive(true);
+				jobLabel.text = TextManager.GetString(UtilTools.StringBuilder("Job", friendInfo.job));
+				jobLabel.gameObject.SetActive(true);
+				powerLabel.text = UtilTools.StringBuilder(TextManager.GetUIString("UI50009"), " : ", friendInfo.power);
+				powerLabel.gameObject.SetActive(true);
+				if (friendInfo.sex == 1)
 				{
-					component6.spriteName = UtilTools.StringBuilder("touxiang_job", info2.job * 2 - 1);
+					icon.spriteName = UtilTools.StringBuilder("touxiang_job", friendInfo.job * 2 - 1);
 				}
 				else
 				{
-					component6.spriteName = UtilTools.StringBuilder("touxiang_job", info2.job * 2);
+					icon.spriteName = UtilTools.StringBuilder("touxiang_job", friendInfo.job * 2);
 				}
-				component6.gameObject.SetActive(true);
-				gameObject.gameObject.SetActive(true);
-				UIEventListener.Get(gameObject).onClick = OnButtonClickAction;
+				icon.gameObject.SetActive(true);
+				actionButton.gameObject.SetActive(true);
+				UIEventListener.Get(actionButton).onClick = OnButtonClickAction;
 			}
 		}
 		catch (Exception ex)
@@ -1050,12 +1050,12 @@ public class FriendsPanel : IView
 	{
 		if (data != null)
 		{
-			string data2 = data as string;
+			string roleName = data as string;
 			if (!GUIManager.HasView<ChatPanel>())
 			{
 				GUIManager.ShowView<ChatPanel>(ChatPanel.TabType.Whisper);
 			}
-			GUIManager.CallViewFunc<ChatPanel>(CallOnButtonClickChat, data2);
+			GUIManager.CallViewFunc<ChatPanel>(CallOnButtonClickChat, roleName);
 		}
 	}
 
@@ -1096,12 +1096,12 @@ public class FriendsPanel : IView
 	{
 		if (data != null)
 		{
-			string data2 = data as string;
+			string roleName = data as string;
 			if (!GUIManager.HasView<SystemPrompt>())
 			{
 				GUIManager.ShowView<SystemPrompt>();
 			}
-			GUIManager.CallViewFunc<SystemPrompt>(CallOnSearchEnemyClick, data2);
+			GUIManager.CallViewFunc<SystemPrompt>(CallOnSearchEnemyClick, roleName);
 		}
 	}
 
@@ -1164,23 +1164,23 @@ public class FriendsPanel : IView
 			// Despite the Count >= 2 check, indexes 2 and 3 are read. Index 2 selects the
 			// sub-message: 1 opens the send dialog with the flower count at index 3 (-1 means
 			// none), and 3 carries a check result where 0 proceeds to send to m_flowerUse.
-			int @int = varlist.GetInt(2);
-			switch (@int)
+			int subMessage = varlist.GetInt(2);
+			switch (subMessage)
 			{
 			case 1:
 			{
-				int int3 = varlist.GetInt(3);
-				if (int3 != -1 && !GUIManager.HasView<FlowerSendPanel>())
+				int flowerCount = varlist.GetInt(3);
+				if (flowerCount != -1 && !GUIManager.HasView<FlowerSendPanel>())
 				{
-					flowerInfo.flowerNums = int3;
+					flowerInfo.flowerNums = flowerCount;
 					GUIManager.ShowView<FlowerSendPanel>(flowerInfo);
 				}
 				break;
 			}
 			case 3:
 			{
-				int int4 = varlist.GetInt(3);
-				switch (int4)
+				int checkResult = varlist.GetInt(3);
+				switch (checkResult)
 				{
 				case 0:
 					// This sends to the name stored by OnClickSendFlower; a later click before the
@@ -1199,29 +1199,29 @@ public class FriendsPanel : IView
 
 	private void UpdateLeftTabs()
 	{
-		List<object> list = new List<object>();
+		List<object> tabs = new List<object>();
 		foreach (string leftTab in LeftTabs)
 		{
-			list.Add(leftTab);
+			tabs.Add(leftTab);
 		}
 		// The invite-reward tab is added only on overseas builds. For the Russia language it is
 		// added only when the role exists and its show flag is not 1.
 		if (Language.IS_Voerseas && (Language.LanguageVersion != Language.LanguageType.Russia || (ObjectManager.mRole != null && ObjectManager.mRole.miFacebookInviteShow != 1)))
 		{
-			list.Add("UIFB007");
+			tabs.Add("UIFB007");
 		}
 		leftgrid.ClearCustomData();
-		leftgrid.AddCustomDataList(list);
+		leftgrid.AddCustomDataList(tabs);
 	}
 
 	private void OnButtonClickAddPartner(object data = null)
 	{
 		if (data != null)
 		{
-			string text = data as string;
-			if (!string.IsNullOrEmpty(text))
+			string roleName = data as string;
+			if (!string.IsNullOrEmpty(roleName))
 			{
-				GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_FRIEND, 1, WideString.ToWideString(text), 1);
+				GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_FRIEND, 1, WideString.ToWideString(roleName), 1);
 			}
 		}
 	}
@@ -1247,13 +1247,13 @@ public class FriendsPanel : IView
 		}
 		if (data != null)
 		{
-			string text = data as string;
+			string roleName = data as string;
 			if (friendRecord != null && friendRecord.List != null)
 			{
 				for (int i = 0; i < friendRecord.List.Count; i++)
 				{
 					FriendItemData friendItemData = friendRecord.List[i] as FriendItemData;
-					if (friendItemData.name == text)
+					if (friendItemData.name == roleName)
 					{
 						SystemText.ShowMsgTips(TextManager.GetUIString("UI50036"), PromptType.Style.OK);
 						return;
@@ -1266,14 +1266,14 @@ public class FriendsPanel : IView
 				// the list is non-null, and it returns on the first match.
 				for (int j = 0; j < BlackNameInfo.mAllStrDataList.Count; j++)
 				{
-					if (BlackNameInfo.IsBlackFriend(text))
+					if (BlackNameInfo.IsBlackFriend(roleName))
 					{
 						SystemText.ShowMsgTips(TextManager.GetUIString("UI340018"), PromptType.Style.OK);
 						return;
 					}
 				}
 			}
-			GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_FRIEND, 1, WideString.ToWideString(text), 0);
+			GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_FRIEND, 1, WideString.ToWideString(roleName), 0);
 			GUIManager.CallViewFunc<SystemText>(OnCallSystemText2);
 		}
 	}
@@ -1282,15 +1282,15 @@ public class FriendsPanel : IView
 	{
 		if (data != null)
 		{
-			string text = data as string;
-			string content = string.Format(TextManager.GetUIString("UI50025"), text);
+			string roleName = data as string;
+			string content = string.Format(TextManager.GetUIString("UI50025"), roleName);
 			PromptType promptType = PoolManager.PopObject<PromptType>(2020);
 			promptType.layer = 3;
 			promptType.title = TextManager.GetUIString("UI50022");
 			promptType.content = content;
 			promptType.style = PromptType.Style.CANCEL;
 			promptType.callback_ok = ConfirmDelFriendorEnemy;
-			promptType.okParam = text;
+			promptType.okParam = roleName;
 			GUIManager.ShowView<SystemPrompt>(promptType);
 		}
 	}
@@ -1299,15 +1299,15 @@ public class FriendsPanel : IView
 	{
 		if (data != null)
 		{
-			string text = data as string;
-			string content = string.Format(TextManager.GetUIString("UI50026"), text);
+			string roleName = data as string;
+			string content = string.Format(TextManager.GetUIString("UI50026"), roleName);
 			PromptType promptType = PoolManager.PopObject<PromptType>(2020);
 			promptType.layer = 3;
 			promptType.title = TextManager.GetUIString("UI50022");
 			promptType.content = content;
 			promptType.style = PromptType.Style.CANCEL;
 			promptType.callback_ok = ConfirmDelFriendorEnemy;
-			promptType.okParam = text;
+			promptType.okParam = roleName;
 			GUIManager.ShowView<SystemPrompt>(promptType);
 		}
 	}
@@ -1333,12 +1333,12 @@ public class FriendsPanel : IView
 
 	private void OnButtonClickOK(GameObject go)
 	{
-		UIGridItem uIGridItem = NGUITools.FindInParents<UIGridItem>(go);
-		if (uIGridItem == null)
+		UIGridItem row = NGUITools.FindInParents<UIGridItem>(go);
+		if (row == null)
 		{
 			return;
 		}
-		FriendItemData friendItemData = uIGridItem.oData as FriendItemData;
+		FriendItemData friendItemData = row.oData as FriendItemData;
 		if (friendItemData != null)
 		{
 			GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_FRIEND, 2, friendItemData.id);
@@ -1347,14 +1347,14 @@ public class FriendsPanel : IView
 
 	private void OnButtonClickCancel(GameObject go)
 	{
-		UIGridItem uIGridItem = NGUITools.FindInParents<UIGridItem>(go);
-		if (uIGridItem == null)
+		UIGridItem row = NGUITools.FindInParents<UIGridItem>(go);
+		if (row == null)
 		{
 			return;
 		}
 		if (m_curType != Type.Black)
 		{
-			FriendItemData friendItemData = uIGridItem.oData as FriendItemData;
+			FriendItemData friendItemData = row.oData as FriendItemData;
 			if (friendItemData == null)
 			{
 				return;
@@ -1365,24 +1365,24 @@ public class FriendsPanel : IView
 			}
 			return;
 		}
-		BlackNameInfo.DeleteOneMember(uIGridItem.oData as BlackItemData);
-		List<object> list = new List<object>();
+		BlackNameInfo.DeleteOneMember(row.oData as BlackItemData);
+		List<object> blackRows = new List<object>();
 		for (int i = 0; i < BlackNameInfo.mAllStrDataList.Count; i++)
 		{
 			// The blacklist is keyed storage; values are read in key-index order to rebuild the
 			// grid after a removal.
-			list.Add(BlackNameInfo.mAllStrDataList[BlackNameInfo.mAllStrDataList.GetKey(i)]);
+			blackRows.Add(BlackNameInfo.mAllStrDataList[BlackNameInfo.mAllStrDataList.GetKey(i)]);
 		}
-		SetGridList(list, m_curType);
+		SetGridList(blackRows, m_curType);
 		SetMenuShow();
 	}
 
 	private void OnButtonClickInvite(GameObject go)
 	{
-		UIGridItem uIGridItem = NGUITools.FindInParents<UIGridItem>(go);
-		if (!(uIGridItem == null))
+		UIGridItem row = NGUITools.FindInParents<UIGridItem>(go);
+		if (!(row == null))
 		{
-			FriendItemData friendItemData = uIGridItem.oData as FriendItemData;
+			FriendItemData friendItemData = row.oData as FriendItemData;
 			if (friendItemData != null)
 			{
 				GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_FRIEND, 1, WideString.ToWideString(friendItemData.name), 0);
@@ -1394,12 +1394,12 @@ public class FriendsPanel : IView
 	{
 		if (args != null)
 		{
-			List<SystemBtnItem> list = args[0] as List<SystemBtnItem>;
+			List<SystemBtnItem> buttons = args[0] as List<SystemBtnItem>;
 			Information data = args[1] as Information;
 			SystemBtnList systemBtnList = view as SystemBtnList;
 			if (systemBtnList != null)
 			{
-				systemBtnList.SetButtonList(list);
+				systemBtnList.SetButtonList(buttons);
 				systemBtnList.ShowInfo(data);
 			}
 		}
@@ -1407,75 +1407,75 @@ public class FriendsPanel : IView
 
 	private void OnButtonClickAction(GameObject go)
 	{
-		UIGridItem uIGridItem = NGUITools.FindInParents<UIGridItem>(go);
-		if (uIGridItem == null)
+		UIGridItem row = NGUITools.FindInParents<UIGridItem>(go);
+		if (row == null)
 		{
 			return;
 		}
-		FriendItemData friendItemData = uIGridItem.oData as FriendItemData;
+		FriendItemData friendItemData = row.oData as FriendItemData;
 		if (friendItemData != null)
 		{
-			List<SystemBtnItem> list = new List<SystemBtnItem>();
-			list.Add(new SystemBtnItem(TextManager.GetString("UI50010"), OnButtonClickInfo, friendItemData));
+			List<SystemBtnItem> buttons = new List<SystemBtnItem>();
+			buttons.Add(new SystemBtnItem(TextManager.GetString("UI50010"), OnButtonClickInfo, friendItemData));
 			if (m_curType == Type.Friend)
 			{
-				list.Add(new SystemBtnItem(TextManager.GetString("UI50011"), OnButtonClickChat, friendItemData.name));
-				list.Add(new SystemBtnItem(TextManager.GetString("UI50020"), OnButtonClickInviteTeam, friendItemData.name));
-				list.Add(new SystemBtnItem(TextManager.GetString("UI50012"), OnButtonClickDelFriend, friendItemData.name));
-				list.Add(new SystemBtnItem(TextManager.GetString("UI330001"), OnButtonClickCopyName, friendItemData.name));
+				buttons.Add(new SystemBtnItem(TextManager.GetString("UI50011"), OnButtonClickChat, friendItemData.name));
+				buttons.Add(new SystemBtnItem(TextManager.GetString("UI50020"), OnButtonClickInviteTeam, friendItemData.name));
+				buttons.Add(new SystemBtnItem(TextManager.GetString("UI50012"), OnButtonClickDelFriend, friendItemData.name));
+				buttons.Add(new SystemBtnItem(TextManager.GetString("UI330001"), OnButtonClickCopyName, friendItemData.name));
 				if (Language.IS_Voerseas)
 				{
 					if (Config.functionBtn_SendFlower)
 					{
-						list.Add(new SystemBtnItem(TextManager.GetUIString("give_flower"), OnClickSendFlower, friendItemData));
+						buttons.Add(new SystemBtnItem(TextManager.GetUIString("give_flower"), OnClickSendFlower, friendItemData));
 					}
 				}
 				else
 				{
-					list.Add(new SystemBtnItem(TextManager.GetUIString("give_flower"), OnClickSendFlower, friendItemData));
+					buttons.Add(new SystemBtnItem(TextManager.GetUIString("give_flower"), OnClickSendFlower, friendItemData));
 				}
 				if (!Singleton<ObjManager>.Instance.Get<PartnerRecord>().ContainsPartnerByName(friendItemData.name))
 				{
-					list.Add(new SystemBtnItem(TextManager.GetString("UI50040"), OnButtonClickAddPartner, friendItemData.name));
+					buttons.Add(new SystemBtnItem(TextManager.GetString("UI50040"), OnButtonClickAddPartner, friendItemData.name));
 				}
 			}
 			else if (m_curType == Type.Enemy)
 			{
-				list.Add(new SystemBtnItem(TextManager.GetString("UI50013"), OnButtonClickDelEnemy, friendItemData.name));
-				list.Add(new SystemBtnItem(TextManager.GetString("UI330001"), OnButtonClickCopyName, friendItemData.name));
-				list.Add(new SystemBtnItem(TextManager.GetString("UI330002"), OnSearchEnemyClick, friendItemData.name));
+				buttons.Add(new SystemBtnItem(TextManager.GetString("UI50013"), OnButtonClickDelEnemy, friendItemData.name));
+				buttons.Add(new SystemBtnItem(TextManager.GetString("UI330001"), OnButtonClickCopyName, friendItemData.name));
+				buttons.Add(new SystemBtnItem(TextManager.GetString("UI330002"), OnSearchEnemyClick, friendItemData.name));
 			}
 			else if (m_curType == Type.Nearby)
 			{
-				list.Add(new SystemBtnItem(TextManager.GetString("UI50011"), OnButtonClickChat, friendItemData.name));
-				list.Add(new SystemBtnItem(TextManager.GetString("UI50020"), OnButtonClickInviteTeam, friendItemData.name));
-				list.Add(new SystemBtnItem(TextManager.GetString("UI50021"), OnButtonClickAddFriend, friendItemData.name));
-				list.Add(new SystemBtnItem(TextManager.GetString("UI330001"), OnButtonClickCopyName, friendItemData.name));
+				buttons.Add(new SystemBtnItem(TextManager.GetString("UI50011"), OnButtonClickChat, friendItemData.name));
+				buttons.Add(new SystemBtnItem(TextManager.GetString("UI50020"), OnButtonClickInviteTeam, friendItemData.name));
+				buttons.Add(new SystemBtnItem(TextManager.GetString("UI50021"), OnButtonClickAddFriend, friendItemData.name));
+				buttons.Add(new SystemBtnItem(TextManager.GetString("UI330001"), OnButtonClickCopyName, friendItemData.name));
 				if (Language.IS_Voerseas)
 				{
 					if (Config.functionBtn_SendFlower)
 					{
-						list.Add(new SystemBtnItem(TextManager.GetUIString("give_flower"), OnClickSendFlower, friendItemData));
+						buttons.Add(new SystemBtnItem(TextManager.GetUIString("give_flower"), OnClickSendFlower, friendItemData));
 					}
 				}
 				else
 				{
-					list.Add(new SystemBtnItem(TextManager.GetUIString("give_flower"), OnClickSendFlower, friendItemData));
+					buttons.Add(new SystemBtnItem(TextManager.GetUIString("give_flower"), OnClickSendFlower, friendItemData));
 				}
 			}
 			else if (m_curType == Type.Recommend || m_curType == Type.Search)
 			{
-				list.Add(new SystemBtnItem(TextManager.GetString("UI50011"), OnButtonClickChat, friendItemData.name));
-				list.Add(new SystemBtnItem(TextManager.GetString("UI50020"), OnButtonClickInviteTeam, friendItemData.name));
-				list.Add(new SystemBtnItem(TextManager.GetString("UI50021"), OnButtonClickAddFriend, friendItemData.name));
-				list.Add(new SystemBtnItem(TextManager.GetString("UI330001"), OnButtonClickCopyName, friendItemData.name));
+				buttons.Add(new SystemBtnItem(TextManager.GetString("UI50011"), OnButtonClickChat, friendItemData.name));
+				buttons.Add(new SystemBtnItem(TextManager.GetString("UI50020"), OnButtonClickInviteTeam, friendItemData.name));
+				buttons.Add(new SystemBtnItem(TextManager.GetString("UI50021"), OnButtonClickAddFriend, friendItemData.name));
+				buttons.Add(new SystemBtnItem(TextManager.GetString("UI330001"), OnButtonClickCopyName, friendItemData.name));
 			}
 			Information data = new Information(friendItemData.name, friendItemData.country, friendItemData.level, friendItemData.guildname, friendItemData.sex, friendItemData.job);
 			if (!GUIManager.HasView<SystemBtnList>())
 			{
 				GUIManager.ShowView<SystemBtnList>();
 			}
-			GUIManager.CallViewFunc<SystemBtnList>(CallOnButtonClickAction, list, data);
+			GUIManager.CallViewFunc<SystemBtnList>(CallOnButtonClickAction, buttons, data);
 		}
 	}
 
@@ -1525,12 +1525,12 @@ public class FriendsPanel : IView
 		}
 		else if (sender == clearEnemyBtn.gameObject)
 		{
-			string empty = string.Empty;
-			empty = TextManager.GetUIString("UI50125");
+			string promptText = string.Empty;
+			promptText = TextManager.GetUIString("UI50125");
 			PromptType promptType = PoolManager.PopObject<PromptType>(2020);
 			promptType.layer = 3;
 			promptType.title = TextManager.GetUIString("UI50022");
-			promptType.content = empty;
+			promptType.content = promptText;
 			promptType.style = PromptType.Style.CANCEL;
 			promptType.callback_ok = ConfirmClear;
 			// Any open prompt is destroyed first so the clear-enemies confirmation replaces it
@@ -1590,19 +1590,19 @@ public class FriendsPanel : IView
 			}
 			if (m_curType == Type.Recommend)
 			{
-				List<object> list = new List<object>();
+				List<object> recommendRows = new List<object>();
 				if (friendApplyRecord != null && friendApplyRecord.Data != null)
 				{
 					for (int i = 0; i < friendApplyRecord.Data.Count; i++)
 					{
 						if (friendApplyRecord.Data[i].applyType == 0)
 						{
-							list.Add(friendApplyRecord.Data[i]);
+							recommendRows.Add(friendApplyRecord.Data[i]);
 						}
 					}
 				}
-				list.AddRange(record.List);
-				SetGridList(list, Type.Recommend);
+				recommendRows.AddRange(record.List);
+				SetGridList(recommendRows, Type.Recommend);
 			}
 			if (grid != null)
 			{
@@ -1706,18 +1706,18 @@ public class FriendsPanel : IView
 		case Type.Recommend:
 			if (recommendRecord != null)
 			{
-				List<object> list3 = new List<object>();
+				List<object> recommendRows = new List<object>();
 				// friendApplyRecord is dereferenced without a null check, so InitView must run
 				// before this tab can be opened.
 				for (int i = 0; i < friendApplyRecord.Data.Count; i++)
 				{
 					if (friendApplyRecord.Data[i].applyType == 0)
 					{
-						list3.Add(friendApplyRecord.Data[i]);
+						recommendRows.Add(friendApplyRecord.Data[i]);
 					}
 				}
-				list3.AddRange(recommendRecord.List);
-				SetGridList(list3, type);
+				recommendRows.AddRange(recommendRecord.List);
+				SetGridList(recommendRows, type);
 			}
 			clearEnemyBtn.gameObject.SetActive(false);
 			break;
@@ -1725,12 +1725,12 @@ public class FriendsPanel : IView
 			SetMenuShow();
 			if (BlackNameInfo.mAllStrDataList != null)
 			{
-				List<object> list = new List<object>();
+				List<object> blackRows = new List<object>();
 				for (int j = 0; j < BlackNameInfo.mAllStrDataList.Count; j++)
 				{
-					list.Add(BlackNameInfo.mAllStrDataList[BlackNameInfo.mAllStrDataList.GetKey(j)]);
+					blackRows.Add(BlackNameInfo.mAllStrDataList[BlackNameInfo.mAllStrDataList.GetKey(j)]);
 				}
-				SetGridList(list, type);
+				SetGridList(blackRows, type);
 			}
 			clearEnemyBtn.gameObject.SetActive(false);
 			break;
@@ -1791,13 +1791,13 @@ public class FriendsPanel : IView
 	/// </summary>
 	private static int CompareFunc(object a, object b)
 	{
-		FriendItemData friendItemData = a as FriendItemData;
-		FriendItemData friendItemData2 = b as FriendItemData;
-		if (friendItemData.online < friendItemData2.online)
+		FriendItemData first = a as FriendItemData;
+		FriendItemData second = b as FriendItemData;
+		if (first.online < second.online)
 		{
 			return 1;
 		}
-		if (friendItemData.online > friendItemData2.online)
+		if (first.online > second.online)
 		{
 			return -1;
 		}
