@@ -107,22 +107,22 @@ public class GuildDonatePanel : IView
 				icon.spriteName = YUANBAO;
 			}
 		}
-		UILabel label1 = item.mScripts[1] as UILabel;
-		if (label1 != null)
+		UILabel costLabel = item.mScripts[1] as UILabel;
+		if (costLabel != null)
 		{
 			if (data.type == 0)
 			{
-				label1.text = TextManager.GetString("UI400001", data.cost);
+				costLabel.text = TextManager.GetString("UI400001", data.cost);
 			}
 			else
 			{
-				label1.text = TextManager.GetString("UI400002", data.cost);
+				costLabel.text = TextManager.GetString("UI400002", data.cost);
 			}
 		}
-		UILabel label2 = item.mScripts[2] as UILabel;
-		if (label2 != null)
+		UILabel rewardLabel = item.mScripts[2] as UILabel;
+		if (rewardLabel != null)
 		{
-			label2.text = TextManager.GetString("UI400003", data.contrib, data.exp, data.personalMaterial);
+			rewardLabel.text = TextManager.GetString("UI400003", data.contrib, data.exp, data.personalMaterial);
 		}
 		UIButton btn = item.mScripts[3] as UIButton;
 		if (btn != null)
@@ -167,12 +167,12 @@ public class GuildDonatePanel : IView
                     return;
                 }
 
-                GuildData.GuildDonateUnit data2 = oItem.oData as GuildData.GuildDonateUnit;
-                if (data2 == null)
+                GuildData.GuildDonateUnit donateUnit = oItem.oData as GuildData.GuildDonateUnit;
+                if (donateUnit == null)
                 {
                     return;
                 }
-                GuildDataManager.GuildDonation(data2.id);
+                GuildDataManager.GuildDonation(donateUnit.id);
             }
         }
         else
@@ -220,7 +220,7 @@ public class GuildDonatePanel : IView
 		if (expSlider != null)
 		{
 			// Example: exp 30 and maxExp 120 give a bar value of 0.25.
-			float value = (float)m_guildInfo.exp / (float)m_guildInfo.maxExp;
+			float expRatio = (float)m_guildInfo.exp / (float)m_guildInfo.maxExp;
 			// With zero exp the foreground is hidden outright, so an empty bar shows no filled
 			// sliver.
 			if (m_guildInfo.exp > 0)
@@ -231,7 +231,7 @@ public class GuildDonatePanel : IView
 			{
 				expSlider.foregroundWidget.alpha = 0;
 			}
-			expSlider.value = value;
+			expSlider.value = expRatio;
 		}
 	}
 
@@ -243,16 +243,16 @@ public class GuildDonatePanel : IView
 		}
 
 		int count = logList.Count;
-		string str = string.Empty;
+		string logText = string.Empty;
 		for (int i = 0; i < count; ++i)
 		{
 			// Entries are joined in list order, each followed by a newline, so the text ends with
 			// a trailing newline.
-			str = UtilTools.StringBuilder(str, GuildDataManager.guildDate.ParseSimpleDonateLog(logList[i]), "\n");
+			logText = UtilTools.StringBuilder(logText, GuildDataManager.guildDate.ParseSimpleDonateLog(logList[i]), "\n");
 		}
 		if (donateDesc != null)
 		{
-			donateDesc.text = str;
+			donateDesc.text = logText;
 		}
 	}
 
@@ -262,7 +262,7 @@ public class GuildDonatePanel : IView
 	/// </summary>
 	private List<object> ToArray(bool success = false)
 	{
-		List<object> list = new List<object>();
+		List<object> units = new List<object>();
 		if (GuildDataManager.guildDate.guildDonateList != null && GuildDataManager.guildDate.guildDonateList.Count > 0)
 		{
 			foreach (GuildData.GuildDonateUnit data in GuildDataManager.guildDate.guildDonateList.Values)
@@ -276,10 +276,10 @@ public class GuildDonatePanel : IView
                     data.bDonate = GuildDataManager.guildDate.bDonate;
                 }
 
-				list.Add(data);
+				units.Add(data);
 			}
 		}
-		return list;
+		return units;
 	}
 
 	private void OnGuildInfo(params object[] args)
@@ -330,12 +330,12 @@ public class GuildDonatePanel : IView
 
 		int index = (int)args[1];
 		// The first value is the entry count, followed by count triples of type, time and content.
-		int num = var.GetInt(index++);
+		int logCount = var.GetInt(index++);
 
 		// The log is cleared before reading so each reply replaces the previous one instead of
 		// adding to it.
 		logList.Clear();
-		for (int i = 0; i < num; ++i)
+		for (int i = 0; i < logCount; ++i)
 		{
 			GuildData.GuildLogUnit log = new GuildData.GuildLogUnit();
 			log.type = (GuildData.GuildLogType)var.GetInt(index++);
