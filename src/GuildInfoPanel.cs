@@ -57,20 +57,20 @@ public class GuildInfoPanel : IView
 	// 设置公会职位（需同服务器）
 	private void SetGuildPositionAndLevel(int position, int level)
 	{
-        bool r = false;
+        bool changed = false;
         if (position >= 0 && selfGuildPosition != position)
         {
             selfGuildPosition = position;
-            r = true;
+            changed = true;
         }
 
         if (level >= 0 && GuildDataManager.guildDate.guildLevel != level)
         {
             GuildDataManager.guildDate.guildLevel = level;
-            r = true;
+            changed = true;
         }
 
-        if (r)
+        if (changed)
         {
             OnGuildTABChange();
         }
@@ -751,9 +751,9 @@ public class GuildInfoPanel : IView
         int result = vars.GetInt(index++);
 		if(result == 1)
 		{
-			string ann = vars.GetWideStr(index++);
+			string announcement = vars.GetWideStr(index++);
 
-			m_guildInfo.Announcement = ann;
+			m_guildInfo.Announcement = announcement;
             UpdateContainer();
         }
 	}
@@ -774,8 +774,7 @@ public class GuildInfoPanel : IView
         int result = vars.GetInt(index++);
         if (result == 1)
         {
-            string de = vars.GetWideStr(index++);
-            m_guildInfo.declaration = de;
+            m_guildInfo.declaration = vars.GetWideStr(index++);
             UpdateContainer();
         }
 	}
