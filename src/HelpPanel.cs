@@ -180,12 +180,12 @@ public class HelpPanel:IView
             back_short.gameObject.SetActive(false);
             back_height.gameObject.SetActive(true);
 
-            Vector4 vector = Vector4.zero;
-            vector.x = 0;
-            vector.y = 0;
-            vector.z = 560;
-            vector.w = 300;
-            panel.baseClipRegion = vector;
+            Vector4 clipRegion = Vector4.zero;
+            clipRegion.x = 0;
+            clipRegion.y = 0;
+            clipRegion.z = 560;
+            clipRegion.w = 300;
+            panel.baseClipRegion = clipRegion;
             panel.transform.localPosition = new Vector3(0, -14);
             mText.transform.localPosition = new Vector3(0, 128);
             bottomParent.SetActive(false);
@@ -211,8 +211,7 @@ public class HelpPanel:IView
             return;
         }
 
-        int num = 1;
-        Instance.Get<ShowTip>().ShowItemTip(itemId, num);
+        Instance.Get<ShowTip>().ShowItemTip(itemId, 1);
     }
 
     /// <summary>
