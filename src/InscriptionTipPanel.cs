@@ -303,8 +303,8 @@ public class InscriptionTipPanel : IView
                 //设置部位
                 if(part != null)
                 {
-                    string str = TextManager.GetUIString(boxNames[info.equipType]);
-                    part.text = string.Format(TextManager.GetUIString("ui_Inscription_020"), str);
+                    string boxName = TextManager.GetUIString(boxNames[info.equipType]);
+                    part.text = string.Format(TextManager.GetUIString("ui_Inscription_020"), boxName);
                 }
                 SetLockShow();
             }
@@ -499,8 +499,8 @@ public class InscriptionTipPanel : IView
                 Add_grow_packDataVo data = InscriptionDataManager.GetInscriptionpack(id);
                 if (data != null)
                 {
-                    int num = data.RareMarker;
-                    if (num.Equals((int)NUM.One))
+                    int rareMarker = data.RareMarker;
+                    if (rareMarker.Equals((int)NUM.One))
                     {
                         // The bound test uses the whole list count, not i, so any extra stat list
                         // longer than four colours nothing.
