@@ -744,8 +744,8 @@ public class ItemObjectShow
                     return;
                 }
 
-                GameObject obj = var[0] as GameObject;
-                targetHalo = (GameObject.Instantiate(obj) as GameObject).transform;
+                GameObject haloPrefab = var[0] as GameObject;
+                targetHalo = (GameObject.Instantiate(haloPrefab) as GameObject).transform;
 
                 if (effectParent != null)
                 {
@@ -803,8 +803,8 @@ public class ItemObjectShow
                         GameObject.DestroyImmediate(soulHalo.gameObject);
                     }
 
-                    GameObject obj = var[0] as GameObject;
-                    soulHalo = (GameObject.Instantiate(obj) as GameObject).transform;
+                    GameObject haloPrefab = var[0] as GameObject;
+                    soulHalo = (GameObject.Instantiate(haloPrefab) as GameObject).transform;
 
                     if (effectParent != null)
                     {
