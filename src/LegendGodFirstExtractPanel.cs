@@ -2217,8 +2217,7 @@ public class LegendGodFirstExtractPanel : SubUIObject
                 m_GridCustomizedSelect.UpdateCustomView();
 
                 // args must be a boxed int slot index whenever the picker is shown.
-                int nBtnIndex = (int)args;
-                this.m_CurCustomizedBtnIndex = nBtnIndex;
+                this.m_CurCustomizedBtnIndex = (int)args;
             }
             //定制化隐藏则主界面显示，定制化显示则主界面隐藏
             if (this.m_IsCustomized)
@@ -2240,7 +2239,7 @@ public class LegendGodFirstExtractPanel : SubUIObject
         if (arryStrPropIndex != null)
         {
             GetAllPropData();
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < LOCKER_PROP_COUNT; i++)
             {
                 // A part that does not parse becomes 0, not -1, so it reads as a chosen property
                 // with index 0.
@@ -2302,8 +2301,7 @@ public class LegendGodFirstExtractPanel : SubUIObject
         {
             // The checkbox number becomes the match target directly: "checkBox4" means four
             // matching properties are required.
-            int nNum = UtilTools.IntParse(strName.Substring(nIndex + ("checkBox".Length)), 0);
-            m_CustomizedPropMatchCount = nNum;
+            m_CustomizedPropMatchCount = UtilTools.IntParse(strName.Substring(nIndex + ("checkBox".Length)), 0);
         }
     }
 
@@ -2437,7 +2435,7 @@ public class LegendGodFirstExtractPanel : SubUIObject
         }
         else
         {
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < LOCKER_PROP_COUNT; i++)
             {
                 if (m_ArrySelectedProp[i].nPropIndex > -1)
                 {//不为-1则表明是选择到了属性值，有效
@@ -2520,7 +2518,7 @@ public class LegendGodFirstExtractPanel : SubUIObject
         // Each of the six slots is written with a trailing comma, for example "3,5,-1,-1,-1,-1,".
         // Splitting it gives 7 parts, and only the first 6 are read back.
         StringBuilder strBuilder = new StringBuilder();
-        for (int i = 0; i < 6; i++ )
+        for (int i = 0; i < LOCKER_PROP_COUNT; i++ )
         {
             strBuilder.Append(m_ArrySelectedProp[i].nPropIndex);
             strBuilder.Append(",");
