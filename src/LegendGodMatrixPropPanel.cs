@@ -249,18 +249,18 @@ public class LegendGodMatrixPropPanel : SubUIObject
 
     private void AddDataToGrid()
     {
-        List<BasePackInfo> list = new List<BasePackInfo>();
+        List<BasePackInfo> packInfos = new List<BasePackInfo>();
         foreach (var item in mPackPropDic)
         {
             BasePackInfo packInfo = new BasePackInfo();
             packInfo.ValueName = item.Key;
             packInfo.ValueNum = item.Value.ToString();
-            list.Add(packInfo);
+            packInfos.Add(packInfo);
         }
         List<string> fBaseKeys = new List<string>();
-        foreach (KeyValuePair<string, float> keyValuePair in mBaseResultPropDic)
+        foreach (KeyValuePair<string, float> propEntry in mBaseResultPropDic)
         {
-            fBaseKeys.Add(keyValuePair.Key);
+            fBaseKeys.Add(propEntry.Key);
         }
         // The keys are copied into a list first because assigning to a dictionary inside its own
         // foreach throws InvalidOperationException.
@@ -271,7 +271,7 @@ public class LegendGodMatrixPropPanel : SubUIObject
             {
                 // The base result uses only the level-pack stats as formula input, so the matrix
                 // bonuses stay out of the base value.
-                float val = ExpressionCalculate.Expression(PropCalculateDataManager.CalculateType.God, list, info.mFormula);
+                float val = ExpressionCalculate.Expression(PropCalculateDataManager.CalculateType.God, packInfos, info.mFormula);
                 mBaseResultPropDic[fBaseKeys[i]] = val;
             }
         }
@@ -290,9 +290,9 @@ public class LegendGodMatrixPropPanel : SubUIObject
             alllist.Add(info);
         }
         List<string> fAllKeys = new List<string>();
-        foreach (KeyValuePair<string, float> keyValuePair in mAllResultPropDic)
+        foreach (KeyValuePair<string, float> propEntry in mAllResultPropDic)
         {
-            fAllKeys.Add(keyValuePair.Key);
+            fAllKeys.Add(propEntry.Key);
         }
         for (int i = 0; i < fAllKeys.Count; i++)
         {
@@ -306,25 +306,25 @@ public class LegendGodMatrixPropPanel : SubUIObject
             }
         }
         Dictionary<string, LegendGodFirstPropPanel.ShowPropInfo> result = new Dictionary<string, LegendGodFirstPropPanel.ShowPropInfo>();
-        foreach (KeyValuePair<string, float> keyValuePair in mAllResultPropDic)
+        foreach (KeyValuePair<string, float> propEntry in mAllResultPropDic)
         {
-            if (mBaseResultPropDic.ContainsKey(keyValuePair.Key))
+            if (mBaseResultPropDic.ContainsKey(propEntry.Key))
             {
                 LegendGodFirstPropPanel.ShowPropInfo info = new LegendGodFirstPropPanel.ShowPropInfo();
-                info.mPropName = keyValuePair.Key;
-                info.mPropVal = mBaseResultPropDic[keyValuePair.Key];
+                info.mPropName = propEntry.Key;
+                info.mPropVal = mBaseResultPropDic[propEntry.Key];
                 // The extra value is the full result minus the base result. For example, a full
                 // result of 150 and a base result of 120 show an extra of 30.
-                info.mAddPropVal = keyValuePair.Value - mBaseResultPropDic[keyValuePair.Key];
-                result.Add(keyValuePair.Key, info);
+                info.mAddPropVal = propEntry.Value - mBaseResultPropDic[propEntry.Key];
+                result.Add(propEntry.Key, info);
             }
             else
             {
                 LegendGodFirstPropPanel.ShowPropInfo info = new LegendGodFirstPropPanel.ShowPropInfo();
-                info.mPropName = keyValuePair.Key;
+                info.mPropName = propEntry.Key;
                 info.mPropVal = 0;
-                info.mAddPropVal = keyValuePair.Value;
-                result.Add(keyValuePair.Key, info);
+                info.mAddPropVal = propEntry.Value;
+                result.Add(propEntry.Key, info);
             }
         }
 
@@ -362,22 +362,22 @@ public class LegendGodMatrixPropPanel : SubUIObject
             }
         }
 
-        foreach (KeyValuePair<string, float> keyValuePair in mMatrixPropDic)
+        foreach (KeyValuePair<string, float> propEntry in mMatrixPropDic)
         {
-            if (!combinDic.ContainsKey(keyValuePair.Key))
+            if (!combinDic.ContainsKey(propEntry.Key))
             {
                 LegendGodFirstPropPanel.ShowPropInfo add = new LegendGodFirstPropPanel.ShowPropInfo();
-                add.mPropName = keyValuePair.Key;
-                add.mAddPropVal = keyValuePair.Value;
-                combinDic.Add(keyValuePair.Key, add);
+                add.mPropName = propEntry.Key;
+                add.mAddPropVal = propEntry.Value;
+                combinDic.Add(propEntry.Key, add);
             }
             else
             {
-                LegendGodFirstPropPanel.ShowPropInfo info = combinDic[keyValuePair.Key];
+                LegendGodFirstPropPanel.ShowPropInfo info = combinDic[propEntry.Key];
                 // ShowPropInfo is copied back into the dictionary. This keeps the change whether
                 // the type is a struct or a class.
-                info.mAddPropVal = keyValuePair.Value;
-                combinDic[keyValuePair.Key] = info;
+                info.mAddPropVal = propEntry.Value;
+                combinDic[propEntry.Key] = info;
             }
         }
     }
@@ -385,9 +385,9 @@ public class LegendGodMatrixPropPanel : SubUIObject
     private void SetValueToDic(Dictionary<string, LegendGodFirstPropPanel.ShowPropInfo> fCombinDic, Dictionary<string, LegendGodFirstPropPanel.ShowPropInfo> fDic)
     {
         List<string> fKeys = new List<string>();
-        foreach (KeyValuePair<string, LegendGodFirstPropPanel.ShowPropInfo> keyValuePair in fDic)
+        foreach (KeyValuePair<string, LegendGodFirstPropPanel.ShowPropInfo> propEntry in fDic)
         {
-            fKeys.Add(keyValuePair.Key);
+            fKeys.Add(propEntry.Key);
         }
         for (int i = 0; i < fKeys.Count; i++)
         {
@@ -764,14 +764,14 @@ public class LegendGodMatrixPropPanel : SubUIObject
         {
             if (mMatrixPropDic.ContainsKey(item.Key))
             {
-                float num1 = mMatrixPropDic[item.Key];
-                float num2 = item.Value;
-                mMatrixPropDic[item.Key] = num1 + num2;
+                float matrixValue = mMatrixPropDic[item.Key];
+                float percentAdd = item.Value;
+                mMatrixPropDic[item.Key] = matrixValue + percentAdd;
             }
             else
             {
-                float num1 = item.Value;
-                mMatrixPropDic.Add(item.Key, num1);
+                float percentAdd = item.Value;
+                mMatrixPropDic.Add(item.Key, percentAdd);
             }
         }
     }
@@ -789,8 +789,8 @@ public class LegendGodMatrixPropPanel : SubUIObject
         {
             if (percentAddDic.ContainsKey(item.Key))
             {
-                float num1 = percentAddDic[item.Key];
-                percentAddDic[item.Key] = num1 + item.Value;
+                float currentValue = percentAddDic[item.Key];
+                percentAddDic[item.Key] = currentValue + item.Value;
             }
             else
             {
