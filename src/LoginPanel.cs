@@ -1039,13 +1039,13 @@ public class LoginPanel : IView
         }
         else
         {
-            PromptType promptData2 = PoolManager.PopObject<PromptType>(2020);
-            promptData2.layer = 3;
-            promptData2.title = TextManager.GetUIString("UI10085");
-            promptData2.content = TextManager.GetString("systemerrorconnectfail");
-            promptData2.style = PromptType.Style.OK;
-            promptData2.callback_ok = OnPromptTypeOk;
-            GUIManager.ShowView<SystemPrompt>(promptData2);
+            PromptType promptData = PoolManager.PopObject<PromptType>(2020);
+            promptData.layer = 3;
+            promptData.title = TextManager.GetUIString("UI10085");
+            promptData.content = TextManager.GetString("systemerrorconnectfail");
+            promptData.style = PromptType.Style.OK;
+            promptData.callback_ok = OnPromptTypeOk;
+            GUIManager.ShowView<SystemPrompt>(promptData);
             return false;
         }
     }
@@ -1278,8 +1278,7 @@ public class LoginPanel : IView
             GameObject go = args[0] as GameObject;
             if (go != null)
             {
-                GameObject goClone = UnityEngine.Object.Instantiate(go) as GameObject;
-                m_Role = goClone;
+                m_Role = UnityEngine.Object.Instantiate(go) as GameObject;
                 m_Role.name = FBX;
                 GameObjectUtils.SetActive(m_Role, true);
 
@@ -1500,10 +1499,10 @@ public class LoginPanel : IView
                 // 区服务器 
                 foreach (KeyValuePair<int, RegionInfo> pair in mRegionServersDic)
                 {
-                    NoticInfo obj = new NoticInfo();
-                    obj.Index = index;
-                    obj.Text = pair.Value.RegionName;
-                    obj.Name = pair.Value.RegionName;
+                    NoticInfo regionButton = new NoticInfo();
+                    regionButton.Index = index;
+                    regionButton.Text = pair.Value.RegionName;
+                    regionButton.Name = pair.Value.RegionName;
                     bool NotCreate = false;
                     index++;
                     List<object> objs = pair.Value.RegionServers;
@@ -1519,7 +1518,7 @@ public class LoginPanel : IView
 
                     if (NotCreate)
                     {
-                        colData.Add(obj);
+                        colData.Add(regionButton);
                     }
                 }
             }
@@ -1529,12 +1528,12 @@ public class LoginPanel : IView
                 string tmpServerstr = TextManager.GetUIString("UI340012");
                 for (int i = 0; i < iBtnNums; i++)
                 {
-                    NoticInfo obj = new NoticInfo();
-                    int num = i * 10 + 1;
-                    int num2 = num + 9;
-                    obj.Index = i;
-                    obj.Text = TextManager.GetString("UI340003", num.ToString(), num2.ToString());
-                    string strName = UtilTools.StringBuilder(num, tmpServerstr);
+                    NoticInfo pageButton = new NoticInfo();
+                    int firstServer = i * 10 + 1;
+                    int lastServer = firstServer + 9;
+                    pageButton.Index = i;
+                    pageButton.Text = TextManager.GetString("UI340003", firstServer.ToString(), lastServer.ToString());
+                    string strName = UtilTools.StringBuilder(firstServer, tmpServerstr);
                     bool NotCreate = false;
                     List<object> objs = mServerDatas;
                     for (int l = 0; l < objs.Count; l++)
@@ -1548,7 +1547,7 @@ public class LoginPanel : IView
                     }
                     if (NotCreate)
                     {
-                        colData.Insert(0, obj);
+                        colData.Insert(0, pageButton);
                     }
                 }
 
