@@ -292,11 +292,11 @@ public class MemberContainer : GuildContainer
             List<SystemBtnItem> lstBtnItems = args[0] as List<SystemBtnItem>;
             Information info = args[1] as Information;
 
-            SystemBtnList list = view as SystemBtnList;
-            if (list != null)
+            SystemBtnList systemBtnList = view as SystemBtnList;
+            if (systemBtnList != null)
             {
-                list.SetButtonList(lstBtnItems);
-                list.ShowInfo(info);
+                systemBtnList.SetButtonList(lstBtnItems);
+                systemBtnList.ShowInfo(info);
             }
         }
     }
@@ -662,7 +662,7 @@ public class MemberContainer : GuildContainer
 
                 // The lambda captures guildMember. The server request goes out only when OK is
                 // pressed, using the name as it was at the time of the tap.
-                pt.callback_ok = (PromptType data2) => 
+                pt.callback_ok = (PromptType prompt) => 
                 {
                     //任命
                     WideString wideName = WideString.ToWideString(guildMember.name);
@@ -736,7 +736,7 @@ public class MemberContainer : GuildContainer
                 pt.content = TextManager.GetString("ui_guild_014", guildMember.name);
                 pt.style = PromptType.Style.CANCEL;
 
-                pt.callback_ok = (PromptType data2) =>
+                pt.callback_ok = (PromptType prompt) =>
                 {
                     //卸职
                     WideString wideName = WideString.ToWideString(guildMember.name);
@@ -794,7 +794,7 @@ public class MemberContainer : GuildContainer
                 pt.content = TextManager.GetString("ui_guild_016", guildMember.name);
 
                 pt.style = PromptType.Style.CANCEL;
-                pt.callback_ok = (PromptType data2) =>
+                pt.callback_ok = (PromptType prompt) =>
                 {
                     //让位
                     WideString wideName = WideString.ToWideString(guildMember.name);
@@ -840,7 +840,7 @@ public class MemberContainer : GuildContainer
                 pt.content = TextManager.GetString("ui_guild_015", guildMember.name);
                 pt.style = PromptType.Style.CANCEL;
 
-                pt.callback_ok = (PromptType data2) =>
+                pt.callback_ok = (PromptType prompt) =>
                 {
                     //踢出
                     WideString wideName = WideString.ToWideString(guildMember.name);
@@ -884,7 +884,7 @@ public class MemberContainer : GuildContainer
             pt.content = TextManager.GetString("ui_guild_012");
             pt.style = PromptType.Style.CANCEL;
 
-            pt.callback_ok = (PromptType data2) =>
+            pt.callback_ok = (PromptType prompt) =>
             {
                 // Leaving sends no member name. The server acts on the local player.
                 GuildDataManager.LeaveGuild();
