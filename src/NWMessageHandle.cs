@@ -518,8 +518,8 @@ public class NWMessageHandle
             return;
         }
 
-        string text = args[0] as string;
-        if (text == null)
+        string content = args[0] as string;
+        if (content == null)
         {
             return;
         }
@@ -531,7 +531,7 @@ public class NWMessageHandle
         // The prompt object is taken from a pool, and AddText then takes it over.
         PromptType data = PoolManager.PopObject<PromptType>(2020);
         data.top = false;
-        data.content = text;
+        data.content = content;
         data.style = kind == 1 ? PromptType.Style.SUCCESS : PromptType.Style.FAILED;
 
         SysText.AddText(data);
