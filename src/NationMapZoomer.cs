@@ -232,25 +232,25 @@ public class NationMapZoomer : MapZoomer
 					serverName = ServerStateManager.GetServerNameByID(mMapGuildInfoDic[data.sceneId].CopyId.ToString());
 					if (!UtilTools.isEmpty(serverName))
 					{
-						UILabel label2 = CreateLabel(serverName,18);
-						if (label2 != null)
+						UILabel serverLabel = CreateLabel(serverName,18);
+						if (serverLabel != null)
 						{
-							label2.pivot = UIWidget.Pivot.Left;
-							label2.color = new Color(255f, 79f, 0f, 255f);
+							serverLabel.pivot = UIWidget.Pivot.Left;
+							serverLabel.color = new Color(255f, 79f, 0f, 255f);
 							if (sp.spriteName == "xuanwo" || sp.spriteName == "xuanwo_gray")
 							{
-								label2.transform.parent = go.transform.parent;
-								lbShenHaiYiGongServer = label2;
+								serverLabel.transform.parent = go.transform.parent;
+								lbShenHaiYiGongServer = serverLabel;
 							}
 							else
-								label2.transform.parent = go.transform;
-							Vector3 vector31 = Vector3.zero;
-							vector31.x = data.guildNamePos.x;
+								serverLabel.transform.parent = go.transform;
+							Vector3 serverNamePos = Vector3.zero;
+							serverNamePos.x = data.guildNamePos.x;
 							// Server name sits 24 units under the guild name, matching the guild
 							// label font size of 24.
-							vector31.y = data.guildNamePos.y - 24;
-							vector31.z = data.guildNamePos.z;
-							label2.transform.localPosition = vector31;
+							serverNamePos.y = data.guildNamePos.y - 24;
+							serverNamePos.z = data.guildNamePos.z;
+							serverLabel.transform.localPosition = serverNamePos;
 						}
 					}
 				}
