@@ -199,15 +199,15 @@ public class OneOnOneAccountPanel : IView
             role.strAward = args.GetString(index++);
             role.bKing = (args.GetInt(index++) == 1) ? true : false;
 
-            CRoleObject obj = ObjectManager.mRole;
+            CRoleObject mainRole = ObjectManager.mRole;
 
             // With no local role object, neither mPlayer nor mEnemy is set, and both keep their
             // empty defaults.
-            if (obj != null)
+            if (mainRole != null)
             {
                 // The local role is matched by name. Every other entry overwrites mEnemy, so with
                 // more than two entries only the last non-local role is kept.
-                if (role.name == obj.Name)
+                if (role.name == mainRole.Name)
                 {
                     mPlayer = role;
                 }
