@@ -104,18 +104,18 @@ public class PetRefineryPanel : SubUIObject
 		doubleDiam1 = GetChild<UISprite> ("GrowUpValue/ScrollView/Items/Item2/Diamonds/Diamond5");
 		mNextGrowDiamList.Add (doubleDiam1);
 
-		UILabel value1 = GetChild<UILabel> ("Property/propScoll/PropInfo/Node/BaseProp1/Value");
-		mBasePropValueList.Add(value1);
-		value1 = GetChild<UILabel> ("Property/propScoll/PropInfo/Node/BaseProp2/Value");
-		mBasePropValueList.Add(value1);
-		value1 = GetChild<UILabel> ("Property/propScoll/PropInfo/Node/BaseProp3/Value");
-		mBasePropValueList.Add(value1);
-		value1 = GetChild<UILabel> ("Property/propScoll/PropInfo/Node/BaseProp1/add");
-		mBasePropValueList_add.Add(value1);
-		value1 = GetChild<UILabel> ("Property/propScoll/PropInfo/Node/BaseProp2/add");
-		mBasePropValueList_add.Add(value1);
-		value1 = GetChild<UILabel> ("Property/propScoll/PropInfo/Node/BaseProp3/add");
-		mBasePropValueList_add.Add(value1);
+		UILabel propLabel = GetChild<UILabel> ("Property/propScoll/PropInfo/Node/BaseProp1/Value");
+		mBasePropValueList.Add(propLabel);
+		propLabel = GetChild<UILabel> ("Property/propScoll/PropInfo/Node/BaseProp2/Value");
+		mBasePropValueList.Add(propLabel);
+		propLabel = GetChild<UILabel> ("Property/propScoll/PropInfo/Node/BaseProp3/Value");
+		mBasePropValueList.Add(propLabel);
+		propLabel = GetChild<UILabel> ("Property/propScoll/PropInfo/Node/BaseProp1/add");
+		mBasePropValueList_add.Add(propLabel);
+		propLabel = GetChild<UILabel> ("Property/propScoll/PropInfo/Node/BaseProp2/add");
+		mBasePropValueList_add.Add(propLabel);
+		propLabel = GetChild<UILabel> ("Property/propScoll/PropInfo/Node/BaseProp3/add");
+		mBasePropValueList_add.Add(propLabel);
 
 		UILabel title1 = GetChild<UILabel> ("Property/propScoll/PropInfo/Node/BaseProp1/Title");
 		mBasePropNameList.Add(title1);
@@ -254,10 +254,10 @@ public class PetRefineryPanel : SubUIObject
 		mPanMask = GetChild<UIPanel>("Mask");
 		mPanMask.gameObject.SetActive(false);
 
-        string str = GameConfigManager.GetConfigDataById("PetLianHuaLv");
-        if (!string.IsNullOrEmpty(str))
+        string minLevelConfig = GameConfigManager.GetConfigDataById("PetLianHuaLv");
+        if (!string.IsNullOrEmpty(minLevelConfig))
         {
-            mLianHuaMinLv = UtilTools.IntParse(str);
+            mLianHuaMinLv = UtilTools.IntParse(minLevelConfig);
         }
     }
 
@@ -661,8 +661,8 @@ public class PetRefineryPanel : SubUIObject
             {
                 PropPack redStarPropPack = new PropPack();
                 PetConfigManager.GetRedStarPackageByPackId(curStarUpInfo.redmasterWorkRedAP, ref redStarPropPack);
-                object obj = redStarPropPack.GetPropValue("AddHurtRate");
-                if (obj != null)
+                object redStarValue = redStarPropPack.GetPropValue("AddHurtRate");
+                if (redStarValue != null)
                 {
                     // If a base entry already exists under AddHurtRate or DecHurtRate, the
                     // red-star value is added to it. The row keeps the isRed flag of the first
@@ -670,33 +670,31 @@ public class PetRefineryPanel : SubUIObject
                     if (!resultDic.ContainsKey("AddHurtRate"))
                     {
                         PetInfoTipsPanel.ShowAddDataInfo showAddDataInfo = new PetInfoTipsPanel.ShowAddDataInfo();
-                        showAddDataInfo.dValue = UtilTools.FloatParse(obj.ToString(), 0);
+                        showAddDataInfo.dValue = UtilTools.FloatParse(redStarValue.ToString(), 0);
                         showAddDataInfo.isRed = true;
                         resultDic.Add("AddHurtRate", showAddDataInfo);
                     }
                     else
                     {
                         PetInfoTipsPanel.ShowAddDataInfo showAddDataInfo = resultDic["AddHurtRate"];
-                        float value = resultDic["AddHurtRate"].dValue + UtilTools.FloatParse(obj.ToString(), 0);
-                        showAddDataInfo.dValue = value;
+                        showAddDataInfo.dValue = resultDic["AddHurtRate"].dValue + UtilTools.FloatParse(redStarValue.ToString(), 0);
                         resultDic["AddHurtRate"] = showAddDataInfo;
                     }
                 }
-                obj = redStarPropPack.GetPropValue("DecHurtRate");
-                if (obj != null)
+                redStarValue = redStarPropPack.GetPropValue("DecHurtRate");
+                if (redStarValue != null)
                 {
                     if (!resultDic.ContainsKey("DecHurtRate"))
                     {
                         PetInfoTipsPanel.ShowAddDataInfo showAddDataInfo = new PetInfoTipsPanel.ShowAddDataInfo();
-                        showAddDataInfo.dValue = UtilTools.FloatParse(obj.ToString(), 0);
+                        showAddDataInfo.dValue = UtilTools.FloatParse(redStarValue.ToString(), 0);
                         showAddDataInfo.isRed = true;
                         resultDic.Add("DecHurtRate", showAddDataInfo);
                     }
                     else
                     {
                         PetInfoTipsPanel.ShowAddDataInfo showAddDataInfo = resultDic["DecHurtRate"];
-                        float value = resultDic["DecHurtRate"].dValue + UtilTools.FloatParse(obj.ToString(), 0);
-                        showAddDataInfo.dValue = value;
+                        showAddDataInfo.dValue = resultDic["DecHurtRate"].dValue + UtilTools.FloatParse(redStarValue.ToString(), 0);
                         resultDic["DecHurtRate"] = showAddDataInfo;
                     }
                 }
@@ -762,18 +760,18 @@ public class PetRefineryPanel : SubUIObject
 
 		if(growupRangeInfo != null && curJewelInfo != null)
 		{
-            string text = TextManager.GetUIString(UtilTools.StringBuilder(new object[] { "uiReLife_quailty_new_", growupRangeInfo.lv }));
+            string qualityName = TextManager.GetUIString(UtilTools.StringBuilder(new object[] { "uiReLife_quailty_new_", growupRangeInfo.lv }));
             
-            string value = string.Empty;
+            string growText = string.Empty;
 
             //紫色 系数*10000 进行转换
             if (UtilTools.IntParse(growupRangeInfo.nextQualityId, 0) < 0)
             {
-                value = TextManager.GetString("uiReLife_grow_value", new object[] { text, groupValue.ToString(), growupRangeInfo.min, (int)growupRangeInfo.max });
+                growText = TextManager.GetString("uiReLife_grow_value", new object[] { qualityName, groupValue.ToString(), growupRangeInfo.min, (int)growupRangeInfo.max });
             }
             else
             {
-                value = TextManager.GetString("uiReLife_grow_value", new object[] { text, groupValue.ToString(), growupRangeInfo.min, growupRangeInfo.max });
+                growText = TextManager.GetString("uiReLife_grow_value", new object[] { qualityName, groupValue.ToString(), growupRangeInfo.min, growupRangeInfo.max });
             }
 
 
@@ -787,7 +785,7 @@ public class PetRefineryPanel : SubUIObject
                 mNextQualityId = growupRangeInfo.nextQualityId;
 
                 //显示当前值
-                mNextGrowValue.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)growupRangeInfo.colorValue, value);
+                mNextGrowValue.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)growupRangeInfo.colorValue, growText);
                 ShowDiamonds(mNextGrowDiamList, curJewelInfo.jewelLv, UtilTools.IntParse(growupRangeInfo.lv));
 
                 //如果已经是五颗宝石则修炼停止
@@ -833,7 +831,7 @@ public class PetRefineryPanel : SubUIObject
             {
                 //显示当前值
                 mCurGrowValue.text = LabelTool.SetPetReLifeColor(
-                    (LabelTool.PetReLifeColorType)growupRangeInfo.colorValue, value);
+                    (LabelTool.PetReLifeColorType)growupRangeInfo.colorValue, growText);
                 ShowDiamonds(mCurGrowDiamList,
                     curJewelInfo.jewelLv, UtilTools.IntParse(growupRangeInfo.lv));
 
@@ -879,20 +877,20 @@ public class PetRefineryPanel : SubUIObject
                 
             if (nextRangeInfo1 != null)
             {
-                string text1 = TextManager.GetUIString(UtilTools.StringBuilder(new object[] { "uiReLife_quailty_new_", nextRangeInfo1.lv }));
-                string value1 = string.Empty;
+                string nextQualityName = TextManager.GetUIString(UtilTools.StringBuilder(new object[] { "uiReLife_quailty_new_", nextRangeInfo1.lv }));
+                string nextGrowText = string.Empty;
 
                 //紫色 系数*10000 进行转换
                 if (UtilTools.IntParse(nextRangeInfo1.nextQualityId, 0) < 0)
                 {
-                    value1 = TextManager.GetString("uiReLife_grow_value", new object[] { text1, nextRangeInfo1.min.ToString(), nextRangeInfo1.min, (int)nextRangeInfo1.max });
+                    nextGrowText = TextManager.GetString("uiReLife_grow_value", new object[] { nextQualityName, nextRangeInfo1.min.ToString(), nextRangeInfo1.min, (int)nextRangeInfo1.max });
                 }
                 else
                 {
-                    value1 = TextManager.GetString("uiReLife_grow_value", new object[] { text1, nextRangeInfo1.min.ToString(), nextRangeInfo1.min, nextRangeInfo1.max });
+                    nextGrowText = TextManager.GetString("uiReLife_grow_value", new object[] { nextQualityName, nextRangeInfo1.min.ToString(), nextRangeInfo1.min, nextRangeInfo1.max });
                 }
 
-                mNextGrowValue.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)nextRangeInfo1.colorValue, value1);
+                mNextGrowValue.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)nextRangeInfo1.colorValue, nextGrowText);
             }
             else
             {
@@ -1181,24 +1179,24 @@ public class PetRefineryPanel : SubUIObject
 
         if (growupRangeInfo != null && curJewelInfo != null)
         {
-            string text = TextManager.GetUIString(UtilTools.StringBuilder(new object[] { "uiReLife_quailty_new_", growupRangeInfo.lv }));
+            string qualityName = TextManager.GetUIString(UtilTools.StringBuilder(new object[] { "uiReLife_quailty_new_", growupRangeInfo.lv }));
 
-            string value = string.Empty;
+            string growText = string.Empty;
 
             //紫色 系数*10000 进行转换
             if (UtilTools.IntParse(growupRangeInfo.nextQualityId, 0) < 0)
             {
-                value = TextManager.GetString("uiReLife_grow_value", new object[] { text, groupValue.ToString(), growupRangeInfo.min, (int)growupRangeInfo.max });
+                growText = TextManager.GetString("uiReLife_grow_value", new object[] { qualityName, groupValue.ToString(), growupRangeInfo.min, (int)growupRangeInfo.max });
             }
             else
             {
-                value = TextManager.GetString("uiReLife_grow_value", new object[] { text, groupValue.ToString(), growupRangeInfo.min, growupRangeInfo.max });
+                growText = TextManager.GetString("uiReLife_grow_value", new object[] { qualityName, groupValue.ToString(), growupRangeInfo.min, growupRangeInfo.max });
             }
 
 
             // 过渡
 
-            mCurGrowValue.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)growupRangeInfo.colorValue, value);
+            mCurGrowValue.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)growupRangeInfo.colorValue, growText);
             ShowDiamonds(mCurGrowDiamList, curJewelInfo.jewelLv, UtilTools.IntParse(growupRangeInfo.lv));
 
             //如果已经是五颗宝石则修炼停止
@@ -1212,20 +1210,20 @@ public class PetRefineryPanel : SubUIObject
 
             if (nextRangeInfo != null)
             {
-                string text1 = TextManager.GetUIString(UtilTools.StringBuilder(new object[] { "uiReLife_quailty_new_", nextRangeInfo.lv }));
-                string value1 = string.Empty;
+                string nextQualityName = TextManager.GetUIString(UtilTools.StringBuilder(new object[] { "uiReLife_quailty_new_", nextRangeInfo.lv }));
+                string nextGrowText = string.Empty;
 
                 //紫色 系数*10000 进行转换
                 if (UtilTools.IntParse(nextRangeInfo.nextQualityId, 0) < 0)
                 {
-                    value1 = TextManager.GetString("uiReLife_grow_value", new object[] { text1, nextRangeInfo.min.ToString(), nextRangeInfo.min, (int)nextRangeInfo.max });
+                    nextGrowText = TextManager.GetString("uiReLife_grow_value", new object[] { nextQualityName, nextRangeInfo.min.ToString(), nextRangeInfo.min, (int)nextRangeInfo.max });
                 }
                 else
                 {
-                    value1 = TextManager.GetString("uiReLife_grow_value", new object[] { text1, nextRangeInfo.min.ToString(), nextRangeInfo.min, nextRangeInfo.max });
+                    nextGrowText = TextManager.GetString("uiReLife_grow_value", new object[] { nextQualityName, nextRangeInfo.min.ToString(), nextRangeInfo.min, nextRangeInfo.max });
                 }
 
-                mNextGrowValue.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)nextRangeInfo.colorValue, value1);
+                mNextGrowValue.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)nextRangeInfo.colorValue, nextGrowText);
             }
             else
             {
