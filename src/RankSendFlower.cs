@@ -24,18 +24,18 @@ public class RankSendFlower : RankMainView
             headIcon.spriteName = UtilTools.StringBuilder("touxiang_job", curMode.strIcon);
         }
         //ranknum
-        UISprite num = item.mScripts[1] as UISprite;
-        if (num != null)
+        UISprite rankSprite = item.mScripts[1] as UISprite;
+        if (rankSprite != null)
         {
             // Places 1 to 3 use medal sprites; later places show a numeric label instead.
             if (rank.localNum > 3)
             {
-                num.enabled = false;
+                rankSprite.enabled = false;
             }
             else
             {
-                num.enabled = true;
-                num.spriteName = UtilTools.StringBuilder("paiming", rank.localNum);
+                rankSprite.enabled = true;
+                rankSprite.spriteName = UtilTools.StringBuilder("paiming", rank.localNum);
             }
         }
         //name
