@@ -134,18 +134,18 @@ public class ReceiveFoodFinishPanel : IView
             case NationalActivityMessage.E_SC_NationalActivity.SUB_MSG_EATING_QUICKLY_FINISH:
                 mTotalScore.gameObject.SetActive(false);
                 equip.gameObject.SetActive(true);
-                // num counts the values in the pair list, so there are num/2 (key, count) pairs;
-                // the key is skipped and only the count is kept. For example, num 20 gives 10
-                // counts.
-                int num = args.GetInt(i++);
+                // valueCount counts the values in the pair list, so there are valueCount/2 (key,
+                // count) pairs; the key is skipped and only the count is kept. For example,
+                // valueCount 20 gives 10 counts.
+                int valueCount = args.GetInt(i++);
                 // The array has 12 slots but only 10 labels are filled; more than 12 pairs would
                 // go past the end of the array.
                 int[] awardNum = new int[12];
-                for (int j = 0; j < num / 2; j++)
+                for (int j = 0; j < valueCount / 2; j++)
                 {
                     i++;
-                    int Num = args.GetInt(i++);
-                    awardNum[j] = Num;
+                    int awardCount = args.GetInt(i++);
+                    awardNum[j] = awardCount;
                 } 
                  mEquip1.text = awardNum[0].ToString();
                  mEquip2.text = awardNum[1].ToString();
