@@ -92,9 +92,9 @@ public class RedPackPanel : IView
 
         // This builds a small alert badge under the history link at runtime and borrows its atlas
         // from RecvPart/Sprite; it becomes visible when the shop panel reports a red point.
-        GameObject obj = GetChild("SendPart/linkHistory");
+        GameObject historyLink = GetChild("SendPart/linkHistory");
         GameObject redpoint = new GameObject("redPoint");
-        redpoint.transform.parent = obj.transform;
+        redpoint.transform.parent = historyLink.transform;
         Vector3 pos = Vector3.zero;
         pos.x = 48;
         pos.y = 12;
@@ -659,11 +659,11 @@ public class RedPackPanel : IView
             // The count is clamped again right before sending, in case the input changed after the
             // last deselect.
             RestrictCountValue();
-            string str = input_msg.value;
+            string message = input_msg.value;
             // An empty message is replaced with a default text.
-            if (string.IsNullOrEmpty(str))
+            if (string.IsNullOrEmpty(message))
             {
-                str = TextManager.GetUIString("UI50116");
+                message = TextManager.GetUIString("UI50116");
             }
 
             int cmd = (int)selectedType;
@@ -673,7 +673,7 @@ public class RedPackPanel : IView
                     (Int32)CSRedPacketModuleMsg.CS_RED_PACKET_MODULE_give_out_red_packet,
                     cmd,
                     UtilTools.IntParse(input_setCount.value),
-                    WideString.ToWideString(str) }
+                    WideString.ToWideString(message) }
                 );
 
             // The panel closes as soon as the request is sent; the result comes back later as a
