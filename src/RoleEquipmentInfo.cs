@@ -1023,10 +1023,10 @@ public class RoleEquipmentInfo : IDisposable, IDataView, IRecord
           if (m_EquipDatas.ContainsKey(key))
           {
               PackItemInfo p = m_EquipDatas[key];
-              object obj = p.additional;
-              if (obj is EquipmentInfo)
+              object additional = p.additional;
+              if (additional is EquipmentInfo)
               {
-                  EquipmentInfo equipInfo = obj as EquipmentInfo;
+                  EquipmentInfo equipInfo = additional as EquipmentInfo;
                   equipInfo.refineData.Clear();
                   // item.refineData must hold at least lineSums entries, or indexing throws.
                   for (int i = 0; i < RoleRefinProInfo.lineSums; i++)
