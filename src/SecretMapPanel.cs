@@ -390,8 +390,8 @@ public class SecretMapPanel : IView
         if (state % 2 == 1)
         {
             Vector3 worldPos = UICamera.currentCamera.ScreenToWorldPoint(UICamera.currentTouch.pos);
-            Vector2 vector2 = (Vector2)worldPos;
-            Collider2D collider = Physics2D.OverlapPoint(vector2);
+            Vector2 touchPoint = (Vector2)worldPos;
+            Collider2D collider = Physics2D.OverlapPoint(touchPoint);
             if (collider != null)
             {
                 // Assumes every 2D collider under the touch point carries a CheckButton.
@@ -536,9 +536,9 @@ public class SecretMapPanel : IView
     private void OnClickMapTextureHandler()
     {
         Vector3 worldPos = UICamera.currentCamera.ScreenToWorldPoint(UICamera.currentTouch.pos);
-        Vector2 vector2 = (Vector2)worldPos;
+        Vector2 touchPoint = (Vector2)worldPos;
 
-        Collider2D collider = Physics2D.OverlapPoint(vector2);
+        Collider2D collider = Physics2D.OverlapPoint(touchPoint);
 
         if (collider != null)
         {
