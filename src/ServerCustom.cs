@@ -226,17 +226,17 @@ public class ServerCustom
                     int nMinute = 0;
                     string strContent;
                     // Under one hour only minutes are shown, e.g. 3599 s gives 59 minutes.
-                    if (nOnlineTime < 3600)
+                    if (nOnlineTime < GameDefine.Number.SECOND_FOR_1_HOUR)
                     {
-                        nMinute = nOnlineTime / 60;
+                        nMinute = nOnlineTime / GameDefine.Number.SECOND_FOR_1_MIN;
                         strContent = TextManager.GetString("UI_fangchenmi_01", new object[] { UtilTools.StringBuilder(new object[] { nMinute, TextManager.GetUIString("UI400008") }) });
                     }
                     else
                     {
                         // Integer division drops leftover seconds, e.g. 5430 s gives 1 hour and
                         // (5430 - 3600) / 60 = 30 minutes.
-                        nHour = nOnlineTime / 3600;
-                        nMinute = (nOnlineTime - nHour * 3600) / 60;
+                        nHour = nOnlineTime / GameDefine.Number.SECOND_FOR_1_HOUR;
+                        nMinute = (nOnlineTime - nHour * GameDefine.Number.SECOND_FOR_1_HOUR) / GameDefine.Number.SECOND_FOR_1_MIN;
                         strContent = TextManager.GetString("UI_fangchenmi_01", new object[] { UtilTools.StringBuilder(new object[] { nHour, TextManager.GetUIString("UI400009"), nMinute, TextManager.GetUIString("UI400008") }) });
                     }
                     PromptType type = PoolManager.PopObject<PromptType>(2020);
@@ -865,11 +865,11 @@ public class ServerCustom
 
         // Level must be strictly above the configured threshold, which falls back to 0 if the
         // config value cannot be parsed.
-        bool b = nLevel > lowShopLevel;
+        bool aboveShopLevel = nLevel > lowShopLevel;
         // The shop opens automatically only for players who have already paid, are below VIP 12,
         // are outside the excluded cross-server and team scenes, and when the server flag isAuto
         // is 1.
-        if (isFirstPay != 0 && b && nVipLevel < 12)
+        if (isFirstPay != 0 && aboveShopLevel && nVipLevel < 12)
         {
             if (GameSceneManager.mode != SceneMode.CrossFight &&
                GameSceneManager.mode != SceneMode.CrossGuild &&
@@ -1040,16 +1040,16 @@ public class ServerCustom
                 // The extra true argument of GetString is used only by the broadcast and world
                 // event types.
                 strMessage = TextManager.GetString(strConfigTextID, true, datas.ToArray());
-                string str = string.Empty;
+                string broadcastText = string.Empty;
                 // The resolved per-language text is used when it is non-empty. Otherwise the raw
                 // text is shown.
                 if (UtilTools.ResolveMoreLanguage(Language.LanguageVersion, strMessage).Length > 0)
                 {
-                    str = UtilTools.ResolveMoreLanguage(Language.LanguageVersion, strMessage);
+                    broadcastText = UtilTools.ResolveMoreLanguage(Language.LanguageVersion, strMessage);
                 }
                 else
                 {
-                    str = strMessage;
+                    broadcastText = strMessage;
                 }
 
                 if (!GUIManager.HasView<SystemText>())
@@ -1057,7 +1057,7 @@ public class ServerCustom
                     GUIManager.ShowView<SystemText>();
                 }
 
-                GUIManager.CallViewFunc<SystemText>(On_system_info_TIPSTYPE_EVENT_BROAD_MESSAGE, str);
+                GUIManager.CallViewFunc<SystemText>(On_system_info_TIPSTYPE_EVENT_BROAD_MESSAGE, broadcastText);
                 break;
             case TIPSTYPE.TIPSTYPE_WORLD_EVENT_MESSAGE:
                 strConfigTextID = args.GetString(index++);
@@ -1351,13 +1351,13 @@ public class ServerCustom
         if (args != null && args.Length >= 1)
         {
             SystemText systemText = view as SystemText;
-            string str = args[0] as string;
+            string broadcast = args[0] as string;
 
             // Nothing is queued while the loading panel is showing, so those broadcasts are lost,
             // not delayed.
-            if (systemText != null && !GUIManager.HasView<LoadingPanel>() && !string.IsNullOrEmpty(str))
+            if (systemText != null && !GUIManager.HasView<LoadingPanel>() && !string.IsNullOrEmpty(broadcast))
             {
-                systemText.mBroadcastInfo.Add(str);
+                systemText.mBroadcastInfo.Add(broadcast);
 
                 // A count below 2 means the queue was empty before this add, so playback is
                 // started only then. Otherwise the running playback takes the item from the queue.
@@ -1499,22 +1499,22 @@ public class ServerCustom
         if (args != null && args.Length >= 1)
         {
             SystemText systemText = view as SystemText;
-            string str = args[0] as string;
+            string broadcast = args[0] as string;
 
-            if (systemText != null && !GUIManager.HasView<LoadingPanel>() && !string.IsNullOrEmpty(str))
+            if (systemText != null && !GUIManager.HasView<LoadingPanel>() && !string.IsNullOrEmpty(broadcast))
             {
                 // The prefix marks the entry as exclusive broadcast 1 for the broadcast view.
-                str = UtilTools.StringBuilder(new object[] { "1Special", str });
+                broadcast = UtilTools.StringBuilder(new object[] { "1Special", broadcast });
 
                 // While a broadcast plays, index 0 is the current entry, so the exclusive one goes
                 // right after it. When idle it goes to the front.
                 if (systemText.isBroadPlaying)
                 {
-                    systemText.mBroadcastInfo.Insert(1, str);
+                    systemText.mBroadcastInfo.Insert(1, broadcast);
                 }
                 else
                 {
-                    systemText.mBroadcastInfo.Insert(0, str);
+                    systemText.mBroadcastInfo.Insert(0, broadcast);
                 }
 
                 if (systemText.mBroadcastInfo.Count < 2)
@@ -1535,20 +1535,20 @@ public class ServerCustom
         if (args != null && args.Length >= 1)
         {
             SystemText systemText = view as SystemText;
-            string str = args[0] as string;
+            string broadcast = args[0] as string;
 
-            if (systemText != null && !GUIManager.HasView<LoadingPanel>() && !string.IsNullOrEmpty(str))
+            if (systemText != null && !GUIManager.HasView<LoadingPanel>() && !string.IsNullOrEmpty(broadcast))
             {
                 // The prefix marks the entry as exclusive broadcast 2.
-                str = UtilTools.StringBuilder(new object[] { "2Special", str });
+                broadcast = UtilTools.StringBuilder(new object[] { "2Special", broadcast });
 
                 if (systemText.isBroadPlaying)
                 {
-                    systemText.mBroadcastInfo.Insert(1, str);
+                    systemText.mBroadcastInfo.Insert(1, broadcast);
                 }
                 else
                 {
-                    systemText.mBroadcastInfo.Insert(0, str);
+                    systemText.mBroadcastInfo.Insert(0, broadcast);
                 }
 
                 if (systemText.mBroadcastInfo.Count < 2)
@@ -1569,11 +1569,11 @@ public class ServerCustom
         if (args != null && args.Length >= 1)
         {
             SystemText systemText = view as SystemText;
-            string str = args[0] as string;
+            string broadcast = args[0] as string;
 
-            if (systemText != null && !GUIManager.HasView<LoadingPanel>() && !string.IsNullOrEmpty(str))
+            if (systemText != null && !GUIManager.HasView<LoadingPanel>() && !string.IsNullOrEmpty(broadcast))
             {
-                systemText.mBroadcastInfo.Add(str);
+                systemText.mBroadcastInfo.Add(broadcast);
                 if (systemText.mBroadcastInfo.Count < 2)
                 {
                     systemText.BroadcastPlay();
@@ -1591,14 +1591,14 @@ public class ServerCustom
         if (args != null && args.Length >= 1)
         {
             SystemText systemText = view as SystemText;
-            string str = args[0] as string;
+            string broadcast = args[0] as string;
 
-            if (systemText != null && !GUIManager.HasView<LoadingPanel>() && !string.IsNullOrEmpty(str))
+            if (systemText != null && !GUIManager.HasView<LoadingPanel>() && !string.IsNullOrEmpty(broadcast))
             {
                 // The same text is queued three times so that it loops three times.
-                systemText.mBroadcastInfo.Add(str);
-                systemText.mBroadcastInfo.Add(str);
-                systemText.mBroadcastInfo.Add(str);
+                systemText.mBroadcastInfo.Add(broadcast);
+                systemText.mBroadcastInfo.Add(broadcast);
+                systemText.mBroadcastInfo.Add(broadcast);
 
                 // A count below 4 after three adds means the queue was empty, so playback is
                 // started only then.
@@ -2240,21 +2240,21 @@ public class ServerCustom
         paramx[0] = type.ToString();
         paramx[1] = name;
 
-        string str = string.Empty;
+        string promptText = string.Empty;
         // Type 1 and type 2 use different texts. Any other type leaves the content empty.
         if (type == 1)
         {
-            str = string.Format(TextManager.GetUIString("UI90016"), name);
+            promptText = string.Format(TextManager.GetUIString("UI90016"), name);
         }
         else if (type == 2)
         {
-            str = string.Format(TextManager.GetUIString("UI90014"), name);
+            promptText = string.Format(TextManager.GetUIString("UI90014"), name);
         }
 
         PromptType itype = PoolManager.PopObject<PromptType>(2020);
         itype.layer = 3;
         itype.title = TextManager.GetUIString("UI50022");
-        itype.content = str;
+        itype.content = promptText;
         itype.style = PromptType.Style.CANCEL;
         itype.callback_ok = ConfirmAddTeam;
         itype.okParam = paramx;
@@ -2305,10 +2305,10 @@ public class ServerCustom
         info.reward.exp = args.GetInt(index++);
         info.reward.money = args.GetInt(index++);
 
-        int num = args.GetInt(index++);
-        if (num > 0)
+        int blockCount = args.GetInt(index++);
+        if (blockCount > 0)
         {
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < blockCount; i++)
             {
                 OfflineRewardPanel.offItemInfo item = new OfflineRewardPanel.offItemInfo();
                 item.id = args.GetString(index++);
@@ -2340,10 +2340,10 @@ public class ServerCustom
             info.reward.rewardItems.Sort();
         }
 
-        num = args.GetInt(index++);
-        if (num > 0)
+        blockCount = args.GetInt(index++);
+        if (blockCount > 0)
         {
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < blockCount; i++)
             {
                 OfflineRewardPanel.FightUnit unit = new OfflineRewardPanel.FightUnit();
                 // Each unit is name, count, then its own counted item list in the same format as
@@ -2385,10 +2385,10 @@ public class ServerCustom
             }
         }
 
-        num = args.GetInt(index++);
-        if (num > 0)
+        blockCount = args.GetInt(index++);
+        if (blockCount > 0)
         {
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < blockCount; i++)
             {
                 OfflineRewardPanel.FightUnit unit = new OfflineRewardPanel.FightUnit();
                 unit.name = args.GetWideStr(index++);
@@ -4030,9 +4030,9 @@ public class ServerCustom
                 //subId 1 表示登陆，参数 : 会话key  会话密码   是否有聊天权限
                 string roomKey = args.GetWideStr(index++);
                 string roomPsw = args.GetWideStr(index++);
-                bool flag = args.GetBool(index++);
+                bool canSpeak = args.GetBool(index++);
                 LogSystem.LogWarning("进入语音房间   iType = " + iVoiceType);
-                DragonAudio.LoginVoiceRoom((int)iVoiceType, roomKey, roomPsw, flag);
+                DragonAudio.LoginVoiceRoom((int)iVoiceType, roomKey, roomPsw, canSpeak);
             }
             else
             {
