@@ -13,11 +13,11 @@ public class ShopItemRecord : Record<ShopItemRecord.ShopItemData>
 
     protected override void ReadItemData(int row, ShopItemRecord.ShopItemData item, IGameObj record)
     {
-        // num advances after each read, so the three queries take columns 0, 1 and 2.
-        int num = 0;
-        record.QueryRecordString(base.m_recordName, row, num++, ref item.id);
-        record.QueryRecordInt(base.m_recordName, row, num++, ref item.itemCount);
-        record.QueryRecordInt(base.m_recordName, row, num++, ref item.itemTotal);
+        // column advances after each read, so the three queries take columns 0, 1 and 2.
+        int column = 0;
+        record.QueryRecordString(base.m_recordName, row, column++, ref item.id);
+        record.QueryRecordInt(base.m_recordName, row, column++, ref item.itemCount);
+        record.QueryRecordInt(base.m_recordName, row, column++, ref item.itemTotal);
     }
 
     /// <summary>
