@@ -53,27 +53,27 @@ public class SnailAudioTools
     {
         if (!LanvaVan.Instane.isRoomCreate(roomtype))
         {
-            string str = string.Empty;
+            string tip = string.Empty;
             switch ((ChatDataManager.ChatType)roomtype)
             {
                 case ChatDataManager.ChatType.Country:
-                    str = TextManager.GetUIString("UIVoice027");
+                    tip = TextManager.GetUIString("UIVoice027");
                     break;
                 case ChatDataManager.ChatType.World:
-                    str = TextManager.GetUIString("UIVoice026");
+                    tip = TextManager.GetUIString("UIVoice026");
                     break;
                 case ChatDataManager.ChatType.Faction:
-                    str = TextManager.GetUIString("UIVoice010");
+                    tip = TextManager.GetUIString("UIVoice010");
                     break;
                 case ChatDataManager.ChatType.Team:
-                    str = TextManager.GetUIString("UIVoice011");
+                    tip = TextManager.GetUIString("UIVoice011");
                     break;
                 default:
                     break;
             }
-            if (!string.IsNullOrEmpty(str))
+            if (!string.IsNullOrEmpty(tip))
             {
-                SystemText.ShowNoneSystemText(str, 1f);
+                SystemText.ShowNoneSystemText(tip, 1f);
             }
         }
     }
@@ -107,13 +107,13 @@ public class SnailAudioTools
             }
             else
             {
-                float num = Input.mousePosition.y - inputMouse;
-                if(num > 50f && !isOutRane)
+                float dragDistance = Input.mousePosition.y - inputMouse;
+                if(dragDistance > 50f && !isOutRane)
                 {
                     isOutRane = true;
                     CEventSystem.GetInstance().DispatchEvent(ClientEventType.IMShowSnailVoiceUI, new object[] { true, ChatItem.voiceStateName_004 });
                 }
-                else if (num <= 50f && isOutRane)
+                else if (dragDistance <= 50f && isOutRane)
                 {
                     isOutRane = false;
                     CEventSystem.GetInstance().DispatchEvent(ClientEventType.IMShowSnailVoiceUI, new object[] { true, ChatItem.voiceStateName_003 });
