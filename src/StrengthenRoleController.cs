@@ -154,10 +154,10 @@ public class StrengthenRoleController : IDisposable, IDataView
 		this.m_soulTipActive.gameObject.SetActive(false);
 		this.m_soulSpriteBtn = this.m_MainTransform.FindChild("SoulSpriteBtn");
 		this.m_soulDescriptionPanel = this.m_MainTransform.FindChild("SoulDescriptionPanel");
-		Transform transform = this.m_MainTransform.FindChild("FunctionTipLabel");
-		if (transform != null)
+		Transform functionTip = this.m_MainTransform.FindChild("FunctionTipLabel");
+		if (functionTip != null)
 		{
-			this.m_functionTipLabel = transform.GetComponent<UILabel>();
+			this.m_functionTipLabel = functionTip.GetComponent<UILabel>();
 		}
 		this.mSwitchBtn = this.m_MainTransform.FindChild("SuitSwitchBtn");
 		if (this.mSwitchBtn != null)
@@ -170,77 +170,77 @@ public class StrengthenRoleController : IDisposable, IDataView
 		// weapon/cloth pair for each of jobs 1..5, with the weapon at (job - 1) * 2 and the cloth
 		// at (job - 1) * 2 + 1. If any tier fails the check, the constructor returns at that
 		// point, so that tier, every later tier and soulStr stay empty.
-		string[] array = GameConfigManager.GetConfigDataById("BestEquip1").Split(new char[]
+		string[] bestEquip1 = GameConfigManager.GetConfigDataById("BestEquip1").Split(new char[]
 		{
 			','
 		});
-		if (array == null || array.Length != 10)
+		if (bestEquip1 == null || bestEquip1.Length != 10)
 		{
 			return;
 		}
-		string[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		string[] bestEquip1Ids = bestEquip1;
+		for (int i = 0; i < bestEquip1Ids.Length; i++)
 		{
-			string item = array2[i];
-			this.JobAppear1.Add(item);
+			string equipId = bestEquip1Ids[i];
+			this.JobAppear1.Add(equipId);
 		}
-		string[] array3 = GameConfigManager.GetConfigDataById("BestEquip2").Split(new char[]
+		string[] bestEquip2 = GameConfigManager.GetConfigDataById("BestEquip2").Split(new char[]
 		{
 			','
 		});
-		if (array3 == null || array3.Length != 10)
+		if (bestEquip2 == null || bestEquip2.Length != 10)
 		{
 			return;
 		}
-		string[] array4 = array3;
-		for (int j = 0; j < array4.Length; j++)
+		string[] bestEquip2Ids = bestEquip2;
+		for (int j = 0; j < bestEquip2Ids.Length; j++)
 		{
-			string item2 = array4[j];
-			this.JobAppear2.Add(item2);
+			string equipId = bestEquip2Ids[j];
+			this.JobAppear2.Add(equipId);
 		}
-		string[] array5 = GameConfigManager.GetConfigDataById("BestEquip3").Split(new char[]
+		string[] bestEquip3 = GameConfigManager.GetConfigDataById("BestEquip3").Split(new char[]
 		{
 			','
 		});
-		if (array5 == null || array5.Length != 10)
+		if (bestEquip3 == null || bestEquip3.Length != 10)
 		{
 			return;
 		}
-		string[] array6 = array5;
-		for (int k = 0; k < array6.Length; k++)
+		string[] bestEquip3Ids = bestEquip3;
+		for (int k = 0; k < bestEquip3Ids.Length; k++)
 		{
-			string item3 = array6[k];
-			this.JobAppear3.Add(item3);
+			string equipId = bestEquip3Ids[k];
+			this.JobAppear3.Add(equipId);
 		}
-		string[] array7 = GameConfigManager.GetConfigDataById("BestEquip4").Split(new char[]
+		string[] bestEquip4 = GameConfigManager.GetConfigDataById("BestEquip4").Split(new char[]
 		{
 			','
 		});
-		if (array7 == null || array7.Length != 10)
+		if (bestEquip4 == null || bestEquip4.Length != 10)
 		{
 			return;
 		}
-		string[] array8 = array7;
-		for (int l = 0; l < array8.Length; l++)
+		string[] bestEquip4Ids = bestEquip4;
+		for (int l = 0; l < bestEquip4Ids.Length; l++)
 		{
-			string item4 = array8[l];
-			this.JobAppear4.Add(item4);
+			string equipId = bestEquip4Ids[l];
+			this.JobAppear4.Add(equipId);
 		}
 		// soulStr collects entries 0, 2 and 4 of every tier, which are the weapon ids for jobs 1,
 		// 2 and 3. AssembleModel and setAppear set g_showType when the assembled weapon is one of
 		// these preview weapons.
-		this.soulStr.Add(array[0]);
-		this.soulStr.Add(array[2]);
-		this.soulStr.Add(array[4]);
-		this.soulStr.Add(array3[0]);
-		this.soulStr.Add(array3[2]);
-		this.soulStr.Add(array3[4]);
-		this.soulStr.Add(array5[0]);
-		this.soulStr.Add(array5[2]);
-		this.soulStr.Add(array5[4]);
-		this.soulStr.Add(array7[0]);
-		this.soulStr.Add(array7[2]);
-		this.soulStr.Add(array7[4]);
+		this.soulStr.Add(bestEquip1[0]);
+		this.soulStr.Add(bestEquip1[2]);
+		this.soulStr.Add(bestEquip1[4]);
+		this.soulStr.Add(bestEquip2[0]);
+		this.soulStr.Add(bestEquip2[2]);
+		this.soulStr.Add(bestEquip2[4]);
+		this.soulStr.Add(bestEquip3[0]);
+		this.soulStr.Add(bestEquip3[2]);
+		this.soulStr.Add(bestEquip3[4]);
+		this.soulStr.Add(bestEquip4[0]);
+		this.soulStr.Add(bestEquip4[2]);
+		this.soulStr.Add(bestEquip4[4]);
 	}
 
 	/// <summary>
@@ -250,137 +250,137 @@ public class StrengthenRoleController : IDisposable, IDataView
 	private void InitEquipBoxes()
 	{
 		this.m_dicEquipBoxes = new Dictionary<Transform, int>();
-		Transform transform = this.m_MainTransform.FindChild("item1");
-		if (transform == null)
+		Transform slot1 = this.m_MainTransform.FindChild("item1");
+		if (slot1 == null)
 		{
 			LogSystem.Log(new object[]
 			{
 				"equip slot:item1 not found"
 			});
 		}
-		if (!this.m_dicEquipBoxes.ContainsKey(transform))
+		if (!this.m_dicEquipBoxes.ContainsKey(slot1))
 		{
-			this.m_dicEquipBoxes.Add(transform, 1);
+			this.m_dicEquipBoxes.Add(slot1, 1);
 		}
-		Transform transform2 = this.m_MainTransform.FindChild("item2");
-		if (transform2 == null)
+		Transform slot2 = this.m_MainTransform.FindChild("item2");
+		if (slot2 == null)
 		{
 			LogSystem.Log(new object[]
 			{
 				"equip slot:item2 not found"
 			});
 		}
-		if (!this.m_dicEquipBoxes.ContainsKey(transform2))
+		if (!this.m_dicEquipBoxes.ContainsKey(slot2))
 		{
-			this.m_dicEquipBoxes.Add(transform2, 2);
+			this.m_dicEquipBoxes.Add(slot2, 2);
 		}
-		Transform transform3 = this.m_MainTransform.FindChild("item3");
-		if (transform3 == null)
+		Transform slot3 = this.m_MainTransform.FindChild("item3");
+		if (slot3 == null)
 		{
 			LogSystem.Log(new object[]
 			{
 				"equip slot:item3 not found"
 			});
 		}
-		if (!this.m_dicEquipBoxes.ContainsKey(transform3))
+		if (!this.m_dicEquipBoxes.ContainsKey(slot3))
 		{
-			this.m_dicEquipBoxes.Add(transform3, 3);
+			this.m_dicEquipBoxes.Add(slot3, 3);
 		}
-		Transform transform4 = this.m_MainTransform.FindChild("item4");
-		if (transform4 == null)
+		Transform slot4 = this.m_MainTransform.FindChild("item4");
+		if (slot4 == null)
 		{
 			LogSystem.Log(new object[]
 			{
 				"equip slot:item4 not found"
 			});
 		}
-		if (!this.m_dicEquipBoxes.ContainsKey(transform4))
+		if (!this.m_dicEquipBoxes.ContainsKey(slot4))
 		{
-			this.m_dicEquipBoxes.Add(transform4, 4);
+			this.m_dicEquipBoxes.Add(slot4, 4);
 		}
-		Transform transform5 = this.m_MainTransform.FindChild("item5");
-		if (transform5 == null)
+		Transform slot5 = this.m_MainTransform.FindChild("item5");
+		if (slot5 == null)
 		{
 			LogSystem.Log(new object[]
 			{
 				"equip slot:item5 not found"
 			});
 		}
-		if (!this.m_dicEquipBoxes.ContainsKey(transform5))
+		if (!this.m_dicEquipBoxes.ContainsKey(slot5))
 		{
-			this.m_dicEquipBoxes.Add(transform5, 5);
+			this.m_dicEquipBoxes.Add(slot5, 5);
 		}
-		Transform transform6 = this.m_MainTransform.FindChild("item6");
-		if (transform6 == null)
+		Transform slot6 = this.m_MainTransform.FindChild("item6");
+		if (slot6 == null)
 		{
 			LogSystem.Log(new object[]
 			{
 				"equip slot:item6 not found"
 			});
 		}
-		if (!this.m_dicEquipBoxes.ContainsKey(transform6))
+		if (!this.m_dicEquipBoxes.ContainsKey(slot6))
 		{
-			this.m_dicEquipBoxes.Add(transform6, 6);
+			this.m_dicEquipBoxes.Add(slot6, 6);
 		}
-		Transform transform7 = this.m_MainTransform.FindChild("item7");
-		if (transform7 == null)
+		Transform slot7 = this.m_MainTransform.FindChild("item7");
+		if (slot7 == null)
 		{
 			LogSystem.Log(new object[]
 			{
 				"equip slot:item7 not found"
 			});
 		}
-		if (!this.m_dicEquipBoxes.ContainsKey(transform7))
+		if (!this.m_dicEquipBoxes.ContainsKey(slot7))
 		{
-			this.m_dicEquipBoxes.Add(transform7, 7);
+			this.m_dicEquipBoxes.Add(slot7, 7);
 		}
-		Transform transform8 = this.m_MainTransform.FindChild("item8");
-		if (transform8 == null)
+		Transform slot8 = this.m_MainTransform.FindChild("item8");
+		if (slot8 == null)
 		{
 			LogSystem.Log(new object[]
 			{
 				"equip slot:item8 not found"
 			});
 		}
-		if (!this.m_dicEquipBoxes.ContainsKey(transform8))
+		if (!this.m_dicEquipBoxes.ContainsKey(slot8))
 		{
-			this.m_dicEquipBoxes.Add(transform8, 8);
+			this.m_dicEquipBoxes.Add(slot8, 8);
 		}
-		Transform transform9 = this.m_MainTransform.FindChild("item9");
-		if (transform9 == null)
+		Transform slot9 = this.m_MainTransform.FindChild("item9");
+		if (slot9 == null)
 		{
 			LogSystem.Log(new object[]
 			{
 				"equip slot:item9 not found"
 			});
 		}
-		if (!this.m_dicEquipBoxes.ContainsKey(transform9))
+		if (!this.m_dicEquipBoxes.ContainsKey(slot9))
 		{
-			this.m_dicEquipBoxes.Add(transform9, 9);
+			this.m_dicEquipBoxes.Add(slot9, 9);
 		}
-		Transform transform10 = this.m_MainTransform.FindChild("item10");
-		if (transform10 == null)
+		Transform slot10 = this.m_MainTransform.FindChild("item10");
+		if (slot10 == null)
 		{
 			LogSystem.Log(new object[]
 			{
 				"equip slot:item10 not found"
 			});
 		}
-		if (!this.m_dicEquipBoxes.ContainsKey(transform10))
+		if (!this.m_dicEquipBoxes.ContainsKey(slot10))
 		{
-			this.m_dicEquipBoxes.Add(transform10, 10);
+			this.m_dicEquipBoxes.Add(slot10, 10);
 		}
-		Transform transform11 = this.m_MainTransform.FindChild("item11");
-		if (transform11 == null)
+		Transform slot11 = this.m_MainTransform.FindChild("item11");
+		if (slot11 == null)
 		{
 			LogSystem.Log(new object[]
 			{
 				"equip slot:item11 not found"
 			});
 		}
-		if (!this.m_dicEquipBoxes.ContainsKey(transform11))
+		if (!this.m_dicEquipBoxes.ContainsKey(slot11))
 		{
-			this.m_dicEquipBoxes.Add(transform11, 11);
+			this.m_dicEquipBoxes.Add(slot11, 11);
 		}
 		this.m_roleEquipmentDisplay = new RoleEquipmentDisplay(this.m_dicEquipBoxes);
 	}
@@ -401,33 +401,33 @@ public class StrengthenRoleController : IDisposable, IDataView
 		}
 		this.m_dicEquipGemSprites = new Dictionary<int, UISprite[]>();
 		this.m_dicGemSpritesParent = new Dictionary<int, Transform>();
-		foreach (Transform current in this.m_dicEquipBoxes.Keys)
+		foreach (Transform slot in this.m_dicEquipBoxes.Keys)
 		{
-			Transform transform = current.FindChild("gemIcon");
-			if (transform == null)
+			Transform gemIcon = slot.FindChild("gemIcon");
+			if (gemIcon == null)
 			{
 				LogSystem.Log(new object[]
 				{
 					"gemIcon not found,parent:",
-					current.name
+					slot.name
 				});
 			}
 			else
 			{
-				int num = 5;
-				UISprite[] array = new UISprite[num];
-				for (int i = 1; i <= num; i++)
+				int gemCount = 5;
+				UISprite[] gemSprites = new UISprite[gemCount];
+				for (int i = 1; i <= gemCount; i++)
 				{
-					Transform transform2 = transform.FindChild(UtilTools.StringBuilder(new object[]
+					Transform gem = gemIcon.FindChild(UtilTools.StringBuilder(new object[]
 					{
 						"gem",
 						i.ToString()
 					}));
-					if (transform2 == null)
+					if (gem == null)
 					{
 						LogSystem.Log(new object[]
 						{
-							current.name,
+							slot.name,
 							":gem",
 							i.ToString(),
 							" gameObject not found"
@@ -435,12 +435,12 @@ public class StrengthenRoleController : IDisposable, IDataView
 					}
 					else
 					{
-						UISprite component = transform2.GetComponent<UISprite>();
-						if (component == null)
+						UISprite gemSprite = gem.GetComponent<UISprite>();
+						if (gemSprite == null)
 						{
 							LogSystem.Log(new object[]
 							{
-								current.name,
+								slot.name,
 								":gem",
 								i.ToString(),
 								" UISprite com not found"
@@ -448,34 +448,34 @@ public class StrengthenRoleController : IDisposable, IDataView
 						}
 						else
 						{
-							array[i - 1] = component;
+							gemSprites[i - 1] = gemSprite;
 						}
 					}
 				}
-				int num2 = this.m_dicEquipBoxes[current];
-				if (!this.m_dicGemSpritesParent.ContainsKey(num2))
+				int slotIndex = this.m_dicEquipBoxes[slot];
+				if (!this.m_dicGemSpritesParent.ContainsKey(slotIndex))
 				{
-					this.m_dicGemSpritesParent.Add(num2, transform);
+					this.m_dicGemSpritesParent.Add(slotIndex, gemIcon);
 				}
 				else
 				{
 					LogSystem.Log(new object[]
 					{
 						"m_dicGemSpritesParent's index: ",
-						num2,
+						slotIndex,
 						" is duplicated"
 					});
 				}
-				if (!this.m_dicEquipGemSprites.ContainsKey(num2))
+				if (!this.m_dicEquipGemSprites.ContainsKey(slotIndex))
 				{
-					this.m_dicEquipGemSprites.Add(num2, array);
+					this.m_dicEquipGemSprites.Add(slotIndex, gemSprites);
 				}
 				else
 				{
 					LogSystem.Log(new object[]
 					{
 						"m_dicEquipGemSprites' index: ",
-						num2,
+						slotIndex,
 						" is duplicated"
 					});
 				}
@@ -495,65 +495,65 @@ public class StrengthenRoleController : IDisposable, IDataView
 		}
 		this.m_dicEquipSoulSprites = new Dictionary<int, UISprite>();
 		this.m_dicSoulSpritesParent = new Dictionary<int, Transform>();
-		foreach (Transform current in this.m_dicEquipBoxes.Keys)
+		foreach (Transform slot in this.m_dicEquipBoxes.Keys)
 		{
-			Transform transform = current.FindChild("soulIcon");
-			if (transform == null)
+			Transform soulIcon = slot.FindChild("soulIcon");
+			if (soulIcon == null)
 			{
 				LogSystem.Log(new object[]
 				{
 					"soulIcon not found,parent:",
-					current.name
+					slot.name
 				});
 			}
 			else
 			{
-				Transform transform2 = transform.FindChild("soul");
-				if (transform2 == null)
+				Transform soul = soulIcon.FindChild("soul");
+				if (soul == null)
 				{
 					LogSystem.Log(new object[]
 					{
-						current.name,
+						slot.name,
 						":soul gameObject not found"
 					});
 				}
 				else
 				{
-					UISprite component = transform2.GetComponent<UISprite>();
-					if (component == null)
+					UISprite soulSprite = soul.GetComponent<UISprite>();
+					if (soulSprite == null)
 					{
 						LogSystem.Log(new object[]
 						{
-							current.name,
+							slot.name,
 							":soul UISprite com not found"
 						});
 					}
 					else
 					{
-						int num = this.m_dicEquipBoxes[current];
-						if (!this.m_dicSoulSpritesParent.ContainsKey(num))
+						int slotIndex = this.m_dicEquipBoxes[slot];
+						if (!this.m_dicSoulSpritesParent.ContainsKey(slotIndex))
 						{
-							this.m_dicSoulSpritesParent.Add(num, transform);
+							this.m_dicSoulSpritesParent.Add(slotIndex, soulIcon);
 						}
 						else
 						{
 							LogSystem.Log(new object[]
 							{
 								"m_dicSoulSpritesParent's index: ",
-								num,
+								slotIndex,
 								" is duplicated"
 							});
 						}
-						if (!this.m_dicEquipSoulSprites.ContainsKey(num))
+						if (!this.m_dicEquipSoulSprites.ContainsKey(slotIndex))
 						{
-							this.m_dicEquipSoulSprites.Add(num, component);
+							this.m_dicEquipSoulSprites.Add(slotIndex, soulSprite);
 						}
 						else
 						{
 							LogSystem.Log(new object[]
 							{
 								"m_dicEquipSoulSprites' index: ",
-								num,
+								slotIndex,
 								" is duplicated"
 							});
 						}
@@ -577,16 +577,16 @@ public class StrengthenRoleController : IDisposable, IDataView
 			});
 			return;
 		}
-		Dictionary<int, GameObject> dictionary = new Dictionary<int, GameObject>();
-		foreach (Transform current in this.m_dicEquipBoxes.Keys)
+		Dictionary<int, GameObject> soulRings = new Dictionary<int, GameObject>();
+		foreach (Transform slot in this.m_dicEquipBoxes.Keys)
 		{
-			Transform transform = current.FindChild("Effect/SoulRing");
-			if (transform != null && !dictionary.ContainsKey(this.m_dicEquipBoxes[current]))
+			Transform soulRing = slot.FindChild("Effect/SoulRing");
+			if (soulRing != null && !soulRings.ContainsKey(this.m_dicEquipBoxes[slot]))
 			{
-				dictionary.Add(this.m_dicEquipBoxes[current], transform.gameObject);
+				soulRings.Add(this.m_dicEquipBoxes[slot], soulRing.gameObject);
 			}
 		}
-		this.m_soulEffectControl = new SoulEffectControl(dictionary, false);
+		this.m_soulEffectControl = new SoulEffectControl(soulRings, false);
 	}
 
 	private void InitStrenLvNum()
@@ -599,20 +599,20 @@ public class StrengthenRoleController : IDisposable, IDataView
 			});
 			return;
 		}
-		Dictionary<int, UILabel> dictionary = new Dictionary<int, UILabel>();
-		foreach (Transform current in this.m_dicEquipBoxes.Keys)
+		Dictionary<int, UILabel> levelLabels = new Dictionary<int, UILabel>();
+		foreach (Transform slot in this.m_dicEquipBoxes.Keys)
 		{
-			Transform transform = current.FindChild("StrLv/Label");
-			if (transform != null && !dictionary.ContainsKey(this.m_dicEquipBoxes[current]))
+			Transform levelLabelTransform = slot.FindChild("StrLv/Label");
+			if (levelLabelTransform != null && !levelLabels.ContainsKey(this.m_dicEquipBoxes[slot]))
 			{
 				// The StrLv container is activated here. StrenLvNumControl then shows or hides it
 				// per tab through Show and Hide.
-				transform.parent.gameObject.SetActive(true);
-				UILabel component = transform.GetComponent<UILabel>();
-				dictionary.Add(this.m_dicEquipBoxes[current], component);
+				levelLabelTransform.parent.gameObject.SetActive(true);
+				UILabel levelLabel = levelLabelTransform.GetComponent<UILabel>();
+				levelLabels.Add(this.m_dicEquipBoxes[slot], levelLabel);
 			}
 		}
-		this.m_strenLvNumControl = new StrenLvNumControl(dictionary, this.m_dicEquipBoxes, true, true);
+		this.m_strenLvNumControl = new StrenLvNumControl(levelLabels, this.m_dicEquipBoxes, true, true);
 	}
 
 	public bool IsEquipBox(Transform target)
@@ -641,11 +641,11 @@ public class StrengthenRoleController : IDisposable, IDataView
 		{
 			while (enumerator.MoveNext())
 			{
-				KeyValuePair<Transform, int> current = enumerator.Current;
-				if (current.Value == index)
+				KeyValuePair<Transform, int> slotEntry = enumerator.Current;
+				if (slotEntry.Value == index)
 				{
-					Transform key = current.Key;
-					this.m_selectFrame.localPosition = key.localPosition;
+					Transform slot = slotEntry.Key;
+					this.m_selectFrame.localPosition = slot.localPosition;
 					SoundControl.PlayUIAudio(UIPlaySound.SoundMode.TipsEject);
 					return true;
 				}
@@ -654,11 +654,11 @@ public class StrengthenRoleController : IDisposable, IDataView
 		return false;
 	}
 
-	public void ActiveSelectFrame(bool flag)
+	public void ActiveSelectFrame(bool active)
 	{
 		if (this.m_selectFrame != null)
 		{
-			this.m_selectFrame.gameObject.SetActive(flag);
+			this.m_selectFrame.gameObject.SetActive(active);
 			return;
 		}
 		LogSystem.Log(new object[]
@@ -688,10 +688,10 @@ public class StrengthenRoleController : IDisposable, IDataView
 		{
 			while (enumerator.MoveNext())
 			{
-				Transform current = enumerator.Current;
-				if (this.m_dicEquipBoxes[current] == index)
+				Transform slot = enumerator.Current;
+				if (this.m_dicEquipBoxes[slot] == index)
 				{
-					return current;
+					return slot;
 				}
 			}
 		}
@@ -722,8 +722,7 @@ public class StrengthenRoleController : IDisposable, IDataView
 			this.sp_RightArrow = this.m_MainTransform.FindChild("CircleArrow/RightButton").GetComponent<UISprite>();
 			if (this.mModelParent != null)
 			{
-				Transform transform = this.mModelParent.transform.FindChild("ModelTexture");
-				this.mSpinWithMouse = transform.GetComponent<SpinWithMouse>();
+				this.mSpinWithMouse = this.mModelParent.transform.FindChild("ModelTexture").GetComponent<SpinWithMouse>();
 				if (this.mSpinWithMouse != null)
 				{
 					this.mSpinWithMouse.onDrag = new SpinWithMouse.OnDragHandle(this.OnModelDrag);
@@ -808,16 +807,16 @@ public class StrengthenRoleController : IDisposable, IDataView
 		}
 		IGameSceneObj mDataObject = ObjectManager.mRole.mDataObject;
 		string mstrModel = ObjectManager.mRole.mstrModel;
-		string text = string.Empty;
-		string text2 = string.Empty;
-		string text3 = string.Empty;
-		this.GetModelRes(mDataObject, mstrModel, ref text, ref text2, ref text3);
+		string weaponId = string.Empty;
+		string wingId = string.Empty;
+		string clothId = string.Empty;
+		this.GetModelRes(mDataObject, mstrModel, ref weaponId, ref wingId, ref clothId);
 		AssemblerControl.AssembleRole assembleRole = new AssemblerControl.AssembleRole();
 		this.DiscardOldAssemle(assembleRole);
 		assembleRole.strModel = mstrModel;
-		assembleRole.weaponId = text;
-		assembleRole.clothId = text3;
-		assembleRole.wingId = text2;
+		assembleRole.weaponId = weaponId;
+		assembleRole.clothId = clothId;
+		assembleRole.wingId = wingId;
 		assembleRole.callFunc = new Action<AssemblerControl.AssembleRole>(this.OnAssemblerComplete);
 		assembleRole.parent = this.mModelParent.transform;
 		if (this.soulStr.Contains(assembleRole.weaponId))
@@ -854,28 +853,28 @@ public class StrengthenRoleController : IDisposable, IDataView
 			return;
 		}
 		this.moFBX = assemb.fbxObj;
-		string value = string.Empty;
-		string value2 = string.Empty;
-		string value3 = string.Empty;
+		string weaponId = string.Empty;
+		string wingId = string.Empty;
+		string clothId = string.Empty;
 		IGameSceneObj mDataObject = ObjectManager.mRole.mDataObject;
 		string mstrModel = ObjectManager.mRole.mstrModel;
-		this.GetModelRes(mDataObject, mstrModel, ref value, ref value2, ref value3);
+		this.GetModelRes(mDataObject, mstrModel, ref weaponId, ref wingId, ref clothId);
 		// The equipped weapon, wing or cloth may have changed while this assembly was loading. In
 		// that case the finished model is stale, so a new assembly is started for the current gear
 		// and this one is not placed.
-		if (value != assemb.weaponId || value2 != assemb.wingId || value3 != assemb.clothId)
+		if (weaponId != assemb.weaponId || wingId != assemb.wingId || clothId != assemb.clothId)
 		{
 			this.AssembleModel();
 			return;
 		}
 		Transform parent = assemb.parent;
 		Vector3 localScale = assemb.fbxObj.transform.localScale;
-		float num = localScale.x;
+		float originalScaleX = localScale.x;
 		// A near-zero x scale is replaced with 1, so the scaleFactor division below never divides
 		// by zero.
-		if (num < 0.01f)
+		if (originalScaleX < 0.01f)
 		{
-			num = 1f;
+			originalScaleX = 1f;
 		}
 		assemb.fbxObj.transform.parent = parent;
 		assemb.fbxObj.name = "Role";
@@ -883,24 +882,24 @@ public class StrengthenRoleController : IDisposable, IDataView
 		// The scale multiplier is 115 when iSex is 1, 121 otherwise, and 120 when the model has no
 		// config entry. For example, a source localScale.x of 0.01 becomes 1.2 under the default
 		// 120.
-		int num2 = 120;
+		int scaleMultiplier = 120;
 		if (modelInfo != null)
 		{
 			if (modelInfo.iSex == 1)
 			{
-				num2 = 115;
+				scaleMultiplier = 115;
 			}
 			else
 			{
-				num2 = 121;
+				scaleMultiplier = 121;
 			}
 		}
-		assemb.fbxObj.transform.localScale = localScale * (float)num2;
-		Vector3 zero = Vector3.zero;
-		zero.z = -180f;
-		zero.y = -166f;
-		Vector3 zero2 = Vector3.zero;
-		zero2.y = 180f;
+		assemb.fbxObj.transform.localScale = localScale * (float)scaleMultiplier;
+		Vector3 modelPosition = Vector3.zero;
+		modelPosition.z = -180f;
+		modelPosition.y = -166f;
+		Vector3 modelRotation = Vector3.zero;
+		modelRotation.y = 180f;
 		if (this.mSpinWithMouse != null)
 		{
 			this.mSpinWithMouse.target = this.moFBX.transform;
@@ -909,17 +908,17 @@ public class StrengthenRoleController : IDisposable, IDataView
 		UtilTools.ChangeShader(assemb.fbxObj);
 		// The light constant is set to 2 while the model is shown; Dispose restores it with -1.
 		Instance.Get<LightShaderConst>().SetLightConst(2);
-		assemb.fbxObj.transform.localRotation = Quaternion.Euler(zero2);
-		assemb.fbxObj.transform.localPosition = zero;
-		AnimationProxy component = assemb.fbxObj.gameObject.GetComponent<AnimationProxy>();
-		Instance.Get<ActionControl>().DoAction(component, ActionName.AC_STAND3, string.Empty, null);
+		assemb.fbxObj.transform.localRotation = Quaternion.Euler(modelRotation);
+		assemb.fbxObj.transform.localPosition = modelPosition;
+		AnimationProxy animationProxy = assemb.fbxObj.gameObject.GetComponent<AnimationProxy>();
+		Instance.Get<ActionControl>().DoAction(animationProxy, ActionName.AC_STAND3, string.Empty, null);
 		assemb.fbxObj.AddComponent<ModelIdleLoop>();
 		UtilTools.SetLayer(assemb.fbxObj, LayerMask.NameToLayer("UIEffect"));
 		UtilTools.SetModelEffectRenderQueneByUI(assemb.fbxObj, 1);
 		// Particle systems are rescaled by the ratio of the model's final world x-scale to its
 		// original local x-scale. This keeps effects proportional after the model is parented
 		// under the UI and multiplied above.
-		float scaleFactor = Mathf.Abs(assemb.fbxObj.transform.localToWorldMatrix.m00) / num;
+		float scaleFactor = Mathf.Abs(assemb.fbxObj.transform.localToWorldMatrix.m00) / originalScaleX;
 		NGUITools.AdjustParticlesToUI(assemb.fbxObj, scaleFactor);
 		ModelLoadEffect[] componentsInChildren = assemb.fbxObj.GetComponentsInChildren<ModelLoadEffect>(true);
 		if (componentsInChildren != null && componentsInChildren.Length > 0)
@@ -954,40 +953,40 @@ public class StrengthenRoleController : IDisposable, IDataView
 			return;
 		}
 		this.moFBX = assemb.fbxObj;
-		string value = string.Empty;
-		string value2 = string.Empty;
-		string value3 = string.Empty;
+		string weaponId = string.Empty;
+		string wingId = string.Empty;
+		string clothId = string.Empty;
 		IGameSceneObj mDataObject = ObjectManager.mRole.mDataObject;
 		string mstrModel = ObjectManager.mRole.mstrModel;
-		this.GetModelRes(mDataObject, mstrModel, ref value, ref value2, ref value3);
+		this.GetModelRes(mDataObject, mstrModel, ref weaponId, ref wingId, ref clothId);
 		Transform parent = assemb.parent;
 		Vector3 localScale = assemb.fbxObj.transform.localScale;
-		float num = localScale.x;
-		if (num < 0.01f)
+		float originalScaleX = localScale.x;
+		if (originalScaleX < 0.01f)
 		{
-			num = 1f;
+			originalScaleX = 1f;
 		}
 		assemb.fbxObj.transform.parent = parent;
 		assemb.fbxObj.name = "Role";
 		ModelInfo modelInfo = RoleConfigManager.GetModelInfo(assemb.strModel);
-		int num2 = 120;
+		int scaleMultiplier = 120;
 		if (modelInfo != null)
 		{
 			if (modelInfo.iSex == 1)
 			{
-				num2 = 115;
+				scaleMultiplier = 115;
 			}
 			else
 			{
-				num2 = 121;
+				scaleMultiplier = 121;
 			}
 		}
-		assemb.fbxObj.transform.localScale = localScale * (float)num2;
-		Vector3 zero = Vector3.zero;
-		zero.z = -180f;
-		zero.y = -166f;
-		Vector3 zero2 = Vector3.zero;
-		zero2.y = 180f;
+		assemb.fbxObj.transform.localScale = localScale * (float)scaleMultiplier;
+		Vector3 modelPosition = Vector3.zero;
+		modelPosition.z = -180f;
+		modelPosition.y = -166f;
+		Vector3 modelRotation = Vector3.zero;
+		modelRotation.y = 180f;
 		if (this.mSpinWithMouse != null)
 		{
 			this.mSpinWithMouse.target = this.moFBX.transform;
@@ -995,14 +994,14 @@ public class StrengthenRoleController : IDisposable, IDataView
 		}
 		UtilTools.ChangeShader(assemb.fbxObj);
 		Instance.Get<LightShaderConst>().SetLightConst(2);
-		assemb.fbxObj.transform.localRotation = Quaternion.Euler(zero2);
-		assemb.fbxObj.transform.localPosition = zero;
-		AnimationProxy component = assemb.fbxObj.gameObject.GetComponent<AnimationProxy>();
-		Instance.Get<ActionControl>().DoAction(component, ActionName.AC_STAND3, string.Empty, null);
+		assemb.fbxObj.transform.localRotation = Quaternion.Euler(modelRotation);
+		assemb.fbxObj.transform.localPosition = modelPosition;
+		AnimationProxy animationProxy = assemb.fbxObj.gameObject.GetComponent<AnimationProxy>();
+		Instance.Get<ActionControl>().DoAction(animationProxy, ActionName.AC_STAND3, string.Empty, null);
 		assemb.fbxObj.AddComponent<ModelIdleLoop>();
 		UtilTools.SetLayer(assemb.fbxObj, LayerMask.NameToLayer("UIEffect"));
 		UtilTools.SetModelEffectRenderQueneByUI(assemb.fbxObj, 1);
-		float scaleFactor = Mathf.Abs(assemb.fbxObj.transform.localToWorldMatrix.m00) / num;
+		float scaleFactor = Mathf.Abs(assemb.fbxObj.transform.localToWorldMatrix.m00) / originalScaleX;
 		NGUITools.AdjustParticlesToUI(assemb.fbxObj, scaleFactor);
 		ModelLoadEffect[] componentsInChildren = assemb.fbxObj.GetComponentsInChildren<ModelLoadEffect>(true);
 		if (componentsInChildren != null && componentsInChildren.Length > 0)
@@ -1054,10 +1053,10 @@ public class StrengthenRoleController : IDisposable, IDataView
 
 	private void SetPlayerName()
 	{
-		Transform transform = this.m_MainTransform.FindChild("Title/playerName");
-		if (transform != null)
+		Transform nameNode = this.m_MainTransform.FindChild("Title/playerName");
+		if (nameNode != null)
 		{
-			this.m_playerName = transform.GetComponent<UILabel>();
+			this.m_playerName = nameNode.GetComponent<UILabel>();
 		}
 		else
 		{
@@ -1067,20 +1066,20 @@ public class StrengthenRoleController : IDisposable, IDataView
 			});
 			return;
 		}
-		string text = string.Empty;
+		string playerName = string.Empty;
 		if (this.MPlayer != null)
 		{
-			this.mPlayer.QueryPropStringW("Name", ref text);
-			this.m_playerName.text = text;
+			this.mPlayer.QueryPropStringW("Name", ref playerName);
+			this.m_playerName.text = playerName;
 		}
 	}
 
 	private void SetPlayerLevel()
 	{
-		Transform transform = this.m_MainTransform.FindChild("Title/playerLV");
-		if (transform != null)
+		Transform levelNode = this.m_MainTransform.FindChild("Title/playerLV");
+		if (levelNode != null)
 		{
-			this.m_labelLevel = transform.GetComponent<UINumLabel>();
+			this.m_labelLevel = levelNode.GetComponent<UINumLabel>();
 		}
 		else
 		{
@@ -1096,20 +1095,20 @@ public class StrengthenRoleController : IDisposable, IDataView
 
 	private void OnLevelChanged(IGameSceneObj sceneObj)
 	{
-		int num = 1;
+		int level = 1;
 		if (this.MPlayer != null)
 		{
-			this.mPlayer.QueryPropInt("Level", ref num);
-			this.m_labelLevel.WriteConstomNumText(num.ToString(), "lv", string.Empty);
+			this.mPlayer.QueryPropInt("Level", ref level);
+			this.m_labelLevel.WriteConstomNumText(level.ToString(), "lv", string.Empty);
 		}
 	}
 
 	private void SetPlayerBattlePoint()
 	{
-		Transform transform = this.m_MainTransform.FindChild("BattlePointBack/battlePoint");
-		if (transform != null)
+		Transform battlePointNode = this.m_MainTransform.FindChild("BattlePointBack/battlePoint");
+		if (battlePointNode != null)
 		{
-			this.m_labelBattlePoint = transform.GetComponent<UINumLabel>();
+			this.m_labelBattlePoint = battlePointNode.GetComponent<UINumLabel>();
 		}
 		else
 		{
@@ -1124,20 +1123,20 @@ public class StrengthenRoleController : IDisposable, IDataView
 
 	private void OnBattleAbilityChanged(IGameSceneObj sceneObj)
 	{
-		int num = 0;
+		int battleAbility = 0;
 		if (this.MPlayer != null)
 		{
-			this.mPlayer.QueryPropInt("BattleAbility", ref num);
-			this.m_labelBattlePoint.WriteConstomNumText(num.ToString(), "zdl", string.Empty);
+			this.mPlayer.QueryPropInt("BattleAbility", ref battleAbility);
+			this.m_labelBattlePoint.WriteConstomNumText(battleAbility.ToString(), "zdl", string.Empty);
 		}
 	}
 
 	private void SetRankName()
 	{
-		Transform transform = this.m_MainTransform.FindChild("RankSprite");
-		if (transform != null)
+		Transform rankNode = this.m_MainTransform.FindChild("RankSprite");
+		if (rankNode != null)
 		{
-			this.m_RankSprite = transform.GetComponent<UISprite>();
+			this.m_RankSprite = rankNode.GetComponent<UISprite>();
 		}
 		else
 		{
@@ -1152,8 +1151,8 @@ public class StrengthenRoleController : IDisposable, IDataView
 
 	private void OnRankChanged(IGameSceneObj sceneObj)
 	{
-		int num = 0;
-		sceneObj.QueryPropInt("PublicOfficeCurrentLevel", ref num);
+		int officeLevel = 0;
+		sceneObj.QueryPropInt("PublicOfficeCurrentLevel", ref officeLevel);
 		if (!this.m_RankSprite.gameObject.activeSelf)
 		{
 			this.m_RankSprite.gameObject.SetActive(true);
@@ -1162,7 +1161,7 @@ public class StrengthenRoleController : IDisposable, IDataView
 		this.m_RankSprite.spriteName = UtilTools.StringBuilder(new object[]
 		{
 			"RankIcon",
-			num + 1
+			officeLevel + 1
 		});
 		this.m_RankSprite.MakePixelPerfect();
 		// After pixel-perfect sizing, the sprite is enlarged by 1 / 0.79, about 27 %. For example,
@@ -1173,10 +1172,10 @@ public class StrengthenRoleController : IDisposable, IDataView
 
 	private void SetCountryTag()
 	{
-		Transform transform = this.m_MainTransform.FindChild("Title/countyTag");
-		if (transform != null)
+		Transform countryTagNode = this.m_MainTransform.FindChild("Title/countyTag");
+		if (countryTagNode != null)
 		{
-			this.m_spCountryTag = transform.GetComponent<UISprite>();
+			this.m_spCountryTag = countryTagNode.GetComponent<UISprite>();
 		}
 		else
 		{
@@ -1187,14 +1186,14 @@ public class StrengthenRoleController : IDisposable, IDataView
 			return;
 		}
 		// The nation sprite is "Nation" followed by the raw value, so nation 0 uses "Nation0".
-		int num = 0;
+		int nation = 0;
 		if (this.MPlayer != null)
 		{
-			this.mPlayer.QueryPropInt("Nation", ref num);
+			this.mPlayer.QueryPropInt("Nation", ref nation);
 			this.m_spCountryTag.spriteName = UtilTools.StringBuilder(new object[]
 			{
 				"Nation",
-				num.ToString()
+				nation.ToString()
 			});
 			this.m_spCountryTag.gameObject.SetActive(true);
 		}
@@ -1202,10 +1201,10 @@ public class StrengthenRoleController : IDisposable, IDataView
 
 	private void SetJobSprite()
 	{
-		Transform transform = this.m_MainTransform.FindChild("Class/Value");
-		if (transform != null)
+		Transform jobNode = this.m_MainTransform.FindChild("Class/Value");
+		if (jobNode != null)
 		{
-			this.m_spJob = transform.GetComponent<UISprite>();
+			this.m_spJob = jobNode.GetComponent<UISprite>();
 		}
 		else
 		{
@@ -1375,8 +1374,8 @@ public class StrengthenRoleController : IDisposable, IDataView
 		{
 			return;
 		}
-		string empty = string.Empty;
-		string empty2 = string.Empty;
+		string weaponId = string.Empty;
+		string clothId = string.Empty;
 		// The job must lie in 1..5, so the highest index read is (5 - 1) * 2 + 1 = 9, the last of
 		// the ten entries. Only the first two tiers are length-checked here; the constructor
 		// leaves later tiers empty when an earlier config entry fails its check.
@@ -1386,8 +1385,8 @@ public class StrengthenRoleController : IDisposable, IDataView
 		}
 		if (_level == 0)
 		{
-			empty = this.JobAppear1[(_job - 1) * 2];
-			empty2 = this.JobAppear1[(_job - 1) * 2 + 1];
+			weaponId = this.JobAppear1[(_job - 1) * 2];
+			clothId = this.JobAppear1[(_job - 1) * 2 + 1];
 			this.m_soulTip.gameObject.SetActive(true);
 			this.m_soulTipbg.gameObject.SetActive(true);
 			this.m_soulTippic.gameObject.SetActive(true);
@@ -1396,8 +1395,8 @@ public class StrengthenRoleController : IDisposable, IDataView
 		}
 		else if (_level == 1)
 		{
-			empty = this.JobAppear2[(_job - 1) * 2];
-			empty2 = this.JobAppear2[(_job - 1) * 2 + 1];
+			weaponId = this.JobAppear2[(_job - 1) * 2];
+			clothId = this.JobAppear2[(_job - 1) * 2 + 1];
 			this.m_soulTip.gameObject.SetActive(true);
 			this.m_soulTipbg.gameObject.SetActive(true);
 			this.m_soulTippic.gameObject.SetActive(true);
@@ -1406,8 +1405,8 @@ public class StrengthenRoleController : IDisposable, IDataView
 		}
 		else if (_level == 2)
 		{
-			empty = this.JobAppear3[(_job - 1) * 2];
-			empty2 = this.JobAppear3[(_job - 1) * 2 + 1];
+			weaponId = this.JobAppear3[(_job - 1) * 2];
+			clothId = this.JobAppear3[(_job - 1) * 2 + 1];
 			this.m_soulTip.gameObject.SetActive(true);
 			this.m_soulTipbg.gameObject.SetActive(true);
 			this.m_soulTippic.gameObject.SetActive(true);
@@ -1416,8 +1415,8 @@ public class StrengthenRoleController : IDisposable, IDataView
 		}
 		else if (_level == 3)
 		{
-			empty = this.JobAppear3[(_job - 1) * 2];
-			empty2 = this.JobAppear3[(_job - 1) * 2 + 1];
+			weaponId = this.JobAppear3[(_job - 1) * 2];
+			clothId = this.JobAppear3[(_job - 1) * 2 + 1];
 			this.m_soulTip.gameObject.SetActive(false);
 			this.m_soulTipbg.gameObject.SetActive(false);
 			this.m_soulTippic.gameObject.SetActive(false);
@@ -1425,22 +1424,22 @@ public class StrengthenRoleController : IDisposable, IDataView
 		}
 		else if (_level == 4)
 		{
-			empty = this.JobAppear4[(_job - 1) * 2];
-			empty2 = this.JobAppear4[(_job - 1) * 2 + 1];
+			weaponId = this.JobAppear4[(_job - 1) * 2];
+			clothId = this.JobAppear4[(_job - 1) * 2 + 1];
 			this.m_soulTip.gameObject.SetActive(false);
 			this.m_soulTipbg.gameObject.SetActive(false);
 			this.m_soulTippic.gameObject.SetActive(false);
 			this.m_soulTipActive.gameObject.SetActive(false);
 		}
 		// The preview keeps the player's actual wing; only the weapon and cloth are replaced.
-		string empty3 = string.Empty;
-		mDataObject.QueryPropString("Wing", ref empty3);
+		string wingId = string.Empty;
+		mDataObject.QueryPropString("Wing", ref wingId);
 		AssemblerControl.AssembleRole assembleRole = new AssemblerControl.AssembleRole();
 		this.DiscardOldAssemle(assembleRole);
 		assembleRole.strModel = ObjectManager.mRole.mstrModel;
-		assembleRole.weaponId = empty;
-		assembleRole.clothId = empty2;
-		assembleRole.wingId = empty3;
+		assembleRole.weaponId = weaponId;
+		assembleRole.clothId = clothId;
+		assembleRole.wingId = wingId;
 		assembleRole.callFunc = new Action<AssemblerControl.AssembleRole>(this.OnAssemblerCompleteSoul);
 		assembleRole.parent = this.mModelParent.transform;
 		if (this.soulStr.Contains(assembleRole.weaponId))
@@ -1523,21 +1522,21 @@ public class StrengthenRoleController : IDisposable, IDataView
 	/// </summary>
 	private void RefreshGemTips()
 	{
-		foreach (KeyValuePair<int, Transform> current in this.m_dicGemSpritesParent)
+		foreach (KeyValuePair<int, Transform> gemRow in this.m_dicGemSpritesParent)
 		{
-			current.Value.gameObject.SetActive(this.gemActive);
+			gemRow.Value.gameObject.SetActive(this.gemActive);
 			if (this.gemActive)
 			{
-				if (this.m_dicEquipGemSprites.ContainsKey(current.Key))
+				if (this.m_dicEquipGemSprites.ContainsKey(gemRow.Key))
 				{
-					this.UpdateGemTipByIndex(current.Key);
+					this.UpdateGemTipByIndex(gemRow.Key);
 				}
 				else
 				{
 					LogSystem.Log(new object[]
 					{
 						"dicEquipGemSprites does not contain the index: ",
-						current.Key,
+						gemRow.Key,
 						" in dicGemSpritesParent,please check the data initialization"
 					});
 				}
@@ -1547,21 +1546,21 @@ public class StrengthenRoleController : IDisposable, IDataView
 
 	private void RefreshSoulTips()
 	{
-		foreach (KeyValuePair<int, Transform> current in this.m_dicSoulSpritesParent)
+		foreach (KeyValuePair<int, Transform> soulRow in this.m_dicSoulSpritesParent)
 		{
-			current.Value.gameObject.SetActive(this.soulActive);
+			soulRow.Value.gameObject.SetActive(this.soulActive);
 			if (this.soulActive)
 			{
-				if (this.m_dicEquipSoulSprites.ContainsKey(current.Key))
+				if (this.m_dicEquipSoulSprites.ContainsKey(soulRow.Key))
 				{
-					this.UpdateSoulTipByIndex(current.Key);
+					this.UpdateSoulTipByIndex(soulRow.Key);
 				}
 				else
 				{
 					LogSystem.Log(new object[]
 					{
 						"dicEquipSoulSprites does not contain the index: ",
-						current.Key,
+						soulRow.Key,
 						" in dicSoulSpritesParent,please check the data initialization"
 					});
 				}
@@ -1575,14 +1574,14 @@ public class StrengthenRoleController : IDisposable, IDataView
 	/// </summary>
 	private string GetGemSpriteNameByGemId(string gemId)
 	{
-		int num = 0;
+		int jewelType = 0;
 		JewelItemInfo jewelItemInfo = ItemManager.GetJewelItemInfo(gemId);
 		if (jewelItemInfo != null)
 		{
-			num = jewelItemInfo.iItemType;
+			jewelType = jewelItemInfo.iItemType;
 		}
 		string result = string.Empty;
-		switch (num)
+		switch (jewelType)
 		{
 		case 241:
 			result = "bskonglan";
@@ -1648,47 +1647,47 @@ public class StrengthenRoleController : IDisposable, IDataView
 		{
 			if (this.m_dicEquipGemSprites.ContainsKey(index))
 			{
-				UISprite[] array = this.m_dicEquipGemSprites[index];
+				UISprite[] gemSprites = this.m_dicEquipGemSprites[index];
 				// Every marker is hidden first, so markers for gems that were removed do not
 				// linger.
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < gemSprites.Length; i++)
 				{
-					array[i].gameObject.SetActive(false);
+					gemSprites[i].gameObject.SetActive(false);
 				}
-				int num = 0;
+				int shownCount = 0;
 				for (int j = 0; j < boxGemList.Count - 1; j++)
 				{
-					if (!(boxGemList[j] == string.Empty) && num < array.Length)
+					if (!(boxGemList[j] == string.Empty) && shownCount < gemSprites.Length)
 					{
-						array[num].gameObject.SetActive(true);
-						array[num].spriteName = this.GetGemSpriteNameByGemId(boxGemList[j]);
+						gemSprites[shownCount].gameObject.SetActive(true);
+						gemSprites[shownCount].spriteName = this.GetGemSpriteNameByGemId(boxGemList[j]);
 						if (Config.IsSpecialGemOpen == "0")
 						{
 							// With special gems off, markers are 16 px and step 18 px leftward
 							// from x = 30: 30, 12, -6, -24.
-							array[num].transform.localPosition = new Vector3((float)(30 - 18 * num), -34f, 0f);
-							array[num].width = array[num].height = 16;
+							gemSprites[shownCount].transform.localPosition = new Vector3((float)(30 - 18 * shownCount), -34f, 0f);
+							gemSprites[shownCount].width = gemSprites[shownCount].height = 16;
 						}
 						else if (boxGemList[4] != string.Empty)
 						{
 							// When a special gem is present, regular markers shift to 15, 0, -15,
 							// -30, freeing x = 30 for the special gem placed after the loop.
 							// Without one, they sit at 30, 15, 0, -15.
-							array[num].transform.localPosition = new Vector3((float)(15 - 15 * num), -34f, 0f);
+							gemSprites[shownCount].transform.localPosition = new Vector3((float)(15 - 15 * shownCount), -34f, 0f);
 						}
 						else
 						{
-							array[num].transform.localPosition = new Vector3((float)(30 - 15 * num), -34f, 0f);
+							gemSprites[shownCount].transform.localPosition = new Vector3((float)(30 - 15 * shownCount), -34f, 0f);
 						}
-						num++;
+						shownCount++;
 					}
 				}
-				if (boxGemList[4] != string.Empty && num < array.Length)
+				if (boxGemList[4] != string.Empty && shownCount < gemSprites.Length)
 				{
-					array[num].gameObject.SetActive(true);
-					array[num].spriteName = this.GetGemSpriteNameByGemId(boxGemList[4]);
-					array[num].transform.localPosition = new Vector3(30f, -34f, 0f);
-					num++;
+					gemSprites[shownCount].gameObject.SetActive(true);
+					gemSprites[shownCount].spriteName = this.GetGemSpriteNameByGemId(boxGemList[4]);
+					gemSprites[shownCount].transform.localPosition = new Vector3(30f, -34f, 0f);
+					shownCount++;
 				}
 			}
 			else
@@ -1742,9 +1741,9 @@ public class StrengthenRoleController : IDisposable, IDataView
 		this.UpdateGemTipByIndex(index);
 	}
 
-	public void DisplayPanel(bool flag)
+	public void DisplayPanel(bool visible)
 	{
-		this.m_MainTransform.gameObject.SetActive(flag);
+		this.m_MainTransform.gameObject.SetActive(visible);
 	}
 
 	/// <summary>
