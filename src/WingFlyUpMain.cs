@@ -267,14 +267,14 @@ public class WingFlyUpMain : IWingPanelTab
         m_SprtFightStatus = IView.GetChild<UISprite>("UIControl/fight/zi", m_prefab);
 
         m_ListWingBtn.Clear();
-        GameObject obj = null;
+        GameObject wingBtn = null;
         for (int i = 0; i < WING_TYPE_NUM; i++)
         {
             m_ArryTPObject[i] = IView.GetChild("UIControl/wing/panel1/hide" + i, m_prefab);
-            obj = IView.GetChild("UIControl/wing/panel2/btn" + i, m_prefab);
-            UIEventListener.Get(obj).onClick = OnClickWingBtn;
-            m_vWingBtnPos[i] = obj.transform.localPosition;
-            m_ListWingBtn.Add(obj);
+            wingBtn = IView.GetChild("UIControl/wing/panel2/btn" + i, m_prefab);
+            UIEventListener.Get(wingBtn).onClick = OnClickWingBtn;
+            m_vWingBtnPos[i] = wingBtn.transform.localPosition;
+            m_ListWingBtn.Add(wingBtn);
             m_ArryWingBtnPosIndex[i] = i;
         }
         m_vWingFlyPos[0] = new Vector3(-165f, 150f, -400);
@@ -401,13 +401,13 @@ public class WingFlyUpMain : IWingPanelTab
 
         if (m_ListSkillItem.Count == 0)
         {
-            GameObject obj = null;
+            GameObject skillItem = null;
             for (int i = 1; i <= 4; i++)
             {
-                obj = IView.GetChild("UIControl/YuYinWnd/SkillInfo/skill" + i, m_prefab);
-                if (obj != null)
+                skillItem = IView.GetChild("UIControl/YuYinWnd/SkillInfo/skill" + i, m_prefab);
+                if (skillItem != null)
                 {
-                    m_ListSkillItem.Add(obj);
+                    m_ListSkillItem.Add(skillItem);
                 }
             }
         }
@@ -609,8 +609,8 @@ public class WingFlyUpMain : IWingPanelTab
         int nIndex = 0;
         for (int nBtnIndex = 0; nBtnIndex < m_ListWingBtn.Count; nBtnIndex++)
         {
-            GameObject obj = m_ListWingBtn[nBtnIndex];
-            nCurWingType = GetIndexByName(obj, "btn");
+            GameObject wingBtn = m_ListWingBtn[nBtnIndex];
+            nCurWingType = GetIndexByName(wingBtn, "btn");
             if (nCurWingType == nWingIndex)
             {
                 // nIndex is the button's slot before it moves to the front. It picks which entry
@@ -621,7 +621,7 @@ public class WingFlyUpMain : IWingPanelTab
                 // the loop below. The other buttons keep their relative order, for example
                 // [btn0,btn1,btn2] becomes [btn2,btn0,btn1] when type 3 is chosen.
                 m_ListWingBtn.RemoveAt(nBtnIndex);
-                m_ListWingBtn.Insert(0, obj);
+                m_ListWingBtn.Insert(0, wingBtn);
                 break;
             }
         }
