@@ -121,7 +121,7 @@ public class WingStrengthenPanel : IView
 	
 	public override void OnConfigLoaded(VarStore store)
 	{
-		string text = store[0] as string;
+		string configName = store[0] as string;
 		TextAsset textAsset = store[1] as TextAsset;
 		// The store is collected before the null check, so it is released on every path.
 		store.Collect();
@@ -130,7 +130,7 @@ public class WingStrengthenPanel : IView
 			return;
 		}
 		// Only the VIP right table is parsed; other configs loaded through this panel are ignored.
-		if (text == mStrVipRight)
+		if (configName == mStrVipRight)
 		{
 			mVipRightDataManager.ParseVIPRightData(textAsset.bytes);
 		}
@@ -254,8 +254,8 @@ public class WingStrengthenPanel : IView
 			}
 			// strenMaxLevel is an expression string; its result caps the strengthen level for this
 			// wing.
-			int num = (int)Expression.Express(curWing.strenMaxLevel);
-			if (Instance.Get<WingDataManager>().wingStrenLevel + 1 <= num)
+			int maxStrenLevel = (int)Expression.Express(curWing.strenMaxLevel);
+			if (Instance.Get<WingDataManager>().wingStrenLevel + 1 <= maxStrenLevel)
 			{
 				DisplayStrenEffect();
 				// Remembers the level before the request so WingStrengthEffect can tell whether
@@ -413,14 +413,14 @@ public class WingStrengthenPanel : IView
 		}
 		// The value is a comma list with one entry per VIP level, so "2,4,6" gives VIP 1 a cap of
 		// 4.
-		string[] array = vIPRightInfoByID.ValueArray.Split(new char[]
+		string[] countsByVipLevel = vIPRightInfoByID.ValueArray.Split(new char[]
 		{
 			","[0]
 		});
-		int num = array.Length;
-		if (mRole.VipLevel < num)
+		int vipLevelCount = countsByVipLevel.Length;
+		if (mRole.VipLevel < vipLevelCount)
 		{
-			result = UtilTools.IntParse(array[(int)mRole.VipLevel], 0);
+			result = UtilTools.IntParse(countsByVipLevel[(int)mRole.VipLevel], 0);
 		}
 		return result;
 	}
@@ -505,12 +505,12 @@ public class WingStrengthenPanel : IView
 			}
 			DetailDisplayExp();
 		}
-		int num = (int)Expression.Express(curWing.strenMaxLevel);
+		int maxStrenLevel = (int)Expression.Express(curWing.strenMaxLevel);
 		wingLevelLabel.text = WingTool.TurnGlodYellow(UtilTools.StringBuilder(new object[]
 		{
 			Instance.Get<WingDataManager>().wingStrenLevel,
 			"/",
-			num
+			maxStrenLevel
 		}));
 		PropPack wingAddPackage = WingConfigManager.GetWingAddPackage(curWing);
 		if (wingAddPackage != null)
@@ -614,42 +614,42 @@ public class WingStrengthenPanel : IView
 	/// </summary>
 	private void AddExpEffect(object[] args)
 	{
-		float num = levelProcessBar.value;
-		num += 0.02f;
-		if (num >= targetReachValue)
+		float barValue = levelProcessBar.value;
+		barValue += 0.02f;
+		if (barValue >= targetReachValue)
 		{
-			num = targetReachValue;
+			barValue = targetReachValue;
 		}
 		if (!isFailure)
 		{
-			levelProcessBar.value = num;
+			levelProcessBar.value = barValue;
 		}
-		if (num >= targetReachValue)
+		if (barValue >= targetReachValue)
 		{
 			TimerManager.DestroyTimer(wingAddExpTimer);
-			bool flag = (bool)args[0];
-			if (flag)
+			bool fillToFull = (bool)args[0];
+			if (fillToFull)
 			{
-				int num2 = (int)args[1];
-				WingStrengthenConfig strenConfigByStrenLevel = WingConfigManager.GetStrenConfigByStrenLevel(num2 + 1);
-				float num3 = 0f;
+				int level = (int)args[1];
+				WingStrengthenConfig strenConfigByStrenLevel = WingConfigManager.GetStrenConfigByStrenLevel(level + 1);
+				float nextFill = 0f;
 				if (strenConfigByStrenLevel != null)
 				{
 					// Leftover experience as a fraction of the next level, for example 30 over a
 					// need of 100 gives 0.3; several level ups chain through more full fills.
-					num3 = (float)deltaExp / (float)strenConfigByStrenLevel.needExp;
+					nextFill = (float)deltaExp / (float)strenConfigByStrenLevel.needExp;
 					deltaExp -= strenConfigByStrenLevel.needExp;
 				}
 				else
 				{
-					num3 = 1f;
+					nextFill = 1f;
 				}
 				// The bar restarts at zero for the new level before the next fill begins.
 				levelProcessBar.value = 0f;
-				if (num3 < 1f)
+				if (nextFill < 1f)
 				{
-					targetReachValue = num3;
-					coverSprite.drawRegion = new Vector4(0f, 0f, num3, 1f);
+					targetReachValue = nextFill;
+					coverSprite.drawRegion = new Vector4(0f, 0f, nextFill, 1f);
 					TimerManager.AddTimerRepeat(wingAddExpTimer, 0.01f, AddExpEffect, new object[]
 					{
 						false
@@ -661,14 +661,14 @@ public class WingStrengthenPanel : IView
 					TimerManager.AddTimerRepeat(wingAddExpTimer, 0.01f, AddExpEffect, new object[]
 					{
 						true,
-						num2 + 1
+						level + 1
 					});
 				}
 				else
 				{
 					if (!isFailure)
 					{
-						levelProcessBar.value = num3;
+						levelProcessBar.value = nextFill;
 					}
 					// The spin state ends only when the animation does, so battle power and pack
 					// updates are held back until then.
@@ -716,22 +716,22 @@ public class WingStrengthenPanel : IView
 			{
 				addExp
 			});
-			int num = Instance.Get<WingDataManager>().wingExp + addExp;
-			float num2 = 0f;
+			int totalExp = Instance.Get<WingDataManager>().wingExp + addExp;
+			float fill = 0f;
 			// A full bar keeps the overflow in deltaExp for the level-up carry; otherwise deltaExp
 			// is cleared.
-			if ((float)num >= (float)strenConfigByStrenLevel.needExp)
+			if ((float)totalExp >= (float)strenConfigByStrenLevel.needExp)
 			{
-				num2 = 1f;
-				deltaExp = num - strenConfigByStrenLevel.needExp;
+				fill = 1f;
+				deltaExp = totalExp - strenConfigByStrenLevel.needExp;
 			}
 			else
 			{
-				num2 = (float)num / (float)strenConfigByStrenLevel.needExp;
+				fill = (float)totalExp / (float)strenConfigByStrenLevel.needExp;
 				deltaExp = 0;
 			}
-			targetReachValue = num2;
-			coverSprite.drawRegion = new Vector4(0f, 0f, num2, 1f);
+			targetReachValue = fill;
+			coverSprite.drawRegion = new Vector4(0f, 0f, fill, 1f);
 		}
 		else
 		{
@@ -831,32 +831,32 @@ public class WingStrengthenPanel : IView
 		TimerManager.DestroyTimer(ARROW_ROTATE_TIMERKEY);
 		// Each result owns a 90 degree sector; the stop angle is random inside it, 4 degrees from
 		// each edge, for example result 2 gives 94 to 176 degrees clockwise.
-		float num = (float)((strenResult - 1) * 90 + UnityEngine.Random.Range(4f, 86f)) * -1f;
-		if (num < 0f)
+		float stopAngle = (float)((strenResult - 1) * 90 + UnityEngine.Random.Range(4f, 86f)) * -1f;
+		if (stopAngle < 0f)
 		{
-			num += 360f;
+			stopAngle += 360f;
 		}
 		slowDownSpeed = arrowRotateSpeed;
 		TimerManager.AddTimerRepeat(ARROW_ROTATE_TIMERKEY, 0f, new TimerManager.TimerManagerHandlerArgs(SlowDownRotate), new object[]
 		{
-			num
+			stopAngle
 		});
 	}
 	private void SlowDownRotate(params object[] args)
 	{
-		float num = UtilTools.FloatParse(args[0].ToString(), 0f);
+		float targetAngle = UtilTools.FloatParse(args[0].ToString(), 0f);
 		pointer.Rotate(Vector3.forward, slowDownSpeed * Time.deltaTime * -1f, Space.Self);
 		float z = pointer.localEulerAngles.z;
 		if (slowDownSpeed < 100f)
 		{
 			// Below 100 degrees per second the speed follows the remaining clockwise angle, so it
 			// eases in; 360 degrees left gives 450, capped at 100.
-			float num2 = z - num;
-			if (num2 < 0f)
+			float remainingAngle = z - targetAngle;
+			if (remainingAngle < 0f)
 			{
-				num2 += 360f;
+				remainingAngle += 360f;
 			}
-			slowDownSpeed = 450f * num2 / 360f;
+			slowDownSpeed = 450f * remainingAngle / 360f;
 			if (slowDownSpeed > 100f)
 			{
 				slowDownSpeed = 100f;
@@ -867,7 +867,7 @@ public class WingStrengthenPanel : IView
 			slowDownSpeed *= 0.85f;
 		}
 		// Within 3 degrees of the target counts as arrived.
-		if (Mathf.Abs(num - z) < 3f)
+		if (Mathf.Abs(targetAngle - z) < 3f)
 		{
 			TimerManager.DestroyTimer(ARROW_ROTATE_TIMERKEY);
 			if (nowResult == 3)
@@ -888,10 +888,10 @@ public class WingStrengthenPanel : IView
 					// when the level did not change, and the carry-over is doubled when it did.
 					if (tempLevel == Instance.Get<WingDataManager>().wingStrenLevel)
 					{
-						float num3 = levelProcessBar.value;
-						float num4 = targetReachValue - num3;
-						num4 *= 2f;
-						targetReachValue = num3 + num4;
+						float barValue = levelProcessBar.value;
+						float gain = targetReachValue - barValue;
+						gain *= 2f;
+						targetReachValue = barValue + gain;
 						if (targetReachValue > 1f)
 						{
 							targetReachValue = 1f;
@@ -911,9 +911,9 @@ public class WingStrengthenPanel : IView
 	}
 	private bool IsInResultRange(int result, float nowAngles)
 	{
-		float num = (float)((result - 1) * 90 + UnityEngine.Random.Range(0f, 90f)) * -1f;
-		float num2 = (float)((result - 1) * 90 + 90) * -1f;
-		return nowAngles <= num2 && nowAngles >= num;
+		float randomAngle = (float)((result - 1) * 90 + UnityEngine.Random.Range(0f, 90f)) * -1f;
+		float sectorEndAngle = (float)((result - 1) * 90 + 90) * -1f;
+		return nowAngles <= sectorEndAngle && nowAngles >= randomAngle;
 	}
 	private void DisplayBlingEffect()
 	{
@@ -954,14 +954,14 @@ public class WingStrengthenPanel : IView
 		SystemText systemText = view as SystemText;
 		if (systemText != null)
 		{
-			int num = BattleAbility - m_BattleAbility;
-			if (num > 0)
+			int battleAbilityGain = BattleAbility - m_BattleAbility;
+			if (battleAbilityGain > 0)
 			{
-				systemText.AddBattlePointText(m_BattleAbility, num);
+				systemText.AddBattlePointText(m_BattleAbility, battleAbilityGain);
 			}
 			else
 			{
-				systemText.AddBattlePointText(m_BattleAbility, num);
+				systemText.AddBattlePointText(m_BattleAbility, battleAbilityGain);
 			}
 		}
 	}
