@@ -283,11 +283,11 @@ public class WorldMapZoomer : MapZoomer
                                 }
                             }
                         }
-                        string text = string.Empty;
-                        text = ServerStateManager.GetServerNameByID(WorldMapPanel.mMapManorInfoDic[northDesolateSceneId].CopyId.ToString());
-                        if (!UtilTools.isEmpty(text))
+                        string copyServerName = string.Empty;
+                        copyServerName = ServerStateManager.GetServerNameByID(WorldMapPanel.mMapManorInfoDic[northDesolateSceneId].CopyId.ToString());
+                        if (!UtilTools.isEmpty(copyServerName))
                         {
-                            ServerName = CreateLabel(text, 18);
+                            ServerName = CreateLabel(copyServerName, 18);
                             if (ServerName != null)
                             {
                                 ServerName.pivot = UIWidget.Pivot.Left;
@@ -367,10 +367,10 @@ public class WorldMapZoomer : MapZoomer
     /// <returns></returns>
     UILabel CreateLabel(string text, int size = 18)
     {
-        GameObject obj = CacheObjects.Instantiate(unitLabelPrefab) as GameObject;
-        if (obj != null)
+        GameObject labelObject = CacheObjects.Instantiate(unitLabelPrefab) as GameObject;
+        if (labelObject != null)
         {
-            UILabel label = obj.GetComponent<UILabel>();
+            UILabel label = labelObject.GetComponent<UILabel>();
             label.gameObject.SetActive(true);
             label.transform.parent = m_mapParentPanel;
             label.transform.localScale = Vector3.one;
@@ -818,9 +818,9 @@ public class WorldMapZoomer : MapZoomer
     {
         // Passes when only one argument is null, and the body then dereferences both.
         if (curInfo == null && data == null) return;
-        bool flag = IsHadVisable(curInfo.nationId);
+        bool isVisible = IsHadVisable(curInfo.nationId);
         //判断该区域节点是否激活
-        if (flag)
+        if (isVisible)
         {
             int price = 0;
             bool isValid = data.IsTargetSceneValid(curInfo.nationId, out price);
