@@ -119,14 +119,14 @@ public class WorldTowerDicPanel : IView
             for (int j = 0; j < items.Length; j++)
             {
                 WorldtInfo awardInfo = new WorldtInfo();
-                var item = items[j].Split(':');
+                var pair = items[j].Split(':');
                 // A malformed pair leaves the method before the grid is refilled, so the grid
                 // keeps the previous page while m_rewardList holds only the floors parsed so far.
-                if (item == null || item.Length != 2)
+                if (pair == null || pair.Length != 2)
                     return;
-                awardInfo.item = item[0];
+                awardInfo.item = pair[0];
                 // A count that does not parse becomes 0.
-                awardInfo.num = UtilTools.IntParse(item[1], 0);
+                awardInfo.num = UtilTools.IntParse(pair[1], 0);
                 listData.Add(awardInfo);
             }
             dataList.Add(listData);
@@ -344,12 +344,12 @@ public class WorldTowerDicPanel : IView
                 }
                 else
                 {
-                    PackItemInfo item1 = new PackItemInfo();
-                    item1.itemId = dataSour[i].item;
-                    item1.quality = info.iColorLevel;
-                    item1.iconPath = UtilTools.StringBuilder(ResourceDefine.IconItemPath, info.strPhoto);
-                    item1.stackNumber = dataSour[i].num;
-                    ItemObjectShow.SingleItemShow(item1, awardSprite.transform, 0, null);
+                    PackItemInfo packItem = new PackItemInfo();
+                    packItem.itemId = dataSour[i].item;
+                    packItem.quality = info.iColorLevel;
+                    packItem.iconPath = UtilTools.StringBuilder(ResourceDefine.IconItemPath, info.strPhoto);
+                    packItem.stackNumber = dataSour[i].num;
+                    ItemObjectShow.SingleItemShow(packItem, awardSprite.transform, 0, null);
                 }
 
             }
