@@ -118,13 +118,13 @@ public class WorldTowerOverPanel : IView
         for (int i = 0; i < rewardCount; i++)
         {
             m_reward[i].gameObject.SetActive(true);
-            var item = UtilsProp.GetItemInfo(_rewardlist[i].item);
+            var itemInfo = UtilsProp.GetItemInfo(_rewardlist[i].item);
             // An unknown item stops here, so later slots keep their previous state.
-            if (item == null)
+            if (itemInfo == null)
                 return;
             if (UtilsProp.GetTypeByItemId(_rewardlist[i].item) == ItemInfo.Type.Equip)
             {
-                var equipInfo = item as EquipItemInfo;
+                var equipInfo = itemInfo as EquipItemInfo;
 
                 var pakInfo = new PackItemInfo()
                 {
@@ -137,7 +137,7 @@ public class WorldTowerOverPanel : IView
             }
             else
             {
-                ItemObjectShow.SingleItemShow(new PackItemInfo() { itemId = _rewardlist[i].item, quality = item.iColorLevel, iconPath = UtilTools.StringBuilder(ResourceDefine.IconItemPath, item.strPhoto), stackNumber = _rewardlist[i].num }, m_reward[i].transform, 0, null);
+                ItemObjectShow.SingleItemShow(new PackItemInfo() { itemId = _rewardlist[i].item, quality = itemInfo.iColorLevel, iconPath = UtilTools.StringBuilder(ResourceDefine.IconItemPath, itemInfo.strPhoto), stackNumber = _rewardlist[i].num }, m_reward[i].transform, 0, null);
             }
         }
         for (int i = rewardCount; i < 3; i++)
