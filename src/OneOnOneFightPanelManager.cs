@@ -146,7 +146,7 @@ public class OneOnOneFightPanelManager
                 case S2C_OneOnOne_Msg.SVS_SERVER_RESPOND_LAST_CHOOSE_PET:
                     string petOnlyId = args.GetString(argsIndex++);
                     string godOnlyId = args.GetString(argsIndex++);
-                    OneOnOneFightPanel fig2 = null;
+                    OneOnOneFightPanel fightPanel = null;
                     // An empty id leaves the existing selection in that slot unchanged; the id is
                     // only stored when the local data manager knows it.
                     if (!string.IsNullOrEmpty(petOnlyId))
@@ -154,10 +154,10 @@ public class OneOnOneFightPanelManager
                         PetInfoVo pet = Instance.Get<PetDataManager>().GetPetInfoVoByPetUID(petOnlyId);
                         if (pet != null)
                         {
-                            fig2 = GUIManager.GetViewRuning<OneOnOneFightPanel>("OneOnOneFightPanel");
-                            if (fig2 != null)
+                            fightPanel = GUIManager.GetViewRuning<OneOnOneFightPanel>("OneOnOneFightPanel");
+                            if (fightPanel != null)
                             {
-                                fig2.ShowSelectPet(pet);
+                                fightPanel.ShowSelectPet(pet);
                             }
                             OneOnOneFightPanel.mSelectedPetId[1] = petOnlyId;
                         }
@@ -167,15 +167,15 @@ public class OneOnOneFightPanelManager
                         LegendGodInfo god = Instance.Get<LegendGodDataManager>().GetLegendGodInfo(godOnlyId);
                         if (god != null)
                         {
-                            if (fig2 == null)
+                            if (fightPanel == null)
                             {
                                 // The panel lookup is reused from the pet branch and only repeated
                                 // when that branch did not fetch it.
-                                fig2 = GUIManager.GetViewRuning<OneOnOneFightPanel>("OneOnOneFightPanel");
+                                fightPanel = GUIManager.GetViewRuning<OneOnOneFightPanel>("OneOnOneFightPanel");
                             }
-                            if (fig2 != null)
+                            if (fightPanel != null)
                             {
-                                fig2.ShowSelectGod(god);
+                                fightPanel.ShowSelectGod(god);
                             }
                             OneOnOneFightPanel.mSelectedPetId[2] = god.mGodUid;
                         }
@@ -285,13 +285,13 @@ public class OneOnOneFightPanelManager
                     } 
                     break;
                 case SVSBattleServerSubMsg.R2C_SVSBATTLE_DAMAGE_HP_TOTAL:
-                    OneOnOneBattlegroundPanel barea2 = GUIManager.GetView<OneOnOneBattlegroundPanel>("OneOnOneBattlegroundPanel");
-                    if (barea2 != null)
+                    OneOnOneBattlegroundPanel battlegroundPanel = GUIManager.GetView<OneOnOneBattlegroundPanel>("OneOnOneBattlegroundPanel");
+                    if (battlegroundPanel != null)
                     {
                         int dmg1 = args.GetInt(argsIndex++);
                         int dmg2 = args.GetInt(argsIndex++);
                         // The totals go through string and back to float before display.
-                        barea2.ShowDamageTotal(UtilTools.FloatParse(dmg1.ToString()), UtilTools.FloatParse(dmg2.ToString())); 
+                        battlegroundPanel.ShowDamageTotal(UtilTools.FloatParse(dmg1.ToString()), UtilTools.FloatParse(dmg2.ToString())); 
                     }
                     break;
                 default:
