@@ -232,8 +232,8 @@ public class GuideData
                                         // Content is a text key, not literal text. The localised
                                         // string is split on '|' into separate chat lines; for
                                         // example "Hi|Tap here" gives two entries.
-                                        string str = TextManager.GetString(c.GetStringValue("Content"));
-                                        chatUnit.content = UtilTools.Split(str, '|');
+                                        string contentText = TextManager.GetString(c.GetStringValue("Content"));
+                                        chatUnit.content = UtilTools.Split(contentText, '|');
                                         chatUnit.readPath = c.GetBooleanValue("ReadPath");
                                         // ReadPath selects anchoring to a UI path or to a fixed
                                         // Vector3 Point. Chat units have no bPack variant.
@@ -274,8 +274,8 @@ public class GuideData
                                             guideInfo.fAutoTimer = c.GetFloatValue("AutoTime", 0f);
                                         }
                                         
-                                        string str = TextManager.GetString(c.GetStringValue("Content"));
-                                        chatUnit.content = UtilTools.Split(str, '|');
+                                        string contentText = TextManager.GetString(c.GetStringValue("Content"));
+                                        chatUnit.content = UtilTools.Split(contentText, '|');
                                         chatUnit.readPath = c.GetBooleanValue("ReadPath");
                                         if (chatUnit.readPath)
                                         {
