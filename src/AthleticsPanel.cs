@@ -290,40 +290,40 @@ public class AthleticsPanel : IView
     {
         // Entries 0 and 1 of the reply are not read here; the sub-command sits at index 2 and
         // every field after it is read in order.
-        int p = 2;
-        int subcmd = args.GetInt(p++);
+        int argIndex = 2;
+        int subcmd = args.GetInt(argIndex++);
         if (subcmd == (int)SERVER_SUB_AREAN.ARENA_SUB_MSG_GET_CANDIDATE)
         {
-            int count = args.GetInt(p++);
+            int count = args.GetInt(argIndex++);
             if (count > 0)
             {
                 // At most three candidates are shown even if the server reports more; the rest of
                 // the payload is never read.
                 count = Mathf.Min(3,count);
-                // Each candidate occupies a fixed span of len entries, so p jumps by len per role
-                // regardless of how many fields ResovleRole consumes.
-                int len = args.GetInt(p++);
+                // Each candidate occupies a fixed span of len entries, so argIndex jumps by len per
+                // role regardless of how many fields ResovleRole consumes.
+                int len = args.GetInt(argIndex++);
                 mUIGrid.ClearCustomGrid();
                 // Locator transforms from the previous list are dropped so DelayCreateModels only
                 // rebuilds models for the roles about to be bound.
                 bottomPairRoles.Clear();
                 for (int i = 0; i < count;i ++)
                 {
-                    mUIGrid.AddCustomData(ResovleRole(p,args));
-                    p += len;
+                    mUIGrid.AddCustomData(ResovleRole(argIndex,args));
+                    argIndex += len;
                 }
                 mUIGrid.UpdateCustomView();
             }
         }
         else if (subcmd == (int)SERVER_SUB_AREAN.ARENA_SUB_MSG_SELF_INFO)
         {
-            int own_consume = args.GetInt(p++);
-            int fix_goods = args.GetInt(p++);
-            mCurRank = args.GetInt(p++);
-            int oldRank = args.GetInt(p++);
-            Int64 courageCount = args.GetInt64(p++);
-            mcurRecordName = args.GetString(p++);
-            string awardKey = args.GetString(p++);
+            int own_consume = args.GetInt(argIndex++);
+            int fix_goods = args.GetInt(argIndex++);
+            mCurRank = args.GetInt(argIndex++);
+            int oldRank = args.GetInt(argIndex++);
+            Int64 courageCount = args.GetInt64(argIndex++);
+            mcurRecordName = args.GetString(argIndex++);
+            string awardKey = args.GetString(argIndex++);
             #region 时时更新
             // The title depends on which configured record tier matches the current record name;
             // no match keeps the previous title.
