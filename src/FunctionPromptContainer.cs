@@ -389,13 +389,13 @@ public class FunctionPromptContainer : MainViewContainer
     void OnNationalActivity()
     {
         SoundControl.PlayUIAudio(1);
-        string ms = string.Empty;
-        ms = TextManager.GetUIString("UI232010");
+        string promptText = string.Empty;
+        promptText = TextManager.GetUIString("UI232010");
 
         PromptType prompt = PoolManager.PopObject<PromptType>(2020);
         prompt.layer = 3;
         prompt.title = TextManager.GetUIString("UI50022");
-        prompt.content = ms;
+        prompt.content = promptText;
         prompt.style = PromptType.Style.CANCEL;
         // Confirming sends the banquet state message with 1; cancelling sends nothing.
         prompt.callback_ok = ConfirmQuit;
