@@ -222,14 +222,14 @@ public class SecretAwardEnterPanel : SecretEnterPanel
         surplusCount_open = args.GetInt(index++);
         maxCount_open = args.GetInt(index++);
         // The server sends a flat count of values. Each reward is an id/grade pair, so 6 values
-        // give n = 3 items.
-        int n = args.GetInt(index++) / 2;
+        // give rewardCount = 3 items.
+        int rewardCount = args.GetInt(index++) / 2;
         if (!GUIManager.HasView<SecretRaidsPanel>()) {
             GUIManager.ShowView<SecretRaidsPanel>();
         }
         // Eight arguments are passed, and the index and list let the raids panel continue reading
         // the rewards from where this method stopped.
-        GUIManager.CallViewFunc<SecretRaidsPanel>(OnCallSecretRaidsPanel, sceneId, exp, copper, surplusCount_open, maxCount_open, n, index, args);
+        GUIManager.CallViewFunc<SecretRaidsPanel>(OnCallSecretRaidsPanel, sceneId, exp, copper, surplusCount_open, maxCount_open, rewardCount, index, args);
     }
 
     void OnCallSecretRaidsPanel(IView view, params object[] arge)
@@ -245,13 +245,13 @@ public class SecretAwardEnterPanel : SecretEnterPanel
         long copper = (long)arge[2];
         surplusCount_open = (int)arge[3];
         maxCount_open = (int)arge[4];
-        int n = (int)arge[5];
+        int rewardCount = (int)arge[5];
         int index = (int)arge[6];
         VarList args = (VarList)arge[7];
         SecretRaidsPanel panel = view as SecretRaidsPanel;
         if (panel != null)
         {
-            panel.SetInfo(sceneId, exp, copper, surplusCount_open, maxCount_open, n, index, args);
+            panel.SetInfo(sceneId, exp, copper, surplusCount_open, maxCount_open, rewardCount, index, args);
             SetLabelInfo();
         }
     }
