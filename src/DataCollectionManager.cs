@@ -92,9 +92,9 @@ public class DataCollectionManager : Singleton<DataCollectionManager>
             return;
         if (!Config.bNeedDataCollect)
             return;
-        string temp = string.Empty;//存储  账号名
+        string userName = string.Empty;//存储  账号名
         // PlayerPrefs.GetString returns an empty string when "UserName" was never stored.
-        temp = PlayerPrefs.GetString("UserName");
+        userName = PlayerPrefs.GetString("UserName");
         switch (type)
         {
             case DataCollectType.LOGIN://登录
@@ -102,15 +102,15 @@ public class DataCollectionManager : Singleton<DataCollectionManager>
                 break;
             case DataCollectType.CREATE_ROLE://创建角色
                 SnailPluginsUtils.getInstance.U3DCollectCreateRole(intervalTime);
-                SnailPluginsUtils.getInstance.U3DCustomEvent("1", Config.channelId, temp, Config.gameId, Config.ScreenResolution);
+                SnailPluginsUtils.getInstance.U3DCustomEvent("1", Config.channelId, userName, Config.gameId, Config.ScreenResolution);
                 break;
             case DataCollectType.DIS_CONNECT://断开 连接
                 SnailPluginsUtils.getInstance.U3DCollectOffLine(intervalTime);
-                SnailPluginsUtils.getInstance.U3DCustomEvent("3", Config.channelId, temp, Config.gameId, Config.ScreenResolution);
+                SnailPluginsUtils.getInstance.U3DCustomEvent("3", Config.channelId, userName, Config.gameId, Config.ScreenResolution);
                 break;
             case DataCollectType.RESOURCE_LOAD:
                 SnailPluginsUtils.getInstance.U3DCollectLoadResource(isSucc);
-                SnailPluginsUtils.getInstance.U3DCustomEvent("4", Config.channelId, temp, Config.gameId, Config.ScreenResolution);
+                SnailPluginsUtils.getInstance.U3DCustomEvent("4", Config.channelId, userName, Config.gameId, Config.ScreenResolution);
                 break;
             case DataCollectType.GAME_END:
                 SnailPluginsUtils.getInstance.U3DLoginOut(0, intervalTime);
