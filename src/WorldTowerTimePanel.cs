@@ -60,10 +60,10 @@ public class WorldTowerTimePanel : IView
 		}
 	}
 
-	public void setTimeCountShow(bool flag)
+	public void setTimeCountShow(bool show)
 	{
-		this.timeObj.SetActive(flag);
-		this.bgObj.SetActive(flag);
+		this.timeObj.SetActive(show);
+		this.bgObj.SetActive(show);
 	}
 
 	public void destroyTime()
@@ -96,161 +96,161 @@ public class WorldTowerTimePanel : IView
 
 	private void setLevelPic(int level)
 	{
-		UISprite component = this.m_levelPic.transform.FindChild("ceng").GetComponent<UISprite>();
-		if (component != null)
+		UISprite cengSprite = this.m_levelPic.transform.FindChild("ceng").GetComponent<UISprite>();
+		if (cengSprite != null)
 		{
 			// Resets the "ceng" offset on every call, because the three-digit branch moves it to
 			// 118.
-			component.transform.localPosition = new Vector3(72f, 0f, 0f);
+			cengSprite.transform.localPosition = new Vector3(72f, 0f, 0f);
 		}
 		// A single digit sits centred at 0 with num2 and num3 hidden. A level of 0 or below
 		// matches no branch and leaves the sprites as they were.
 		if (level > 0 && level < 10)
 		{
-			Transform transform = this.m_levelPic.transform.FindChild("num1");
-			if (transform == null)
+			Transform firstDigit = this.m_levelPic.transform.FindChild("num1");
+			if (firstDigit == null)
 			{
 				return;
 			}
-			if (!transform.gameObject.activeSelf)
+			if (!firstDigit.gameObject.activeSelf)
 			{
-				transform.gameObject.SetActive(true);
+				firstDigit.gameObject.SetActive(true);
 			}
-			UISprite component2 = transform.GetComponent<UISprite>();
-			if (component2 == null)
+			UISprite firstDigitSprite = firstDigit.GetComponent<UISprite>();
+			if (firstDigitSprite == null)
 			{
 				return;
 			}
-			component2.spriteName = UtilTools.StringBuilder(new object[]
+			firstDigitSprite.spriteName = UtilTools.StringBuilder(new object[]
 			{
 				"_",
 				level.ToString()
 			});
-			transform.transform.localPosition = new Vector3(0f, 0f, 0f);
-			Transform transform2 = this.m_levelPic.transform.FindChild("num2");
-			if (transform2 == null)
+			firstDigit.transform.localPosition = new Vector3(0f, 0f, 0f);
+			Transform secondDigit = this.m_levelPic.transform.FindChild("num2");
+			if (secondDigit == null)
 			{
 				return;
 			}
-			if (transform2.gameObject.activeSelf)
+			if (secondDigit.gameObject.activeSelf)
 			{
-				transform2.gameObject.SetActive(false);
+				secondDigit.gameObject.SetActive(false);
 			}
-			Transform transform3 = this.m_levelPic.transform.FindChild("num3");
-			if (transform3 != null)
+			Transform thirdDigit = this.m_levelPic.transform.FindChild("num3");
+			if (thirdDigit != null)
 			{
-				transform3.gameObject.SetActive(false);
+				thirdDigit.gameObject.SetActive(false);
 			}
 		}
 		else if (level > 9 && level < 100)
 		{
-			Transform transform4 = this.m_levelPic.transform.FindChild("num1");
-			if (transform4 == null)
+			Transform firstDigit = this.m_levelPic.transform.FindChild("num1");
+			if (firstDigit == null)
 			{
 				return;
 			}
-			if (!transform4.gameObject.activeSelf)
+			if (!firstDigit.gameObject.activeSelf)
 			{
-				transform4.gameObject.SetActive(true);
+				firstDigit.gameObject.SetActive(true);
 			}
-			UISprite component3 = transform4.GetComponent<UISprite>();
-			if (component3 == null)
+			UISprite firstDigitSprite = firstDigit.GetComponent<UISprite>();
+			if (firstDigitSprite == null)
 			{
 				return;
 			}
 			// Two digits are split into tens and units, so 47 gives "_4" on num1 and "_7" on num2.
-			component3.spriteName = UtilTools.StringBuilder(new object[]
+			firstDigitSprite.spriteName = UtilTools.StringBuilder(new object[]
 			{
 				"_",
 				(level / 10).ToString()
 			});
-			transform4.transform.localPosition = new Vector3(-20f, 0f, 0f);
-			Transform transform5 = this.m_levelPic.transform.FindChild("num2");
-			if (transform5 == null)
+			firstDigit.transform.localPosition = new Vector3(-20f, 0f, 0f);
+			Transform secondDigit = this.m_levelPic.transform.FindChild("num2");
+			if (secondDigit == null)
 			{
 				return;
 			}
-			if (!transform5.gameObject.activeSelf)
+			if (!secondDigit.gameObject.activeSelf)
 			{
-				transform5.gameObject.SetActive(true);
+				secondDigit.gameObject.SetActive(true);
 			}
-			UISprite component4 = transform5.GetComponent<UISprite>();
-			if (component4 == null)
+			UISprite secondDigitSprite = secondDigit.GetComponent<UISprite>();
+			if (secondDigitSprite == null)
 			{
 				return;
 			}
-			component4.spriteName = UtilTools.StringBuilder(new object[]
+			secondDigitSprite.spriteName = UtilTools.StringBuilder(new object[]
 			{
 				"_",
 				(level % 10).ToString()
 			});
-			transform5.transform.localPosition = new Vector3(20f, 0f, 0f);
-			Transform transform6 = this.m_levelPic.transform.FindChild("num3");
-			if (transform6 != null)
+			secondDigit.transform.localPosition = new Vector3(20f, 0f, 0f);
+			Transform thirdDigit = this.m_levelPic.transform.FindChild("num3");
+			if (thirdDigit != null)
 			{
-				transform6.gameObject.SetActive(false);
+				thirdDigit.gameObject.SetActive(false);
 			}
 		}
 		else if (level > 99 && level <= WorldTowerPanel.MAXLEVEL)
 		{
-			if (component != null)
+			if (cengSprite != null)
 			{
-				component.transform.localPosition = new Vector3(118f, 0f, 0f);
+				cengSprite.transform.localPosition = new Vector3(118f, 0f, 0f);
 			}
-			Transform transform7 = this.m_levelPic.transform.FindChild("num1");
-			if (transform7 != null)
+			Transform firstDigit = this.m_levelPic.transform.FindChild("num1");
+			if (firstDigit != null)
 			{
-				if (!transform7.gameObject.activeSelf)
+				if (!firstDigit.gameObject.activeSelf)
 				{
-					transform7.gameObject.SetActive(true);
+					firstDigit.gameObject.SetActive(true);
 				}
-				UISprite component5 = transform7.GetComponent<UISprite>();
-				if (component5 != null)
+				UISprite firstDigitSprite = firstDigit.GetComponent<UISprite>();
+				if (firstDigitSprite != null)
 				{
 					// Three digits are split into hundreds, tens and units, so 123 gives "_1",
 					// "_2" and "_3".
-					component5.spriteName = UtilTools.StringBuilder(new object[]
+					firstDigitSprite.spriteName = UtilTools.StringBuilder(new object[]
 					{
 						"_",
 						(level / 100).ToString()
 					});
-					transform7.localPosition = new Vector3(-20f, 0f, 0f);
+					firstDigit.localPosition = new Vector3(-20f, 0f, 0f);
 				}
 			}
-			Transform transform8 = this.m_levelPic.transform.FindChild("num2");
-			if (transform8 != null)
+			Transform secondDigit = this.m_levelPic.transform.FindChild("num2");
+			if (secondDigit != null)
 			{
-				if (!transform8.gameObject.activeSelf)
+				if (!secondDigit.gameObject.activeSelf)
 				{
-					transform8.gameObject.SetActive(true);
+					secondDigit.gameObject.SetActive(true);
 				}
-				UISprite component6 = transform8.GetComponent<UISprite>();
-				if (component6 != null)
+				UISprite secondDigitSprite = secondDigit.GetComponent<UISprite>();
+				if (secondDigitSprite != null)
 				{
-					component6.spriteName = UtilTools.StringBuilder(new object[]
+					secondDigitSprite.spriteName = UtilTools.StringBuilder(new object[]
 					{
 						"_",
 						(level / 10 % 10).ToString()
 					});
-					transform8.localPosition = new Vector3(20f, 0f, 0f);
+					secondDigit.localPosition = new Vector3(20f, 0f, 0f);
 				}
 			}
-			Transform transform9 = this.m_levelPic.transform.FindChild("num3");
-			if (transform9 != null)
+			Transform thirdDigit = this.m_levelPic.transform.FindChild("num3");
+			if (thirdDigit != null)
 			{
-				if (!transform9.gameObject.activeSelf)
+				if (!thirdDigit.gameObject.activeSelf)
 				{
-					transform9.gameObject.SetActive(true);
+					thirdDigit.gameObject.SetActive(true);
 				}
-				UISprite component7 = transform9.GetComponent<UISprite>();
-				if (component7 != null)
+				UISprite thirdDigitSprite = thirdDigit.GetComponent<UISprite>();
+				if (thirdDigitSprite != null)
 				{
-					component7.spriteName = UtilTools.StringBuilder(new object[]
+					thirdDigitSprite.spriteName = UtilTools.StringBuilder(new object[]
 					{
 						"_",
 						(level % 10).ToString()
 					});
-					transform9.localPosition = new Vector3(64f, 0f, 0f);
+					thirdDigit.localPosition = new Vector3(64f, 0f, 0f);
 				}
 			}
 		}
