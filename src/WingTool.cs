@@ -163,18 +163,18 @@ public class WingTool
 		{
 			currentPack.Sort();
 			int count = currentPack.Keys.Count;
-			string[] array = new string[count];
-			int num = 0;
+			string[] propValues = new string[count];
+			int index = 0;
 			using (var enumerator = currentPack.Keys.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					string current = enumerator.Current;
-					array[num] = LabelTool.RedString(currentPack.GetPropValue(current).ToString());
-					num++;
+					propValues[index] = LabelTool.RedString(currentPack.GetPropValue(current).ToString());
+					index++;
 				}
 			}
-			result = string.Format(uistring, array);
+			result = string.Format(uistring, propValues);
 		}
 		return result;
 	}
@@ -215,10 +215,10 @@ public class WingTool
 	/// </summary>
 	public static void DisplayProps(PropPack addPack, ref List<UILabel> propList, int colorType = -1)
 	{
-		int num = 0;
+		int labelIndex = 0;
 		if (addPack == null)
 		{
-			for (int i = num; i < propList.Count; i++)
+			for (int i = labelIndex; i < propList.Count; i++)
 			{
 				propList[i].gameObject.SetActive(false);
 			}
@@ -226,41 +226,41 @@ public class WingTool
 		}
 		foreach (string current in addPack.Keys)
 		{
-			if (num >= propList.Count)
+			if (labelIndex >= propList.Count)
 			{
 				break;
 			}
-			propList[num].gameObject.SetActive(true);
-			string empty = current;
-			if (!(empty == "MinAttackAdd"))
+			propList[labelIndex].gameObject.SetActive(true);
+			string labelKey = current;
+			if (!(labelKey == "MinAttackAdd"))
 			{
-				if (empty == "MaxAttackAdd")
+				if (labelKey == "MaxAttackAdd")
 				{
-					empty = "AttackAdd";
+					labelKey = "AttackAdd";
 				}
-				string text = string.Empty;
+				string valueText = string.Empty;
 				// Rate values are stored in hundredths of a percent and cut down by integer
 				// division, so 1550 shows as "+15%".
 				if (current.Contains("Rate"))
 				{
-					int num2 = UtilTools.IntParse(addPack.GetPropValue(current).ToString(), 0);
-					text = "+" + num2 / 100 + "%";
+					int rateValue = UtilTools.IntParse(addPack.GetPropValue(current).ToString(), 0);
+					valueText = "+" + rateValue / 100 + "%";
 				}
 				else
 				{
-					text = "+" + addPack.GetPropValue(current);
+					valueText = "+" + addPack.GetPropValue(current);
 				}
 				if (colorType != -1)
 				{
-					text = LabelTool.Quality(text, colorType);
+					valueText = LabelTool.Quality(valueText, colorType);
 				}
-				propList[num].text = TextManager.GetUIString(empty) + text;
-				num++;
+				propList[labelIndex].text = TextManager.GetUIString(labelKey) + valueText;
+				labelIndex++;
 			}
 		}
-		if (num < propList.Count)
+		if (labelIndex < propList.Count)
 		{
-			for (int j = num; j < propList.Count; j++)
+			for (int j = labelIndex; j < propList.Count; j++)
 			{
 				propList[j].gameObject.SetActive(false);
 			}
@@ -273,10 +273,10 @@ public class WingTool
 	/// </summary>
 	public static void DisplayPropValues(PropPack addPack, ref List<UILabel> propList, int colorType = -1)
 	{
-		int num = 0;
+		int labelIndex = 0;
 		if (addPack == null)
 		{
-			for (int i = num; i < propList.Count; i++)
+			for (int i = labelIndex; i < propList.Count; i++)
 			{
 				propList[i].gameObject.SetActive(false);
 			}
@@ -284,43 +284,43 @@ public class WingTool
 		}
 		foreach (string current in addPack.Keys)
 		{
-			if (num >= propList.Count)
+			if (labelIndex >= propList.Count)
 			{
 				break;
 			}
-			propList[num].gameObject.SetActive(true);
-			string empty = current;
-			if (!(empty == "MinAttackAdd"))
+			propList[labelIndex].gameObject.SetActive(true);
+			string labelKey = current;
+			if (!(labelKey == "MinAttackAdd"))
 			{
-				if (empty == "MaxAttackAdd")
+				if (labelKey == "MaxAttackAdd")
 				{
-					empty = "AttackAdd";
+					labelKey = "AttackAdd";
 				}
-				string text = "+" + addPack.GetPropValue(current);
+				string valueText = "+" + addPack.GetPropValue(current);
 				if (colorType != -1)
 				{
-					text = LabelTool.Quality(text, colorType);
+					valueText = LabelTool.Quality(valueText, colorType);
 				}
-				propList[num].text = text;
-				num++;
+				propList[labelIndex].text = valueText;
+				labelIndex++;
 			}
 		}
-		if (num < propList.Count)
+		if (labelIndex < propList.Count)
 		{
-			for (int j = num; j < propList.Count; j++)
+			for (int j = labelIndex; j < propList.Count; j++)
 			{
 				propList[j].gameObject.SetActive(false);
 			}
 		}
 	}
 
-	public static string GetMoneyIcon(int flag)
+	public static string GetMoneyIcon(int moneyType)
 	{
-		if (flag == 0)
+		if (moneyType == 0)
 		{
 			return "tongqian";
 		}
-		if (flag == 1)
+		if (moneyType == 1)
 		{
 			return "yuanbao";
 		}
@@ -343,30 +343,30 @@ public class WingTool
 	/// </summary>
 	public static List<int> GetSuitActivateNum(int runeNum)
 	{
-		List<int> list = new List<int>();
+		List<int> thresholds = new List<int>();
 		if (runeNum >= 8)
 		{
-			list.Add(2);
-			list.Add(4);
-			list.Add(6);
-			list.Add(8);
+			thresholds.Add(2);
+			thresholds.Add(4);
+			thresholds.Add(6);
+			thresholds.Add(8);
 		}
 		else if (runeNum > 5)
 		{
-			list.Add(2);
-			list.Add(4);
-			list.Add(6);
+			thresholds.Add(2);
+			thresholds.Add(4);
+			thresholds.Add(6);
 		}
 		else if (runeNum > 3)
 		{
-			list.Add(2);
-			list.Add(4);
+			thresholds.Add(2);
+			thresholds.Add(4);
 		}
 		else if (runeNum > 1)
 		{
-			list.Add(2);
+			thresholds.Add(2);
 		}
-		return list;
+		return thresholds;
 	}
 
 	/// <summary>
@@ -379,71 +379,71 @@ public class WingTool
 		{
 			return;
 		}
-		Dictionary<string, float> dictionary = new Dictionary<string, float>();
+		Dictionary<string, float> propValues = new Dictionary<string, float>();
 		foreach (string current in propPack.Keys)
 		{
-			dictionary.Add(current, propPack.GetPropValue(current));
+			propValues.Add(current, propPack.GetPropValue(current));
 		}
 		propPack = new PropPack();
-		if (dictionary.ContainsKey("Str"))
+		if (propValues.ContainsKey("Str"))
 		{
-			propPack.SetPropValue("Str", dictionary["Str"]);
+			propPack.SetPropValue("Str", propValues["Str"]);
 		}
-		if (dictionary.ContainsKey("Dex"))
+		if (propValues.ContainsKey("Dex"))
 		{
-			propPack.SetPropValue("Dex", dictionary["Dex"]);
+			propPack.SetPropValue("Dex", propValues["Dex"]);
 		}
-		if (dictionary.ContainsKey("Ing"))
+		if (propValues.ContainsKey("Ing"))
 		{
-			propPack.SetPropValue("Ing", dictionary["Ing"]);
+			propPack.SetPropValue("Ing", propValues["Ing"]);
 		}
-		if (dictionary.ContainsKey("Sta"))
+		if (propValues.ContainsKey("Sta"))
 		{
-			propPack.SetPropValue("Sta", dictionary["Sta"]);
+			propPack.SetPropValue("Sta", propValues["Sta"]);
 		}
-		if (dictionary.ContainsKey("HPAdd"))
+		if (propValues.ContainsKey("HPAdd"))
 		{
-			propPack.SetPropValue("HPAdd", dictionary["HPAdd"]);
+			propPack.SetPropValue("HPAdd", propValues["HPAdd"]);
 		}
-		if (dictionary.ContainsKey("MinAttackAdd"))
+		if (propValues.ContainsKey("MinAttackAdd"))
 		{
-			propPack.SetPropValue("MinAttackAdd", dictionary["MinAttackAdd"]);
+			propPack.SetPropValue("MinAttackAdd", propValues["MinAttackAdd"]);
 		}
-		if (dictionary.ContainsKey("MaxAttackAdd"))
+		if (propValues.ContainsKey("MaxAttackAdd"))
 		{
-			propPack.SetPropValue("MaxAttackAdd", dictionary["MaxAttackAdd"]);
+			propPack.SetPropValue("MaxAttackAdd", propValues["MaxAttackAdd"]);
 		}
-		if (dictionary.ContainsKey("DefendAdd"))
+		if (propValues.ContainsKey("DefendAdd"))
 		{
-			propPack.SetPropValue("DefendAdd", dictionary["DefendAdd"]);
+			propPack.SetPropValue("DefendAdd", propValues["DefendAdd"]);
 		}
-		if (dictionary.ContainsKey("HitAdd"))
+		if (propValues.ContainsKey("HitAdd"))
 		{
-			propPack.SetPropValue("HitAdd", dictionary["HitAdd"]);
+			propPack.SetPropValue("HitAdd", propValues["HitAdd"]);
 		}
-		if (dictionary.ContainsKey("MissAdd"))
+		if (propValues.ContainsKey("MissAdd"))
 		{
-			propPack.SetPropValue("MissAdd", dictionary["MissAdd"]);
+			propPack.SetPropValue("MissAdd", propValues["MissAdd"]);
 		}
-		if (dictionary.ContainsKey("CritAdd"))
+		if (propValues.ContainsKey("CritAdd"))
 		{
-			propPack.SetPropValue("CritAdd", dictionary["CritAdd"]);
+			propPack.SetPropValue("CritAdd", propValues["CritAdd"]);
 		}
-		if (dictionary.ContainsKey("TougAdd"))
+		if (propValues.ContainsKey("TougAdd"))
 		{
-			propPack.SetPropValue("TougAdd", dictionary["TougAdd"]);
+			propPack.SetPropValue("TougAdd", propValues["TougAdd"]);
 		}
-		if (dictionary.ContainsKey("BreakDefend"))
+		if (propValues.ContainsKey("BreakDefend"))
 		{
-			propPack.SetPropValue("BreakDefend", dictionary["BreakDefend"]);
+			propPack.SetPropValue("BreakDefend", propValues["BreakDefend"]);
 		}
-		if (dictionary.ContainsKey("HealRate"))
+		if (propValues.ContainsKey("HealRate"))
 		{
-			propPack.SetPropValue("HealRate", dictionary["HealRate"]);
+			propPack.SetPropValue("HealRate", propValues["HealRate"]);
 		}
-		if (dictionary.ContainsKey("DecHurtRate"))
+		if (propValues.ContainsKey("DecHurtRate"))
 		{
-			propPack.SetPropValue("DecHurtRate", dictionary["DecHurtRate"]);
+			propPack.SetPropValue("DecHurtRate", propValues["DecHurtRate"]);
 		}
 	}
 
@@ -453,10 +453,10 @@ public class WingTool
 	/// </summary>
 	public static int GetRumingPropQuality(int nRumingPropId)
 	{
-		string text = nRumingPropId.ToString();
-		if (!string.IsNullOrEmpty(text))
+		string idText = nRumingPropId.ToString();
+		if (!string.IsNullOrEmpty(idText))
 		{
-			return UtilTools.IntParse(text.Substring(text.Length - 1), 0);
+			return UtilTools.IntParse(idText.Substring(idText.Length - 1), 0);
 		}
 		return 0;
 	}
