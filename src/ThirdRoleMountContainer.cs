@@ -255,8 +255,8 @@ public class ThirdRoleMountContainer : ThirdBase
 			{
 				LocalRideVo localRideVo = mGrid.GetSelected() as LocalRideVo;
 				mLastGridItem = mGrid.GetSelectedGridItem();
-				UISprite uISprite = mLastGridItem.mScripts[3] as UISprite;
-				uISprite.gameObject.SetActive(true);
+				UISprite highlight = mLastGridItem.mScripts[3] as UISprite;
+				highlight.gameObject.SetActive(true);
 				SoundControl.PlayUIAudio(localRideVo.uiMusicIndex);
 				int index = mLastGridItem.GetIndex();
 				// Reselecting the same index only replays the sound and highlight; the tab reset
@@ -275,13 +275,13 @@ public class ThirdRoleMountContainer : ThirdBase
 	{
 		if (!(item == null))
 		{
-			UILabel uILabel = item.mScripts[0] as UILabel;
-			UITexture uITexture = item.mScripts[1] as UITexture;
-			UISprite uISprite = item.mScripts[2] as UISprite;
-			UISprite uISprite2 = item.mScripts[3] as UISprite;
-			UISprite uISprite3 = item.mScripts[4] as UISprite;
-			UINumLabel uINumLabel = item.mScripts[5] as UINumLabel;
-			UILabel uILabel2 = item.mScripts[7] as UILabel;
+			UILabel nameLabel = item.mScripts[0] as UILabel;
+			UITexture iconTexture = item.mScripts[1] as UITexture;
+			UISprite stateSprite = item.mScripts[2] as UISprite;
+			UISprite selectedSprite = item.mScripts[3] as UISprite;
+			UISprite qualitySprite = item.mScripts[4] as UISprite;
+			UINumLabel levelLabel = item.mScripts[5] as UINumLabel;
+			UILabel qualityLabel = item.mScripts[7] as UILabel;
 			LocalRideVo localRideVo = item.oData as LocalRideVo;
 			// Null when the viewed player does not own this mount; the item then shows the
 			// not-owned state with no level or quality.
@@ -292,31 +292,31 @@ public class ThirdRoleMountContainer : ThirdBase
 			{
 				OnSetCurrent(localRideVo);
 			}
-			uILabel.text = LabelTool.Quality(TextManager.GetNameString(localRideVo.name), localRideVo.ColorLevel);
+			nameLabel.text = LabelTool.Quality(TextManager.GetNameString(localRideVo.name), localRideVo.ColorLevel);
 			if (noRemoteRideById != null)
 			{
 				if (noRemoteRideById.actived)
 				{
-					uISprite.spriteName = "horsestate2";
+					stateSprite.spriteName = "horsestate2";
 				}
 				else
 				{
-					uISprite.spriteName = "horsestate1";
+					stateSprite.spriteName = "horsestate1";
 				}
-				uINumLabel.transform.parent.gameObject.SetActive(true);
-				uINumLabel.WriteConstomNumText(noRemoteRideById.level.ToString(), "lv");
-				uILabel2.text = TextManager.GetString("UIMount0059", UtilTools.StringBuilder("ui_DataNums_", noRemoteRideById.qualityLevel));
+				levelLabel.transform.parent.gameObject.SetActive(true);
+				levelLabel.WriteConstomNumText(noRemoteRideById.level.ToString(), "lv");
+				qualityLabel.text = TextManager.GetString("UIMount0059", UtilTools.StringBuilder("ui_DataNums_", noRemoteRideById.qualityLevel));
 			}
 			else
 			{
-				uISprite.spriteName = "horsestate0";
-				uINumLabel.transform.parent.gameObject.SetActive(false);
-				uILabel2.text = string.Empty;
+				stateSprite.spriteName = "horsestate0";
+				levelLabel.transform.parent.gameObject.SetActive(false);
+				qualityLabel.text = string.Empty;
 			}
-			uISprite2.gameObject.SetActive(item.oData == mGrid.GetSelected());
-			uISprite3.spriteName = UtilTools.StringBuilder("quality", localRideVo.ColorLevel);
+			selectedSprite.gameObject.SetActive(item.oData == mGrid.GetSelected());
+			qualitySprite.spriteName = UtilTools.StringBuilder("quality", localRideVo.ColorLevel);
 			string path = UtilTools.StringBuilder(ResourceDefine.IconItemPath, localRideVo.photo);
-			UtilTools.SetMainTexture(uITexture, path);
+			UtilTools.SetMainTexture(iconTexture, path);
 		}
 	}
 
@@ -369,89 +369,89 @@ public class ThirdRoleMountContainer : ThirdBase
 			}
 		}
 		int FightValue = 0;
-		int num = 0;
-		int num2 = 0;
+		int mountLevel = 0;
+		int mountStep = 0;
 		PropPack PropPack = null;
 		// Owned mounts use the remote level and step; otherwise the mount's default level and step
 		// stand in, so stats and combat power are always shown.
 		if (mCurRemoteRideVo != null)
 		{
-			num = mCurRemoteRideVo.level;
-			num2 = mCurRemoteRideVo.stepLevel;
-			MountManager.GetMountPropPack(rideVo.id, num, num2, ref PropPack);
-			string text = string.Empty;
+			mountLevel = mCurRemoteRideVo.level;
+			mountStep = mCurRemoteRideVo.stepLevel;
+			MountManager.GetMountPropPack(rideVo.id, mountLevel, mountStep, ref PropPack);
+			string propsText = string.Empty;
 			foreach (string key in PropPack.Keys)
 			{
-				text = text + TextManager.GetUIString(key) + "     " + UtilTools.StringBuilder(TextManager.GetUIString("UI210026"), PropPack.GetPropValue(key)) + "\n";
+				propsText = propsText + TextManager.GetUIString(key) + "     " + UtilTools.StringBuilder(TextManager.GetUIString("UI210026"), PropPack.GetPropValue(key)) + "\n";
 			}
 			// Drops the trailing newline so the label has no empty last line.
-			if (text.Length > 0)
+			if (propsText.Length > 0)
 			{
-				text = text.Remove(text.Length - 1, 1);
+				propsText = propsText.Remove(propsText.Length - 1, 1);
 			}
-			mlabPropsLabel.text = text;
+			mlabPropsLabel.text = propsText;
 			MountManager.GetFightValueByMountInfo(PropPack, ref FightValue);
 		}
 		else
 		{
-			num = rideVo.defaultLevel;
-			num2 = rideVo.defaultStep;
-			MountManager.GetMountPropPack(rideVo.id, num, num2, ref PropPack);
-			string text2 = string.Empty;
-			foreach (string key2 in PropPack.Keys)
+			mountLevel = rideVo.defaultLevel;
+			mountStep = rideVo.defaultStep;
+			MountManager.GetMountPropPack(rideVo.id, mountLevel, mountStep, ref PropPack);
+			string propsText = string.Empty;
+			foreach (string key in PropPack.Keys)
 			{
-				text2 = text2 + TextManager.GetUIString(key2) + "     " + UtilTools.StringBuilder(TextManager.GetUIString("UI210026"), PropPack.GetPropValue(key2)) + "\n";
+				propsText = propsText + TextManager.GetUIString(key) + "     " + UtilTools.StringBuilder(TextManager.GetUIString("UI210026"), PropPack.GetPropValue(key)) + "\n";
 			}
-			if (text2.Length > 0)
+			if (propsText.Length > 0)
 			{
-				text2 = text2.Remove(text2.Length - 1, 1);
+				propsText = propsText.Remove(propsText.Length - 1, 1);
 			}
-			mlabPropsLabel.text = text2;
+			mlabPropsLabel.text = propsText;
 			MountManager.GetFightValueByMountInfo(PropPack, ref FightValue);
 		}
-		mountStepsSprite.spriteName = PetTool.GetPetStepsSpriteName(num2);
+		mountStepsSprite.spriteName = PetTool.GetPetStepsSpriteName(mountStep);
 		mountStepsSprite.MakePixelPerfect();
 		fightValueLabel.WriteConstomNumText(FightValue.ToString(), "zdl");
 		RideMaxInfo rideMaxQualityLevel = MountManager.GetRideMaxQualityLevel(rideVo.id);
-		string text3 = string.Empty;
+		string qualityHint = string.Empty;
 		// The last argument picks which unlock threshold is looked up (0 or 1); each hint segment
 		// is added only when its level is above 0 and is joined with "-".
 		int rideQualityLevel = MountManager.GetRideQualityLevel(rideVo.id, rideMaxQualityLevel.MaxQulityLevel, 0);
 		if (rideQualityLevel > 0)
 		{
-			text3 = text3 + TextManager.GetString("UIMount0053", UtilTools.StringBuilder("ui_DataNums_", rideQualityLevel)) + "-";
+			qualityHint = qualityHint + TextManager.GetString("UIMount0053", UtilTools.StringBuilder("ui_DataNums_", rideQualityLevel)) + "-";
 		}
 		int rideQualityLevel2 = MountManager.GetRideQualityLevel(rideVo.id, rideMaxQualityLevel.MaxQulityLevel, 1);
 		if (rideQualityLevel2 > 0)
 		{
-			text3 = text3 + TextManager.GetString("UIMount0054", UtilTools.StringBuilder("ui_DataNums_", rideQualityLevel2)) + "-";
+			qualityHint = qualityHint + TextManager.GetString("UIMount0054", UtilTools.StringBuilder("ui_DataNums_", rideQualityLevel2)) + "-";
 		}
 		if (rideMaxQualityLevel.MaxQulityLevel > 0)
 		{
-			text3 += TextManager.GetString("UIMount0055", UtilTools.StringBuilder("ui_DataNums_", rideMaxQualityLevel.MaxQulityLevel));
+			qualityHint += TextManager.GetString("UIMount0055", UtilTools.StringBuilder("ui_DataNums_", rideMaxQualityLevel.MaxQulityLevel));
 		}
-		mQualityOpenFunc.text = text3;
+		mQualityOpenFunc.text = qualityHint;
 		mlabMoveSpeed.text = string.Format(TextManager.GetUIString("UIMount0008"), rideVo.speedAdd);
-		int num3 = 0;
+		int skinIndex = 0;
 		if (mCurRemoteRideVo != null)
 		{
-			num3 = mCurRemoteRideVo.SurfaceIndex;
+			skinIndex = mCurRemoteRideVo.SurfaceIndex;
 		}
 		// Caps the skin index at the last model entry; an index above the list would otherwise
 		// overflow it.
-		if (num3 > rideVo.model.Count - 1)
+		if (skinIndex > rideVo.model.Count - 1)
 		{
-			num3 = rideVo.model.Count - 1;
+			skinIndex = rideVo.model.Count - 1;
 		}
 		// Reloads only when no model exists or the wanted skin name differs, since the loaded
 		// model is renamed to that skin name on completion.
-		if (!(model != null) || !(model.name == rideVo.model[num3]))
+		if (!(model != null) || !(model.name == rideVo.model[skinIndex]))
 		{
 			if (model != null)
 			{
 				DestroyUtils.GameDestory(model);
 			}
-			ResourceManager.LoadModel(UtilTools.StringBuilder(ResourceDefine.OtherPath, rideVo.model[num3]), rideVo.model[num3], OnLoadThirdRoleMountComplete, true, rideVo, num3);
+			ResourceManager.LoadModel(UtilTools.StringBuilder(ResourceDefine.OtherPath, rideVo.model[skinIndex]), rideVo.model[skinIndex], OnLoadThirdRoleMountComplete, true, rideVo, skinIndex);
 		}
 	}
 
@@ -464,7 +464,7 @@ public class ThirdRoleMountContainer : ThirdBase
 		LocalRideVo localRideVo = args[0] as LocalRideVo;
 		// Reads args[1] as the skin index; the length check above only ensures args[0], so both
 		// arguments must be passed by the loader.
-		int num = (int)args[1];
+		int skinIndex = (int)args[1];
 		if (!(go != null) || localRideVo == null)
 		{
 			return;
@@ -478,7 +478,7 @@ public class ThirdRoleMountContainer : ThirdBase
 			DestroyUtils.GameDestory(model);
 		}
 		model = go;
-		model.name = localRideVo.model[num];
+		model.name = localRideVo.model[skinIndex];
 		float x = model.transform.localScale.x;
 		// A near-zero scale is treated as 1 to avoid dividing by almost zero in the particle scale
 		// factor below.
@@ -494,8 +494,8 @@ public class ThirdRoleMountContainer : ThirdBase
 		model.transform.localPosition = localPosition;
 		model.transform.localScale = Vector3.one * localRideVo.scale * localRideVo.modelScale;
 		model.transform.localRotation = Quaternion.Euler(0f, rotate, 0f);
-		AnimationProxy component = model.GetComponent<AnimationProxy>();
-		Instance.Get<ActionControl>().DoAction(component, ActionName.AC_RIDER_IDLE, string.Empty);
+		AnimationProxy animationProxy = model.GetComponent<AnimationProxy>();
+		Instance.Get<ActionControl>().DoAction(animationProxy, ActionName.AC_RIDER_IDLE, string.Empty);
 		UtilTools.ChangeShader(model);
 		Instance.Get<LightShaderConst>().SetLightConst(4);
 		// Ratio of the model's world X scale after parenting to its own original scale, e.g. 0.5
@@ -524,12 +524,12 @@ public class ThirdRoleMountContainer : ThirdBase
 		UtilTools.SetLayer(model, LayerMask.NameToLayer("UIEffect"));
 		UtilTools.SetModelEffectRenderQueneByUI(model, 1);
 		model.SetActive(true);
-		SpinWithMouse component2 = mModelTexture.GetComponent<SpinWithMouse>();
-		if (component2 != null)
+		SpinWithMouse spin = mModelTexture.GetComponent<SpinWithMouse>();
+		if (spin != null)
 		{
-			component2.target = model.transform;
-			component2.onDrag = OnModelDrag;
-			component2.onPress = OnModelPress;
+			spin.target = model.transform;
+			spin.onDrag = OnModelDrag;
+			spin.onPress = OnModelPress;
 		}
 	}
 
@@ -571,41 +571,40 @@ public class ThirdRoleMountContainer : ThirdBase
 	public void RefreshMountData(bool init = false)
 	{
 		object selected = mGrid.GetSelected();
-		List<MountsPanel.RemoteRideVo> list = new List<MountsPanel.RemoteRideVo>();
-		List<LocalRideVo> list2 = new List<LocalRideVo>();
+		List<MountsPanel.RemoteRideVo> ownedRides = new List<MountsPanel.RemoteRideVo>();
+		List<LocalRideVo> unownedRides = new List<LocalRideVo>();
 		LocalRideVo[] localRides = MountManager.GetLocalRides();
-		LocalRideVo[] array = localRides;
-		foreach (LocalRideVo localRideVo in array)
+		foreach (LocalRideVo localRideVo in localRides)
 		{
 			MountsPanel.RemoteRideVo noRemoteRideById = GetNoRemoteRideById(localRideVo.id);
 			if (noRemoteRideById != null)
 			{
-				list.Add(noRemoteRideById);
+				ownedRides.Add(noRemoteRideById);
 			}
 			else
 			{
-				list2.Add(localRideVo);
+				unownedRides.Add(localRideVo);
 			}
 		}
-		list.Sort(MountsPanel.SortCompare);
-		List<object> list3 = new List<object>();
-		for (int j = 0; j < list.Count; j++)
+		ownedRides.Sort(MountsPanel.SortCompare);
+		List<object> gridData = new List<object>();
+		for (int j = 0; j < ownedRides.Count; j++)
 		{
-			list3.Add(MountManager.GetLocalRideById(list[j].rideId));
+			gridData.Add(MountManager.GetLocalRideById(ownedRides[j].rideId));
 		}
-		for (int k = 0; k < list2.Count; k++)
+		for (int k = 0; k < unownedRides.Count; k++)
 		{
-			list3.Add(list2[k]);
+			gridData.Add(unownedRides[k]);
 		}
 		if (init)
 		{
 			mGrid.ClearCustomGrid();
-			for (int l = 0; l < list3.Count; l++)
+			for (int l = 0; l < gridData.Count; l++)
 			{
-				mGrid.AddCustomData(list3[l]);
+				mGrid.AddCustomData(gridData[l]);
 			}
 		}
-		mGrid.UpdateCustomDataList(list3);
+		mGrid.UpdateCustomDataList(gridData);
 		// Outside init, the previous selection object is reselected so a refresh keeps the user's
 		// choice.
 		if (selected != null && !init)
@@ -616,8 +615,8 @@ public class ThirdRoleMountContainer : ThirdBase
 
 	private MountsPanel.RemoteRideVo GetNoRemoteRideById(string id)
 	{
-		MountsPanel.RemoteRideVo value = null;
-		RemoteRideVoList.TryGetValue(id, out value);
-		return value;
+		MountsPanel.RemoteRideVo remoteRide = null;
+		RemoteRideVoList.TryGetValue(id, out remoteRide);
+		return remoteRide;
 	}
 }
