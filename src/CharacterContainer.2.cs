@@ -464,10 +464,10 @@ public partial class CharacterContainer : MainViewContainer
 			// fade-in timer is destroyed, so a pending fade-out timer can still fire.
 			if (flag == 1)
 			{
-				TweenPosition component = mainFunctionObj.GetComponent<TweenPosition>();
-				if (component != null)
+				TweenPosition oldTween = mainFunctionObj.GetComponent<TweenPosition>();
+				if (oldTween != null)
 				{
-					UnityEngine.Object.Destroy(component);
+					UnityEngine.Object.Destroy(oldTween);
 				}
 				TimerManager.DestroyTimer("OnFadeMainFunctionIn");
 			}
@@ -517,15 +517,15 @@ public partial class CharacterContainer : MainViewContainer
 	}
 
 	/// <summary>
-	/// Unlocked buttons are laid out in a grid of maxCountByMain per row. num is the row, num2 the
-	/// column and num3 the count placed so far. For example, with maxCountByMain 4, the 5th placed
-	/// button gets num3 4, so row 1 and column 0, at start.x and start.y - m_h.
+	/// Unlocked buttons are laid out in a grid of maxCountByMain per row, by row, column and
+	/// placedCount, the count placed so far. For example, with maxCountByMain 4, the 5th placed
+	/// button gets placedCount 4, so row 1 and column 0, at start.x and start.y - m_h.
 	/// </summary>
 	public void RefMainFunctionObjDisPlay()
 	{
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
+		int row = 0;
+		int column = 0;
+		int placedCount = 0;
 		for (int i = 0; i < functionButtons.Count; i++)
 		{
 			if (functionButtons[i] == null)
@@ -580,12 +580,12 @@ public partial class CharacterContainer : MainViewContainer
 				functionButtons[i].SetActive(false);
 				continue;
 			}
-			// The row is moved forward before placing the button, once num3 reaches a multiple of
+			// The row is moved forward before placing the button, once placedCount reaches a multiple of
 			// maxCountByMain.
-			if (num < num3 / maxCountByMain)
+			if (row < placedCount / maxCountByMain)
 			{
-				num = num3 / maxCountByMain;
-				num2 = 0;
+				row = placedCount / maxCountByMain;
+				column = 0;
 			}
 			if (Language.IS_Voerseas)
 			{
@@ -601,24 +601,24 @@ public partial class CharacterContainer : MainViewContainer
 				{
 					functionButtons[i].SetActive(true);
 					Vector3 localV3 = Vector3.zero;
-					localV3.x = mianFunctionUnitStartPos.x + (float)(m_w * num2);
-					localV3.y = mianFunctionUnitStartPos.y - (float)(m_h * num);
+					localV3.x = mianFunctionUnitStartPos.x + (float)(m_w * column);
+					localV3.y = mianFunctionUnitStartPos.y - (float)(m_h * row);
 					functionButtons[i].SetLocalPosition(localV3);
-					// Hidden buttons do not advance num2 or num3, so they leave no gap in the
+					// Hidden buttons do not advance column or placedCount, so they leave no gap in the
 					// grid.
-					num2++;
-					num3++;
+					column++;
+					placedCount++;
 				}
 			}
 			else
 			{
 				functionButtons[i].SetActive(true);
 				Vector3 localV4 = Vector3.zero;
-				localV4.x = mianFunctionUnitStartPos.x + (float)(m_w * num2);
-				localV4.y = mianFunctionUnitStartPos.y - (float)(m_h * num);
+				localV4.x = mianFunctionUnitStartPos.x + (float)(m_w * column);
+				localV4.y = mianFunctionUnitStartPos.y - (float)(m_h * row);
 				functionButtons[i].SetLocalPosition(localV4);
-				num2++;
-				num3++;
+				column++;
+				placedCount++;
 			}
 		}
 	}
@@ -835,10 +835,10 @@ public partial class CharacterContainer : MainViewContainer
 			}
 			if (activeFuntionObj != null)
 			{
-				TweenPosition component = activeFuntionObj.GetComponent<TweenPosition>();
-				if (component != null)
+				TweenPosition oldTween = activeFuntionObj.GetComponent<TweenPosition>();
+				if (oldTween != null)
 				{
-					UnityEngine.Object.Destroy(component);
+					UnityEngine.Object.Destroy(oldTween);
 				}
 				Vector3 localPosition = Vector3.zero;
 				localPosition.x = -270f;
@@ -857,10 +857,10 @@ public partial class CharacterContainer : MainViewContainer
 			}
 			if (activeFuntionObj != null)
 			{
-				TweenPosition component2 = activeFuntionObj.GetComponent<TweenPosition>();
-				if (component2 != null)
+				TweenPosition oldTween = activeFuntionObj.GetComponent<TweenPosition>();
+				if (oldTween != null)
 				{
-					UnityEngine.Object.Destroy(component2);
+					UnityEngine.Object.Destroy(oldTween);
 				}
 				Vector3 localPosition2 = Vector3.zero;
 				localPosition2.x = 330f;
@@ -995,13 +995,13 @@ public partial class CharacterContainer : MainViewContainer
 		{
 			return;
 		}
-		int num = (int)args[0];
-		if (num <= 0)
+		int secondsLeft = (int)args[0];
+		if (secondsLeft <= 0)
 		{
 			SetBattleEnd();
 			return;
 		}
-		SetBattleCountDown(num);
+		SetBattleCountDown(secondsLeft);
 	}
 
 	private void SetBattleCountDown(int count)
@@ -1049,14 +1049,14 @@ public partial class CharacterContainer : MainViewContainer
 		// the timer, hides the button and clears the label to empty.
 		if (count > 0)
 		{
-			string text = string.Empty;
+			string countDownText = string.Empty;
 			if (NationData.NationWarReady())
 			{
-				text = TextManager.GetString("nw_nationwar_101", GameDefine.ConvertSecsToTime(count));
+				countDownText = TextManager.GetString("nw_nationwar_101", GameDefine.ConvertSecsToTime(count));
 			}
 			else if (NationData.NationWarStart())
 			{
-				text = TextManager.GetString("nw_nationwar_102", GameDefine.ConvertSecsToTime(count));
+				countDownText = TextManager.GetString("nw_nationwar_102", GameDefine.ConvertSecsToTime(count));
 			}
 			else
 			{
@@ -1064,7 +1064,7 @@ public partial class CharacterContainer : MainViewContainer
 				SetActivityBtnStatus(FunBtnDefine.GuoZhan, false);
 				ShowActivityBtn(FunBtnDefine.GuoZhan, false, true);
 			}
-			mNwLabel.text = text;
+			mNwLabel.text = countDownText;
 		}
 	}
 
@@ -1089,8 +1089,8 @@ public partial class CharacterContainer : MainViewContainer
 		{
 			return;
 		}
-		int num = (int)args[1];
-		NationData.ENationOfficialState eNationOfficialState = (NationData.ENationOfficialState)varList.GetInt(num++);
+		int stateIndex = (int)args[1];
+		NationData.ENationOfficialState eNationOfficialState = (NationData.ENationOfficialState)varList.GetInt(stateIndex++);
 		if (eNationOfficialState >= NationData.ENationOfficialState.NATION_OFFICIAL_nominate && eNationOfficialState < NationData.ENationOfficialState.NATION_OFFICIAL_end_vote)
 		{
 			SetActivityBtnStatus(FunBtnDefine.GuoWangXuanJu, true);
