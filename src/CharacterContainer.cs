@@ -524,8 +524,8 @@ public partial class CharacterContainer : MainViewContainer
     {
         if (redObjs != null)
         {
-            int num = redObjs.Count;
-            for (int i = 0; i < num; i++)
+            int redCount = redObjs.Count;
+            for (int i = 0; i < redCount; i++)
             {
                 if (redObjs[redObjs.GetKey(i)] != null)
                 {
@@ -555,8 +555,8 @@ public partial class CharacterContainer : MainViewContainer
         // Every RedType value from 0 to Length-1 is reset to false. This assumes RedType values
         // are contiguous and start at 0, because reds is keyed by the loop index and not by the
         // enum values.
-        int num7 = System.Enum.GetValues(typeof(RedType)).Length;
-        for (int i = 0; i < num7; i++)
+        int redTypeCount = System.Enum.GetValues(typeof(RedType)).Length;
+        for (int i = 0; i < redTypeCount; i++)
         {
             reds[i] = false;
         }
@@ -569,8 +569,8 @@ public partial class CharacterContainer : MainViewContainer
         // away.
         RedPointInit();
         MainViewRedPointManager.RedPointRegist(RedPointCallBack);
-        int num7 = System.Enum.GetValues(typeof(RedType)).Length;
-        for (int i = 0; i < num7; i++)
+        int redTypeCount = System.Enum.GetValues(typeof(RedType)).Length;
+        for (int i = 0; i < redTypeCount; i++)
         {
             this.SetRedInfo(i, MainViewRedPointManager.GetRedPoint(i));
         }
@@ -674,12 +674,12 @@ public partial class CharacterContainer : MainViewContainer
 
     private UISprite GetActivityBtn(FunBtnDefine btnDef)
     {
-        stFunBtnObj obj;
-        if (mDicFunBtn != null && mDicFunBtn.TryGetValue(btnDef, out obj))
+        stFunBtnObj btnObj;
+        if (mDicFunBtn != null && mDicFunBtn.TryGetValue(btnDef, out btnObj))
         {
-            if (!obj.IsNull())
+            if (!btnObj.IsNull())
             {
-                return obj.sprtBtn;
+                return btnObj.sprtBtn;
             }
             return null;
         }
@@ -689,10 +689,10 @@ public partial class CharacterContainer : MainViewContainer
 
     private UILabel GetActivityCountDownLabel(FunBtnDefine btnDef)
     {
-        stFunBtnObj obj;
-        if (mDicFunBtn != null && mDicFunBtn.TryGetValue(btnDef, out obj))
+        stFunBtnObj btnObj;
+        if (mDicFunBtn != null && mDicFunBtn.TryGetValue(btnDef, out btnObj))
         {
-            return obj.lblCountDown;
+            return btnObj.lblCountDown;
         }
         return null;
     }
