@@ -255,11 +255,11 @@ public partial class CharacterContainer : MainViewContainer
 
     private void OnHijackStateChange(IGameSceneObj sceneOb)
     {
-        int value = 0;
+        int hijackState = 0;
         // Reads from the player role, not from the object that raised the event, and assumes mRole
         // and its data object are set.
-        ObjectManager.mRole.mDataObject.QueryPropInt("HijackState", ref value);
-        HijackActivity.eHijackState status = (HijackActivity.eHijackState)value;
+        ObjectManager.mRole.mDataObject.QueryPropInt("HijackState", ref hijackState);
+        HijackActivity.eHijackState status = (HijackActivity.eHijackState)hijackState;
         if (status == HijackActivity.eHijackState.STATE_HIJACK)
         {
             HijackActivity.ShowCallHelpBtn();
@@ -547,14 +547,14 @@ public partial class CharacterContainer : MainViewContainer
         {
 			// The delta is the new ability minus the last shown value. It is computed before
 			// OnBattleAbilityChanged stores the new value in m_BattleAbility.
-			int num = BattleAbility - m_BattleAbility;
-            if(num>0)
+			int abilityDelta = BattleAbility - m_BattleAbility;
+            if(abilityDelta>0)
             {
-                systemText.AddBattlePointText(m_BattleAbility, num);
+                systemText.AddBattlePointText(m_BattleAbility, abilityDelta);
             }
 			else
 			{
-				systemText.AddBattlePointText(m_BattleAbility, num);
+				systemText.AddBattlePointText(m_BattleAbility, abilityDelta);
 			}
         }
     }
@@ -762,24 +762,24 @@ public partial class CharacterContainer : MainViewContainer
     /// </summary>
     string ChangeBufferLife(int bufferLife)
     {
-        string str = string.Empty;
+        string lifeText = string.Empty;
         if (bufferLife < CheckServerTime)
         {
-            str = UtilTools.StringBuilder(bufferLife, "s");
+            lifeText = UtilTools.StringBuilder(bufferLife, "s");
         }
-        else if (bufferLife < 3600)
+        else if (bufferLife < GameDefine.Number.SECOND_FOR_1_HOUR)
         {
-            str = UtilTools.StringBuilder(bufferLife / CheckServerTime, "m");
+            lifeText = UtilTools.StringBuilder(bufferLife / CheckServerTime, "m");
         }
-        else if (bufferLife < 86400)
+        else if (bufferLife < GameDefine.Number.SECOND_FOR_1_DAY)
         {
-            str = UtilTools.StringBuilder(bufferLife / 3600, "h");
+            lifeText = UtilTools.StringBuilder(bufferLife / GameDefine.Number.SECOND_FOR_1_HOUR, "h");
         }
         else
         {
-            str = UtilTools.StringBuilder(bufferLife / 86400, "d");
+            lifeText = UtilTools.StringBuilder(bufferLife / GameDefine.Number.SECOND_FOR_1_DAY, "d");
         }
-        return str;
+        return lifeText;
     }
 
     void OnBufferAdd(params object[] args)
