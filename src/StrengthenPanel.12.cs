@@ -35,16 +35,16 @@ public partial class StrengthenPanel : IView
             this.mPropRange[3] = IView.GetChild<UILabel>("Labels/propSlots/prop_4/propRange", this.m_prefab);
             this.mPropArrow[3] = IView.GetChild<UISprite>("Labels/propSlots/prop_4/arrow4", this.m_prefab);
             this.mMan[3] = IView.GetChild<UISprite>("Labels/propSlots/prop_4/man4", this.m_prefab);
-            int num = 0;
+            int lineIndex = 0;
             // Every arrow and man marker starts hidden and every change label starts empty, so
             // nothing shows until a refine result arrives. The four slots above assume lineSums is
             // at most 4.
-            while (num < RoleRefinProInfo.lineSums)
+            while (lineIndex < RoleRefinProInfo.lineSums)
             {
-                this.mPropArrow[num].gameObject.SetActive(false);
-                this.mMan[num].gameObject.SetActive(false);
-                this.mPropUpValue[num].text = string.Empty;
-                num++;
+                this.mPropArrow[lineIndex].gameObject.SetActive(false);
+                this.mMan[lineIndex].gameObject.SetActive(false);
+                this.mPropUpValue[lineIndex].text = string.Empty;
+                lineIndex++;
             }
         }
 
@@ -60,44 +60,44 @@ public partial class StrengthenPanel : IView
             // quality-6 piece shown earlier leaves nothing behind.
             if (packinfo.quality == 6)
             {
-                Transform transform = this.equipTrans.FindChild("script");
-                if (transform != null)
+                Transform stageBadge = this.equipTrans.FindChild("script");
+                if (stageBadge != null)
                 {
                     // The stage badge is shown only for a positive red stage, and the sprite name
                     // is the stage number as text, so stage 3 uses sprite "3". Stage 0 or below
                     // hides the badge.
                     if (packinfo.redStageLevel > 0)
                     {
-                        transform.gameObject.SetActive(true);
-                        UISprite component = transform.FindChild("jieshu").GetComponent<UISprite>();
-                        if (component != null)
+                        stageBadge.gameObject.SetActive(true);
+                        UISprite stageSprite = stageBadge.FindChild("jieshu").GetComponent<UISprite>();
+                        if (stageSprite != null)
                         {
-                            component.spriteName = packinfo.redStageLevel.ToString();
-                            component.MakePixelPerfect();
+                            stageSprite.spriteName = packinfo.redStageLevel.ToString();
+                            stageSprite.MakePixelPerfect();
                         }
                     }
                     else
                     {
-                        transform.gameObject.SetActive(false);
+                        stageBadge.gameObject.SetActive(false);
                     }
                 }
-                Transform transform2 = this.equipTrans.FindChild("Star");
-                if (transform2 != null)
+                Transform starTransform = this.equipTrans.FindChild("Star");
+                if (starTransform != null)
                 {
-                    transform2.gameObject.SetActive(true);
+                    starTransform.gameObject.SetActive(true);
                     // The list is cleared before the five stars are collected again, so repeated
                     // calls keep it at five entries instead of growing.
                     this.starList.Clear();
-                    UISprite item = transform2.FindChild("star1").GetComponent<UISprite>();
-                    this.starList.Add(item);
-                    item = transform2.FindChild("star2").GetComponent<UISprite>();
-                    this.starList.Add(item);
-                    item = transform2.FindChild("star3").GetComponent<UISprite>();
-                    this.starList.Add(item);
-                    item = transform2.FindChild("star4").GetComponent<UISprite>();
-                    this.starList.Add(item);
-                    item = transform2.FindChild("star5").GetComponent<UISprite>();
-                    this.starList.Add(item);
+                    UISprite star = starTransform.FindChild("star1").GetComponent<UISprite>();
+                    this.starList.Add(star);
+                    star = starTransform.FindChild("star2").GetComponent<UISprite>();
+                    this.starList.Add(star);
+                    star = starTransform.FindChild("star3").GetComponent<UISprite>();
+                    this.starList.Add(star);
+                    star = starTransform.FindChild("star4").GetComponent<UISprite>();
+                    this.starList.Add(star);
+                    star = starTransform.FindChild("star5").GetComponent<UISprite>();
+                    this.starList.Add(star);
                 }
                 // starList keeps its earlier contents when the "Star" child is missing. In that
                 // case the stars from a previous quality-6 piece are updated again.
@@ -108,15 +108,15 @@ public partial class StrengthenPanel : IView
             }
             else
             {
-                Transform transform3 = this.equipTrans.FindChild("script");
-                if (transform3 != null)
+                Transform stageBadge = this.equipTrans.FindChild("script");
+                if (stageBadge != null)
                 {
-                    transform3.gameObject.SetActive(false);
+                    stageBadge.gameObject.SetActive(false);
                 }
-                Transform transform4 = this.equipTrans.FindChild("Star");
-                if (transform4 != null)
+                Transform starTransform = this.equipTrans.FindChild("Star");
+                if (starTransform != null)
                 {
-                    transform4.gameObject.SetActive(false);
+                    starTransform.gameObject.SetActive(false);
                 }
             }
             this.mEquipName.text = LabelTool.Quality(TextManager.GetNameString(packinfo.itemId), packinfo.quality);
@@ -132,9 +132,9 @@ public partial class StrengthenPanel : IView
             }
             else
             {
-                string text = string.Empty;
-                text = RefineDataManager.GetRefineIDInfo(equipBoxLvByIndex.ToString(), index);
-                if (!string.IsNullOrEmpty(text))
+                string refineId = string.Empty;
+                refineId = RefineDataManager.GetRefineIDInfo(equipBoxLvByIndex.ToString(), index);
+                if (!string.IsNullOrEmpty(refineId))
                 {
                     RoleRefinProInfo itemInfoByJob = RefineDataManager.GetItemInfoByJob(index.ToString(), mRole.job);
                     // Names and values are filled only for lines the job table lists. Lines
@@ -144,50 +144,50 @@ public partial class StrengthenPanel : IView
                     {
                         if (itemInfoByJob != null)
                         {
-                            string text2 = itemInfoByJob.mPro[i];
-                            if (!string.IsNullOrEmpty(text2))
+                            string propKey = itemInfoByJob.mPro[i];
+                            if (!string.IsNullOrEmpty(propKey))
                             {
-                                this.mPropName[i].text = LabelTool.OrangeString(TextManager.GetUIString(text2));
+                                this.mPropName[i].text = LabelTool.OrangeString(TextManager.GetUIString(propKey));
                             }
                         }
-                        string[] array = new string[]
+                        string[] rangeParts = new string[]
 						{
 							string.Empty,
 							string.Empty,
 							string.Empty,
 							string.Empty
 						};
-                        RefineRangeInfo refineRangeInfo = RefineDataManager.GetRefineRangeInfo(text);
+                        RefineRangeInfo refineRangeInfo = RefineDataManager.GetRefineRangeInfo(refineId);
                         if (refineRangeInfo != null)
                         {
                             // A range entry is "min-max" split on '-'. The first two parts become
                             // the shown bounds, so "10-50" shows "(10~50)" and 50 becomes the cap
                             // for that line. Without a range row, the four empty parts parse to 0
                             // and the text reads "(0~0)".
-                            array = UtilTools.Split(refineRangeInfo.mRange[i], '-');
+                            rangeParts = UtilTools.Split(refineRangeInfo.mRange[i], '-');
                         }
-                        float num = 0f;
-                        num = UtilTools.FloatParse(array[0], 0f);
-                        float num2 = 0f;
-                        num2 = UtilTools.FloatParse(array[1], 0f);
+                        float rangeMin = 0f;
+                        rangeMin = UtilTools.FloatParse(rangeParts[0], 0f);
+                        float rangeMax = 0f;
+                        rangeMax = UtilTools.FloatParse(rangeParts[1], 0f);
                         // mMaxRange keeps only the integer part of the upper bound. The man marker
                         // and ClickRefine both compare against this truncated cap.
-                        this.mMaxRange[i] = (int)num2;
+                        this.mMaxRange[i] = (int)rangeMax;
                         this.mPropRange[i].text = LabelTool.OrangeString(UtilTools.StringBuilder(new object[]
 						{
-							"(" + (int)num + "~" + (int)num2 + ")"
+							"(" + (int)rangeMin + "~" + (int)rangeMax + ")"
 						}));
                         if (itemInfoByJob != null)
                         {
-                            string text3 = itemInfoByJob.mPro[i];
-                            if (!string.IsNullOrEmpty(text3))
+                            string propKey = itemInfoByJob.mPro[i];
+                            if (!string.IsNullOrEmpty(propKey))
                             {
                                 // On the first display every line shows "+0" and its current value
                                 // is reset to 0. Otherwise newDic must hold an entry for index, or
                                 // the lookup fails.
                                 if (!isFirst)
                                 {
-                                    this.mPropValue[i].text = RefineDataManager.GetRangeColorStr(text3, newDic[index].refineData[i], UtilTools.StringBuilder(new object[]
+                                    this.mPropValue[i].text = RefineDataManager.GetRangeColorStr(propKey, newDic[index].refineData[i], UtilTools.StringBuilder(new object[]
 									{
 										"+" + newDic[index].refineData[i].ToString()
 									}));
@@ -231,14 +231,14 @@ public partial class StrengthenPanel : IView
         public void OnSetRangeData(int index, StrengthenPanel.ChooseRefineType refineType, StrengthenPanel.TempRefineData refineD, StrengthenPanel.RefineClickType mClickType)
         {
             int equipBoxLvByIndex = Instance.Get<RoleEquipmentInfo>().GetEquipBoxLvByIndex(index);
-            string text = string.Empty;
-            text = RefineDataManager.GetRefineIDInfo(equipBoxLvByIndex.ToString(), index);
-            if (!string.IsNullOrEmpty(text))
+            string refineId = string.Empty;
+            refineId = RefineDataManager.GetRefineIDInfo(equipBoxLvByIndex.ToString(), index);
+            if (!string.IsNullOrEmpty(refineId))
             {
-                RefineRangeInfo refineRangeInfo = RefineDataManager.GetRefineRangeInfo(text);
+                RefineRangeInfo refineRangeInfo = RefineDataManager.GetRefineRangeInfo(refineId);
                 for (int i = 0; i < RoleRefinProInfo.lineSums; i++)
                 {
-                    string[] array = new string[]
+                    string[] rangeParts = new string[]
 					{
 						string.Empty,
 						string.Empty,
@@ -249,16 +249,16 @@ public partial class StrengthenPanel : IView
                     // falls back to "(0~0)" with a cap of 0.
                     if (refineRangeInfo != null && !string.IsNullOrEmpty(refineRangeInfo.mRange[i]))
                     {
-                        array = UtilTools.Split(refineRangeInfo.mRange[i], '-');
+                        rangeParts = UtilTools.Split(refineRangeInfo.mRange[i], '-');
                     }
-                    float num = 0f;
-                    num = UtilTools.FloatParse(array[0], 0f);
-                    float num2 = 0f;
-                    num2 = UtilTools.FloatParse(array[1], 0f);
-                    this.mMaxRange[i] = (int)num2;
+                    float rangeMin = 0f;
+                    rangeMin = UtilTools.FloatParse(rangeParts[0], 0f);
+                    float rangeMax = 0f;
+                    rangeMax = UtilTools.FloatParse(rangeParts[1], 0f);
+                    this.mMaxRange[i] = (int)rangeMax;
                     this.mPropRange[i].text = LabelTool.OrangeString(UtilTools.StringBuilder(new object[]
 					{
-						"(" + (int)num + "~" + (int)num2 + ")"
+						"(" + (int)rangeMin + "~" + (int)rangeMax + ")"
 					}));
                     // A new value above the cap marks the line with the man sprite and hides its
                     // arrow. Values equal to the cap are left for ShowisMan to handle.
@@ -330,27 +330,27 @@ public partial class StrengthenPanel : IView
         /// </summary>
         public bool ClickRefine(StrengthenPanel.RefineClickType clickType, int[] blLockStates)
         {
-            List<int> list = new List<int>();
-            list.Clear();
+            List<int> capFlags = new List<int>();
+            capFlags.Clear();
             if (clickType == StrengthenPanel.RefineClickType.BeforeRefineBtn)
             {
                 for (int i = 0; i < RoleRefinProInfo.lineSums; i++)
                 {
-                    int item = blLockStates[i];
-                    if (item == 0)
+                    int lockState = blLockStates[i];
+                    if (lockState == 0)
                     {
                         if (this.mNowPropValue[i] >= this.mMaxRange[i])
                         {
-                            list.Add(1);
+                            capFlags.Add(1);
                         }
                         else
                         {
-                            list.Add(0);
+                            capFlags.Add(0);
                         }
                     }
                     else
                     {
-                        list.Add(0);
+                        capFlags.Add(0);
                     }
                 }
             }
@@ -358,30 +358,30 @@ public partial class StrengthenPanel : IView
             {
                 for (int j = 0; j < RoleRefinProInfo.lineSums; j++)
                 {
-                    int item2 = blLockStates[j];
-                    if (item2 == 0)
+                    int lockState = blLockStates[j];
+                    if (lockState == 0)
                     {
                         if (this.mNowPropValue[j] >= this.mMaxRange[j])
                         {
-                            list.Add(1);
+                            capFlags.Add(1);
                         }
                         else
                         {
-                            list.Add(0);
+                            capFlags.Add(0);
                         }
                     }
                     else
                     {
-                        list.Add(0);
+                        capFlags.Add(0);
                     }
                 }
             }
             // The flags are gathered first and checked afterwards, so one flag of 1 on any line
             // gives false. An empty list, which only happens when lineSums is 0, returns true.
-            int count = list.Count;
+            int count = capFlags.Count;
             for (int k = 0; k < count; k++)
             {
-                if (list[k] > 0)
+                if (capFlags[k] > 0)
                 {
                     return false;
                 }
@@ -599,14 +599,14 @@ public partial class StrengthenPanel : IView
 
         public void ShowConsumeNums(long hadCount)
         {
-            int num = this.needCountByTimes;
+            int needCount = this.needCountByTimes;
             // The count goes red and mMoneyIsOk becomes false only when the need is greater than
             // what the bag holds. An exact match counts as enough.
-            if (num > hadCount)
+            if (needCount > hadCount)
             {
                 this.consumeLabel.text = LabelTool.RedString(UtilTools.StringBuilder(new object[]
 				{
-					"x" + num
+					"x" + needCount
 				}));
                 this.mMoneyIsOk = false;
             }
@@ -614,7 +614,7 @@ public partial class StrengthenPanel : IView
             {
                 this.consumeLabel.text = UtilTools.StringBuilder(new object[]
 				{
-					"x" + num
+					"x" + needCount
 				});
                 this.mMoneyIsOk = true;
             }
@@ -945,17 +945,17 @@ public partial class StrengthenPanel : IView
                         }
                         else
                         {
-                            string text = string.Empty;
+                            string equipType = string.Empty;
                             EquipmentInfo equipmentInfo = equipDataByIndex.additional as EquipmentInfo;
                             if (equipmentInfo != null)
                             {
-                                text = equipmentInfo.strEquipType;
+                                equipType = equipmentInfo.strEquipType;
                             }
                             else
                             {
                                 // When additional is not EquipmentInfo, it is cast to string and
                                 // used as the equipment type.
-                                text = (string)equipDataByIndex.additional;
+                                equipType = (string)equipDataByIndex.additional;
                             }
                             // A class 2 or higher soul on the slot selects the slot itself. For a
                             // lower class, the pack item is selected only when the pack holds a
@@ -976,25 +976,25 @@ public partial class StrengthenPanel : IView
                                 }
                                 else
                                 {
-                                    List<object> list = new List<object>();
+                                    List<object> soulItems = new List<object>();
                                     using (Dictionary<string, PackItemInfo>.Enumerator enumerator = certainKindOfItems.GetEnumerator())
                                     {
                                         while (enumerator.MoveNext())
                                         {
                                             KeyValuePair<string, PackItemInfo> current = enumerator.Current;
-                                            PackItemInfo value = current.Value;
-                                            SoulItemInfo soulItemInfo2 = ItemManager.GetSoulItemInfo(value.itemId);
-                                            if (soulItemInfo2 != null)
+                                            PackItemInfo packItem = current.Value;
+                                            SoulItemInfo packSoulInfo = ItemManager.GetSoulItemInfo(packItem.itemId);
+                                            if (packSoulInfo != null)
                                             {
-                                                list.Add(current.Value);
+                                                soulItems.Add(current.Value);
                                             }
                                         }
                                     }
-                                    for (int i = 0; i < list.Count; i++)
+                                    for (int i = 0; i < soulItems.Count; i++)
                                     {
-                                        PackItemInfo packItemInfo = list[i] as PackItemInfo;
-                                        SoulItemInfo soulItemInfo3 = ItemManager.GetSoulItemInfo(packItemInfo.itemId);
-                                        if (soulItemInfo3 != null && text == soulItemInfo3.strEquipType && soulItemInfo3.iSoulClass == 2)
+                                        PackItemInfo packItemInfo = soulItems[i] as PackItemInfo;
+                                        SoulItemInfo packSoulInfo = ItemManager.GetSoulItemInfo(packItemInfo.itemId);
+                                        if (packSoulInfo != null && equipType == packSoulInfo.strEquipType && packSoulInfo.iSoulClass == 2)
                                         {
                                             this.m_soulPackController.SelectFirstItem();
                                             return;
@@ -1023,10 +1023,10 @@ public partial class StrengthenPanel : IView
             {
                 while (enumerator.MoveNext())
                 {
-                    StrengthenPanel.IStrenChildPanelController current = enumerator.Current;
+                    StrengthenPanel.IStrenChildPanelController childPanel = enumerator.Current;
                     // Clicks go to the active child panels in the order they were added, and stop
                     // at the first one that reports it handled the click.
-                    if (current.Active && current.OnClick(sender, param))
+                    if (childPanel.Active && childPanel.OnClick(sender, param))
                     {
                         break;
                     }
@@ -1057,8 +1057,8 @@ public partial class StrengthenPanel : IView
             {
                 while (enumerator.MoveNext())
                 {
-                    StrengthenPanel.IStrenChildPanelController current = enumerator.Current;
-                    current.Dispose();
+                    StrengthenPanel.IStrenChildPanelController childPanel = enumerator.Current;
+                    childPanel.Dispose();
                 }
             }
             CustomSystem.UnRegistCustomCallback(604, new CustomSystem.OnCustom(this.SoulOperationCallBack));
