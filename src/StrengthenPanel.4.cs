@@ -111,13 +111,13 @@ public partial class StrengthenPanel : IView
                     BasePackInfo basePackInfo = equipBaseProperty[0] as BasePackInfo;
                     if (basePackInfo != null)
                     {
-                        string str = UtilTools.StringBuilder(new object[]
+                        string baseName = UtilTools.StringBuilder(new object[]
 						{
 							"[FEBE00]",
 							TextManager.GetUIString(basePackInfo.ValueName),
 							"[-]"
 						});
-                        string str2 = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
+                        string baseValue = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
 						{
 							"  ",
 							TextManager.GetString("UI210026"),
@@ -126,8 +126,8 @@ public partial class StrengthenPanel : IView
                         this.newBase1.color = Color.white;
                         this.newBase1.text = UtilTools.StringBuilder(new object[]
 						{
-							str,
-							str2
+							baseName,
+							baseValue
 						});
                     }
                 }
@@ -142,33 +142,33 @@ public partial class StrengthenPanel : IView
                 PackItemInfo equipDataByIndex = Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(this.equipIndex);
                 if (equipDataByIndex != null)
                 {
-                    int num2 = 0;
+                    int shownCount = 0;
                     // The next stage's red stat package id is the equipped item's redPackage plus
                     // one. For example, package 7 previews package 8.
                     int redPack = equipDataByIndex.redPackage + 1;
                     List<object> redEquipBaseProperty = UtilsProp.GetRedEquipBaseProperty(redPack.ToString());
                     for (int j = 0; j < redEquipBaseProperty.Count; j++)
                     {
-                        BasePackInfo basePackInfo3 = redEquipBaseProperty[j] as BasePackInfo;
-                        // num2 counts only entries actually written. It stops at the label count,
+                        BasePackInfo redProp = redEquipBaseProperty[j] as BasePackInfo;
+                        // shownCount counts only entries actually written. It stops at the label count,
                         // so extra properties are dropped rather than overflowing the list.
-                        if (basePackInfo3 != null && num2 < this.newBasePropList.Count)
+                        if (redProp != null && shownCount < this.newBasePropList.Count)
                         {
-                            string strPropName = TextManager.GetUIString(basePackInfo3.ValueName);
+                            string strPropName = TextManager.GetUIString(redProp.ValueName);
                             string data = string.Empty;
                             // Properties whose name contains one of these three substrings hold
                             // rates stored in hundredths of a percent. They are divided by 100 and
                             // get "%". For example, 250 shows as 2.5%.
-                            if (basePackInfo3.ValueName.Contains("AddHurtRate") || basePackInfo3.ValueName.Contains("DecHurtRate") || basePackInfo3.ValueName.Contains("HealRate"))
+                            if (redProp.ValueName.Contains("AddHurtRate") || redProp.ValueName.Contains("DecHurtRate") || redProp.ValueName.Contains("HealRate"))
                             {
                                 // FloatParse falls back to 0 on unparsable text, so a bad value
                                 // shows as 0%.
-                                float num3 = (float)UtilTools.FloatParse(basePackInfo3.ValueNum, 0f) / 100f;
+                                float percent = (float)UtilTools.FloatParse(redProp.ValueNum, 0f) / 100f;
                                 data = LabelTool.RedString(UtilTools.StringBuilder(new object[]
 								{
 									"  ",
 									TextManager.GetString("UI210026"),
-									num3.ToString(),
+									percent.ToString(),
 									"%"
 								}));
                             }
@@ -178,47 +178,47 @@ public partial class StrengthenPanel : IView
 								{
 									"  ",
 									TextManager.GetString("UI210026"),
-									basePackInfo3.ValueNum
+									redProp.ValueNum
 								}));
                             }
                             // Colour is set before text. Both are set every time because the
                             // labels are reused between items.
-                            this.newBasePropList[num2].color = Color.red;
-                            this.newBasePropList[num2].text = UtilTools.StringBuilder(new object[]
+                            this.newBasePropList[shownCount].color = Color.red;
+                            this.newBasePropList[shownCount].text = UtilTools.StringBuilder(new object[]
 							{
 								strPropName,
 								data
 							});
-                            num2++;
+                            shownCount++;
                         }
                     }
                 }
             }
             else
             {
-                List<object> equipBaseProperty2 = UtilsProp.GetEquipBaseProperty(equipID, quality);
-                if (equipBaseProperty2.Count > 0)
+                List<object> equipBaseProperty = UtilsProp.GetEquipBaseProperty(equipID, quality);
+                if (equipBaseProperty.Count > 0)
                 {
-                    BasePackInfo basePackInfo4 = equipBaseProperty2[0] as BasePackInfo;
-                    if (basePackInfo4 != null)
+                    BasePackInfo basePackInfo = equipBaseProperty[0] as BasePackInfo;
+                    if (basePackInfo != null)
                     {
-                        string str3 = UtilTools.StringBuilder(new object[]
+                        string baseName = UtilTools.StringBuilder(new object[]
 						{
 							"[FEBE00]",
-							TextManager.GetUIString(basePackInfo4.ValueName),
+							TextManager.GetUIString(basePackInfo.ValueName),
 							"[-]"
 						});
-                        string str4 = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
+                        string baseValue = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
 						{
 							"  ",
 							TextManager.GetString("UI210026"),
-							basePackInfo4.ValueNum
+							basePackInfo.ValueNum
 						}));
                         this.oldBase1.color = Color.white;
                         this.oldBase1.text = UtilTools.StringBuilder(new object[]
 						{
-							str3,
-							str4
+							baseName,
+							baseValue
 						});
                     }
                 }
@@ -230,42 +230,42 @@ public partial class StrengthenPanel : IView
                 }
                 // The current side reads red stats straight from the passed item, unlike the new
                 // side, which reads from a package id.
-                List<object> redEquipBaseProperty2 = UtilsProp.GetRedEquipBaseProperty(info);
-                int num4 = 0;
-                for (int l = 0; l < redEquipBaseProperty2.Count; l++)
+                List<object> redEquipBaseProperty = UtilsProp.GetRedEquipBaseProperty(info);
+                int shownCount = 0;
+                for (int l = 0; l < redEquipBaseProperty.Count; l++)
                 {
-                    BasePackInfo basePackInfo6 = redEquipBaseProperty2[l] as BasePackInfo;
-                    if (basePackInfo6 != null && num4 < this.oldBasePropList.Count)
+                    BasePackInfo redProp = redEquipBaseProperty[l] as BasePackInfo;
+                    if (redProp != null && shownCount < this.oldBasePropList.Count)
                     {
-                        string strPropName2 = TextManager.GetUIString(basePackInfo6.ValueName);
-                        string data2 = string.Empty;
-                        if (basePackInfo6.ValueName.Contains("AddHurtRate") || basePackInfo6.ValueName.Contains("DecHurtRate") || basePackInfo6.ValueName.Contains("HealRate"))
+                        string strPropName = TextManager.GetUIString(redProp.ValueName);
+                        string data = string.Empty;
+                        if (redProp.ValueName.Contains("AddHurtRate") || redProp.ValueName.Contains("DecHurtRate") || redProp.ValueName.Contains("HealRate"))
                         {
-                            float num9 = (float)UtilTools.FloatParse(basePackInfo6.ValueNum, 0f) / 100f;
-                            data2 = LabelTool.RedString(UtilTools.StringBuilder(new object[]
+                            float percent = (float)UtilTools.FloatParse(redProp.ValueNum, 0f) / 100f;
+                            data = LabelTool.RedString(UtilTools.StringBuilder(new object[]
 							{
 								"  ",
 								TextManager.GetString("UI210026"),
-								num9.ToString(),
+								percent.ToString(),
 								"%"
 							}));
                         }
                         else
                         {
-                            data2 = LabelTool.RedString(UtilTools.StringBuilder(new object[]
+                            data = LabelTool.RedString(UtilTools.StringBuilder(new object[]
 							{
 								"  ",
 								TextManager.GetString("UI210026"),
-								basePackInfo6.ValueNum
+								redProp.ValueNum
 							}));
                         }
-                        this.oldBasePropList[num4].color = Color.red;
-                        this.oldBasePropList[num4].text = UtilTools.StringBuilder(new object[]
+                        this.oldBasePropList[shownCount].color = Color.red;
+                        this.oldBasePropList[shownCount].text = UtilTools.StringBuilder(new object[]
 						{
-							strPropName2,
-							data2
+							strPropName,
+							data
 						});
-                        num4++;
+                        shownCount++;
                     }
                 }
             }
@@ -336,13 +336,13 @@ public partial class StrengthenPanel : IView
                     if (this.newSubScript != null)
                     {
                         this.newSubScript.gameObject.SetActive(true);
-                        UISprite component = this.newSubScript.transform.FindChild("step").GetComponent<UISprite>();
-                        if (component != null)
+                        UISprite stepSprite = this.newSubScript.transform.FindChild("step").GetComponent<UISprite>();
+                        if (stepSprite != null)
                         {
                             // The new side previews the next stage, so the step sprite is stage +
                             // 1. For example, stage 2 shows sprite "3".
-                            component.spriteName = (info.redStageLevel + 1).ToString();
-                            component.MakePixelPerfect();
+                            stepSprite.spriteName = (info.redStageLevel + 1).ToString();
+                            stepSprite.MakePixelPerfect();
                         }
                     }
                     if (this.newStars != null)
@@ -386,11 +386,11 @@ public partial class StrengthenPanel : IView
                     if (this.oldSubScript != null)
                     {
                         this.oldSubScript.gameObject.SetActive(true);
-                        UISprite component2 = this.oldSubScript.transform.FindChild("step").GetComponent<UISprite>();
-                        if (component2 != null)
+                        UISprite stepSprite = this.oldSubScript.transform.FindChild("step").GetComponent<UISprite>();
+                        if (stepSprite != null)
                         {
-                            component2.spriteName = info.redStageLevel.ToString();
-                            component2.MakePixelPerfect();
+                            stepSprite.spriteName = info.redStageLevel.ToString();
+                            stepSprite.MakePixelPerfect();
                         }
                     }
                     if (this.oldStars != null)
@@ -559,13 +559,13 @@ public partial class StrengthenPanel : IView
                         BasePackInfo basePackInfo = equipBaseProperty[0] as BasePackInfo;
                         if (basePackInfo != null)
                         {
-                            string str = UtilTools.StringBuilder(new object[]
+                            string newBaseName = UtilTools.StringBuilder(new object[]
 							{
 								"[FEBE00]",
 								TextManager.GetUIString(basePackInfo.ValueName),
 								"[-]"
 							});
-                            string str2 = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
+                            string newBaseValue = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
 							{
 								"  ",
 								TextManager.GetString("UI210026"),
@@ -576,7 +576,7 @@ public partial class StrengthenPanel : IView
                             {
                                 this.newBase1.text = UtilTools.StringBuilder(new object[]
 								{
-									str,
+									newBaseName,
 									LabelTool.GreenString(UtilTools.StringBuilder(new object[]
 									{
 										"  ",
@@ -589,44 +589,44 @@ public partial class StrengthenPanel : IView
                             {
                                 this.newBase1.text = UtilTools.StringBuilder(new object[]
 								{
-									str,
-									str2
+									newBaseName,
+									newBaseValue
 								});
                             }
                         }
                     }
-                    int num = 0;
+                    int newShownCount = 0;
                     for (int i = 0; i < this.newBasePropList.Count; i++)
                     {
                         this.newBasePropList[i].text = string.Empty;
                     }
                     // With no red cast config for the output, the source item's own red stats are
                     // previewed. Otherwise the config's RedPackage id is used.
-                    List<object> list = new List<object>();
+                    List<object> newRedProps = new List<object>();
                     RedCastConfigData redCastConfigByEquipID = EquipStrengthenConfiger.GetRedCastConfigByEquipID(equipID);
                     if (redCastConfigByEquipID == null)
                     {
-                        list = UtilsProp.GetRedEquipBaseProperty(info);
+                        newRedProps = UtilsProp.GetRedEquipBaseProperty(info);
                     }
                     else
                     {
-                        list = UtilsProp.GetRedEquipBaseProperty(redCastConfigByEquipID.RedPackage.ToString());
+                        newRedProps = UtilsProp.GetRedEquipBaseProperty(redCastConfigByEquipID.RedPackage.ToString());
                     }
-                    for (int j = 0; j < list.Count; j++)
+                    for (int j = 0; j < newRedProps.Count; j++)
                     {
-                        BasePackInfo basePackInfo3 = list[j] as BasePackInfo;
-                        if (basePackInfo3 != null && num < this.newBasePropList.Count)
+                        BasePackInfo redProp = newRedProps[j] as BasePackInfo;
+                        if (redProp != null && newShownCount < this.newBasePropList.Count)
                         {
-                            string strPropName = TextManager.GetUIString(basePackInfo3.ValueName);
+                            string strPropName = TextManager.GetUIString(redProp.ValueName);
                             string data = string.Empty;
-                            if (basePackInfo3.ValueName.Contains("AddHurtRate") || basePackInfo3.ValueName.Contains("DecHurtRate") || basePackInfo3.ValueName.Contains("HealRate"))
+                            if (redProp.ValueName.Contains("AddHurtRate") || redProp.ValueName.Contains("DecHurtRate") || redProp.ValueName.Contains("HealRate"))
                             {
-                                float num8 = (float)UtilTools.FloatParse(basePackInfo3.ValueNum, 0f) / 100f;
+                                float percent = (float)UtilTools.FloatParse(redProp.ValueNum, 0f) / 100f;
                                 data = LabelTool.RedString(UtilTools.StringBuilder(new object[]
 								{
 									"  ",
 									TextManager.GetString("UI210026"),
-									num8.ToString(),
+									percent.ToString(),
 									"%"
 								}));
                             }
@@ -636,14 +636,14 @@ public partial class StrengthenPanel : IView
 								{
 									"  ",
 									TextManager.GetString("UI210026"),
-									basePackInfo3.ValueNum
+									redProp.ValueNum
 								}));
                             }
                             // When masked, the label colour is not set, so it keeps whatever
                             // colour it had before. Only the unmasked branch sets red.
                             if (this.isMax)
                             {
-                                this.newBasePropList[num].text = UtilTools.StringBuilder(new object[]
+                                this.newBasePropList[newShownCount].text = UtilTools.StringBuilder(new object[]
 								{
 									LabelTool.RedString(strPropName),
 									LabelTool.RedString(UtilTools.StringBuilder(new object[]
@@ -656,14 +656,14 @@ public partial class StrengthenPanel : IView
                             }
                             else
                             {
-                                this.newBasePropList[num].text = UtilTools.StringBuilder(new object[]
+                                this.newBasePropList[newShownCount].text = UtilTools.StringBuilder(new object[]
 								{
 									strPropName,
 									data
 								});
-                                this.newBasePropList[num].color = Color.red;
+                                this.newBasePropList[newShownCount].color = Color.red;
                             }
-                            num++;
+                            newShownCount++;
                         }
                     }
                     PackItemInfo packItemInfo = new PackItemInfo();
@@ -678,20 +678,20 @@ public partial class StrengthenPanel : IView
                     List<object> equipExtraPropRange = UtilsProp.GetEquipExtraPropRange(packItemInfo);
                     for (int k = 0; k < equipExtraPropRange.Count; k++)
                     {
-                        BasePackInfo basePackInfo4 = equipExtraPropRange[k] as BasePackInfo;
-                        // basePackInfo4 is dereferenced without a null check, unlike the red-stat
+                        BasePackInfo extraProp = equipExtraPropRange[k] as BasePackInfo;
+                        // extraProp is dereferenced without a null check, unlike the red-stat
                         // loops.
-                        string str3 = UtilTools.StringBuilder(new object[]
+                        string extraName = UtilTools.StringBuilder(new object[]
 						{
 							"[FEBE00]",
-							TextManager.GetUIString(basePackInfo4.ValueName),
+							TextManager.GetUIString(extraProp.ValueName),
 							"[-]"
 						});
-                        string str4 = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
+                        string extraValue = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
 						{
 							"  ",
 							TextManager.GetString("UI210026"),
-							basePackInfo4.ValueNum
+							extraProp.ValueNum
 						}));
                         // Range entries beyond the available labels are skipped. Labels past the
                         // entry count are neither hidden nor cleared here.
@@ -703,7 +703,7 @@ public partial class StrengthenPanel : IView
                             {
                                 this.newAddPropList[k].text = UtilTools.StringBuilder(new object[]
 								{
-									str3,
+									extraName,
 									LabelTool.GreenString(UtilTools.StringBuilder(new object[]
 									{
 										"  ",
@@ -716,8 +716,8 @@ public partial class StrengthenPanel : IView
                             {
                                 this.newAddPropList[k].text = UtilTools.StringBuilder(new object[]
 								{
-									str3,
-									str4
+									extraName,
+									extraValue
 								});
                             }
                         }
@@ -725,29 +725,29 @@ public partial class StrengthenPanel : IView
                     // Returns so the current-side drawing below runs only for isNewEquip == false.
                     return;
                 }
-                List<object> equipBaseProperty2 = UtilsProp.GetEquipBaseProperty(equipID, quality);
-                if (equipBaseProperty2.Count > 0)
+                List<object> oldBaseProperty = UtilsProp.GetEquipBaseProperty(equipID, quality);
+                if (oldBaseProperty.Count > 0)
                 {
-                    BasePackInfo basePackInfo5 = equipBaseProperty2[0] as BasePackInfo;
-                    if (basePackInfo5 != null)
+                    BasePackInfo oldBase = oldBaseProperty[0] as BasePackInfo;
+                    if (oldBase != null)
                     {
-                        string str5 = UtilTools.StringBuilder(new object[]
+                        string oldBaseName = UtilTools.StringBuilder(new object[]
 						{
 							"[FEBE00]",
-							TextManager.GetUIString(basePackInfo5.ValueName),
+							TextManager.GetUIString(oldBase.ValueName),
 							"[-]"
 						});
-                        string str6 = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
+                        string oldBaseValue = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
 						{
 							"  ",
 							TextManager.GetString("UI210026"),
-							basePackInfo5.ValueNum
+							oldBase.ValueNum
 						}));
                         this.oldBase1.color = Color.white;
                         this.oldBase1.text = UtilTools.StringBuilder(new object[]
 						{
-							str5,
-							str6
+							oldBaseName,
+							oldBaseValue
 						});
                     }
                 }
@@ -755,42 +755,42 @@ public partial class StrengthenPanel : IView
                 {
                     this.oldBasePropList[l].text = string.Empty;
                 }
-                int num9 = 0;
+                int oldShownCount = 0;
                 List<object> redEquipBaseProperty = UtilsProp.GetRedEquipBaseProperty(info);
                 for (int m = 0; m < redEquipBaseProperty.Count; m++)
                 {
-                    BasePackInfo basePackInfo7 = redEquipBaseProperty[m] as BasePackInfo;
-                    if (basePackInfo7 != null && num9 < this.oldBasePropList.Count)
+                    BasePackInfo oldRedProp = redEquipBaseProperty[m] as BasePackInfo;
+                    if (oldRedProp != null && oldShownCount < this.oldBasePropList.Count)
                     {
-                        string strPropName2 = TextManager.GetUIString(basePackInfo7.ValueName);
-                        string data2 = string.Empty;
-                        if (basePackInfo7.ValueName.Contains("AddHurtRate") || basePackInfo7.ValueName.Contains("DecHurtRate") || basePackInfo7.ValueName.Contains("HealRate"))
+                        string oldPropName = TextManager.GetUIString(oldRedProp.ValueName);
+                        string oldData = string.Empty;
+                        if (oldRedProp.ValueName.Contains("AddHurtRate") || oldRedProp.ValueName.Contains("DecHurtRate") || oldRedProp.ValueName.Contains("HealRate"))
                         {
-                            float num16 = (float)UtilTools.FloatParse(basePackInfo7.ValueNum, 0f) / 100f;
-                            data2 = LabelTool.RedString(UtilTools.StringBuilder(new object[]
+                            float oldPercent = (float)UtilTools.FloatParse(oldRedProp.ValueNum, 0f) / 100f;
+                            oldData = LabelTool.RedString(UtilTools.StringBuilder(new object[]
 							{
 								"  ",
 								TextManager.GetString("UI210026"),
-								num16.ToString(),
+								oldPercent.ToString(),
 								"%"
 							}));
                         }
                         else
                         {
-                            data2 = LabelTool.RedString(UtilTools.StringBuilder(new object[]
+                            oldData = LabelTool.RedString(UtilTools.StringBuilder(new object[]
 							{
 								"  ",
 								TextManager.GetString("UI210026"),
-								basePackInfo7.ValueNum
+								oldRedProp.ValueNum
 							}));
                         }
-                        this.oldBasePropList[num9].color = Color.red;
-                        this.oldBasePropList[num9].text = UtilTools.StringBuilder(new object[]
+                        this.oldBasePropList[oldShownCount].color = Color.red;
+                        this.oldBasePropList[oldShownCount].text = UtilTools.StringBuilder(new object[]
 						{
-							strPropName2,
-							data2
+							oldPropName,
+							oldData
 						});
-                        num9++;
+                        oldShownCount++;
                     }
                 }
                 // The current side's bonus stats come from the equipped item at
@@ -799,18 +799,18 @@ public partial class StrengthenPanel : IView
                 List<object> equipExtraProp = UtilsProp.GetEquipExtraProp(equipDataByIndex);
                 for (int n = 0; n < equipExtraProp.Count; n++)
                 {
-                    BasePackInfo basePackInfo8 = equipExtraProp[n] as BasePackInfo;
-                    string str7 = UtilTools.StringBuilder(new object[]
+                    BasePackInfo oldExtraProp = equipExtraProp[n] as BasePackInfo;
+                    string oldExtraName = UtilTools.StringBuilder(new object[]
 					{
 						"[FEBE00]",
-						TextManager.GetUIString(basePackInfo8.ValueName),
+						TextManager.GetUIString(oldExtraProp.ValueName),
 						"[-]"
 					});
-                    string str8 = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
+                    string oldExtraValue = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
 					{
 						"  ",
 						TextManager.GetString("UI210026"),
-						basePackInfo8.ValueNum
+						oldExtraProp.ValueNum
 					}));
                     if (n < this.oldAddPropList.Count)
                     {
@@ -818,8 +818,8 @@ public partial class StrengthenPanel : IView
                         this.oldAddPropList[n].color = Color.white;
                         this.oldAddPropList[n].text = UtilTools.StringBuilder(new object[]
 						{
-							str7,
-							str8
+							oldExtraName,
+							oldExtraValue
 						});
                     }
                 }
@@ -946,8 +946,7 @@ public partial class StrengthenPanel : IView
             // the "+ 1" placeholder with no icon.
             if (this.isClickStone && this.isAddSoulStoneActive)
             {
-                int num = PackageDataManager.Instance.GetItemCountByItemId("Item2030003");
-                this.OnShowAddSoulStone(num);
+                this.OnShowAddSoulStone(PackageDataManager.Instance.GetItemCountByItemId("Item2030003"));
             }
             else
             {
@@ -1072,13 +1071,13 @@ public partial class StrengthenPanel : IView
                     for (int i = 0; i < equipExtraPropRange.Count; i++)
                     {
                         BasePackInfo basePackInfo = equipExtraPropRange[i] as BasePackInfo;
-                        string str = UtilTools.StringBuilder(new object[]
+                        string extraName = UtilTools.StringBuilder(new object[]
 						{
 							"[FEBE00]",
 							TextManager.GetUIString(basePackInfo.ValueName),
 							"[-]"
 						});
-                        string str2 = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
+                        string extraValue = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
 						{
 							"  ",
 							TextManager.GetString("UI210026"),
@@ -1089,8 +1088,8 @@ public partial class StrengthenPanel : IView
                             this.changeNewList[i].color = Color.white;
                             this.changeNewList[i].text = UtilTools.StringBuilder(new object[]
 							{
-								str,
-								str2
+								extraName,
+								extraValue
 							});
                         }
                     }
@@ -1103,30 +1102,30 @@ public partial class StrengthenPanel : IView
                 List<object> equipExtraProp = UtilsProp.GetEquipExtraProp(equipDataByIndex);
                 for (int j = 0; j < equipExtraProp.Count; j++)
                 {
-                    BasePackInfo basePackInfo2 = equipExtraProp[j] as BasePackInfo;
-                    string str3 = UtilTools.StringBuilder(new object[]
+                    BasePackInfo oldExtraProp = equipExtraProp[j] as BasePackInfo;
+                    string oldExtraName = UtilTools.StringBuilder(new object[]
 					{
 						"[FEBE00]",
-						TextManager.GetUIString(basePackInfo2.ValueName),
+						TextManager.GetUIString(oldExtraProp.ValueName),
 						"[-]"
 					});
-                    string str4 = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
+                    string oldExtraValue = LabelTool.GreenString(UtilTools.StringBuilder(new object[]
 					{
 						"  ",
 						TextManager.GetString("UI210026"),
-						basePackInfo2.ValueNum
+						oldExtraProp.ValueNum
 					}));
                     if (j < this.changeOriginalList.Count)
                     {
                         this.changeOriginalList[j].color = Color.white;
                         this.changeOriginalList[j].text = UtilTools.StringBuilder(new object[]
 						{
-							str3,
-							str4
+							oldExtraName,
+							oldExtraValue
 						});
                         // Only values that got a label are recorded. A repeated ValueName would
                         // make Add throw, because Dictionary.Add rejects duplicate keys.
-                        this.changeSoulDic.Add(basePackInfo2.ValueName, basePackInfo2.ValueNum);
+                        this.changeSoulDic.Add(oldExtraProp.ValueName, oldExtraProp.ValueNum);
                     }
                 }
             }
