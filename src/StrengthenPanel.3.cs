@@ -316,13 +316,13 @@ public partial class StrengthenPanel : IView
 					if (newSubScript != null)
 					{
 						newSubScript.gameObject.SetActive(true);
-						UISprite component = newSubScript.transform.FindChild("step").GetComponent<UISprite>();
-						if (component != null)
+						UISprite stepSprite = newSubScript.transform.FindChild("step").GetComponent<UISprite>();
+						if (stepSprite != null)
 						{
 							// The new side shows the stage after the current one, e.g. stage 2
 							// gives step sprite "3".
-							component.spriteName = (info.redStageLevel + 1).ToString();
-							component.MakePixelPerfect();
+							stepSprite.spriteName = (info.redStageLevel + 1).ToString();
+							stepSprite.MakePixelPerfect();
 						}
 					}
 					if (newStars != null)
@@ -363,11 +363,11 @@ public partial class StrengthenPanel : IView
 					if (oldSubScript != null)
 					{
 						oldSubScript.gameObject.SetActive(true);
-						UISprite component2 = oldSubScript.transform.FindChild("step").GetComponent<UISprite>();
-						if (component2 != null)
+						UISprite stepSprite = oldSubScript.transform.FindChild("step").GetComponent<UISprite>();
+						if (stepSprite != null)
 						{
-							component2.spriteName = info.redStageLevel.ToString();
-							component2.MakePixelPerfect();
+							stepSprite.spriteName = info.redStageLevel.ToString();
+							stepSprite.MakePixelPerfect();
 						}
 					}
 					if (oldStars != null)
@@ -421,13 +421,13 @@ public partial class StrengthenPanel : IView
 				OnRefreshBloodCastStone(castConfigData.Accessory, castConfigData.AccessoryCount, mBloodCastStoneCount);
 				if (corpperIcon != null)
 				{
-					ItemInfo itemInfo2 = UtilsProp.GetItemInfo("CapitalSmelt");
-					if (itemInfo2 != null)
+					ItemInfo capitalInfo = UtilsProp.GetItemInfo("CapitalSmelt");
+					if (capitalInfo != null)
 					{
-						string itemIconPath2 = UtilsProp.GetItemIconPath(itemInfo2.strID);
-						if (itemIconPath2 != null)
+						string capitalIconPath = UtilsProp.GetItemIconPath(capitalInfo.strID);
+						if (capitalIconPath != null)
 						{
-							UtilTools.SetMainTexture(corpperIcon, itemIconPath2);
+							UtilTools.SetMainTexture(corpperIcon, capitalIconPath);
 						}
 					}
 				}
@@ -508,10 +508,10 @@ public partial class StrengthenPanel : IView
 					BasePackInfo basePackInfo = equipBaseProperty[0] as BasePackInfo;
 					if (basePackInfo != null)
 					{
-						string str = UtilTools.StringBuilder("[FEBE00]", TextManager.GetUIString(basePackInfo.ValueName), "[-]");
-						string text = LabelTool.GreenString(UtilTools.StringBuilder("  ", TextManager.GetString("UI210026"), basePackInfo.ValueNum));
+						string baseName = UtilTools.StringBuilder("[FEBE00]", TextManager.GetUIString(basePackInfo.ValueName), "[-]");
+						string baseValue = LabelTool.GreenString(UtilTools.StringBuilder("  ", TextManager.GetString("UI210026"), basePackInfo.ValueNum));
 						newBase1.color = Color.white;
-						newBase1.text = UtilTools.StringBuilder(str, text);
+						newBase1.text = UtilTools.StringBuilder(baseName, baseValue);
 					}
 				}
 				// Old red rows are cleared first, because the red property list may have fewer
@@ -520,53 +520,53 @@ public partial class StrengthenPanel : IView
 				{
 					newBasePropList[j].text = string.Empty;
 				}
-				int num = 0;
+				int shownCount = 0;
 				List<object> redEquipBaseProperty = UtilsProp.GetRedEquipBaseProperty(redCastConfigByEquipID.RedPackage.ToString());
 				for (int k = 0; k < redEquipBaseProperty.Count; k++)
 				{
-					BasePackInfo basePackInfo3 = redEquipBaseProperty[k] as BasePackInfo;
+					BasePackInfo redProp = redEquipBaseProperty[k] as BasePackInfo;
 					// Extra entries beyond the label count are skipped, not wrapped, so the label
 					// count caps how many red props are shown.
-					if (basePackInfo3 == null || num >= newBasePropList.Count)
+					if (redProp == null || shownCount >= newBasePropList.Count)
 					{
 						continue;
 					}
-					string uIString = TextManager.GetUIString(basePackInfo3.ValueName);
-					string text2 = string.Empty;
-					if (basePackInfo3.ValueName.Contains("AddHurtRate") || basePackInfo3.ValueName.Contains("DecHurtRate") || basePackInfo3.ValueName.Contains("HealRate"))
+					string propName = TextManager.GetUIString(redProp.ValueName);
+					string propValue = string.Empty;
+					if (redProp.ValueName.Contains("AddHurtRate") || redProp.ValueName.Contains("DecHurtRate") || redProp.ValueName.Contains("HealRate"))
 					{
 						// These rate props are stored in hundredths of a percent divided by 100,
 						// e.g. a stored 1500 shows as 15%.
-						float f = UtilTools.FloatParse(basePackInfo3.ValueNum) / 100f;
-						text2 = LabelTool.RedString(UtilTools.StringBuilder("  ", TextManager.GetString("UI210026"), f.ToString(), "%"));
+						float percent = UtilTools.FloatParse(redProp.ValueNum) / 100f;
+						propValue = LabelTool.RedString(UtilTools.StringBuilder("  ", TextManager.GetString("UI210026"), percent.ToString(), "%"));
 					}
 					else
 					{
-						text2 = LabelTool.RedString(UtilTools.StringBuilder("  ", TextManager.GetString("UI210026"), basePackInfo3.ValueNum));
+						propValue = LabelTool.RedString(UtilTools.StringBuilder("  ", TextManager.GetString("UI210026"), redProp.ValueNum));
 					}
-					newBasePropList[num].color = Color.red;
-					newBasePropList[num].text = UtilTools.StringBuilder(uIString, text2);
-					num++;
+					newBasePropList[shownCount].color = Color.red;
+					newBasePropList[shownCount].text = UtilTools.StringBuilder(propName, propValue);
+					shownCount++;
 				}
-				PackItemInfo packItemInfo2 = new PackItemInfo();
-				packItemInfo2.itemId = equipID;
-				packItemInfo2.quality = quality;
+				PackItemInfo previewItem = new PackItemInfo();
+				previewItem.itemId = equipID;
+				previewItem.quality = quality;
 				// Package ids are the equip's base id offset by quality times 1000, e.g. base 20
 				// at quality 6 gives 6020.
-				packItemInfo2.addPackage = UtilTools.IntParse(equipItemInfo.strAddPackage) + quality * 1000;
-				int num3 = UtilTools.IntParse(equipItemInfo.strModifyLevel) + quality * 1000;
-				packItemInfo2.modifyPackage = num3.ToString();
-				List<object> equipExtraPropRange = UtilsProp.GetEquipExtraPropRange(packItemInfo2);
+				previewItem.addPackage = UtilTools.IntParse(equipItemInfo.strAddPackage) + quality * 1000;
+				int rawModify = UtilTools.IntParse(equipItemInfo.strModifyLevel) + quality * 1000;
+				previewItem.modifyPackage = rawModify.ToString();
+				List<object> equipExtraPropRange = UtilsProp.GetEquipExtraPropRange(previewItem);
 				for (int l = 0; l < equipExtraPropRange.Count; l++)
 				{
-					BasePackInfo basePackInfo4 = equipExtraPropRange[l] as BasePackInfo;
-					string str2 = UtilTools.StringBuilder("[FEBE00]", TextManager.GetUIString(basePackInfo4.ValueName), "[-]");
-					string text3 = LabelTool.GreenString(UtilTools.StringBuilder("  ", TextManager.GetString("UI210026"), basePackInfo4.ValueNum));
+					BasePackInfo extraProp = equipExtraPropRange[l] as BasePackInfo;
+					string extraName = UtilTools.StringBuilder("[FEBE00]", TextManager.GetUIString(extraProp.ValueName), "[-]");
+					string extraValue = LabelTool.GreenString(UtilTools.StringBuilder("  ", TextManager.GetString("UI210026"), extraProp.ValueNum));
 					if (l < newAddPropList.Count)
 					{
 						newAddPropList[l].gameObject.SetActive(true);
 						newAddPropList[l].color = Color.white;
-						newAddPropList[l].text = UtilTools.StringBuilder(str2, text3);
+						newAddPropList[l].text = UtilTools.StringBuilder(extraName, extraValue);
 					}
 				}
 				if (newAddDics != null)
@@ -580,16 +580,16 @@ public partial class StrengthenPanel : IView
 				oldStars.SetActive(false);
 				oldName.text = LabelTool.Quality(TextManager.GetNameString(equipID), quality);
 				oldStage.spriteName = string.Empty;
-				List<object> equipBaseProperty2 = UtilsProp.GetEquipBaseProperty(equipID, quality);
-				if (equipBaseProperty2.Count > 0)
+				List<object> equipBaseProperty = UtilsProp.GetEquipBaseProperty(equipID, quality);
+				if (equipBaseProperty.Count > 0)
 				{
-					BasePackInfo basePackInfo5 = equipBaseProperty2[0] as BasePackInfo;
-					if (basePackInfo5 != null)
+					BasePackInfo basePackInfo = equipBaseProperty[0] as BasePackInfo;
+					if (basePackInfo != null)
 					{
-						string str3 = UtilTools.StringBuilder("[FEBE00]", TextManager.GetUIString(basePackInfo5.ValueName), "[-]");
-						string text4 = LabelTool.GreenString(UtilTools.StringBuilder("  ", TextManager.GetString("UI210026"), basePackInfo5.ValueNum));
+						string baseName = UtilTools.StringBuilder("[FEBE00]", TextManager.GetUIString(basePackInfo.ValueName), "[-]");
+						string baseValue = LabelTool.GreenString(UtilTools.StringBuilder("  ", TextManager.GetString("UI210026"), basePackInfo.ValueNum));
 						oldBase1.color = Color.white;
-						oldBase1.text = UtilTools.StringBuilder(str3, text4);
+						oldBase1.text = UtilTools.StringBuilder(baseName, baseValue);
 					}
 				}
 				for (int m = 0; m < oldBasePropList.Count; m++)
@@ -602,14 +602,14 @@ public partial class StrengthenPanel : IView
 				List<object> equipExtraProp = UtilsProp.GetEquipExtraProp(equipDataByIndex);
 				for (int n = 0; n < equipExtraProp.Count; n++)
 				{
-					BasePackInfo basePackInfo6 = equipExtraProp[n] as BasePackInfo;
-					string str4 = UtilTools.StringBuilder("[FEBE00]", TextManager.GetUIString(basePackInfo6.ValueName), "[-]");
-					string text5 = LabelTool.GreenString(UtilTools.StringBuilder("  ", TextManager.GetString("UI210026"), basePackInfo6.ValueNum));
+					BasePackInfo extraProp = equipExtraProp[n] as BasePackInfo;
+					string extraName = UtilTools.StringBuilder("[FEBE00]", TextManager.GetUIString(extraProp.ValueName), "[-]");
+					string extraValue = LabelTool.GreenString(UtilTools.StringBuilder("  ", TextManager.GetString("UI210026"), extraProp.ValueNum));
 					if (n < oldAddPropList.Count)
 					{
 						oldAddPropList[n].gameObject.SetActive(true);
 						oldAddPropList[n].color = Color.white;
-						oldAddPropList[n].text = UtilTools.StringBuilder(str4, text5);
+						oldAddPropList[n].text = UtilTools.StringBuilder(extraName, extraValue);
 					}
 				}
 				if (oldAddDics != null)
@@ -640,13 +640,13 @@ public partial class StrengthenPanel : IView
 				OnRefreshBloodCastStone(castConfigData.Accessory, castConfigData.AccessoryCount, mBloodCastStoneCount);
 				if (corpperIcon != null)
 				{
-					ItemInfo itemInfo2 = UtilsProp.GetItemInfo("CapitalSmelt");
-					if (itemInfo2 != null)
+					ItemInfo capitalInfo = UtilsProp.GetItemInfo("CapitalSmelt");
+					if (capitalInfo != null)
 					{
-						string itemIconPath2 = UtilsProp.GetItemIconPath(itemInfo2.strID);
-						if (itemIconPath2 != null)
+						string capitalIconPath = UtilsProp.GetItemIconPath(capitalInfo.strID);
+						if (capitalIconPath != null)
 						{
-							UtilTools.SetMainTexture(corpperIcon, itemIconPath2);
+							UtilTools.SetMainTexture(corpperIcon, capitalIconPath);
 						}
 					}
 				}
@@ -698,11 +698,11 @@ public partial class StrengthenPanel : IView
 					if (newSubScript != null)
 					{
 						newSubScript.gameObject.SetActive(true);
-						UISprite component = newSubScript.transform.FindChild("step").GetComponent<UISprite>();
-						if (component != null)
+						UISprite stepSprite = newSubScript.transform.FindChild("step").GetComponent<UISprite>();
+						if (stepSprite != null)
 						{
-							component.spriteName = info.redStageLevel.ToString();
-							component.MakePixelPerfect();
+							stepSprite.spriteName = info.redStageLevel.ToString();
+							stepSprite.MakePixelPerfect();
 						}
 					}
 				}
@@ -757,11 +757,11 @@ public partial class StrengthenPanel : IView
 					if (oldSubScript != null)
 					{
 						oldSubScript.gameObject.SetActive(true);
-						UISprite component2 = oldSubScript.transform.FindChild("step").GetComponent<UISprite>();
-						if (component2 != null)
+						UISprite stepSprite = oldSubScript.transform.FindChild("step").GetComponent<UISprite>();
+						if (stepSprite != null)
 						{
-							component2.spriteName = info.redStageLevel.ToString();
-							component2.MakePixelPerfect();
+							stepSprite.spriteName = info.redStageLevel.ToString();
+							stepSprite.MakePixelPerfect();
 						}
 					}
 				}
@@ -819,13 +819,13 @@ public partial class StrengthenPanel : IView
 				OnUpdateBloodCastStoneValue(redCastConfigByRedPackage);
 				if (corpperIcon != null)
 				{
-					ItemInfo itemInfo2 = UtilsProp.GetItemInfo(redCastConfigByRedPackage.Capital);
-					if (itemInfo2 != null)
+					ItemInfo capitalInfo = UtilsProp.GetItemInfo(redCastConfigByRedPackage.Capital);
+					if (capitalInfo != null)
 					{
-						string itemIconPath2 = UtilsProp.GetItemIconPath(itemInfo2.strID);
-						if (itemIconPath2 != null)
+						string capitalIconPath = UtilsProp.GetItemIconPath(capitalInfo.strID);
+						if (capitalIconPath != null)
 						{
-							UtilTools.SetMainTexture(corpperIcon, itemIconPath2);
+							UtilTools.SetMainTexture(corpperIcon, capitalIconPath);
 						}
 					}
 				}
