@@ -36,32 +36,32 @@ public class PetRelifePanel : IView {
         //获取关闭按钮
         this.closeBtn = this.GetChild<UIButton>("CloseButton");
         //获取左右技能显示
-        UITexture tempTex = this.GetChild<UITexture>("LeftSkils/skill_1");
-        UITexture tempTex2 = this.GetChild<UITexture>("LeftSkils/skill_2");
-        UITexture tempTex3 = this.GetChild<UITexture>("LeftSkils/skill_3");
-        UITexture tempTex4 = this.GetChild<UITexture>("LeftSkils/skill_4");
+        UITexture leftSkill1 = this.GetChild<UITexture>("LeftSkils/skill_1");
+        UITexture leftSkill2 = this.GetChild<UITexture>("LeftSkils/skill_2");
+        UITexture leftSkill3 = this.GetChild<UITexture>("LeftSkils/skill_3");
+        UITexture leftSkill4 = this.GetChild<UITexture>("LeftSkils/skill_4");
 
         // Index order matters: slot k here shows skillArray[k + 1], because ShowIcons and
         // SkillInfo both skip entry 0.
-        this.leftSkillIconList.Add(tempTex);
-        this.leftSkillIconList.Add(tempTex2);
-        this.leftSkillIconList.Add(tempTex3);
-        this.leftSkillIconList.Add(tempTex4);
+        this.leftSkillIconList.Add(leftSkill1);
+        this.leftSkillIconList.Add(leftSkill2);
+        this.leftSkillIconList.Add(leftSkill3);
+        this.leftSkillIconList.Add(leftSkill4);
 
-        UITexture tempTex1_1 = this.GetChild<UITexture>("RightSkils/skill_1");
-        UITexture tempTex2_1 = this.GetChild<UITexture>("RightSkils/skill_2");
-        UITexture tempTex3_1 = this.GetChild<UITexture>("RightSkils/skill_3");
-        UITexture tempTex4_1 = this.GetChild<UITexture>("RightSkils/skill_4");
-        UITexture tempTex5_1 = this.GetChild<UITexture>("RightSkils/skill_5");
-        UITexture tempTex6_1 = this.GetChild<UITexture>("RightSkils/skill_6");
+        UITexture rightSkill1 = this.GetChild<UITexture>("RightSkils/skill_1");
+        UITexture rightSkill2 = this.GetChild<UITexture>("RightSkils/skill_2");
+        UITexture rightSkill3 = this.GetChild<UITexture>("RightSkils/skill_3");
+        UITexture rightSkill4 = this.GetChild<UITexture>("RightSkils/skill_4");
+        UITexture rightSkill5 = this.GetChild<UITexture>("RightSkils/skill_5");
+        UITexture rightSkill6 = this.GetChild<UITexture>("RightSkils/skill_6");
 
         // Slot k here shows reLifeSkillsId[k + 1], with the same one-step offset as the left list.
-        this.rightSkillIconList.Add(tempTex1_1);
-        this.rightSkillIconList.Add(tempTex2_1);
-        this.rightSkillIconList.Add(tempTex3_1);
-        this.rightSkillIconList.Add(tempTex4_1);
-        this.rightSkillIconList.Add(tempTex5_1);
-        this.rightSkillIconList.Add(tempTex6_1);
+        this.rightSkillIconList.Add(rightSkill1);
+        this.rightSkillIconList.Add(rightSkill2);
+        this.rightSkillIconList.Add(rightSkill3);
+        this.rightSkillIconList.Add(rightSkill4);
+        this.rightSkillIconList.Add(rightSkill5);
+        this.rightSkillIconList.Add(rightSkill6);
 
         //战斗属性相关
         GameObject tempFight_1 = this.GetChild("rotateNode/FightProp/Attack_1");
@@ -403,11 +403,9 @@ public class PetRelifePanel : IView {
             /// a valid LabelTool.PetReLifeColorType value.
             /// </summary>
             private void SetGrowupColor(ref string strPetGrowUp, int colorLv) {
-                string tempStr = strPetGrowUp;
-                strPetGrowUp = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType) colorLv, tempStr);
+                strPetGrowUp = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType) colorLv, strPetGrowUp);
                 this.growUpNumsString = TextManager.GetUIString("uiReLife_growUpName");
-                string tempStr2 = this.growUpNumsString;
-                this.growUpNumsString = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType) colorLv, tempStr2);
+                this.growUpNumsString = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType) colorLv, this.growUpNumsString);
             }
 
             public void DiffShowPetName(string activeItem, ref PetInfoVo petVo, LeftOrRightType type) {
@@ -934,11 +932,11 @@ public class PetRelifePanel : IView {
     private void SetFigthInfo(string name_uiString, object objectValue, object oldValue, ref PropInfo propInfo) {
         propInfo.propName = TextManager.GetUIString(name_uiString);
         propInfo.propValue = oldValue.ToString();
-        int tempval = UtilTools.IntParse(objectValue.ToString());
-        int tempInt_0 = UtilTools.IntParse(oldValue.ToString());
-        int tempInt = tempval - tempInt_0;
+        int newValue = UtilTools.IntParse(objectValue.ToString());
+        int oldValueNum = UtilTools.IntParse(oldValue.ToString());
+        int delta = newValue - oldValueNum;
         propInfo.propAddValue = UtilTools.StringBuilder(TextManager.GetUIString("UI210026"),
-            tempInt);
+            delta);
     }
 
     //显示 加成属性
@@ -956,15 +954,15 @@ public class PetRelifePanel : IView {
             if (i >= this.addPropList.Count) {
                 break;
             }
-            string tempStr = TextManager.GetUIString(key);
-            string tempStr1 = temPropPack.GetPropValue(key).ToString();
+            string propText = TextManager.GetUIString(key);
+            string newValueText = temPropPack.GetPropValue(key).ToString();
             object oldValue = oldPropPack.GetPropValue(key);
-            int tempInt_0 = UtilTools.IntParse(tempStr1);
+            int newValue = UtilTools.IntParse(newValueText);
             // An old value that does not parse counts as 0 in the delta.
-            int tempInt_1 = UtilTools.IntParse(oldValue.ToString(), 0);
-            int tempInt = tempInt_0 - tempInt_1;
-            string tempAddStr = UtilTools.StringBuilder(TextManager.GetUIString("UI210026"), tempInt);
-            this.addPropList[i].ShowInfo(tempStr, oldValue.ToString(), tempAddStr);
+            int oldValueNum = UtilTools.IntParse(oldValue.ToString(), 0);
+            int delta = newValue - oldValueNum;
+            string tempAddStr = UtilTools.StringBuilder(TextManager.GetUIString("UI210026"), delta);
+            this.addPropList[i].ShowInfo(propText, oldValue.ToString(), tempAddStr);
             i++;
         }
     }
@@ -1146,8 +1144,8 @@ public class PetRelifePanel : IView {
                     bool active = false;
                     // An icon is white while i <= learned count - 1. For example, 3 learned skills
                     // light slots 1 and 2, and the rest are grey.
-                    int tempInt = vo.skilllDic.Count - 1;
-                    if (tempInt >= i) {
+                    int lastLearnedIndex = vo.skilllDic.Count - 1;
+                    if (lastLearnedIndex >= i) {
                         active = true;
                     }
                     if (i <= this.leftSkillIconList.Count) {
@@ -1186,11 +1184,11 @@ public class PetRelifePanel : IView {
             return;
         }
 
-        List<ShowPetIconTips.LbInfo> tempList = new List<ShowPetIconTips.LbInfo>();
-        string tempStr = string.Empty;
-        string tempStr2 = string.Empty;
-        string tempStr3 = TextManager.GetUIString("UI210069");
-        string tempStr4 = string.Empty;
+        List<ShowPetIconTips.LbInfo> labelInfos = new List<ShowPetIconTips.LbInfo>();
+        string nameText = string.Empty;
+        string levelText = string.Empty;
+        string descCaption = TextManager.GetUIString("UI210069");
+        string descText = string.Empty;
 
         if (isOld) {
             // The +1 skips entry 0, which matches ShowIcons.
@@ -1204,29 +1202,29 @@ public class PetRelifePanel : IView {
             if (petVo.skilllDic.ContainsKey(skillId)) {
                 PetSkillUp skillUpInfo =
                     PetConfigManager.GetSkillUpInfoByIDAndLevel(skillId, (int)petVo.skilllDic[skillId]);
-                string tempStr11 = PetTool.GetPetSkillTypeName_ReLife(skillUpInfo.skillType);
-                string tempStr22 = TextManager.GetString(skillInfo.skillName);
-                tempStr = UtilTools.StringBuilder(tempStr11, tempStr22);
-                iconTips.AddLabelInfo(ref tempList, tempStr, ShowPetIconTips.LbColorType.yellow);
-                tempStr2 = TextManager.GetString("uiReLife_SkillLv", new object[] { (int)petVo.skilllDic[skillId] });
-                iconTips.AddLabelInfo(ref tempList, tempStr2, ShowPetIconTips.LbColorType.yellow);
-                iconTips.AddLabelInfo(ref tempList, tempStr3, ShowPetIconTips.LbColorType.yellow);
+                string typeName = PetTool.GetPetSkillTypeName_ReLife(skillUpInfo.skillType);
+                string skillName = TextManager.GetString(skillInfo.skillName);
+                nameText = UtilTools.StringBuilder(typeName, skillName);
+                iconTips.AddLabelInfo(ref labelInfos, nameText, ShowPetIconTips.LbColorType.yellow);
+                levelText = TextManager.GetString("uiReLife_SkillLv", new object[] { (int)petVo.skilllDic[skillId] });
+                iconTips.AddLabelInfo(ref labelInfos, levelText, ShowPetIconTips.LbColorType.yellow);
+                iconTips.AddLabelInfo(ref labelInfos, descCaption, ShowPetIconTips.LbColorType.yellow);
 
                 string tempChaStr = UtilTools.StringBuilder(skillId, "_", petVo.skilllDic[skillId]);
                 PropPack skillInfo_pack = PropManager.GetSkillDescPropPack(tempChaStr);
-                tempStr4 = this.ShowSkillDes(TextManager.GetString(skillUpInfo.skillDes), skillInfo_pack);
-                iconTips.AddLabelInfo(ref tempList, tempStr4, ShowPetIconTips.LbColorType.white);
-                iconTips.SetLbShow(ref obj, ref this.oldLbTip, ref this.oldBackSp, ref tempList, 300, 20, 20,
+                descText = this.ShowSkillDes(TextManager.GetString(skillUpInfo.skillDes), skillInfo_pack);
+                iconTips.AddLabelInfo(ref labelInfos, descText, ShowPetIconTips.LbColorType.white);
+                iconTips.SetLbShow(ref obj, ref this.oldLbTip, ref this.oldBackSp, ref labelInfos, 300, 20, 20,
                     ShowPetIconTips.ShowDirection.Right, 10);
             } else {
                 PetSkillUp skillUpInfo = PetConfigManager.GetSkillUpInfoByIDAndLevel(skillId, 1);
-                tempStr = TextManager.GetString(skillInfo.skillName);
-                iconTips.AddLabelInfo(ref tempList, tempStr, ShowPetIconTips.LbColorType.yellow);
-                tempStr4 =
+                nameText = TextManager.GetString(skillInfo.skillName);
+                iconTips.AddLabelInfo(ref labelInfos, nameText, ShowPetIconTips.LbColorType.yellow);
+                descText =
                     LabelTool.RedString(string.Format(TextManager.GetUIString("UI210029"),
                         skillUpInfo.actStarLevel));
-                iconTips.AddLabelInfo(ref tempList, tempStr4, ShowPetIconTips.LbColorType.red);
-                iconTips.SetLbShow(ref obj, ref this.oldLbTip, ref this.oldBackSp, ref tempList, 300, 20, 20,
+                iconTips.AddLabelInfo(ref labelInfos, descText, ShowPetIconTips.LbColorType.red);
+                iconTips.SetLbShow(ref obj, ref this.oldLbTip, ref this.oldBackSp, ref labelInfos, 300, 20, 20,
                     ShowPetIconTips.ShowDirection.Right, 10);
             }
         } else {
@@ -1249,19 +1247,19 @@ public class PetRelifePanel : IView {
                     skillLv = 1;
                 }
                 PetSkillInfo skillInfo = PetConfigManager.GetSkillInfoByID(skillId);
-                string tempStr11 = PetTool.GetPetSkillTypeName_ReLife(skillUpInfo.petType);
-                string tempStr22 = TextManager.GetString(skillInfo.skillName);
-                tempStr = UtilTools.StringBuilder(tempStr11, tempStr22);
-                iconTips.AddLabelInfo(ref tempList, tempStr, ShowPetIconTips.LbColorType.yellow);
-                tempStr2 = TextManager.GetString("uiReLife_SkillLv", new object[] { (int)skillLv });
-                iconTips.AddLabelInfo(ref tempList, tempStr2, ShowPetIconTips.LbColorType.yellow);
-                iconTips.AddLabelInfo(ref tempList, tempStr3, ShowPetIconTips.LbColorType.yellow);
+                string typeName = PetTool.GetPetSkillTypeName_ReLife(skillUpInfo.petType);
+                string skillName = TextManager.GetString(skillInfo.skillName);
+                nameText = UtilTools.StringBuilder(typeName, skillName);
+                iconTips.AddLabelInfo(ref labelInfos, nameText, ShowPetIconTips.LbColorType.yellow);
+                levelText = TextManager.GetString("uiReLife_SkillLv", new object[] { (int)skillLv });
+                iconTips.AddLabelInfo(ref labelInfos, levelText, ShowPetIconTips.LbColorType.yellow);
+                iconTips.AddLabelInfo(ref labelInfos, descCaption, ShowPetIconTips.LbColorType.yellow);
 
                 string tempChaStr = UtilTools.StringBuilder(skillId, "_", skillLv);
                 PropPack skillInfo_pack = PropManager.GetSkillDescPropPack(tempChaStr);
-                tempStr4 = this.ShowSkillDes(TextManager.GetString(skillUpInfo.skillDes), skillInfo_pack);
-                iconTips.AddLabelInfo(ref tempList, tempStr4, ShowPetIconTips.LbColorType.white);
-                iconTips.SetLbShow(ref obj, ref this.newLbTip, ref this.newBackSp, ref tempList, 300, 20, 20,
+                descText = this.ShowSkillDes(TextManager.GetString(skillUpInfo.skillDes), skillInfo_pack);
+                iconTips.AddLabelInfo(ref labelInfos, descText, ShowPetIconTips.LbColorType.white);
+                iconTips.SetLbShow(ref obj, ref this.newLbTip, ref this.newBackSp, ref labelInfos, 300, 20, 20,
                     ShowPetIconTips.ShowDirection.Left, 10);
             }
         }
