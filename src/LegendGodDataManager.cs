@@ -73,12 +73,12 @@ public class LegendGodDataManager : IDataView
 	/// </summary>
 	public LegendGodInfo GetOnFightLegendGod()
 	{
-		foreach (KeyValuePair<string, LegendGodInfo> current in this.mLegendGodViewInfo)
+		foreach (KeyValuePair<string, LegendGodInfo> entry in this.mLegendGodViewInfo)
 		{
-			LegendGodInfo value = current.Value;
-			if (value != null && value.GetGodState() == LegendGodTool.ModelNowState.NowChange)
+			LegendGodInfo godInfo = entry.Value;
+			if (godInfo != null && godInfo.GetGodState() == LegendGodTool.ModelNowState.NowChange)
 			{
-				return value;
+				return godInfo;
 			}
 		}
 		return null;
@@ -90,10 +90,10 @@ public class LegendGodDataManager : IDataView
 	/// </summary>
 	public bool HasLegendGodCanFight()
 	{
-		foreach (KeyValuePair<string, LegendGodInfo> current in this.mLegendGodViewInfo)
+		foreach (KeyValuePair<string, LegendGodInfo> entry in this.mLegendGodViewInfo)
 		{
-			LegendGodInfo value = current.Value;
-			if (value != null && value.GetGodCd() <= 0f && value.GetGodState() == LegendGodTool.ModelNowState.BeforeChange_NoCD)
+			LegendGodInfo godInfo = entry.Value;
+			if (godInfo != null && godInfo.GetGodCd() <= 0f && godInfo.GetGodState() == LegendGodTool.ModelNowState.BeforeChange_NoCD)
 			{
 				return true;
 			}
@@ -129,12 +129,12 @@ public class LegendGodDataManager : IDataView
 			IGameViewObj viewObjByIdent = view.GetViewObjByIdent(i + 1);
 			if (viewObjByIdent != null)
 			{
-				string value = string.Empty;
-				viewObjByIdent.QueryPropString("Config", ref value);
+				string configId = string.Empty;
+				viewObjByIdent.QueryPropString("Config", ref configId);
 				// Objects whose Config is not a known god id are skipped.
-				if (this.mLegendGodCfgInfo.ContainsKey(value))
+				if (this.mLegendGodCfgInfo.ContainsKey(configId))
 				{
-					LegendGodInfo legendGodInfo = this.mLegendGodCfgInfo[value];
+					LegendGodInfo legendGodInfo = this.mLegendGodCfgInfo[configId];
 					legendGodInfo.objIndex = i + 1;
 					LegendGodInfo.GetPropData(viewObjByIdent, legendGodInfo);
 					this.AddGodElement(legendGodInfo);
@@ -148,10 +148,10 @@ public class LegendGodDataManager : IDataView
 		Legend_god_extractDataList voList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_LEGEND_GOD_EXTRACT) as Legend_god_extractDataList;
 		if (voList != null && voList.list != null)
 		{
-			Legend_god_extractDataVo[] list = voList.list;
-			for (int i = 0; i < list.Length; i++)
+			Legend_god_extractDataVo[] extractVos = voList.list;
+			for (int i = 0; i < extractVos.Length; i++)
 			{
-				Legend_god_extractDataVo legend_god_extractDataVo = list[i];
+				Legend_god_extractDataVo legend_god_extractDataVo = extractVos[i];
 				if (legend_god_extractDataVo.ID == strID)
 				{
 					return legend_god_extractDataVo;
@@ -175,15 +175,15 @@ public class LegendGodDataManager : IDataView
 	/// </summary>
 	private float GetLegendGodExtractPackageAddValue(string strPackageId, int nLevel, ref string strPropKey, ref float fValue)
 	{
-		float num = 0f;
+		float propValue = 0f;
 		PropPack legendExtractPropPack = PropManager.GetLegendExtractPropPack(strPackageId);
 		if (legendExtractPropPack != null && legendExtractPropPack.Keys.Count > 0)
 		{
 			strPropKey = legendExtractPropPack.Keys[0];
-			num = legendExtractPropPack.GetPropValue(strPropKey);
-			fValue = num;
+			propValue = legendExtractPropPack.GetPropValue(strPropKey);
+			fValue = propValue;
 		}
-		return num * (float)nLevel;
+		return propValue * (float)nLevel;
 	}
 
 	public string GetLegendGodExtractPropName(string strPackId)
@@ -211,7 +211,7 @@ public class LegendGodDataManager : IDataView
 			{
 				// Receives the name of the pack's first property key, or stays empty when the pack
 				// has none.
-				string text = string.Empty;
+				string propKey = string.Empty;
 				stPropInfo.strPropIndex = strID;
 				stPropInfo.nLevel = nLevel;
 				stPropInfo.strExtractImg = legendGodExtractVo.ExtractImg;
@@ -219,8 +219,8 @@ public class LegendGodDataManager : IDataView
 				stPropInfo.strExtractRightImg = legendGodExtractVo.ExtractRightImg;
 				stPropInfo.strExtractPropWord = legendGodExtractVo.ExtractPropWord;
 				stPropInfo.strFeedImg = legendGodExtractVo.FeedImg;
-				stPropInfo.fAddPackageValue = this.GetLegendGodExtractPackageAddValue(quenchingbasePackVo.ModifyPack, nLevel, ref text, ref stPropInfo.fMaxPackageValue);
-				stPropInfo.strPropName = text;
+				stPropInfo.fAddPackageValue = this.GetLegendGodExtractPackageAddValue(quenchingbasePackVo.ModifyPack, nLevel, ref propKey, ref stPropInfo.fMaxPackageValue);
+				stPropInfo.strPropName = propKey;
 				return stPropInfo;
 			}
 		}
@@ -232,10 +232,10 @@ public class LegendGodDataManager : IDataView
 		Legend_god_quenching_basepackDataList voList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_LEGEND_GOD_QUENCHING_BASEPACK) as Legend_god_quenching_basepackDataList;
 		if (voList != null && voList.list != null)
 		{
-			Legend_god_quenching_basepackDataVo[] list = voList.list;
-			for (int i = 0; i < list.Length; i++)
+			Legend_god_quenching_basepackDataVo[] basepackVos = voList.list;
+			for (int i = 0; i < basepackVos.Length; i++)
 			{
-				Legend_god_quenching_basepackDataVo legend_god_quenching_basepackDataVo = list[i];
+				Legend_god_quenching_basepackDataVo legend_god_quenching_basepackDataVo = basepackVos[i];
 				if (legend_god_quenching_basepackDataVo.ID == strID)
 				{
 					return legend_god_quenching_basepackDataVo;
@@ -268,22 +268,22 @@ public class LegendGodDataManager : IDataView
 	/// </summary>
 	public System.Collections.Generic.List<string> GetExtractPropImgs()
 	{
-		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
+		System.Collections.Generic.List<string> imgs = new System.Collections.Generic.List<string>();
 		Legend_god_quenching_basepackDataList voList = ConfigManager.GetVoList(ResourceDefine.XMLPATH_LEGEND_GOD_QUENCHING_BASEPACK) as Legend_god_quenching_basepackDataList;
 		if (voList != null && voList.list != null)
 		{
-			Legend_god_quenching_basepackDataVo[] list2 = voList.list;
-			for (int i = 0; i < list2.Length; i++)
+			Legend_god_quenching_basepackDataVo[] basepackVos = voList.list;
+			for (int i = 0; i < basepackVos.Length; i++)
 			{
-				Legend_god_quenching_basepackDataVo legend_god_quenching_basepackDataVo = list2[i];
+				Legend_god_quenching_basepackDataVo legend_god_quenching_basepackDataVo = basepackVos[i];
 				Legend_god_extractDataVo legendGodExtractVo = this.GetLegendGodExtractVo(legend_god_quenching_basepackDataVo.ModifyPack);
 				if (legendGodExtractVo != null && !string.IsNullOrEmpty(legendGodExtractVo.ExtractImg))
 				{
-					list.Add(legendGodExtractVo.ExtractImg);
+					imgs.Add(legendGodExtractVo.ExtractImg);
 				}
 			}
 		}
-		return list;
+		return imgs;
 	}
 
 	public LegendGodInfo GetLegendGodInfo(string godId)
@@ -303,8 +303,8 @@ public class LegendGodDataManager : IDataView
 	{
 		for (int i = 0; i < this.mLegendGodCfgInfo.Count; i++)
 		{
-			LegendGodInfo value = this.mLegendGodCfgInfo.GetValue(i);
-			if (value.mCDType == cdType)
+			LegendGodInfo godInfo = this.mLegendGodCfgInfo.GetValue(i);
+			if (godInfo.mCDType == cdType)
 			{
 				return this.mLegendGodCfgInfo.GetKey(i);
 			}
@@ -318,33 +318,33 @@ public class LegendGodDataManager : IDataView
 		// start and end times.
 		for (int i = 0; i < this.mLegendGodCfgInfo.Count; i++)
 		{
-			LegendGodInfo value = this.mLegendGodCfgInfo.GetValue(i);
-			value.mCDStartTime = 0L;
-			value.mCDEndTime = 0L;
+			LegendGodInfo godInfo = this.mLegendGodCfgInfo.GetValue(i);
+			godInfo.mCDStartTime = 0L;
+			godInfo.mCDEndTime = 0L;
 		}
 		for (int j = 0; j < this.mLegendGodViewInfo.Count; j++)
 		{
-			LegendGodInfo value2 = this.mLegendGodViewInfo.GetValue(j);
-			value2.mCDStartTime = 0L;
-			value2.mCDEndTime = 0L;
+			LegendGodInfo godInfo = this.mLegendGodViewInfo.GetValue(j);
+			godInfo.mCDStartTime = 0L;
+			godInfo.mCDEndTime = 0L;
 		}
 		this.mSkillCdRecord = Instance.Get<SkillCDRecord>();
 		// If several records share a cooldown type, the last one in Data order wins.
 		for (int k = 0; k < this.mSkillCdRecord.Data.Count; k++)
 		{
 			SkillCDData cd = this.mSkillCdRecord.Data[k];
-			string text = this.IsContainCD(cd.miCooldownType);
-			if (!string.IsNullOrEmpty(text))
+			string godId = this.IsContainCD(cd.miCooldownType);
+			if (!string.IsNullOrEmpty(godId))
 			{
-				if (this.mLegendGodCfgInfo.ContainsKey(text))
+				if (this.mLegendGodCfgInfo.ContainsKey(godId))
 				{
-					this.mLegendGodCfgInfo[text].mCDStartTime = cd.mlStartTime;
-					this.mLegendGodCfgInfo[text].mCDEndTime = cd.mlEndTime;
+					this.mLegendGodCfgInfo[godId].mCDStartTime = cd.mlStartTime;
+					this.mLegendGodCfgInfo[godId].mCDEndTime = cd.mlEndTime;
 				}
-				if (this.mLegendGodViewInfo.ContainsKey(text))
+				if (this.mLegendGodViewInfo.ContainsKey(godId))
 				{
-					this.mLegendGodViewInfo[text].mCDStartTime = cd.mlStartTime;
-					this.mLegendGodViewInfo[text].mCDEndTime = cd.mlEndTime;
+					this.mLegendGodViewInfo[godId].mCDStartTime = cd.mlStartTime;
+					this.mLegendGodViewInfo[godId].mCDEndTime = cd.mlEndTime;
 				}
 			}
 		}
@@ -404,8 +404,8 @@ public class LegendGodDataManager : IDataView
 		{
 			return;
 		}
-		string text = this.IsContainCD(item.miCooldownType);
-		if (string.IsNullOrEmpty(text))
+		string godId = this.IsContainCD(item.miCooldownType);
+		if (string.IsNullOrEmpty(godId))
 		{
 			return;
 		}
@@ -444,13 +444,13 @@ public class LegendGodDataManager : IDataView
 			IGameViewObj viewObj = Instance.Get<Game>().mGameClient.GetViewObj(view_id, obj_index);
 			if (viewObj != null)
 			{
-				string text = string.Empty;
-				viewObj.QueryPropString("Config", ref text);
-				if (!this.mLegendGodCfgInfo.ContainsKey(text))
+				string configId = string.Empty;
+				viewObj.QueryPropString("Config", ref configId);
+				if (!this.mLegendGodCfgInfo.ContainsKey(configId))
 				{
 					return;
 				}
-				LegendGodInfo legendGodInfo = this.mLegendGodCfgInfo[text];
+				LegendGodInfo legendGodInfo = this.mLegendGodCfgInfo[configId];
 				legendGodInfo.objIndex = obj_index;
 				LegendGodInfo.GetPropData(viewObj, legendGodInfo);
 				this.AddGodElement(legendGodInfo);
@@ -496,11 +496,11 @@ public class LegendGodDataManager : IDataView
 			IGameViewObj viewObj = Instance.Get<Game>().mGameClient.GetViewObj(view_id, obj_index);
 			if (viewObj != null)
 			{
-				string text = string.Empty;
-				viewObj.QueryPropString("Config", ref text);
-				if (this.mLegendGodCfgInfo.ContainsKey(text))
+				string configId = string.Empty;
+				viewObj.QueryPropString("Config", ref configId);
+				if (this.mLegendGodCfgInfo.ContainsKey(configId))
 				{
-					LegendGodInfo legendGodInfo = this.mLegendGodCfgInfo[text];
+					LegendGodInfo legendGodInfo = this.mLegendGodCfgInfo[configId];
 					legendGodInfo.objIndex = obj_index;
 					LegendGodInfo.GetPropData(viewObj, legendGodInfo);
 					this.AddGodElement(legendGodInfo);
