@@ -83,8 +83,8 @@ public partial class StrengthenPanel : IView
                             // recreates the effect only when the configured one has changed, so a
                             // reused grid cell does not stack copies.
                             string effectName = inscriptionVo.Effect + "(Clone)";
-		                    int num = effect.childCount;
-		                    if (num >= 1)
+		                    int childCount = effect.childCount;
+		                    if (childCount >= 1)
 		                    {
 		                        Transform tsferm = effect.GetChild(0);
 		                        if (tsferm.name != effectName)
@@ -193,11 +193,11 @@ public partial class StrengthenPanel : IView
                             {
                                 arguInfo.mInfo = info;
                                 arguInfo.mcontainerNum = InscriptionContainerManager.VIEWPORT_INSCRIPTION_BOX;
-                                int num = GetSameSuitTypeMaxLvNum(info.suitType);
+                                int maxLvSuitCount = GetSameSuitTypeMaxLvNum(info.suitType);
                                 // A max-level suit count below 2 is passed on as 0.
-                                if (num >= 2)
+                                if (maxLvSuitCount >= 2)
                                 {
-                                    arguInfo.maxLvSuitNums = num;
+                                    arguInfo.maxLvSuitNums = maxLvSuitCount;
                                 }
                                 else
                                 {
@@ -217,17 +217,17 @@ public partial class StrengthenPanel : IView
                         }
                     }
 
-		            InscriptionTipLittlePanel.TipArguInfo arguInfo1 = new InscriptionTipLittlePanel.TipArguInfo();
-		            arguInfo1.mInfo = selectedInfo;
-		            arguInfo1.mcontainerNum = InscriptionContainerManager.VIEWPORT_INSCRIPTION_BAG;
-		            int num2 = GetSameSuitTypeMaxLvNum(selectedInfo.suitType);
-		            if (num2 >= 2)
+		            InscriptionTipLittlePanel.TipArguInfo bagArguInfo = new InscriptionTipLittlePanel.TipArguInfo();
+		            bagArguInfo.mInfo = selectedInfo;
+		            bagArguInfo.mcontainerNum = InscriptionContainerManager.VIEWPORT_INSCRIPTION_BAG;
+		            int bagMaxLvSuitCount = GetSameSuitTypeMaxLvNum(selectedInfo.suitType);
+		            if (bagMaxLvSuitCount >= 2)
 		            {
-		                arguInfo1.maxLvSuitNums = num2;
+		                bagArguInfo.maxLvSuitNums = bagMaxLvSuitCount;
 		            }
 		            else
 		            {
-		                arguInfo1.maxLvSuitNums = 0;
+		                bagArguInfo.maxLvSuitNums = 0;
 		            }
 
 		            // boxList is not null-checked here, even though the check above allows it to
@@ -240,23 +240,23 @@ public partial class StrengthenPanel : IView
                             // When several equipped items share the suit, the last match sets
                             // maxLvNums.
                             int ccNum = GetSameTypeMaxLvNum(info.suitType);
-                            arguInfo1.maxLvNums = ccNum;
+                            bagArguInfo.maxLvNums = ccNum;
                         }
 		            }
 		            if (suitTypeDic.ContainsKey(selectedInfo.suitType))
 		            {
-		                arguInfo1.suitNums = suitTypeDic[selectedInfo.suitType];
+		                bagArguInfo.suitNums = suitTypeDic[selectedInfo.suitType];
 		            }
 		            else
 		            {
-		                arguInfo1.suitNums = 0;
+		                bagArguInfo.suitNums = 0;
 		            }
 		            int curSameSuitNum = GetSameSuitTotalNum(selectedInfo.suitType);
-		            arguInfo1.curSameSuitNum = curSameSuitNum;
-		            arguInfo1.isTwoTips = twoTips ? true : false;
+		            bagArguInfo.curSameSuitNum = curSameSuitNum;
+		            bagArguInfo.isTwoTips = twoTips ? true : false;
 		            if (!GUIManager.HasView<InscriptionTipPanel>())
 		            {
-		                GUIManager.ShowView<InscriptionTipPanel>(arguInfo1);
+		                GUIManager.ShowView<InscriptionTipPanel>(bagArguInfo);
 		            }
 
 		            if (twoTips)
@@ -296,11 +296,11 @@ public partial class StrengthenPanel : IView
 		        int index = 0;
 		        // Returns the key of the slot dictionary entry whose transform is this one. When
 		        // nothing matches it returns 0, which is the same as the first key.
-		        foreach (KeyValuePair<int, Transform> item in itemSlotsDic)
+		        foreach (KeyValuePair<int, Transform> slotEntry in itemSlotsDic)
 		        {
-		            if (item.Value == value)
+		            if (slotEntry.Value == value)
 		            {
-		                return item.Key;
+		                return slotEntry.Key;
 		            }
 		        }
 		        return index;
@@ -324,10 +324,10 @@ public partial class StrengthenPanel : IView
 		                InscriptionTipLittlePanel.TipArguInfo arguInfo = new InscriptionTipLittlePanel.TipArguInfo();
 		                arguInfo.mInfo = info;
 		                arguInfo.mcontainerNum = InscriptionContainerManager.VIEWPORT_INSCRIPTION_BOX;
-		                int num = GetSameSuitTypeMaxLvNum(info.suitType);
-		                if (num >= 2)
+		                int maxLvSuitCount = GetSameSuitTypeMaxLvNum(info.suitType);
+		                if (maxLvSuitCount >= 2)
 		                {
-		                    arguInfo.maxLvSuitNums = num;
+		                    arguInfo.maxLvSuitNums = maxLvSuitCount;
 		                }
 		                else
 		                {
@@ -608,10 +608,10 @@ public partial class StrengthenPanel : IView
                     {
                         return;
                     }
-                    string str = string.Format(TextManager.GetUIString("ui_Inscription_046"), openSuitCousumeVo.Consume);
+                    string prompt = string.Format(TextManager.GetUIString("ui_Inscription_046"), openSuitCousumeVo.Consume);
                     // The OK parameter 2 tells ConfirmOpenSuit to price the unlock with consume
                     // entry "1". The second slider's plus button uses parameter 3 with entry "2".
-                    SystemPrompt.ShowMsgBox(string.Empty, str, PromptType.Style.CANCEL, new PromptType.CallFunction(ConfirmOpenSuit), 2);
+                    SystemPrompt.ShowMsgBox(string.Empty, prompt, PromptType.Style.CANCEL, new PromptType.CallFunction(ConfirmOpenSuit), 2);
                 }
                 else if (sender.Equals(secondSuitSliderPanelNodeSpOne.gameObject))
                 {
@@ -687,8 +687,8 @@ public partial class StrengthenPanel : IView
                     {
                         return;
                     }
-                    string str = string.Format(TextManager.GetUIString("ui_Inscription_046"), openSuitCousumeVo.Consume);
-                    SystemPrompt.ShowMsgBox(string.Empty, str, PromptType.Style.CANCEL, new PromptType.CallFunction(ConfirmOpenSuit), 3);
+                    string prompt = string.Format(TextManager.GetUIString("ui_Inscription_046"), openSuitCousumeVo.Consume);
+                    SystemPrompt.ShowMsgBox(string.Empty, prompt, PromptType.Style.CANCEL, new PromptType.CallFunction(ConfirmOpenSuit), 3);
                 }
 			}
 
@@ -876,13 +876,13 @@ public partial class StrengthenPanel : IView
                         PropPack prop = PropManager.GetInscriptionPropPack(boxList[i].mainPropPack.ToString());
 					    if (prop != null)
 					    {
-					        foreach (string item in prop.Keys)
+					        foreach (string propKey in prop.Keys)
 					        {
-					            string fName = item;
+					            string fName = propKey;
 					            if (string.IsNullOrEmpty(fName))
 					                continue;
 
-					            float fVal = prop.GetPropValue(item);
+					            float fVal = prop.GetPropValue(propKey);
 					            if (!tmpAllPropDic.ContainsKey(fName))
 					            {
 					                tmpAllPropDic.Add(fName, fVal);
@@ -896,12 +896,12 @@ public partial class StrengthenPanel : IView
                             PropPack addpack = PropManager.GetInscriptionPropPack(InscriptionDataManager.GetInscriptionpack(boxList[i].mainPropPack).AddPack.ToString());
 					        if (addpack != null)
 					        {
-					            foreach (string item1 in addpack.Keys)
+					            foreach (string addKey in addpack.Keys)
 					            {
-					                string name = item1;
+					                string name = addKey;
 					                if (string.IsNullOrEmpty(name))
 					                    continue;
-					                mainValue = addpack.GetPropValue(item1);
+					                mainValue = addpack.GetPropValue(addKey);
 					                if (tmpAllPropDic.ContainsKey(name))
 					                {
 					                    // Only stat names already added from the main packs get
@@ -966,13 +966,13 @@ public partial class StrengthenPanel : IView
                                    PropPack prop = PropManager.GetInscriptionPropPack(inscriptionId.ToString());
                                    if (prop != null)
                                    {
-                                       foreach (string item in prop.Keys)
+                                       foreach (string propKey in prop.Keys)
                                        {
-                                           fName = item;
+                                           fName = propKey;
                                            if (string.IsNullOrEmpty(fName))
                                                continue;
 
-                                           fVal = prop.GetPropValue(item);
+                                           fVal = prop.GetPropValue(propKey);
                                            if (!tmpAllAddPropDic.ContainsKey(fName))
                                            {
                                                tmpAllAddPropDic.Add(fName, fVal);
@@ -987,12 +987,12 @@ public partial class StrengthenPanel : IView
                                    PropPack addpack = PropManager.GetInscriptionPropPack(InscriptionDataManager.GetInscriptionpack(inscriptionId).AddPack.ToString());
                                    if (addpack != null)
                                    {
-                                       foreach (string item1 in addpack.Keys)
+                                       foreach (string addKey in addpack.Keys)
                                        {
-                                           string tName = item1;
+                                           string tName = addKey;
                                            if (string.IsNullOrEmpty(tName))
                                                continue;
-                                           mainValue = addpack.GetPropValue(item1);
+                                           mainValue = addpack.GetPropValue(addKey);
                                            if (tmpAllAddPropDic.ContainsKey(tName))
                                            {
                                                // This follows the same rule as the main-prop pass:
@@ -1043,14 +1043,14 @@ public partial class StrengthenPanel : IView
                 string data = GameConfigManager.GetConfigDataById("InscriptionAllPropName");
 		        // Config-listed names are separated by commas. Empty pieces and repeated names are
 		        // skipped, so a trailing comma or a duplicated name is harmless.
-		        string[] str = UtilTools.Split(data, ',');
-		        for (int j = 0; j < str.Length; j++)
+		        string[] propNames = UtilTools.Split(data, ',');
+		        for (int j = 0; j < propNames.Length; j++)
 		        {
-		            if (string.IsNullOrEmpty(str[j]))
+		            if (string.IsNullOrEmpty(propNames[j]))
 		                continue;
-		            if (!mAllPropDic.ContainsKey(str[j]))
+		            if (!mAllPropDic.ContainsKey(propNames[j]))
 		            {
-                        mAllPropDic.Add(str[j], 0f);
+                        mAllPropDic.Add(propNames[j], 0f);
                     }
                 }
 		    }
