@@ -396,9 +396,9 @@ public class PassivityskillContainer : SkillContainer
 
         for (int i = 0; i < len; ++i)
         {
-            int len1 = skillObjectList[i].Count;
+            int skillCount = skillObjectList[i].Count;
 
-            for (int j = 0; j < len1; ++j)
+            for (int j = 0; j < skillCount; ++j)
             {
                 //根据类型组装数据
                 SkillData.PassiveSkill skill = SkillData.GetPassivitySkill(i, j);
@@ -427,8 +427,8 @@ public class PassivityskillContainer : SkillContainer
         int len = skillObjectList.Count;
         for (int i = 0; i < len; ++i)
         {
-            int len1 = skillObjectList[i].Count;
-            for (int j = 0; j < len1; ++j)
+            int skillCount = skillObjectList[i].Count;
+            for (int j = 0; j < skillCount; ++j)
             {
                 if (null == skillObjectList[i][j])
                     continue;
@@ -751,9 +751,9 @@ public class PassivityskillContainer : SkillContainer
             string[] skillDescArray = new string[skillDescCount];
 
             int index = 0;
-            foreach (string str in skillDescPropPack.Keys)
+            foreach (string propKey in skillDescPropPack.Keys)
             {
-                skillDescArray[index] = LabelTool.RedString(skillDescPropPack.GetPropValue(str).ToString());
+                skillDescArray[index] = LabelTool.RedString(skillDescPropPack.GetPropValue(propKey).ToString());
                 index++;
             }
 
@@ -933,8 +933,8 @@ public class PassivityskillContainer : SkillContainer
             skillObjectList[i][j].PopEffect(delay, method);
 
         j++;
-        int len1 = skillObjectList[i].Count;
-        if (j >= len1)
+        int skillCount = skillObjectList[i].Count;
+        if (j >= skillCount)
         {
             i++;
             delay -= 0.1f;
@@ -956,15 +956,15 @@ public class PassivityskillContainer : SkillContainer
     void GatherSkillObject()
     {
         //获取最终聚集点
-        Transform transform = skillObjectList[1][2].transform;
+        Transform gatherPoint = skillObjectList[1][2].transform;
         int len = skillObjectList.Count;
         for (int i = 0; i < len; ++i)
         {
-            int len1 = skillObjectList[i].Count;
-            for (int j = 0; j < len1; ++j)
+            int skillCount = skillObjectList[i].Count;
+            for (int j = 0; j < skillCount; ++j)
             {
                 if (null != skillObjectList[i][j])
-                    skillObjectList[i][j].GatherToCenter(transform, 1.0f);
+                    skillObjectList[i][j].GatherToCenter(gatherPoint, 1.0f);
             }
         }
         if (TimerManager.IsHaveTimer("PassivitySGatherSkillObject"))
@@ -995,8 +995,8 @@ public class PassivityskillContainer : SkillContainer
         int len = skillObjectList.Count;
         for (int i = 0; i < len; ++i)
         {
-            int len1 = skillObjectList[i].Count;
-            for (int j = 0; j < len1; ++j)
+            int skillCount = skillObjectList[i].Count;
+            for (int j = 0; j < skillCount; ++j)
             {
                 if (null != skillObjectList[i][j])
                     skillObjectList[i][j].FireEffect(f);
@@ -1008,8 +1008,8 @@ public class PassivityskillContainer : SkillContainer
             len = skillObjectList.Count;
             for (int i = 0; i < len; ++i)
             {
-                int len1 = skillObjectList[i].Count;
-                for (int j = 0; j < len1; ++j)
+                int skillCount = skillObjectList[i].Count;
+                for (int j = 0; j < skillCount; ++j)
                 {
                     if (null != skillObjectList[i][j])
                         skillObjectList[i][j].FireEffect(0);
@@ -1027,7 +1027,7 @@ public class PassivityskillContainer : SkillContainer
     /// </summary>
     void StartSkillObjectExplosionEffect()
     {
-        Transform transform = skillObjectList[1][2].transform;
+        Transform gatherPoint = skillObjectList[1][2].transform;
 
         Vector3 scale = Vector3.zero;
         scale.x = 350f;
@@ -1037,7 +1037,7 @@ public class PassivityskillContainer : SkillContainer
         Vector3 pos = Vector3.zero;
         pos.x = -1f;
 
-        if(!UtilTools.InstantiateUIEffectLayer(transform, "ui_skill_chongzhi_1", scale, pos))
+        if(!UtilTools.InstantiateUIEffectLayer(gatherPoint, "ui_skill_chongzhi_1", scale, pos))
             LogSystem.LogWarning("Load ui_skill_chongzhi_1 failed!!!");
 
         if (TimerManager.IsHaveTimer("PassivityStartSkillObjectExplosionEffect"))
@@ -1051,8 +1051,8 @@ public class PassivityskillContainer : SkillContainer
         int len = skillObjectList.Count;
         for (int i = 0; i < len; ++i)
         {
-            int len1 = skillObjectList[i].Count;
-            for (int j = 0; j < len1; ++j)
+            int skillCount = skillObjectList[i].Count;
+            for (int j = 0; j < skillCount; ++j)
             {
                 if (null != skillObjectList[i][j])
                     skillObjectList[i][j].ExplosionDisappear(f);
@@ -1064,8 +1064,8 @@ public class PassivityskillContainer : SkillContainer
             len = skillObjectList.Count;
             for (int i = 0; i < len; ++i)
             {
-                int len1 = skillObjectList[i].Count;
-                for (int j = 0; j < len1; ++j)
+                int skillCount = skillObjectList[i].Count;
+                for (int j = 0; j < skillCount; ++j)
                 {
                     if (null != skillObjectList[i][j])
                         skillObjectList[i][j].ExplosionDisappear(0);
@@ -1093,8 +1093,8 @@ public class PassivityskillContainer : SkillContainer
         int len = skillObjectList.Count;
         for (int i = 0; i < len; ++i)
         {
-            int len1 = skillObjectList[i].Count;
-            for (int j = 0; j < len1; ++j)
+            int skillCount = skillObjectList[i].Count;
+            for (int j = 0; j < skillCount; ++j)
             {
                 if (null != skillObjectList[i][j])
                     skillObjectList[i][j].HideObject();
@@ -1115,8 +1115,8 @@ public class PassivityskillContainer : SkillContainer
         int len = skillObjectList.Count;
         for (int i = 0; i < len; ++i)
         {
-            int len1 = skillObjectList[i].Count;
-            for (int j = 0; j < len1; ++j)
+            int skillCount = skillObjectList[i].Count;
+            for (int j = 0; j < skillCount; ++j)
             {
                 if( null!= skillObjectList[i][j] )
                     skillObjectList[i][j].Reset();
@@ -1140,8 +1140,8 @@ public class PassivityskillContainer : SkillContainer
         int len = skillObjectList.Count;
         for (int i = 0; i < len; ++i)
         {
-            int len1 = skillObjectList[i].Count;
-            for (int j = 0; j < len1; ++j)
+            int skillCount = skillObjectList[i].Count;
+            for (int j = 0; j < skillCount; ++j)
             {
                 SkillData.PassiveSkill skill = SkillData.GetPassivitySkill(i, j);
                 if( null == skill )
