@@ -133,17 +133,17 @@ public class PackageItemData : IDataView
 	/// <returns></returns>
     public int GetPackItemCountByItemId(string itemid)
     {
-        int num = 0;
+        int totalCount = 0;
         for (int i = 0; i < mPackItems.mList.Count; i++)
         {
             PackItemInfo item = mPackItems.GetValue(i);
             if (item.itemId.Equals(itemid))
             {
                 // Adds stack sizes, so a single slot of 20 counts as 20.
-                num += item.stackNumber;
+                totalCount += item.stackNumber;
             }
         }
-        return num;
+        return totalCount;
     }
 
 	/// <summary>
@@ -208,17 +208,17 @@ public class PackageItemData : IDataView
 	/// <returns></returns>
     public int GetCertainKindItemCount(string type, string itemId)
     {
-        int num = 0;
+        int totalCount = 0;
         for (int i = 0; i < mPackItems.mList.Count; i++)
         {
             PackItemInfo item = mPackItems.GetValue(i);
             // Both the type and the config id must match.
             if (item.itemType.Equals(type) && item.itemId.Equals(itemId))
             {
-                num += item.stackNumber;
+                totalCount += item.stackNumber;
             }
         }
-        return num;
+        return totalCount;
     }
 
 	/// <summary>
