@@ -33,40 +33,40 @@ public class InitiativeSkillContainer : SkillContainer
 		this.xinfaUpgradePrompt = base.GetChild<UISprite>("right/effect");
 		this.upgradeBtn = base.GetChild<UIButton>("right/upgradeBtn");
 		this.oneupgradeBtn = base.GetChild<UIButton>("right/oneupgradeBtn");
-		GameObject child = base.GetChild("left/Skill1");
-		if (child != null)
+		GameObject leftSkill1 = base.GetChild("left/Skill1");
+		if (leftSkill1 != null)
 		{
-			this.xinfaObjs[0] = new XinfaObject(child);
+			this.xinfaObjs[0] = new XinfaObject(leftSkill1);
 		}
-		GameObject child2 = base.GetChild("left/Skill2");
-		if (child2 != null)
+		GameObject leftSkill2 = base.GetChild("left/Skill2");
+		if (leftSkill2 != null)
 		{
-			this.xinfaObjs[1] = new XinfaObject(child2);
+			this.xinfaObjs[1] = new XinfaObject(leftSkill2);
 		}
-		GameObject child3 = base.GetChild("left/Skill3");
-		if (child3 != null)
+		GameObject leftSkill3 = base.GetChild("left/Skill3");
+		if (leftSkill3 != null)
 		{
-			this.xinfaObjs[2] = new XinfaObject(child3);
+			this.xinfaObjs[2] = new XinfaObject(leftSkill3);
 		}
-		GameObject child4 = base.GetChild("left/Skill4");
-		if (child4 != null)
+		GameObject leftSkill4 = base.GetChild("left/Skill4");
+		if (leftSkill4 != null)
 		{
-			this.xinfaObjs[3] = new XinfaObject(child4);
+			this.xinfaObjs[3] = new XinfaObject(leftSkill4);
 		}
-		GameObject child5 = base.GetChild("right/skill");
-		if (child5 != null)
+		GameObject rightSkill = base.GetChild("right/skill");
+		if (rightSkill != null)
 		{
-			this.selectedSkillObj = new SkillObject(child5);
+			this.selectedSkillObj = new SkillObject(rightSkill);
 		}
-		GameObject child6 = base.GetChild("right/passivitySkill1");
-		if (child6 != null)
+		GameObject passivitySkill1Obj = base.GetChild("right/passivitySkill1");
+		if (passivitySkill1Obj != null)
 		{
-			this.passivitySkillObjs[0] = new CurrentPassivitySkillObject(child6);
+			this.passivitySkillObjs[0] = new CurrentPassivitySkillObject(passivitySkill1Obj);
 		}
-		GameObject child7 = base.GetChild("right/passivitySkill2");
-		if (child7 != null)
+		GameObject passivitySkill2Obj = base.GetChild("right/passivitySkill2");
+		if (passivitySkill2Obj != null)
 		{
-			this.passivitySkillObjs[1] = new CurrentPassivitySkillObject(child7);
+			this.passivitySkillObjs[1] = new CurrentPassivitySkillObject(passivitySkill2Obj);
 		}
 	}
 
@@ -97,14 +97,14 @@ public class InitiativeSkillContainer : SkillContainer
 				});
 			}
 		}
-		SkillData.XinfaInfo xinFa2 = SkillData.GetXinFa(this.currentIndex);
+		SkillData.XinfaInfo selectedXinfa = SkillData.GetXinFa(this.currentIndex);
 		// With no technique or skill data, the early return leaves the right-hand skill and
 		// passive panels showing whatever was displayed before.
-		if (xinFa2 == null)
+		if (selectedXinfa == null)
 		{
 			return;
 		}
-		SkillData.SkillInfo skillInfo = SkillData.GetSkillInfo(xinFa2.skillID);
+		SkillData.SkillInfo skillInfo = SkillData.GetSkillInfo(selectedXinfa.skillID);
 		if (skillInfo == null)
 		{
 			return;
@@ -116,8 +116,8 @@ public class InitiativeSkillContainer : SkillContainer
 				skillInfo
 			});
 		}
-		int num = this.passivitySkillObjs.Length;
-		for (int j = 0; j < num; j++)
+		int passivityCount = this.passivitySkillObjs.Length;
+		for (int j = 0; j < passivityCount; j++)
 		{
 			if (j < skillInfo.passiveSkillList.Count)
 			{
@@ -164,13 +164,13 @@ public class InitiativeSkillContainer : SkillContainer
 		{
 			if (Instance.Get<ButtonCoolTimerManager>().Click(this.oneupgradeBtn, 0.3f) && XinfaObject.currentXinfa != null && XinfaObject.currentXinfa.BUpgrade(true, this.oneupgradeBtn.gameObject))
 			{
-				SkillData.XinfaInfo info2 = XinfaObject.currentXinfa.info;
-				if (info2 != null && !info2._lock)
+				SkillData.XinfaInfo upgradeInfo = XinfaObject.currentXinfa.info;
+				if (upgradeInfo != null && !upgradeInfo._lock)
 				{
 					GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_SKILL_UPGRADE, new object[]
 					{
 						6,
-						info2._xinfaID
+						upgradeInfo._xinfaID
 					});
 				}
 			}
@@ -246,15 +246,15 @@ public class InitiativeSkillContainer : SkillContainer
 		}
 		// The count is clamped to the two slots here, while OnShow compares against the list count
 		// directly. Both give the same result.
-		int num = skillInfo.passiveSkillList.Count;
-		if (num > this.passivitySkillObjs.Length)
+		int shownCount = skillInfo.passiveSkillList.Count;
+		if (shownCount > this.passivitySkillObjs.Length)
 		{
-			num = this.passivitySkillObjs.Length;
+			shownCount = this.passivitySkillObjs.Length;
 		}
-		int num2 = this.passivitySkillObjs.Length;
-		for (int i = 0; i < num2; i++)
+		int slotCount = this.passivitySkillObjs.Length;
+		for (int i = 0; i < slotCount; i++)
 		{
-			if (i < num)
+			if (i < shownCount)
 			{
 				if (this.passivitySkillObjs[i] != null)
 				{
@@ -279,12 +279,12 @@ public class InitiativeSkillContainer : SkillContainer
 		}
 		// The first argument must be a string name. Any other type throws an InvalidCastException,
 		// and an empty args array throws IndexOutOfRangeException.
-		string text = (string)args[0];
-		if (string.IsNullOrEmpty(text))
+		string skillId = (string)args[0];
+		if (string.IsNullOrEmpty(skillId))
 		{
 			return;
 		}
-		int xinfaIndex = SkillData.GetXinfaIndex(text);
+		int xinfaIndex = SkillData.GetXinfaIndex(skillId);
 		// A negative index means the name belongs to no listed technique, so nothing is refreshed.
 		if (xinfaIndex >= 0)
 		{
@@ -298,12 +298,12 @@ public class InitiativeSkillContainer : SkillContainer
 		{
 			return;
 		}
-		string text = (string)args[0];
-		if (string.IsNullOrEmpty(text))
+		string xinfaId = (string)args[0];
+		if (string.IsNullOrEmpty(xinfaId))
 		{
 			return;
 		}
-		SkillData.XinfaInfo xinfaInfo = SkillData.currentData.xinfaInfos[text];
+		SkillData.XinfaInfo xinfaInfo = SkillData.currentData.xinfaInfos[xinfaId];
 		if (xinfaInfo != null)
 		{
 			this.XinfaUpdate(xinfaInfo._index);
