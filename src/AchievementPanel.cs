@@ -273,8 +273,7 @@ public class AchievementPanel : IView {
             taskSign.gameObject.SetActive(hasTaskInc == 1);
             int hasContactInc = args.GetInt(idx++);
             contactSign.gameObject.SetActive(hasContactInc == 1);
-            bool flag = totalSign.gameObject.activeSelf || growSign.gameObject.activeSelf || fightSign.gameObject.activeSelf || taskSign.gameObject.activeSelf || contactSign.gameObject.activeSelf;
-            mgetBtn.isEnabled = flag;
+            mgetBtn.isEnabled = totalSign.gameObject.activeSelf || growSign.gameObject.activeSelf || fightSign.gameObject.activeSelf || taskSign.gameObject.activeSelf || contactSign.gameObject.activeSelf;
         }
     }
 
