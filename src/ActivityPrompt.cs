@@ -228,12 +228,12 @@ public class ActivityPrompt : IView
     /// </summary>
     private void GetComsumeGoldNum()
     {
-        string str = GameConfigManager.GetConfigDataById("Sweep");
-        if (!string.IsNullOrEmpty(str))
+        string sweepConfig = GameConfigManager.GetConfigDataById("Sweep");
+        if (!string.IsNullOrEmpty(sweepConfig))
         {
             // needGoldNum keeps its last value when the config is missing or empty, and stays 0 if
             // it was never set, so the sweep then costs nothing on this check.
-            needGoldNum = UtilTools.IntParse(str);
+            needGoldNum = UtilTools.IntParse(sweepConfig);
         }
     }
 
@@ -368,14 +368,14 @@ public class ActivityPrompt : IView
 	public override void OnShow(object arge)
 	{
 		base.OnShow(arge);
-		object[] list = arge as object[];
+		object[] showArgs = arge as object[];
         dailyDifViewObject.SetActive(false);
 
         // Exactly 3 or 4 items means [ActivityVo, current count, max count, optional transporting
         // flag]; the casts assume those types and throw on anything else.
-        if (list != null  && (list.Length == 3 || list.Length == 4))	
+        if (showArgs != null  && (showArgs.Length == 3 || showArgs.Length == 4))	
 		{
-			data = list[0] as ActivityVo;
+			data = showArgs[0] as ActivityVo;
 			if (data == null)
 			{
 				Hiding();
@@ -383,21 +383,21 @@ public class ActivityPrompt : IView
 			}
 			if (data.id == 4)
 			{
-				ResolveFight(data, (int)list[1], (int)list[2]);
+				ResolveFight(data, (int)showArgs[1], (int)showArgs[2]);
 			}
 			else if (data.id == 6)
 			{
-				ResolveFire(data, (int)list[1], (int)list[2]);
+				ResolveFire(data, (int)showArgs[1], (int)showArgs[2]);
 			}
 			else if (data.id == 5)
 			{
-				if (list.Length == 4) 
+				if (showArgs.Length == 4) 
 				{
-					ResolveEscort(data, (int)list[1], (int)list[2], (bool)list[3]);
+					ResolveEscort(data, (int)showArgs[1], (int)showArgs[2], (bool)showArgs[3]);
 				}
 				else
 				{
-					ResolveEscort(data, (int)list[1], (int)list[2]);
+					ResolveEscort(data, (int)showArgs[1], (int)showArgs[2]);
 				}
 			}
 
@@ -405,9 +405,9 @@ public class ActivityPrompt : IView
 			CustomSystem.RegistCustomCallback(431, OnReciveActivity);
 
 		}
-		else if ((list != null))
+		else if ((showArgs != null))
 		{
-			data = list[0] as ActivityVo;
+			data = showArgs[0] as ActivityVo;
 			if (data == null)
 			{
 				Hiding();
@@ -689,8 +689,8 @@ public class ActivityPrompt : IView
         {
             return;
         }
-        SystemText text = view as SystemText;
-        if (text != null)
+        SystemText systemText = view as SystemText;
+        if (systemText != null)
         {
             // Pooled prompt objects may carry fields from earlier use, so each field this prompt
             // relies on is set again.
@@ -699,7 +699,7 @@ public class ActivityPrompt : IView
             data.title = TextManager.GetUIString("UI30108");
             data.content = (string)args[0];
             data.style = PromptType.Style.FAILED;
-            text.AddText(data);
+            systemText.AddText(data);
         }
     }
 
