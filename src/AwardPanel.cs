@@ -163,10 +163,10 @@ public class AwardPanel : IView, IRecord
         isHideMainView = true;
         bEarlyZ = true;
         // Blur mask size for the popup, 980 x 570 UI units.
-        Vector3 vector3 = Vector3.zero;
-        vector3.x = 980;
-        vector3.y = 570;
-        this.maskSize = vector3;
+        Vector3 blurMaskSize = Vector3.zero;
+        blurMaskSize.x = 980;
+        blurMaskSize.y = 570;
+        this.maskSize = blurMaskSize;
     }
     public override void OnShow()
     {
@@ -504,8 +504,8 @@ public class AwardPanel : IView, IRecord
                 {
                     ActiviRewardItem tempItemInfo = new ActiviRewardItem();
                     tempItemInfo.Id = ids[i*2];
-                    ItemInfo tempInfo2 = UtilsProp.GetItemInfo(tempItemInfo.Id);
-                    if(tempInfo2 != null)
+                    ItemInfo itemTableInfo = UtilsProp.GetItemInfo(tempItemInfo.Id);
+                    if(itemTableInfo != null)
                     {
                         tempItemInfo.itemId = tempItemInfo.Id;
                         // For ids containing "Equip" the value is the quality. For other items it
@@ -516,9 +516,9 @@ public class AwardPanel : IView, IRecord
                         else
                         {
                             tempItemInfo.stackNumber = UtilTools.IntParse(ids[i*2+1], -1);
-                            tempItemInfo.quality = tempInfo2.iColorLevel;
+                            tempItemInfo.quality = itemTableInfo.iColorLevel;
                         }
-                        tempItemInfo.iconPath = UtilsProp.GetItemIconPath(tempInfo2);
+                        tempItemInfo.iconPath = UtilsProp.GetItemIconPath(itemTableInfo);
                     }
                     // Pairs are parsed up to the clicked slot; only that slot's pair is used for
                     // the tip.
@@ -617,8 +617,8 @@ public class AwardPanel : IView, IRecord
                 {
                     ActiviRewardItem tempItemInfo = new ActiviRewardItem();
                     tempItemInfo.Id = ids[i*2];
-                    ItemInfo tempInfo2 = UtilsProp.GetItemInfo(tempItemInfo.Id);
-                    if(tempInfo2 != null)
+                    ItemInfo itemTableInfo = UtilsProp.GetItemInfo(tempItemInfo.Id);
+                    if(itemTableInfo != null)
                     {
                         tempItemInfo.itemId = tempItemInfo.Id;
                         if(tempItemInfo.Id.Contains("Equip"))
@@ -626,9 +626,9 @@ public class AwardPanel : IView, IRecord
                         else
                         {
                             tempItemInfo.stackNumber = UtilTools.IntParse(ids[i*2+1], -1);
-                            tempItemInfo.quality = tempInfo2.iColorLevel;
+                            tempItemInfo.quality = itemTableInfo.iColorLevel;
                         }
-                        tempItemInfo.iconPath = UtilsProp.GetItemIconPath(tempInfo2);
+                        tempItemInfo.iconPath = UtilsProp.GetItemIconPath(itemTableInfo);
                     }
                     if(iSlot == i)
                     {
@@ -660,8 +660,8 @@ public class AwardPanel : IView, IRecord
             {
                 ActiviRewardItem tempItemInfo = new ActiviRewardItem();
                 tempItemInfo.Id = ids[i*2];
-                ItemInfo tempInfo2 = UtilsProp.GetItemInfo(tempItemInfo.Id);
-                if(tempInfo2 != null)
+                ItemInfo itemTableInfo = UtilsProp.GetItemInfo(tempItemInfo.Id);
+                if(itemTableInfo != null)
                 {
                     tempItemInfo.itemId = tempItemInfo.Id;
                     if(tempItemInfo.Id.Contains("Equip"))
@@ -669,9 +669,9 @@ public class AwardPanel : IView, IRecord
                     else
                     {
                         tempItemInfo.stackNumber = UtilTools.IntParse(ids[i*2+1], -1);
-                        tempItemInfo.quality = tempInfo2.iColorLevel;
+                        tempItemInfo.quality = itemTableInfo.iColorLevel;
                     }
-                    tempItemInfo.iconPath = UtilsProp.GetItemIconPath(tempInfo2);
+                    tempItemInfo.iconPath = UtilsProp.GetItemIconPath(itemTableInfo);
                 }
                 // An entry whose id is not in the item table is still added with only Id set, so
                 // the slot positions stay in line with the ItemId pairs.
@@ -1154,41 +1154,41 @@ public class AwardPanel : IView, IRecord
         if (mList == null || mList.Count == 0)
             return mSortList;
 
-        List<object> mStateList1 = new List<object>();
-        List<object> mStateList2 = new List<object>();
-        List<object> mStateList3 = new List<object>();
+        List<object> claimableList = new List<object>();
+        List<object> unreachedList = new List<object>();
+        List<object> claimedList = new List<object>();
         for (int i = 0; i < mList.Count; ++i)
         {
             switch (((AwardData)mList[i]).awardCondition)
             {
                 //未領取（可以領取）
                 case 1:
-                    mStateList1.Add(mList[i]);
+                    claimableList.Add(mList[i]);
                     break;
                 //可領取（未達成條件）
                 case 0:
-                    mStateList2.Add(mList[i]);
+                    unreachedList.Add(mList[i]);
                     break;
                 //已領取
                 case 2:
-                    mStateList3.Add(mList[i]);
+                    claimedList.Add(mList[i]);
                     break;
                 default:
                     break;
             }
         }
 
-        for (int i = 0; i < mStateList1.Count; ++i )
+        for (int i = 0; i < claimableList.Count; ++i )
         {
-            mSortList.Add(mStateList1[i]);
+            mSortList.Add(claimableList[i]);
         }
-        for (int i = 0; i < mStateList2.Count; ++i)
+        for (int i = 0; i < unreachedList.Count; ++i)
         {
-            mSortList.Add(mStateList2[i]);
+            mSortList.Add(unreachedList[i]);
         }
-        for (int i = 0; i < mStateList3.Count; ++i)
+        for (int i = 0; i < claimedList.Count; ++i)
         {
-            mSortList.Add(mStateList3[i]);
+            mSortList.Add(claimedList[i]);
         }
 
         return mSortList;
@@ -1524,34 +1524,34 @@ public class AwardPanel : IView, IRecord
             }
             else
             {
-                UISprite sp1 = item.mScripts[0] as UISprite;
-                UISprite sp2 = item.mScripts[1] as UISprite;
-                if (sp1 != null && sp2 != null)
+                UISprite firstDigitSprite = item.mScripts[0] as UISprite;
+                UISprite secondDigitSprite = item.mScripts[1] as UISprite;
+                if (firstDigitSprite != null && secondDigitSprite != null)
                 {
                     if (tempValue > 9)
                     {
-                        Vector3 pos1 = Vector3.zero;
-                        pos1.x = -53;
-                        pos1.y = 37.5f;
-                        pos1.z = 0;
-                        sp1.transform.localPosition = pos1;
-                        sp1.spriteName = ((int)(tempValue / 10)).ToString();
-                        sp2.gameObject.SetActive(true);
-                        pos1.x = -45;
-                        pos1.y = 45;
-                        pos1.z = 0;
-                        sp2.transform.localPosition = pos1;
-                        sp2.spriteName = ((int)(tempValue % 10)).ToString();
+                        Vector3 digitPos = Vector3.zero;
+                        digitPos.x = -53;
+                        digitPos.y = 37.5f;
+                        digitPos.z = 0;
+                        firstDigitSprite.transform.localPosition = digitPos;
+                        firstDigitSprite.spriteName = ((int)(tempValue / 10)).ToString();
+                        secondDigitSprite.gameObject.SetActive(true);
+                        digitPos.x = -45;
+                        digitPos.y = 45;
+                        digitPos.z = 0;
+                        secondDigitSprite.transform.localPosition = digitPos;
+                        secondDigitSprite.spriteName = ((int)(tempValue % 10)).ToString();
                     }
                     else
                     {
-                        Vector3 pos1 = Vector3.zero;
-                        pos1.x = -49;
-                        pos1.y = 41.25f;
-                        pos1.z = 0;
-                        sp1.transform.localPosition = pos1;
-                        sp1.spriteName = tempValue.ToString();
-                        sp2.gameObject.SetActive(false);
+                        Vector3 digitPos = Vector3.zero;
+                        digitPos.x = -49;
+                        digitPos.y = 41.25f;
+                        digitPos.z = 0;
+                        firstDigitSprite.transform.localPosition = digitPos;
+                        firstDigitSprite.spriteName = tempValue.ToString();
+                        secondDigitSprite.gameObject.SetActive(false);
                     }
                 }
             }
