@@ -222,15 +222,15 @@ public class CrossMapContainers:SubUIObject
         {
             return;
         }
-        VarList list = args[0] as VarList;
-        if (list == null)
+        VarList varList = args[0] as VarList;
+        if (varList == null)
         {
             return;
         }
         // args[1] is the read offset into the VarList, not a count.
         int Index = (int)args[1];
 
-        string Type = list.GetString(Index++);
+        string Type = varList.GetString(Index++);
         if (map != null)
         {
             map.ShowPrompt(Type);
@@ -243,14 +243,14 @@ public class CrossMapContainers:SubUIObject
         {
             return;
         }
-        VarList list = args[0] as VarList;
-        if (list == null)
+        VarList varList = args[0] as VarList;
+        if (varList == null)
         {
             return;
         }
         int index = (int)args[1];
-        GuildCrossData.RoomState state = (GuildCrossData.RoomState)list.GetInt(index++);
-        int second = list.GetInt(index++);
+        GuildCrossData.RoomState state = (GuildCrossData.RoomState)varList.GetInt(index++);
+        int second = varList.GetInt(index++);
         // During play the label counts down locally from the server value. During prepare the
         // full-screen countdown is shown one second short, so 11 seconds displays as 10. Values of
         // 1 or less show nothing.
@@ -276,14 +276,14 @@ public class CrossMapContainers:SubUIObject
         {
             return;
         }
-        VarList list = args[0] as VarList;
-        if (list == null)
+        VarList varList = args[0] as VarList;
+        if (varList == null)
         {
             return;
         }
         int index = (int)args[1];
-        var killCount = list.GetInt(index++);
-        var killedCount = list.GetInt(index++);
+        var killCount = varList.GetInt(index++);
+        var killedCount = varList.GetInt(index++);
         if (person_kill != null)
         {
             person_kill.text = killCount.ToString();
@@ -300,27 +300,27 @@ public class CrossMapContainers:SubUIObject
         {
             return;
         }
-        VarList list = args[0] as VarList;
-        if (list == null)
+        VarList varList = args[0] as VarList;
+        if (varList == null)
         {
             return;
         }
         int index = (int)args[1];
-        var camp = list.GetInt(index++);
+        var camp = varList.GetInt(index++);
         int killedCount, killCount;
         // The payload holds two kill counts with one slot skipped between them. Their order is
         // relative to the camp sent, so the two reads swap when that camp is not the player's own.
         if (MapData.RelaSameCampByRole(camp))
         {
-            killCount = list.GetInt(index++);
+            killCount = varList.GetInt(index++);
             index++;
-            killedCount = list.GetInt(index++);
+            killedCount = varList.GetInt(index++);
         }
         else
         {
-            killedCount = list.GetInt(index++);
+            killedCount = varList.GetInt(index++);
             index++;
-            killCount = list.GetInt(index++);
+            killCount = varList.GetInt(index++);
         }
         if (team_kill != null)
         {
@@ -376,21 +376,21 @@ public class CrossMapContainers:SubUIObject
         // gives a NaN or infinite ratio.
         if (CampType == GetSelfCamp())
         {
-            float value = (float)Blue_TotalHP / Blue_Full_HP;
-            mSlider_BlueTurretTotalHP.value = value;
+            float hpRatio = (float)Blue_TotalHP / Blue_Full_HP;
+            mSlider_BlueTurretTotalHP.value = hpRatio;
             mlbl_BlueTurretTotalHP.text = Blue_TotalHP.ToString();
 
-            value = (float)Red_TotalHP / Red_Full_HP;
-            mSlider_RedTurretTotalHP.value = value;
+            hpRatio = (float)Red_TotalHP / Red_Full_HP;
+            mSlider_RedTurretTotalHP.value = hpRatio;
             mlbl_RedTurretTotalHP.text = Red_TotalHP.ToString();
         }
         else
         {
-            float value = (float)Blue_TotalHP / Blue_Full_HP;
-            mSlider_RedTurretTotalHP.value = value;
+            float hpRatio = (float)Blue_TotalHP / Blue_Full_HP;
+            mSlider_RedTurretTotalHP.value = hpRatio;
             mlbl_RedTurretTotalHP.text = Blue_TotalHP.ToString();
-            value = (float)Red_TotalHP / Red_Full_HP;
-            mSlider_BlueTurretTotalHP.value = value;
+            hpRatio = (float)Red_TotalHP / Red_Full_HP;
+            mSlider_BlueTurretTotalHP.value = hpRatio;
             mlbl_BlueTurretTotalHP.text = Red_TotalHP.ToString();
         }
     }
@@ -539,8 +539,8 @@ public class CrossMapObjectData
 			sbyte iCampType = 0;  
 			sbyte iIsDead = 0;   
 			sbyte iRes = 0;
-            int obj = args.GetInt(index++);
-            MathUtils.SplitByte((uint)obj, ref iGVGObjType, ref iCampType, ref iIsDead, ref iRes);
+            int packedState = args.GetInt(index++);
+            MathUtils.SplitByte((uint)packedState, ref iGVGObjType, ref iCampType, ref iIsDead, ref iRes);
            
             MapData.GVGObjTypes type = (MapData.GVGObjTypes)iGVGObjType;
             int id = iCampType;
@@ -600,8 +600,8 @@ public class CrossMapObjectData
             string Key = Object.ToString();
             short campType = 0; 
 			short isDead = 0;  
-			int obj = args.GetInt(index++);
-            MathUtils.SplitShort((uint)obj, ref isDead, ref campType);
+			int packedState = args.GetInt(index++);
+            MathUtils.SplitShort((uint)packedState, ref isDead, ref campType);
 			int dead = isDead;
 			int camp = campType;
 			
@@ -652,8 +652,8 @@ public class CrossMapObjectData
 			
             short campType = 0; 
 			short isDead = 0;   
-			int obj = args.GetInt(index++);
-            MathUtils.SplitShort((uint)obj, ref isDead, ref campType);
+			int packedState = args.GetInt(index++);
+            MathUtils.SplitShort((uint)packedState, ref isDead, ref campType);
 			int dead = isDead;
 			int camp = campType;
 			
