@@ -784,15 +784,15 @@ public class CrossResourceWarFightPanel : IView
         {
             TimeInfo timeInfo_tmp = new TimeInfo();
 
-            string[] str = UtilTools.Split(timeInfo[i], ',');
-            if (str.Length != 2)
+            string[] timeRange = UtilTools.Split(timeInfo[i], ',');
+            if (timeRange.Length != 2)
             {
                 continue;
             }
 
-            string[] BeginTime = UtilTools.Split(str[0], ':');
+            string[] BeginTime = UtilTools.Split(timeRange[0], ':');
 
-            string[] EndTime = UtilTools.Split(str[1], ':');
+            string[] EndTime = UtilTools.Split(timeRange[1], ':');
 
             if (BeginTime.Length != 2 || EndTime.Length != 2)
             {
