@@ -58,12 +58,12 @@ public class CrossServerFightTeamHonour : IView
             // Pages are counted back from the end of the ranking so page 1 holds the newest
             // entries. Example: nTotal 7, PAGE_COUNT 3, page 1 gives start 4 and count 3, page 2
             // gives start 1, page 3 gives start -2.
-            int start1 = start < 0 ? 0 : start;
+            int offset = start < 0 ? 0 : start;
             // When start goes negative the request is clamped to offset 0 and shortened by the
             // overshoot, so the last page only fetches what is left. In the nTotal 7 example, page
             // 3 fetches offset 0 with count 1, and no entries are repeated.
             int end = start < 0 ? PAGE_COUNT + start : PAGE_COUNT;
-            RankManager.GetGlobalRank(RECORDNAME, start1, end);
+            RankManager.GetGlobalRank(RECORDNAME, offset, end);
         }
         protected void OnRankReceive(params object[] args)
         {
@@ -99,30 +99,30 @@ public class CrossServerFightTeamHonour : IView
         private void OnResolveRankData(SysUtils.VarList data, int start, int end, int p)
         {
             int nItemCount = data.GetInt(p++);
-            HonourTeamInfo item;
-            List<HonourTeamInfo> list = new List<HonourTeamInfo>();
+            HonourTeamInfo team;
+            List<HonourTeamInfo> teams = new List<HonourTeamInfo>();
             string strValue = string.Empty;
             for (int i = 0; i < nItemCount; i++)
             {
-                item = new HonourTeamInfo();
+                team = new HonourTeamInfo();
                 // The session number is the ranking offset, counted up from the start reported in
                 // the reply. Entries are therefore numbered in ascending order of their position
                 // in the ranking.
-                item.iSession = start++;
+                team.iSession = start++;
                 // Each entry spans three values, and only the middle string is used. The values
                 // before and after it are skipped so that p stays aligned with the next entry.
                 p++;
-                item.player_score = data.GetString(p++);
+                team.player_score = data.GetString(p++);
                 p++;
-                list.Add(item);
+                teams.Add(team);
             }
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < teams.Count; i++)
             {
                 if (null != m_onReciveRankInfo)
                 {
                     // The last entry carries update == true. The view relies on this to know a
                     // page is complete and to push it to the grid once.
-                    m_onReciveRankInfo(list[i], list.Count - 1 == i);
+                    m_onReciveRankInfo(teams[i], teams.Count - 1 == i);
                 }
             }
         }
