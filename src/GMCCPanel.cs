@@ -103,23 +103,23 @@ public class GMCCPanel : IView
 		if (mg == null)
 			return;
 		string message = mg;
-		string list = "#EXTE#regardRes#1#";
+		string prefix = "#EXTE#regardRes#1#";
 		// Strips the fixed "#EXTE#regardRes#1#" prefix by length alone; the prefix is assumed
 		// present and is not checked. The rest is split on ';' into at least six fields, and a
 		// shorter payload throws on indexing.
-		message = message.Substring(list.Length);
+		message = message.Substring(prefix.Length);
 
-		string[] str = UtilTools.Split(message, ';');
-		mlbGame.text = str[0];
-		mlbCharge.text = str[1];
-		mlbBug.text = str[2];
+		string[] fields = UtilTools.Split(message, ';');
+		mlbGame.text = fields[0];
+		mlbCharge.text = fields[1];
+		mlbBug.text = fields[2];
 		// Field 3 carries two values joined by '#': the complain topic label before it and the
 		// "good" rating label after it. Fields 4 and 5 are the "mid" and "bad" rating labels.
-		string[] strComplain = UtilTools.Split(str[3], '#');
+		string[] strComplain = UtilTools.Split(fields[3], '#');
 		mlbComplain.text = strComplain[0];
 		mlbGood.text = strComplain[1];
-		mlbMid.text = str[4];
-		mlbBad.text = str[5];
+		mlbMid.text = fields[4];
+		mlbBad.text = fields[5];
 	}
 
 	public override void OnClick(GameObject sender, object param)
@@ -228,10 +228,10 @@ public class GMCCPanel : IView
 				godown.y = offFL;
 				godown.z = 0;
 				mPanel.transform.localPosition += godown;
-				Vector2 go2 = Vector2.zero;
-				go2.x = 0;
-				go2.y = offFL;
-				mPanel.clipOffset -= go2;
+				Vector2 clipShift = Vector2.zero;
+				clipShift.x = 0;
+				clipShift.y = offFL;
+				mPanel.clipOffset -= clipShift;
 			}
 			//发送对话信息		
 			GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GMCC_MSG, new object[] { 0, WideString.ToWideString(mlblSpeak.text) });
@@ -309,9 +309,9 @@ public class GMCCPanel : IView
 
 	private void CSendBtnCtrl()
 	{
-		string str = mlblSpeak.text;
+		string speakText = mlblSpeak.text;
 		// Send is enabled only while the speak label has text.
-		if (str == string.Empty || str == null || str.Length == 0)
+		if (speakText == string.Empty || speakText == null || speakText.Length == 0)
 		{
 			mbtnSendC.isEnabled = false;
 		}
@@ -376,8 +376,8 @@ public class GMCCPanel : IView
 			gpanel.ConversationUI.SetActive(false);
 			gpanel.EvaluationUI.SetActive(true);
 
-			string[] strContent2 = strContent.Split('#');
-			gpanel.mlblTip.text = strContent2[3];
+			string[] contentParts = strContent.Split('#');
+			gpanel.mlblTip.text = contentParts[3];
 			gpanel.mUIPage = 2;
 			return;
 		}
@@ -454,10 +454,10 @@ public class GMCCPanel : IView
 			tPos.y = offFL;
 			tPos.z = 0;
 			gpanel.mPanel.transform.localPosition += tPos;
-			Vector2 go2 = Vector2.zero;
-			go2.x = 0;
-			go2.y = offFL;
-			gpanel.mPanel.clipOffset -= go2;
+			Vector2 clipShift = Vector2.zero;
+			clipShift.x = 0;
+			clipShift.y = offFL;
+			gpanel.mPanel.clipOffset -= clipShift;
 		}
 		// Makes the prefab visible when a bubble arrives for a view that is currently hidden.
 		if (gpanel.UIprefab.activeSelf == false)
