@@ -507,23 +507,23 @@ public class CrossGuildOverPanel : IView
             bPersonal = args.GetInt(p++) == 1;
 
             int guildCount = args.GetInt(p++);
-            sbyte byValue0 = 0;
-            sbyte byValue1 = 0;
-            sbyte byValue2 = 0;
-            sbyte byValue3 = 0;
+            sbyte campValue = 0;
+            sbyte gameResult = 0;
+            sbyte remainBaseLand = 0;
+            sbyte remainTurret = 0;
             for (int i = 0; i < guildCount; i++)
             {
                 GuildInfo guild = new GuildInfo();
                 //阵营
-                int temValue = args.GetInt(p++);
+                int packedState = args.GetInt(p++);
                 // One int carries four packed signed bytes: camp, game result, remaining base land
                 // and remaining turrets, in that order. The field reads that follow depend on this
                 // exact layout.
-                MathUtils.SplitByte((uint)temValue, ref byValue0, ref byValue1, ref byValue2, ref byValue3);
-                guild.camp = byValue0;
-                guild.result = byValue1;
-                guild.remain_base_land = byValue2;
-                guild.remain_turret = byValue3;
+                MathUtils.SplitByte((uint)packedState, ref campValue, ref gameResult, ref remainBaseLand, ref remainTurret);
+                guild.camp = campValue;
+                guild.result = gameResult;
+                guild.remain_base_land = remainBaseLand;
+                guild.remain_turret = remainTurret;
                 //阵营名称
                 guild.name = args.GetWideStr(p++);
                 //击杀数
