@@ -373,8 +373,8 @@ public class HorseSkillPanel
                 bCanUp = itemcount >= mRideSkill.CostItemCount;
                 // The owned count turns red when it is below the cost. For example, owning 3 with
                 // a cost of 5 shows a red 3/5.
-                string str = bCanUp ? itemcount.ToString() : LabelTool.RedString(itemcount.ToString());
-                mRestItemCount.text = UtilTools.StringBuilder(str, "/", mRideSkill.CostItemCount);
+                string countText = bCanUp ? itemcount.ToString() : LabelTool.RedString(itemcount.ToString());
+                mRestItemCount.text = UtilTools.StringBuilder(countText, "/", mRideSkill.CostItemCount);
                 mRestItemName.text = TextManager.GetString(info.strID);
             }
         }
