@@ -156,12 +156,12 @@ public class IView
 
     void OnPrefabLoaded(VarStore param)
     {
-        UnityEngine.Object obj = param[0] as UnityEngine.Object;
+        UnityEngine.Object prefabAsset = param[0] as UnityEngine.Object;
 
         Camera mCam = GUIManager.GetCurrentCamera();
-        if (obj != null && mCam != null)
+        if (prefabAsset != null && mCam != null)
         {
-            m_UIPrefab = Object.Instantiate(obj) as GameObject;
+            m_UIPrefab = Object.Instantiate(prefabAsset) as GameObject;
             m_UIPrefab.name = m_PrefabId;
 
             //添加最近實例化的對象
@@ -181,7 +181,7 @@ public class IView
         }
         else
         {
-            LogSystem.LogWarning("Error:: prefabName : ", PrefabId, " prefab ", obj, "  transCam:", mCam);
+            LogSystem.LogWarning("Error:: prefabName : ", PrefabId, " prefab ", prefabAsset, "  transCam:", mCam);
         }
 
         // Unloads in both branches, including the failure branch, so the load handle is always
@@ -206,11 +206,11 @@ public class IView
          }
          else
          {
-            UnityEngine.Object obj = Resources.Load(path);
+            UnityEngine.Object prefabAsset = Resources.Load(path);
             VarStore store = VarStore.CreateVarStore();
-            store.PushParams(obj);
+            store.PushParams(prefabAsset);
             OnPrefabLoaded(store);
-            obj = null;
+            prefabAsset = null;
         }
     }
 
@@ -443,9 +443,9 @@ public class IView
                     continue;
                 }
 
-                int value = mWaitFiles[key];
+                int fileKind = mWaitFiles[key];
 
-                switch (value)
+                switch (fileKind)
                 {
                     case 1:
                         ResourceManager.LoadAsset(key,OnBaseConfigLoaded, null);
@@ -473,17 +473,17 @@ public class IView
         {
             if (args[0] != null)
             {
-                VarStore store1 = VarStore.CreateVarStore();
-                store1.PushParams(strPath);
-                store1.PushParams(args[0]);
-                OnConfigLoaded(store1);
+                VarStore configStore = VarStore.CreateVarStore();
+                configStore.PushParams(strPath);
+                configStore.PushParams(args[0]);
+                OnConfigLoaded(configStore);
             }
             else
             {
-                VarStore store2 = VarStore.CreateVarStore();
-                store2.PushParams(strPath);
-                store2.PushParams((UnityEngine.Object)null);
-                OnConfigLoaded(store2);
+                VarStore configStore = VarStore.CreateVarStore();
+                configStore.PushParams(strPath);
+                configStore.PushParams((UnityEngine.Object)null);
+                OnConfigLoaded(configStore);
             }
             
             mWaitFiles.Remove(strPath);
@@ -510,7 +510,7 @@ public class IView
 
     void OnBaseModelLoaded(VarStore args)
     {
-        GameObject obj = args[0] as GameObject;
+        GameObject model = args[0] as GameObject;
 
         string strPath = args[1].ToString();
 
@@ -520,7 +520,7 @@ public class IView
 
             VarStore store = VarStore.CreateVarStore();
             store.PushParams(strPath);
-            store.PushParams(obj);
+            store.PushParams(model);
             OnModelLoaded(store);
         }
         ResourceManager.UnloadAsset(args);
@@ -623,7 +623,7 @@ public class IView
     //-------------------------------------------------------
     // 设置模型显示或不现显
     //-------------------------------------------------------
-    public void SetModelActive(bool flag)
+    public void SetModelActive(bool active)
     {
         // Only views with bScreenShot set toggle the 3D model cameras. Only models with iState 1
         // are affected.
@@ -635,7 +635,7 @@ public class IView
             ModelUIManager.UIModelInfo info = ModelUIManager.mUIModels[i];
             if (info != null && info.camera != null && info.iState == 1)
             {
-                info.camera.gameObject.SetActive(flag);
+                info.camera.gameObject.SetActive(active);
             }
         }
     }
@@ -765,9 +765,9 @@ public class IView
         GUIManager.Move2Loading(this);
     }
 
-    protected void AdaptUIDepth(int flag)
+    protected void AdaptUIDepth(int depthLevel)
     {
-        switch (flag)
+        switch (depthLevel)
         {
             case 0:
                 GUIManager.Move2Bottom(this);
