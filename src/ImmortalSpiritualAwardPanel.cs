@@ -413,11 +413,11 @@ public class ImmortalSpiritualAwardPanel : IView
         for (int i = 0; i < strTemp.Length / 2; i++)
         {
             PackItemInfo packItemInfo = new PackItemInfo();
-            string itequipemId = strTemp[i * 2];
-            int num = UtilTools.IntParse(strTemp[i * 2 + 1]);
-            if (num == 0)
+            string itemId = strTemp[i * 2];
+            int itemCount = UtilTools.IntParse(strTemp[i * 2 + 1]);
+            if (itemCount == 0)
                 continue;
-            packItemInfo = Instance.Get<ShowTip>().GetItemInfo(itequipemId, num);
+            packItemInfo = Instance.Get<ShowTip>().GetItemInfo(itemId, itemCount);
             if (string.IsNullOrEmpty(packItemInfo.iconPath))
                 continue;
             mandateCostDataList.Add(packItemInfo);
@@ -434,11 +434,11 @@ public class ImmortalSpiritualAwardPanel : IView
         for (int i = 0; i < strTemp.Length / 2; i++)
         {
             PackItemInfo packItemInfo = new PackItemInfo();
-            string itequipemId = strTemp[i * 2];
-            int num = UtilTools.IntParse(strTemp[i * 2 + 1]);
-            if (num == 0)
+            string itemId = strTemp[i * 2];
+            int itemCount = UtilTools.IntParse(strTemp[i * 2 + 1]);
+            if (itemCount == 0)
                 continue;
-            packItemInfo = Instance.Get<ShowTip>().GetItemInfo(itequipemId, num);
+            packItemInfo = Instance.Get<ShowTip>().GetItemInfo(itemId, itemCount);
             if (string.IsNullOrEmpty(packItemInfo.iconPath))
                 continue;
             baseAwardDataList.Add(packItemInfo);
@@ -453,11 +453,11 @@ public class ImmortalSpiritualAwardPanel : IView
         for (int i = 0; i < strTemp.Length / 2; i++)
         {
             PackItemInfo packItemInfo = new PackItemInfo();
-            string itequipemId = strTemp[i * 2];
-            int num = UtilTools.IntParse(strTemp[i * 2 + 1]);
-            if (num == 0)
+            string itemId = strTemp[i * 2];
+            int itemCount = UtilTools.IntParse(strTemp[i * 2 + 1]);
+            if (itemCount == 0)
                 continue;
-            packItemInfo = Instance.Get<ShowTip>().GetItemInfo(itequipemId, num);
+            packItemInfo = Instance.Get<ShowTip>().GetItemInfo(itemId, itemCount);
             if (string.IsNullOrEmpty(packItemInfo.iconPath))
                 continue;
             finallyAwardDataList.Add(packItemInfo);
