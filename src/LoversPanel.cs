@@ -225,8 +225,8 @@ public class LoversPanel : IView
             int level = 0;
             mainRole.QueryPropInt("LoverLevel", ref level);
 
-            int value = 0;
-            mainRole.QueryPropInt("LoverValue", ref value);
+            int loverValue = 0;
+            mainRole.QueryPropInt("LoverValue", ref loverValue);
 
             // The row looked up by the current level supplies the value needed to reach the next
             // level, so it is named nextLevelVo.
@@ -235,16 +235,16 @@ public class LoversPanel : IView
             mlabEffectInfo.text = TextManager.GetString(UtilTools.StringBuilder("loverbuff", level));
             if (nextLevelVo != null)
             {
-                mlabExp.text = TextManager.GetString("UI15036", value.ToString(), nextLevelVo.LoverValue);
+                mlabExp.text = TextManager.GetString("UI15036", loverValue.ToString(), nextLevelVo.LoverValue);
                 // A zero requirement skips both the progress bar and the upgrade button, so the
                 // division below never divides by zero.
                 if(nextLevelVo.LoverValue != 0)
                 {
-                    mslider.value = (float)value/(float)nextLevelVo.LoverValue;
-                    // This is integer division, so the button appears exactly when value is at
+                    mslider.value = (float)loverValue/(float)nextLevelVo.LoverValue;
+                    // This is integer division, so the button appears exactly when loverValue is at
                     // least the requirement: 150/100 gives 1 and shows it, 99/100 gives 0 and
                     // hides it.
-                    if ((value / nextLevelVo.LoverValue) >= 1)
+                    if ((loverValue / nextLevelVo.LoverValue) >= 1)
                     {
                         mbtnUpgrade.SetActive(true);
                     }
@@ -341,11 +341,11 @@ public class LoversPanel : IView
 
     public List<TipContent> ToTipContents(ref com.dorlemex.chosen.structs.AwardVo vo, bool value =true)
     {
-        List<AwardItem> list = UtilTools.AwardVoToList(vo, value);
+        List<AwardItem> awardItems = UtilTools.AwardVoToList(vo, value);
         List<TipContent> contentList = new List<TipContent>();
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < awardItems.Count; i++)
         {
-            contentList.Add(new TipContent(list[i]));
+            contentList.Add(new TipContent(awardItems[i]));
         }
         return contentList;
     }
@@ -377,26 +377,26 @@ public class LoversPanel : IView
     {
         UITexture icon = IView.GetChild<UITexture>("icon",parent);
         UISprite quality = IView.GetChild<UISprite>("Quality", parent);
-        UILabel num = IView.GetChild<UILabel>("stackNumber", parent);
-        PhotoInfo item = TaskManager.GetPhotoInfo(itemId);
-        if (item != null)
+        UILabel stackLabel = IView.GetChild<UILabel>("stackNumber", parent);
+        PhotoInfo photoInfo = TaskManager.GetPhotoInfo(itemId);
+        if (photoInfo != null)
         {
             if (quality != null)
-                quality.spriteName = UtilTools.StringBuilder("quality", item.ColorLevel);
+                quality.spriteName = UtilTools.StringBuilder("quality", photoInfo.ColorLevel);
             if (icon != null)
-                UtilTools.SetMainTexture(icon, ResourceDefine.IconItemPath + item.Photo);
-            if (num != null)
+                UtilTools.SetMainTexture(icon, ResourceDefine.IconItemPath + photoInfo.Photo);
+            if (stackLabel != null)
             {
                 // A stack count of 1 or less hides the number label, so a single item shows only
                 // its icon.
                 if (value > 1)
                 {
-                    num.gameObject.SetActive(true);
-                    num.text = value.ToString();
+                    stackLabel.gameObject.SetActive(true);
+                    stackLabel.text = value.ToString();
                 }
                 else
                 {
-                    num.gameObject.SetActive(false);
+                    stackLabel.gameObject.SetActive(false);
                 }
             }
         }
