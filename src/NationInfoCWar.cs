@@ -484,8 +484,8 @@ public class NationInfoCWar : NationInfoSubUI
             position++;
 
             //ID
-            int num = args.GetInt(position++);
-            data.name = ServerStateManager.GetServerNameByID(num.ToString());
+            int serverId = args.GetInt(position++);
+            data.name = ServerStateManager.GetServerNameByID(serverId.ToString());
 
             //积分
             data.point = args.GetInt(position++);
