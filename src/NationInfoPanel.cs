@@ -33,11 +33,11 @@ public class NationInfoPanel : IView
 		isHideMainView = true;
 		bEarlyZ = true;
 
-		Vector3 vector = Vector3.zero;
-		vector.x = 1020f;
-		vector.y = 560f;
+		Vector3 blurMaskSize = Vector3.zero;
+		blurMaskSize.x = 1020f;
+		blurMaskSize.y = 560f;
 
-		maskSize = vector;
+		maskSize = blurMaskSize;
 	}
 
 	public override void OnStart()
@@ -46,45 +46,45 @@ public class NationInfoPanel : IView
 		singleBtn.Init(false, null);
 		singleBtn.touchEvent = OnSingleBtnTouch;
 		closedBtn = GetChild<UIButton>("back/closeBtn");
-		GameObject gameObject = GetChild("FunctionPanels/InfoPanel");
-		if (gameObject != null)
+		GameObject infoPanel = GetChild("FunctionPanels/InfoPanel");
+		if (infoPanel != null)
 		{
-			subs[0] = new NationInfoInformation(gameObject);
+			subs[0] = new NationInfoInformation(infoPanel);
 		}
-		GameObject gameObject2 = GetChild("FunctionPanels/NationWarPanel");
-		if (gameObject2 != null)
+		GameObject warPanel = GetChild("FunctionPanels/NationWarPanel");
+		if (warPanel != null)
 		{
-			subs[1] = new NationInfoNWar(gameObject2);
+			subs[1] = new NationInfoNWar(warPanel);
 		}
-		GameObject gameObject3 = GetChild("FunctionPanels/taskPanel");
-		if (gameObject3 != null)
+		GameObject taskPanel = GetChild("FunctionPanels/taskPanel");
+		if (taskPanel != null)
 		{
-			subs[2] = new NationInfoTask(gameObject3);
+			subs[2] = new NationInfoTask(taskPanel);
 		}
-		GameObject gameObject4 = GetChild("FunctionPanels/NationOperateLog");
-		if (gameObject4 != null)
+		GameObject operateLogPanel = GetChild("FunctionPanels/NationOperateLog");
+		if (operateLogPanel != null)
 		{
-			subs[3] = new NationOperateLog(gameObject4);
+			subs[3] = new NationOperateLog(operateLogPanel);
 		}
-		GameObject gameObject5 = GetChild("FunctionPanels/CrossWarPanel");
-		if (gameObject5 != null)
+		GameObject crossWarPanel = GetChild("FunctionPanels/CrossWarPanel");
+		if (crossWarPanel != null)
 		{
-			subs[4] = new NationInfoCWar(gameObject5);
+			subs[4] = new NationInfoCWar(crossWarPanel);
 		}
-		GameObject gameObject6 = GetChild("VerticalTab/tab1/red");
-		if (gameObject6 != null)
+		GameObject tab1Red = GetChild("VerticalTab/tab1/red");
+		if (tab1Red != null)
 		{
-			prompts[0] = gameObject6;
+			prompts[0] = tab1Red;
 		}
-		GameObject gameObject7 = GetChild("VerticalTab/tab2/red");
-		if (gameObject7 != null)
+		GameObject tab2Red = GetChild("VerticalTab/tab2/red");
+		if (tab2Red != null)
 		{
-			prompts[1] = gameObject7;
+			prompts[1] = tab2Red;
 		}
-		GameObject gameObject8 = GetChild("VerticalTab/tab3/red");
-		if (gameObject8 != null)
+		GameObject tab3Red = GetChild("VerticalTab/tab3/red");
+		if (tab3Red != null)
 		{
-			prompts[2] = gameObject8;
+			prompts[2] = tab3Red;
 		}
 	}
 
