@@ -1610,12 +1610,9 @@ public class PetPanel : IView
 
     private void SetGrowupColor(int colorLv)
     {
-        string strTemp = m_lb_growupValue.text;
+        m_lb_growupValue.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)colorLv, m_lb_growupValue.text);
 
-        m_lb_growupValue.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)colorLv, strTemp);
-
-        string strTemp1 = m_lb_growupValue_string.text;
-        m_lb_growupValue_string.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)colorLv, strTemp1);
+        m_lb_growupValue_string.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)colorLv, m_lb_growupValue_string.text);
     }
 
     private void ShowGrowupValue()
@@ -1683,10 +1680,10 @@ public class PetPanel : IView
             if(tempInfo != null)
             {
                 int lv = UtilTools.IntParse(tempInfo.lv);
-                string str1 = TextManager.GetUIString(UtilTools.StringBuilder("uiReLife_quailty_", lv));
+                string petNameText = TextManager.GetUIString(UtilTools.StringBuilder("uiReLife_quailty_", lv));
 
-                str1 = UtilTools.StringBuilder(str1, petVo.petName);
-                petNameLabel.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)tempInfo.colorValue, str1);
+                petNameText = UtilTools.StringBuilder(petNameText, petVo.petName);
+                petNameLabel.text = LabelTool.SetPetReLifeColor((LabelTool.PetReLifeColorType)tempInfo.colorValue, petNameText);
             }
             
             
