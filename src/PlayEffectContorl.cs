@@ -241,12 +241,12 @@ public class PlayEffectContorl : MonoBehaviour {
     {
         if (go != null)
         {
-            List<RendererInfo> list = null;
-            if (mDicReaderer.TryGetValue(go, out list))
+            List<RendererInfo> rendererInfos = null;
+            if (mDicReaderer.TryGetValue(go, out rendererInfos))
             {
-                for (int i = 0; i < list.Count; ++i)
+                for (int i = 0; i < rendererInfos.Count; ++i)
                 {
-                    RendererInfo info = list[i];
+                    RendererInfo info = rendererInfos[i];
                     if (info != null && info.mRenderer != null && info.shader != null)
                     {
                         // The stored original shader is put back before the info object is
@@ -258,7 +258,7 @@ public class PlayEffectContorl : MonoBehaviour {
                         info.Dispose();
                 }
 
-                list.Clear();
+                rendererInfos.Clear();
                 mDicReaderer.Remove(go);
             }
         }
@@ -321,14 +321,14 @@ public class PlayEffectContorl : MonoBehaviour {
         if (mEffectControl == null)
             return;
 
-        List<EffectControlEffectInfo> list = new List<EffectControlEffectInfo>();
-        GetEffect(info.Effects, ref list);
+        List<EffectControlEffectInfo> effectInfos = new List<EffectControlEffectInfo>();
+        GetEffect(info.Effects, ref effectInfos);
 
-        int iTotalRes = list.Count;
+        int iTotalRes = effectInfos.Count;
         int iLoadRes = 0;
-        for (int i = 0, imax = list.Count; i < imax; ++i )
+        for (int i = 0, imax = effectInfos.Count; i < imax; ++i )
         {
-            ResourceManager.LoadAsset(list[i].strEffectPath, delegate(VarStore store) {
+            ResourceManager.LoadAsset(effectInfos[i].strEffectPath, delegate(VarStore store) {
                 // The callback fires once, when the last load finishes. The counter is shared by
                 // all the load delegates through the closure.
                 if(++iLoadRes == iTotalRes && triggle != null)
@@ -1776,16 +1776,16 @@ public class PlayEffectContorl : MonoBehaviour {
         }
     }
 
-    private void SetInsertObj(bool flag)
+    private void SetInsertObj(bool insertObj)
     {
         if (ObjectManager.mRole != null && ObjectManager.mRole.mRoleControl != null)
         {
-            // In collide scenes the flag is always forced to true.
+            // In collide scenes insertObj is always forced to true.
             if (GameSceneManager.IsCollideScene())
             {
-                flag = true;
+                insertObj = true;
             }
-            ObjectManager.mRole.mRoleControl.bInsertObj = flag;
+            ObjectManager.mRole.mRoleControl.bInsertObj = insertObj;
         }
     }
 
@@ -2168,16 +2168,16 @@ public class PlayEffectContorl : MonoBehaviour {
         // Pooled renderer infos are returned without putting shaders back.
         for (int i = 0; i < mDicReaderer.Count; ++i)
         {
-            List<RendererInfo> list = mDicReaderer[mDicReaderer.GetKey(i)];
-            if (list != null)
+            List<RendererInfo> rendererInfos = mDicReaderer[mDicReaderer.GetKey(i)];
+            if (rendererInfos != null)
             {
-                for (int j = 0; j < list.Count; ++j)
+                for (int j = 0; j < rendererInfos.Count; ++j)
                 {
-                    if (list[j] != null)
-                        list[j].Dispose();
+                    if (rendererInfos[j] != null)
+                        rendererInfos[j].Dispose();
                 }
 
-                list.Clear();
+                rendererInfos.Clear();
             }
         }
         mDicReaderer.Clear();
