@@ -105,9 +105,9 @@ public class PlayerMainViewPanel : IView
 		{
 			return null;
 		}
-		MainViewContainer value = null;
-		containerList.TryGetValue(name, out value);
-		return value;
+		MainViewContainer container = null;
+		containerList.TryGetValue(name, out container);
+		return container;
 	}
 
 	void OnRedTipManager()
@@ -867,16 +867,16 @@ public class PlayerMainViewPanel : IView
 
     #region 其他相关
     /// <summary>
-    /// Flag picks the target: 0 and 1 and 4 and 5 move the portrait area with different arguments,
+    /// target picks what moves: 0 and 1 and 4 and 5 move the portrait area with different arguments,
     /// 2 opens the left buttons, 3 the right tab; any other value does nothing. Inactive containers
     /// are never shown here.
     /// </summary>
-    public void SetPanelPos(int flag)
+    public void SetPanelPos(int target)
     {
-        if (flag < 0) return;
+        if (target < 0) return;
 
         // 头像
-        if (flag == 0)
+        if (target == 0)
         {
             MainViewContainer container = GetViewContainer("CharacterUnit");
             if (container == null) { return; }
@@ -889,7 +889,7 @@ public class PlayerMainViewPanel : IView
 			Character.ForcedSetPos(true, true, 0);
         }
         // 怪物
-        else if (flag == 1)
+        else if (target == 1)
         {
             MainViewContainer container = GetViewContainer("CharacterUnit");
             if (container == null) { return; }
@@ -901,7 +901,7 @@ public class PlayerMainViewPanel : IView
             CharacterContainer Character = container as CharacterContainer;
 			Character.ForcedSetPos(false, true, 1);
         }
-        else if (flag == 2)
+        else if (target == 2)
         {
             MainViewContainer container = GetViewContainer("LeftTab");
             if (container == null) { return; }
@@ -913,7 +913,7 @@ public class PlayerMainViewPanel : IView
             LeftFunctionContainer Character = container as LeftFunctionContainer;
             Character.OpenOrHideLeftFunctionBtn(true);
         }
-        else if (flag == 3)
+        else if (target == 3)
         {
             MainViewContainer container = GetViewContainer("RightTab");
             if (container == null) { return; }
@@ -925,7 +925,7 @@ public class PlayerMainViewPanel : IView
             RightFunctionContainer right = container as RightFunctionContainer;
             right.ForceOpenOrHide(true);
         }
-        else if (flag == 4) // 召唤兽
+        else if (target == 4) // 召唤兽
         {
             MainViewContainer container = GetViewContainer("CharacterUnit");
             if (container == null) { return; }
@@ -937,7 +937,7 @@ public class PlayerMainViewPanel : IView
             CharacterContainer Character = container as CharacterContainer;
 			Character.ForcedSetPos(true, false, 4);
         }
-		else if(flag == 5)
+		else if(target == 5)
 		{
 			MainViewContainer container = GetViewContainer("CharacterUnit");
             if (container == null) { return; }
