@@ -114,32 +114,32 @@ public class RankLevel : RankMainView
 
         LogSystem.Log("RankLevel:  on_rank_callback()_begin");
 
-        List<RankData.RankInfo> list = new List<RankData.RankInfo>();
-        int kk = 0;
+        List<RankData.RankInfo> pageInfos = new List<RankData.RankInfo>();
+        int position = 0;
         for (int i = 0; i < row; i++)
         {
             RankData.RankInfo info = new RankData.RankInfo();
 
             // Each row takes col slots starting at index; the eight fields below are read in this
             // fixed order, so the server layout must match.
-            kk = index + col * i;
+            position = index + col * i;
 
-            info.totleNum = args.GetInt(kk++);
-            info.localNum = args.GetInt(kk++);
-            info.roleName = args.GetWideStr(kk++);
-            info.job = args.GetInt(kk++);
-            info.sex = args.GetInt(kk++) == 1;
-            info.nation = args.GetInt(kk++);
-            info.info = args.GetInt(kk++);
-            info.online = args.GetInt(kk++);
+            info.totleNum = args.GetInt(position++);
+            info.localNum = args.GetInt(position++);
+            info.roleName = args.GetWideStr(position++);
+            info.job = args.GetInt(position++);
+            info.sex = args.GetInt(position++) == 1;
+            info.nation = args.GetInt(position++);
+            info.info = args.GetInt(position++);
+            info.online = args.GetInt(position++);
 
-            list.Add(info);
+            pageInfos.Add(info);
         }
         // Sorting uses RankInfo's own comparison and only orders rows within this page; earlier
         // pages are not re-sorted.
-        list.Sort();
+        pageInfos.Sort();
 
-        int count = list.Count;
+        int count = pageInfos.Count;
 
         if (!m_rankInfos.ContainsKey(m_propIndex))
         {
@@ -147,7 +147,7 @@ public class RankLevel : RankMainView
         }
         for (int i = 0; i < count; i++)
         {
-            m_rankInfos[m_propIndex].Add(list[i]);
+            m_rankInfos[m_propIndex].Add(pageInfos[i]);
         }
 
         // count is the number of rows just appended, which AddDate uses when appending while
