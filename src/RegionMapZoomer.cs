@@ -145,11 +145,11 @@ public class RegionMapZoomer : MapZoomer
             return;
         }
         var argObj = args[0] as SysUtils.VarList;
-        SysUtils.VarList list = SysUtils.VarList.GetVarList();
+        SysUtils.VarList varList = SysUtils.VarList.GetVarList();
         // The first three entries are a message header; only the packed positions after them reach
         // OnRefreshGuildMemInfo.
-        UtilTools.CopyVarList(ref argObj, ref list, 3, argObj.GetCount() - 3);
-        OnRefreshGuildMemInfo(list);
+        UtilTools.CopyVarList(ref argObj, ref varList, 3, argObj.GetCount() - 3);
+        OnRefreshGuildMemInfo(varList);
     }
 
     /// <summary>
@@ -395,9 +395,9 @@ public class RegionMapZoomer : MapZoomer
         // header entries removed.
         if (args.GetInt(2) == (int)CGuildZoneCallbackType.GUILDZONECALLBACK_QUERY_MEM_INFO)
         {
-            VarList list = SysUtils.VarList.GetVarList();
-            UtilTools.CopyVarList(ref args, ref list, 3, args.GetCount() - 3);
-            OnRefreshTeamMemInfo(list);
+            VarList varList = SysUtils.VarList.GetVarList();
+            UtilTools.CopyVarList(ref args, ref varList, 3, args.GetCount() - 3);
+            OnRefreshTeamMemInfo(varList);
         }
     }
 
@@ -406,9 +406,9 @@ public class RegionMapZoomer : MapZoomer
         // State 5 is the only state handled here. Other sync messages on this tag are ignored.
         if (args.GetInt((int)CommunicationConstants.CM_PROTOCOL_POS.CM_CMDSTATE) == 5)
         {
-            VarList list = SysUtils.VarList.GetVarList();
-            UtilTools.CopyVarList(ref args, ref list, 3, args.GetCount() - 3);
-            OnRefreshMapMatchMemInfo(list);
+            VarList varList = SysUtils.VarList.GetVarList();
+            UtilTools.CopyVarList(ref args, ref varList, 3, args.GetCount() - 3);
+            OnRefreshMapMatchMemInfo(varList);
         }
     }
 
@@ -469,8 +469,8 @@ public class RegionMapZoomer : MapZoomer
             int iPos = 3;
             // The string entry lists the boss IDs that should not be shown, comma-separated. Every
             // configured boss not in it is drawn at its configured position with its own icon.
-            string str = args.GetString(iPos++);
-            var arr = new List<string>(str.Split(','));
+            string hiddenBossIds = args.GetString(iPos++);
+            var arr = new List<string>(hiddenBossIds.Split(','));
             var bossList = CrossTeamBossData.GetBossInfoList();
             if (bossList != null)
             {
@@ -568,17 +568,17 @@ public class RegionMapZoomer : MapZoomer
     private void ShowCVCWarPos(OBJSPRITETYPE objSprtType,string strPos, string sprName="")
     {
         string[] posArr = strPos.Split(';');
-        string[] item;
+        string[] coords;
         float x, z;
         for (int i = 0; i < posArr.Length; i++)
         {
-            item = posArr[i].Split(',');
-            if (item.Length < 2)
+            coords = posArr[i].Split(',');
+            if (coords.Length < 2)
             {
                 return;
             }
-            x = UtilTools.FloatParse(item[0]);
-            z = UtilTools.FloatParse(item[1]);
+            x = UtilTools.FloatParse(coords[0]);
+            z = UtilTools.FloatParse(coords[1]);
             OnRefreshCVCWarMemPos(objSprtType, x, z, sprName);
         }
     }
@@ -1129,72 +1129,72 @@ public class RegionMapZoomer : MapZoomer
                 dic_SpriteUnits.Add((int)OBJSPRITETYPE.FIXEDMARK, new List<GameObject>());
             }
             AddSpriteToUnits(OBJSPRITETYPE.FIXEDMARK, sprite.gameObject);
-            UILabel lb = CreateLabel("[FFFFFF]" + TextManager.GetString(mark.targetPosName), mark.lbSize);
-            lb.transform.parent = sprite.transform;
-            UILabel lb2 = null;
+            UILabel nameLabel = CreateLabel("[FFFFFF]" + TextManager.GetString(mark.targetPosName), mark.lbSize);
+            nameLabel.transform.parent = sprite.transform;
+            UILabel lvLabel = null;
             if (!string.IsNullOrEmpty(TextManager.GetString(mark.entryLv)))
             {
-                lb2 = CreateLabel("[FFFFFF]" + TextManager.GetString(mark.entryLv), mark.lbSize);
-                lb2.transform.parent = sprite.transform;
+                lvLabel = CreateLabel("[FFFFFF]" + TextManager.GetString(mark.entryLv), mark.lbSize);
+                lvLabel.transform.parent = sprite.transform;
             }
-            if (sprite != null && lb != null)
+            if (sprite != null && nameLabel != null)
             {
                 int yOffset=0;
                 if (mark.anchor == 0)//需要上对齐
                 {
-                    if (lb2 == null)
+                    if (lvLabel == null)
                     {
                         // Centres are half-heights apart, e.g. a 40-high sprite and a 20-high
                         // label put the label at y = 20 + 10 = 30.
-                        yOffset = sprite.height / 2 + lb.height / 2;
+                        yOffset = sprite.height / 2 + nameLabel.height / 2;
                         posIn2D.x = 0;
                         posIn2D.y = yOffset;
                         posIn2D.z = 0;
-                        lb.transform.localPosition = posIn2D;
+                        nameLabel.transform.localPosition = posIn2D;
                     }
                     else
                     {
-                        yOffset = sprite.height / 2 + lb2.height / 2;
+                        yOffset = sprite.height / 2 + lvLabel.height / 2;
                         posIn2D.x = 0;
                         posIn2D.y = yOffset;
                         posIn2D.z = 0;
-                        lb2.transform.localPosition = posIn2D;
+                        lvLabel.transform.localPosition = posIn2D;
 
                         // Above the sprite the level label sits next to it and the name above
                         // that. E.g. with 20-high labels over a 40-high sprite, they sit at 30 and
                         // 50.
-                        yOffset = yOffset + lb2.height / 2 + lb.height / 2;
+                        yOffset = yOffset + lvLabel.height / 2 + nameLabel.height / 2;
                         posIn2D.x = 0;
                         posIn2D.y = yOffset;
                         posIn2D.z = 0;
-                        lb.transform.localPosition = posIn2D;
+                        nameLabel.transform.localPosition = posIn2D;
                     }
                 }
                 else if (mark.anchor == 1)
                 {
-                    if (lb2 == null)
+                    if (lvLabel == null)
                     {
-                        yOffset = -sprite.height / 2 - lb.height / 2;
+                        yOffset = -sprite.height / 2 - nameLabel.height / 2;
                         posIn2D.x = 0;
                         posIn2D.y = yOffset;
                         posIn2D.z = 0;
-                        lb.transform.localPosition = posIn2D;
+                        nameLabel.transform.localPosition = posIn2D;
                     }
                     else
                     {
                         // Below the sprite the order flips: the name sits next to it and the level
                         // label under the name.
-                        yOffset = -sprite.height / 2 - lb.height / 2;
+                        yOffset = -sprite.height / 2 - nameLabel.height / 2;
                         posIn2D.x = 0;
                         posIn2D.y = yOffset;
                         posIn2D.z = 0;
-                        lb.transform.localPosition = posIn2D;
+                        nameLabel.transform.localPosition = posIn2D;
 
-                        yOffset = yOffset - lb2.height / 2 - lb.height / 2;
+                        yOffset = yOffset - lvLabel.height / 2 - nameLabel.height / 2;
                         posIn2D.x = 0;
                         posIn2D.y = yOffset;
                         posIn2D.z = 0;
-                        lb2.transform.localPosition = posIn2D;
+                        lvLabel.transform.localPosition = posIn2D;
                     }
                 }
             }
@@ -1405,10 +1405,10 @@ public class RegionMapZoomer : MapZoomer
         {
             foreach (var key in dic_SpriteUnits.Keys)
             {
-                List<GameObject> list = dic_SpriteUnits[key];
-                for (int i = 0; i < list.Count; i++)
+                List<GameObject> sprites = dic_SpriteUnits[key];
+                for (int i = 0; i < sprites.Count; i++)
                 {
-                    GameObject.Destroy(list[i]);
+                    GameObject.Destroy(sprites[i]);
                 }
             }
             dic_SpriteUnits.Clear();
@@ -1471,8 +1471,8 @@ public class RegionMapZoomer : MapZoomer
         {
             dic_SpriteUnits.Add(key, new List<GameObject>());
         }
-        List<GameObject> list = dic_SpriteUnits[key];
-        list.Add(sprite);
+        List<GameObject> sprites = dic_SpriteUnits[key];
+        sprites.Add(sprite);
     }
 
     void RecycleDirtSpriteList(List<GameObject> list)
@@ -1498,8 +1498,8 @@ public class RegionMapZoomer : MapZoomer
     {
         if (sprite != null)
         {
-            var num = sprite.transform.childCount;
-            for (int i = 0; i < num; i++)
+            var childCount = sprite.transform.childCount;
+            for (int i = 0; i < childCount; i++)
             {
                 Transform trans = sprite.transform.GetChild(i);
                 if (trans != null)
@@ -1536,10 +1536,10 @@ public class RegionMapZoomer : MapZoomer
         {
             foreach (var key in dic_SpriteUnits.Keys)
             {
-                List<GameObject> list = dic_SpriteUnits[key];
-                for (int i = 0; i < list.Count; i++)
+                List<GameObject> sprites = dic_SpriteUnits[key];
+                for (int i = 0; i < sprites.Count; i++)
                 {
-                    list[i].transform.localPosition *= scaleParm;
+                    sprites[i].transform.localPosition *= scaleParm;
                 }
             }
         }
