@@ -76,47 +76,47 @@ public class SignTipPanel : IView
 		
 		for(int i = 0; i < mItems.Count; i++)
 		{
-			GameObject item = GameObject.Instantiate(mItemObj) as GameObject;
+			GameObject itemObj = GameObject.Instantiate(mItemObj) as GameObject;
 			
-			if(item == null)
+			if(itemObj == null)
 			{
 				continue;
 			}
-			item.transform.parent = mItemsParent.transform;
-			item.transform.localScale = Vector3.one;
+			itemObj.transform.parent = mItemsParent.transform;
+			itemObj.transform.localScale = Vector3.one;
 			
 			// The clone's name is its index in mItems; ClickItem parses it back.
-			item.name = i.ToString();
+			itemObj.name = i.ToString();
 			
 			// Centres the row at 120 spacing. With 4 items x = -180,-60,60,180; with 3 items x =
 			// -120,0,120.
 			if (mItems.Count % 2 == 0)
 			{
-				Vector3 vector = Vector3.zero;
-				vector.x = -0.5f * (mItems.Count - 1 - 2 * i) * 120;
-				vector.y = 40;
-				vector.z = 0;
-				item.transform.localPosition = vector;
+				Vector3 itemPos = Vector3.zero;
+				itemPos.x = -0.5f * (mItems.Count - 1 - 2 * i) * 120;
+				itemPos.y = 40;
+				itemPos.z = 0;
+				itemObj.transform.localPosition = itemPos;
 			}
 			else
 			{
-				Vector3 vector = Vector3.zero;
-				vector.x = -(mItems.Count / 2 - i) * 120;
-				vector.y = 40;
-				vector.z = 0;
-				item.transform.localPosition = vector;
+				Vector3 itemPos = Vector3.zero;
+				itemPos.x = -(mItems.Count / 2 - i) * 120;
+				itemPos.y = 40;
+				itemPos.z = 0;
+				itemObj.transform.localPosition = itemPos;
 			}
 			
-			UIGridItem item2 = item.GetComponent<UIGridItem>();
+			UIGridItem gridItem = itemObj.GetComponent<UIGridItem>();
 			
-			if(item2 == null)
+			if(gridItem == null)
 			{
 				continue;
 			}
-			AwardPanel.ShowItems((PackItemInfo)mItems[i], item2);
+			AwardPanel.ShowItems((PackItemInfo)mItems[i], gridItem);
 			
-			UIEventListener.Get(item).onClick += ClickItem;
-			item.SetActive(true);
+			UIEventListener.Get(itemObj).onClick += ClickItem;
+			itemObj.SetActive(true);
 		}
 		
 		// Only state 1 allows signing; OnClick checks it again.
