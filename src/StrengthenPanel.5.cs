@@ -99,7 +99,7 @@ public partial class StrengthenPanel : IView
                 for (int j = 0; j < addPackages.Count; j++)
                 {
                     BasePackInfo tmp = addPackages[j] as BasePackInfo;
-                    string str = UtilTools.StringBuilder("[FEBE00]", TextManager.GetUIString(tmp.ValueName), "[-]");
+                    string propNameText = UtilTools.StringBuilder("[FEBE00]", TextManager.GetUIString(tmp.ValueName), "[-]");
                     string addStr = LabelTool.GreenString("  " + TextManager.GetString("UI210026") + tmp.ValueNum);
                     // Only as many entries as there are labels in changeNewList are shown. Extra
                     // properties beyond that are dropped, and fewer properties leave the remaining
@@ -108,18 +108,18 @@ public partial class StrengthenPanel : IView
                     {
                         int oldValue = 0;
                         int modifyValue = 0;
-                        int value = 0;
+                        int valueDelta = 0;
 
                         // The difference is computed only when the property name is already in
                         // changeSoulDic. Otherwise modifyValue stays 0 and the label shows (+0)
                         // even when the new value is non-zero.
                         if (changeSoulDic.ContainsKey(tmp.ValueName))
                         {
-                            string str1;
-                            changeSoulDic.TryGetValue(tmp.ValueName, out str1);
-                            if (!string.IsNullOrEmpty(str1))
+                            string oldValueText;
+                            changeSoulDic.TryGetValue(tmp.ValueName, out oldValueText);
+                            if (!string.IsNullOrEmpty(oldValueText))
                             {
-                                oldValue = UtilTools.IntParse(str1, 0);
+                                oldValue = UtilTools.IntParse(oldValueText, 0);
                             }
                             if (!string.IsNullOrEmpty(tmp.ValueNum))
                             {
@@ -129,21 +129,21 @@ public partial class StrengthenPanel : IView
                         // The difference is new minus old. Old 120 and new 150 show (+30) in
                         // green, old 150 and new 120 show (-30) in red, and equal values show (+0)
                         // in white.
-                        value = modifyValue - oldValue;
-                        if (value > 0)
+                        valueDelta = modifyValue - oldValue;
+                        if (valueDelta > 0)
                         {
                             changeNewList[j].color = Color.white;
-                            changeNewList[j].text = UtilTools.StringBuilder(str, addStr, "  (", LabelTool.GreenString("+"), LabelTool.GreenString(value.ToString()), ")");
+                            changeNewList[j].text = UtilTools.StringBuilder(propNameText, addStr, "  (", LabelTool.GreenString("+"), LabelTool.GreenString(valueDelta.ToString()), ")");
                         }
-                        else if (value < 0)
+                        else if (valueDelta < 0)
                         {
                             changeNewList[j].color = Color.white;
-                            changeNewList[j].text = UtilTools.StringBuilder(str, addStr, "  (", LabelTool.RedString(value.ToString()), ")");
+                            changeNewList[j].text = UtilTools.StringBuilder(propNameText, addStr, "  (", LabelTool.RedString(valueDelta.ToString()), ")");
                         }
                         else
                         {
                             changeNewList[j].color = Color.white;
-                            changeNewList[j].text = UtilTools.StringBuilder(str, addStr, "  (+", LabelTool.WhiteString(value.ToString()), ")");
+                            changeNewList[j].text = UtilTools.StringBuilder(propNameText, addStr, "  (+", LabelTool.WhiteString(valueDelta.ToString()), ")");
                         }
                     }
                 }
