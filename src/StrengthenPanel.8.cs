@@ -261,7 +261,7 @@ public partial class StrengthenPanel : IView {
                 m_CostLabelObj.gameObject.SetActive(true);
 
                 string gemDes = string.Empty;
-                string tempStr = string.Empty;
+                string propsText = string.Empty;
                 // Ordinary gems (isSpecial 0) list each base property. Special gems use a single
                 // prebuilt property string instead.
                 if (itemInfo.isSpecial == 0) {
@@ -277,18 +277,18 @@ public partial class StrengthenPanel : IView {
                                 // Damage-rate values are stored in hundredths of a percent. For
                                 // example, "250" is shown as "+2.5%".
                                 string propValue = (UtilTools.FloatParse(propInfo.ValueNum) / 100f).ToString();
-                                tempStr = tempStr + TextManager.GetUIString(propInfo.ValueName) + "+" + propValue + "%" + " ";
+                                propsText = propsText + TextManager.GetUIString(propInfo.ValueName) + "+" + propValue + "%" + " ";
                             }
                             else {
-                                tempStr = tempStr + TextManager.GetUIString(propInfo.ValueName) + "+" + propInfo.ValueNum + " ";
+                                propsText = propsText + TextManager.GetUIString(propInfo.ValueName) + "+" + propInfo.ValueNum + " ";
                             }
                         }
                     }
                     
                 } else {
-                    tempStr = TextManager.GetPropsString(m_gemId);
+                    propsText = TextManager.GetPropsString(m_gemId);
                 }
-                gemDes = gemDes + TextManager.GetNameString(m_gemId) + " " + tempStr;
+                gemDes = gemDes + TextManager.GetNameString(m_gemId) + " " + propsText;
                 lb_InfoLabel.text = gemDes;
             }
 
@@ -855,20 +855,20 @@ public partial class StrengthenPanel : IView {
                 if (!isExist) {
                     resultList.AddRange(infos.Value);
                 }
-                List<PackItemInfo> list = infos.Value;
-                for (int i = 0; i < list.Count; i++) {
-                    JewelItemInfo info = ItemManager.GetJewelItemInfo(list[i].itemId);
+                List<PackItemInfo> jewels = infos.Value;
+                for (int i = 0; i < jewels.Count; i++) {
+                    JewelItemInfo info = ItemManager.GetJewelItemInfo(jewels[i].itemId);
                     if (info.iUpLevel> player.mLevel)
                     {
                         // The Contains check stops an item of an already-mounted type from being
                         // added twice.
-                        if (!unSatisfyList.Contains(list[i]))
+                        if (!unSatisfyList.Contains(jewels[i]))
                         {
-                            unSatisfyList.Add(list[i]);
+                            unSatisfyList.Add(jewels[i]);
                         }
-                        if (resultList.Contains(list[i]))
+                        if (resultList.Contains(jewels[i]))
                         {
-                            resultList.Remove(list[i]);
+                            resultList.Remove(jewels[i]);
                         }
                     }
                 }
