@@ -258,11 +258,11 @@ public partial class StrengthenPanel : IView {
             }
             changeSoulState = StrengthenPanel.CastExecutor.ChangeSoulState.OnClickChangeSoul;
             int id = args.GetInt(index++);
-            string text = args.GetString(index++);
-            if (!string.IsNullOrEmpty(text)) {
+            string savedProps = args.GetString(index++);
+            if (!string.IsNullOrEmpty(savedProps)) {
                 PackItemInfo equipDataByIndex = Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(id);
                 if (equipDataByIndex != null) {
-                    OnShowChangeSoulSaveProp(text, id, equipDataByIndex.itemId, equipDataByIndex.quality);
+                    OnShowChangeSoulSaveProp(savedProps, id, equipDataByIndex.itemId, equipDataByIndex.quality);
                     // The change button gives way to the confirm/cancel pair so the player can
                     // keep or discard the rolled properties. OnUpdateRedEquipData swaps them back
                     // when "ModifyAddPackage" arrives.
@@ -315,15 +315,15 @@ public partial class StrengthenPanel : IView {
                 BlingEffect();
                 OnSelectItem(index, equipDataByIndex);
             } else if (name.Equals("ModifyAddPackage")) {
-                int index2 = obj_index;
-                PackItemInfo equipDataByIndex2 = Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(index2);
-                if (equipDataByIndex2 == null) {
+                int index = obj_index;
+                PackItemInfo equipDataByIndex = Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(index);
+                if (equipDataByIndex == null) {
                     return;
                 }
                 // Both columns are redrawn from the same item data; the false and true flags pick
                 // the original and new sides.
-                OnShowChangeSoulProp(equipDataByIndex2.itemId, equipDataByIndex2.quality, index2, false);
-                OnShowChangeSoulProp(equipDataByIndex2.itemId, equipDataByIndex2.quality, index2, true);
+                OnShowChangeSoulProp(equipDataByIndex.itemId, equipDataByIndex.quality, index, false);
+                OnShowChangeSoulProp(equipDataByIndex.itemId, equipDataByIndex.quality, index, true);
                 if (changeSoulRedItemTex != null) {
                     Vector3 extra_scale3 = UnityEngine.Vector3.one * 300f;
                     UtilTools.InstantiateUIEffectLayer(changeSoulRedItemTex.transform, "UI_shengji", extra_scale3, UnityEngine.Vector3.zero, null, -1, 1);
