@@ -165,21 +165,21 @@ public partial class StrengthenPanel : IView
 		}
 		
 		/// <summary>
-		/// A num of -1 yields null. An unknown suit type yields an empty string. Every case shares
-		/// the "eight pieces at +num" prefix, then appends the set-specific bonus text, with a
+		/// A suitLevel of -1 yields null. An unknown suit type yields an empty string. Every case shares
+		/// the "eight pieces at +suitLevel" prefix, then appends the set-specific bonus text, with a
 		/// separate key for maxLv.
 		/// </summary>
-		private string GetEightTextBySuitType(int fSuitType,int num)
+		private string GetEightTextBySuitType(int fSuitType,int suitLevel)
 		{
-			if(num == -1)
+			if(suitLevel == -1)
 				return null;
 			
-			string maxLvStr = UtilTools.StringBuilder("+",num);
+			string maxLvStr = UtilTools.StringBuilder("+",suitLevel);
 			string returnStr = string.Empty;
 			switch(fSuitType)
 			{
 			case (int)SuitType.hundun:
-				if (num.Equals(maxLv))
+				if (suitLevel.Equals(maxLv))
 				{
 					returnStr = UtilTools.StringBuilder(TextManager.GetString("ui_Inscription_034", 8, maxLvStr), "  ",TextManager.GetUIString("ui_Inscription_059"));
 				}
@@ -189,7 +189,7 @@ public partial class StrengthenPanel : IView
 				}
 			    break;
 			case (int)SuitType.qiongqi:
-				if (num.Equals(maxLv))
+				if (suitLevel.Equals(maxLv))
 				{
 					returnStr = UtilTools.StringBuilder(TextManager.GetString("ui_Inscription_034", 8, maxLvStr), "  ",TextManager.GetUIString("ui_Inscription_061"));
 				}
@@ -199,7 +199,7 @@ public partial class StrengthenPanel : IView
 				}
 				break;
 			case (int)SuitType.taotie:
-				if (num.Equals(maxLv))
+				if (suitLevel.Equals(maxLv))
 				{
 					returnStr = UtilTools.StringBuilder(TextManager.GetString("ui_Inscription_034", 8, maxLvStr), "  ",TextManager.GetUIString("ui_Inscription_058"));
 				}
@@ -209,7 +209,7 @@ public partial class StrengthenPanel : IView
 				}				
 				break;
 			case (int)SuitType.taowu:
-				if (num.Equals(maxLv))
+				if (suitLevel.Equals(maxLv))
 				{
 					returnStr = UtilTools.StringBuilder(TextManager.GetString("ui_Inscription_034", 8, maxLvStr), "  ",TextManager.GetUIString("ui_Inscription_060"));
 				}
@@ -275,7 +275,7 @@ public partial class StrengthenPanel : IView
 		/// </summary>
 		private int GetSameSuitTypeMaxLvNum(int type)
 		{
-			int num = 0;
+			int suitPieceCount = 0;
 			List<InscriptionBagInfo> infos = new List<InscriptionBagInfo>();
 			foreach (KeyValuePair<int, List<InscriptionBagInfo>> suits in suitDataDic)
 			{
@@ -289,21 +289,21 @@ public partial class StrengthenPanel : IView
 							infos.Add(infosList[i]);
 						}
 					}
-					// Checks every count from 1 to n rather than stopping at the first hit, so num
+					// Checks every count from 1 to n rather than stopping at the first hit, so suitPieceCount
 					// keeps the highest j that has a pack.
 					for (int j=1;j<=infos.Count;j++)
 					{
 						int packID = InscriptionDataManager.GetInscriptionSuitPackID(suits.Key, j, maxLv);
 						if (packID != -1)
 						{
-							num = j;
-							if (num.Equals(10))
+							suitPieceCount = j;
+							if (suitPieceCount.Equals(10))
 							{
-								num = 8;
+								suitPieceCount = 8;
 							}
 						}
 					}
-					return num;
+					return suitPieceCount;
 				}
 			}
 			return -1;
@@ -361,7 +361,7 @@ public partial class StrengthenPanel : IView
 			{
 				if (suits.Key.Equals(type))
 				{
-					int num = 0;
+					int suitPieceCount = 0;
 					List<InscriptionBagInfo> infosList = suits.Value;
 					for (int i=0;i<infosList.Count;i++)
 					{
@@ -375,14 +375,14 @@ public partial class StrengthenPanel : IView
 						int packID = InscriptionDataManager.GetInscriptionSuitPackID(suits.Key, j, 0);
 						if (packID != -1)
 						{
-							num = j;
-							if (num.Equals(10))
+							suitPieceCount = j;
+							if (suitPieceCount.Equals(10))
 							{
-								num = 8;
+								suitPieceCount = 8;
 							}
 						}
 					}
-					return num;
+					return suitPieceCount;
 				}
 			}
 			return -1;
