@@ -50,7 +50,7 @@ public class TaskRecord : Record<TaskItemData>
     /// </summary>
     public List<TaskItemData> GetCriteriaTypeTasks(TaskType.SubType type)
     {
-        List<TaskItemData> list = new List<TaskItemData>();
+        List<TaskItemData> tasks = new List<TaskItemData>();
         for (int i = 0; i < Data.Count; i++)
         {
             TaskItemData data = Data[i];
@@ -66,12 +66,12 @@ public class TaskRecord : Record<TaskItemData>
             {
                 if ((int)type == taskvo.CriteriaType)
                 {
-                    list.Add(data);
+                    tasks.Add(data);
                 }
             }
         }
 
-        return list;
+        return tasks;
     }
 
     public override void Destory()
@@ -94,7 +94,7 @@ public class TaskRecord : Record<TaskItemData>
     /// </summary>
     public List<TaskItemData> GetTaskList(TaskType.Type type)
     {
-        List<TaskItemData> list = new List<TaskItemData>();
+        List<TaskItemData> tasks = new List<TaskItemData>();
 
         for (int i = 0; i < Data.Count; i++)
         {
@@ -103,12 +103,12 @@ public class TaskRecord : Record<TaskItemData>
             {
                 if ((int)type == TaskManager.GetTaskTypeById(data.taskNo))
                 {
-                    list.Add(data);
+                    tasks.Add(data);
                 }
             }
         }
 
-        return list;
+        return tasks;
     }
 
     /// <summary>
