@@ -737,13 +737,13 @@ public class ThirdPlayerContainer : MainViewContainer
                             {
                                 string[] arr = strSkill.Split(',');
                                 int Lenth = arr.Length;
-                                string str123 = string.Empty;
+                                string skillNames = string.Empty;
                                 for (int i = 0; i < Lenth; i++)
                                 {
                                     if (arr[i] != string.Empty)
-                                        str123 = UtilTools.StringBuilder(str123, TextManager.GetNameString(arr[i]), " ");
+                                        skillNames = UtilTools.StringBuilder(skillNames, TextManager.GetNameString(arr[i]), " ");
                                 }
-                                ShowNpcSkillName(true, str123);
+                                ShowNpcSkillName(true, skillNames);
                             }
                             else
                             {
@@ -988,29 +988,29 @@ public class ThirdPlayerContainer : MainViewContainer
     /// </summary>
     string ChangeBufferLife(int bufferLife)
     {
-        string tempStr = string.Empty;
+        string lifeText = string.Empty;
         // 小于60秒以秒显示
         if (bufferLife < GameDefine.Number.SECOND_FOR_1_MIN)
         {
-            tempStr = UtilTools.StringBuilder(bufferLife, "s");
+            lifeText = UtilTools.StringBuilder(bufferLife, "s");
         }
         // 小于60分钟以分显示
         else if (bufferLife < GameDefine.Number.SECOND_FOR_1_HOUR)
         {
-            tempStr = UtilTools.StringBuilder(bufferLife / GameDefine.Number.SECOND_FOR_1_MIN, "m");
+            lifeText = UtilTools.StringBuilder(bufferLife / GameDefine.Number.SECOND_FOR_1_MIN, "m");
         }
         // 小于24小时以小时显示
         else if (bufferLife < GameDefine.Number.SECOND_FOR_1_DAY)
         {
-            tempStr = UtilTools.StringBuilder(bufferLife / GameDefine.Number.SECOND_FOR_1_HOUR, "h");
+            lifeText = UtilTools.StringBuilder(bufferLife / GameDefine.Number.SECOND_FOR_1_HOUR, "h");
         }
         // 大于24小时以天显示
         else
         {
-            tempStr = UtilTools.StringBuilder(bufferLife / GameDefine.Number.SECOND_FOR_1_DAY, "d");
+            lifeText = UtilTools.StringBuilder(bufferLife / GameDefine.Number.SECOND_FOR_1_DAY, "d");
         }
 
-        return tempStr;
+        return lifeText;
     }
 
     void OnBufferAdd(params object[] args)
