@@ -337,18 +337,18 @@ public class TowerDefenseFinishPanel : IView
             //本次活动增加的经验足以升级
             if (exp > tempData.exp)
             {
-                GuildData.GuildUpLevelData tempData2 = null;
-                if (GuildDataManager.guildDate.guildUpLvList.TryGetValue(data.preGuildLv + 1, out tempData2))
+                GuildData.GuildUpLevelData nextLevelData = null;
+                if (GuildDataManager.guildDate.guildUpLvList.TryGetValue(data.preGuildLv + 1, out nextLevelData))
                 {
                     //增加的经验连续
-                    if ((exp - tempData.exp) > tempData2.exp)
+                    if ((exp - tempData.exp) > nextLevelData.exp)
                     {
                         DisPlayGuildExp(data.preGuildLv, data.preGuildExp, tempData.exp, data.addExp);
                         return;
                     }
                     else
                     {
-                        totalExp = tempData2.exp;
+                        totalExp = nextLevelData.exp;
                     }
                 }
                 else
@@ -452,8 +452,8 @@ public class TowerDefenseFinishPanel : IView
 
         // With no reward items, the countdown starts at once. Otherwise it starts after the last
         // item appears.
-        int num =  data.itemList.Count;
-        if (num == 0)
+        int itemCount =  data.itemList.Count;
+        if (itemCount == 0)
         {
             CountdownLeave();
             return;
@@ -462,47 +462,47 @@ public class TowerDefenseFinishPanel : IView
         Vector3 itemPos = Vector3.zero;
         // Centres the row: the first item sits half the total span left of zero. Example: 3 items
         // at width 150 start at x = -150, giving -150, 0 and 150.
-        itemPos.x = -w / 2 * (num - 1);
+        itemPos.x = -w / 2 * (itemCount - 1);
         itemPos.y = h;
         // The index is reset here because the repeat timer uses this field as the cursor into
         // itemList.
         index = 0;
-        TimerManager.AddTimerRepeat("TowerDefenseFinishPanel_ShowItem", 0.5f, OnTowerDefenseFinishPanelShowItem, itemPos, num);
+        TimerManager.AddTimerRepeat("TowerDefenseFinishPanel_ShowItem", 0.5f, OnTowerDefenseFinishPanelShowItem, itemPos, itemCount);
     }
 
     private void OnTowerDefenseFinishPanelShowItem(params object[] args)
     {
         Vector3 pos = (Vector3)args[0];
-        int num = (int)args[1];
+        int itemCount = (int)args[1];
 
         if (item == null)
         {
             return;
         }
         // The template item stays hidden. Each reward is a clone placed under the same parent.
-        GameObject itrem = UnityEngine.Object.Instantiate(item.gameObject) as GameObject;
-        itemClones.Add(itrem);
+        GameObject itemClone = UnityEngine.Object.Instantiate(item.gameObject) as GameObject;
+        itemClones.Add(itemClone);
 
-        itrem.transform.parent = item.parent;
-        itrem.transform.localScale = Vector3.one;
+        itemClone.transform.parent = item.parent;
+        itemClone.transform.localScale = Vector3.one;
 
         Vector3 newPos = Vector3.zero;
         newPos.x = pos.x + w * index;
         newPos.y = pos.y;
-        itrem.transform.localPosition = newPos;
-        itrem.SetActive(true);
+        itemClone.transform.localPosition = newPos;
+        itemClone.SetActive(true);
 
         //ITEM
         PackItemInfo itemInfo = Instance.Get<ShowTip>().GetItemInfo(data.itemList[index].id, data.itemList[index].count);
-        ItemObjectShow.SingleItemShow(itemInfo, itrem.transform);
+        ItemObjectShow.SingleItemShow(itemInfo, itemClone.transform);
 
-        CTweenAlpha alpha = TweenerManager.Instance.BeginAlpha(itrem, 0.5f, 1.0f, string.Empty, 0);
+        CTweenAlpha alpha = TweenerManager.Instance.BeginAlpha(itemClone, 0.5f, 1.0f, string.Empty, 0);
         alpha.from = 0.0f;
         alpha.to = 1.0f;
 
         // After the last item, the repeat timer is stopped and the countdown starts.
         index++;
-        if (index >= num)
+        if (index >= itemCount)
         {
             TimerManager.DestroyTimer("TowerDefenseFinishPanel_ShowItem");
             CountdownLeave();
@@ -524,11 +524,11 @@ public class TowerDefenseFinishPanel : IView
             memberGrid.BindCustomCallBack(OnUpdateDataRow);
             memberGrid.StartCustom();
 
-            int num = data.memberList.Count;
-            if (num > 0)
+            int memberCount = data.memberList.Count;
+            if (memberCount > 0)
             {
                 List<object> memberList = new List<object>();
-                for (int i = 0; i < num; ++i)
+                for (int i = 0; i < memberCount; ++i)
                 {
                     memberList.Add(data.memberList[i]);
                 }
