@@ -1242,29 +1242,29 @@ public class TreasurySeekingPanel : IView //-V1060
 
             Transform trans = null;
 
-            Transform transSprite1 = null;
+            Transform addSpriteTrans = null;
 
             trans = piece.btnAdd.transform.FindChild("texture");
 
-            transSprite1 = piece.btnAdd.transform.FindChild("Sprite");
+            addSpriteTrans = piece.btnAdd.transform.FindChild("Sprite");
 
-            if (trans == null || transSprite1 == null)
+            if (trans == null || addSpriteTrans == null)
             {
                 return;
             }
 
             UITexture texture = trans.gameObject.GetComponent<UITexture>();
 
-            UISprite spriteIcon1 = transSprite1.gameObject.GetComponent<UISprite>();
+            UISprite addSprite = addSpriteTrans.gameObject.GetComponent<UISprite>();
 
-            if (texture == null || spriteIcon1 == null)
+            if (texture == null || addSprite == null)
             {
                 return;
             }
 
             texture.gameObject.SetActive(true);
 
-            spriteIcon1.gameObject.SetActive(false);
+            addSprite.gameObject.SetActive(false);
 
             string strIconPath = UtilsProp.GetItemIconPath(strItemId);
 
@@ -1344,30 +1344,30 @@ public class TreasurySeekingPanel : IView //-V1060
 
             Transform trans = null;
 
-            Transform transSprite1 = null;
+            Transform addSpriteTrans = null;
 
 
             trans = piece.btnAdd.transform.FindChild("texture");
 
-            transSprite1 = piece.btnAdd.transform.FindChild("Sprite");
+            addSpriteTrans = piece.btnAdd.transform.FindChild("Sprite");
 
-            if (trans == null || transSprite1 == null)
+            if (trans == null || addSpriteTrans == null)
             {
                 return;
             }
 
             UITexture texture = trans.gameObject.GetComponent<UITexture>();
 
-            UISprite spriteIcon1 = transSprite1.gameObject.GetComponent<UISprite>();
+            UISprite addSprite = addSpriteTrans.gameObject.GetComponent<UISprite>();
 
             if (texture != null)
             {
                 texture.gameObject.SetActive(false);
             }
 
-            if (spriteIcon1 != null)
+            if (addSprite != null)
             {
-                spriteIcon1.gameObject.SetActive(true);
+                addSprite.gameObject.SetActive(true);
             }
 
             UISprite spriteIcon = piece.btnAdd.GetComponent<UISprite>();
@@ -1520,31 +1520,31 @@ public class TreasurySeekingPanel : IView //-V1060
             return;
         }
 
-        Transform trans = null;
-        Transform trans1 = null;
-        Transform trans2 = null;
-        Transform trans3 = null;
-        Transform trans4 = null;
-        trans = piece.btnItem.transform.FindChild("texture");
-        trans1 = piece.btnItem.transform.FindChild("lblCount");
-        trans2 = piece.btnItem.transform.FindChild("quality");
-        trans3 = piece.btnAdd.transform.FindChild("Sprite");
-        trans4 = piece.btnItem.transform.FindChild("select");
+        Transform textureTrans = null;
+        Transform countTrans = null;
+        Transform qualityTrans = null;
+        Transform addSpriteTrans = null;
+        Transform selectTrans = null;
+        textureTrans = piece.btnItem.transform.FindChild("texture");
+        countTrans = piece.btnItem.transform.FindChild("lblCount");
+        qualityTrans = piece.btnItem.transform.FindChild("quality");
+        addSpriteTrans = piece.btnAdd.transform.FindChild("Sprite");
+        selectTrans = piece.btnItem.transform.FindChild("select");
 
-        if (trans == null || trans1 == null || trans2 == null || trans3 == null || trans4 == null)
+        if (textureTrans == null || countTrans == null || qualityTrans == null || addSpriteTrans == null || selectTrans == null)
         {
             return;
         }
         
-        UITexture texture = trans.gameObject.GetComponent<UITexture>();
+        UITexture texture = textureTrans.gameObject.GetComponent<UITexture>();
 
-        UILabel lblCount = trans1.gameObject.GetComponent<UILabel>();
+        UILabel lblCount = countTrans.gameObject.GetComponent<UILabel>();
 
-        UISprite spriteIcon = trans2.gameObject.GetComponent<UISprite>();
+        UISprite qualitySprite = qualityTrans.gameObject.GetComponent<UISprite>();
 
-        UISprite spriteIcon1 = trans3.gameObject.GetComponent<UISprite>();
+        UISprite addSprite = addSpriteTrans.gameObject.GetComponent<UISprite>();
         
-        if (texture == null || lblCount == null || spriteIcon == null || spriteIcon1 == null )
+        if (texture == null || lblCount == null || qualitySprite == null || addSprite == null )
         {
             return;
         }
@@ -1558,8 +1558,8 @@ public class TreasurySeekingPanel : IView //-V1060
             texture.gameObject.SetActive(false);
             lblCount.text = "0";
             piece.strPackItemId = string.Empty;
-            spriteIcon.spriteName = UtilTools.StringBuilder("quality", "0");
-            spriteIcon1.spriteName = "disable";
+            qualitySprite.spriteName = UtilTools.StringBuilder("quality", "0");
+            addSprite.spriteName = "disable";
         }
         else
         {
@@ -1576,14 +1576,14 @@ public class TreasurySeekingPanel : IView //-V1060
             }
             if (isSelect)
             {
-                trans4.gameObject.SetActive(true);
+                selectTrans.gameObject.SetActive(true);
             }
             else
             {
-                trans4.gameObject.SetActive(false);
+                selectTrans.gameObject.SetActive(false);
             }
-            spriteIcon.spriteName = UtilTools.StringBuilder("quality", nQualityValue);
-            spriteIcon1.spriteName = "enable";
+            qualitySprite.spriteName = UtilTools.StringBuilder("quality", nQualityValue);
+            addSprite.spriteName = "enable";
         }
 
         
