@@ -174,8 +174,8 @@ public class WingBreachExecutor : IWingPanelTab
 		// than destroyed.
 		if (starPropList.Count < curWingVo.maxStarLevel)
 		{
-			int num = starPropList.Count;
-			for (int i = num; i < curWingVo.maxStarLevel; i++)
+			int existingCount = starPropList.Count;
+			for (int i = existingCount; i < curWingVo.maxStarLevel; i++)
 			{
 				GameObject propObj =  UnityEngine.Object.Instantiate(basePropObj) as GameObject;
 				propObj.SetActive(true);
@@ -346,11 +346,11 @@ public class WingBreachExecutor : IWingPanelTab
 		// no space.
 		starPropTable.Reposition();
 
-		int num = curWingVo.starLevel + 1;
-		starConfig = WingConfigManager.GetStarConfigByStarLevel(curWingVo, num);
+		int nextStarLevel = curWingVo.starLevel + 1;
+		starConfig = WingConfigManager.GetStarConfigByStarLevel(curWingVo, nextStarLevel);
 		// The next-star config is used only when the next star is within maxStarLevel. Otherwise
 		// the max-star view replaces the cost section.
-		if (num <= curWingVo.maxStarLevel)
+		if (nextStarLevel <= curWingVo.maxStarLevel)
 		{
 			breakConsumePart.SetActive(true);
 			maxStarPart.SetActive(false);
@@ -369,14 +369,14 @@ public class WingBreachExecutor : IWingPanelTab
 			breakItem1Name.text = LabelTool.Quality(TextManager.GetNameString(starConfig.item1ID), itemInfo.iColorLevel);
 			breakItem1Quality.spriteName = UtilTools.StringBuilder("quality", itemInfo.iColorLevel.ToString());
 			string photoPath = itemInfo.strPhoto;
-			int num1 = PackageDataManager.Instance.GetItemCountByItemId(starConfig.item1ID);
-			if (num1 >= starConfig.item1Num)
+			int item1Count = PackageDataManager.Instance.GetItemCountByItemId(starConfig.item1ID);
+			if (item1Count >= starConfig.item1Num)
 			{
-				breakItem1Count.text = UtilTools.StringBuilder(num1, "/", starConfig.item1Num);
+				breakItem1Count.text = UtilTools.StringBuilder(item1Count, "/", starConfig.item1Num);
 			}
 			else
 			{
-				breakItem1Count.text = UtilTools.StringBuilder(LabelTool.RedString(num1.ToString()), "/", starConfig.item1Num);
+				breakItem1Count.text = UtilTools.StringBuilder(LabelTool.RedString(item1Count.ToString()), "/", starConfig.item1Num);
 			}
 			// The icon is reloaded only when the texture name differs from the item's photo path,
 			// which avoids a reload on every refresh.
@@ -397,14 +397,14 @@ public class WingBreachExecutor : IWingPanelTab
 			breakItem2Name.text = LabelTool.Quality(TextManager.GetNameString(starConfig.item2ID), itemInfo.iColorLevel);
 			breakItem2Quality.spriteName = UtilTools.StringBuilder("quality", itemInfo.iColorLevel.ToString());
 			photoPath = itemInfo.strPhoto;
-			int num2 = PackageDataManager.Instance.GetItemCountByItemId(starConfig.item2ID);
-			if (num2 >= starConfig.item2Num)
+			int item2Count = PackageDataManager.Instance.GetItemCountByItemId(starConfig.item2ID);
+			if (item2Count >= starConfig.item2Num)
 			{
-				breakItem2Count.text = UtilTools.StringBuilder(num2, "/", starConfig.item2Num);
+				breakItem2Count.text = UtilTools.StringBuilder(item2Count, "/", starConfig.item2Num);
 			}
 			else
 			{
-				breakItem2Count.text = UtilTools.StringBuilder(LabelTool.RedString(num2.ToString()), "/", starConfig.item2Num);
+				breakItem2Count.text = UtilTools.StringBuilder(LabelTool.RedString(item2Count.ToString()), "/", starConfig.item2Num);
 			}
 			if (breakItem2Icon.mainTexture != null)
 			{
@@ -422,18 +422,18 @@ public class WingBreachExecutor : IWingPanelTab
 			if (starConfig.item2Num > 0)
 			{
 				breakItem2Name.transform.parent.gameObject.SetActive(true);
-				Transform item1 = breakItem1Name.transform.parent;
-				Vector3 pos = item1.localPosition;
+				Transform item1Slot = breakItem1Name.transform.parent;
+				Vector3 pos = item1Slot.localPosition;
 				pos.x = -130;
-				item1.localPosition = pos;
+				item1Slot.localPosition = pos;
 			}
 			else
 			{
 				breakItem2Name.transform.parent.gameObject.SetActive(false);
-				Transform item1 = breakItem1Name.transform.parent;
-				Vector3 pos = item1.localPosition;
+				Transform item1Slot = breakItem1Name.transform.parent;
+				Vector3 pos = item1Slot.localPosition;
 				pos.x = -60;
-				item1.localPosition = pos;
+				item1Slot.localPosition = pos;
 			}
 		}
 		else
