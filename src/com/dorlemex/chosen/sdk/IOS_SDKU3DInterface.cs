@@ -129,9 +129,9 @@ namespace com.dorlemex.chosen.sdk
 			{
 				return;
 			}
-			int num = System.Convert.ToInt32(result);
+			int installState = System.Convert.ToInt32(result);
 			// Only "1" counts as installed; "0", "2" or "-1" all set false.
-			com.dorlemex.chosen.sdk.SnailPluginsUtils.getInstance.IsInstallWechat = (num == 1);
+			com.dorlemex.chosen.sdk.SnailPluginsUtils.getInstance.IsInstallWechat = (installState == 1);
 		}
 
 		public void OnShareCallback(string result)
@@ -146,9 +146,9 @@ namespace com.dorlemex.chosen.sdk
 			{
 				return;
 			}
-			int num = System.Convert.ToInt32(result);
+			int shareResult = System.Convert.ToInt32(result);
 			// Only a result of 0 grants the reward; any non-zero code returns silently.
-			if (num != 0)
+			if (shareResult != 0)
 			{
 				return;
 			}
