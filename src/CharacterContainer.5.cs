@@ -246,17 +246,17 @@ public partial class CharacterContainer : MainViewContainer
 
 	void OnRegistScanQRCodeCallBack(SysUtils.VarList args)
 	{
-		var t = 2;
-		// Entries 0 and 1 come ahead of the sub-command, which sits at 2; t then points at the
+		var readIndex = 2;
+		// Entries 0 and 1 come ahead of the sub-command, which sits at 2; readIndex then points at the
 		// payload.
-		var subMsg = (ScanQRMsgDefine.ScanQRCodeServerMsgToClient)args.GetInt(t++);
+		var subMsg = (ScanQRMsgDefine.ScanQRCodeServerMsgToClient)args.GetInt(readIndex++);
 		switch(subMsg)
 		{
 		case ScanQRMsgDefine.ScanQRCodeServerMsgToClient.S2C_SUB_MSG_CAN_SHOW:
-			OnShowScanQRIcon(args, t);
+			OnShowScanQRIcon(args, readIndex);
 			break;
 		case ScanQRMsgDefine.ScanQRCodeServerMsgToClient.S2C_SUB_MSG_SHOW_NEXT:
-			OnShowScanQRPanel(args, t);
+			OnShowScanQRPanel(args, readIndex);
 			break;
 		default:
 			break;
@@ -598,16 +598,16 @@ public partial class CharacterContainer : MainViewContainer
 	/// <param name="args"></param>
 	private void RespondActivityListen(SysUtils.VarList args)
 	{
-		var t = 2;
+		var readIndex = 2;
 		// Sub-command 0 carries the activity index and 1 carries one activity's details.
-		var subcmd = args.GetInt (t ++);
+		var subcmd = args.GetInt (readIndex ++);
 		if(subcmd == 0)
 		{
-			ShowActiviStateList (t, args);
+			ShowActiviStateList (readIndex, args);
 		}
 		else if(subcmd == 1)
 		{
-			ShowActiviStateInfo (t, args);
+			ShowActiviStateInfo (readIndex, args);
 		}
 	}
 	/// <summary>
