@@ -52,45 +52,45 @@ public partial class EquipmenetMain
             {
                 return;
             }
-            Transform temp = m_container.FindChild("arrowBtn");
-            if (temp == null)
+            Transform child = m_container.FindChild("arrowBtn");
+            if (child == null)
             {
                 return;
             }
-            uibtn_Arrow = temp.GetComponent<UIButton>();
+            uibtn_Arrow = child.GetComponent<UIButton>();
             dic_Toggle = new Dictionary<UIToggle, QUALITYTYPE>();
-            temp = m_container.FindChild("OrangeToggle");
-            if (temp == null)
+            child = m_container.FindChild("OrangeToggle");
+            if (child == null)
             {
                 return;
             }
-            UIToggle tempToggle = temp.GetComponent<UIToggle>();
-            dic_Toggle.Add(tempToggle, QUALITYTYPE.ORANGE);
-            SetOnChangeHandle(tempToggle, OnClickOrangeToggle);
-            temp = m_container.FindChild("PurpleToggle");
-            if (temp == null)
+            UIToggle orangeToggle = child.GetComponent<UIToggle>();
+            dic_Toggle.Add(orangeToggle, QUALITYTYPE.ORANGE);
+            SetOnChangeHandle(orangeToggle, OnClickOrangeToggle);
+            child = m_container.FindChild("PurpleToggle");
+            if (child == null)
             {
                 return;
             }
-            dic_Toggle.Add(temp.GetComponent<UIToggle>(), QUALITYTYPE.PURPLE);
-            temp = m_container.FindChild("BlueToggle");
-            if (temp == null)
+            dic_Toggle.Add(child.GetComponent<UIToggle>(), QUALITYTYPE.PURPLE);
+            child = m_container.FindChild("BlueToggle");
+            if (child == null)
             {
                 return;
             }
-            dic_Toggle.Add(temp.GetComponent<UIToggle>(), QUALITYTYPE.BLUE);
-            temp = m_container.FindChild("GreenToggle");
-            if (temp == null)
+            dic_Toggle.Add(child.GetComponent<UIToggle>(), QUALITYTYPE.BLUE);
+            child = m_container.FindChild("GreenToggle");
+            if (child == null)
             {
                 return;
             }
-            dic_Toggle.Add(temp.GetComponent<UIToggle>(), QUALITYTYPE.GREEN);
-			temp = m_container.FindChild("HighLevelToggle");
-			if(temp == null)
+            dic_Toggle.Add(child.GetComponent<UIToggle>(), QUALITYTYPE.GREEN);
+			child = m_container.FindChild("HighLevelToggle");
+			if(child == null)
 			{
 				return;
 			}
-			UIToggle highLevelToggle = temp.GetComponent<UIToggle>();
+			UIToggle highLevelToggle = child.GetComponent<UIToggle>();
 			dic_Toggle.Add(highLevelToggle, QUALITYTYPE.HighLevel);
 			SetOnChangeHandle(highLevelToggle, OnClickHighLevelToggle);
 
