@@ -427,8 +427,7 @@ public class SoundControl : MonoBehaviour
 			{
 				if (myUnitySnailAudioClient == null)
 				{
-					GameObject tempGameObject = GameObject.Find("SnailAudio");
-					myUnitySnailAudioClient = tempGameObject.GetComponent<UnitySnailAudioClient>();
+					myUnitySnailAudioClient = GameObject.Find("SnailAudio").GetComponent<UnitySnailAudioClient>();
 				}
 
 				if (myUnitySnailAudioClient != null)
