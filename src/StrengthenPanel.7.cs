@@ -319,11 +319,11 @@ public partial class StrengthenPanel : IView
 					if ( nParamCount >= 4 && (int)args.GetInt(3) == 1 )
 					{
                         m_MountEffect.transform.position = gemSlotsPanelController.GetSlotPosition(m_curMountIndex);
-                        Vector3 temp = Vector3.zero;
-                        temp.x = 10.0f;
-                        temp.y = 50.0f;
-                        temp.z = 0.0f;
-                        m_MountEffect.transform.localPosition += temp;
+                        Vector3 effectOffset = Vector3.zero;
+                        effectOffset.x = 10.0f;
+                        effectOffset.y = 50.0f;
+                        effectOffset.z = 0.0f;
+                        m_MountEffect.transform.localPosition += effectOffset;
                         SpriteAnimationer.PlayAnimation(m_MountEffect);
 						
 						SoundControl.PlayUIAudio( (int)SoundControl.UIAudioName.UIButton );
