@@ -75,15 +75,15 @@ public partial class CharacterContainer : MainViewContainer
 			SetActivityBtnStatus(FunBtnDefine.ShiJieBoss, true);
             if (bPop)
             {
-                UISprite tempSprite = GetActivityBtn(CharacterContainer.FunBtnDefine.ShiJieBoss);
+                UISprite bossBtn = GetActivityBtn(CharacterContainer.FunBtnDefine.ShiJieBoss);
 
-                if (tempSprite != null)
+                if (bossBtn != null)
                 {
                     // The icon is swapped only while the button is hidden, so a visible button
                     // never changes sprite under the player.
-                    if (tempSprite.gameObject.activeSelf == false)
+                    if (bossBtn.gameObject.activeSelf == false)
                     {
-                        tempSprite.spriteName = WorldBossManager.IconName;
+                        bossBtn.spriteName = WorldBossManager.IconName;
                     }
                 }
                 ShowActivityBtn(FunBtnDefine.ShiJieBoss, true, true);
@@ -99,13 +99,13 @@ public partial class CharacterContainer : MainViewContainer
 			SetActivityBtnStatus(FunBtnDefine.ShiJieBoss, true);
             if (bPop)
             {
-                UISprite tempSprite = GetActivityBtn(CharacterContainer.FunBtnDefine.ShiJieBoss);
+                UISprite bossBtn = GetActivityBtn(CharacterContainer.FunBtnDefine.ShiJieBoss);
 
-                if (tempSprite != null)
+                if (bossBtn != null)
                 {
-                    if (tempSprite.gameObject.activeSelf == false)
+                    if (bossBtn.gameObject.activeSelf == false)
                     {
-                        tempSprite.spriteName = WorldBossManager.IconName;
+                        bossBtn.spriteName = WorldBossManager.IconName;
                     }
                 }
                 ShowActivityBtn(FunBtnDefine.ShiJieBoss, true, true);
@@ -415,15 +415,15 @@ public partial class CharacterContainer : MainViewContainer
 			SetActivityPromptType(FunBtnDefine.ShiJieBossTiShi, emPromptType);
             if (bPop)
             {
-                UISprite tempSprite = GetActivityBtn(CharacterContainer.FunBtnDefine.ShiJieBossTiShi);
+                UISprite bossPromptBtn = GetActivityBtn(CharacterContainer.FunBtnDefine.ShiJieBossTiShi);
 
-                if (tempSprite != null)
+                if (bossPromptBtn != null)
                 {
-                    if (tempSprite.gameObject.activeSelf == false)
+                    if (bossPromptBtn.gameObject.activeSelf == false)
                     {
                         // The icon follows the prompt type, and is set only while the button is
                         // hidden.
-                        tempSprite.spriteName = ActiveFunctionPrompt.GetIconByPromptType(emPromptType);
+                        bossPromptBtn.spriteName = ActiveFunctionPrompt.GetIconByPromptType(emPromptType);
                     }
                 }
                 ShowActivityBtn(FunBtnDefine.ShiJieBossTiShi, true, true);
