@@ -215,12 +215,12 @@ public class CrossLeagueWatchMatchPanel : IView
         }
         // Cross-server names are expected to have exactly three parts split by '_', and only the
         // third part is shown. Any name with a different number of parts is shown unchanged.
-        string[] temp = crossname.Split('_');
-        if (temp.Length != 3)
+        string[] nameParts = crossname.Split('_');
+        if (nameParts.Length != 3)
         {
             return crossname;
         }
-        return temp[2];
+        return nameParts[2];
     }
 
     private void OnClickSubGridItem(UIGridItem item, GameObject go)
@@ -752,7 +752,7 @@ public class CrossLeagueWatchMatchPanel : IView
         {
             int len = data.GetInt(_id++);
             int count = 0;
-            List<UpdateMemberData> tempdata = new List<UpdateMemberData>();
+            List<UpdateMemberData> updatedMembers = new List<UpdateMemberData>();
             UpdateMemberData member;
             while (count < len)
             {
@@ -768,10 +768,10 @@ public class CrossLeagueWatchMatchPanel : IView
                 }
                 member.mMaxHp = data.GetInt(_id++);
                 member.mHp = data.GetInt(_id++);
-                tempdata.Add(member);
+                updatedMembers.Add(member);
                 count++;
             }
-            UpdateGridData(tempdata);
+            UpdateGridData(updatedMembers);
         }
         else if (type == (int)CrossLeagueWatchMapPanel.RoomPacketSubType.ROOM_MSG_UPDATE_MEMBER_DIE_DATA)//更新成员死亡数据
         {
