@@ -116,8 +116,8 @@ public class MergeItemPanel : IView
 
             if (mSolt1 != null)
             {
-                PackItemInfo info1 = ModuleManager.Instance.Get<ShowTip>().GetItemInfo(mergeInfo.targetItemId, mergeInfo.targetItemQuality);
-                ItemObjectShow.SingleItemShow(info1,mSolt1.transform, 0, null, false, 0, 0);
+                PackItemInfo targetInfo = ModuleManager.Instance.Get<ShowTip>().GetItemInfo(mergeInfo.targetItemId, mergeInfo.targetItemQuality);
+                ItemObjectShow.SingleItemShow(targetInfo,mSolt1.transform, 0, null, false, 0, 0);
             }
             mlabMoney.text = TextManager.GetString("UI320014", mMergeNum * mergeInfo.capitalCopper);
             // With mMergeNum at 1, the label style switches once the owned total reaches one
