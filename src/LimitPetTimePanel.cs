@@ -45,10 +45,10 @@ public class LimitPetTimePanel : IView
     /// <summary>
     /// 进入地图是否显示宠物携带时间提醒
     /// </summary>
-    public void setTimeCountShow(bool flag)
+    public void setTimeCountShow(bool show)
     {
-        timeObj.SetActive(flag);
-        bgObj.SetActive(flag);
+        timeObj.SetActive(show);
+        bgObj.SetActive(show);
     }
 
 
