@@ -161,7 +161,7 @@ public class CutMonkeysPanel : IView
 	}
 	
 	/// <summary>猴子跑的路线 </summary>
-	private void MonkeysRunRoad(UnityEngine.GameObject monkey,int flag)
+	private void MonkeysRunRoad(UnityEngine.GameObject monkey,int monkeyType)
 	{
 	    // The target point is kept within the middle half of the screen; for example, at width
 	    // 1280 x ranges from 320 up to, but not including, 960.
@@ -178,7 +178,7 @@ public class CutMonkeysPanel : IView
 		}
 		if(para != null)
 		{
-			para.Init(OnClickMonkeyEvent,flag);
+			para.Init(OnClickMonkeyEvent,monkeyType);
 		}
 		
 		// Monkeys enter from the left or top edge with state 0, or from the right or top-right
@@ -422,25 +422,25 @@ public class CutMonkeysPanel : IView
 	/// Returns a monkey that finished its run without a hit to its pool; no score is given and
 	/// nothing is sent.
 	/// </summary>
-	private void MonkeyEvent(int flag,GameObject go)
+	private void MonkeyEvent(int monkeyType,GameObject go)
 	{
-		if(flag <= 0 || go == null)
+		if(monkeyType <= 0 || go == null)
 		{
 			return ;
 		}
 		
 		//后仔
-		if(flag == 1)
+		if(monkeyType == 1)
 		{
 			hideHouzai.Add(go);
 		}
 		//后兵
-		else if(flag == 2)
+		else if(monkeyType == 2)
 		{
 			hideHoubing.Add(go);
 		}
 		//后王
-		else if(flag == 3)
+		else if(monkeyType == 3)
 		{
 			hideHouwang.Add(go);
 		}
@@ -453,15 +453,15 @@ public class CutMonkeysPanel : IView
 	}
 
 	/// <summary>猴子的回调 </summary>
-	private void OnClickMonkeyEvent(int flag,GameObject go)
+	private void OnClickMonkeyEvent(int monkeyType,GameObject go)
 	{
-		if(flag <= 0 || go == null)
+		if(monkeyType <= 0 || go == null)
 		{
 			return ;
 		}
 		
 		//后仔
-		if(flag == 1)
+		if(monkeyType == 1)
 		{
 			hideHouzai.Add(go);
 			SoundControl.PlayUIAudio(139);
@@ -476,7 +476,7 @@ public class CutMonkeysPanel : IView
 			mLabel1.text = iScoretotal.ToString();
 		}
 		//后兵
-		else if(flag == 2)
+		else if(monkeyType == 2)
 		{
 			hideHoubing.Add(go);
 			SoundControl.PlayUIAudio(140);
@@ -488,7 +488,7 @@ public class CutMonkeysPanel : IView
 			mLabel1.text = iScoretotal.ToString();
 		}
 		//后王
-		else if(flag == 3)
+		else if(monkeyType == 3)
 		{
 			hideHouwang.Add(go);
 			SoundControl.PlayUIAudio(141);
