@@ -150,11 +150,11 @@ public class GameScene
     }
 
     /// <summary>
-    /// The path from from to to (see MapPath.FindPath); flag 1 counts the moving objects' blocks.
+    /// The path from from to to (see MapPath.FindPath); dynamicMode 1 counts the moving objects' blocks.
     /// </summary>
-    public void RequestPaths(Vector3 from, Vector3 to, int flag, out List<Vector3> path)
+    public void RequestPaths(Vector3 from, Vector3 to, int dynamicMode, out List<Vector3> path)
     {
-        path = mapPath.FindPath(from, to, flag == 1, DynamicUnit.PATH_SEARCH_NODES);
+        path = mapPath.FindPath(from, to, dynamicMode == 1, DynamicUnit.PATH_SEARCH_NODES);
     }
 
     /// <summary>
