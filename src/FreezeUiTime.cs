@@ -347,19 +347,19 @@ public class FreezeUITime : MonoBehaviour {
         }
     }
 
-    private void SetGoActive(Component mono, bool flag)
+    private void SetGoActive(Component mono, bool active)
     {
-        if (mono != null && mono.gameObject != null && mono.gameObject.activeSelf != flag)
+        if (mono != null && mono.gameObject != null && mono.gameObject.activeSelf != active)
         {
-            mono.gameObject.SetActive(flag);
+            mono.gameObject.SetActive(active);
         }
     }
 
-    private void SetGoEnabled(Collider collider, bool flag)
+    private void SetGoEnabled(Collider collider, bool enable)
     {
-        if (collider != null && collider.enabled != flag)
+        if (collider != null && collider.enabled != enable)
         {
-            collider.enabled = flag;
+            collider.enabled = enable;
         }
     }
 
