@@ -203,11 +203,11 @@ public partial class StrengthenPanel : IView
         /// Shows the count against bagCount, for example 12 items with a capacity of 50 gives
         /// "12/50".
         /// </summary>
-        private void SetLabelNum(int num)
+        private void SetLabelNum(int itemCount)
         {
             if (numLbl != null)
             {
-                numLbl.text = UtilTools.StringBuilder(num, "/", bagCount);
+                numLbl.text = UtilTools.StringBuilder(itemCount, "/", bagCount);
             }
         }
 
@@ -777,9 +777,9 @@ public partial class StrengthenPanel : IView
         /// via Add_one_allPropDic; a pack id of -1 or a missing pack adds nothing, and empty keys
         /// are skipped.
         /// </summary>
-        private void CombineSameSuitPropValue(int type, int num, int lv)
+        private void CombineSameSuitPropValue(int type, int pieceCount, int lv)
         {
-            int packid = InscriptionDataManager.GetInscriptionSuitPackID(type, num, lv);
+            int packid = InscriptionDataManager.GetInscriptionSuitPackID(type, pieceCount, lv);
             if (packid != -1)
             {
                 PropPack pack = PropManager.GetInscriptionPropPack(packid.ToString());
