@@ -54,9 +54,9 @@ public class BeginnerGuideInfo
         /// </summary>
         public int CompareTo(object other)
         {
-            int b = ((GuideUnit)other).index;
-            if (index > b) { return 1; }
-            if (index < b) { return -1; }
+            int otherIndex = ((GuideUnit)other).index;
+            if (index > otherIndex) { return 1; }
+            if (index < otherIndex) { return -1; }
             return 0;
         }
     }
