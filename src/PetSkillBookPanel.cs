@@ -387,22 +387,21 @@ public class PetSkillBookPanel : IView, IDataView
         Dictionary<string, PackItemInfo> SkillBookMap = new Dictionary<string, PackItemInfo>();
         SkillBookMap = PackageDataManager.Instance.GetCertainKindOfItems("ToolItem");
         Dictionary<string, PackItemInfo> SkillBookUIMap = new Dictionary<string, PackItemInfo>();
-        foreach (KeyValuePair<string, PackItemInfo> item in SkillBookMap)
+        foreach (KeyValuePair<string, PackItemInfo> entry in SkillBookMap)
         {
-            ItemInfo itemInfo = UtilsProp.GetItemInfo(item.Value.itemId);
+            ItemInfo itemInfo = UtilsProp.GetItemInfo(entry.Value.itemId);
             if (null != itemInfo)
             {
                 if (itemInfo.iItemType == skillBookType)
                 {
-                    SkillBookUIMap.Add(item.Key, item.Value);
+                    SkillBookUIMap.Add(entry.Key, entry.Value);
                 }
             }
         }
         //放入GridList
-        foreach (KeyValuePair<string, PackItemInfo> item in SkillBookUIMap)
+        foreach (KeyValuePair<string, PackItemInfo> entry in SkillBookUIMap)
         {
-            PackItemInfo packItenData = item.Value;
-            objList.Add(packItenData);
+            objList.Add(entry.Value);
             ++hasItemNums;
         }
         // Only real books are sorted, before fillers are added, so fillers always stay at the end.
