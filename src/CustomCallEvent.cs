@@ -1,6 +1,6 @@
 
 /// <summary>
-/// 服务器自定义消息号 (CharacterContainer.5以数字注册的同一回调)
+/// 服务器自定义消息号 (CharacterContainer.RoleEnter.cs以数字注册的同一回调)
 /// </summary>
 public enum CustomCallEvent
 {

@@ -1,6 +1,6 @@
 
 /// <summary>
-/// 军功图标序号，与CharacterPanel.5传入的0、1、2相同
+/// 军功图标序号，与CharacterPanel.ClickAndRecords.cs传入的0、1、2相同
 /// </summary>
 public enum IconType
 {
