@@ -2065,7 +2065,7 @@ public class ActivePanel : IView
         SystemPrompt pr = view as SystemPrompt;
         if (pr != null)
         {
-            PromptType type = PoolManager.PopObject<PromptType>(2020);
+            PromptType type = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             type.layer = 3;
             type.title = TextManager.GetUIString("UI30108");
             type.content = TextManager.GetString("guild_activity_enter_msg");
@@ -2080,7 +2080,7 @@ public class ActivePanel : IView
     }
     private void OnCallSystemText(IView view, params object[] args)
     {
-        PromptType ptemp = PoolManager.PopObject<PromptType>(2020);
+        PromptType ptemp = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         ptemp.top = true;
         ptemp.title = TextManager.GetUIString("UI50022");
         // The content is set only when the first argument is a string key. Otherwise the prompt
@@ -2130,7 +2130,7 @@ public class ActivePanel : IView
         SystemPrompt pr = view as SystemPrompt;
         if (pr != null)
         {
-            PromptType type = PoolManager.PopObject<PromptType>(2020);
+            PromptType type = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             type.layer = 3;
             type.title = TextManager.GetUIString("UI30108");
             type.content = TextManager.GetString("UI330028");
@@ -2166,7 +2166,7 @@ public class ActivePanel : IView
         SystemText systemText = view as SystemText;
         if (systemText != null)
         {
-            PromptType ptemp = PoolManager.PopObject<PromptType>(2020);
+            PromptType ptemp = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             ptemp.top = false;
             ptemp.title = TextManager.GetUIString("UI30108");
             ptemp.content = TextManager.GetString("activity_prompt_num");

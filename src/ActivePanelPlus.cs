@@ -153,7 +153,7 @@ public class ActivePanelPlus
 
     public void OnCallSystemText(IView view, params object[] args)
     {
-        PromptType pt = PoolManager.PopObject<PromptType>(2020);
+        PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         pt.top = false;
         pt.content = TextManager.GetUIString("UIpay000031");
         pt.style = PromptType.Style.OK;

@@ -422,7 +422,7 @@ public class ActivityContainer : GuildContainer
 			{
 				case GuildActivityData.GuildActivityMode.PVE:					
 					string content = TextManager.GetString("UIWorldTower012");
-					PromptType promptData = PoolManager.PopObject<PromptType>(2020);
+					PromptType promptData = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 					promptData.layer = 3;
 					promptData.title = TextManager.GetUIString("UI50022");
 					promptData.content = content;
@@ -435,7 +435,7 @@ public class ActivityContainer : GuildContainer
 		else if(subItem.name == "btnCallIn")
 		{
 			string content = TextManager.GetString("UIGuildPVE9");
-			PromptType promptData = PoolManager.PopObject<PromptType>(2020);
+			PromptType promptData = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			promptData.layer = 3;
 			promptData.title = TextManager.GetUIString("UI50022");
 			promptData.content = content;

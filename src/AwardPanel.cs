@@ -1809,7 +1809,7 @@ public class AwardPanel : IView, IRecord
         // The message key is "UI11000" followed by code + 3. For example, code 2 gives "UI110005".
         // The mapping assumes a single-digit result.
         string content = string.Format(TextManager.GetUIString("UI11000" + (errorCode + 3).ToString()));
-        PromptType data = PoolManager.PopObject<PromptType>(2020);
+        PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         data.top = false;
         data.title = TextManager.GetUIString("UI50022");
         data.content = content;

@@ -103,7 +103,7 @@ public class BossLotteryPanel : IView {
     public void OnCallSystemText(IView view, params object[] args) {
         SystemText sysText = view as SystemText;
         if (sysText != null) {
-            PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+            PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             promptType.top = false;
             promptType.content = TextManager.GetString("ui_form_world_boss_choujiang_giveup");
             promptType.style = PromptType.Style.NONE;

@@ -347,7 +347,7 @@ public class ChangeJobPanel : IView
                 //提示是否跳转到充值界面
                 string text = string.Empty;
                 text = TextManager.GetUIString("UIpay000022");
-                PromptType mType = PoolManager.PopObject<PromptType>(2020);
+                PromptType mType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 mType.layer = 3;
                 mType.title = TextManager.GetUIString("UI50022");
                 mType.content = text;
@@ -372,7 +372,7 @@ public class ChangeJobPanel : IView
                     //提示是否确定飞升
                     string text = string.Empty;
                     text = TextManager.GetUIString("ui_longxichangeJob_text");
-                    PromptType mType = PoolManager.PopObject<PromptType>(2020);
+                    PromptType mType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                     mType.layer = 3;
                     mType.title = TextManager.GetUIString("ui_longxichangeJob_title");
                     mType.content = text;

@@ -10,7 +10,7 @@ public partial class CharacterContainer : MainViewContainer
         SystemPrompt prompt = view as SystemPrompt;
         if (prompt != null)
         {
-            PromptType info = PoolManager.PopObject<PromptType>(2020);
+            PromptType info = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             info.layer = 3;
             info.title = TextManager.GetUIString("UI30108");                                 
             info.content = TextManager.GetString("guild_activity_enter_msg");
@@ -206,7 +206,7 @@ public partial class CharacterContainer : MainViewContainer
             }
             else
             {
-                PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+                PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 promptType.layer = 3;
                 promptType.title = TextManager.GetUIString("UI50022");
                 promptType.content = TextManager.GetString("ui_form_nation_battle_6", 22);   //国家等级不足

@@ -909,7 +909,7 @@ public partial class CharacterContainer : MainViewContainer
 
     public void OnCallSystemText1(IView view, params object[] args)
     {
-        PromptType result = PoolManager.PopObject<PromptType>(2020);
+        PromptType result = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 
         result.top = false;
         result.content = TextManager.GetUIString("UI311028");

@@ -664,7 +664,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         if (args == null || args.Length != 1)
             return;
 
-        PromptType tempData = PoolManager.PopObject<PromptType>(2020);
+        PromptType tempData = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         tempData.top = false;
         tempData.content = (string)args[0];
         tempData.style = PromptType.Style.OK;
@@ -700,7 +700,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         if (lockerState == 0)
         {
             string content = TextManager.GetString("UIFashion009");
-            PromptType datastyle = PoolManager.PopObject<PromptType>(2020);
+            PromptType datastyle = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             datastyle.layer = 3;
             datastyle.title = TextManager.GetUIString("UI50022");
             datastyle.content = content;

@@ -806,7 +806,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 		int result = (int)args[1];
 
 		SystemPrompt prompt = view as SystemPrompt;
-		PromptType data = PoolManager.PopObject<PromptType>(2020);
+		PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 
 		data.layer = 3;
 		data.title = TextManager.GetString("rank_title");
@@ -875,7 +875,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 		int result = (int)args[0];
 
 		SystemText prompt = view as SystemText;
-		PromptType data = PoolManager.PopObject<PromptType>(2020);
+		PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 
 		data.top = false;
 		data.title = TextManager.GetString("rank_title");

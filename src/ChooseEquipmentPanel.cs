@@ -240,7 +240,7 @@ public class ChooseEquipmentPanel : IView, IDataView
         {
             if (m_IsChooseEquipData.Count >= 6)
             {
-                PromptType PromptInfo = PoolManager.PopObject<PromptType>(2020);
+                PromptType PromptInfo = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 PromptInfo.layer = 5;
                 PromptInfo.title = TextManager.GetUIString("UI50022");
                 PromptInfo.content = TextManager.GetString("equip_smelt_011");

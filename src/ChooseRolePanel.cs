@@ -1265,7 +1265,7 @@ public class ChooseRolePanel : IView
                 // changes. The camera stays disabled and the name is not saved.
                 if (!LoginStage.ChooseRole(enterGameRole))
                 {
-                    PromptType pwd_prompt = PoolManager.PopObject<PromptType>(2020);
+                    PromptType pwd_prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                     pwd_prompt.layer = 5;
                     pwd_prompt.title = TextManager.GetUIString("UI50022");
                     pwd_prompt.content = TextManager.GetString("ErrorCode21129");
@@ -1298,7 +1298,7 @@ public class ChooseRolePanel : IView
             // Shows a limit prompt when the list already holds more than 4 roles.
             if (mRoleList.Count > 4)
             {
-                PromptType pwd_prompt = PoolManager.PopObject<PromptType>(2020);
+                PromptType pwd_prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 pwd_prompt.layer = 5;
                 pwd_prompt.title = TextManager.GetUIString("UI50022");
                 pwd_prompt.content = TextManager.GetString("ErrorCode21105");

@@ -134,7 +134,7 @@ public class ConnectStage
 
     static void ShowPrompt(string strContentId, PromptType.CallFunction callback)
     {
-        PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+        PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         prompt.layer = 3;
         prompt.title = TextManager.GetUIString("UI10085");
         prompt.content = TextManager.GetString(strContentId);

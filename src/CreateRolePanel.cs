@@ -1157,7 +1157,7 @@ public class CreateRolePanel : IView
             // until a nation button or the enter-create button sets one.
             if (miSelectCounty <= 0)
             {
-                PromptType promptInfo = PoolManager.PopObject<PromptType>(2020);
+                PromptType promptInfo = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 promptInfo.layer = 3;
                 promptInfo.title = TextManager.GetUIString("UI00031");
                 promptInfo.content = TextManager.GetString("ErrorCode21104");
@@ -1171,7 +1171,7 @@ public class CreateRolePanel : IView
             // NameInputChange also stores an empty input, so a fully erased name is empty here.
             if (strRoleName.Length == 0)
             {
-                PromptType promptInfo = PoolManager.PopObject<PromptType>(2020);
+                PromptType promptInfo = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 promptInfo.layer = 3;
                 promptInfo.title = TextManager.GetUIString("UI00031");
                 promptInfo.content = TextManager.GetString("sys_create_failure_1");
@@ -1191,7 +1191,7 @@ public class CreateRolePanel : IView
             // which must not exceed GetModelMax().
             if (miSelectModel < 0 || miSelectModel > RoleConfigManager.GetModelMax())
             {
-                PromptType promptInfo = PoolManager.PopObject<PromptType>(2020);
+                PromptType promptInfo = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 promptInfo.layer = 3;
                 promptInfo.title = TextManager.GetUIString("UI00031");
                 promptInfo.content = TextManager.GetString("ErrorCode21104");
@@ -1241,7 +1241,7 @@ public class CreateRolePanel : IView
 
             if (FilterManager.IsContainFilterWords(strRoleName))
             {
-                PromptType promptInfo = PoolManager.PopObject<PromptType>(2020);
+                PromptType promptInfo = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 promptInfo.layer = 3;
                 promptInfo.title = TextManager.GetUIString("UI00031");
                 promptInfo.content = TextManager.GetString("ErrorCode21109");
@@ -1271,7 +1271,7 @@ public class CreateRolePanel : IView
             {
                 SnailPluginsUtils.pcPlugins.U3D_CreateRole(strRoleName, false);
                 varList.Collect();
-                PromptType promptInfo = PoolManager.PopObject<PromptType>(2020);
+                PromptType promptInfo = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 promptInfo.layer = 3;
                 promptInfo.title = TextManager.GetUIString("UI00031");
                 promptInfo.content = TextManager.GetString("ErrorCode20118");

@@ -225,7 +225,7 @@ public class CrossChatPanel : IView
 
     public void OnCallSystemText(IView view, params object[] args)
     {
-        PromptType poolObject = PoolManager.PopObject<PromptType>(2020);
+        PromptType poolObject = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         poolObject.top = true;
         poolObject.content = TextManager.GetString("sys_item_0084");
         poolObject.style = PromptType.Style.NONE;

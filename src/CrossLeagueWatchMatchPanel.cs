@@ -525,7 +525,7 @@ public class CrossLeagueWatchMatchPanel : IView
 
     private void ShowTimeOut(string content)
     {
-        PromptType pt = PoolManager.PopObject<PromptType>(2020);
+        PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         pt.top = false;
         pt.title = TextManager.GetUIString("UI50022");
         pt.content = LabelTool.RedString(content);

@@ -307,7 +307,7 @@ public class CrossResourceWarMainPanel : IView
 
 			// Prompt object comes from the pool under key 2020; the same key is used for the
 			// switch-room prompt.
-			PromptType prompt_para = PoolManager.PopObject<PromptType>(2020);
+			PromptType prompt_para = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			prompt_para.layer = 3;
 			prompt_para.title = TextManager.GetUIString("UI50022");
 			prompt_para.content = sMainTip;
@@ -323,7 +323,7 @@ public class CrossResourceWarMainPanel : IView
 		{
 			string sMainTip = TextManager.GetString("UI_CrossResourceWar30");
 
-			PromptType prompt_para = PoolManager.PopObject<PromptType>(2020);
+			PromptType prompt_para = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			prompt_para.layer = 3;
 			prompt_para.title = TextManager.GetUIString("UI50022");
 			prompt_para.content = sMainTip;

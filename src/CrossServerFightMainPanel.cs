@@ -1306,7 +1306,7 @@ public class CrossServerFightMainPanel : IView
     /// </summary>
     private void ShowTimeOut(string content)
     {
-        PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+        PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         promptType.top = false;
         promptType.title = TextManager.GetUIString("UI50022");
         promptType.content = LabelTool.RedString(content);
@@ -1957,7 +1957,7 @@ public class CrossServerFightMainPanel : IView
         string strCallText = TextManager.GetString("UIBattlefield110", TextManager.GetString("UIBattlefield081"));
 
 
-        PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+        PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         promptType.layer = 3;
         promptType.title = strTile;
         promptType.content = strCallText;
@@ -1979,7 +1979,7 @@ public class CrossServerFightMainPanel : IView
         string strCallText = TextManager.GetString("UIBattlefield110", TextManager.GetString("UIBattlefield080"));
 
 
-        PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+        PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         promptType.layer = 3;
         promptType.title = strTile;
         promptType.content = strCallText;
@@ -1996,7 +1996,7 @@ public class CrossServerFightMainPanel : IView
         string strCallText = TextManager.GetString("UIBattlefield110", TextManager.GetString("UIBattlefield079"));
 
 
-        PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+        PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         promptType.layer = 3;
         promptType.title = strTile;
         promptType.content = strCallText;
@@ -2918,7 +2918,7 @@ public class CrossServerFightMainPanel : IView
         string strTile = TextManager.GetUIString("UI50022");
         string strCallText = TextManager.GetString("UIBattlefield074", strName, strTeamName);
 
-        PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+        PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         promptType.layer = 3;
         promptType.title = strTile;
         promptType.content = strCallText;
@@ -2961,7 +2961,7 @@ public class CrossServerFightMainPanel : IView
         // args[0] is the text to show and is shown as an OK notice on top.
         string content = args[0] as string;
 
-        PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+        PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         promptType.top = true;
         promptType.title = TextManager.GetUIString("UI50022");
         promptType.content = content;

@@ -301,7 +301,7 @@ public class CrossServerFightManager
         string content = TextManager.GetString("UIBattlefield074",strName,strTeamName); 
 
 
-        PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+        PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         promptType.layer = 3;
         promptType.title = title;
         promptType.content = content;
@@ -467,7 +467,7 @@ public class CrossServerFightManager
     /// </summary>
     public static void OnRemindUseEnterServer()
     {
-        PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+        PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         promptType.layer = 3;
         promptType.title = TextManager.GetUIString("UI30108");
         promptType.content = TextManager.GetUIString("UIBattlefield021");

@@ -160,7 +160,7 @@ public class CrossTeamBossData
         {
             // The prompt object comes from the pool under the key 2020. Confirming it sends the
             // enter request.
-            PromptType pt = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.layer = 3;
             pt.title = TextManager.GetUIString("UI30108");
             pt.content = TextManager.GetString("UIGuildPVE25");

@@ -147,7 +147,7 @@ public enum SCGuideBattleMsg
         SystemText panel = view as SystemText;
         if (panel != null )
         {
-            PromptType info = PoolManager.PopObject<PromptType>(2020);
+            PromptType info = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             info.top = false;
             info.content = TextManager.GetString("DailyFight_12");
             info.style = PromptType.Style.FAILED;

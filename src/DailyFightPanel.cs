@@ -110,7 +110,7 @@ public class DailyFightPanel : IView
     void OnCallText(IView view, params object[] args)
     {
         SystemPrompt panel = view as SystemPrompt;
-        PromptType info = PoolManager.PopObject<PromptType>(2020);
+        PromptType info = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         info.layer = 3;
         info.title = TextManager.GetUIString("UI30108");
         info.content = TextManager.GetString("DailyFight_10");

@@ -340,7 +340,7 @@ public class DeadPromptPanel : IView
         if (systemText != null)
         {
             // Pooled prompt object; every field this panel uses is set before handing it over.
-            PromptType param = PoolManager.PopObject<PromptType>(2020);
+            PromptType param = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             param.top = false;
             param.content = TextManager.GetString("UI10087");
             param.style = PromptType.Style.NONE;
@@ -353,7 +353,7 @@ public class DeadPromptPanel : IView
         SystemPrompt promt = view as SystemPrompt;
         if (promt != null)
         {
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.layer = 3;
             data.title = TextManager.GetUIString("UI10085"); ;
             data.content = TextManager.GetString("DeadPrompt_revive_cost", reviveCost);
@@ -368,7 +368,7 @@ public class DeadPromptPanel : IView
         SystemPrompt promt = view as SystemPrompt;
         if (promt != null)
         {
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.layer = 3;
             data.title = TextManager.GetUIString("UI10085"); ;
             data.content = TextManager.GetString("DeadPrompt_nirvana_cost", reviveNeipanCost);
@@ -441,7 +441,7 @@ public class DeadPromptPanel : IView
         {
             string tiptext = string.Empty;
             tiptext = TextManager.GetSysString("deadhelp00002");
-            PromptType par = PoolManager.PopObject<PromptType>(2020);
+            PromptType par = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             par.layer = 3;
             par.title = TextManager.GetUIString("UI50022"); ;
             par.content = tiptext;

@@ -53,7 +53,7 @@ public class DeleteRolePanel : IView {
 
             if(stiUser.Length == 0 || strPwd.Length == 0)
             {
-                PromptType data = PoolManager.PopObject<PromptType>(2020);
+                PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 data.layer = 5;
                 data.title = TextManager.GetUIString("UI00031");
                 data.content = TextManager.GetString("ErrorCode51002");
@@ -74,7 +74,7 @@ public class DeleteRolePanel : IView {
                 }
                 else
                 {
-                    PromptType data = PoolManager.PopObject<PromptType>(2020);
+                    PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                     data.layer = 5;
                     data.title = TextManager.GetUIString("UI00031");
                     data.content = TextManager.GetString("ErrorCode51002");

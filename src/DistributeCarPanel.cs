@@ -255,7 +255,7 @@ public class DistributeCarPanel : IView
         SystemPrompt promt = view as SystemPrompt;
         if (promt != null)
         {
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.layer = 3;
             data.title = TextManager.GetUIString("UI30108"); ;
             var content = TextManager.GetUIString("distributeCar_delete");

@@ -983,7 +983,7 @@ public class EquipmenetShopPanel : IView
             {
                 string promptText = string.Empty;
                 promptText = TextManager.GetUIString("UIpay000022");
-                PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+                PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 prompt.layer = 3;
                 prompt.title = TextManager.GetUIString("UI50022");
                 prompt.content = promptText;

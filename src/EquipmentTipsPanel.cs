@@ -337,7 +337,7 @@ public class EquipmentTipsPanel : IView
             string sellFormat = TextManager.GetUIString("UI" + (70006 + m_equipData.quality));
             string strall = string.Format(sellFormat, TextManager.GetNameString(m_equipData.itemId));
 
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.layer = 3;
             data.title = TextManager.GetUIString("UI50022");
             data.content = strall;

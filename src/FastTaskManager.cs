@@ -125,7 +125,7 @@ public class FastTaskManager {
 	{
 		SystemText system = view as SystemText;
 		if (system != null) {
-			PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+			PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			prompt.top = false;
 			prompt.content = TextManager.GetString ("xuanyan2");
 			prompt.style = PromptType.Style.NONE;
@@ -336,7 +336,7 @@ public class FastTaskManager {
 
 		SystemPrompt prompt = view as SystemPrompt;
 		if(prompt != null) {
-			PromptType content = PoolManager.PopObject<PromptType>(2020);
+			PromptType content = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			content.layer = 3;
 			content.title = TextManager.GetUIString("UI30108");
 			content.content = TextManager.GetUIString("UI20416");
@@ -390,7 +390,7 @@ public class FastTaskManager {
 				}
 			}
 
-			PromptType content = PoolManager.PopObject<PromptType>(2020);
+			PromptType content = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			content.layer = 3;
 			content.title = TextManager.GetUIString("UI30108");
 			content.content = TextManager.GetString("sys_task_nation_prompt", pointArea);
@@ -508,7 +508,7 @@ public class FastTaskManager {
 				}
 			}
 			
-			PromptType content = PoolManager.PopObject<PromptType>(2020);
+			PromptType content = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			content.layer = 3;
 			content.title = TextManager.GetUIString("UI30108");
 			content.content = TextManager.GetString("sys_task_nation_prompt", pointArea);

@@ -178,7 +178,7 @@ public class FireworksPanel : IView
 
     void OnCallSystemText(IView view, params object[] args)
     {
-        PromptType pt = PoolManager.PopObject<PromptType>(2020);
+        PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         pt.top = false;
         pt.content = TextManager.GetString("UI311013");
         pt.style = PromptType.Style.OK;
@@ -191,7 +191,7 @@ public class FireworksPanel : IView
 
     void OnCallSystemText1(IView view, params object[] args)
     {
-        PromptType pt = PoolManager.PopObject<PromptType>(2020);
+        PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         pt.top = false;
         pt.content = TextManager.GetString("UI311030");
         pt.style = PromptType.Style.OK;
@@ -211,7 +211,7 @@ public class FireworksPanel : IView
     {
         string content = string.Empty;
         content = TextManager.GetUIString("UI311010");
-        PromptType pt = PoolManager.PopObject<PromptType>(2020);
+        PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         pt.layer = 3;
         pt.title = TextManager.GetUIString("UI50022");
         pt.content = content;

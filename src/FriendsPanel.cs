@@ -1080,7 +1080,7 @@ public class FriendsPanel : IView
 			SystemPrompt systemPrompt = view as SystemPrompt;
 			if (systemPrompt != null)
 			{
-				PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+				PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 				promptType.layer = 3;
 				promptType.title = TextManager.GetUIString("UI30108");
 				promptType.content = TextManager.GetString("UI330003");
@@ -1231,7 +1231,7 @@ public class FriendsPanel : IView
 		SystemText systemText = view as SystemText;
 		if (systemText != null)
 		{
-			PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+			PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			promptType.top = false;
 			promptType.content = TextManager.GetUIString("UI50032");
 			promptType.style = PromptType.Style.NONE;
@@ -1284,7 +1284,7 @@ public class FriendsPanel : IView
 		{
 			string roleName = data as string;
 			string content = string.Format(TextManager.GetUIString("UI50025"), roleName);
-			PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+			PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			promptType.layer = 3;
 			promptType.title = TextManager.GetUIString("UI50022");
 			promptType.content = content;
@@ -1301,7 +1301,7 @@ public class FriendsPanel : IView
 		{
 			string roleName = data as string;
 			string content = string.Format(TextManager.GetUIString("UI50026"), roleName);
-			PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+			PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			promptType.layer = 3;
 			promptType.title = TextManager.GetUIString("UI50022");
 			promptType.content = content;
@@ -1527,7 +1527,7 @@ public class FriendsPanel : IView
 		{
 			string promptText = string.Empty;
 			promptText = TextManager.GetUIString("UI50125");
-			PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+			PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			promptType.layer = 3;
 			promptType.title = TextManager.GetUIString("UI50022");
 			promptType.content = promptText;

@@ -392,7 +392,7 @@ public class FunctionPromptContainer : MainViewContainer
         string promptText = string.Empty;
         promptText = TextManager.GetUIString("UI232010");
 
-        PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+        PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         prompt.layer = 3;
         prompt.title = TextManager.GetUIString("UI50022");
         prompt.content = promptText;
@@ -433,7 +433,7 @@ public class FunctionPromptContainer : MainViewContainer
         SystemPrompt sysView = view as SystemPrompt;
         if (null != sysView)
         {
-            PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+            PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             prompt.layer = 3;
             prompt.title = TextManager.GetUIString("UI30108");
             prompt.content = TextManager.GetString("guild_activity_enter_msg");
@@ -465,7 +465,7 @@ public class FunctionPromptContainer : MainViewContainer
         SystemPrompt sysView = view as SystemPrompt;
         if (null != sysView)
         {
-            PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+            PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             prompt.layer = 3;
             prompt.title = TextManager.GetUIString("UI30108");
             prompt.content = TextManager.GetString("UIGuildBuildLYC007");
@@ -545,7 +545,7 @@ public class FunctionPromptContainer : MainViewContainer
         SystemPrompt sysView = view as SystemPrompt;
         if (null != sysView)
         {
-            PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+            PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             prompt.layer = 3;
             prompt.title = TextManager.GetUIString("UI30108");
             prompt.content = TextManager.GetUIString("UI460014");
@@ -742,7 +742,7 @@ public class FunctionPromptContainer : MainViewContainer
     /// </summary>
     void OnMapMatch()
     {
-        PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+        PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         prompt.layer = 3;
         prompt.title = TextManager.GetUIString("UI30108");
         prompt.content = TextManager.GetUIString("UI231022");
@@ -761,7 +761,7 @@ public class FunctionPromptContainer : MainViewContainer
     /// </summary>
     void OnCrossServerTeamMatch()
     {
-        PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+        PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         prompt.layer = 3;
         prompt.title = TextManager.GetUIString("UI30108");
         prompt.content = TextManager.GetUIString("UI231022");

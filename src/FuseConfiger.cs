@@ -342,7 +342,7 @@ public partial class EquipmenetMain
             }
             string msg = TextManager.GetUIString("UI120037");
 
-            PromptType _promptType = PoolManager.PopObject<PromptType>(2020);
+            PromptType _promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             _promptType.layer = 3;
             _promptType.title = string.Empty;
             _promptType.content = msg;
@@ -367,7 +367,7 @@ public partial class EquipmenetMain
             }
             string msg = TextManager.GetUIString("UI120044");
 
-            PromptType _promptType = PoolManager.PopObject<PromptType>(2020);
+            PromptType _promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             _promptType.layer = 3;
             _promptType.title = string.Empty;
             _promptType.content = msg;

@@ -271,7 +271,7 @@ public class GameMessage
     {
         string content = string.Empty;
         content = TextManager.GetUIString("UI311011");
-        PromptType pt = PoolManager.PopObject<PromptType>(2020);
+        PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         pt.layer = 3;
         pt.title = TextManager.GetUIString("UI50022");
         pt.content = content;
@@ -358,7 +358,7 @@ public class GameMessage
     }
     public static void OnCallSystemText(IView view, params object[] args)
     {
-        PromptType pt = PoolManager.PopObject<PromptType>(2020);
+        PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         pt.top = false;
         pt.content = TextManager.GetUIString("UI311029");
         pt.style = PromptType.Style.OK;

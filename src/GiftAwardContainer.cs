@@ -310,7 +310,7 @@ public class GiftAwardContainer : SubUIObject
         if (sysView != null)
         {
             // The prompt object comes from pool 2020 and is not returned to it in this class.
-            PromptType tmp = PoolManager.PopObject<PromptType>(2020);  //使用对象池获取
+            PromptType tmp = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);  //使用对象池获取
             tmp.layer = 3;
             tmp.title = TextManager.GetUIString("UI30108");
             // Ingot balance is checked against the discount price only when the prompt is built.

@@ -136,7 +136,7 @@ public class GloryAuraObject : SubUIObject
         SystemText text = view as SystemText;
         if (text != null)
         {
-            PromptType ptype = PoolManager.PopObject<PromptType>(2020);
+            PromptType ptype = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             ptype.top = false;
             ptype.content = TextManager.GetString("UIMainNews006", needlv);
             ptype.style = PromptType.Style.FAILED;

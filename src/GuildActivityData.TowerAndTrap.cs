@@ -94,7 +94,7 @@ public class TowerObject : SubUIObject
         SystemText systemText = view as SystemText;
         if (systemText != null)
         {
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.top = false;
             data.content = TextManager.GetString("guild_activity_noselecttower");
             data.style = PromptType.Style.SUCCESS;
@@ -107,7 +107,7 @@ public class TowerObject : SubUIObject
         SystemText systemText = view as SystemText;
         if (systemText != null)
         {
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.top = false;
             data.content = TextManager.GetString("guild_activity_towermaxlevelmsg");
             data.style = PromptType.Style.SUCCESS;

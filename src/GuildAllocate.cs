@@ -264,7 +264,7 @@ public class GuildAllocate : IGuildCrossPanelTab
     }
     private void ShowTimeOut(string content)
     {
-        PromptType data = PoolManager.PopObject<PromptType>(2020);
+        PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 
         data.top = false;
         data.title = TextManager.GetUIString("UI50022");
@@ -606,7 +606,7 @@ public class GuildAllocate : IGuildCrossPanelTab
                 String str = string.Empty;
 
                 str = string.Format(TextManager.GetUIString("UILeagueWar59"), groupData.playername);
-                PromptType data = PoolManager.PopObject<PromptType>(2020);
+                PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 data.layer = 3;
                 data.title = TextManager.GetUIString("UI00031");
                 data.content = str;

@@ -303,7 +303,7 @@ public class GuildCrossGameData
         SystemPrompt lview = view as SystemPrompt;
         if (lview != null)
         {
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.layer = 3;
             data.title = TextManager.GetUIString("UI30108");
             data.content = TextManager.GetUIString("UIGVG_Star_001");
@@ -367,7 +367,7 @@ public class GuildCrossGameData
         SystemPrompt lview = view as SystemPrompt;
         if (lview != null)
         {
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.layer = 3;
             data.title = TextManager.GetUIString("UI30108");
             data.content = TextManager.GetUIString("UIGVG_Star_003");
@@ -415,7 +415,7 @@ public class GuildCrossGameData
         SystemPrompt lview = view as SystemPrompt;
         if (lview != null)
         {
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.layer = 3;
             data.title = TextManager.GetUIString("UI30108");
             // args[0] holds the text built by PrompotByeReward. It must be non-null.

@@ -48,7 +48,7 @@ public class GuildDeclarationContainer : SubUIObject
         {
             // A pooled prompt is taken with key 2020. All three prompts are failure toasts and
             // differ only in their text key.
-            var pt = PoolManager.PopObject<PromptType>(2020);
+            var pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.content = TextManager.GetString("Guild004");
             pt.style = PromptType.Style.FAILED;
@@ -60,7 +60,7 @@ public class GuildDeclarationContainer : SubUIObject
         var st = view as SystemText;
         if (st != null)
         {
-            var pt = PoolManager.PopObject<PromptType>(2020);
+            var pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.content = TextManager.GetString("ui_form_guild_41");
             pt.style = PromptType.Style.FAILED;
@@ -72,7 +72,7 @@ public class GuildDeclarationContainer : SubUIObject
         var st = view as SystemText;
         if (st != null)
         {
-            var pt = PoolManager.PopObject<PromptType>(2020);
+            var pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.content = TextManager.GetString("sys_guild_02");
             pt.style = PromptType.Style.FAILED;

@@ -147,7 +147,7 @@ public class GuildDonatePanel : IView
                 strContent = TextManager.GetUIString("UIpay000022");
                 // When the balance is short, an existing SystemPrompt is destroyed first so this
                 // prompt replaces it rather than stacking.
-                PromptType tips = PoolManager.PopObject<PromptType>(2020);
+                PromptType tips = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 tips.layer = 3;
                 tips.title = TextManager.GetUIString("UI50022");
                 tips.content = strContent;

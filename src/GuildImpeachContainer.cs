@@ -60,7 +60,7 @@ public class GuildImpeachContainer : SubUIObject
         }
         if (go == impeachBtn.gameObject)
         {
-            var pt = PoolManager.PopObject<PromptType>(2020);
+            var pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.layer = 3;
             // The balance is checked when the button is clicked. okParam records the result, so
             // the OK callback knows whether to open the impeachment or go to the shop.

@@ -129,7 +129,7 @@ public class GuildImpeachPanel : IView
     {
         SystemPrompt p = view as SystemPrompt;
         // Confirming the prompt asks the server to withdraw the vote; cancelling does nothing.
-        PromptType data = PoolManager.PopObject<PromptType>(2020);
+        PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         data.layer = 3;
         data.title = TextManager.GetUIString("UI30108");
         data.content = TextManager.GetString("ui_form_guild_45");

@@ -1088,7 +1088,7 @@ public class GuildInfoPanel : IView
     /// </summary>
     private void OnCallSystemText(IView view, params object[] args)
     {
-        PromptType type = PoolManager.PopObject<PromptType>(2020);
+        PromptType type = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         type.top = false;
         type.title = TextManager.GetUIString("UI50022");
         type.content = TextManager.GetUIString("UI20414");

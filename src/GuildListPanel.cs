@@ -350,7 +350,7 @@ public class GuildListPanel : IView
         SystemText sys = view as SystemText;
         if (sys != null)
         {
-            PromptType pt = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.content = TextManager.GetString("Guild007");
             pt.style = PromptType.Style.FAILED;
@@ -364,7 +364,7 @@ public class GuildListPanel : IView
         SystemText sys = view as SystemText;
         if (sys != null)
         {
-            PromptType pt = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.content = TextManager.GetString("ui_form_guild_29");
             pt.style = PromptType.Style.FAILED;
@@ -377,7 +377,7 @@ public class GuildListPanel : IView
         SystemText sys = view as SystemText;
         if (sys != null)
         {
-            PromptType pt = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.content = TextManager.GetString("Guild002");
             pt.style = PromptType.Style.FAILED;
@@ -561,7 +561,7 @@ public class GuildListPanel : IView
         if (sys != null)
         {
             string tStr = TextManager.GetString("sys_req_7919");
-            PromptType pt = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.content = tStr;
             pt.style = PromptType.Style.NONE;
@@ -710,7 +710,7 @@ public class GuildListPanel : IView
         SystemText sys = view as SystemText;
         if (sys != null)
         {
-            PromptType pt = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.content = tStr;
             pt.style = PromptType.Style.NONE;
@@ -855,7 +855,7 @@ public class GuildListPanel : IView
         SystemText sys = view as SystemText;
         if (sys != null)
         {
-            PromptType pt = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.content = tStr;
             pt.style = PromptType.Style.NONE;
@@ -955,7 +955,7 @@ public class GuildListPanel : IView
         SystemText sys = view as SystemText;
         if (sys != null)
         {
-            PromptType pt = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.content = tStr;
             pt.style = PromptType.Style.NONE;

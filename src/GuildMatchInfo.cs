@@ -398,7 +398,7 @@ public class GuildMatchInfo : IGuildCrossPanelTab {
 						string content = string.Empty;
 						content = string.Format(TextManager.GetUIString("UILeagueWar80"), mCostgold);//显示金元宝
 						//弹出确认框
-						PromptType promptData = PoolManager.PopObject<PromptType>(2020);
+						PromptType promptData = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 						promptData.layer = 3;
 						promptData.title = TextManager.GetUIString("UI00031");
 						promptData.content = content;
@@ -483,7 +483,7 @@ public class GuildMatchInfo : IGuildCrossPanelTab {
 		SystemText systemText = view as SystemText;
 		if (systemText != null)
 		{
-			PromptType type = PoolManager.PopObject<PromptType>(2020);
+			PromptType type = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			type.top = false;
 			type.content = TextManager.GetString("UI10087"); //提示 ,付款界面元宝不足
 			type.style = PromptType.Style.NONE;

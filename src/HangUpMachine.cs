@@ -402,7 +402,7 @@ public class HangUpManager {
             return;
         }
         if (view is SystemText) {
-            PromptType pt = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.content = TextManager.GetString("safeArea_hangup_prompt");
             pt.style = PromptType.Style.FAILED;

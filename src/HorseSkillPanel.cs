@@ -446,7 +446,7 @@ public class HorseSkillPanel
                 {
                     string strMessageInfo = string.Empty;
                     strMessageInfo = TextManager.GetUIString("UIMount0060");
-                    PromptType pt = PoolManager.PopObject<PromptType>(2020);
+                    PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                     pt.layer = 3;
                     pt.title = TextManager.GetUIString("UI50022");
                     pt.content = strMessageInfo;

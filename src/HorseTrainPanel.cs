@@ -1211,7 +1211,7 @@ public class HorseTrainPanel
         {
             string content = null;
             content = TextManager.GetUIString("UIMount0051");
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.layer = 3;
 
             data.title = TextManager.GetUIString("UI50022");

@@ -165,7 +165,7 @@ public class InfoContainer : GuildContainer
 		{
 			// Each prompt takes a pooled PromptType from pool 2020 and hands it to the SystemText
 			// view.
-			PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+			PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			promptType.top = false;
 			promptType.content = TextManager.GetString("Guild004");
 			promptType.style = PromptType.Style.FAILED;
@@ -178,7 +178,7 @@ public class InfoContainer : GuildContainer
 		SystemText systemText = view as SystemText;
 		if (systemText != null)
 		{
-			PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+			PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			promptType.top = false;
 			promptType.content = TextManager.GetString("Guild001");
 			promptType.style = PromptType.Style.FAILED;
@@ -191,7 +191,7 @@ public class InfoContainer : GuildContainer
 		SystemText systemText = view as SystemText;
 		if (systemText != null)
 		{
-			PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+			PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			promptType.top = false;
 			promptType.content = TextManager.GetString("Guild003");
 			promptType.style = PromptType.Style.FAILED;
@@ -204,7 +204,7 @@ public class InfoContainer : GuildContainer
 		SystemText systemText = view as SystemText;
 		if (systemText != null)
 		{
-			PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+			PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			promptType.top = false;
 			promptType.content = TextManager.GetString("ui_form_guild_46");
 			promptType.style = PromptType.Style.NONE;

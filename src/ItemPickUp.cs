@@ -696,7 +696,7 @@ public class ItemPickUp : MonoBehaviour
         SystemText text = view as SystemText;
         if (text != null)
         {
-            PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+            PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             prompt.top = false;
             prompt.content = TextManager.GetString("ui_form_guild_17");
             prompt.style = PromptType.Style.NONE;

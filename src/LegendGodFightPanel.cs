@@ -320,7 +320,7 @@ public class LegendGodFightPanel : IView
                                 // against current ingots when the player confirms.
                                 int godCdTime = oData.GetResetCdNeedConsume();
                                 string msg = string.Format(TextManager.GetUIString("UI210115"), godCdTime);
-                                PromptType mCache = PoolManager.PopObject<PromptType>(2020);
+                                PromptType mCache = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                                 mCache.style = PromptType.Style.CANCEL;
                                 mCache.layer = 3;
                                 mCache.title = string.Empty;
@@ -335,7 +335,7 @@ public class LegendGodFightPanel : IView
                         {
                             // The 10 is only a format argument for the recall confirmation text.
                             string resetMsg = string.Format(TextManager.GetUIString("UI210114"), 10);
-                            PromptType mPrompt = PoolManager.PopObject<PromptType>(2020);
+                            PromptType mPrompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                             mPrompt.style = PromptType.Style.CANCEL;
                             mPrompt.layer = 3;
                             mPrompt.title = string.Empty;

@@ -959,7 +959,7 @@ public class LoginPanel : IView
         else if ("1".Equals(result))
         {
             LoginStage.loginStatus = false;
-            PromptType promptData1 = PoolManager.PopObject<PromptType>(2020);
+            PromptType promptData1 = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             promptData1.layer = 3;
             promptData1.title = TextManager.GetUIString("UI10085");
             promptData1.content = TextManager.GetString("ErrorCode21122");
@@ -1015,7 +1015,7 @@ public class LoginPanel : IView
     {
         if (mstrUserName == string.Empty || string.IsNullOrEmpty(validateString))
         {
-            PromptType promptData1 = PoolManager.PopObject<PromptType>(2020);
+            PromptType promptData1 = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             promptData1.layer = 3;
             promptData1.title = TextManager.GetUIString("UI10085");
             promptData1.content = TextManager.GetString("ErrorCode51002");
@@ -1039,7 +1039,7 @@ public class LoginPanel : IView
         }
         else
         {
-            PromptType promptData = PoolManager.PopObject<PromptType>(2020);
+            PromptType promptData = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             promptData.layer = 3;
             promptData.title = TextManager.GetUIString("UI10085");
             promptData.content = TextManager.GetString("systemerrorconnectfail");
@@ -1212,7 +1212,7 @@ public class LoginPanel : IView
         {
             if (mstrUserName == string.Empty || mstrPassword == string.Empty)
             {
-                PromptType promptData1 = PoolManager.PopObject<PromptType>(2020);
+                PromptType promptData1 = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 promptData1.layer = 3;
                 promptData1.title = TextManager.GetUIString("UI10085");
                 promptData1.content = TextManager.GetString("ErrorCode51002");
@@ -1243,7 +1243,7 @@ public class LoginPanel : IView
             }
             else
             {
-                PromptType promptData1 = PoolManager.PopObject<PromptType>(2020);
+                PromptType promptData1 = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 promptData1.layer = 3;
                 promptData1.title = TextManager.GetUIString("UI10085");
                 promptData1.content = TextManager.GetString("systemerrorconnectfail");

@@ -143,7 +143,7 @@ public class LoginStage
         ConnectStage.mbTryingConnect = false;
         SystemWaitPanel.End();
         LogSystem.LogWarning("LoginStage: server error ", code);
-        PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+        PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         prompt.layer = 3;
         prompt.title = TextManager.GetUIString("UI10085");
         prompt.content = TextManager.GetString(UtilTools.StringBuilder("ErrorCode", code));

@@ -355,7 +355,7 @@ public partial class LoverManager {
         p++;
         int result = args.GetInt(p++);
         string titile = TextManager.GetString("UI00031");
-        PromptType tipData = PoolManager.PopObject<PromptType>(2020);
+        PromptType tipData = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         tipData.layer = 3;
         tipData.title = titile;
         tipData.content = TextManager.GetString("UI340087", result);
@@ -392,7 +392,7 @@ public partial class LoverManager {
         string titile = TextManager.GetString("UI00031");
         // The prompt is taken from a pool with key 2020. Every field used here is set again,
         // because pooled prompts keep their old values.
-        PromptType tipData = PoolManager.PopObject<PromptType>(2020);
+        PromptType tipData = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         tipData.layer = 3;
         tipData.title = titile;
         tipData.content = TextManager.GetString("UI340086", proposerName); ;

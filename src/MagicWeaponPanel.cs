@@ -1619,7 +1619,7 @@ public class MagicWeaponPanel
     private void TipCancalProt()
     {
         string content = string.Format(TextManager.GetUIString("ui_FaBaoInfo_quxiaoBaodi"), new object[0]);
-        PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+        PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         promptType.style = PromptType.Style.CANCEL;
         promptType.layer = 3;
         promptType.title = string.Empty;
@@ -2986,7 +2986,7 @@ public class MagicWeaponPanel
         string content = (string)args[0];
         if (systemText != null)
         {
-            PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+            PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             promptType.top = false;
             promptType.content = content;
             promptType.style = PromptType.Style.NONE;

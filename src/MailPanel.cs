@@ -173,7 +173,7 @@ public class MailPanel : IView
         {
             // Delete-all goes through a confirm prompt. The request is sent only from the OK
             // callback.
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.layer = 3;
             data.title = string.Empty;
             data.content = TextManager.GetUIString("UI19003");
@@ -1022,7 +1022,7 @@ public class MailPanel : IView
         SystemText systemText = view as SystemText;
         if (systemText != null)
         {
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.top = true;
             data.content = str;
             data.style = PromptType.Style.NONE;

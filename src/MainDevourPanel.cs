@@ -176,7 +176,7 @@ public class MainDevourPanel : IView
 		{
 			return;
 		}
-		PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+		PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 		promptType.top = false;
 		promptType.content = (args[0] as string);
 		promptType.style = PromptType.Style.OK;

@@ -420,7 +420,7 @@ public class ManorNationMapCreater : MapZoomer
             int nationId = MapConfigManager.QueryNationIdBySceneId(curInfo.sceneId);
             NationSceneIdData nation = MapConfigManager.GetNationSceneIdData(nationId);
             string message = TextManager.GetString("UIGuildWar005", TextManager.GetString(nation.nationName), curInfo.sceneName);
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.layer = 3;
             data.title = title;
             data.content = message;

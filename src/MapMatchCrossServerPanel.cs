@@ -59,7 +59,7 @@ public class MapMatchCrossServerPanel : IView
             content = TextManager.GetUIString("UI231019");
 
             // The prompt object comes from a pool, so every field it uses is set again here.
-            PromptType param2 = PoolManager.PopObject<PromptType>(2020);
+            PromptType param2 = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             param2.layer = 3;
             param2.title = TextManager.GetUIString("UI50022");
             param2.content = content;

@@ -625,7 +625,7 @@ public class MemberContainer : GuildContainer
         {
             // Prompt objects come from pool id 2020. The same id is used for every prompt in this
             // class.
-            PromptType pt = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.content = TextManager.GetUIString("UI20360");
             pt.style = PromptType.Style.NONE;
@@ -638,7 +638,7 @@ public class MemberContainer : GuildContainer
         SystemText systemText = view as SystemText;
         if (systemText != null)
         {
-            PromptType pt = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.content = TextManager.GetUIString("Guild005");
             pt.style = PromptType.Style.NONE;
@@ -654,7 +654,7 @@ public class MemberContainer : GuildContainer
             SystemPrompt systemPrompt = view as SystemPrompt;
             if (systemPrompt != null)
             {
-                PromptType pt = PoolManager.PopObject<PromptType>(2020);
+                PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 pt.layer = 3;
                 pt.title = TextManager.GetString("UI00031");
                 pt.content = TextManager.GetString("ui_guild_013", guildMember.name);
@@ -714,7 +714,7 @@ public class MemberContainer : GuildContainer
         SystemText systemText = view as SystemText;
         if (systemText != null)
         {
-            PromptType pt = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.content = TextManager.GetUIString("Guild006");
             pt.style = PromptType.Style.NONE;
@@ -730,7 +730,7 @@ public class MemberContainer : GuildContainer
             SystemPrompt systemPrompt = view as SystemPrompt;
             if (systemPrompt != null)
             {
-                PromptType pt = PoolManager.PopObject<PromptType>(2020);
+                PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 pt.layer = 3;
                 pt.title = TextManager.GetString("UI00031");
                 pt.content = TextManager.GetString("ui_guild_014", guildMember.name);
@@ -788,7 +788,7 @@ public class MemberContainer : GuildContainer
             SystemPrompt systemPrompt = view as SystemPrompt;
             if (systemPrompt != null)
             {
-                PromptType pt = PoolManager.PopObject<PromptType>(2020);
+                PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 pt.layer = 3;
                 pt.title = TextManager.GetString("UI00031");
                 pt.content = TextManager.GetString("ui_guild_016", guildMember.name);
@@ -833,7 +833,7 @@ public class MemberContainer : GuildContainer
             SystemPrompt systemPrompt = view as SystemPrompt;
             if (systemPrompt != null)
             {
-                PromptType pt = PoolManager.PopObject<PromptType>(2020);
+                PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 // Unlike the other confirmations, this prompt sets top instead of layer 3.
                 pt.top = false;
                 pt.title = TextManager.GetString("UI00031");
@@ -878,7 +878,7 @@ public class MemberContainer : GuildContainer
         SystemPrompt systemPrompt = view as SystemPrompt;
         if (systemPrompt != null)
         {
-            PromptType pt = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt.top = false;
             pt.title = TextManager.GetString("UI00031");
             pt.content = TextManager.GetString("ui_guild_012");

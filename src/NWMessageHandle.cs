@@ -529,7 +529,7 @@ public class NWMessageHandle
 
         SystemText SysText = view as SystemText;
         // The prompt object is taken from a pool, and AddText then takes it over.
-        PromptType data = PoolManager.PopObject<PromptType>(2020);
+        PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         data.top = false;
         data.content = content;
         data.style = kind == 1 ? PromptType.Style.SUCCESS : PromptType.Style.FAILED;

@@ -414,7 +414,7 @@ public class NationMapZoomer : MapZoomer
 				string title = TextManager.GetUIString("UI100006");
 				string tip = TextManager.GetUIString("UI100007");
 				// 2020 is the pool key for prompt objects, used by every prompt in this class.
-				PromptType data = PoolManager.PopObject<PromptType>(2020);
+				PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 				data.layer = 3;
 				data.title = title;
 				data.content = tip;
@@ -429,7 +429,7 @@ public class NationMapZoomer : MapZoomer
 				{
 					string title = TextManager.GetUIString("UI100006");
 					string tip = TextManager.GetUIString("UI100009");
-					PromptType data = PoolManager.PopObject<PromptType>(2020);
+					PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 					data.layer = 3;
 					data.title = title;
 					data.content = tip;
@@ -454,7 +454,7 @@ public class NationMapZoomer : MapZoomer
 					// Teleport is not offered in combat (state 1); walking is offered instead.
 					if (fightState == 1)
 					{
-						PromptType data = PoolManager.PopObject<PromptType>(2020);
+						PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 						data.layer = 3;
 						data.title = TextManager.GetUIString("UI100006");
 						data.content = TextManager.GetUIString("UI100008");
@@ -474,7 +474,7 @@ public class NationMapZoomer : MapZoomer
 						transferParm.targetSceneId = curInfo.sceneId;
 						transferParm.transferPrice = transferPrice;
 						
-						PromptType data = PoolManager.PopObject<PromptType>(2020);
+						PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 						data.layer = 3;
 						data.title = title;
 						data.content = UtilTools.StringBuilder(tip, "\n\n", priceTip);
@@ -487,7 +487,7 @@ public class NationMapZoomer : MapZoomer
 				{
 					string title = TextManager.GetUIString("UI100006");
 					string tip = TextManager.GetUIString("UI100010");
-					PromptType data = PoolManager.PopObject<PromptType>(2020);
+					PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 					data.layer = 3;
 					data.title = title;
 					data.content = tip;
@@ -530,7 +530,7 @@ public class NationMapZoomer : MapZoomer
 	
 	private void OnCallSystemText(IView view, params object[] args)
 	{
-		PromptType data = PoolManager.PopObject<PromptType>(2020);
+		PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 		data.top = false;
 		data.content = TextManager.GetUIString("UI110020");
 		data.style = PromptType.Style.OK;

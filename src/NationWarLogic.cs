@@ -216,7 +216,7 @@ public class NationWarLogic
         if (systext != null)
         {
             // Pooled PromptType objects are reused, so every field the view reads is set here.
-            PromptType type = PoolManager.PopObject<PromptType>(2020);
+            PromptType type = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             type.top = false;
             if (ActiveFunctionPrompt.bIsCrossWar)
             {
@@ -240,7 +240,7 @@ public class NationWarLogic
         SystemPrompt systpop = view as SystemPrompt;
         if (systpop != null)
         {
-            PromptType type = PoolManager.PopObject<PromptType>(2020);
+            PromptType type = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             type.layer = 3;
             type.title = TextManager.GetUIString("UI30108");
             type.style = PromptType.Style.CANCEL;

@@ -279,7 +279,7 @@ public class OneOnOnePassivityskillContainer : SkillContainer
         SystemText targetView = view as SystemText;
         if (targetView != null)
         {
-            PromptType pt1 = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt1 = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt1.top = false;
             pt1.content = TextManager.GetString("sys_info_ps_upgrade_failed1");
             pt1.style = PromptType.Style.NONE;
@@ -294,7 +294,7 @@ public class OneOnOnePassivityskillContainer : SkillContainer
         SystemText targetView = view as SystemText;
         if (targetView != null)
         {
-            PromptType pt1 = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt1 = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt1.top = false;
             pt1.content = TextManager.GetString("sys_strengthen_130003");
             pt1.style = PromptType.Style.NONE;
@@ -309,7 +309,7 @@ public class OneOnOnePassivityskillContainer : SkillContainer
         SystemPrompt targetView = view as SystemPrompt;
         if (targetView != null)
         {
-            PromptType pt1 = PoolManager.PopObject<PromptType>(2020);
+            PromptType pt1 = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             pt1.layer = 3;
             pt1.title = TextManager.GetUIString("UI30108");
             pt1.content = TextManager.GetString("sys_info_ps_reset_SVSskill");
@@ -368,7 +368,7 @@ public class OneOnOnePassivityskillContainer : SkillContainer
                 {
                     string sPath = string.Empty;
                     sPath = TextManager.GetUIString("UIpay000022");
-                    PromptType pt = PoolManager.PopObject<PromptType>(2020);
+                    PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                     pt.layer = 3;
                     pt.title = TextManager.GetUIString("UI50022");
                     pt.content = sPath;

@@ -153,7 +153,7 @@ public class PartnerShop : IUiExecutor
 
                             costString = TextManager.GetString("UI50124", goodsData.goldCost);
 
-                            PromptType promptData = PoolManager.PopObject<PromptType>(2020);
+                            PromptType promptData = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                             promptData.layer = 3;
                             promptData.title = TextManager.GetUIString("UI50022");
                             promptData.content = costString;

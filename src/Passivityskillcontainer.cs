@@ -243,7 +243,7 @@ public class PassivityskillContainer : SkillContainer
         SystemText _view = view as SystemText;
         if (_view != null)
         {
-            PromptType par = PoolManager.PopObject<PromptType>(2020);
+            PromptType par = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             par.top = false;
             par.content = TextManager.GetString("sys_info_ps_upgrade_failed1");
             par.style = PromptType.Style.NONE;
@@ -258,7 +258,7 @@ public class PassivityskillContainer : SkillContainer
         SystemText _view = view as SystemText;
         if (_view != null)
         {
-            PromptType par = PoolManager.PopObject<PromptType>(2020);
+            PromptType par = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             par.top = false;
             par.content = TextManager.GetString("sys_strengthen_130003");
             par.style = PromptType.Style.NONE;
@@ -277,7 +277,7 @@ public class PassivityskillContainer : SkillContainer
         SystemPrompt _view = view as SystemPrompt;
         if (null != _view)
         {
-            PromptType par = PoolManager.PopObject<PromptType>(2020);
+            PromptType par = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             par.layer = 3;
             par.title = TextManager.GetUIString("UI30108");
             par.content = TextManager.GetString("sys_info_ps_reset_success1", GiveBackPassiveSkillCost());
@@ -334,7 +334,7 @@ public class PassivityskillContainer : SkillContainer
                 {
                     string content = string.Empty;
                     content = TextManager.GetUIString("UIpay000022");
-                    PromptType des = PoolManager.PopObject<PromptType>(2020);
+                    PromptType des = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                     des.layer = 3;
                     des.title = TextManager.GetUIString("UI50022");
                     des.content = content;

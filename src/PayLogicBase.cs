@@ -306,7 +306,7 @@ public abstract class PayLogicBase
 	protected virtual void OnCallSystemText(IView view, params object[] args)
 	{
 		// Pulled from the pool under key 2020, and every field set below is overwritten.
-		PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+		PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 		prompt.top = false;
 		prompt.content = TextManager.GetUIString("UIpay000031");
 		prompt.style = PromptType.Style.OK;

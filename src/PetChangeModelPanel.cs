@@ -370,7 +370,7 @@ public class PetChangeModelPanel : IView
     {
         string fDesString = string.Format(TextManager.GetUIString("ui_petChangeModel_relifeModel"));
         // The prompt comes from a pool, so every field it uses is set again here.
-        PromptType fPt = PoolManager.PopObject<PromptType>(2020);
+        PromptType fPt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         fPt.style = PromptType.Style.CANCEL;
         fPt.layer = 3;
         fPt.title = string.Empty;
@@ -387,7 +387,7 @@ public class PetChangeModelPanel : IView
     void TipConsumeYuanBao(long useYuanBao)
     {
         string fDesString = string.Format(TextManager.GetUIString("ui_petChangeModel_useYuanBao"), useYuanBao);
-        PromptType fPt = PoolManager.PopObject<PromptType>(2020);
+        PromptType fPt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         fPt.style = PromptType.Style.CANCEL;
         fPt.layer = 3;
         fPt.title = string.Empty;
@@ -409,7 +409,7 @@ public class PetChangeModelPanel : IView
     {
         string fpaystr = string.Empty;
         fpaystr = TextManager.GetUIString("UIpay000022");
-        PromptType fpt = PoolManager.PopObject<PromptType>(2020);
+        PromptType fpt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         fpt.layer = 3;
         fpt.title = TextManager.GetUIString("UI50022"); ;
         fpt.content = fpaystr;

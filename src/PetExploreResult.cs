@@ -168,7 +168,7 @@ public class PetExploreResult : IView
     {
         // The prompt object is taken from a pool. Its fields are set one by one, so each one must
         // be assigned here.
-        PromptType param = PoolManager.PopObject<PromptType>(2020);
+        PromptType param = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         param.style = PromptType.Style.CANCEL;
         param.layer = 3;
         param.title = string.Empty;

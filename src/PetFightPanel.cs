@@ -329,7 +329,7 @@ public class PetFightPanel : IView
 					// deadCD is in seconds; the prompt shows whole minutes, so 90 seconds shows as
 					// 1.
 					string content = string.Format(TextManager.GetUIString("UI210105"), petInfoVo.deadCD / 60);
-					PromptType promptType = PoolManager.PopObject<PromptType>(2020);
+					PromptType promptType = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 					promptType.style = PromptType.Style.CANCEL;
 					promptType.layer = 3;
 					promptType.title = string.Empty;
@@ -378,7 +378,7 @@ public class PetFightPanel : IView
 								cost = 1;
 							}
 							string clearContent = string.Format(TextManager.GetUIString("UI210104"), cost);
-							PromptType clearPrompt = PoolManager.PopObject<PromptType>(2020);
+							PromptType clearPrompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 							clearPrompt.style = PromptType.Style.CANCEL;
 							clearPrompt.layer = 3;
 							clearPrompt.title = string.Empty;

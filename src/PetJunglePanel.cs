@@ -417,7 +417,7 @@ public class PetJunglePanel : IView
     {
         string strconten = TextManager.GetString("UI_pet_challenge_9", mNeedMoney, mChallengeNum);
         // Prompt objects come from a pool and are filled in fresh on each use.
-        PromptType pt = PoolManager.PopObject<PromptType>(2020);
+        PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         pt.layer = 3;
         pt.title = TextManager.GetUIString("UI50022");
         pt.content = strconten;
@@ -445,7 +445,7 @@ public class PetJunglePanel : IView
     {
         string content = string.Empty;
         content = TextManager.GetUIString("UIpay000022");
-        PromptType pt = PoolManager.PopObject<PromptType>(2020);
+        PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         pt.layer = 3;
         pt.title = TextManager.GetUIString("UI50022");
         pt.content = content;

@@ -1332,7 +1332,7 @@ public class PetRelifePanel : IView {
     private void TipConsumeYuanBao(int useYuanBao) {
         string tempStr = string.Format(TextManager.GetUIString("uiRelife_useYuanBao"), useYuanBao);
         // Prompt object taken from the pool under key 2020; the same key is used in ShowNeedBuy.
-        PromptType tempData = PoolManager.PopObject<PromptType>(2020);
+        PromptType tempData = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         tempData.style = PromptType.Style.CANCEL;
         tempData.layer = 3;
         tempData.title = string.Empty;
@@ -1352,7 +1352,7 @@ public class PetRelifePanel : IView {
     {
         string tips = string.Empty;
         tips = TextManager.GetUIString("UIpay000022");
-        PromptType tempData = PoolManager.PopObject<PromptType>(2020);
+        PromptType tempData = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         tempData.layer = 3;
         tempData.title = TextManager.GetUIString("UI50022");
         tempData.content = tips;

@@ -321,7 +321,7 @@ public class PetTool
     public static void Alert(string content)
     {
         // The prompt object comes from the pool and is passed on to SystemText.
-        PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+        PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         prompt.top = false;
         prompt.title = TextManager.GetUIString("UI50022");
         prompt.content = content;

@@ -3519,7 +3519,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
             // allowance minus the buys already used.
             string contentMsg = string.Format(TextManager.GetUIString("UI210089"), skillPointInfo.price, skillPointInfo.buyCount, UtilTools.IntParse(buyCount, 0) - this.buyPointTime, buyCount);
             contentMsg = contentMsg.Replace(',', '\n');
-            PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+            PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             prompt.style = PromptType.Style.CANCEL;
             prompt.layer = 3;
             prompt.title = string.Empty;

@@ -384,7 +384,7 @@ public class PupilUnitContainer : SubUIObject
         string content = string.Empty;
         content = TextManager.GetString("UI340107", pdata.name);
 
-        PromptType notice = PoolManager.PopObject<PromptType>(2020);
+        PromptType notice = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         notice.layer = 3;
         notice.title = TextManager.GetUIString("UI50022");
         notice.content = content;
@@ -418,7 +418,7 @@ public class PupilUnitContainer : SubUIObject
         string content = string.Empty;
         content = TextManager.GetString("UI340108", pdata.name);
 
-        PromptType notice = PoolManager.PopObject<PromptType>(2020);
+        PromptType notice = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         notice.layer = 3;
         notice.title = TextManager.GetUIString("UI50022");
         notice.content = content;

@@ -862,7 +862,7 @@ public class RuneLotteryPanel : IView
 
 			string content = string.Empty;
 			content = TextManager.GetString ("UIRune008",cost);				
-			PromptType data = PoolManager.PopObject<PromptType>(2020);
+			PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			data.layer 		= 3;
 			data.title		= TextManager.GetUIString("UI50022");
 			data.content	= content;

@@ -1414,7 +1414,7 @@ public class RuneTipsPanel : IView
         {
             string strMsg = TextManager.GetString("UI" + (70006 + mPackItemInfo.quality), mPackItemInfo.itemId);
 
-            PromptType tempData = PoolManager.PopObject<PromptType>(2020);
+            PromptType tempData = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             tempData.layer = 3;
             tempData.title = TextManager.GetUIString("UI50022");
             tempData.content = strMsg;

@@ -451,7 +451,7 @@ public class SecretEnterPanel : IView
         SystemText ui = view as SystemText;
         if (ui != null)
         {
-            var prompt = PoolManager.PopObject<PromptType>(2020);
+            var prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             if (prompt != null)
             {
                 prompt.top = false;
@@ -483,7 +483,7 @@ public class SecretEnterPanel : IView
         }
 		else
 		{
-			var prompt = PoolManager.PopObject<PromptType>(2020);
+			var prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 			if (prompt != null)
 			{
                 prompt.layer = 3;

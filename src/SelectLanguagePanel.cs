@@ -159,7 +159,7 @@ public class SelectLanguagePanel : IView
     
     void OnShowTip(string value)
     {
-        PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+        PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         prompt.layer = 5;
         prompt.title = TextManager.GetUIString("UI30108");
         prompt.content = TextManager.GetString("ui_Language_setting",value);
@@ -185,7 +185,7 @@ public class SelectLanguagePanel : IView
 	
     void OnIOSSureSelectLang()
     {
-        PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+        PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         prompt.layer = 5;
         prompt.title = TextManager.GetUIString("UI30108");
         prompt.content = TextManager.GetUIString("ui_Setting_restart");

@@ -200,7 +200,7 @@ public class ServerCustom
                 {
                     // Prompt objects come from the pool under tag 2020, the same tag every prompt
                     // in this file uses.
-                    PromptType type = PoolManager.PopObject<PromptType>(2020);
+                    PromptType type = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                     type.layer = 3;
                     type.title = TextManager.GetUIString("UI30108");
                     type.content = TextManager.GetString("UI_fangchenmi_02");
@@ -239,7 +239,7 @@ public class ServerCustom
                         nMinute = (nOnlineTime - nHour * GameDefine.Number.SECOND_FOR_1_HOUR) / GameDefine.Number.SECOND_FOR_1_MIN;
                         strContent = TextManager.GetString("UI_fangchenmi_01", new object[] { UtilTools.StringBuilder(new object[] { nHour, TextManager.GetUIString("UI400009"), nMinute, TextManager.GetUIString("UI400008") }) });
                     }
-                    PromptType type = PoolManager.PopObject<PromptType>(2020);
+                    PromptType type = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                     type.layer = 3;
                     type.title = TextManager.GetUIString("UI30108");
                     type.content = strContent;
@@ -593,7 +593,7 @@ public class ServerCustom
             // An empty text id leaves the prompt without content and without an OK callback.
             if (systemPrompt != null && !string.IsNullOrEmpty(strContent))
             {
-                PromptType tips = PoolManager.PopObject<PromptType>(2020);
+                PromptType tips = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 tips.layer = 3;
                 tips.title = TextManager.GetUIString("UI30108");
                 tips.content = TextManager.GetString(strContent);
@@ -1110,7 +1110,7 @@ public class ServerCustom
                 }
 
                 strMessage = TextManager.GetString(strConfigTextID, datas.ToArray());
-                PromptType tips = PoolManager.PopObject<PromptType>(2020);
+                PromptType tips = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 tips.top = true;
                 tips.content = strMessage;
                 tips.style = PromptType.Style.NONE;
@@ -1651,7 +1651,7 @@ public class ServerCustom
             if (systemPrompt != null && !string.IsNullOrEmpty(strMessage))
             {
                 // The pop-up has only an OK button and no callback, so it just closes.
-                PromptType tips = PoolManager.PopObject<PromptType>(2020);
+                PromptType tips = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 tips.layer = 3;
                 tips.title = TextManager.GetUIString("UI30108");
                 tips.content = strMessage;
@@ -2106,7 +2106,7 @@ public class ServerCustom
 
             messageTips = TextManager.GetString("UISentence0017", new object[] { regionMapName, language_text });
 
-            PromptType itype = PoolManager.PopObject<PromptType>(2020);
+            PromptType itype = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             itype.layer = 3;
             itype.title = TextManager.GetUIString("UI50022");
             itype.content = messageTips;
@@ -2251,7 +2251,7 @@ public class ServerCustom
             promptText = string.Format(TextManager.GetUIString("UI90014"), name);
         }
 
-        PromptType itype = PoolManager.PopObject<PromptType>(2020);
+        PromptType itype = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         itype.layer = 3;
         itype.title = TextManager.GetUIString("UI50022");
         itype.content = promptText;
@@ -2559,7 +2559,7 @@ public class ServerCustom
         {
             string strMessage = string.Empty;
             strMessage = TextManager.GetUIString("UIpay000022");
-            PromptType itype = PoolManager.PopObject<PromptType>(2020);
+            PromptType itype = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             itype.layer = 3;
             itype.title = TextManager.GetUIString("UI50022");
             itype.content = strMessage;
@@ -2573,7 +2573,7 @@ public class ServerCustom
         }
         else
         {
-            PromptType tips = PoolManager.PopObject<PromptType>(2020);
+            PromptType tips = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             tips.top = false;
             tips.content = temp;
             tips.style = PromptType.Style.OK;
@@ -3712,7 +3712,7 @@ public class ServerCustom
         SystemPrompt systemPrompt = viewSys as SystemPrompt;
         if (systemPrompt == null) { return; }
 
-        PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+        PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         prompt.layer = 3;
         prompt.title = TextManager.GetUIString("UI50022");
         prompt.content = TextManager.GetUIString("UI231019");

@@ -162,7 +162,7 @@ public class ShopContainer : GuildContainer
         SystemText systemText = view as SystemText;
         if (systemText != null)
         {
-            PromptType content = PoolManager.PopObject<PromptType>(2020);
+            PromptType content = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             content.top = true;
             content.content = TextManager.GetString("ui_form_guild_23");
             content.style = PromptType.Style.NONE;
@@ -178,7 +178,7 @@ public class ShopContainer : GuildContainer
         SystemText systemText = view as SystemText;
         if (systemText != null)
         {
-            PromptType content = PoolManager.PopObject<PromptType>(2020);
+            PromptType content = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             content.top = true;
             content.content = TextManager.GetString("ui_form_guild_21");
             content.style = PromptType.Style.NONE;

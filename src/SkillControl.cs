@@ -382,7 +382,7 @@ public class SkillControl : MonoBehaviour
         if (view == null)
             return;
 
-        PromptType pro = PoolManager.PopObject<PromptType>(2020);
+        PromptType pro = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         pro.top = false;
         pro.content = TextManager.GetString("UITaskMode01");
         pro.style = PromptType.Style.OK;

@@ -95,7 +95,7 @@ public class SpecialItemsPrompt : IView
         UIGridItem gridItem = NGUITools.FindInParents<UIGridItem>(go);
 		if (gridItem != null)
 		{
-			PromptType type = PoolManager.PopObject<PromptType>(2020);
+			PromptType type = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 	        type.layer = 3;
 	        type.title = TextManager.GetUIString("UI30108");
 	        type.content = TextManager.GetUIString("UI350004");
@@ -127,7 +127,7 @@ public class SpecialItemsPrompt : IView
 
     private void OnClickGetAllItem()
     {
-        PromptType type = PoolManager.PopObject<PromptType>(2020);
+        PromptType type = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 	    type.layer = 3;
 	    type.title = TextManager.GetUIString("UI30108");
 	    type.content = TextManager.GetUIString("UI350005");

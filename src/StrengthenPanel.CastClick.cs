@@ -806,7 +806,7 @@ public partial class StrengthenPanel : IView
                 return;
             }
 
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.top = false;
             data.title = TextManager.GetUIString("UI50022");
             data.content = (string)args[0];

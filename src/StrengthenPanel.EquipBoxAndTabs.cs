@@ -24,7 +24,7 @@ public partial class StrengthenPanel : IView
             {
                 // The pooled prompt data is filled the same way in every confirm builder in this
                 // file, so all of them share title, layer and style.
-                PromptType data = PoolManager.PopObject<PromptType>(2020);
+                PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 data.layer = 3;
                 data.title = TextManager.GetUIString("UI30108");
 				string tmpStr = TextManager.GetUIString("UI170040");
@@ -70,7 +70,7 @@ public partial class StrengthenPanel : IView
 
             if (prompt != null)
             {
-                PromptType data = PoolManager.PopObject<PromptType>(2020);
+                PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 data.layer = 3;
                 data.title = TextManager.GetUIString("UI30108");
                 string keyStr = TextManager.GetUIString("UI_ChangeSoulTips");
@@ -251,7 +251,7 @@ public partial class StrengthenPanel : IView
 
             if (prompt != null)
             {
-                PromptType data = PoolManager.PopObject<PromptType>(2020);
+                PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 data.layer = 3;
                 data.title = TextManager.GetUIString("UI30108");
                 string tmpStr = TextManager.GetUIString("UI170040");
@@ -293,7 +293,7 @@ public partial class StrengthenPanel : IView
 
             if (prompt != null)
             {
-                PromptType data = PoolManager.PopObject<PromptType>(2020);
+                PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 data.layer = 3;
                 data.title = TextManager.GetUIString("UI30108");
                 string keyStr = TextManager.GetUIString("UI_ChangeSoulTips");
@@ -580,7 +580,7 @@ public partial class StrengthenPanel : IView
 
             if (prompt != null)
             {
-                PromptType data = PoolManager.PopObject<PromptType>(2020);
+                PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 data.layer = 3;
                 data.title = TextManager.GetUIString("UI30108");
                 string tmpStr = TextManager.GetUIString("UI170040");
@@ -619,7 +619,7 @@ public partial class StrengthenPanel : IView
 
             if (prompt != null)
             {
-                PromptType data = PoolManager.PopObject<PromptType>(2020);
+                PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 data.layer = 3;
                 data.title = TextManager.GetUIString("UI30108");
                 string keyStr = TextManager.GetUIString("UI_ChangeSoulTips");

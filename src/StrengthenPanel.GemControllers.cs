@@ -57,7 +57,7 @@ public partial class StrengthenPanel : IView {
                     // The cost is picked by box index, which is 1-based here. For example, box 3
                     // reads i_specialGemCosts[2]. An index outside 1..11 would be out of range.
                     content = TextManager.GetString("UI19011", i_specialGemCosts[i_equipIndex - 1]);
-                    PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+                    PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                     prompt.layer = 3;
                     prompt.title = TextManager.GetUIString("UI50022");
                     prompt.content = content;
@@ -333,7 +333,7 @@ public partial class StrengthenPanel : IView {
             if (args == null || args.Length != 1) return;
             // The prompt comes from PoolManager pool 2020, which is the same pool used for the
             // fifth-slot prompt.
-            PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+            PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             prompt.top = false;
             prompt.content = TextManager.GetString("UI600041");
             prompt.content = (string)args[0];

@@ -469,7 +469,7 @@ public partial class StrengthenPanel : IView
         {
             // The prompt object is taken from the pool with key 2020. All prompts in this class
             // use the same key.
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.top = false;
             data.content = TextManager.GetString("UI110020");
             data.style = PromptType.Style.OK;
@@ -908,7 +908,7 @@ public partial class StrengthenPanel : IView
         /// </summary>
         private void OnCallSystemText1(IView view, params object[] args)
         {
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.top = false;
             data.title = TextManager.GetUIString("UI600010");
             data.content = TextManager.GetUIString("UI600011");
@@ -926,7 +926,7 @@ public partial class StrengthenPanel : IView
 
         private void OnCallSystemText2(IView view, params object[] args)
         {
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.top = false;
             data.title = TextManager.GetUIString("UI600010");
             data.content = TextManager.GetUIString("UI600027");
@@ -944,7 +944,7 @@ public partial class StrengthenPanel : IView
 
         private void OnCallSystemText3(IView view, params object[] args)
         {
-            PromptType data = PoolManager.PopObject<PromptType>(2020);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             data.top = false;
             data.title = TextManager.GetUIString("UI600010");
             data.content = TextManager.GetUIString("UI600012");

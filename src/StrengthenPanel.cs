@@ -559,7 +559,7 @@ public partial class StrengthenPanel : IView
         {
             // Prompt data is taken from the pool under key 2020, the same key every prompt builder
             // in this class uses.
-            PromptType temp = PoolManager.PopObject<PromptType>(2020);
+            PromptType temp = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             temp.layer = GUILayerManager.LAYER_SYSTEM_PROMPT;
             temp.title = TextManager.GetUIString("UI30108");
             string rString = TextManager.GetUIString("UI170040");
@@ -581,7 +581,7 @@ public partial class StrengthenPanel : IView
         SystemPrompt ui = view as SystemPrompt;
         if (ui != null)
         {
-            PromptType temp = PoolManager.PopObject<PromptType>(2020);
+            PromptType temp = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             temp.layer = GUILayerManager.LAYER_SYSTEM_PROMPT;
             temp.title = TextManager.GetUIString("UI30108");
             string rString = TextManager.GetUIString("UI_ChangeSoulTips");
@@ -595,7 +595,7 @@ public partial class StrengthenPanel : IView
 
     public void OnCallSystemText(IView view, params object[] args)
     {
-        PromptType temp = PoolManager.PopObject<PromptType>(2020);
+        PromptType temp = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         temp.top = false;
         temp.content = TextManager.GetUIString("UI300000");
         temp.style = PromptType.Style.OK;
@@ -607,7 +607,7 @@ public partial class StrengthenPanel : IView
     }
     public void OnCallSystemText1(IView view, params object[] args)
     {
-        PromptType temp = PoolManager.PopObject<PromptType>(2020);
+        PromptType temp = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         temp.top = false;
         temp.content = TextManager.GetUIString("UI17012");
         temp.style = PromptType.Style.OK;
@@ -873,7 +873,7 @@ public partial class StrengthenPanel : IView
 
     public void OnCallSystemText2(IView view, params object[] args)
     {
-        PromptType temp = PoolManager.PopObject<PromptType>(2020);
+        PromptType temp = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         temp.top = false;
         temp.content = TextManager.GetUIString("UI300000");
         temp.style = PromptType.Style.OK;
@@ -885,7 +885,7 @@ public partial class StrengthenPanel : IView
     }
     public void OnCallSystemText3(IView view, params object[] args)
     {
-        PromptType temp = PoolManager.PopObject<PromptType>(2020);
+        PromptType temp = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         temp.top = false;
         temp.content = TextManager.GetUIString("UI170032");
         temp.style = PromptType.Style.OK;
@@ -897,7 +897,7 @@ public partial class StrengthenPanel : IView
     }
     public void OnCallSystemText4(IView view, params object[] args)
     {
-        PromptType temp = PoolManager.PopObject<PromptType>(2020);
+        PromptType temp = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         temp.top = false;
         temp.content = TextManager.GetUIString("UI17012");
         temp.style = PromptType.Style.OK;

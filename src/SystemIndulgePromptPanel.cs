@@ -279,7 +279,7 @@ public class SystemIndulgePromptPanel : IView
             GUIManager.ShowView<SystemPrompt>();
 
         // Prompts built here use layer 3 and come from the pool under id 2020.
-        PromptType type = PoolManager.PopObject<PromptType>(2020);
+        PromptType type = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         type.layer = 3;
         type.title = strTitle;
         type.content = strContent;

@@ -2201,7 +2201,7 @@ public class TaskEffectContainer : MainViewContainer
         SystemPrompt systemPrompt = view as SystemPrompt;
         if (systemPrompt != null)
         {
-           PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+           PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
            prompt.layer = 3;
            prompt.title = TextManager.GetUIString("UI30108");
            string content = TextManager.GetUIString("distributeCar_confirm");

@@ -71,7 +71,7 @@ public class TeacherReleaseTask : IView
             {
                 string strText = string.Empty;
                 strText = TextManager.GetUIString("UIpay000022");
-                PromptType data = PoolManager.PopObject<PromptType>(2020);
+                PromptType data = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 data.layer = 3;
                 data.title = TextManager.GetUIString("UI50022");
                 data.content = strText;

@@ -586,7 +586,7 @@ public class TeamPanel : IView
             // The name is filled into the localized confirm text. The action is sent only from
             // ConfirmGiveOutLeader, once OK is pressed.
             string text = string.Format(TextManager.GetUIString("UI90012"), name);
-            PromptType ifno = PoolManager.PopObject<PromptType>(2020);
+            PromptType ifno = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             ifno.layer = 3;
             ifno.title = TextManager.GetUIString("UI50022");
             ifno.content = text;
@@ -610,7 +610,7 @@ public class TeamPanel : IView
             string name = data as string;
 
             string text = string.Format(TextManager.GetUIString("UI90013"), name);
-            PromptType ifno = PoolManager.PopObject<PromptType>(2020);
+            PromptType ifno = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             ifno.layer = 3;
             ifno.title = TextManager.GetUIString("UI50022");
             ifno.content = text;
@@ -690,7 +690,7 @@ public class TeamPanel : IView
         SystemText _panel = view as SystemText;
         if (_panel != null)
         {
-            PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+            PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             prompt.top = false;
             prompt.content = TextManager.GetUIString("UI50032");
             prompt.style = PromptType.Style.NONE;
@@ -703,7 +703,7 @@ public class TeamPanel : IView
         SystemText _panel = view as SystemText;
         if (_panel != null)
         {
-            PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+            PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             prompt.top = false;
             prompt.content = TextManager.GetUIString("UI50036");
             prompt.style = PromptType.Style.NONE;
@@ -718,7 +718,7 @@ public class TeamPanel : IView
             string name = data as string;
 
             string text = string.Format(TextManager.GetUIString("UI50025"), name);
-            PromptType ifno = PoolManager.PopObject<PromptType>(2020);
+            PromptType ifno = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             ifno.layer = 3;
             ifno.title = TextManager.GetUIString("UI50022");
             ifno.content = text;

@@ -55,7 +55,7 @@ public class TeamWorkTimePanel : IView
             string content = string.Empty;
             content = TextManager.GetUIString("UISentence0014");
 
-            PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+            PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             prompt.layer = 3;
             prompt.title = TextManager.GetUIString("UI50022");
             prompt.content = content;

@@ -355,7 +355,7 @@ public class TowerDefensePanel : IView
         SystemPrompt sys = view as SystemPrompt;
         if (sys != null)
         {
-            PromptType ptype = PoolManager.PopObject<PromptType>(2020);
+            PromptType ptype = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             ptype.layer = 3;
             ptype.title = TextManager.GetString("UI00031"); ;  //提示
             ptype.content = TextManager.GetString("sys_GUILD_DEFEND_0018");

@@ -196,7 +196,7 @@ public class TuiHuaRidePanel : IView
 		//目前按照客户端计算
 		cost = string.Format(   TextManager.GetUIString("UIRideDegenerate"),mYuanBao_right);
 		
-		PromptType pt = PoolManager.PopObject<PromptType>(2020);
+		PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 		pt.layer = 3;
 		pt.title = TextManager.GetUIString("UI50022");
 		pt.content = cost;
@@ -401,7 +401,7 @@ public class TuiHuaRidePanel : IView
 		//UIpay000022你当前的元宝不足，是否需要{0}充值。
 		cost = TextManager.GetUIString("UIpay000022");
 		
-		PromptType pt = PoolManager.PopObject<PromptType>(2020);
+		PromptType pt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
 		pt.layer = 3;
 		pt.title = TextManager.GetUIString("UI50022");
 		pt.content = cost;

@@ -12,7 +12,7 @@ public class WeiXinShare  {
         SystemText systemTxt = view as SystemText;
         if (systemTxt != null)
         {
-            PromptType prompt = PoolManager.PopObject<PromptType>(2020);
+            PromptType prompt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             prompt.top = true;
             prompt.content = (string)args[0];
             prompt.style = PromptType.Style.NONE;

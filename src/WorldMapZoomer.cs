@@ -612,7 +612,7 @@ public class WorldMapZoomer : MapZoomer
                         string content = TextManager.GetString("UIGuildWar005", TextManager.GetString("ui_midMap")
                             , TextManager.GetUIString("UISceneIdComparision330"));
 
-                        PromptType promopt = PoolManager.PopObject<PromptType>(2020);
+                        PromptType promopt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                         if (promopt != null)
                         {
                             promopt.layer = 3;
@@ -774,7 +774,7 @@ public class WorldMapZoomer : MapZoomer
 
     private void OnCallSystemText(IView view, params object[] args)
     {
-        PromptType promopt = PoolManager.PopObject<PromptType>(2020);
+        PromptType promopt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
         promopt.top = false;
         promopt.content = TextManager.GetUIString("UI110020");
         promopt.style = PromptType.Style.OK;
@@ -839,7 +839,7 @@ public class WorldMapZoomer : MapZoomer
                 // In PK fight state teleporting is refused and only path finding is offered.
                 if (fightstate == (int)FIGHT_STATE.FS_PK)
                 {//战斗不可传送模式,执行寻路传送
-                    PromptType promopt = PoolManager.PopObject<PromptType>(2020);
+                    PromptType promopt = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                     promopt.layer = 3;
                     promopt.title = TextManager.GetUIString("UI100006");
                     promopt.content = TextManager.GetUIString("UI100008");
@@ -859,7 +859,7 @@ public class WorldMapZoomer : MapZoomer
                 NationSceneIdData.TransferParm parm = new NationSceneIdData.TransferParm();
                 parm.targetSceneId = curInfo.nationId;
                 parm.transferPrice = price;
-                PromptType promopt1 = PoolManager.PopObject<PromptType>(2020);
+                PromptType promopt1 = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 promopt1.layer = 3;
                 promopt1.title = titleText;
                 promopt1.content = descText + "\n\n" + priceText;
@@ -874,7 +874,7 @@ public class WorldMapZoomer : MapZoomer
                 string titleText = TextManager.GetUIString("UI100006");
                 string descText = TextManager.GetUIString("UI100010");
 
-                PromptType promopt2 = PoolManager.PopObject<PromptType>(2020);
+                PromptType promopt2 = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
                 promopt2.layer = 3;
                 promopt2.title = titleText;
                 promopt2.content = descText;
@@ -889,7 +889,7 @@ public class WorldMapZoomer : MapZoomer
             string titleText1 = TextManager.GetUIString("UI100006");
             string descText1 = TextManager.GetUIString("UI100009");
 
-            PromptType promopt3 = PoolManager.PopObject<PromptType>(2020);
+            PromptType promopt3 = PoolManager.PopObject<PromptType>(PoolObjType.PromptType);
             promopt3.layer = 3;
             promopt3.title = titleText1;
             promopt3.content = descText1;
