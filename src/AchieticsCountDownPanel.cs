@@ -34,7 +34,7 @@ public class AchieticsCountDownPanel : IView
 
         if (count > 0)
         {
-            TimerManager.AddTimerCount(ACHIETICS_BEFORE_KEY, (int)count, OnBeforeFightTime);
+            TimerManager.AddTimerCount(ACHIETICS_BEFORE_KEY, count, OnBeforeFightTime);
         }
         else
         {

@@ -115,7 +115,7 @@ public class AchieticsRankPanel : IView
         }
 
         //需再取更多数据
-        if ((int)(totalItem - item.GetIndex()) < 3)
+        if (totalItem - item.GetIndex() < 3)
         {
             QueryData(totalItem + 1, curRecordName);
         }

@@ -27,8 +27,8 @@ public class AchieticsResultPanel : IView
         mWin = GetChild("offset/win");
         mFailed = GetChild("offset/failed");
 
-        mBreakthrough = GetChild("offset/win/Breakthrough") as GameObject;
-        mSign = GetChild("offset/win/Sign") as GameObject;
+        mBreakthrough = GetChild("offset/win/Breakthrough");
+        mSign = GetChild("offset/win/Sign");
 
         mBreakthrough.SetActive(false);
         mSign.SetActive(false);
@@ -87,13 +87,13 @@ public class AchieticsResultPanel : IView
                 honorValue.text = "0";
             }
             mRank.text = TextManager.GetString("UI230019", eRankId) ;
-            SoundControl.PlayUIAudio((int)SoundEffect.ACHIETICS_WIN);
+            SoundControl.PlayUIAudio(SoundEffect.ACHIETICS_WIN);
         }
         else
         {
             mWin.gameObject.SetActive(false);
             mFailed.gameObject.SetActive(true);
-            SoundControl.PlayUIAudio((int)SoundEffect.ACHIETICS_FAIL);
+            SoundControl.PlayUIAudio(SoundEffect.ACHIETICS_FAIL);
         }
 
         // A better rank, or a previous rank of 0, shows the breakthrough sign; its reward block

@@ -355,7 +355,7 @@ public class ActiveFunctionPrompt
         {
             // The prompt object comes from a pool and is filled in full before it is handed to the
             // view.
-            PromptType data = PoolManager.PopObject<PromptType>((int)PoolObjHandleType.PromptType);
+            PromptType data = PoolManager.PopObject<PromptType>(PoolObjHandleType.PromptType);
             data.top = false;
             data.content = TextManager.GetString(key);
             data.style = PromptType.Style.NONE;

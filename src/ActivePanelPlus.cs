@@ -428,7 +428,7 @@ public class ActivePanelPlus
             {
                 ActiviRewardItem sonitem = new ActiviRewardItem();
                 sonitem.Id = Affix[i * 2];
-                ItemInfo Iteminfo = (ItemInfo)UtilsProp.GetItemInfo(sonitem.Id, 0);
+                ItemInfo Iteminfo = UtilsProp.GetItemInfo(sonitem.Id, 0);
 
                 if (Iteminfo != null)
                 {
@@ -593,7 +593,7 @@ public class ActivePanelPlus
 
                 ActiviRewardItem sonitem = new ActiviRewardItem();
                 sonitem.Id = Affix[i * 2];
-                ItemInfo Iteminfo = (ItemInfo)UtilsProp.GetItemInfo(sonitem.Id, 0);
+                ItemInfo Iteminfo = UtilsProp.GetItemInfo(sonitem.Id, 0);
                 if (Iteminfo != null)
                 {
                     sonitem.itemId = sonitem.Id;
@@ -763,7 +763,7 @@ public class ActivePanelPlus
                 {
                     ActiviRewardItem sonitem = new ActiviRewardItem();
                     sonitem.Id = Affix[i * 2];
-                    ItemInfo Iteminfo = (ItemInfo)UtilsProp.GetItemInfo(sonitem.Id, 0);
+                    ItemInfo Iteminfo = UtilsProp.GetItemInfo(sonitem.Id, 0);
 
                     if (Iteminfo != null)
                     {

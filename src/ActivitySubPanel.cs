@@ -132,7 +132,7 @@ public class ActivitySubPanel : IView
             {
                 for (int i = 0; i < infos.Count; i++)
                 {
-                    if (infos[i].id == (int)ActivityManager.ActivityId.CrossServerFight)
+                    if (infos[i].id == ActivityManager.ActivityId.CrossServerFight)
                     {
                         infos.RemoveAt(i);
                     }
@@ -154,7 +154,7 @@ public class ActivitySubPanel : IView
             {
                 for (int i = 0; i < infos.Count; i++)
                 {
-                    if (infos[i].id == (int)ActivityManager.ActivityId.OneOnOne)
+                    if (infos[i].id == ActivityManager.ActivityId.OneOnOne)
                     {
                         infos.RemoveAt(i);
                     }
@@ -165,7 +165,7 @@ public class ActivitySubPanel : IView
             {
                 for (int i = 0; i < infos.Count; i++)
                 {
-                    if (infos[i].id == (int)ActivityManager.ActivityId.NationalActivity)
+                    if (infos[i].id == ActivityManager.ActivityId.NationalActivity)
                     {
                         infos.RemoveAt(i);
                     }
@@ -195,12 +195,12 @@ public class ActivitySubPanel : IView
     {
         // The world boss and the Nian Shou activities share one slot; only the one that
         // ActivityDataManager currently names is listed.
-        if (vo.id == (int)ActivityManager.ActivityId.NianShou &&
+        if (vo.id == ActivityManager.ActivityId.NianShou &&
             ActivityDataManager.WorldBossOrNianShou != WorldBossManager.ActivityType.NIANSHOU)
         {
             return false;
         }
-        if (vo.id == (int)ActivityManager.ActivityId.WorldBoss &&
+        if (vo.id == ActivityManager.ActivityId.WorldBoss &&
             ActivityDataManager.WorldBossOrNianShou != WorldBossManager.ActivityType.WORLDBOSS)
         {
             return false;
@@ -239,7 +239,7 @@ public class ActivitySubPanel : IView
         bool isOpen = false;
         // These ids get their open state from ActivityDataManager; all others open once the role
         // level reaches vo.level, and stay closed while there is no role.
-        if (vo.id == 7 || vo.id == 9 || vo.id == 10 || vo.id == 23 || vo.id == (int)ActivityManager.ActivityId.Hijack || vo.id == 30)
+        if (vo.id == 7 || vo.id == 9 || vo.id == 10 || vo.id == 23 || vo.id == ActivityManager.ActivityId.Hijack || vo.id == 30)
             isOpen = ActivityDataManager.CheckVisibleIcon(vo);
         else
         {
@@ -255,17 +255,17 @@ public class ActivitySubPanel : IView
         {
             return;
         }
-        if (vo.id == (int)ActivityManager.ActivityId.WorldBoss)
+        if (vo.id == ActivityManager.ActivityId.WorldBoss)
         {
             worldBossHelp.gameObject.SetActive(true);
             UIEventListener.Get(worldBossHelp.gameObject).onClick = WorldBossHelp;
         }
-        else if (vo.id == (int)ActivityManager.ActivityId.NationalActivity)
+        else if (vo.id == ActivityManager.ActivityId.NationalActivity)
         {
             worldBossHelp.gameObject.SetActive(true);
             UIEventListener.Get(worldBossHelp.gameObject).onClick = NationActivityHelp;
         }
-        else if (vo.id == (int)ActivityManager.ActivityId.Hijack)
+        else if (vo.id == ActivityManager.ActivityId.Hijack)
         {
             worldBossHelp.gameObject.SetActive(true);
             UIEventListener.Get(worldBossHelp.gameObject).onClick = HiJackHelp;
@@ -277,7 +277,7 @@ public class ActivitySubPanel : IView
 
         // Cross-server fight uses the timer-driven flag here; the other two double-score
         // activities ask their own panels.
-        if (vo.id == (int)ActivityManager.ActivityId.CrossServerFight)
+        if (vo.id == ActivityManager.ActivityId.CrossServerFight)
         {
             if (blIsShowDoubleSprite == true)
             {
@@ -288,7 +288,7 @@ public class ActivitySubPanel : IView
                 doubleScore.gameObject.SetActive(false);
             }
         }
-        else if (vo.id == (int)ActivityManager.ActivityId.OneOnOne)
+        else if (vo.id == ActivityManager.ActivityId.OneOnOne)
         {
             if (Instance.Get<OneOnOneFightPanel>().ShowDoubleTip())
             {
@@ -299,7 +299,7 @@ public class ActivitySubPanel : IView
                 doubleScore.gameObject.SetActive(false);
             }
         }
-        else if (vo.id == (int)ActivityManager.ActivityId.CrossResourceWar)
+        else if (vo.id == ActivityManager.ActivityId.CrossResourceWar)
         {
             if (Instance.Get<CrossResourceWarFightPanel>().ShowDoubleTip())
             {
@@ -407,7 +407,7 @@ public class ActivitySubPanel : IView
         bool isHaveServerFight = false;
         for (int i = 0; i < list.Count; i++)
         {
-            if (list[i].id == (int)ActivityManager.ActivityId.CrossServerFight)
+            if (list[i].id == ActivityManager.ActivityId.CrossServerFight)
             {
                 isHaveServerFight = true;
                 break;

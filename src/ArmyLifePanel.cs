@@ -479,7 +479,7 @@ internal class ArmyLifePanel : IView
         {
             return;
         }
-        m_HorizontalTab.Active((int)m_iCurTabIndex);
+        m_HorizontalTab.Active(m_iCurTabIndex);
 
         //先根据标签页 设置当前军阶信息
         GetLvInfoByTagIndex(m_iCurTabIndex);
@@ -892,7 +892,7 @@ internal class ArmyLifePanel : IView
                 this.mMaxRankLv = arrCfgMaxLv[i];
                 this.m_iCurTabIndex = i;
 
-                m_HorizontalTab.Active((int)m_iCurTabIndex);
+                m_HorizontalTab.Active(m_iCurTabIndex);
             }
         }
     }
@@ -1025,9 +1025,9 @@ internal class ArmyLifePanel : IView
         lbTimes2.text = UtilTools.StringBuilder(gridData._yzNowTimes, "/", gridData._yzMaxTimes);
         lbTimes3.text = UtilTools.StringBuilder(gridData._lgNowTimes, "/", gridData._lgMaxTimes);
 
-        slider1.value = (float)gridData._ywNowTimes / (float)gridData._ywMaxTimes;
-        slider2.value = (float)gridData._yzNowTimes / (float)gridData._yzMaxTimes;
-        slider3.value = (float)gridData._lgNowTimes / (float)gridData._lgMaxTimes;
+        slider1.value = gridData._ywNowTimes / (float)gridData._ywMaxTimes;
+        slider2.value = gridData._yzNowTimes / (float)gridData._yzMaxTimes;
+        slider3.value = gridData._lgNowTimes / (float)gridData._lgMaxTimes;
 
         lbpropAddit1.text = UtilTools.StringBuilder(TextManager.GetUIString(gridData.LiftInfo.yangWeiPropName), TextManager.GetUIString("UI210026"), gridData._ywNowAddProp);
         lbpropAddit2.text = UtilTools.StringBuilder(TextManager.GetUIString(gridData.LiftInfo.yuanZhuPropName), TextManager.GetUIString("UI210026"), gridData._yzNowAddProp);

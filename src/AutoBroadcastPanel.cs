@@ -175,7 +175,7 @@ public class AutoBroadcastPanel : IView
             Vector4 clip = mScollPanel.baseClipRegion;
             // Centres the shortened clip in the full-height area: with 4 rows, (285 - 140 - 32) /
             // 2 = 56.5 offset and a height of 172.
-            float yDis = (float)(CONST_BACK_MAXHEIGHT - GetItemsHeight() - 32);
+            float yDis = CONST_BACK_MAXHEIGHT - GetItemsHeight() - 32;
             mScollPanel.baseClipRegion = new Vector4(0, yDis / 2, clip.z, GetItemsHeight() + 32);
         }
     }

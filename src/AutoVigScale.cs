@@ -25,8 +25,8 @@ public class AutoVigScale : MonoBehaviour
 
         // Sized from the resolution times the UI camera's orthographic size, with a few extra
         // pixels so no edge shows.
-        msRed.width = msBlack.width = Convert.ToInt32((float)ResolutionConstrain.Instance.width * uiCamera.orthographicSize) + 4;
-        msRed.height = msBlack.height = Convert.ToInt32((float)ResolutionConstrain.Instance.height * uiCamera.orthographicSize) + 2;
+        msRed.width = msBlack.width = Convert.ToInt32(ResolutionConstrain.Instance.width * uiCamera.orthographicSize) + 4;
+        msRed.height = msBlack.height = Convert.ToInt32(ResolutionConstrain.Instance.height * uiCamera.orthographicSize) + 2;
 
         msRed.gameObject.SetActive(false);
         msBlack.gameObject.SetActive(true);
@@ -53,7 +53,7 @@ public class AutoVigScale : MonoBehaviour
         sceneObj.QueryPropInt64("MaxHP", ref iMaxHP);
         // MaxHP of 0 gives infinity or NaN; neither is below the threshold, so the red effect
         // stays off.
-        float fPerCent = (float)iHP / (float)iMaxHP;
+        float fPerCent = iHP / (float)iMaxHP;
 
         if (fPerCent < mfCrossover)
         {

@@ -1337,8 +1337,8 @@ public class AwardPanel : IView, IRecord
     public override void OnCreate(object arge)
     {
         // Both tables load asynchronously. OnConfigLoaded tells them apart by path.
-        SetConfig((string)ResourceDefine.XMLPath + "action_award");
-        SetConfig((string)ResourceDefine.XMLPath + "signin");
+        SetConfig(ResourceDefine.XMLPath + "action_award");
+        SetConfig(ResourceDefine.XMLPath + "signin");
     }
 
     public override void OnConfigLoaded(VarStore store)
@@ -1462,7 +1462,7 @@ public class AwardPanel : IView, IRecord
             int iIndex = UtilTools.IntParse(subItem.name.Substring(4, 1), -1);
             if (iIndex != -1)
             {
-                PackItemInfo info = tempData.awardItems[iIndex] as PackItemInfo;
+                PackItemInfo info = tempData.awardItems[iIndex];
                 ClickItem(info);
             }
         }
@@ -1535,13 +1535,13 @@ public class AwardPanel : IView, IRecord
                         digitPos.y = 37.5f;
                         digitPos.z = 0;
                         firstDigitSprite.transform.localPosition = digitPos;
-                        firstDigitSprite.spriteName = ((int)(tempValue / 10)).ToString();
+                        firstDigitSprite.spriteName = (tempValue / 10).ToString();
                         secondDigitSprite.gameObject.SetActive(true);
                         digitPos.x = -45;
                         digitPos.y = 45;
                         digitPos.z = 0;
                         secondDigitSprite.transform.localPosition = digitPos;
-                        secondDigitSprite.spriteName = ((int)(tempValue % 10)).ToString();
+                        secondDigitSprite.spriteName = (tempValue % 10).ToString();
                     }
                     else
                     {
@@ -1697,7 +1697,7 @@ public class AwardPanel : IView, IRecord
                 // list positions may not equal day numbers.
                 for (int i = 1; i <= 25; i++)
                 {
-                    string key = UtilTools.StringBuilder((int)mYear, "/", (int)mMounth, "/", i);
+                    string key = UtilTools.StringBuilder(mYear, "/", mMounth, "/", i);
                     if (awardDataManager.mSignInData.ContainsKey(key))
                     {
                         mSignInAawrd.Add(awardDataManager.mSignInData[key]);
@@ -2495,13 +2495,13 @@ public class AwardPanel : IView, IRecord
             if (mMounth > 9)
             {
                 mSpMounth[0].gameObject.SetActive(true);
-                mSpMounth[0].spriteName = UtilTools.StringBuilder("qiangdaojiangli", (int)(mMounth / 10));
+                mSpMounth[0].spriteName = UtilTools.StringBuilder("qiangdaojiangli", mMounth / 10);
             }
             else
             {
                 mSpMounth[0].gameObject.SetActive(false);
             }
-            mSpMounth[1].spriteName = UtilTools.StringBuilder("qiangdaojiangli", (int)(mMounth % 10));
+            mSpMounth[1].spriteName = UtilTools.StringBuilder("qiangdaojiangli", mMounth % 10);
             Vector3 pos = Vector3.zero;
             pos.x = mMounth > 9 ? -205 : -180;
             pos.y = 0;

@@ -54,8 +54,8 @@ public class BackgroundFillCamera2D : MonoBehaviour
             return;
         }
 
-        int tempWidth = (int)camera2D.pixelWidth;
-        int tempHeight = (int)camera2D.pixelHeight;
+        int tempWidth = camera2D.pixelWidth;
+        int tempHeight = camera2D.pixelHeight;
 
         // Refits only on a resolution change, so per-frame cost stays at two reads and a compare.
         if (tempHeight == height && tempWidth == width)

@@ -46,8 +46,8 @@ public class BackgroundFillCamera3D : MonoBehaviour
             return;
         }
 
-        int tempWidth = (int)camera3D.pixelWidth;
-        int tempHeight = (int)camera3D.pixelHeight;
+        int tempWidth = camera3D.pixelWidth;
+        int tempHeight = camera3D.pixelHeight;
 
         if (tempHeight == height && tempWidth == width)
         {

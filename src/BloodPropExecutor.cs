@@ -42,38 +42,38 @@ public class BloodPropExecutor : IBloodPanelTab
     {
         UILabel label;
         // The 12 labels must exist in the prefab. BloodTool.DisplayProps fills them in list order.
-        label = (UILabel)IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop1", m_prefab);
+        label = IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop1", m_prefab);
         totalInfoPropList.Add(label);
-        label = (UILabel)IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop2", m_prefab);
+        label = IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop2", m_prefab);
         totalInfoPropList.Add(label);
-        label = (UILabel)IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop3", m_prefab);
+        label = IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop3", m_prefab);
         totalInfoPropList.Add(label);
-        label = (UILabel)IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop4", m_prefab);
+        label = IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop4", m_prefab);
         totalInfoPropList.Add(label);
-        label = (UILabel)IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop5", m_prefab);
+        label = IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop5", m_prefab);
         totalInfoPropList.Add(label);
-        label = (UILabel)IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop6", m_prefab);
+        label = IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop6", m_prefab);
         totalInfoPropList.Add(label);
-        label = (UILabel)IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop7", m_prefab);
+        label = IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop7", m_prefab);
         totalInfoPropList.Add(label);
-        label = (UILabel)IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop8", m_prefab);
+        label = IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop8", m_prefab);
         totalInfoPropList.Add(label);
-        label = (UILabel)IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop9", m_prefab);
+        label = IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop9", m_prefab);
         totalInfoPropList.Add(label);
-        label = (UILabel)IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop10", m_prefab);
+        label = IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop10", m_prefab);
         totalInfoPropList.Add(label);
-        label = (UILabel)IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop11", m_prefab);
+        label = IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop11", m_prefab);
         totalInfoPropList.Add(label);
-        label = (UILabel)IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop12", m_prefab);
+        label = IView.GetChild<UILabel>("PropPanel/Table/PropPart/Prop12", m_prefab);
         totalInfoPropList.Add(label);
 
-        stoneGrid = (UIGrid)IView.GetChild<UIGrid>("PropPanel/Table/StonePart/Grid", m_prefab);
+        stoneGrid = IView.GetChild<UIGrid>("PropPanel/Table/StonePart/Grid", m_prefab);
         // The callback must be bound before StartCustom so that items built from the start are
         // drawn by UpdateStoneItemGrid.
         stoneGrid.BindCustomCallBack(this.UpdateStoneItemGrid);
         stoneGrid.StartCustom();
 
-        propTable = (UITable)IView.GetChild<UITable>("PropPanel/Table", m_prefab);
+        propTable = IView.GetChild<UITable>("PropPanel/Table", m_prefab);
 
         m_BtnSoulStoneSuit = IView.GetChild("BtnSoulStoneSuit", m_prefab);
         soulStoneSuitObj = IView.GetChild("SoulStoneSuit", m_prefab);

@@ -36,7 +36,7 @@ public class BuffFreezeUI : FreezeUI
         // left (state 1).
         mfTotalCD = GetSkillTotalCD();
         float myStartCD = 0.0f;
-        float fMyCdAdvacne = mfTotalCD - (float)sInfo.iBuffTime;
+        float fMyCdAdvacne = mfTotalCD - sInfo.iBuffTime;
         if (fCD < fMyCdAdvacne)
         {
             myStartCD = fCD;
@@ -46,7 +46,7 @@ public class BuffFreezeUI : FreezeUI
         else
         {
             myStartCD = fCD - fMyCdAdvacne;
-            mfCurTotalCd = (float)sInfo.iBuffTime;
+            mfCurTotalCd = sInfo.iBuffTime;
             miState = 1;
         }
 
@@ -92,7 +92,7 @@ public class BuffFreezeUI : FreezeUI
             case 2: mfTotalCD = GetSkillTotalCD();
                     if (sInfo != null)
                     {
-                        mfCurTotalCd = mfTotalCD - (float)sInfo.iBuffTime;
+                        mfCurTotalCd = mfTotalCD - sInfo.iBuffTime;
                     }
                     SetGoActive(msprEffect, false);
                     SetGoActive(mlabTxt, true);

@@ -164,14 +164,14 @@ public class BufferManager : IDataView
 
     void QueryData()
     {
-        ZenvaLor.Interface.IGameView view = Instance.Get<Game>().mGameClient.GetView((int)DataViewRecordNameDefine.VIEWPORT_BUFFER);
+        ZenvaLor.Interface.IGameView view = Instance.Get<Game>().mGameClient.GetView(DataViewRecordNameDefine.VIEWPORT_BUFFER);
         if (view != null)
         {
             int count = view.GetCapacity();
             // Slots start at 1, so slot 0 is never read; a capacity of 0 or 1 queries nothing.
             for (int n = 1; n < count; ++n)
             {
-                on_view_add((int)DataViewRecordNameDefine.VIEWPORT_BUFFER, n);
+                on_view_add(DataViewRecordNameDefine.VIEWPORT_BUFFER, n);
             }
         }
     }

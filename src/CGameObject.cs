@@ -2523,7 +2523,7 @@ public class CGameObject
         {
             go.transform.parent = mVisualTrans;
             go.transform.localPosition = new Vector3(info.OffsetX, info.OffsetY, info.OffsetZ);
-            go.transform.localEulerAngles = new Vector3((float)info.OffsetRX, info.fAngleY, 0f);
+            go.transform.localEulerAngles = new Vector3(info.OffsetRX, info.fAngleY, 0f);
             // A scale of 0 in the effect config means the default 1x.
             float effectScale = info.fScale == 0f ? 1f : info.fScale;
             go.transform.localScale = Vector3.one * effectScale;

@@ -356,7 +356,7 @@ public class CVCWarFight : IView, IDataView, IRecord
         {
             // The help cooldown is kept per button, so friend help and guild help cool down
             // separately.
-            if (!Instance.Get<ButtonCoolTimerManager>().Click(m_BtnAskFriendHelp, (float)CVCWarCfg.GetHelpCD()))
+            if (!Instance.Get<ButtonCoolTimerManager>().Click(m_BtnAskFriendHelp, CVCWarCfg.GetHelpCD()))
             {
                 SystemText.ShowMsgTips(TextManager.GetString("UI110033"), PromptType.Style.OK);
                 return;
@@ -365,7 +365,7 @@ public class CVCWarFight : IView, IDataView, IRecord
         }
         else if (sender == m_BtnAskGuildHelp)
         {
-            if (!Instance.Get<ButtonCoolTimerManager>().Click(m_BtnAskGuildHelp, (float)CVCWarCfg.GetHelpCD()))
+            if (!Instance.Get<ButtonCoolTimerManager>().Click(m_BtnAskGuildHelp, CVCWarCfg.GetHelpCD()))
             {
                 SystemText.ShowMsgTips(TextManager.GetString("UI110033"), PromptType.Style.OK);
                 return;

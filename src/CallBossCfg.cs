@@ -26,7 +26,7 @@ public class CallBossCfg
             TextAsset loader = store[0] as TextAsset;
             if (loader != null)
             {
-                TinyBinaryXml.TbXmlNode rootNode = TinyBinaryXml.TbXml.Load(((TextAsset)loader).bytes).docNode;
+                TinyBinaryXml.TbXmlNode rootNode = TinyBinaryXml.TbXml.Load(loader.bytes).docNode;
 
                 List<TinyBinaryXml.TbXmlNode> sceneConfigNode = rootNode.GetNodes("Object/Property");
                 for (int i = 0; i < sceneConfigNode.Count; i++)

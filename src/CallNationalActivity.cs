@@ -26,7 +26,7 @@ public class CallNationalActivity
     public static void Init()
     {
         isShowIcon = false;
-        tableNum = (int)UtilTools.IntParse(GameConfigManager.GetConfigDataById("TableNum"), 0);
+        tableNum = UtilTools.IntParse(GameConfigManager.GetConfigDataById("TableNum"), 0);
         tmpStr = GameConfigManager.GetConfigDataById("TableLocation");
         strList = tmpStr.Split(new char[] { ',' });
 

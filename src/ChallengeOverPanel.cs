@@ -28,7 +28,7 @@ public class ChallengeOverPanel : IView
 	List<Item> awardItems = new List<Item>();
 	public ChallengeOverPanel() : base ("ChallengeOverPanel")
     {
-        uiFlag = (int)0x01;
+        uiFlag = 0x01;
         isDefault = true;
         isHideMainView = true;
 	}

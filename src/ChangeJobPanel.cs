@@ -261,8 +261,8 @@ public class ChangeJobPanel : IView
 
             // The trailing true is assumed to fire the callback at once, so mOriginalInfo and
             // Level are set before the state reply is used.
-            BindPropManager.BindProp((CGameObject)ObjectManager.mRole, "Resource", this.ModelInfoChanged, true);
-            BindPropManager.BindProp((CGameObject)ObjectManager.mRole, "Level", OnLevelChanged, true);
+            BindPropManager.BindProp(ObjectManager.mRole, "Resource", this.ModelInfoChanged, true);
+            BindPropManager.BindProp(ObjectManager.mRole, "Level", OnLevelChanged, true);
         }
         // 3.传参
         info = arge as PackItemInfo;
@@ -431,8 +431,8 @@ public class ChangeJobPanel : IView
         base.OnHide();
 
         // Matches the bindings made in OnShow so callbacks stop while the panel is hidden.
-        BindPropManager.UnBindProp((CGameObject)ObjectManager.mRole, "Resource", this.ModelInfoChanged);
-        BindPropManager.UnBindProp((CGameObject)ObjectManager.mRole, "Level", OnLevelChanged);
+        BindPropManager.UnBindProp(ObjectManager.mRole, "Resource", this.ModelInfoChanged);
+        BindPropManager.UnBindProp(ObjectManager.mRole, "Level", OnLevelChanged);
 
     }
     public override void OnDestroy()

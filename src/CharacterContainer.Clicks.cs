@@ -825,7 +825,7 @@ public partial class CharacterContainer : MainViewContainer
 	{
 		//收集FPS信息
         int fps = (int)Instance.Get<Game>().justShowFps;
-        SnailPluginsUtils.getInstance.FrameRateCollect(Config.FrameAddress, (int)fps);
+        SnailPluginsUtils.getInstance.FrameRateCollect(Config.FrameAddress, fps);
 
         if (fps < 15)
         {
@@ -929,8 +929,8 @@ public partial class CharacterContainer : MainViewContainer
             }
 
             //当时刚升级那么福滑条就要置为0 了
-            float fBT = Mathf.Clamp01((float)temSP / (float)maxSP);
-            float fBF = Mathf.Clamp01((float)SP / (float)maxSP);
+            float fBT = Mathf.Clamp01(temSP / (float)maxSP);
+            float fBF = Mathf.Clamp01(SP / (float)maxSP);
             
             SPfore.width = (int)(fBF * SPwidth);
             SPAni.enabled = true;

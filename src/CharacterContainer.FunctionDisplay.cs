@@ -601,8 +601,8 @@ public partial class CharacterContainer : MainViewContainer
 				{
 					functionButtons[i].SetActive(true);
 					Vector3 localV3 = Vector3.zero;
-					localV3.x = mianFunctionUnitStartPos.x + (float)(m_w * column);
-					localV3.y = mianFunctionUnitStartPos.y - (float)(m_h * row);
+					localV3.x = mianFunctionUnitStartPos.x + m_w * column;
+					localV3.y = mianFunctionUnitStartPos.y - m_h * row;
 					functionButtons[i].SetLocalPosition(localV3);
 					// Hidden buttons do not advance column or placedCount, so they leave no gap in the
 					// grid.
@@ -614,8 +614,8 @@ public partial class CharacterContainer : MainViewContainer
 			{
 				functionButtons[i].SetActive(true);
 				Vector3 localV4 = Vector3.zero;
-				localV4.x = mianFunctionUnitStartPos.x + (float)(m_w * column);
-				localV4.y = mianFunctionUnitStartPos.y - (float)(m_h * row);
+				localV4.x = mianFunctionUnitStartPos.x + m_w * column;
+				localV4.y = mianFunctionUnitStartPos.y - m_h * row;
 				functionButtons[i].SetLocalPosition(localV4);
 				column++;
 				placedCount++;

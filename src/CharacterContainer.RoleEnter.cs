@@ -855,7 +855,7 @@ public partial class CharacterContainer : MainViewContainer
             return;
         // Mode 0 and the two listed war scenes show the PK sprite only when the PK function is
         // unlocked; all other modes hide it.
-        if ((int)this.mode != 0 && mode != SceneMode.CrossResourceWar&&mode!=SceneMode.CSSWarScene) 
+        if (mode != 0 && mode != SceneMode.CrossResourceWar&&mode!=SceneMode.CSSWarScene) 
         {
             msprPk.gameObject.SetActive(false);
             return;

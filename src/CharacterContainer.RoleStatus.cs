@@ -328,10 +328,10 @@ public partial class CharacterContainer : MainViewContainer
         }
         // If MaxHP is 0, the division gives NaN or infinity before the clamp, unlike the shield
         // path, which guards against a zero maximum.
-        float ratio = Mathf.Clamp01((float)hp / (float)maxHp);
+        float ratio = Mathf.Clamp01(hp / (float)maxHp);
 
         if (hpfore != null)
-            hpfore.width = (int)(ratio * (float)width);
+            hpfore.width = (int)(ratio * width);
         if (hpAni != null)
         {
             hpAni.enabled = true;
@@ -423,11 +423,11 @@ public partial class CharacterContainer : MainViewContainer
         float ratio = 1.0f;
         if (guardmaxHp != 0)
         {
-            ratio = Mathf.Clamp01((float)guardhp / (float)guardmaxHp);
+            ratio = Mathf.Clamp01(guardhp / (float)guardmaxHp);
         }
         if (hpGuardfore != null)
         {
-            hpGuardfore.width = (int)(ratio * (float)guardHpWidth);
+            hpGuardfore.width = (int)(ratio * guardHpWidth);
         }
 
         // While a shield is up, the shield bar and its label replace the HP text label. When the

@@ -540,7 +540,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         {
             if (m_dicWeaponGrid.mDataSource[i] != null && m_dicWeaponGrid.mDataToTrans.ContainsKey(m_dicWeaponGrid.mDataSource[i]))
             {
-                UISprite choose = ((UIGridItem)m_dicWeaponGrid.mDataToTrans[m_dicWeaponGrid.mDataSource[i]].GetComponent<UIGridItem>()).mScripts[3] as UISprite;
+                UISprite choose = m_dicWeaponGrid.mDataToTrans[m_dicWeaponGrid.mDataSource[i]].GetComponent<UIGridItem>().mScripts[3] as UISprite;
                 if (choose.gameObject.activeInHierarchy)
                     choose.gameObject.SetActive(false);
             }
@@ -570,7 +570,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         {
             if (m_dicClothGrid.mDataSource[i] != null && m_dicClothGrid.mDataToTrans.ContainsKey(m_dicClothGrid.mDataSource[i]))
             {
-                UISprite choose = ((UIGridItem)m_dicClothGrid.mDataToTrans[m_dicClothGrid.mDataSource[i]].GetComponent<UIGridItem>()).mScripts[3] as UISprite;
+                UISprite choose = m_dicClothGrid.mDataToTrans[m_dicClothGrid.mDataSource[i]].GetComponent<UIGridItem>().mScripts[3] as UISprite;
                 if (choose.gameObject.activeInHierarchy)
                     choose.gameObject.SetActive(false);
             }

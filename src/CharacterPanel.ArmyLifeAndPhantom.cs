@@ -132,7 +132,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
             addProp = UtilTools.StringBuilder(TextManager.GetUIString(name), TextManager.GetUIString("UI210026"), LastAddProp);
             lb.text = UILabel.ForceBR(UtilTools.StringBuilder(taskNoText, "\n", addProp));
         }
-        else if ((int)info._ShowType == (int)ArmyLifePanel.ShowType.AllMax)
+        else if (info._ShowType == (int)ArmyLifePanel.ShowType.AllMax)
         {
             taskNoText = UtilTools.StringBuilder(typeName, string.Format(TextManager.GetUIString("UI600026"), nowTaskLv));
             addProp = UtilTools.StringBuilder(TextManager.GetUIString(name), TextManager.GetUIString("UI210026"), nowAddProp);

@@ -183,7 +183,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         else if (null != mAblity && mAblity.Contains(sender))
         {
             string tipKey = "UIAblity000";
-            int index = (int)mAblity.IndexOf(sender);
+            int index = mAblity.IndexOf(sender);
             // Index 0-9 gets an extra "0", so keys read UIAblity00000 to UIAblity00009 and then
             // UIAblity00010 onward. The key always has two digits after "UIAblity000".
             if (index < 10)
@@ -657,10 +657,10 @@ public partial class CharacterPanel : IView, IDataView, IRecord
     {
         // Only reply type 9 with state 1 opens the army-life panel, passing the count string, and
         // only if that panel is not already open.
-        int type = (int)list.GetInt(2);
+        int type = list.GetInt(2);
         if (type == 9)//军阶生涯查询人数
         {
-            int state = (int)list.GetInt(3);
+            int state = list.GetInt(3);
             if (state == 1)
             {
                 string countText = list.GetString(4);

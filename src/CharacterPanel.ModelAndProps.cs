@@ -783,7 +783,7 @@ public partial class CharacterPanel : IView,IDataView,IRecord
         mPlayer.QueryPropInt64("MaxHP", ref mRoleInfo.maxHP);
         mlblHPValue.text = UtilTools.StringBuilder(mRoleInfo.HP.ToString(), "/", mRoleInfo.maxHP.ToString());
         // The bar is 350 pixels at full health. For example, 600 out of 1200 gives a width of 175.
-        mspHPBar.width = (int)((float)mRoleInfo.HP / (float)mRoleInfo.maxHP * 350);
+        mspHPBar.width = (int)(mRoleInfo.HP / (float)mRoleInfo.maxHP * 350);
     }
     void OnExpChanged(IGameSceneObj sceneObj)
     {
@@ -796,7 +796,7 @@ public partial class CharacterPanel : IView,IDataView,IRecord
             mRoleInfo.upLevelEXP = mRoleInfo.EXP;
         }
         mlblEXPValue.text = UtilTools.StringBuilder(mRoleInfo.EXP.ToString(), "/", mRoleInfo.upLevelEXP.ToString());
-        mspEXPBar.width = (int)((float)mRoleInfo.EXP / (float)mRoleInfo.upLevelEXP * 350);
+        mspEXPBar.width = (int)(mRoleInfo.EXP / (float)mRoleInfo.upLevelEXP * 350);
 
         // After the sprite initializes, its width is raised to at least its left and right
         // borders, so a nearly empty bar still draws its caps.

@@ -251,7 +251,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
                     {
                         // The cast to object makes this a reference comparison, so it matches this
                         // exact node instance rather than an equal-looking one.
-                        if ((object)fashionNode == m_GridPhantomWeapon.mDataSource[n])
+                        if (fashionNode == m_GridPhantomWeapon.mDataSource[n])
                         {
                             m_GridPhantomWeapon.SetSelect(n);
                         }
@@ -261,7 +261,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
                 {
                     for (int n = 0; n < m_GridPhantomCloth.mDataSource.Count; n++)
                     {
-                        if ((object)fashionNode == m_GridPhantomCloth.mDataSource[n])
+                        if (fashionNode == m_GridPhantomCloth.mDataSource[n])
                         {
                             m_GridPhantomCloth.SetSelect(n);
                         }

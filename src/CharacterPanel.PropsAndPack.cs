@@ -18,7 +18,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
             }
             // The server value is in hundredths of a percent. 1234 becomes 12.34 before it is
             // passed to GetFloatOneLast and shown with a "%" suffix.
-            float tempDecCritDamageRate = (float)mRoleInfo.DecCritDamage * 0.01f;
+            float tempDecCritDamageRate = mRoleInfo.DecCritDamage * 0.01f;
             float decDamageRate = UtilTools.GetFloatOneLast(tempDecCritDamageRate);
             mlbDecCritDamageRate.text = UtilTools.StringBuilder(
             decDamageRate.ToString(string.Empty), "%");
@@ -38,7 +38,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
             }
             // The multiply is done in decimal, so 0.01 carries no binary rounding error. The
             // result is converted to float only for GetFloatOneLast.
-            decimal tempAddDamageRate = (decimal)mRoleInfo.AddDamageRate * 0.01m;
+            decimal tempAddDamageRate = mRoleInfo.AddDamageRate * 0.01m;
             float decDamageRate = UtilTools.GetFloatOneLast((float)tempAddDamageRate);
             mlbAddDamageRate.text = UtilTools.StringBuilder(
             decDamageRate.ToString(string.Empty), "%");
@@ -56,7 +56,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
                 mlbDecDamageRate.text = "0";
                 return;
             }
-            decimal tempDecDamageRate = (decimal)mRoleInfo.DecDamageRate * 0.01m;
+            decimal tempDecDamageRate = mRoleInfo.DecDamageRate * 0.01m;
             float decDamageRate = UtilTools.GetFloatOneLast((float)tempDecDamageRate);
             mlbDecDamageRate.text = UtilTools.StringBuilder(
             decDamageRate.ToString(string.Empty), "%");
@@ -195,7 +195,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
         }
         // Hundredths scaling as in the damage rates: 1234 becomes 12.34, which KeepOnePointNum
         // shows as "12.3%".
-        float tempRA = (float)mRoleInfo.RA * 0.01f;
+        float tempRA = mRoleInfo.RA * 0.01f;
         KeepOnePointNum(mlblRA, tempRA);
     }
     private void OnRECOVERChanged(IGameSceneObj sceneObj)
@@ -206,7 +206,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
             mlblRECOVER.text = "0";
             return;
         }
-        float tempAD = (float)mRoleInfo.RECOVER * 0.01f;
+        float tempAD = mRoleInfo.RECOVER * 0.01f;
         KeepOnePointNum(mlblRECOVER, tempAD);
     }
 
@@ -218,7 +218,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
             mlblADD.text = "0";
             return;
         }
-        float tempAD = (float)mRoleInfo.ADD * 0.01f;
+        float tempAD = mRoleInfo.ADD * 0.01f;
         KeepOnePointNum(mlblADD, tempAD);
     }
     private void OnREDUCEChanged(IGameSceneObj sceneObj)
@@ -229,7 +229,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
             mlblREDUCE.text = "0";
             return;
         }
-        float tempAD = (float)mRoleInfo.REDUCE * 0.01f;
+        float tempAD = mRoleInfo.REDUCE * 0.01f;
         KeepOnePointNum(mlblREDUCE, tempAD);
     }
     private void OnRDIZZINESSChanged(IGameSceneObj sceneObj)
@@ -385,7 +385,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
             vObj.QueryPropInt("redStarLevel", ref item.redStarLevel);    //红装星级
             tInfo.redStarLevel = item.redStarLevel;
 
-            item.additional = (object)tInfo;
+            item.additional = tInfo;
         }
         else if (item.itemType == "Fuwen")
         {
@@ -402,7 +402,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
             vObj.QueryPropInt("RandomPackage", ref info.modifyPackage);
             item.modifyPackage = info.modifyPackage.ToString();
             vObj.QueryPropInt("BattleAbility", ref item.battleAbility);  //战斗力
-            item.additional = (object)info;
+            item.additional = info;
         }
         else if (item.itemType == "Inscription")
         {
@@ -421,7 +421,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
             vObj.QueryPropInt("SuitType", ref itemAdditional.suitType);
             vObj.QueryPropInt("MainPropPack", ref itemAdditional.mainPropPack);
 
-            item.additional = (object)itemAdditional;
+            item.additional = itemAdditional;
         }
         else
         {

@@ -420,7 +420,7 @@ public partial class CharacterPanel : IView, IDataView, IRecord
 				// Progress is current contribution divided by the next rank's requirement. For
 				// example, 300 out of 1000 gives 0.3. At 0.1 or less, the bar's foreground is
 				// hidden rather than drawn as a sliver.
-				float rate = (float)p.MArmyContrib / (float)nextRankUnit.contrib;
+				float rate = p.MArmyContrib / (float)nextRankUnit.contrib;
 				if (rate <= 0.1f)
 				{
 					mBar.foregroundWidget.enabled = false;

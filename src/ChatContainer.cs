@@ -1007,7 +1007,7 @@ public class ChatContainer : MainViewContainer
                 ShowRecrdIng(false, string.Empty);
                 // Type value 0 and Complex both finish on the world channel; isOutRane tells the
                 // end call whether the message was dragged away to cancel.
-                if (((int)myChatType == 0) || myChatType == ChatDataManager.ChatType.Complex)
+                if ((myChatType == 0) || myChatType == ChatDataManager.ChatType.Complex)
                 {
                     LanvaVan.Instane.SnailAudioMessageEnd((int)SnailAudioChannelType.Wolrd, isOutRane);
                 }

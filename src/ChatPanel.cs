@@ -944,7 +944,7 @@ public class ChatPanel : IView
             {
                 if (LanvaVan.AudioPlatform)
                 {
-                    if (ChatDataManager.SayVoiceCondition((ChatDataManager.ChatType)mType))
+                    if (ChatDataManager.SayVoiceCondition(mType))
                     {
                         // Drag state is reset on each press so a previous cancel gesture does not
                         // carry over.
@@ -1240,7 +1240,7 @@ public class ChatPanel : IView
                     if (m_inputName.value != string.Empty)
                     {
                         GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT,
-                            (int)mType, (int)(0), WideString.ToWideString(message), WideString.ToWideString(m_inputName.value));
+                            (int)mType, 0, WideString.ToWideString(message), WideString.ToWideString(m_inputName.value));
                         //发送给自己-密令
                         ZenvaLor.Interface.IGameObj mPlayer = Instance.Get<Game>().mGameClient.GetCurrentPlayer();
                         string mName = string.Empty;
@@ -1265,7 +1265,7 @@ public class ChatPanel : IView
                 //广播-临时队预留
                 else if (mType == ChatDataManager.ChatType.Complex)
                 {
-                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, (int)ChatDataManager.ChatType.Complex, (int)(0), WideString.ToWideString(message));
+                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, (int)ChatDataManager.ChatType.Complex, 0, WideString.ToWideString(message));
                 }
                 //全服
                 else if (mType == ChatDataManager.ChatType.AllServerHorn)
@@ -1275,7 +1275,7 @@ public class ChatPanel : IView
                     if (count > 0)
                     {
                         GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT,
-                            (int)mType, (int)(0), WideString.ToWideString(message));
+                            (int)mType, 0, WideString.ToWideString(message));
 
                         // Other messages already queued mean this one goes out in position
                         // Count+1.
@@ -1298,7 +1298,7 @@ public class ChatPanel : IView
                 }
                 else
                 {
-                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, (int)mType, (int)(0), WideString.ToWideString(message));
+                    GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_CHAT, (int)mType, 0, WideString.ToWideString(message));
                 }
             }
 

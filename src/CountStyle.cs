@@ -3,7 +3,7 @@
 /// </summary>
 public enum CountStyle
 {
-    COUNT_ALONE = (int)SecretManager.SecretType.ALONE,       //个人
-    COUNT_SCREEN = (int)SecretManager.SecretType.TEAMWORK,   //组队
-    COUNT_SECRET = (int)SecretManager.SecretType.PET,        //宠物秘境
+    COUNT_ALONE = SecretManager.SecretType.ALONE,       //个人
+    COUNT_SCREEN = SecretManager.SecretType.TEAMWORK,   //组队
+    COUNT_SECRET = SecretManager.SecretType.PET,        //宠物秘境
 }

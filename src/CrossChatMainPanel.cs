@@ -286,7 +286,7 @@ public class CrossChatMainPanel : IView
             // once under 50 remains.
             while (i < length)
             {
-                glyph = (int)newtext[i];
+                glyph = newtext[i];
                 // 91 is '['. A tag that NGUIText.ParseSymbol accepts, such as a colour, is copied
                 // whole and costs no width, so tags are never split by the cut.
                 if (glyph == 91)

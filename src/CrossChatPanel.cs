@@ -99,7 +99,7 @@ public class CrossChatPanel : IView
             m_tabs.list[0].gameObject.SetActive(false);
             m_tabs.list[1].transform.localPosition = m_tabs.list[0].transform.localPosition;
         }
-        this.OnShow((object)((!inCrossWarScene) ? 0 : 1));
+        this.OnShow((!inCrossWarScene) ? 0 : 1);
     }
 
     public override void OnShow(object value)
@@ -765,12 +765,12 @@ public class CrossChatPanel : IView
             // The vertical drag is accumulated. Past SnailAudioTools.cancalY the recording is
             // marked as cancelled; the tip only changes when the threshold is crossed.
             inputMouse += ((Vector2)param).y;
-            if (inputMouse <= (float)SnailAudioTools.cancalY && isOutRane)
+            if (inputMouse <= SnailAudioTools.cancalY && isOutRane)
             {
                 isOutRane = false;
                 ShowRecrdIng(true, ChatItem.voiceStateName_003);
             }
-            else if (inputMouse > (float)SnailAudioTools.cancalY && !isOutRane)
+            else if (inputMouse > SnailAudioTools.cancalY && !isOutRane)
             {
                 isOutRane = true;
                 ShowRecrdIng(true, ChatItem.voiceStateName_004);

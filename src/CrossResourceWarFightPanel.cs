@@ -220,7 +220,7 @@ public class CrossResourceWarFightPanel : IView
         if (nCurOreCount > 0)
         {
             mSliderLoad.foregroundWidget.alpha = 1;
-            mSliderLoad.value = (float)nCurOreCount / (float)nCurMaxCount;
+            mSliderLoad.value = nCurOreCount / (float)nCurMaxCount;
 
             // The first threshold is read without a count check, so SetBuffValue must have filled
             // the list before this runs.

@@ -251,7 +251,7 @@ public class CrossResourceWarMainPanel : IView
 			return;
 		}
 		// Selected tab gets sprite "anniu2", the rest "anniu1".
-		for (int i = 0; i < (int)TabCount; ++i)
+		for (int i = 0; i < TabCount; ++i)
 		{
 			this.TabSprites[i].spriteName = (i == tag) ? "anniu2" : "anniu1";
 		}

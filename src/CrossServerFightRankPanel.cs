@@ -323,7 +323,7 @@ public class CrossServerFightRankPanel : IView
                     item.player_index = start++;
                     item.player_uniqueId = data.GetString(p++);
                     item.player_score = data.GetString(p++);
-                    info = (string)data.GetString(p++);
+                    info = data.GetString(p++);
                     if (!string.IsNullOrEmpty(info))
                     {
                         item.info = info;

@@ -43,7 +43,7 @@ public class CrossServerManager
 
                     // time is used as the timer delay in the timer's own units; the connection
                     // happens when it fires.
-                    TimerManager.AddTimer(CONNECTFIGHTSERVERTIMEKEY, (float)time, OnChangeConnectServer);
+                    TimerManager.AddTimer(CONNECTFIGHTSERVERTIMEKEY, time, OnChangeConnectServer);
 
                     ZenvaLor.Interface.IGameClient mGameClient = Instance.Get<Game>().mGameClient;
                     if (null != mGameClient)

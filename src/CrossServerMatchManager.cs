@@ -377,7 +377,7 @@ public class CrossServerMatchManager
     //二次提示跨服，暂用该套设计，剥离其他可能受寻宝提示框影响的系统；这个设计也有点暴力的不严谨，如果有第二条线并行，会受影响
     public static void OnRemindUseEnterServer()
     {
-        PromptType data = PoolManager.PopObject<PromptType>((int)PoolObjHandleType.PromptType);
+        PromptType data = PoolManager.PopObject<PromptType>(PoolObjHandleType.PromptType);
         data.layer = 3;
         data.title = TextManager.GetUIString("UI30108");  //提示
         data.content = TextManager.GetUIString("UI231026");  //是否进入跨服战斗
@@ -395,7 +395,7 @@ public class CrossServerMatchManager
 
     public static void OnRemindUseEnterCrossServerTeam()
     {
-        PromptType data = PoolManager.PopObject<PromptType>((int)PoolObjHandleType.PromptType);
+        PromptType data = PoolManager.PopObject<PromptType>(PoolObjHandleType.PromptType);
         data.layer = 3;
         data.title = TextManager.GetUIString("UI30108");  //提示
         data.content = TextManager.GetUIString("UI231026");  //是否进入跨服战斗

@@ -55,7 +55,7 @@ public class CrossTeamBossMainPanel : IView {
 	public CrossTeamBossMainPanel() : base("CrossTeamBossMainPanel") {
 		this.isDefault = true;
 		this.bAdaptUIZ = true;
-		this.uiFlag = (int)UIFlag.MapScene;
+		this.uiFlag = UIFlag.MapScene;
 	}
 
 	//空气墙碰撞配置

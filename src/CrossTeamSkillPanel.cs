@@ -41,7 +41,7 @@ public class CrossTeamSkillPanel : IView
 		// A popup on a black background. The main panel opens and destroys it as its tab 2.
 		isPop = true;
 		isShowBlackBg=true;
-		uiFlag=(int)UIFlag.PopWindow;
+		uiFlag= UIFlag.PopWindow;
 	}
 	
 	public override void OnStart()

@@ -258,7 +258,7 @@ public class DragonAudio
 
         LogSystem.LogWarning("Login Voice Room State = state" + state + ",roomtype = " + roomtype);
 
-        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_VOICE, new object[] { (int)eSnailVoiceSubMsg_C2S.eSnailVoiceSubMsg_C2S_ReportJoinChannelStatus, roomtype, (int)state });
+        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_VOICE, new object[] { (int)eSnailVoiceSubMsg_C2S.eSnailVoiceSubMsg_C2S_ReportJoinChannelStatus, roomtype, state });
     }
 
     public static void AutoPlayVoice(bool isSelfMsg, bool isHadRead, int chatType, string msgContent)

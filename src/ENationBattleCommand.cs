@@ -4,7 +4,7 @@
 /// </summary>
 public enum ENationBattleCommand
 {
-    NationBattleCommand_GoIn = (int)NationData.CSNationBattleMsg.CS_NATION_BATTLE_SWITCH_NATION,                  //选择进入的阵营
-    NationBattleCommand_LeaveNationWar = (int)NationData.CSNationBattleMsg.CS_NATION_BATTLE_ASK_QUIT_NATION_BATTLE, //退出国战
-    NationBattleCommand_SelectBuff = (int)NationData.CSNationBattleMsg.CS_NATION_BATTLE_SWITCH_BUFF,              //选择增益
+    NationBattleCommand_GoIn = NationData.CSNationBattleMsg.CS_NATION_BATTLE_SWITCH_NATION,                  //选择进入的阵营
+    NationBattleCommand_LeaveNationWar = NationData.CSNationBattleMsg.CS_NATION_BATTLE_ASK_QUIT_NATION_BATTLE, //退出国战
+    NationBattleCommand_SelectBuff = NationData.CSNationBattleMsg.CS_NATION_BATTLE_SWITCH_BUFF,              //选择增益
 }

@@ -8,5 +8,5 @@ public enum EQUIP_TYPE
     Gun_2 = 102,
     Sword = 103,
     NewHandGun = 104,
-    Wing_Skyfallen = (int)GameDefine_Globe.PACK_TYPE_EQUIP.ET_WING,
+    Wing_Skyfallen = GameDefine_Globe.PACK_TYPE_EQUIP.ET_WING,
 }

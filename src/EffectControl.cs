@@ -1331,7 +1331,7 @@ public class EffectControl : MonoBehaviour
             }
             // Slot 0 means a world-space placement at the offset rotated by the caster's facing,
             // not parented. bFollow makes it track the visual root afterward.
-            if ((int)info.InParent == 0)
+            if (info.InParent == 0)
             {
                 Vector3 mPos = Vector3.zero;
                 mPos.x = info.OffsetX;

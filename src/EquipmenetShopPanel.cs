@@ -1064,7 +1064,7 @@ public class EquipmenetShopPanel : IView
                 {
                     FristRechageItem rechageinfo = new FristRechageItem();
                     rechageinfo.Id = Need[i * 2];
-                    ItemInfo itemInfo = UtilsProp.GetItemInfo(rechageinfo.Id, (int)0);
+                    ItemInfo itemInfo = UtilsProp.GetItemInfo(rechageinfo.Id, 0);
                     if (itemInfo != null)
                     {
                         rechageinfo.itemId = rechageinfo.Id;
@@ -1113,7 +1113,7 @@ public class EquipmenetShopPanel : IView
                     {
                         FristRechageItem rechageinfo = new FristRechageItem();
                         rechageinfo.Id = itemDatas[i * 2];
-                        ItemInfo itemInfo = UtilsProp.GetItemInfo(rechageinfo.Id, (int)0);
+                        ItemInfo itemInfo = UtilsProp.GetItemInfo(rechageinfo.Id, 0);
                         if (itemInfo != null)
                         {
                             rechageinfo.itemId = rechageinfo.Id;
@@ -1225,7 +1225,7 @@ public class EquipmenetShopPanel : IView
                 {
                     FristRechageItem rechageinfo = new FristRechageItem();
                     rechageinfo.Id = Need[i * 2];
-                    ItemInfo itemInfo = UtilsProp.GetItemInfo(rechageinfo.Id, (int)0);
+                    ItemInfo itemInfo = UtilsProp.GetItemInfo(rechageinfo.Id, 0);
                     if (itemInfo != null)
                     {
                         rechageinfo.itemId = rechageinfo.Id;
@@ -1402,7 +1402,7 @@ public class EquipmenetShopPanel : IView
                         {
                             FristRechageItem rechageinfo = new FristRechageItem();
                             rechageinfo.Id = Need[i * 2];
-                            ItemInfo itemInfo = UtilsProp.GetItemInfo(rechageinfo.Id, (int)0);
+                            ItemInfo itemInfo = UtilsProp.GetItemInfo(rechageinfo.Id, 0);
                             if (itemInfo != null)
                             {
                                 rechageinfo.itemId = rechageinfo.Id;
@@ -1436,7 +1436,7 @@ public class EquipmenetShopPanel : IView
                             {
                                 FristRechageItem rechageinfo = new FristRechageItem();
                                 rechageinfo.Id = itemDatas[i*2];
-                                ItemInfo itemInfo = UtilsProp.GetItemInfo(rechageinfo.Id, (int)0);
+                                ItemInfo itemInfo = UtilsProp.GetItemInfo(rechageinfo.Id, 0);
                                 if (itemInfo != null)
                                 {
                                     rechageinfo.itemId = rechageinfo.Id;

@@ -1296,7 +1296,7 @@ public class EquipmentTipsPanel : IView
                     }
 
                     //拖动标志
-                    UISprite arrowTip = CreateSprite(0, (int)RealHeight() - reserveWidth, "tipsjiantou", 1.0f);
+                    UISprite arrowTip = CreateSprite(0, RealHeight() - reserveWidth, "tipsjiantou", 1.0f);
                     arrowInfo = new ScrollDragArrowInfo(arrowTip, myScrollView, scrollView);
                     arrowInfo.OnShow();
                 }
@@ -1388,7 +1388,7 @@ public class EquipmentTipsPanel : IView
             UILabel label = null;
             if (Language.LanguageVersion == Language.LanguageType.Korea)
             {
-                label = CreateLabel(-160, (int)RealHeight(addScroll) - 6, 20, itemName, "LabelItemName", UIWidget.Pivot.TopLeft);
+                label = CreateLabel(-160, RealHeight(addScroll) - 6, 20, itemName, "LabelItemName", UIWidget.Pivot.TopLeft);
             }
             else if (Language.LanguageVersion == Language.LanguageType.NorthAmerica
                 || Language.LanguageVersion == Language.LanguageType.Russia
@@ -1396,11 +1396,11 @@ public class EquipmentTipsPanel : IView
                 || Language.LanguageVersion == Language.LanguageType.Thailand
                 || Language.LanguageVersion == Language.LanguageType.Indonesia)
             {
-                label = CreateLabel(-160, (int)RealHeight(addScroll) - 2, 20, itemName, "LabelItemName", UIWidget.Pivot.TopLeft);
+                label = CreateLabel(-160, RealHeight(addScroll) - 2, 20, itemName, "LabelItemName", UIWidget.Pivot.TopLeft);
             }
             else
             {
-                label = CreateLabel(-160, (int)RealHeight(addScroll) - 13, 26, itemName, "LabelItemName", UIWidget.Pivot.TopLeft);
+                label = CreateLabel(-160, RealHeight(addScroll) - 13, 26, itemName, "LabelItemName", UIWidget.Pivot.TopLeft);
             }
 
             if (addScroll)
@@ -1421,7 +1421,7 @@ public class EquipmentTipsPanel : IView
                     string strenDes = "[" + COLOR_WHITE + "]" + TextManager.GetUIString("BracketL") + TextManager.GetUIString("UI60000") + "[-]" + "[" + COLOR_GREEN + "]" + "+" + boxLv + "[-]" + "[" + COLOR_WHITE + "]" + TextManager.GetUIString("BracketR");
                     if (Language.LanguageVersion == Language.LanguageType.Korea)
                     {
-                        label = CreateLabel(-160, (int)RealHeight(addScroll) - 29, 20, strenDes, "LabelStrenNum", UIWidget.Pivot.TopLeft);
+                        label = CreateLabel(-160, RealHeight(addScroll) - 29, 20, strenDes, "LabelStrenNum", UIWidget.Pivot.TopLeft);
                     }
                     else if (Language.LanguageVersion == Language.LanguageType.NorthAmerica
                         || Language.LanguageVersion == Language.LanguageType.Russia
@@ -1429,11 +1429,11 @@ public class EquipmentTipsPanel : IView
                         || Language.LanguageVersion == Language.LanguageType.Thailand
                         || Language.LanguageVersion == Language.LanguageType.Indonesia)
                     {
-                        label = CreateLabel(-160, (int)RealHeight(addScroll) - 25, 20, strenDes, "LabelStrenNum", UIWidget.Pivot.TopLeft);
+                        label = CreateLabel(-160, RealHeight(addScroll) - 25, 20, strenDes, "LabelStrenNum", UIWidget.Pivot.TopLeft);
                     }
                     else
                     {
-                        label = CreateLabel(-29, (int)RealHeight(addScroll) - 13, 26, strenDes, "LabelStrenNum", UIWidget.Pivot.TopLeft);
+                        label = CreateLabel(-29, RealHeight(addScroll) - 13, 26, strenDes, "LabelStrenNum", UIWidget.Pivot.TopLeft);
                     }
 
                     if (addScroll)
@@ -1474,18 +1474,18 @@ public class EquipmentTipsPanel : IView
             UILabel label = null;
             if (Language.LanguageVersion == Language.LanguageType.Korea)
             {
-                label = CreateLabel(-160, (int)RealHeight(addScroll) - 6, 20, itemName, "LabelItemName", UIWidget.Pivot.TopLeft);
+                label = CreateLabel(-160, RealHeight(addScroll) - 6, 20, itemName, "LabelItemName", UIWidget.Pivot.TopLeft);
             }
             else if (Language.LanguageVersion == Language.LanguageType.NorthAmerica 
                 || Language.LanguageVersion == Language.LanguageType.Russia 
                 || Language.LanguageVersion == Language.LanguageType.Thailand
                 || Language.LanguageVersion == Language.LanguageType.Indonesia)
             {
-                label = CreateLabel(-160, (int)RealHeight(addScroll) - 2, 20, itemName, "LabelItemName", UIWidget.Pivot.TopLeft);
+                label = CreateLabel(-160, RealHeight(addScroll) - 2, 20, itemName, "LabelItemName", UIWidget.Pivot.TopLeft);
             }
             else
             {
-                label = CreateLabel(-160, (int)RealHeight(addScroll) - 13, 26, itemName, "LabelItemName", UIWidget.Pivot.TopLeft);
+                label = CreateLabel(-160, RealHeight(addScroll) - 13, 26, itemName, "LabelItemName", UIWidget.Pivot.TopLeft);
             }
             if (addScroll)
             {
@@ -1503,18 +1503,18 @@ public class EquipmentTipsPanel : IView
 
                     if (Language.LanguageVersion == Language.LanguageType.Korea)
                     {
-                        label = CreateLabel(-160, (int)RealHeight(addScroll) - 29, 20, strenDes, "LabelStrenNum", UIWidget.Pivot.TopLeft);
+                        label = CreateLabel(-160, RealHeight(addScroll) - 29, 20, strenDes, "LabelStrenNum", UIWidget.Pivot.TopLeft);
                     }
                     else if (Language.LanguageVersion == Language.LanguageType.NorthAmerica 
                         || Language.LanguageVersion == Language.LanguageType.Russia
                         || Language.LanguageVersion == Language.LanguageType.Thailand
                         || Language.LanguageVersion == Language.LanguageType.Indonesia)
                     {
-                        label = CreateLabel(-160, (int)RealHeight(addScroll) - 25, 20, strenDes, "LabelStrenNum", UIWidget.Pivot.TopLeft);
+                        label = CreateLabel(-160, RealHeight(addScroll) - 25, 20, strenDes, "LabelStrenNum", UIWidget.Pivot.TopLeft);
                     }
                     else
                     {
-                        label = CreateLabel(-29, (int)RealHeight(addScroll) - 18, 26, strenDes, "LabelStrenNum", UIWidget.Pivot.TopLeft);
+                        label = CreateLabel(-29, RealHeight(addScroll) - 18, 26, strenDes, "LabelStrenNum", UIWidget.Pivot.TopLeft);
                     }
 
                     if (addScroll)
@@ -1534,7 +1534,7 @@ public class EquipmentTipsPanel : IView
 
         private void InsertLine(int height, bool addScroll)
         {
-            GameObject line = CreateOneObject(-1.28f, (int)((height)), m_LineObj, "Line");
+            GameObject line = CreateOneObject(-1.28f, (height), m_LineObj, "Line");
             if (addScroll)
             {
                 AddToList(line);
@@ -1573,7 +1573,7 @@ public class EquipmentTipsPanel : IView
             }
 
             // The top line sits 10 above the cursor so that it overlaps the title's bottom margin.
-            InsertLine((int)RealHeight(addScroll) + 10, addScroll);
+            InsertLine(RealHeight(addScroll) + 10, addScroll);
 
             // 战力
             if (m_info.battleAbility > 0)
@@ -1581,11 +1581,11 @@ public class EquipmentTipsPanel : IView
                 UISprite lpicbp;
                 if (Language.LanguageVersion == Language.LanguageType.Russia)
                 {
-                    lpicbp = CreateArtSprite(-35, (int)RealHeight(addScroll) - 67, "zhandouli", 1.0f);
+                    lpicbp = CreateArtSprite(-35, RealHeight(addScroll) - 67, "zhandouli", 1.0f);
                 }
                 else
                 {
-                    lpicbp = CreateArtSprite(-45, (int)RealHeight(addScroll) - 67, "zhandouli", 1.0f);
+                    lpicbp = CreateArtSprite(-45, RealHeight(addScroll) - 67, "zhandouli", 1.0f);
                 }
 
                 if (addScroll)
@@ -1596,11 +1596,11 @@ public class EquipmentTipsPanel : IView
                 UINumLabel bplp;
                 if (Language.LanguageVersion == Language.LanguageType.Russia)
                 {
-                    bplp = CreateArtLabel(20, (int)RealHeight(addScroll) - 73, 30, m_info.battleAbility.ToString(), "zdl", "LabelBattlePointValue", UIWidget.Pivot.Left);
+                    bplp = CreateArtLabel(20, RealHeight(addScroll) - 73, 30, m_info.battleAbility.ToString(), "zdl", "LabelBattlePointValue", UIWidget.Pivot.Left);
                 }
                 else
                 {
-                    bplp = CreateArtLabel(-8, (int)RealHeight(addScroll) - 73, 30, m_info.battleAbility.ToString(), "zdl", "LabelBattlePointValue", UIWidget.Pivot.Left);
+                    bplp = CreateArtLabel(-8, RealHeight(addScroll) - 73, 30, m_info.battleAbility.ToString(), "zdl", "LabelBattlePointValue", UIWidget.Pivot.Left);
                 }
 
                 if (addScroll)
@@ -1698,15 +1698,15 @@ public class EquipmentTipsPanel : IView
 
             if (Language.LanguageVersion == Language.LanguageType.NorthAmerica)
             {
-                lpro = CreateColorLabel(-76, (int)RealHeight(addScroll) + 2, 20, COLOR_RICE, TextManager.GetUIString("UI17003"), "LabelJobReq", UIWidget.Pivot.TopLeft);
+                lpro = CreateColorLabel(-76, RealHeight(addScroll) + 2, 20, COLOR_RICE, TextManager.GetUIString("UI17003"), "LabelJobReq", UIWidget.Pivot.TopLeft);
             }
             else if(Language.LanguageVersion == Language.LanguageType.Russia)
             { 
-                lpro = CreateColorLabel(-76, (int)RealHeight(addScroll) + 2, 16, COLOR_RICE, TextManager.GetUIString("UI17003"), "LabelJobReq", UIWidget.Pivot.TopLeft);
+                lpro = CreateColorLabel(-76, RealHeight(addScroll) + 2, 16, COLOR_RICE, TextManager.GetUIString("UI17003"), "LabelJobReq", UIWidget.Pivot.TopLeft);
             }
             else
             {
-                lpro = CreateColorLabel(-76, (int)RealHeight(addScroll) + 2, 21, COLOR_RICE, TextManager.GetUIString("UI17003"), "LabelJobReq", UIWidget.Pivot.TopLeft);
+                lpro = CreateColorLabel(-76, RealHeight(addScroll) + 2, 21, COLOR_RICE, TextManager.GetUIString("UI17003"), "LabelJobReq", UIWidget.Pivot.TopLeft);
             }
             if (addScroll)
             {
@@ -1746,27 +1746,27 @@ public class EquipmentTipsPanel : IView
             }
             if (Language.LanguageVersion == Language.LanguageType.NorthAmerica)
             {
-                lpro = CreateColorLabel(36, (int)RealHeight(addScroll) + 2, 20, jobColor, strJobName, "LabelJob", UIWidget.Pivot.TopLeft);
+                lpro = CreateColorLabel(36, RealHeight(addScroll) + 2, 20, jobColor, strJobName, "LabelJob", UIWidget.Pivot.TopLeft);
             }
             else if (Language.LanguageVersion == Language.LanguageType.Russia)
             {
-                lpro = CreateColorLabel(-13, (int)RealHeight(addScroll) + 2, 16, jobColor, strJobName, "LabelJob", UIWidget.Pivot.TopLeft);
+                lpro = CreateColorLabel(-13, RealHeight(addScroll) + 2, 16, jobColor, strJobName, "LabelJob", UIWidget.Pivot.TopLeft);
                 lpro.overflowMethod = UILabel.Overflow.ResizeHeight;
                 lpro.maxLineCount = 2;
                 lpro.SetDimensions(198, lpro.height);
             }
             else if (Language.LanguageVersion == Language.LanguageType.Indonesia)
             {
-                lpro = CreateColorLabel(-10, (int)RealHeight(addScroll) + 2, 21, jobColor, strJobName, "LabelJob", UIWidget.Pivot.TopLeft);
+                lpro = CreateColorLabel(-10, RealHeight(addScroll) + 2, 21, jobColor, strJobName, "LabelJob", UIWidget.Pivot.TopLeft);
             }
             else if (Language.LanguageVersion == Language.LanguageType.Thailand)
             {
-                lpro = CreateColorLabel(-10, (int)RealHeight(addScroll) + 2, 21, jobColor, strJobName, "LabelJob", UIWidget.Pivot.TopLeft);
+                lpro = CreateColorLabel(-10, RealHeight(addScroll) + 2, 21, jobColor, strJobName, "LabelJob", UIWidget.Pivot.TopLeft);
                 lpro.SetDimensions(120, 22);
             }
             else
             {
-                lpro = CreateColorLabel(8, (int)RealHeight(addScroll) + 2, 21, jobColor, strJobName, "LabelJob", UIWidget.Pivot.TopLeft);
+                lpro = CreateColorLabel(8, RealHeight(addScroll) + 2, 21, jobColor, strJobName, "LabelJob", UIWidget.Pivot.TopLeft);
             }
 
             if (addScroll)
@@ -1780,11 +1780,11 @@ public class EquipmentTipsPanel : IView
                 //星阶数
                 if (Language.LanguageVersion == Language.LanguageType.Indonesia || Language.LanguageVersion == Language.LanguageType.Russia)
                 {
-                    lpro = CreateColorLabel(-76, (int)RealHeight(addScroll) - 18, 21, COLOR_RICE, TextManager.GetUIString("UI17021"), "LabelStarLvReq", UIWidget.Pivot.TopLeft);
+                    lpro = CreateColorLabel(-76, RealHeight(addScroll) - 18, 21, COLOR_RICE, TextManager.GetUIString("UI17021"), "LabelStarLvReq", UIWidget.Pivot.TopLeft);
                 }
                 else
                 {
-                    lpro = CreateColorLabel(-76, (int)RealHeight(addScroll) - 28, 21, COLOR_RICE, TextManager.GetUIString("UI17021"), "LabelStarLvReq", UIWidget.Pivot.TopLeft);
+                    lpro = CreateColorLabel(-76, RealHeight(addScroll) - 28, 21, COLOR_RICE, TextManager.GetUIString("UI17021"), "LabelStarLvReq", UIWidget.Pivot.TopLeft);
                 }
 
                 if (addScroll)
@@ -1807,27 +1807,27 @@ public class EquipmentTipsPanel : IView
                 {
                     if (Language.LanguageVersion == Language.LanguageType.Indonesia || Language.LanguageVersion == Language.LanguageType.Russia || Language.LanguageVersion == Language.LanguageType.Thailand)
                     {
-                        xingji1 = GreateStarSprite(-68, (int)RealHeight(addScroll) - 46, xingSpr1, "xingji2", 1.0f);
+                        xingji1 = GreateStarSprite(-68, RealHeight(addScroll) - 46, xingSpr1, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji1.gameObject);
                         }
-                        xingji2 = GreateStarSprite(-41, (int)RealHeight(addScroll) - 46, xingSpr2, "xingji2", 1.0f);
+                        xingji2 = GreateStarSprite(-41, RealHeight(addScroll) - 46, xingSpr2, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji2.gameObject);
                         }
-                        xingji3 = GreateStarSprite(-14, (int)RealHeight(addScroll) - 46, xingSpr3, "xingji2", 1.0f);
+                        xingji3 = GreateStarSprite(-14, RealHeight(addScroll) - 46, xingSpr3, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji3.gameObject);
                         }
-                        xingji4 = GreateStarSprite(13, (int)RealHeight(addScroll) - 46, xingSpr4, "xingji2", 1.0f);
+                        xingji4 = GreateStarSprite(13, RealHeight(addScroll) - 46, xingSpr4, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji4.gameObject);
                         }
-                        xingji5 = GreateStarSprite(40, (int)RealHeight(addScroll) - 46, xingSpr5, "xingji2", 1.0f);
+                        xingji5 = GreateStarSprite(40, RealHeight(addScroll) - 46, xingSpr5, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji5.gameObject);
@@ -1835,27 +1835,27 @@ public class EquipmentTipsPanel : IView
                     }
                     else
                     {
-                        xingji1 = GreateStarSprite(13, (int)RealHeight(addScroll) - 37, xingSpr1, "xingji2", 1.0f);
+                        xingji1 = GreateStarSprite(13, RealHeight(addScroll) - 37, xingSpr1, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji1.gameObject);
                         }
-                        xingji2 = GreateStarSprite(40, (int)RealHeight(addScroll) - 37, xingSpr2, "xingji2", 1.0f);
+                        xingji2 = GreateStarSprite(40, RealHeight(addScroll) - 37, xingSpr2, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji2.gameObject);
                         }
-                        xingji3 = GreateStarSprite(67, (int)RealHeight(addScroll) - 37, xingSpr3, "xingji2", 1.0f);
+                        xingji3 = GreateStarSprite(67, RealHeight(addScroll) - 37, xingSpr3, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji3.gameObject);
                         }
-                        xingji4 = GreateStarSprite(94, (int)RealHeight(addScroll) - 37, xingSpr4, "xingji2", 1.0f);
+                        xingji4 = GreateStarSprite(94, RealHeight(addScroll) - 37, xingSpr4, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji4.gameObject);
                         }
-                        xingji5 = GreateStarSprite(121, (int)RealHeight(addScroll) - 37, xingSpr5, "xingji2", 1.0f);
+                        xingji5 = GreateStarSprite(121, RealHeight(addScroll) - 37, xingSpr5, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji5.gameObject);
@@ -1868,27 +1868,27 @@ public class EquipmentTipsPanel : IView
                 {
                     if (Language.LanguageVersion == Language.LanguageType.Indonesia || Language.LanguageVersion == Language.LanguageType.Russia || Language.LanguageVersion == Language.LanguageType.Thailand)
                     {
-                        xingji1 = GreateStarSprite(-68, (int)RealHeight(addScroll) - 46, xingSpr1, "xingji1", 1.0f);
+                        xingji1 = GreateStarSprite(-68, RealHeight(addScroll) - 46, xingSpr1, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji1.gameObject);
                         }
-                        xingji2 = GreateStarSprite(-41, (int)RealHeight(addScroll) - 46, xingSpr2, "xingji2", 1.0f);
+                        xingji2 = GreateStarSprite(-41, RealHeight(addScroll) - 46, xingSpr2, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji2.gameObject);
                         }
-                        xingji3 = GreateStarSprite(-14, (int)RealHeight(addScroll) - 46, xingSpr3, "xingji2", 1.0f);
+                        xingji3 = GreateStarSprite(-14, RealHeight(addScroll) - 46, xingSpr3, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji3.gameObject);
                         }
-                        xingji4 = GreateStarSprite(13, (int)RealHeight(addScroll) - 46, xingSpr4, "xingji2", 1.0f);
+                        xingji4 = GreateStarSprite(13, RealHeight(addScroll) - 46, xingSpr4, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji4.gameObject);
                         }
-                        xingji5 = GreateStarSprite(40, (int)RealHeight(addScroll) - 46, xingSpr5, "xingji2", 1.0f);
+                        xingji5 = GreateStarSprite(40, RealHeight(addScroll) - 46, xingSpr5, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji5.gameObject);
@@ -1896,27 +1896,27 @@ public class EquipmentTipsPanel : IView
                     }
                     else
                     {
-                        xingji1 = GreateStarSprite(13, (int)RealHeight(addScroll) - 37, xingSpr1, "xingji1", 1.0f);
+                        xingji1 = GreateStarSprite(13, RealHeight(addScroll) - 37, xingSpr1, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji1.gameObject);
                         }
-                        xingji2 = GreateStarSprite(40, (int)RealHeight(addScroll) - 37, xingSpr2, "xingji2", 1.0f);
+                        xingji2 = GreateStarSprite(40, RealHeight(addScroll) - 37, xingSpr2, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji2.gameObject);
                         }
-                        xingji3 = GreateStarSprite(67, (int)RealHeight(addScroll) - 37, xingSpr3, "xingji2", 1.0f);
+                        xingji3 = GreateStarSprite(67, RealHeight(addScroll) - 37, xingSpr3, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji3.gameObject);
                         }
-                        xingji4 = GreateStarSprite(94, (int)RealHeight(addScroll) - 37, xingSpr4, "xingji2", 1.0f);
+                        xingji4 = GreateStarSprite(94, RealHeight(addScroll) - 37, xingSpr4, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji4.gameObject);
                         }
-                        xingji5 = GreateStarSprite(121, (int)RealHeight(addScroll) - 37, xingSpr5, "xingji2", 1.0f);
+                        xingji5 = GreateStarSprite(121, RealHeight(addScroll) - 37, xingSpr5, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji5.gameObject);
@@ -1927,27 +1927,27 @@ public class EquipmentTipsPanel : IView
                 {
                     if (Language.LanguageVersion == Language.LanguageType.Indonesia || Language.LanguageVersion == Language.LanguageType.Russia || Language.LanguageVersion == Language.LanguageType.Thailand)
                     {
-                        xingji1 = GreateStarSprite(-68, (int)RealHeight(addScroll) - 46, xingSpr1, "xingji1", 1.0f);
+                        xingji1 = GreateStarSprite(-68, RealHeight(addScroll) - 46, xingSpr1, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji1.gameObject);
                         }
-                        xingji2 = GreateStarSprite(-41, (int)RealHeight(addScroll) - 46, xingSpr2, "xingji1", 1.0f);
+                        xingji2 = GreateStarSprite(-41, RealHeight(addScroll) - 46, xingSpr2, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji2.gameObject);
                         }
-                        xingji3 = GreateStarSprite(-14, (int)RealHeight(addScroll) - 46, xingSpr3, "xingji2", 1.0f);
+                        xingji3 = GreateStarSprite(-14, RealHeight(addScroll) - 46, xingSpr3, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji3.gameObject);
                         }
-                        xingji4 = GreateStarSprite(13, (int)RealHeight(addScroll) - 46, xingSpr4, "xingji2", 1.0f);
+                        xingji4 = GreateStarSprite(13, RealHeight(addScroll) - 46, xingSpr4, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji4.gameObject);
                         }
-                        xingji5 = GreateStarSprite(40, (int)RealHeight(addScroll) - 46, xingSpr5, "xingji2", 1.0f);
+                        xingji5 = GreateStarSprite(40, RealHeight(addScroll) - 46, xingSpr5, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji5.gameObject);
@@ -1955,27 +1955,27 @@ public class EquipmentTipsPanel : IView
                     }
                     else
                     {
-                        xingji1 = GreateStarSprite(13, (int)RealHeight(addScroll) - 37, xingSpr1, "xingji1", 1.0f);
+                        xingji1 = GreateStarSprite(13, RealHeight(addScroll) - 37, xingSpr1, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji1.gameObject);
                         }
-                        xingji2 = GreateStarSprite(40, (int)RealHeight(addScroll) - 37, xingSpr2, "xingji1", 1.0f);
+                        xingji2 = GreateStarSprite(40, RealHeight(addScroll) - 37, xingSpr2, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji2.gameObject);
                         }
-                        xingji3 = GreateStarSprite(67, (int)RealHeight(addScroll) - 37, xingSpr3, "xingji2", 1.0f);
+                        xingji3 = GreateStarSprite(67, RealHeight(addScroll) - 37, xingSpr3, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji3.gameObject);
                         }
-                        xingji4 = GreateStarSprite(94, (int)RealHeight(addScroll) - 37, xingSpr4, "xingji2", 1.0f);
+                        xingji4 = GreateStarSprite(94, RealHeight(addScroll) - 37, xingSpr4, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji4.gameObject);
                         }
-                        xingji5 = GreateStarSprite(121, (int)RealHeight(addScroll) - 37, xingSpr5, "xingji2", 1.0f);
+                        xingji5 = GreateStarSprite(121, RealHeight(addScroll) - 37, xingSpr5, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji5.gameObject);
@@ -1988,27 +1988,27 @@ public class EquipmentTipsPanel : IView
 
                     if (Language.LanguageVersion == Language.LanguageType.Indonesia || Language.LanguageVersion == Language.LanguageType.Russia || Language.LanguageVersion == Language.LanguageType.Thailand)
                     {
-                        xingji1 = GreateStarSprite(-68, (int)RealHeight(addScroll) - 46, xingSpr1, "xingji1", 1.0f);
+                        xingji1 = GreateStarSprite(-68, RealHeight(addScroll) - 46, xingSpr1, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji1.gameObject);
                         }
-                        xingji2 = GreateStarSprite(-41, (int)RealHeight(addScroll) - 46, xingSpr2, "xingji1", 1.0f);
+                        xingji2 = GreateStarSprite(-41, RealHeight(addScroll) - 46, xingSpr2, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji2.gameObject);
                         }
-                        xingji3 = GreateStarSprite(-14, (int)RealHeight(addScroll) - 46, xingSpr3, "xingji1", 1.0f);
+                        xingji3 = GreateStarSprite(-14, RealHeight(addScroll) - 46, xingSpr3, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji3.gameObject);
                         }
-                        xingji4 = GreateStarSprite(13, (int)RealHeight(addScroll) - 46, xingSpr4, "xingji2", 1.0f);
+                        xingji4 = GreateStarSprite(13, RealHeight(addScroll) - 46, xingSpr4, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji4.gameObject);
                         }
-                        xingji5 = GreateStarSprite(40, (int)RealHeight(addScroll) - 46, xingSpr5, "xingji2", 1.0f);
+                        xingji5 = GreateStarSprite(40, RealHeight(addScroll) - 46, xingSpr5, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji5.gameObject);
@@ -2016,27 +2016,27 @@ public class EquipmentTipsPanel : IView
                     }
                     else
                     {
-                        xingji1 = GreateStarSprite(13, (int)RealHeight(addScroll) - 37, xingSpr1, "xingji1", 1.0f);
+                        xingji1 = GreateStarSprite(13, RealHeight(addScroll) - 37, xingSpr1, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji1.gameObject);
                         }
-                        xingji2 = GreateStarSprite(40, (int)RealHeight(addScroll) - 37, xingSpr2, "xingji1", 1.0f);
+                        xingji2 = GreateStarSprite(40, RealHeight(addScroll) - 37, xingSpr2, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji2.gameObject);
                         }
-                        xingji3 = GreateStarSprite(67, (int)RealHeight(addScroll) - 37, xingSpr3, "xingji1", 1.0f);
+                        xingji3 = GreateStarSprite(67, RealHeight(addScroll) - 37, xingSpr3, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji3.gameObject);
                         }
-                        xingji4 = GreateStarSprite(94, (int)RealHeight(addScroll) - 37, xingSpr4, "xingji2", 1.0f);
+                        xingji4 = GreateStarSprite(94, RealHeight(addScroll) - 37, xingSpr4, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji4.gameObject);
                         }
-                        xingji5 = GreateStarSprite(121, (int)RealHeight(addScroll) - 37, xingSpr5, "xingji2", 1.0f);
+                        xingji5 = GreateStarSprite(121, RealHeight(addScroll) - 37, xingSpr5, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji5.gameObject);
@@ -2050,27 +2050,27 @@ public class EquipmentTipsPanel : IView
 
                     if (Language.LanguageVersion == Language.LanguageType.Indonesia || Language.LanguageVersion == Language.LanguageType.Russia || Language.LanguageVersion == Language.LanguageType.Thailand)
                     {
-                        xingji1 = GreateStarSprite(-68, (int)RealHeight(addScroll) - 46, xingSpr1, "xingji1", 1.0f);
+                        xingji1 = GreateStarSprite(-68, RealHeight(addScroll) - 46, xingSpr1, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji1.gameObject);
                         }
-                        xingji2 = GreateStarSprite(-41, (int)RealHeight(addScroll) - 46, xingSpr2, "xingji1", 1.0f);
+                        xingji2 = GreateStarSprite(-41, RealHeight(addScroll) - 46, xingSpr2, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji2.gameObject);
                         }
-                        xingji3 = GreateStarSprite(-14, (int)RealHeight(addScroll) - 46, xingSpr3, "xingji1", 1.0f);
+                        xingji3 = GreateStarSprite(-14, RealHeight(addScroll) - 46, xingSpr3, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji3.gameObject);
                         }
-                        xingji4 = GreateStarSprite(13, (int)RealHeight(addScroll) - 46, xingSpr4, "xingji1", 1.0f);
+                        xingji4 = GreateStarSprite(13, RealHeight(addScroll) - 46, xingSpr4, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji4.gameObject);
                         }
-                        xingji5 = GreateStarSprite(40, (int)RealHeight(addScroll) - 46, xingSpr5, "xingji2", 1.0f);
+                        xingji5 = GreateStarSprite(40, RealHeight(addScroll) - 46, xingSpr5, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji5.gameObject);
@@ -2079,27 +2079,27 @@ public class EquipmentTipsPanel : IView
                     }
                     else
                     {
-                        xingji1 = GreateStarSprite(13, (int)RealHeight(addScroll) - 37, xingSpr1, "xingji1", 1.0f);
+                        xingji1 = GreateStarSprite(13, RealHeight(addScroll) - 37, xingSpr1, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji1.gameObject);
                         }
-                        xingji2 = GreateStarSprite(40, (int)RealHeight(addScroll) - 37, xingSpr2, "xingji1", 1.0f);
+                        xingji2 = GreateStarSprite(40, RealHeight(addScroll) - 37, xingSpr2, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji2.gameObject);
                         }
-                        xingji3 = GreateStarSprite(67, (int)RealHeight(addScroll) - 37, xingSpr3, "xingji1", 1.0f);
+                        xingji3 = GreateStarSprite(67, RealHeight(addScroll) - 37, xingSpr3, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji3.gameObject);
                         }
-                        xingji4 = GreateStarSprite(94, (int)RealHeight(addScroll) - 37, xingSpr4, "xingji1", 1.0f);
+                        xingji4 = GreateStarSprite(94, RealHeight(addScroll) - 37, xingSpr4, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji4.gameObject);
                         }
-                        xingji5 = GreateStarSprite(121, (int)RealHeight(addScroll) - 37, xingSpr5, "xingji2", 1.0f);
+                        xingji5 = GreateStarSprite(121, RealHeight(addScroll) - 37, xingSpr5, "xingji2", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji5.gameObject);
@@ -2111,27 +2111,27 @@ public class EquipmentTipsPanel : IView
                 {
                     if (Language.LanguageVersion == Language.LanguageType.Indonesia || Language.LanguageVersion == Language.LanguageType.Russia || Language.LanguageVersion == Language.LanguageType.Thailand)
                     {
-                        xingji1 = GreateStarSprite(-68, (int)RealHeight(addScroll) - 46, xingSpr1, "xingji1", 1.0f);
+                        xingji1 = GreateStarSprite(-68, RealHeight(addScroll) - 46, xingSpr1, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji1.gameObject);
                         }
-                        xingji2 = GreateStarSprite(-41, (int)RealHeight(addScroll) - 46, xingSpr2, "xingji1", 1.0f);
+                        xingji2 = GreateStarSprite(-41, RealHeight(addScroll) - 46, xingSpr2, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji2.gameObject);
                         }
-                        xingji3 = GreateStarSprite(-14, (int)RealHeight(addScroll) - 46, xingSpr3, "xingji1", 1.0f);
+                        xingji3 = GreateStarSprite(-14, RealHeight(addScroll) - 46, xingSpr3, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji3.gameObject);
                         }
-                        xingji4 = GreateStarSprite(13, (int)RealHeight(addScroll) - 46, xingSpr4, "xingji1", 1.0f);
+                        xingji4 = GreateStarSprite(13, RealHeight(addScroll) - 46, xingSpr4, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji4.gameObject);
                         }
-                        xingji5 = GreateStarSprite(40, (int)RealHeight(addScroll) - 46, xingSpr5, "xingji1", 1.0f);
+                        xingji5 = GreateStarSprite(40, RealHeight(addScroll) - 46, xingSpr5, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji5.gameObject);
@@ -2140,27 +2140,27 @@ public class EquipmentTipsPanel : IView
                     }
                     else
                     {
-                        xingji1 = GreateStarSprite(13, (int)RealHeight(addScroll) - 37, xingSpr1, "xingji1", 1.0f);
+                        xingji1 = GreateStarSprite(13, RealHeight(addScroll) - 37, xingSpr1, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji1.gameObject);
                         }
-                        xingji2 = GreateStarSprite(40, (int)RealHeight(addScroll) - 37, xingSpr2, "xingji1", 1.0f);
+                        xingji2 = GreateStarSprite(40, RealHeight(addScroll) - 37, xingSpr2, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji2.gameObject);
                         }
-                        xingji3 = GreateStarSprite(67, (int)RealHeight(addScroll) - 37, xingSpr3, "xingji1", 1.0f);
+                        xingji3 = GreateStarSprite(67, RealHeight(addScroll) - 37, xingSpr3, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji3.gameObject);
                         }
-                        xingji4 = GreateStarSprite(94, (int)RealHeight(addScroll) - 37, xingSpr4, "xingji1", 1.0f);
+                        xingji4 = GreateStarSprite(94, RealHeight(addScroll) - 37, xingSpr4, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji4.gameObject);
                         }
-                        xingji5 = GreateStarSprite(121, (int)RealHeight(addScroll) - 37, xingSpr5, "xingji1", 1.0f);
+                        xingji5 = GreateStarSprite(121, RealHeight(addScroll) - 37, xingSpr5, "xingji1", 1.0f);
                         if (addScroll)
                         {
                             AddToList(xingji5.gameObject);
@@ -2172,7 +2172,7 @@ public class EquipmentTipsPanel : IView
             else
             {
                 //#等级需求#
-                lpro = CreateColorLabel(-76, (int)RealHeight(addScroll) - 28, 21, COLOR_RICE, TextManager.GetUIString("UI17004"), "LabelLvReq", UIWidget.Pivot.TopLeft);
+                lpro = CreateColorLabel(-76, RealHeight(addScroll) - 28, 21, COLOR_RICE, TextManager.GetUIString("UI17004"), "LabelLvReq", UIWidget.Pivot.TopLeft);
                 if (addScroll)
                 {
                     AddToList(lpro.gameObject);
@@ -2201,11 +2201,11 @@ public class EquipmentTipsPanel : IView
                 // label text first.
                 if (Language.LanguageVersion == Language.LanguageType.China || Language.LanguageVersion == Language.LanguageType.Taiwan)
                 {
-                    lpro = CreateColorLabel(13, (int)RealHeight(addScroll) - 28, 21, jobColor, UtilTools.StringBuilder(eiInfo.iLimitLevel.ToString(), TextManager.GetUIString("UI17006")), "LabelLv", UIWidget.Pivot.TopLeft);
+                    lpro = CreateColorLabel(13, RealHeight(addScroll) - 28, 21, jobColor, UtilTools.StringBuilder(eiInfo.iLimitLevel.ToString(), TextManager.GetUIString("UI17006")), "LabelLv", UIWidget.Pivot.TopLeft);
                 }
                 else
                 {
-                    lpro = CreateColorLabel(13, (int)RealHeight(addScroll) - 28, 21, jobColor, UtilTools.StringBuilder(TextManager.GetUIString("UI17006"), eiInfo.iLimitLevel.ToString()), "LabelLv", UIWidget.Pivot.TopLeft);
+                    lpro = CreateColorLabel(13, RealHeight(addScroll) - 28, 21, jobColor, UtilTools.StringBuilder(TextManager.GetUIString("UI17006"), eiInfo.iLimitLevel.ToString()), "LabelLv", UIWidget.Pivot.TopLeft);
                 }
 
                 if (addScroll)
@@ -2230,7 +2230,7 @@ public class EquipmentTipsPanel : IView
                         // red when it has less. No arrow appears when they are equal.
                         if (m_info.battleAbility > otherEquip.battleAbility)
                         {
-                            UISprite lsjt = CreateSprite(135, (int)RealHeight(addScroll) - 70, "lvjiantou", 1.0f);
+                            UISprite lsjt = CreateSprite(135, RealHeight(addScroll) - 70, "lvjiantou", 1.0f);
                             if (addScroll)
                             {
                                 AddToList(lsjt.gameObject);
@@ -2238,7 +2238,7 @@ public class EquipmentTipsPanel : IView
                         }
                         else if (m_info.battleAbility < otherEquip.battleAbility)
                         {
-                            UISprite lsjt = CreateSprite(135, (int)RealHeight(addScroll) - 70, "hongjiantou", 1.0f);
+                            UISprite lsjt = CreateSprite(135, RealHeight(addScroll) - 70, "hongjiantou", 1.0f);
                             if (addScroll)
                             {
                                 AddToList(lsjt.gameObject);
@@ -2254,7 +2254,7 @@ public class EquipmentTipsPanel : IView
                 ScrollSwallow();
             }
 
-            InsertLine((int)RealHeight(addScroll), addScroll);
+            InsertLine(RealHeight(addScroll), addScroll);
             IncreaseHeight(5, addScroll);
         }
 
@@ -2338,13 +2338,13 @@ public class EquipmentTipsPanel : IView
             if (baseCount > 0)
             {
                 //基本属性UI
-                GameObject ContentTitleFieldInstObj2 = CreateOneObject(0, (int)RealHeight(addScroll) - 2, m_ContentTitleFieldObj_2, "BasePropTitle");
+                GameObject ContentTitleFieldInstObj2 = CreateOneObject(0, RealHeight(addScroll) - 2, m_ContentTitleFieldObj_2, "BasePropTitle");
                 if (addScroll)
                 {
                     AddToList(ContentTitleFieldInstObj2);
                 }
 
-                UILabel label = CreateColorLabel(0, (int)RealHeight(addScroll) - (int)strHeight + 13, 21, COLOR_TITLE, TextManager.GetUIString("UI17001"), "LabelBattlePoint", UIWidget.Pivot.Top);
+                UILabel label = CreateColorLabel(0, RealHeight(addScroll) - strHeight + 13, 21, COLOR_TITLE, TextManager.GetUIString("UI17001"), "LabelBattlePoint", UIWidget.Pivot.Top);
                 if (addScroll)
                 {
                     AddToList(label.gameObject);
@@ -2355,7 +2355,7 @@ public class EquipmentTipsPanel : IView
                 IncreaseHeight(42, addScroll);
                 for (int i = 0; i < baseCount; i++)
                 {
-                    UILabel label2 = CreateLabel(0, (int)RealHeight(addScroll) - strHeight + 13, 21, propNameList[i], "LabelMainProp", UIWidget.Pivot.Center);
+                    UILabel label2 = CreateLabel(0, RealHeight(addScroll) - strHeight + 13, 21, propNameList[i], "LabelMainProp", UIWidget.Pivot.Center);
 
                     if (addScroll)
                     {
@@ -2573,13 +2573,13 @@ public class EquipmentTipsPanel : IView
             if (baseCount > 0)
             {
                 //基本属性UI
-                GameObject ContentTitleFieldInstObj2 = CreateOneObject(0, (int)RealHeight(addScroll) - 2, m_ContentTitleFieldObj_2, "BasePropTitle");
+                GameObject ContentTitleFieldInstObj2 = CreateOneObject(0, RealHeight(addScroll) - 2, m_ContentTitleFieldObj_2, "BasePropTitle");
                 if (addScroll)
                 {
                     AddToList(ContentTitleFieldInstObj2);
                 }
 
-                UILabel label = CreateColorLabel(0, (int)RealHeight(addScroll) - (int)strHeight + 13, 21, COLOR_TITLE, TextManager.GetUIString("UI17001"), "LabelBattlePoint", UIWidget.Pivot.Top);
+                UILabel label = CreateColorLabel(0, RealHeight(addScroll) - strHeight + 13, 21, COLOR_TITLE, TextManager.GetUIString("UI17001"), "LabelBattlePoint", UIWidget.Pivot.Top);
                 if (addScroll)
                 {
                     AddToList(label.gameObject);
@@ -2588,7 +2588,7 @@ public class EquipmentTipsPanel : IView
                 IncreaseHeight(42, addScroll);
                 for (int i = 0; i < baseCount; i++)
                 {
-                    UILabel label2 = CreateLabel(0, (int)RealHeight(addScroll) - strHeight + 13, 21, propNameList[i], "LabelMainProp", UIWidget.Pivot.Center);
+                    UILabel label2 = CreateLabel(0, RealHeight(addScroll) - strHeight + 13, 21, propNameList[i], "LabelMainProp", UIWidget.Pivot.Center);
 
                     if (addScroll)
                     {
@@ -2640,13 +2640,13 @@ public class EquipmentTipsPanel : IView
             if (equipExtraProperty != null && equipExtraProperty.Count > 0)
             {
                 // 附加属性字样
-                GameObject ContentTitleFieldInstObj2 = CreateOneObject(0, (int)RealHeight(addScroll) + 48, m_ContentTitleFieldObj_2, "ExtraPropTitle");
+                GameObject ContentTitleFieldInstObj2 = CreateOneObject(0, RealHeight(addScroll) + 48, m_ContentTitleFieldObj_2, "ExtraPropTitle");
                 if (addScroll)
                 {
                     AddToList(ContentTitleFieldInstObj2);
                 }
 
-                UILabel label = CreateColorLabel(0, (int)RealHeight(addScroll) + 40, 21, COLOR_TITLE, TextManager.GetUIString("UI17002"), "ExtraProp", UIWidget.Pivot.Top);
+                UILabel label = CreateColorLabel(0, RealHeight(addScroll) + 40, 21, COLOR_TITLE, TextManager.GetUIString("UI17002"), "ExtraProp", UIWidget.Pivot.Top);
                 if (addScroll)
                 {
                     AddToList(label.gameObject);
@@ -2675,11 +2675,11 @@ public class EquipmentTipsPanel : IView
                         || Language.LanguageVersion == Language.LanguageType.Thailand
                         || Language.LanguageVersion == Language.LanguageType.Indonesia)
                     {
-                        label = CreateLabel(-160, (int)RealHeight(addScroll) - (int)strHeight + 66, 21, propName, "Labelprop", UIWidget.Pivot.TopLeft);
+                        label = CreateLabel(-160, RealHeight(addScroll) - strHeight + 66, 21, propName, "Labelprop", UIWidget.Pivot.TopLeft);
                     }
                     else
                     {
-                        label = CreateLabel(-80, (int)RealHeight(addScroll) - (int)strHeight + 66, 21, propName, "Labelprop", UIWidget.Pivot.TopLeft);
+                        label = CreateLabel(-80, RealHeight(addScroll) - strHeight + 66, 21, propName, "Labelprop", UIWidget.Pivot.TopLeft);
                     }
 
                     if (addScroll)
@@ -2694,7 +2694,7 @@ public class EquipmentTipsPanel : IView
                     }
                     // A stat missing from the colour map gets qual -1, so it shows with quality 0.
                     string propValue = LabelTool.Quality(UtilTools.StringBuilder("+", baseInfo.ValueNum), qual + 1);
-                    label = CreateLabel(0, (int)RealHeight(addScroll) - (int)strHeight + 66, 21, propValue, "Labelpropvalue", UIWidget.Pivot.TopLeft);
+                    label = CreateLabel(0, RealHeight(addScroll) - strHeight + 66, 21, propValue, "Labelpropvalue", UIWidget.Pivot.TopLeft);
 
                     if (addScroll)
                     {
@@ -2712,7 +2712,7 @@ public class EquipmentTipsPanel : IView
                             propValue = UtilTools.StringBuilder("(+", eInfo.refineData[index2], ")");
                             propValue = RefineDataManager.GetRangeColorStr(baseInfo.ValueName, eInfo.refineData[index2], propValue);
 
-                            label = CreateLabel(100, (int)RealHeight(addScroll) - (int)strHeight + 66, 21, propValue, "LabelObj", UIWidget.Pivot.TopLeft);
+                            label = CreateLabel(100, RealHeight(addScroll) - strHeight + 66, 21, propValue, "LabelObj", UIWidget.Pivot.TopLeft);
                             if (addScroll)
                             {
                                 AddToList(label.gameObject);
@@ -2722,7 +2722,7 @@ public class EquipmentTipsPanel : IView
 
                     if (i != equipExtraProperty.Count - 1)
                     {
-                        strHeight += (int)marginHeight;
+                        strHeight += marginHeight;
                     }
                 }
 
@@ -2775,13 +2775,13 @@ public class EquipmentTipsPanel : IView
                 }
             }
 
-            GameObject ContentTitleFieldInstObj2 = CreateOneObject(0, (int)RealHeight(addScroll) + 100, m_ContentTitleFieldObj_2, "GemTitle");
+            GameObject ContentTitleFieldInstObj2 = CreateOneObject(0, RealHeight(addScroll) + 100, m_ContentTitleFieldObj_2, "GemTitle");
             if (addScroll)
             {
                 AddToList(ContentTitleFieldInstObj2);
             }
 
-            UILabel label = CreateColorLabel(0, (int)RealHeight(addScroll) + 91, 21, COLOR_TITLE, TextManager.GetUIString("UI17007"), "GemTitleName", UIWidget.Pivot.Top);
+            UILabel label = CreateColorLabel(0, RealHeight(addScroll) + 91, 21, COLOR_TITLE, TextManager.GetUIString("UI17007"), "GemTitleName", UIWidget.Pivot.Top);
             if (addScroll)
             {
                 AddToList(label.gameObject);
@@ -2813,7 +2813,7 @@ public class EquipmentTipsPanel : IView
                     itemInfo.itemId = gemInfo.strID;
                     itemInfo.quality = -1;
 
-                    GameObject goInst = CreateOneObject(-140, (int)RealHeight(addScroll) - totalHeight + 108, m_ItemslotObj, "gemSlot");
+                    GameObject goInst = CreateOneObject(-140, RealHeight(addScroll) - totalHeight + 108, m_ItemslotObj, "gemSlot");
                     ItemObjectShow.SingleItemShow(itemInfo, goInst.transform, 0, null);
                     goInst.transform.localScale = Vector3.one * 0.5f;
 
@@ -2827,11 +2827,11 @@ public class EquipmentTipsPanel : IView
                         || Language.LanguageVersion == Language.LanguageType.Thailand
                         || Language.LanguageVersion == Language.LanguageType.Indonesia)
                     {
-                        label = CreateColorLabel(-100, (int)RealHeight(addScroll) - totalHeight + 133, 21, COLOR_GRAY, TextManager.GetUIString("UI17009"), "LabelGemName", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(-100, RealHeight(addScroll) - totalHeight + 133, 21, COLOR_GRAY, TextManager.GetUIString("UI17009"), "LabelGemName", UIWidget.Pivot.TopLeft);
                     }
                     else
                     {
-                        label = CreateColorLabel(-100, (int)RealHeight(addScroll) - totalHeight + 122, 21, COLOR_GRAY, TextManager.GetUIString("UI17009"), "LabelGemName", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(-100, RealHeight(addScroll) - totalHeight + 122, 21, COLOR_GRAY, TextManager.GetUIString("UI17009"), "LabelGemName", UIWidget.Pivot.TopLeft);
                     }
 
                     if (addScroll)
@@ -2868,7 +2868,7 @@ public class EquipmentTipsPanel : IView
                     itemInfo.itemId = gemInfo.strID;
                     itemInfo.quality = -1;
 
-                    GameObject goInst = CreateOneObject(-140, (int)RealHeight(addScroll) - totalHeight + 108, m_ItemslotObj, "gemSlot");
+                    GameObject goInst = CreateOneObject(-140, RealHeight(addScroll) - totalHeight + 108, m_ItemslotObj, "gemSlot");
 
                     ItemObjectShow.SingleItemShow(itemInfo, goInst.transform, 0, null);
                     goInst.transform.localScale = Vector3.one * 0.5f;
@@ -2882,11 +2882,11 @@ public class EquipmentTipsPanel : IView
                         || Language.LanguageVersion == Language.LanguageType.Thailand
                         || Language.LanguageVersion == Language.LanguageType.Indonesia)
                     {
-                        label = CreateColorLabel(-100, (int)RealHeight(addScroll) - totalHeight + 133, 21, COLOR_GRAY, TextManager.GetUIString("UI17009"), "LabelGemName", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(-100, RealHeight(addScroll) - totalHeight + 133, 21, COLOR_GRAY, TextManager.GetUIString("UI17009"), "LabelGemName", UIWidget.Pivot.TopLeft);
                     }
                     else
                     {
-                        label = CreateColorLabel(-100, (int)RealHeight(addScroll) - totalHeight + 122, 21, COLOR_GRAY, TextManager.GetUIString("UI17009"), "LabelGemName", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(-100, RealHeight(addScroll) - totalHeight + 122, 21, COLOR_GRAY, TextManager.GetUIString("UI17009"), "LabelGemName", UIWidget.Pivot.TopLeft);
                     }
 
                     if (addScroll)
@@ -2912,7 +2912,7 @@ public class EquipmentTipsPanel : IView
                     itemInfo.quality = gemInfo.iColorLevel;
                     itemInfo.iconPath = UtilsProp.GetItemIconPath(gemInfo);
 
-                    GameObject goInst = CreateOneObject(-140, (int)RealHeight(addScroll) - totalHeight + 108, m_ItemslotObj, "gemSlot");
+                    GameObject goInst = CreateOneObject(-140, RealHeight(addScroll) - totalHeight + 108, m_ItemslotObj, "gemSlot");
 
                     ItemObjectShow.SingleItemShow(itemInfo, goInst.transform, 0, null);
                     goInst.transform.localScale = Vector3.one * 0.5f;
@@ -2926,15 +2926,15 @@ public class EquipmentTipsPanel : IView
                         || Language.LanguageVersion == Language.LanguageType.Thailand
                         || Language.LanguageVersion == Language.LanguageType.Indonesia)
                     {
-                        label = CreateColorLabel(-100, (int)RealHeight(addScroll) - totalHeight + 126, 21, COLOR_RICE, TextManager.GetNameString(itemInfo.itemId), "LabelGemName", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(-100, RealHeight(addScroll) - totalHeight + 126, 21, COLOR_RICE, TextManager.GetNameString(itemInfo.itemId), "LabelGemName", UIWidget.Pivot.TopLeft);
                     }
                     else if (Language.LanguageVersion == Language.LanguageType.Vietnam)
                     {
-                        label = CreateColorLabel(-100, (int)RealHeight(addScroll) - totalHeight + 125, 16, COLOR_RICE, TextManager.GetNameString(itemInfo.itemId), "LabelGemName", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(-100, RealHeight(addScroll) - totalHeight + 125, 16, COLOR_RICE, TextManager.GetNameString(itemInfo.itemId), "LabelGemName", UIWidget.Pivot.TopLeft);
                     }
                     else
                     {
-                        label = CreateColorLabel(-100, (int)RealHeight(addScroll) - totalHeight + 116, 21, COLOR_RICE, TextManager.GetNameString(itemInfo.itemId), "LabelGemName", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(-100, RealHeight(addScroll) - totalHeight + 116, 21, COLOR_RICE, TextManager.GetNameString(itemInfo.itemId), "LabelGemName", UIWidget.Pivot.TopLeft);
                     }
 
                     if (addScroll)
@@ -2958,25 +2958,25 @@ public class EquipmentTipsPanel : IView
                         || Language.LanguageVersion == Language.LanguageType.Thailand
                         || Language.LanguageVersion == Language.LanguageType.Indonesia)
                     {
-                        label = CreateColorLabel(-100, (int)RealHeight(addScroll) - totalHeight + 107, 21, COLOR_RICE, propName, "LabelGemProp", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(-100, RealHeight(addScroll) - totalHeight + 107, 21, COLOR_RICE, propName, "LabelGemProp", UIWidget.Pivot.TopLeft);
                         if (addScroll)
                         {
                             AddToList(label.gameObject);
                         }
-                        label = CreateColorLabel(45, (int)RealHeight(addScroll) - totalHeight + 107, 21, COLOR_RICE, propValue, "LabelGemPropValue", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(45, RealHeight(addScroll) - totalHeight + 107, 21, COLOR_RICE, propValue, "LabelGemPropValue", UIWidget.Pivot.TopLeft);
                     }
                     else if (Language.LanguageVersion == Language.LanguageType.Vietnam)
                     {
-                        label = CreateColorLabel(-100, (int)RealHeight(addScroll) - totalHeight + 108, 16, COLOR_RICE, propName, "LabelGemProp", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(-100, RealHeight(addScroll) - totalHeight + 108, 16, COLOR_RICE, propName, "LabelGemProp", UIWidget.Pivot.TopLeft);
                     }
                     else
                     {
-                        label = CreateColorLabel(38, (int)RealHeight(addScroll) - totalHeight + 117, 21, COLOR_RICE, propName, "LabelGemProp", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(38, RealHeight(addScroll) - totalHeight + 117, 21, COLOR_RICE, propName, "LabelGemProp", UIWidget.Pivot.TopLeft);
                         if (addScroll)
                         {
                             AddToList(label.gameObject);
                         }
-                        label = CreateColorLabel(98, (int)RealHeight(addScroll) - totalHeight + 117, 21, COLOR_RICE, propValue, "LabelGemPropValue", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(98, RealHeight(addScroll) - totalHeight + 117, 21, COLOR_RICE, propValue, "LabelGemPropValue", UIWidget.Pivot.TopLeft);
                     }
                     if (addScroll)
                     {
@@ -3018,13 +3018,13 @@ public class EquipmentTipsPanel : IView
                 tmpOffsetY = -14;
             }
 
-            GameObject ContentTitleFieldInstObj2 = CreateOneObject(0, (int)RealHeight(addScroll) + 100 + tmpOffsetY, m_ContentTitleFieldObj_2, "GemTitle");
+            GameObject ContentTitleFieldInstObj2 = CreateOneObject(0, RealHeight(addScroll) + 100 + tmpOffsetY, m_ContentTitleFieldObj_2, "GemTitle");
             if (addScroll)
             {
                 AddToList(ContentTitleFieldInstObj2);
             }
 
-            UILabel label = CreateColorLabel(0, (int)RealHeight(addScroll) + 91 + tmpOffsetY, 21, COLOR_TITLE, TextManager.GetUIString("UI17007"), "GemTitleName", UIWidget.Pivot.Top);
+            UILabel label = CreateColorLabel(0, RealHeight(addScroll) + 91 + tmpOffsetY, 21, COLOR_TITLE, TextManager.GetUIString("UI17007"), "GemTitleName", UIWidget.Pivot.Top);
             if (addScroll)
             {
                 AddToList(label.gameObject);
@@ -3061,7 +3061,7 @@ public class EquipmentTipsPanel : IView
 
                 // Slots for unknown gem ids stay blank, and the backPic of that clone is switched
                 // on to show a gray empty slot.
-                GameObject goInst = CreateItemSlot(-140, (int)RealHeight(addScroll) - totalHeight + 108 + tmpOffsetY, 0.5f, itemInfo, "gemSlot");
+                GameObject goInst = CreateItemSlot(-140, RealHeight(addScroll) - totalHeight + 108 + tmpOffsetY, 0.5f, itemInfo, "gemSlot");
 
                 //灰色框 - 无宝石
                 Transform picBackTrans = goInst.transform.FindChild("itemFrame/backPic");
@@ -3086,15 +3086,15 @@ public class EquipmentTipsPanel : IView
                         || Language.LanguageVersion == Language.LanguageType.Thailand
                         || Language.LanguageVersion == Language.LanguageType.Indonesia)
                     {
-                        label = CreateColorLabel(-100, (int)RealHeight(addScroll) - totalHeight + 137 + tmpOffsetY, 21, COLOR_RICE, TextManager.GetNameString(itemInfo.itemId), "LabelGemName", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(-100, RealHeight(addScroll) - totalHeight + 137 + tmpOffsetY, 21, COLOR_RICE, TextManager.GetNameString(itemInfo.itemId), "LabelGemName", UIWidget.Pivot.TopLeft);
                     }
                     else if (Language.LanguageVersion == Language.LanguageType.Vietnam)
                     {
-                        label = CreateColorLabel(-100, (int)RealHeight(addScroll) - totalHeight + 125 + tmpOffsetY, 16, COLOR_RICE, TextManager.GetNameString(itemInfo.itemId), "LabelGemName", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(-100, RealHeight(addScroll) - totalHeight + 125 + tmpOffsetY, 16, COLOR_RICE, TextManager.GetNameString(itemInfo.itemId), "LabelGemName", UIWidget.Pivot.TopLeft);
                     }
                     else
                     {
-                        label = CreateColorLabel(-100, (int)RealHeight(addScroll) - totalHeight + 116 + tmpOffsetY, 21, COLOR_RICE, TextManager.GetNameString(itemInfo.itemId), "LabelGemName", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(-100, RealHeight(addScroll) - totalHeight + 116 + tmpOffsetY, 21, COLOR_RICE, TextManager.GetNameString(itemInfo.itemId), "LabelGemName", UIWidget.Pivot.TopLeft);
                     }
                     if (addScroll)
                     {
@@ -3117,12 +3117,12 @@ public class EquipmentTipsPanel : IView
                         || Language.LanguageVersion == Language.LanguageType.Thailand
                         || Language.LanguageVersion == Language.LanguageType.Indonesia)
                     {
-                        label = CreateColorLabel(-100, (int)RealHeight(addScroll) - totalHeight + 107 + tmpOffsetY, 21, COLOR_RICE, propName, "LabelGemProp", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(-100, RealHeight(addScroll) - totalHeight + 107 + tmpOffsetY, 21, COLOR_RICE, propName, "LabelGemProp", UIWidget.Pivot.TopLeft);
                         if (addScroll)
                         {
                             AddToList(label.gameObject);
                         }
-                        label = CreateColorLabel(45, (int)RealHeight(addScroll) - totalHeight + 107 + tmpOffsetY, 21, COLOR_RICE, propValue, "LabelGemPropValue", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(45, RealHeight(addScroll) - totalHeight + 107 + tmpOffsetY, 21, COLOR_RICE, propValue, "LabelGemPropValue", UIWidget.Pivot.TopLeft);
                         if (addScroll)
                         {
                             AddToList(label.gameObject);
@@ -3130,16 +3130,16 @@ public class EquipmentTipsPanel : IView
                     }
                     else if (Language.LanguageVersion == Language.LanguageType.Vietnam)
                     {
-                        label = CreateColorLabel(-100, (int)RealHeight(addScroll) - totalHeight + 108 + tmpOffsetY, 16, COLOR_RICE, propName, "LabelGemProp", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(-100, RealHeight(addScroll) - totalHeight + 108 + tmpOffsetY, 16, COLOR_RICE, propName, "LabelGemProp", UIWidget.Pivot.TopLeft);
                     }
                     else
                     {
-                        label = CreateColorLabel(38, (int)RealHeight(addScroll) - totalHeight + 117 + tmpOffsetY, 21, COLOR_RICE, propName, "LabelGemProp", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(38, RealHeight(addScroll) - totalHeight + 117 + tmpOffsetY, 21, COLOR_RICE, propName, "LabelGemProp", UIWidget.Pivot.TopLeft);
                         if (addScroll)
                         {
                             AddToList(label.gameObject);
                         }
-                        label = CreateColorLabel(98, (int)RealHeight(addScroll) - totalHeight + 117 + tmpOffsetY, 21, COLOR_RICE, propValue, "LabelGemPropValue", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(98, RealHeight(addScroll) - totalHeight + 117 + tmpOffsetY, 21, COLOR_RICE, propValue, "LabelGemPropValue", UIWidget.Pivot.TopLeft);
                         if (addScroll)
                         {
                             AddToList(label.gameObject);
@@ -3148,7 +3148,7 @@ public class EquipmentTipsPanel : IView
                 }
                 else
                 {
-                    label = CreateColorLabel(-100, (int)RealHeight(addScroll) - totalHeight + 122 + tmpOffsetY, 21, COLOR_GRAY, TextManager.GetUIString("UI17009"), "LabelGemDescription", UIWidget.Pivot.TopLeft);
+                    label = CreateColorLabel(-100, RealHeight(addScroll) - totalHeight + 122 + tmpOffsetY, 21, COLOR_GRAY, TextManager.GetUIString("UI17009"), "LabelGemDescription", UIWidget.Pivot.TopLeft);
 
                     if (addScroll)
                     {
@@ -3193,13 +3193,13 @@ public class EquipmentTipsPanel : IView
 
             string soulStr = Instance.Get<RoleEquipmentInfo>().GetBoxSoulByIndex(pos);
 
-            GameObject ContentTitleFieldInstObj2 = CreateOneObject(0, (int)RealHeight(addScroll) + 75, m_ContentTitleFieldObj_2, "SoulTitle");
+            GameObject ContentTitleFieldInstObj2 = CreateOneObject(0, RealHeight(addScroll) + 75, m_ContentTitleFieldObj_2, "SoulTitle");
             if (addScroll)
             {
                 AddToList(ContentTitleFieldInstObj2);
             }
 
-            UILabel label = CreateColorLabel(0, (int)RealHeight(addScroll) + 68, 21, COLOR_TITLE, TextManager.GetUIString("UI17008"), "SoulTitleName", UIWidget.Pivot.Top);
+            UILabel label = CreateColorLabel(0, RealHeight(addScroll) + 68, 21, COLOR_TITLE, TextManager.GetUIString("UI17008"), "SoulTitleName", UIWidget.Pivot.Top);
             if (addScroll)
             {
                 AddToList(label.gameObject);
@@ -3212,7 +3212,7 @@ public class EquipmentTipsPanel : IView
             if (string.IsNullOrEmpty(soulStr) || pos == 0 || !isOnBody)
             {
                 m_PicBack.gameObject.SetActive(true);
-                GameObject goInst = CreateOneObject(-140, (int)RealHeight(addScroll) + 57, m_ItemslotObj, "soulSlot");
+                GameObject goInst = CreateOneObject(-140, RealHeight(addScroll) + 57, m_ItemslotObj, "soulSlot");
                 ItemObjectShow.SingleItemShow(new PackItemInfo(), goInst.transform, 0, null);
                 goInst.transform.localScale = Vector3.one * 0.5f;
 
@@ -3221,7 +3221,7 @@ public class EquipmentTipsPanel : IView
                     AddToList(goInst);
                 }
 
-                label = CreateColorLabel(-100, (int)RealHeight(addScroll) + 65, 21, COLOR_GRAY, TextManager.GetUIString("UI17010"), "LabelSoulName", UIWidget.Pivot.TopLeft);
+                label = CreateColorLabel(-100, RealHeight(addScroll) + 65, 21, COLOR_GRAY, TextManager.GetUIString("UI17010"), "LabelSoulName", UIWidget.Pivot.TopLeft);
                 if (addScroll)
                 {
                     AddToList(label.gameObject);
@@ -3246,7 +3246,7 @@ public class EquipmentTipsPanel : IView
                 itemInfo.quality = soulInfo.iColorLevel;
                 itemInfo.iconPath = UtilsProp.GetItemIconPath(soulInfo);
 
-                GameObject goInst = CreateOneObject(-140, (int)RealHeight(addScroll) + 59, m_ItemslotObj, "soulSlot");
+                GameObject goInst = CreateOneObject(-140, RealHeight(addScroll) + 59, m_ItemslotObj, "soulSlot");
                 ItemObjectShow.SingleItemShow(itemInfo, goInst.transform, 0, null);
                 goInst.transform.localScale = Vector3.one * 0.5f;
 
@@ -3255,7 +3255,7 @@ public class EquipmentTipsPanel : IView
                     AddToList(goInst);
                 }
 
-                label = CreateColorLabel(-100, (int)RealHeight(addScroll) + 80, 21, COLOR_BRIYELLOW, UtilTools.StringBuilder(TextManager.GetNameString(itemInfo.itemId), "    "), "LabelSoulName", UIWidget.Pivot.TopLeft);
+                label = CreateColorLabel(-100, RealHeight(addScroll) + 80, 21, COLOR_BRIYELLOW, UtilTools.StringBuilder(TextManager.GetNameString(itemInfo.itemId), "    "), "LabelSoulName", UIWidget.Pivot.TopLeft);
                 label.MakePixelPerfect();
 
                 if (addScroll)
@@ -3276,7 +3276,7 @@ public class EquipmentTipsPanel : IView
                         propName = TextManager.GetUIString(prop.ValueName);
                         propValue = UtilTools.StringBuilder("+", prop.ValueNum.ToString());
 
-                        label = CreateColorLabel(startX, (int)RealHeight(addScroll) + 55, 21, COLOR_BRIYELLOW, propName, "LabelSoulProp", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(startX, RealHeight(addScroll) + 55, 21, COLOR_BRIYELLOW, propName, "LabelSoulProp", UIWidget.Pivot.TopLeft);
                         label.MakePixelPerfect();
                         // Properties sit on one line, each name and value 10 apart.
                         // MakePixelPerfect runs first so that label.width is the real text width.
@@ -3286,7 +3286,7 @@ public class EquipmentTipsPanel : IView
                         {
                             AddToList(label.gameObject);
                         }
-                        label = CreateColorLabel(startX, (int)RealHeight(addScroll) + 55, 21, COLOR_BRIYELLOW, propValue, "LabelSoulPropValue", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(startX, RealHeight(addScroll) + 55, 21, COLOR_BRIYELLOW, propValue, "LabelSoulPropValue", UIWidget.Pivot.TopLeft);
                         label.MakePixelPerfect();
 
                         if (addScroll)
@@ -3328,13 +3328,13 @@ public class EquipmentTipsPanel : IView
                 ScrollDisconnect();
             }
 
-            GameObject ContentTitleFieldInstObj2 = CreateOneObject(0, (int)RealHeight(addScroll) + 75, m_ContentTitleFieldObj_2, "SoulTitle");
+            GameObject ContentTitleFieldInstObj2 = CreateOneObject(0, RealHeight(addScroll) + 75, m_ContentTitleFieldObj_2, "SoulTitle");
             if (addScroll)
             {
                 AddToList(ContentTitleFieldInstObj2);
             }
 
-            UILabel label = CreateColorLabel(0, (int)RealHeight(addScroll) + 68, 21, COLOR_TITLE, TextManager.GetUIString("UI17008"), "SoulTitleName", UIWidget.Pivot.Top);
+            UILabel label = CreateColorLabel(0, RealHeight(addScroll) + 68, 21, COLOR_TITLE, TextManager.GetUIString("UI17008"), "SoulTitleName", UIWidget.Pivot.Top);
             if (addScroll)
             {
                 AddToList(label.gameObject);
@@ -3359,7 +3359,7 @@ public class EquipmentTipsPanel : IView
                 itemInfo.iconPath = UtilsProp.GetItemIconPath(soulInfo);
             }
 
-            GameObject goInst = CreateItemSlot(-140, (int)RealHeight(addScroll) + 59, 0.5f, itemInfo, "soulSlot");
+            GameObject goInst = CreateItemSlot(-140, RealHeight(addScroll) + 59, 0.5f, itemInfo, "soulSlot");
 
             //灰色框 - 无魂器
             Transform picBackTrans = goInst.transform.FindChild("itemFrame/backPic");
@@ -3377,7 +3377,7 @@ public class EquipmentTipsPanel : IView
 
             if (soulInfo != null)
             {
-                label = CreateColorLabel(-100, (int)RealHeight(addScroll) + 80, 21, COLOR_BRIYELLOW, UtilTools.StringBuilder(TextManager.GetNameString(itemInfo.itemId), "    "), "LabelSoulName", UIWidget.Pivot.TopLeft);
+                label = CreateColorLabel(-100, RealHeight(addScroll) + 80, 21, COLOR_BRIYELLOW, UtilTools.StringBuilder(TextManager.GetNameString(itemInfo.itemId), "    "), "LabelSoulName", UIWidget.Pivot.TopLeft);
                 label.MakePixelPerfect();
 
                 if (addScroll)
@@ -3398,7 +3398,7 @@ public class EquipmentTipsPanel : IView
                         propName = TextManager.GetUIString(prop.ValueName);
                         propValue = UtilTools.StringBuilder("+", prop.ValueNum.ToString());
 
-                        label = CreateColorLabel(startX, (int)RealHeight(addScroll) + 55, 21, COLOR_BRIYELLOW, propName, "LabelSoulProp", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(startX, RealHeight(addScroll) + 55, 21, COLOR_BRIYELLOW, propName, "LabelSoulProp", UIWidget.Pivot.TopLeft);
                         label.MakePixelPerfect();
                         startX = startX + label.width + 10;
 
@@ -3406,7 +3406,7 @@ public class EquipmentTipsPanel : IView
                         {
                             AddToList(label.gameObject);
                         }
-                        label = CreateColorLabel(startX, (int)RealHeight(addScroll) + 55, 21, COLOR_BRIYELLOW, propValue, "LabelSoulPropValue", UIWidget.Pivot.TopLeft);
+                        label = CreateColorLabel(startX, RealHeight(addScroll) + 55, 21, COLOR_BRIYELLOW, propValue, "LabelSoulPropValue", UIWidget.Pivot.TopLeft);
                         if (addScroll)
                         {
                             AddToList(label.gameObject);
@@ -3419,7 +3419,7 @@ public class EquipmentTipsPanel : IView
             }
             else
             {
-                label = CreateColorLabel(-100, (int)RealHeight(addScroll) + 65, 21, COLOR_GRAY, TextManager.GetUIString("UI17010"), "LabelSoulDescription", UIWidget.Pivot.TopLeft);
+                label = CreateColorLabel(-100, RealHeight(addScroll) + 65, 21, COLOR_GRAY, TextManager.GetUIString("UI17010"), "LabelSoulDescription", UIWidget.Pivot.TopLeft);
 
                 if (addScroll)
                 {
@@ -3503,32 +3503,32 @@ public class EquipmentTipsPanel : IView
                         if (Language.LanguageVersion == Language.LanguageType.Korea 
                         || Language.LanguageVersion == Language.LanguageType.NorthAmerica)
                         {
-                          tLabel = CreateColorLabel(0, (int)RealHeight(addScroll) - 15, 18, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
+                          tLabel = CreateColorLabel(0, RealHeight(addScroll) - 15, 18, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
                         }
                         else if (Language.LanguageVersion == Language.LanguageType.Russia || Language.LanguageVersion == Language.LanguageType.Vietnam)
                         {
-                            tLabel = CreateColorLabel(0, (int)RealHeight(addScroll) - 15, 16, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
+                            tLabel = CreateColorLabel(0, RealHeight(addScroll) - 15, 16, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
                             tLabel.overflowMethod = UILabel.Overflow.ResizeHeight;
                             tLabel.maxLineCount = 2;
                             tLabel.SetDimensions(320, 22);
                         }
                         else if (Language.LanguageVersion == Language.LanguageType.Thailand)
                         {
-                            tLabel = CreateColorLabel(0, (int)RealHeight(addScroll) - 15, 21, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
+                            tLabel = CreateColorLabel(0, RealHeight(addScroll) - 15, 21, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
                             tLabel.overflowMethod = UILabel.Overflow.ResizeHeight;
                             tLabel.maxLineCount = 2;
                             tLabel.SetDimensions(320, 22);
                         }
                         else if (Language.LanguageVersion == Language.LanguageType.Indonesia)
                         { 
-                            tLabel = CreateColorLabel(0, (int)RealHeight(addScroll) - 7, 16, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
+                            tLabel = CreateColorLabel(0, RealHeight(addScroll) - 7, 16, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
                             tLabel.SetDimensions(350, 36);
                             tLabel.maxLineCount = 2;
                             tLabel.overflowMethod = UILabel.Overflow.ResizeHeight;
                         }
                         else
                         {
-                          tLabel = CreateColorLabel(0, (int)RealHeight(addScroll) - 15, 21, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
+                          tLabel = CreateColorLabel(0, RealHeight(addScroll) - 15, 21, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
                         }
 
                         if (addScroll)
@@ -3545,17 +3545,17 @@ public class EquipmentTipsPanel : IView
 
                     if (Language.LanguageVersion == Language.LanguageType.Korea)
                     {
-                        CreateColorLabel(0, (int)RealHeight(addScroll), 15, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
+                        CreateColorLabel(0, RealHeight(addScroll), 15, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
                     }
                     else if (Language.LanguageVersion == Language.LanguageType.Russia)
                     {
                         string maxLevelText = TextManager.GetUIString("UI600090");
-                        CreateColorLabel(0, (int)RealHeight(addScroll) - 15, 18, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
-                        CreateColorLabel(0, (int)RealHeight(addScroll) - 30, 18, COLOR_YELLOW, maxLevelText, "maxLvLabel", UIWidget.Pivot.Top);
+                        CreateColorLabel(0, RealHeight(addScroll) - 15, 18, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
+                        CreateColorLabel(0, RealHeight(addScroll) - 30, 18, COLOR_YELLOW, maxLevelText, "maxLvLabel", UIWidget.Pivot.Top);
                     }
                     else
                     {
-                        CreateColorLabel(0, (int)RealHeight(addScroll), 21, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
+                        CreateColorLabel(0, RealHeight(addScroll), 21, COLOR_YELLOW, tContent, "maxLvLabel", UIWidget.Pivot.Top);
                     }
 
                     IncreaseHeight(30, addScroll);
@@ -3568,7 +3568,7 @@ public class EquipmentTipsPanel : IView
             {
                 return;
             }
-            InsertLine((int)RealHeight(addScroll), addScroll);
+            InsertLine(RealHeight(addScroll), addScroll);
 
             bool moveFlag = false;
             int saleOffset = 0;         
@@ -3594,7 +3594,7 @@ public class EquipmentTipsPanel : IView
                 }
 
                 string content = ShowSkillDes(TextManager.GetUIString(sinfo.UIdes), currentPack, mCloud, mOrder);
-                UILabel label = CreateColorLabel(-170, (int)RealHeight(addScroll) - 15, 21, COLOR_RICE, content, "SaleLabel", UIWidget.Pivot.TopLeft, true, 350, 100);
+                UILabel label = CreateColorLabel(-170, RealHeight(addScroll) - 15, 21, COLOR_RICE, content, "SaleLabel", UIWidget.Pivot.TopLeft, true, 350, 100);
 
                 if(addScroll)
                 {
@@ -3614,7 +3614,7 @@ public class EquipmentTipsPanel : IView
 
             if (moveFlag)
             {
-                UILabel label = CreateColorLabel(-18, (int)RealHeight(addScroll) - saleOffset - 30, 21, COLOR_RICE, UtilTools.StringBuilder(TextManager.GetUIString("UI17005"), eiInfo.iSellPrice.ToString()), "SaleLabel", UIWidget.Pivot.Center);
+                UILabel label = CreateColorLabel(-18, RealHeight(addScroll) - saleOffset - 30, 21, COLOR_RICE, UtilTools.StringBuilder(TextManager.GetUIString("UI17005"), eiInfo.iSellPrice.ToString()), "SaleLabel", UIWidget.Pivot.Center);
 
                 if (addScroll)
                 {
@@ -3626,11 +3626,11 @@ public class EquipmentTipsPanel : IView
                 {
                     // Russian places the coin left of the label's right edge, and other languages
                     // place it 25 past it.
-                    tongqain1 = CreateSprite((int)(label.transform.localPosition.x + label.width - 80), (int)RealHeight(addScroll)  - saleOffset - 30, "tongqian", 1.0f);
+                    tongqain1 = CreateSprite((int)(label.transform.localPosition.x + label.width - 80), RealHeight(addScroll) - saleOffset - 30, "tongqian", 1.0f);
                 }
                 else
                 {
-                    tongqain1 = CreateSprite((int)(label.transform.localPosition.x + label.width + 25), (int)RealHeight(addScroll) - saleOffset - 30, "tongqian", 1.0f);
+                    tongqain1 = CreateSprite((int)(label.transform.localPosition.x + label.width + 25), RealHeight(addScroll) - saleOffset - 30, "tongqian", 1.0f);
                 }
                 tongqain1.width = 35;
                 tongqain1.height = 35;
@@ -3642,7 +3642,7 @@ public class EquipmentTipsPanel : IView
             }
             else
             { 
-                UILabel label = CreateColorLabel(-18, (int)RealHeight(addScroll) - saleOffset, 21, COLOR_RICE, UtilTools.StringBuilder(TextManager.GetUIString("UI17005"), eiInfo.iSellPrice.ToString()), "SaleLabel", UIWidget.Pivot.Center);
+                UILabel label = CreateColorLabel(-18, RealHeight(addScroll) - saleOffset, 21, COLOR_RICE, UtilTools.StringBuilder(TextManager.GetUIString("UI17005"), eiInfo.iSellPrice.ToString()), "SaleLabel", UIWidget.Pivot.Center);
 
                 if (addScroll)
                 {
@@ -3652,11 +3652,11 @@ public class EquipmentTipsPanel : IView
                 UISprite tongqain1;
                 if (Language.LanguageVersion == Language.LanguageType.Russia)
                 {
-                    tongqain1 = CreateSprite((int)(label.transform.localPosition.x + label.width - 80), (int)RealHeight(addScroll) - saleOffset, "tongqian", 1.0f);
+                    tongqain1 = CreateSprite((int)(label.transform.localPosition.x + label.width - 80), RealHeight(addScroll) - saleOffset, "tongqian", 1.0f);
                 }
                 else
                 {
-                    tongqain1 = CreateSprite((int)(label.transform.localPosition.x + label.width + 25), (int)RealHeight(addScroll) - saleOffset, "tongqian", 1.0f);
+                    tongqain1 = CreateSprite((int)(label.transform.localPosition.x + label.width + 25), RealHeight(addScroll) - saleOffset, "tongqian", 1.0f);
                 }
                 tongqain1.width = 35;
                 tongqain1.height = 35;

@@ -113,7 +113,7 @@ public class Expression
                     }
                 case SysUtils.Var.VType.VTYPE_INT64:
                     {
-                        return (float)value.GetInt64();
+                        return value.GetInt64();
                     }
                 case SysUtils.Var.VType.VTYPE_FLOAT:
                     {

@@ -673,7 +673,7 @@ public class FastTaskManager {
 
 		for(int i = 0; i < iCount; i++) {
 			if(otherTaskList[i] != null) {
-				if((int)TaskManager.GetTaskTypeById(otherTaskList[i].data.taskNo) == (int)TaskType.Type.NATION) {
+				if(TaskManager.GetTaskTypeById(otherTaskList[i].data.taskNo) == (int)TaskType.Type.NATION) {
 					TaskVo data = TaskManager.GetTaskById(otherTaskList[i].data.taskNo);
 					if(data != null) {
 						if(data.nation == nation) {

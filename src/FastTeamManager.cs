@@ -281,7 +281,7 @@ public class FastTeamManager
         hpBar.gameObject.SetActive(iTData.hp != 0 && iTData.online == 1);
         if (hpBar.gameObject.activeSelf)
         {
-            float fAmount = Mathf.Clamp01((float)iTData.hp / (float)iTData.maxHp);
+            float fAmount = Mathf.Clamp01(iTData.hp / (float)iTData.maxHp);
             hpBar.width = (int)(fAmount * oriHpBarLength);
         }
         UISprite captain = item.mScripts[4] as UISprite;

@@ -79,7 +79,7 @@ public class FightStraightState : HangUpState
     /// </summary>
     void MoveToTarget()
     {
-        if (ObjectManager.mRole == null || ObjectManager.mRole.mDead == (byte)1 || ObjectManager.mRole.mCantMove ==(byte)1)
+        if (ObjectManager.mRole == null || ObjectManager.mRole.mDead == 1 || ObjectManager.mRole.mCantMove == 1)
             return;//死亡后不自动行走
 
         if (ObjectManager.mRole.RoleJoyControl == false || ObjectManager.mRole.JoyCantMove == true)

@@ -143,7 +143,7 @@ public class GameDynamicUpdater : MonoBehaviour {
 		string strStreamRootPath = Config.GetAssetBundleRootPath();
 		//查询比钮。
 		foreach (string ID in mDestVersions.Keys) {
-			VersionAssetData destVData = (VersionAssetData)mDestVersions[ID];
+			VersionAssetData destVData = mDestVersions[ID];
 			// Only entries at or below the requested limit version whose resolved file path stays
 			// under the bundle root are queued; an ID or Path that climbs out of the root is never
 			// queued.

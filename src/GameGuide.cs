@@ -22,7 +22,7 @@ public class GameGuide : MonoBehaviour
         mGameLoader = GetComponent<GameLoader>();
         if (null == mGameLoader)
         {
-            mGameLoader = (GameLoader)gameObject.AddComponent<GameLoader>();
+            mGameLoader = gameObject.AddComponent<GameLoader>();
 
         }
 

@@ -76,7 +76,7 @@ public class GameObjectManager
         if (data.ID != -1)
         {
             GameQuality quality = SystemSetting.ImageQuality;
-            if ((int)quality == 0 || quality == GameQuality.LOW)
+            if (quality == 0 || quality == GameQuality.LOW)
             {
                 tmp += data.noShadowBatch;
             }

@@ -85,7 +85,7 @@ public class GetRecoupPanel : IView {
         }
         // Free modes show half the amount, using integer division, e.g. num 1001 shows 500.
         if (m_getType == 0 || m_getType == 2 || m_getType == 4 || m_getType == 6) {
-            long exp = (long)info.num / 2;
+            long exp = info.num / 2;
             string strType = string.Empty;
             strType = UtilTools.ConvertNumber(exp);
             lbRecoupType.text = TextManager.GetUIString("UI600046") + strType;

@@ -98,10 +98,10 @@ internal class GiftSendPanel : IView {
 
     public override void OnStart () {
         #region 界面赋值
-        firstView = (GameObject)GetChild("firstView");
-        tongQianItem1 = (GameObject)GetChild("firstView/tongQianItem1");
-        tongQianItem2 = (GameObject)GetChild("firstView/tongQianItem2");
-        yuanBaoItem1 = (GameObject)GetChild("firstView/yuanBaoItem1");
+        firstView = GetChild("firstView");
+        tongQianItem1 = GetChild("firstView/tongQianItem1");
+        tongQianItem2 = GetChild("firstView/tongQianItem2");
+        yuanBaoItem1 = GetChild("firstView/yuanBaoItem1");
 
         mTongQian_Btn1 = GetChild<UIButton>("firstView/tongQianBtn1");
         mTongQian_Btn2 = GetChild<UIButton>("firstView/tongQianBtn2");

@@ -42,31 +42,31 @@ public class GuideTool
 			switch (widget.rawPivot)
 			{
 			case UIWidget.Pivot.TopLeft:
-				result = new Vector4(widgetPos.x + (float)(widget.width / 2), widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x + widget.width / 2, widgetPos.y - widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Top:
-				result = new Vector4(widgetPos.x, widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x, widgetPos.y - widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.TopRight:
-				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width / 2, widgetPos.y - widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Left:
-				result = new Vector4(widgetPos.x + (float)(widget.width / 2), widgetPos.y, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x + widget.width / 2, widgetPos.y, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Center:
-				result = new Vector4(widgetPos.x, widgetPos.y, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x, widgetPos.y, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Right:
-				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width / 2, widgetPos.y, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.BottomLeft:
-				result = new Vector4(widgetPos.x + (float)(widget.width / 2), widgetPos.y + (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x + widget.width / 2, widgetPos.y + widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Bottom:
-				result = new Vector4(widgetPos.x, widgetPos.y + (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x, widgetPos.y + widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.BottomRight:
-				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y + (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width / 2, widgetPos.y + widget.height / 2, widget.width, widget.height);
 				break;
 			}
 			return result;
@@ -100,31 +100,31 @@ public class GuideTool
 			switch (widget.rawPivot)
 			{
 			case UIWidget.Pivot.TopLeft:
-				result = new Vector4(widgetPos.x + (float)(widget.width / 2), widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x + widget.width / 2, widgetPos.y - widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Top:
-				result = new Vector4(widgetPos.x, widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x, widgetPos.y - widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.TopRight:
-				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width / 2, widgetPos.y - widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Left:
-				result = new Vector4(widgetPos.x + (float)(widget.width / 2), widgetPos.y, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x + widget.width / 2, widgetPos.y, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Center:
-				result = new Vector4(widgetPos.x, widgetPos.y, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x, widgetPos.y, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Right:
-				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width / 2, widgetPos.y, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.BottomLeft:
-				result = new Vector4(widgetPos.x + (float)(widget.width / 2), widgetPos.y + (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x + widget.width / 2, widgetPos.y + widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Bottom:
-				result = new Vector4(widgetPos.x, widgetPos.y + (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x, widgetPos.y + widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.BottomRight:
-				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y + (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width / 2, widgetPos.y + widget.height / 2, widget.width, widget.height);
 				break;
 			}
 			return result;
@@ -167,31 +167,31 @@ public class GuideTool
 			switch (widget.rawPivot)
 			{
 			case UIWidget.Pivot.TopLeft:
-				result = new Vector4(widgetPos.x, widgetPos.y - (float)widget.height, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x, widgetPos.y - widget.height, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Top:
-				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y - (float)widget.height, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width / 2, widgetPos.y - widget.height, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.TopRight:
-				result = new Vector4(widgetPos.x - (float)widget.width, widgetPos.y - (float)widget.height, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width, widgetPos.y - widget.height, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Left:
-				result = new Vector4(widgetPos.x, widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x, widgetPos.y - widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Center:
-				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width / 2, widgetPos.y - widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Right:
-				result = new Vector4(widgetPos.x - (float)widget.width, widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width, widgetPos.y - widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.BottomLeft:
-				result = new Vector4(widgetPos.x, widgetPos.y, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x, widgetPos.y, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Bottom:
-				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width / 2, widgetPos.y, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.BottomRight:
-				result = new Vector4(widgetPos.x - (float)widget.width, widgetPos.y, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width, widgetPos.y, widget.width, widget.height);
 				break;
 			}
 			return result;
@@ -223,31 +223,31 @@ public class GuideTool
 			switch (widget.rawPivot)
 			{
 			case UIWidget.Pivot.TopLeft:
-				result = new Vector4(widgetPos.x, widgetPos.y - (float)widget.height, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x, widgetPos.y - widget.height, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Top:
-				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y - (float)widget.height, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width / 2, widgetPos.y - widget.height, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.TopRight:
-				result = new Vector4(widgetPos.x - (float)widget.width, widgetPos.y - (float)widget.height, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width, widgetPos.y - widget.height, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Left:
-				result = new Vector4(widgetPos.x, widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x, widgetPos.y - widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Center:
-				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width / 2, widgetPos.y - widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Right:
-				result = new Vector4(widgetPos.x - (float)widget.width, widgetPos.y - (float)(widget.height / 2), (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width, widgetPos.y - widget.height / 2, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.BottomLeft:
-				result = new Vector4(widgetPos.x, widgetPos.y, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x, widgetPos.y, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.Bottom:
-				result = new Vector4(widgetPos.x - (float)(widget.width / 2), widgetPos.y, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width / 2, widgetPos.y, widget.width, widget.height);
 				break;
 			case UIWidget.Pivot.BottomRight:
-				result = new Vector4(widgetPos.x - (float)widget.width, widgetPos.y, (float)widget.width, (float)widget.height);
+				result = new Vector4(widgetPos.x - widget.width, widgetPos.y, widget.width, widget.height);
 				break;
 			}
 			return result;
@@ -292,8 +292,8 @@ public class GuideTool
 			case UIWidget.Pivot.TopLeft:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x + (float)(widget.width / 2);
-				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.x = widgetPos.x + widget.width / 2;
+				center.y = widgetPos.y - widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -302,7 +302,7 @@ public class GuideTool
 			{
 				Vector3 center = Vector3.zero;
 				center.x = widgetPos.x;
-				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.y = widgetPos.y - widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -310,8 +310,8 @@ public class GuideTool
 			case UIWidget.Pivot.TopRight:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x - (float)(widget.width / 2);
-				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.x = widgetPos.x - widget.width / 2;
+				center.y = widgetPos.y - widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -319,7 +319,7 @@ public class GuideTool
 			case UIWidget.Pivot.Left:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.x = widgetPos.x + widget.width / 2;
 				center.y = widgetPos.y;
 				center.z = 0f;
 				result = center;
@@ -337,7 +337,7 @@ public class GuideTool
 			case UIWidget.Pivot.Right:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.x = widgetPos.x - widget.width / 2;
 				center.y = widgetPos.y;
 				center.z = 0f;
 				result = center;
@@ -346,8 +346,8 @@ public class GuideTool
 			case UIWidget.Pivot.BottomLeft:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x + (float)(widget.width / 2);
-				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.x = widgetPos.x + widget.width / 2;
+				center.y = widgetPos.y + widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -356,7 +356,7 @@ public class GuideTool
 			{
 				Vector3 center = Vector3.zero;
 				center.x = widgetPos.x;
-				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.y = widgetPos.y + widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -364,8 +364,8 @@ public class GuideTool
 			case UIWidget.Pivot.BottomRight:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x - (float)(widget.width / 2);
-				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.x = widgetPos.x - widget.width / 2;
+				center.y = widgetPos.y + widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -404,8 +404,8 @@ public class GuideTool
 			case UIWidget.Pivot.TopLeft:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x + (float)(widget.width / 2);
-				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.x = widgetPos.x + widget.width / 2;
+				center.y = widgetPos.y - widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -414,7 +414,7 @@ public class GuideTool
 			{
 				Vector3 center = Vector3.zero;
 				center.x = widgetPos.x;
-				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.y = widgetPos.y - widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -422,8 +422,8 @@ public class GuideTool
 			case UIWidget.Pivot.TopRight:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x - (float)(widget.width / 2);
-				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.x = widgetPos.x - widget.width / 2;
+				center.y = widgetPos.y - widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -431,7 +431,7 @@ public class GuideTool
 			case UIWidget.Pivot.Left:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.x = widgetPos.x + widget.width / 2;
 				center.y = widgetPos.y;
 				center.z = 0f;
 				result = center;
@@ -449,7 +449,7 @@ public class GuideTool
 			case UIWidget.Pivot.Right:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.x = widgetPos.x - widget.width / 2;
 				center.y = widgetPos.y;
 				center.z = 0f;
 				result = center;
@@ -458,8 +458,8 @@ public class GuideTool
 			case UIWidget.Pivot.BottomLeft:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x + (float)(widget.width / 2);
-				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.x = widgetPos.x + widget.width / 2;
+				center.y = widgetPos.y + widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -468,7 +468,7 @@ public class GuideTool
 			{
 				Vector3 center = Vector3.zero;
 				center.x = widgetPos.x;
-				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.y = widgetPos.y + widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -476,8 +476,8 @@ public class GuideTool
 			case UIWidget.Pivot.BottomRight:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x - (float)(widget.width / 2);
-				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.x = widgetPos.x - widget.width / 2;
+				center.y = widgetPos.y + widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -606,8 +606,8 @@ public class GuideTool
 			case UIWidget.Pivot.TopLeft:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x + (float)(widget.width / 2);
-				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.x = widgetPos.x + widget.width / 2;
+				center.y = widgetPos.y - widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -616,7 +616,7 @@ public class GuideTool
 			{
 				Vector3 center = Vector3.zero;
 				center.x = widgetPos.x;
-				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.y = widgetPos.y - widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -624,8 +624,8 @@ public class GuideTool
 			case UIWidget.Pivot.TopRight:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x - (float)(widget.width / 2);
-				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.x = widgetPos.x - widget.width / 2;
+				center.y = widgetPos.y - widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -633,7 +633,7 @@ public class GuideTool
 			case UIWidget.Pivot.Left:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.x = widgetPos.x + widget.width / 2;
 				center.y = widgetPos.y;
 				center.z = 0f;
 				result = center;
@@ -651,7 +651,7 @@ public class GuideTool
 			case UIWidget.Pivot.Right:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.x = widgetPos.x - widget.width / 2;
 				center.y = widgetPos.y;
 				center.z = 0f;
 				result = center;
@@ -660,8 +660,8 @@ public class GuideTool
 			case UIWidget.Pivot.BottomLeft:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x + (float)(widget.width / 2);
-				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.x = widgetPos.x + widget.width / 2;
+				center.y = widgetPos.y + widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -670,7 +670,7 @@ public class GuideTool
 			{
 				Vector3 center = Vector3.zero;
 				center.x = widgetPos.x;
-				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.y = widgetPos.y + widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -678,8 +678,8 @@ public class GuideTool
 			case UIWidget.Pivot.BottomRight:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x - (float)(widget.width / 2);
-				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.x = widgetPos.x - widget.width / 2;
+				center.y = widgetPos.y + widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -690,14 +690,14 @@ public class GuideTool
 			if (dir == GuideData.GuideDirection.LeftBotton)
 			{
 				Vector3 offset = Vector3.zero;
-				offset.x = (float)widget.width * 0.25f;
-				offset.y = (float)widget.height * 0.5f;
+				offset.x = widget.width * 0.25f;
+				offset.y = widget.height * 0.5f;
 				result += offset;
 			}
 			else if (dir == GuideData.GuideDirection.LeftTop)
 			{
 				Vector3 offset = Vector3.zero;
-				offset.x = (float)widget.width * 0.25f;
+				offset.x = widget.width * 0.25f;
 				offset.y = -(float)widget.height * 0.5f;
 				result += offset;
 			}
@@ -705,7 +705,7 @@ public class GuideTool
 			{
 				Vector3 offset = Vector3.zero;
 				offset.x = -(float)widget.width * 0.25f;
-				offset.y = (float)widget.height * 0.5f;
+				offset.y = widget.height * 0.5f;
 				result += offset;
 			}
 			else if (dir == GuideData.GuideDirection.RightTop)
@@ -725,7 +725,7 @@ public class GuideTool
 			else if (dir == GuideData.GuideDirection.Right)
 			{
 				Vector3 offset = Vector3.zero;
-				offset.x = (float)widget.width * 0.5f;
+				offset.x = widget.width * 0.5f;
 				offset.y = 0f;
 				result += offset;
 			}
@@ -801,8 +801,8 @@ public class GuideTool
 			case UIWidget.Pivot.TopLeft:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x + (float)(widget.width / 2);
-				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.x = widgetPos.x + widget.width / 2;
+				center.y = widgetPos.y - widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -811,7 +811,7 @@ public class GuideTool
 			{
 				Vector3 center = Vector3.zero;
 				center.x = widgetPos.x;
-				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.y = widgetPos.y - widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -819,8 +819,8 @@ public class GuideTool
 			case UIWidget.Pivot.TopRight:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x - (float)(widget.width / 2);
-				center.y = widgetPos.y - (float)(widget.height / 2);
+				center.x = widgetPos.x - widget.width / 2;
+				center.y = widgetPos.y - widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -828,7 +828,7 @@ public class GuideTool
 			case UIWidget.Pivot.Left:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x + (float)(widget.width / 2);
+				center.x = widgetPos.x + widget.width / 2;
 				center.y = widgetPos.y;
 				center.z = 0f;
 				result = center;
@@ -846,7 +846,7 @@ public class GuideTool
 			case UIWidget.Pivot.Right:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x - (float)(widget.width / 2);
+				center.x = widgetPos.x - widget.width / 2;
 				center.y = widgetPos.y;
 				center.z = 0f;
 				result = center;
@@ -855,8 +855,8 @@ public class GuideTool
 			case UIWidget.Pivot.BottomLeft:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x + (float)(widget.width / 2);
-				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.x = widgetPos.x + widget.width / 2;
+				center.y = widgetPos.y + widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -865,7 +865,7 @@ public class GuideTool
 			{
 				Vector3 center = Vector3.zero;
 				center.x = widgetPos.x;
-				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.y = widgetPos.y + widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -873,8 +873,8 @@ public class GuideTool
 			case UIWidget.Pivot.BottomRight:
 			{
 				Vector3 center = Vector3.zero;
-				center.x = widgetPos.x - (float)(widget.width / 2);
-				center.y = widgetPos.y + (float)(widget.height / 2);
+				center.x = widgetPos.x - widget.width / 2;
+				center.y = widgetPos.y + widget.height / 2;
 				center.z = 0f;
 				result = center;
 				break;
@@ -883,14 +883,14 @@ public class GuideTool
 			if (dir == GuideData.GuideDirection.LeftBotton)
 			{
 				Vector3 offset = Vector3.zero;
-				offset.x = (float)widget.width * 0.25f;
-				offset.y = (float)widget.height * 0.5f;
+				offset.x = widget.width * 0.25f;
+				offset.y = widget.height * 0.5f;
 				result += offset;
 			}
 			else if (dir == GuideData.GuideDirection.LeftTop)
 			{
 				Vector3 offset = Vector3.zero;
-				offset.x = (float)widget.width * 0.25f;
+				offset.x = widget.width * 0.25f;
 				offset.y = -(float)widget.height * 0.5f;
 				result += offset;
 			}
@@ -898,7 +898,7 @@ public class GuideTool
 			{
 				Vector3 offset = Vector3.zero;
 				offset.x = -(float)widget.width * 0.25f;
-				offset.y = (float)widget.height * 0.5f;
+				offset.y = widget.height * 0.5f;
 				result += offset;
 			}
 			else if (dir == GuideData.GuideDirection.RightTop)
@@ -918,7 +918,7 @@ public class GuideTool
 			else if (dir == GuideData.GuideDirection.Right)
 			{
 				Vector3 offset = Vector3.zero;
-				offset.x = (float)widget.width * 0.5f;
+				offset.x = widget.width * 0.5f;
 				offset.y = 0f;
 				result += offset;
 			}
@@ -1029,17 +1029,17 @@ public class GuideTool
 		Vector2 corner = Vector2.zero;
 		// Mask corners are centred on the sprite's origin. Integer division drops odd pixels:
 		// width 101 gives x from -50 to 50.
-		corner.x = (float)(-mask.width / 2);
-		corner.y = (float)(mask.height / 2);
+		corner.x = -mask.width / 2;
+		corner.y = mask.height / 2;
 		Vector3 maskTopLeft = corner;
-		corner.x = (float)(mask.width / 2);
-		corner.y = (float)(mask.height / 2);
+		corner.x = mask.width / 2;
+		corner.y = mask.height / 2;
 		Vector3 maskTopRight = corner;
-		corner.x = (float)(mask.width / 2);
-		corner.y = (float)(-mask.height / 2);
+		corner.x = mask.width / 2;
+		corner.y = -mask.height / 2;
 		Vector3 maskBottomRight = corner;
-		corner.x = (float)(-mask.width / 2);
-		corner.y = (float)(-mask.height / 2);
+		corner.x = -mask.width / 2;
+		corner.y = -mask.height / 2;
 		Vector3 maskBottomLeft = corner;
 		// At most two highlighted areas are supported. More returns null rather than a partial
 		// mesh. With zero areas the mesh has no vertices or triangles.

@@ -407,7 +407,7 @@ public class GuildActivityData
                 if (maxHp == 0)
                     return 1.0f;
 
-                return (float)curHp / (float)maxHp;
+                return curHp / (float)maxHp;
             }
         }
     }

@@ -241,7 +241,7 @@ public class GuildAllocate : IGuildCrossPanelTab
         {
             if (!GUIManager.HasView("GuildFriendListPanel"))
             {
-                GUIManager.ShowView("GuildFriendListPanel", (object)null);
+                GUIManager.ShowView("GuildFriendListPanel", null);
             }
         }
         else if (sender.Equals(mflowScreenBtn))

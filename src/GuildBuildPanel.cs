@@ -1208,7 +1208,7 @@ public class GuildBuildPanel : IView
             }
             else
             {
-                progress.value = (float)json.curNum / (float)json.maxNum;
+                progress.value = json.curNum / (float)json.maxNum;
             }
         }
 
@@ -1829,66 +1829,66 @@ public class GuildBuildPanel : IView
             // matching list entry (index = building type) and redraws that row.
             if (clientToServerIndex == (int)GuildAchitectureType.LIBRARYSPAVILION)
             {
-                curLibrarySpavilionLv = (int)this.newestAchitectrueLevel;
+                curLibrarySpavilionLv = newestAchitectrueLevel;
                 tmpLibrarySpavilionlv = curLibrarySpavilionLv;
 
                 // A library upgrade can unlock skills, so the skill list is requested again.
                 GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_GUILD_BUILDING, mSelectedUIGridItem + 1, (int)GuildBuildMsgDefine.GuildBuildClientMsgToServer.OPERATE_BUILDING_QUERY_TECH);
 
-                this.tmpGuildAchitecture[4].lv = (int)this.newestAchitectrueLevel;
+                this.tmpGuildAchitecture[4].lv = newestAchitectrueLevel;
                 this.tmpGuildAchitecture[4].exp = curAddNum;
 
                 this.mGuildAchitectureUIGrid.UpdateCustomData(this.tmpGuildAchitecture[4]);
             }
             else if (clientToServerIndex == (int)GuildAchitectureType.FOURSPAVILION)
             {
-                curFourSpavilionLv = (int)this.newestAchitectrueLevel;
+                curFourSpavilionLv = newestAchitectrueLevel;
                 tmpFourSpavilionLv = curFourSpavilionLv;
                 OnShowFourSpavilionRightPart();
 
-                this.tmpGuildAchitecture[3].lv = (int)this.newestAchitectrueLevel;
+                this.tmpGuildAchitecture[3].lv = newestAchitectrueLevel;
                 this.tmpGuildAchitecture[3].exp = curAddNum;
 
                 this.mGuildAchitectureUIGrid.UpdateCustomData(this.tmpGuildAchitecture[3]);
             }
             else if (clientToServerIndex == (int)GuildAchitectureType.MINEHOLE)
             {
-                curMineHoleLv = (int)this.newestAchitectrueLevel;
+                curMineHoleLv = newestAchitectrueLevel;
                 tmpMineHoleLv = curMineHoleLv;
                 // A mine upgrade changes its output, so the claim state and output figures are
                 // queried again.
                 SendMsgToQueryIsCanGetMaterial();
 
-                this.tmpGuildAchitecture[1].lv = (int)this.newestAchitectrueLevel;
+                this.tmpGuildAchitecture[1].lv = newestAchitectrueLevel;
                 this.tmpGuildAchitecture[1].exp = curAddNum;
                 this.mGuildAchitectureUIGrid.UpdateCustomData(this.tmpGuildAchitecture[1]);
             }
             else if (clientToServerIndex == (int)GuildAchitectureType.TRADEPLACE)
             {
-                curTradePlaceLv = (int)this.newestAchitectrueLevel;
+                curTradePlaceLv = newestAchitectrueLevel;
                 tmpTradePlace = curTradePlaceLv;
                 GetTradePlaceConfigData();
 
-                this.tmpGuildAchitecture[2].lv = (int)this.newestAchitectrueLevel;
+                this.tmpGuildAchitecture[2].lv = newestAchitectrueLevel;
                 this.tmpGuildAchitecture[2].exp = curAddNum;
                 this.mGuildAchitectureUIGrid.UpdateCustomData(this.tmpGuildAchitecture[2]);
             }
             else if (clientToServerIndex == (int)GuildAchitectureType.HALL)
             {
-                curHallLv = (int)this.newestAchitectrueLevel;
+                curHallLv = newestAchitectrueLevel;
                 tmpHallLv = curHallLv;
 
-                this.tmpGuildAchitecture[0].lv = (int)this.newestAchitectrueLevel;
+                this.tmpGuildAchitecture[0].lv = newestAchitectrueLevel;
                 this.tmpGuildAchitecture[0].exp = curAddNum;
                 this.mGuildAchitectureUIGrid.UpdateCustomData(this.tmpGuildAchitecture[0]);
             }
             else if (clientToServerIndex == (int)GuildAchitectureType.DEVILDEMONPOOL)
             {
-                curDevilDemonPoolLv = (int)this.newestAchitectrueLevel;
+                curDevilDemonPoolLv = newestAchitectrueLevel;
                 tmpDevilDemonPoollv = curDevilDemonPoolLv;
                 this.devilDemonInfo = GuildDevilCfgManager.GetDevilDemonPoolData(this.curDevilDemonPoolLv);
 
-                this.tmpGuildAchitecture[5].lv = (int)this.newestAchitectrueLevel;
+                this.tmpGuildAchitecture[5].lv = newestAchitectrueLevel;
                 this.tmpGuildAchitecture[5].exp = curAddNum;
                 this.mGuildAchitectureUIGrid.UpdateCustomData(this.tmpGuildAchitecture[5]);
                 // A pool upgrade reloads the pool config for the new level and asks the server for
@@ -1897,7 +1897,7 @@ public class GuildBuildPanel : IView
             }
 
             // The upgrade reply updates the middle panel using the selected building index.
-            OnShowCurrentGuildArchitectureInfo(this.mSelectedUIGridItem, (int)this.newestAchitectrueLevel, curAddNum);
+            OnShowCurrentGuildArchitectureInfo(this.mSelectedUIGridItem, newestAchitectrueLevel, curAddNum);
             OnShowBuildMaterial(this.curMyBuildMaterial, this.curGuildBuildMaterail);
         }
     }

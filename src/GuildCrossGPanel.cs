@@ -554,7 +554,7 @@ public class CrossGuildOverPanel : IView
     {
         // Ratio of current to total turret health, computed as floats; for example 3000 of 12000
         // gives a slider value of 0.25. A total of zero is not guarded here.
-        slider.value = (float)guild.turret_current_hp / (float)guild.turret_total_hp;
+        slider.value = guild.turret_current_hp / (float)guild.turret_total_hp;
         lbl.text = guild.turret_current_hp.ToString();
     }
 

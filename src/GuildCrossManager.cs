@@ -506,12 +506,12 @@ public class GuildCrossManager {
                     // other state hides apply and leaves ready as it was, unless the state is 3.
                     if (btnstate == 1 && mine.GuildLevel >= data.GuildLv)
                     {
-                        FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.LeagueWarApply, (int)0);
-                        FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.LeagueWarReady, (int)-1);
+                        FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.LeagueWarApply, 0);
+                        FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.LeagueWarReady, -1);
                     }
                     else
                     {
-                        FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.LeagueWarApply, (int)-1);
+                        FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.LeagueWarApply, -1);
                     }
                 }
             }
@@ -521,12 +521,12 @@ public class GuildCrossManager {
                 // passes both level thresholds.
                 if (bCanShowIcon(League_conditionDataVo.MatchType.LeagueWar))
                 {
-                    FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.LeagueWarApply, (int)-1);
+                    FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.LeagueWarApply, -1);
                     FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.LeagueWarReady, time);
                 }
                 else
                 {
-                    FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.LeagueWarReady, (int)-1);
+                    FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.LeagueWarReady, -1);
                 }
             }
         }

@@ -6,7 +6,7 @@ public class GuildDataDefine
 {
     public enum GuildPosition
     {
-        MEMBER = (int)GuildData.GuildPosition.MASTER,
-        COUNT = (int)GuildData.GuildPosition.GUILDER + 1,
+        MEMBER = GuildData.GuildPosition.MASTER,
+        COUNT = GuildData.GuildPosition.GUILDER + 1,
     }
 }

@@ -220,7 +220,7 @@ public class GuildDonatePanel : IView
 		if (expSlider != null)
 		{
 			// Example: exp 30 and maxExp 120 give a bar value of 0.25.
-			float expRatio = (float)m_guildInfo.exp / (float)m_guildInfo.maxExp;
+			float expRatio = m_guildInfo.exp / (float)m_guildInfo.maxExp;
 			// With zero exp the foreground is hidden outright, so an empty bar shows no filled
 			// sliver.
 			if (m_guildInfo.exp > 0)

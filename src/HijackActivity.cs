@@ -401,7 +401,7 @@ public class HijackActivity {
             GUIManager.DestroyView<ActivityPrompt>();
         }
         object[] param = new object[] { vo };
-        GUIManager.ShowView<ActivityPrompt>((object)param);
+        GUIManager.ShowView<ActivityPrompt>(param);
     }
 	
 	public static void DisplayArrow(float x , float z)

@@ -205,7 +205,7 @@ public class HorseTrainPanel
         var info = mHorseCanAddItems[mLastSelectItemIndex];
         // Probability is divided by 100 here and again inside SetSliderBar, so Probability 500
         // shows rate 5 in the label and adds 0.05 of the bar per item.
-        float rate = ((float)info.Probability / 100f);
+        float rate = (info.Probability / 100f);
         mlabRateLable.text = string.Format(TextManager.GetUIString("UIMount0044"), (rate * CurrentAddItemCount));
         // 更改为 mRideQualityInfo
         RideQualityInfo mRideQualityInfo;
@@ -358,7 +358,7 @@ public class HorseTrainPanel
             PackItemInfo iteminfo = (PackItemInfo)mItemGrid.GetCustomDataItem(mLastSelectItemIndex);  // 获取选择的 那个物品的信息
             SetAddItemPart(iteminfo.itemId, iteminfo.quality);
 
-            rate2 = ((float)info.Probability / 100f);
+            rate2 = (info.Probability / 100f);
             addvaule = info.AddExp;
         }
 
@@ -488,7 +488,7 @@ public class HorseTrainPanel
                 }
                 else
                 {
-                    var floatValue = ((float)v.Value) * 0.01f;
+                    var floatValue = v.Value * 0.01f;
                     floatValue = UtilTools.GetFloatOneLast(floatValue);
                     propText = UtilTools.StringBuilder(propText, TextManager.GetUIString(v.Key), "   +", floatValue, "%", "\n");
                 }
@@ -690,7 +690,7 @@ public class HorseTrainPanel
                             var addinfo = mHorseCanAddItems[mLastSelectItemIndex];
                             // Divided by 10000 here, unlike the /100 in OnSelectChange, so
                             // Probability 500 moves the effect start back 0.05 of the bar.
-                            var rate = ((float)addinfo.Probability / 10000f);
+                            var rate = (addinfo.Probability / 10000f);
                             PlayEffectUpQuality(rate, qualityinfo.AllExp);
                            SetSliderBar(qualityinfo.AllExp,0,0,0,0);
                         }

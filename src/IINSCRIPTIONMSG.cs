@@ -4,7 +4,7 @@
 /// </summary>
 public enum IINSCRIPTIONMSG
 {
-    INSCRIPTION_GET_FLAG = (int)InscriptionMsgDefine.InscriptionClientMsgToServer.C2S_INSCIPTION_MSG_UPDATE,         //取消新标记
-    INSCRIPTION_OPENSUIT = (int)InscriptionMsgDefine.InscriptionClientMsgToServer.C2S_INSCIPTION_MSG_OPEN_PLAYER_SUIT, //开启套装
-    INSCRIPTION_TIP = (int)InscriptionMsgDefine.InscriptionClientMsgToServer.C2S_INSCIPTION_MSG_USE_PLAYER_SUIT,     //切换套装
+    INSCRIPTION_GET_FLAG = InscriptionMsgDefine.InscriptionClientMsgToServer.C2S_INSCIPTION_MSG_UPDATE,         //取消新标记
+    INSCRIPTION_OPENSUIT = InscriptionMsgDefine.InscriptionClientMsgToServer.C2S_INSCIPTION_MSG_OPEN_PLAYER_SUIT, //开启套装
+    INSCRIPTION_TIP = InscriptionMsgDefine.InscriptionClientMsgToServer.C2S_INSCIPTION_MSG_USE_PLAYER_SUIT,     //切换套装
 }

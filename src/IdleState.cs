@@ -18,7 +18,7 @@ public class IdleState : HangUpState
         // Vector3NULL marks "no hangup point set", so no return walk happens.
         if (machine.target.hangupPoint != GuideManager.Vector3NULL)
         {
-            if (ObjectManager.mRole != null && ObjectManager.mRole.mDead != (byte)1 && ObjectManager.mRole.mCantMove != (byte)1)
+            if (ObjectManager.mRole != null && ObjectManager.mRole.mDead != 1 && ObjectManager.mRole.mCantMove != 1)
             {
                 if (ObjectManager.mRole.RoleJoyControl == true && ObjectManager.mRole.JoyCantMove == false)
                 {

@@ -391,7 +391,7 @@ public class InfoContainer : GuildContainer
 		guildRank_lbl.text = string.Concat(m_guildInfo.rank, string.Empty);
 		// Fill fraction; for example, 300 of 1200 exp gives 0.25. A maxExp of 0 yields NaN or
 		// infinity instead of throwing.
-		float value = (float)m_guildInfo.exp / (float)m_guildInfo.maxExp;
+		float value = m_guildInfo.exp / (float)m_guildInfo.maxExp;
 		guildExp_slider.value = value;
 		// The bar fill is hidden at zero exp so that no sliver shows.
 		if (m_guildInfo.exp > 0)

@@ -335,7 +335,7 @@ public class InscriptionSoulCrystalPanel : IView
             return;
         }
         // 变化的目标属性
-        int showMessageType = (int)unit.m_flag;
+        int showMessageType = unit.m_flag;
         // Only the money unit with this flag value updates the balance; other money types pass
         // through untouched.
         if (showMessageType == 13)

@@ -254,7 +254,7 @@ public class InscriptionStrengPanel : IView
             {
                 int curExp = m_Info.curStrExp;
                 int maxExp = m_Data.MaxExp;
-                float to = (float)curExp / (float)maxExp;
+                float to = curExp / (float)maxExp;
                 tweenSlider = TweenerManager.Instance.BeginSlider(progress.gameObject, 0.4f, to);
             }
             else
@@ -404,7 +404,7 @@ public class InscriptionStrengPanel : IView
             return;
         if (unit.m_flag == (uint)MoneyData.CapitalType.CAPITAL_COPPER)
         {
-            copperMoneyNum = (long)unit.DataValue;
+            copperMoneyNum = unit.DataValue;
         }
     }
 
@@ -768,7 +768,7 @@ public class InscriptionStrengPanel : IView
                     quality.gameObject.SetActive(false);
                     // The slot's quality and icon are set but kept hidden. The visible look comes
                     // from the effect and prop sprites.
-                    quality.spriteName = UtilTools.StringBuilder("quality", (int)1);
+                    quality.spriteName = UtilTools.StringBuilder("quality", 1);
                 }
                 UISprite mark = mSlot.FindChild("script").GetComponent<UISprite>();
                 if (mark != null)
@@ -1174,7 +1174,7 @@ public class InscriptionStrengPanel : IView
             }
             if (quality != null)
             {
-                quality.spriteName = UtilTools.StringBuilder("quality", (int)1);
+                quality.spriteName = UtilTools.StringBuilder("quality", 1);
                 quality.gameObject.SetActive(false);
             }
             if (effect != null)

@@ -33,7 +33,7 @@ public class ItemObjectShow
         // Fills the slot first so the tint below overrides whatever color SingleItemShow left on
         // the icon.
         SingleItemShow(info, itemBox, flag, modifyPack);
-        UITexture iconTex = itemBox.GetComponentInChildren<UITexture>() as UITexture;
+        UITexture iconTex = itemBox.GetComponentInChildren<UITexture>();
         if (iconTex != null)
         {
             // The flag is inverted: isGrey false tints the icon grey and true restores white.

@@ -6,14 +6,14 @@ public class KeyOpMapping
 {
     public enum KeyType
     {
-        KeyF = (int)CustomKeyCode.Attack1,
-        KeyX = (int)CustomKeyCode.Skill1,
-        KeyY = (int)CustomKeyCode.Skill2,
-        KeyL1X = (int)CustomKeyCode.Skill3,
-        KeyL1Y = (int)CustomKeyCode.Skill4,
-        KeyR1X = (int)CustomKeyCode.Skill5,
-        KeyR1Y = (int)CustomKeyCode.Skill6,
-        KeyL1A = (int)CustomKeyCode.Skill7,
-        KeyR1A = (int)CustomKeyCode.Skill8,
+        KeyF = CustomKeyCode.Attack1,
+        KeyX = CustomKeyCode.Skill1,
+        KeyY = CustomKeyCode.Skill2,
+        KeyL1X = CustomKeyCode.Skill3,
+        KeyL1Y = CustomKeyCode.Skill4,
+        KeyR1X = CustomKeyCode.Skill5,
+        KeyR1Y = CustomKeyCode.Skill6,
+        KeyL1A = CustomKeyCode.Skill7,
+        KeyR1A = CustomKeyCode.Skill8,
     }
 }

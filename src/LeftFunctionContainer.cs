@@ -428,7 +428,7 @@ public class LeftFunctionContainer : MainViewContainer
 
         // DigTreasureState is bound here and unbound in OnSceneExit, with the same role and
         // property name on both sides.
-        BindPropManager.BindProp((CGameObject)ObjectManager.mRole, "DigTreasureState", OnTreasurySeeking, true);
+        BindPropManager.BindProp(ObjectManager.mRole, "DigTreasureState", OnTreasurySeeking, true);
     }
 
     void NationWarFightOrderCallBack(params object[] args)
@@ -485,7 +485,7 @@ public class LeftFunctionContainer : MainViewContainer
         FightOrderData.NationWarWeaponCallBack.RemoveCalls(NationWarFightOrderCallBack);
         FightOrderData.NationOfficialSkillCallBack.RemoveCalls(NationWarFightOrderCallBack);
 
-        BindPropManager.UnBindProp((CGameObject)ObjectManager.mRole, "DigTreasureState", OnTreasurySeeking);
+        BindPropManager.UnBindProp(ObjectManager.mRole, "DigTreasureState", OnTreasurySeeking);
 
         if (TimerManager.IsHaveTimer("OnDisplayLegendGodFight"))
         {

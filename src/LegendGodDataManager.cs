@@ -183,7 +183,7 @@ public class LegendGodDataManager : IDataView
 			propValue = legendExtractPropPack.GetPropValue(strPropKey);
 			fValue = propValue;
 		}
-		return propValue * (float)nLevel;
+		return propValue * nLevel;
 	}
 
 	public string GetLegendGodExtractPropName(string strPackId)

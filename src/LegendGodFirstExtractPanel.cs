@@ -1428,7 +1428,7 @@ public class LegendGodFirstExtractPanel : SubUIObject
         // server layout and these reads must change together.
         int nIndex = 2;//从第2索引开始
 
-        int nMsgType = (int)args.GetInt(nIndex++);
+        int nMsgType = args.GetInt(nIndex++);
         switch ((LegendGodTool.LegendGodMsg)nMsgType)
         {
             // Layout after the message type: the sort flag, then 6 pairs of (property index,

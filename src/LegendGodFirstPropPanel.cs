@@ -208,7 +208,7 @@ public class LegendGodFirstPropPanel : SubUIObject
                 int hasItemNums = PackageDataManager.Instance.GetItemCountByItemId(itemId);
                 // If the required count is 0 this divides by zero and gives Infinity or NaN, and
                 // the slider is not clamped here.
-                mSlider.value = (float)hasItemNums / (float)itemNums;
+                mSlider.value = hasItemNums / (float)itemNums;
                 mLbUpItemNums.text = UtilTools.StringBuilder(hasItemNums, "/", itemNums);
             }
         }
@@ -412,7 +412,7 @@ public class LegendGodFirstPropPanel : SubUIObject
         // Reading starts at index 2, after the leading header entries of the reply, and the
         // request type comes first.
         int nIndex = 2;
-        int nRequestType = (int)args.GetInt(nIndex++);
+        int nRequestType = args.GetInt(nIndex++);
         LegendGodTool.LegendGodMsg eLegendGodMsgType = (LegendGodTool.LegendGodMsg)nRequestType;
         switch (eLegendGodMsgType)
         {

@@ -119,7 +119,7 @@ public class LegendGodInfo : LegendGodBaseInfoClass
         long serverNowTime = GameDefine.ServerNowTicks(0);
         long serverRefreshTime = mCDEndTime;
         long showCDTime = serverRefreshTime - serverNowTime;
-        float showCd = (float)showCDTime / 1000.0f;
+        float showCd = showCDTime / 1000.0f;
         return showCd;
     }
     //根据Cd获得显示的时间

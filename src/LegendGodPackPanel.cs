@@ -504,7 +504,7 @@ public class LegendGodPackPanel : SubUIObject
                 {
                     // The clone is shown instead of the pack's own entry, so lowering stackNumber
                     // below leaves the pack data unchanged.
-                    PackItemInfo cloneInfo = info.Clone() as PackItemInfo;
+                    PackItemInfo cloneInfo = info.Clone();
                     if (cloneInfo != null)
                     {
                         if(addType > (int)AddDicType.AllAdd)
@@ -979,7 +979,7 @@ public class LegendGodPackPanel : SubUIObject
         }
         else
         {
-            leftItem = mSelectItemInfo.Clone() as PackItemInfo;
+            leftItem = mSelectItemInfo.Clone();
             leftItem.stackNumber = mSelectNums;
             fLeftDic.Add(leftItem.uniqueId, leftItem);
         }

@@ -293,7 +293,7 @@ public class LimitTimePetPanel : IView {
         // the server writes them.
         int cnt = 2;
         //返回宠物的子协议
-        int childMsgId = (int)args.GetInt(cnt++);
+        int childMsgId = args.GetInt(cnt++);
         switch ((LimitTimePetMsg)childMsgId) {
             case LimitTimePetMsg.LIMIT_PET_SUBMSG_QUERY_BASE:
                 //返回宠物id
@@ -301,9 +301,9 @@ public class LimitTimePetPanel : IView {
                 SetFirstSceneShow();
                 string petId = args.GetString(cnt++);
                 //购买价格
-                int price = (int)args.GetInt(cnt++);
+                int price = args.GetInt(cnt++);
                 //剩余次数
-                int times = (int)args.GetInt(cnt++);
+                int times = args.GetInt(cnt++);
                 tempPetId = petId;
                 tempPrice = price;
                 //只调用一次
@@ -329,12 +329,12 @@ public class LimitTimePetPanel : IView {
                 m_tempGiftDataList.Clear();
                 m_uidList.Clear();
                 //写背包
-                int giftCount = (int)args.GetInt(3);
+                int giftCount = args.GetInt(3);
                 for (int i = 0; i < giftCount; i++) {
                     PetGift tempGift = new PetGift();
                     tempGift.id = args.GetString(4 + i * 3);
                     tempGift.uid = args.GetString(4 + i * 3 + 1);
-                    tempGift.stackNums = (int)args.GetInt(4 + i * 3 + 2);
+                    tempGift.stackNums = args.GetInt(4 + i * 3 + 2);
 
                     m_tempGiftDataList.Add(tempGift);
 
@@ -393,11 +393,11 @@ public class LimitTimePetPanel : IView {
             tempPackInfo.iconPath = infoOrigin.iconPath;
             if (!infoOrigin.itemId.StartsWith("Equip")) {
                 tempPackInfo.quality = infoOrigin.quality;
-                tempPackInfo.stackNumber = (int)m_tempGiftDataList[idx].stackNums;
+                tempPackInfo.stackNumber = m_tempGiftDataList[idx].stackNums;
             } else {
                 // For equipment, the server's third field is used as the quality and the count is
                 // fixed at 1. For other items, that same field is the stack size.
-                tempPackInfo.quality = (int)m_tempGiftDataList[idx].stackNums;
+                tempPackInfo.quality = m_tempGiftDataList[idx].stackNums;
                 tempPackInfo.stackNumber = 1;
                 tempPackInfo.addPackage = infoOrigin.addPackage;
                 tempPackInfo.modifyPackage = infoOrigin.modifyPackage;

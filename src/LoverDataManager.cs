@@ -48,7 +48,7 @@ public class LoverDataManager {
 			int count = loverlevelRuleNode.Count;
 			for (int i = 0; i < count; i++) 
 			{
-				TbXmlNode element = loverlevelRuleNode[i] as TbXmlNode;
+				TbXmlNode element = loverlevelRuleNode[i];
 
 				LoverLevelVo loverLevelVo = new LoverLevelVo();
 

@@ -240,7 +240,7 @@ public class LoversPanel : IView
                 // division below never divides by zero.
                 if(nextLevelVo.LoverValue != 0)
                 {
-                    mslider.value = (float)loverValue/(float)nextLevelVo.LoverValue;
+                    mslider.value = loverValue / (float)nextLevelVo.LoverValue;
                     // This is integer division, so the button appears exactly when loverValue is at
                     // least the requirement: 150/100 gives 1 and shows it, 99/100 gives 0 and
                     // hides it.

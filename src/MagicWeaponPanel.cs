@@ -679,7 +679,7 @@ public class MagicWeaponPanel
                     {
                         // A required count of 0 leaves the slider where it was, which avoids
                         // dividing by zero. The "have/need" text is still updated.
-                        this.mSlider.value = (float)haveCount / (float)needItemCount;
+                        this.mSlider.value = haveCount / (float)needItemCount;
                     }
                     this.mlbItemNum.text = countText;
                 }
@@ -2703,8 +2703,8 @@ public class MagicWeaponPanel
             // The totals are stored in hundredths of a percent, so a raw 1250 is shown as 12.5.
             this.mlblShowTotalDamage.text = TextManager.GetString("ui_FaBaoInfo_xingjishuxing", new object[]
             {
-                (float)decHurtRate * 0.01f,
-                (float)addHurtRate * 0.01f
+                decHurtRate * 0.01f,
+                addHurtRate * 0.01f
             });
             this.mlblShowTotalDamage.color = ColorDefine.Red;
         }

@@ -4,7 +4,7 @@
 /// </summary>
 public enum MailActType
 {
-    GETNEED = (int)MailMsg.MAIL_SUB_MSG_UNREAD_MAIL,     //请求未读数量
-    UPDATE = (int)MailMsg.MAIL_SUB_MSG_UNREAD_MAIL,      //未读数量
-    GETAWARDS = (int)MailMsg.MAIL_SUB_MSG_PICK_ALL,      //领取全部附件后的数量
+    GETNEED = MailMsg.MAIL_SUB_MSG_UNREAD_MAIL,     //请求未读数量
+    UPDATE = MailMsg.MAIL_SUB_MSG_UNREAD_MAIL,      //未读数量
+    GETAWARDS = MailMsg.MAIL_SUB_MSG_PICK_ALL,      //领取全部附件后的数量
 }

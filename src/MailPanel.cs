@@ -265,7 +265,7 @@ public class MailPanel : IView
         }
         UILabel date = item.mScripts[2] as UILabel;
         if (date != null)
-            date.text = GameDefine.ConvertSecsToDateTime((long)(data.sendTime)).ToString("yyyy/MM/dd");
+            date.text = GameDefine.ConvertSecsToDateTime(data.sendTime).ToString("yyyy/MM/dd");
         UILabel mailSender = item.mScripts[3] as UILabel;
         if (mailSender != null)
             mailSender.text = data.sender;
@@ -372,7 +372,7 @@ public class MailPanel : IView
         mbtnDeleteAll.gameObject.SetActive(true);
         mbtnReceiveAll.gameObject.SetActive(true);
         mMailTitle.text = data.title;
-        mMailDate.text = GameDefine.ConvertSecsToDateTime((long)(data.sendTime)).ToString("yyyy/MM/dd HH:mm");
+        mMailDate.text = GameDefine.ConvertSecsToDateTime(data.sendTime).ToString("yyyy/MM/dd HH:mm");
         mMailText.text = data.text;
 
         List<object> attachments = GetAttachmentsInfo(data.capital, data.items);

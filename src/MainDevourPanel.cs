@@ -311,8 +311,8 @@ public class MainDevourPanel : IView
 			this.aExp.ToString()
 		});
 		// 606 is the full bar width in pixels. For example, 3 of 10 gives a width of 181.
-		this.mCurrentEXP.width = (int)((float)this.cExp / (float)this.aExp * 606f);
-		this.mNextEXP.width = (int)((float)this.nExp / (float)this.aExp * 606f);
+		this.mCurrentEXP.width = (int)(cExp / (float)this.aExp * 606f);
+		this.mNextEXP.width = (int)(nExp / (float)this.aExp * 606f);
 		if (this.mEffect != null)
 		{
 			if (this.cExp == this.nExp)
@@ -323,7 +323,7 @@ public class MainDevourPanel : IView
 			{
 				this.mEffect.SetActive(true);
 				Vector3 effectOffset = Vector3.zero;
-				effectOffset.x = (float)this.mNextEXP.width;
+				effectOffset.x = mNextEXP.width;
 				effectOffset.y = 5f;
 				effectOffset.z = 0f;
 				// Places the effect at the right end of the preview bar, 5 units up.
@@ -716,7 +716,7 @@ public class MainDevourPanel : IView
 		// the loop stops once the remaining items can't complete a step.
 		while (_num >= stepNeed)
 		{
-			goldCost += (long)soulItemInfo.iUpLevelCost;
+			goldCost += soulItemInfo.iUpLevelCost;
 			_num -= stepNeed;
 			string strUpItem = soulItemInfo.strUpItem;
 			if (strUpItem == null || strUpItem == string.Empty)
@@ -788,7 +788,7 @@ public class MainDevourPanel : IView
 			}
 		}
 		this.nExp = ((this.nExp > this.aExp) ? this.aExp : this.nExp);
-		this.mNextEXP.width = (int)((float)this.nExp / (float)this.aExp * 606f);
+		this.mNextEXP.width = (int)(nExp / (float)this.aExp * 606f);
 		if (this.mEffect != null)
 		{
 			if (this.cExp == this.nExp)
@@ -799,7 +799,7 @@ public class MainDevourPanel : IView
 			{
 				this.mEffect.SetActive(true);
 				Vector3 effectOffset = Vector3.zero;
-				effectOffset.x = (float)this.mNextEXP.width;
+				effectOffset.x = mNextEXP.width;
 				effectOffset.y = 5f;
 				effectOffset.z = 0f;
 				this.mEffect.transform.localPosition = this.mNextEXP.transform.localPosition + effectOffset;
@@ -853,7 +853,7 @@ public class MainDevourPanel : IView
 				effectCopy.SetActive(true);
 				this.mEffects.Add(effectCopy);
 				Vector3 barOffset = Vector3.zero;
-				barOffset.x = (float)this.mNextEXP.width;
+				barOffset.x = mNextEXP.width;
 				barOffset.y = 0f;
 				barOffset.z = 0f;
 				Vector3 endpos = this.mNextEXP.transform.localPosition + barOffset;

@@ -328,7 +328,7 @@ public class ManorPointPanel : IView
 
         // Seconds since midnight in server time. For example, at 20:15:30 the minute and second
         // parts give 15 * 60 + 30 = 930 seconds, plus the hour part.
-        mCurrentTime = mServerTime.Hour * (int)(GameDefine.HOUR_SECONE_NUM) + mServerTime.Minute * CheckTime
+        mCurrentTime = mServerTime.Hour * GameDefine.HOUR_SECONE_NUM + mServerTime.Minute * CheckTime
            + mServerTime.Second;
 
         day = mServerTime.DayOfWeek;
@@ -819,7 +819,7 @@ public class ManorPointPanel : IView
 
                     // Progress is measured against the next tier's threshold. For example, tiers
                     // 0/100/300 with 150 points give 150/300 = 0.5.
-                    mPointSlider.value = (float)mPesonalPoint / (float)ManorDataManager.mAwardData[i + 1].Point;
+                    mPointSlider.value = mPesonalPoint / (float)ManorDataManager.mAwardData[i + 1].Point;
                     mLblSlider.text = UtilTools.StringBuilder(
                mPesonalPoint, "/", ManorDataManager.mAwardData[i + 1].Point);
                     break;

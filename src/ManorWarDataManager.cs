@@ -138,7 +138,7 @@ public class ManorDataManager
             string content = string.Empty;
             content = TextManager.GetString("UIGuildWar013", strongName, localName);
             PromptType data1 = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
-            data1.layer = (int)PromptLayer.LAYER_NOTICE;
+            data1.layer = PromptLayer.LAYER_NOTICE;
             data1.title = TextManager.GetUIString("UI50022");
             data1.content = content;
             data1.style = PromptType.Style.CANCEL;

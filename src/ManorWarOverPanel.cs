@@ -18,7 +18,7 @@ public class ManorWarOverPanel : IView
 
     public ManorWarOverPanel() : base("ManorWarOverPanel")
     {
-        uiFlag = (int)GUIFlag.SHOW_MODEL_HIDE_UNDER;
+        uiFlag = GUIFlag.SHOW_MODEL_HIDE_UNDER;
         isDefault = true;
         isHideMainView = true;
     }

@@ -96,7 +96,7 @@ public class MapZoomer
         {
             if (null != m_mapTexture && null != m_mapTexture.mainTexture)
             {
-                return (float)(m_mapTexture.mainTexture.width);
+                return m_mapTexture.mainTexture.width;
             }
             // 512 is used when no material or texture is set.
             return 512.0f;
@@ -109,7 +109,7 @@ public class MapZoomer
         {
             if (null != m_mapTexture && null != m_mapTexture.mainTexture)
             {
-                return (float)(m_mapTexture.mainTexture.height);
+                return m_mapTexture.mainTexture.height;
             }
             return 512.0f;
         }

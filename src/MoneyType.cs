@@ -3,7 +3,7 @@
 /// </summary>
 public enum MoneyType
 {
-    MONEY_MONEY = (int)MoneyData.CapitalType.CAPITAL_COPPER,     //铜钱
-    Smelt = (int)MoneyData.CapitalType.CAPITAL_SMELT,            //熔炼值
-    BLOODSOUL = (int)MoneyData.CapitalType.CAPITAL_BLOOD_SOUL,   //血魂
+    MONEY_MONEY = MoneyData.CapitalType.CAPITAL_COPPER,     //铜钱
+    Smelt = MoneyData.CapitalType.CAPITAL_SMELT,            //熔炼值
+    BLOODSOUL = MoneyData.CapitalType.CAPITAL_BLOOD_SOUL,   //血魂
 }

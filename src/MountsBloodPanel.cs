@@ -209,7 +209,7 @@ public class MountsBloodPanel : IView
         // calls there.
         CustomSystem.RegistCustomCallback(620, OnBloodMessageCallback);
         CustomSystem.RegistCustomCallback(616, OnSoulStoneMessageCallback);
-        CEventSystem.GetInstance().AddEvent((int)CEventType.BLOOD_SWITCHED, OnBloodSwitched);
+        CEventSystem.GetInstance().AddEvent(CEventType.BLOOD_SWITCHED, OnBloodSwitched);
 
         // The slots are drawn before the first tab refresh, so the power value and the icons both
         // come from current data when the panel appears.
@@ -275,7 +275,7 @@ public class MountsBloodPanel : IView
         PackageDataManager.Instance.RemovePackDataUpdataCallBack(OnPackDataUpdataCallBack);
         CustomSystem.UnRegistCustomCallback(620, OnBloodMessageCallback);
         CustomSystem.UnRegistCustomCallback(616, OnSoulStoneMessageCallback);
-        CEventSystem.GetInstance().RemoveEvent((int)CEventType.BLOOD_SWITCHED, OnBloodSwitched);
+        CEventSystem.GetInstance().RemoveEvent(CEventType.BLOOD_SWITCHED, OnBloodSwitched);
 
         for (int i = 0; i < bloodSlots.Count; i++)
             bloodSlots[i] = null;

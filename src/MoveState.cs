@@ -27,7 +27,7 @@ public class MoveState : HangUpState
                 return false;
             }
 
-            if (ObjectManager.mRole != null && ObjectManager.mRole.mDead != (byte)1 && ObjectManager.mRole.mCantMove != (byte)1)
+            if (ObjectManager.mRole != null && ObjectManager.mRole.mDead != 1 && ObjectManager.mRole.mCantMove != 1)
             {
                 if (ObjectManager.mRole.RoleJoyControl == true && ObjectManager.mRole.JoyCantMove == false)
                 {
@@ -70,7 +70,7 @@ public class MoveState : HangUpState
         {
             if (!machine.target.Null)
             {
-                if (ObjectManager.mRole != null && ObjectManager.mRole.mDead != (byte)1 && ObjectManager.mRole.mCantMove != (byte)1)
+                if (ObjectManager.mRole != null && ObjectManager.mRole.mDead != 1 && ObjectManager.mRole.mCantMove != 1)
                 {
                     if (ObjectManager.mRole.RoleJoyControl == true && ObjectManager.mRole.JoyCantMove == false)
                     {

@@ -314,7 +314,7 @@ public class MulityShopUsePanel : IView
                 innerText = TextManager.GetUIString("UIpay000022");
 
                 PromptType ptData = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
-                ptData.layer = (int)GUIZORDER.LAYER2;
+                ptData.layer = GUIZORDER.LAYER2;
                 ptData.title = TextManager.GetUIString("UI50022");
                 ptData.content = innerText;
                 ptData.style = PromptType.Style.CANCEL;

@@ -72,7 +72,7 @@ public class MulityUsePanel : IView
     {
         isPop = true;
         isSound = false;
-        uiFlag = (int)FunctionUI.Bag;
+        uiFlag = FunctionUI.Bag;
     }
 
     public override void OnStart()

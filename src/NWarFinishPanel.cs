@@ -303,7 +303,7 @@ public class NWarFinishPanel : IView
             int nation = 1;
             if (ObjectManager.mRole != null)
             {
-                nation = (int)ObjectManager.mRole.Nation;
+                nation = ObjectManager.mRole.Nation;
             }
 
             //国家

@@ -262,7 +262,7 @@ public class NWarSelectNationPanel : IView
                 }
                 else
                 {
-                    mainFlagBloodSlider.value = (float)current / (float)max;
+                    mainFlagBloodSlider.value = current / (float)max;
                 }
                 break;
             }

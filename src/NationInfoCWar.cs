@@ -188,7 +188,7 @@ public class NationInfoCWar : NationInfoSubUI
         {
             // Code 5 asks the server to claim the award; the visible state changes only when the
             // claim reply arrives.
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_NVN_WAR_MEMBER, (int)5);
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_NVN_WAR_MEMBER, 5);
             SoundControl.PlayUIAudio(UIPlaySound.SoundMode.system_remind_all_32);
             return true;
         }
@@ -435,14 +435,14 @@ public class NationInfoCWar : NationInfoSubUI
         {
             // Code 3 asks for the player's battle info only when the nation war function is
             // unlocked; code 4 (the award query) is always sent.
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_NVN_WAR_MEMBER, (int)3);
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_NVN_WAR_MEMBER, 3);
         }
         else
         {
             mlblContent.text = TextManager.GetString("ui_nationWar_011");
         }
 
-        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_NVN_WAR_MEMBER, (int)4);
+        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_NVN_WAR_MEMBER, 4);
     }
 
     private void OnRankCallback(SysUtils.VarList args, int row, int col, int index, int start)

@@ -521,7 +521,7 @@ public class NationInfoInformation : NationInfoSubUI
 							int other = 100 - _militaryPowerSelf;
 							qiMyLbl.text = UtilTools.StringBuilder(_militaryPowerSelf,"%");
 							qiOtherLbl.text = UtilTools.StringBuilder(other,"%");
-							qiProgress.value = (float)_militaryPowerSelf/100.0f;
+							qiProgress.value = _militaryPowerSelf / 100.0f;
 						}
 					}
 				}else if(nation == 2)
@@ -535,7 +535,7 @@ public class NationInfoInformation : NationInfoSubUI
 							int other = 100 - _militaryPowerSelf;
 							chuMyLbl.text = UtilTools.StringBuilder(_militaryPowerSelf,"%");
 							chuOtherLbl.text = UtilTools.StringBuilder(other,"%");
-							chuProgress.value = (float)_militaryPowerSelf/100.0f;
+							chuProgress.value = _militaryPowerSelf / 100.0f;
 						}
 					}
 				}

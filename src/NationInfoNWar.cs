@@ -471,7 +471,7 @@ public class NationInfoNWar : NationInfoSubUI
         }
         // Win rate counts big and small wins over all rows, truncated: 7 wins in 20 rows gives
         // 35%. Rows that fail the cast still count in the divisor.
-        int v = (int)((float)count / (float)rankCount * 100);
+        int v = (int)(count / (float)rankCount * 100);
         oddContent.text = UtilTools.StringBuilder(v, "%");
         if (rankGrid != null)
         {

@@ -553,7 +553,7 @@ public class NationInfoTask : NationInfoSubUI
 		long mIngot = Instance.Get<MoneyData>().MIngot;
 		if (this.taskUnits.TryGetValue((int)type, out task))
 		{
-			if (mIngot < (long)task.completeCost)
+			if (mIngot < task.completeCost)
 			{
 				string content = string.Empty;
 				content = TextManager.GetUIString("UIpay000022");
@@ -590,7 +590,7 @@ public class NationInfoTask : NationInfoSubUI
 		long mIngot = Instance.Get<MoneyData>().MIngot;
 		if (this.taskUnits.TryGetValue((int)type, out task))
 		{
-			if (mIngot < (long)task.fiveStarRefCost)
+			if (mIngot < task.fiveStarRefCost)
 			{
 				string content = string.Empty;
 				content = TextManager.GetUIString("UIpay000022");
@@ -630,7 +630,7 @@ public class NationInfoTask : NationInfoSubUI
 			long mIngot = Instance.Get<MoneyData>().MIngot;
 			if (task.totalRefCount - task.useRefCount <= 0)
 			{
-				if (mIngot < (long)task.refCost)
+				if (mIngot < task.refCost)
 				{
 					string content = string.Empty;
 					content = TextManager.GetUIString("UIpay000022");
@@ -753,7 +753,7 @@ public class NationInfoTask : NationInfoSubUI
 			if (this.taskUnits.TryGetValue(nation, out task))
 			{
 				long mIngot = Instance.Get<MoneyData>().MIngot;
-				if (mIngot < (long)task.completeCost)
+				if (mIngot < task.completeCost)
 				{
 					SystemPrompt.ShowMsgBox(TextManager.GetUIString("UI50022"), TextManager.GetUIString("UIpay000022"), PromptType.Style.CANCEL, new PromptType.CallFunction(this.ConfirmQuit), null, null, null);
 				}

@@ -612,7 +612,7 @@ public class CWarSelectNationPanel:IView
             // Only big wins and wins count toward the rate, and the cast truncates. For example 3
             // big wins, 4 wins, 2 draws and 1 loss gives 7 / 10 * 100 = 70; 1 win out of 3 games
             // gives 33, not 33.3.
-            winrate = (int)(((float)(bigWin + win)) / ((float)(bigWin + win + equal + lose + bigLose)) * 100);
+            winrate = (int)((bigWin + win) / ((float)(bigWin + win + equal + lose + bigLose)) * 100);
         }
 
         // The first team block fills the defend labels and the second fills the attack labels; the
@@ -637,7 +637,7 @@ public class CWarSelectNationPanel:IView
         winrate = 0;
         if (bigWin + win + equal + lose + bigLose > 0)
         {
-            winrate = (int)(((float)(bigWin + win)) / ((float)(bigWin + win + equal + lose + bigLose)) * 100);
+            winrate = (int)((bigWin + win) / ((float)(bigWin + win + equal + lose + bigLose)) * 100);
         }
 
         mlblAtack[0].text = serverName;

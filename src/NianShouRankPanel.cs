@@ -210,20 +210,20 @@ public class NianShouRankPanel : IView {
     void OnStartCountDownTimer(int silverTime, int goldTime) {
         //银鱼的冷却
         if (silverTime > 0) {
-            SilverTime = (float)silverTime;
+            SilverTime = silverTime;
             // The total is captured only when a cooldown starts, so later updates refresh the
             // remaining time without resetting the full scale of the fill.
             if (!TimerManager.IsHaveTimer(BUFFER_SILVER_TIMER)) {
-                SILVERTIMETOTAL = (float)silverTime;
+                SILVERTIMETOTAL = silverTime;
                 // A 0 s interval ticks every frame, which is why the countdown subtracts
                 // deltaTime.
                 TimerManager.AddTimerRepeat(BUFFER_SILVER_TIMER, 0f, OnBufferSilverTimer);
             }
         }
         if (goldTime > 0) {
-            GoldTime = (float)goldTime;
+            GoldTime = goldTime;
             if (!TimerManager.IsHaveTimer(BUFFER_GOLD_TIMER)) {
-                GOLDTIMETOTAL = (float)goldTime;
+                GOLDTIMETOTAL = goldTime;
                 TimerManager.AddTimerRepeat(BUFFER_GOLD_TIMER, 0f, OnBufferGoldTimer);
             }
         }

@@ -61,7 +61,7 @@ public class OneOnOneFightPanelManager
 
                         // The panel fields above are refreshed before this check, so even a player
                         // who has not signed up sees king, room count and first-win state.
-                        if ((int)eState == (int)STATE_ENUM.SVS_STATE_NO_APPLY)
+                        if (eState == (int)STATE_ENUM.SVS_STATE_NO_APPLY)
                         {
                             // 未报名 不用特殊处理
                             return;
@@ -80,14 +80,14 @@ public class OneOnOneFightPanelManager
                             if (fig != null)
                             {
                                 fig.mCurPhase = OneOnOneFightPanel.MatchPhase.SIGNUP;
-                                fig.RefreshBtn(fig.mCurPhase, (int)leftMatchTimeSecons / 1000);
+                                fig.RefreshBtn(fig.mCurPhase, leftMatchTimeSecons / 1000);
                             }
 
                             // A zero remaining time still refreshes the panel but does not start
                             // the shortcut timer.
                             if (leftMatchTimeSecons > 0)
                             {
-                                FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.OneOnOneMatch, ((int)leftMatchTimeSecons / 1000));
+                                FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.OneOnOneMatch, (leftMatchTimeSecons / 1000));
                             }
                             return;
                         }
@@ -110,7 +110,7 @@ public class OneOnOneFightPanelManager
 
                         if (leftMatchTimeSecons > 0)
                         {
-                            FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.OneOnOneMatch, ((int)leftMatchTimeSecons / 1000));
+                            FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.OneOnOneMatch, (leftMatchTimeSecons / 1000));
                         }
 
                         break;

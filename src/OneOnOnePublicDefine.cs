@@ -6,8 +6,8 @@ public class OneOnOnePublicDefine
 {
     public enum CUSTOM_OPERATOR_TYPE
     {
-        SIGNUP = (int)OneOnOneFightPanelManager.C2S_OneOnOne_Msg.SVS_CLIENT_APPLY_ALONE,                 //报名匹配
-        CANCEL = (int)OneOnOneFightPanelManager.C2S_OneOnOne_Msg.SVS_CLIENT_APPLY_CANCEL,                //取消匹配
-        GETALLPETNPC = (int)OneOnOneFightPanelManager.C2S_OneOnOne_Msg.SVS_CLIENT_REQUEST_LAST_CHOOSE_PET, //携带的宠物
+        SIGNUP = OneOnOneFightPanelManager.C2S_OneOnOne_Msg.SVS_CLIENT_APPLY_ALONE,                 //报名匹配
+        CANCEL = OneOnOneFightPanelManager.C2S_OneOnOne_Msg.SVS_CLIENT_APPLY_CANCEL,                //取消匹配
+        GETALLPETNPC = OneOnOneFightPanelManager.C2S_OneOnOne_Msg.SVS_CLIENT_REQUEST_LAST_CHOOSE_PET, //携带的宠物
     }
 }

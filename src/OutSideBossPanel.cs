@@ -64,7 +64,7 @@ public class OutSideBossPanel : IView
     {
         bBlur = true;
         bAdaptUIZ = true;
-        uiFlag = (int)UIFLAG.FLAG_HIDE_SCENE;
+        uiFlag = UIFLAG.FLAG_HIDE_SCENE;
         isHideMainView = true;
         bEarlyZ = true;
         Vector3 size = new Vector3();

@@ -31,7 +31,7 @@ public class PackageDataManager
         PackageItemData packageItemData = new PackageItemData(17, OnPackDataUpdataCallBack);
         // These ids must equal the view ids the server creates, because each bag ignores view
         // events whose id differs from its own.
-        PackagesDic.Add((int)17, packageItemData);
+        PackagesDic.Add(17, packageItemData);
         List<string> retContentStrList = new List<string>();
         retContentStrList.Add("ConsumeItem");
         retContentStrList.Add("Material");
@@ -49,27 +49,27 @@ public class PackageDataManager
         retContentStrList.Add("WraithstoneChip");
         // Items whose type is "UnDefined" also resolve to bag 17.
         retContentStrList.Add("UnDefined");
-        PackageTypeDic.Add((int)17, retContentStrList);
+        PackageTypeDic.Add(17, retContentStrList);
 
         PackageItemData packageEquip = new PackageItemData(18, OnPackDataUpdataCallBack);
-        PackagesDic.Add((int)18, packageEquip);
+        PackagesDic.Add(18, packageEquip);
         retContentStrList = new List<string>();
         retContentStrList.Add("Equipment");
         retContentStrList.Add("Jewel");
         retContentStrList.Add("Soul");
-        PackageTypeDic.Add((int)18, retContentStrList);
+        PackageTypeDic.Add(18, retContentStrList);
 
         PackageItemData packageFuwen = new PackageItemData(19, OnPackDataUpdataCallBack);
-        PackagesDic.Add((int)19, packageFuwen);
+        PackagesDic.Add(19, packageFuwen);
         retContentStrList = new List<string>();
         retContentStrList.Add("Fuwen");
-        PackageTypeDic.Add((int)19, retContentStrList);
+        PackageTypeDic.Add(19, retContentStrList);
 
         PackageItemData packagePatItem = new PackageItemData(20, OnPackDataUpdataCallBack);
-        PackagesDic.Add((int)20, packagePatItem);
+        PackagesDic.Add(20, packagePatItem);
         retContentStrList = new List<string>();
         retContentStrList.Add("PartItem");
-        PackageTypeDic.Add((int)20, retContentStrList);
+        PackageTypeDic.Add(20, retContentStrList);
 
         //2.初始化
         Clear();

@@ -463,7 +463,7 @@ public class PackageItemData : IDataView
 
         // obj_index is used directly as the slot key.
         IGameViewObj vObj = mPackView.GetViewObjByIdent(obj_index);
-        int index = (int)obj_index;
+        int index = obj_index;
         // An existing slot object is refilled in place, so references already held elsewhere see
         // the new data.
         if (mPackItems.ContainsKey(index))
@@ -531,7 +531,7 @@ public class PackageItemData : IDataView
         if (null == mPackView || view_id != mPackViewID)
             return;
         IGameViewObj vObj = mPackView.GetViewObjByIdent(obj_index);
-        int index = (int)obj_index;
+        int index = obj_index;
         // A change for a slot not yet added is dropped rather than creating the item.
         if (mPackItems.ContainsKey(index))
         {

@@ -602,7 +602,7 @@ public class PartnerExecutor
     /// 参数说明：  无
     /// 返回说明：  无
     /// </summary>
-    private long m_PrePopularValue = (long)-1;
+    private long m_PrePopularValue = -1;
     private void UpdatePopularData(IGameSceneObj sceneObj)
     {
         lbPopLv.text = PopularLv.ToString();
@@ -615,7 +615,7 @@ public class PartnerExecutor
         // A maximum of 0 shows a full bar instead of dividing by zero. For example, 30 of 120
         // gives 0.25, so a 200-pixel back bar draws a 50-pixel fill. Values above the maximum draw
         // past the back bar's width.
-        var percent = maxPopularValue == 0 ? 1.0f : (float)curPopularValue / (float)maxPopularValue;
+        var percent = maxPopularValue == 0 ? 1.0f : curPopularValue / (float)maxPopularValue;
         spExpBar.width = (int)(maxExpbarWidth * percent);
         // The slot list is rebuilt only when popularity drops, since a drop can lower the level
         // and lock slots again. The starting value of -1 means the first update never triggers

@@ -79,13 +79,13 @@ public abstract class PayLogicBase
 			//	0-17
 			newInfo.ID = UtilTools.IntParse(property.GetValue("@ID"));
 			//	VIP0-17
-			newInfo.Name = property.GetValue("@Name") as string;
+			newInfo.Name = property.GetValue("@Name");
 			//	指向商城道具表中对应的id 
-			newInfo.ItemConfigID = property.GetValue("@ItemConfigID") as string;
+			newInfo.ItemConfigID = property.GetValue("@ItemConfigID");
 			//	原价 
-			newInfo.OriginalPrice = property.GetValue("@OriginalPrice") as string;
+			newInfo.OriginalPrice = property.GetValue("@OriginalPrice");
 			//	售价
-			newInfo.Price = property.GetValue("@Price") as string;
+			newInfo.Price = property.GetValue("@Price");
 			vipGiftInfos.Add(newInfo);
 		}
 
@@ -95,29 +95,29 @@ public abstract class PayLogicBase
 		{
 			PaymentConfigData newInfo = new PaymentConfigData();
 			//	10000-10005
-			newInfo.ID = property.GetValue("@ID") as string;
+			newInfo.ID = property.GetValue("@ID");
 			//	20块代金券
-			newInfo.Name = property.GetValue("@Name") as string;
+			newInfo.Name = property.GetValue("@Name");
 			//	是否为调试 0-否, 1-是
 			newInfo.IsDebug = UtilTools.IntParse(property.GetValue("@IsDebug"));
 			//	兑换比例
 			newInfo.ExChangeRate = UtilTools.IntParse(property.GetValue("@ExChangeRate"));
 			//	充值赠送
-			newInfo.Gift = property.GetValue("@Gift") as string;
+			newInfo.Gift = property.GetValue("@Gift");
 			//	产品ID
-			newInfo.ProductID = property.GetValue("@ProductID") as string;
+			newInfo.ProductID = property.GetValue("@ProductID");
 			//	枚举-充值类型
 			newInfo.PayType = UtilTools.IntParse(property.GetValue("@PayType"));
 			//	金额
-			newInfo.MoneyCost = property.GetValue("@MoneyCost") as string;
+			newInfo.MoneyCost = property.GetValue("@MoneyCost");
 			//	显示的价格
-			newInfo.ShowPrice = property.GetValue("@ShowPrice") as string;
+			newInfo.ShowPrice = property.GetValue("@ShowPrice");
 			//	充值节日赠送
-			newInfo.GiftReward = property.GetValue("@GiftReward") as string;
+			newInfo.GiftReward = property.GetValue("@GiftReward");
 			//	首充奖励
-			newInfo.FirstReward = property.GetValue("@FirstReward") as string;
+			newInfo.FirstReward = property.GetValue("@FirstReward");
 			//	兑换
-			newInfo.Exchange = property.GetValue("@Exchange") as string;
+			newInfo.Exchange = property.GetValue("@Exchange");
 
 			ruleInfos.Add(newInfo);
 		}

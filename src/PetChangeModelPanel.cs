@@ -315,7 +315,7 @@ public class PetChangeModelPanel : IView
             int fConsume = PetConfigManager.GetChangeModelConsume(mPetId, fidx);
             // The cost is widened to long so it compares directly with the player's currency
             // total. A balance equal to the cost is enough.
-            long fV = (long)(fConsume);
+            long fV = fConsume;
             long fMyIngot = Instance.Get<MoneyData>().MIngot;
             if (fMyIngot >= fV)
             {

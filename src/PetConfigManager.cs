@@ -586,19 +586,19 @@ public class PetConfigManager
 			{
 				// Only the level part is scaled. For example, level Str 100 with ratio 1.5 and
 				// step Str 20 gives floor(150) + 20 = 170.
-				propValue = Mathf.FloorToInt((float)levelStr * starAddRatio) + stepsStr;
+				propValue = Mathf.FloorToInt(levelStr * starAddRatio) + stepsStr;
 				proPack.SetPropValue("Str", propValue);
 			}
 			else
 			{
-				propValue = Mathf.FloorToInt((float)levelIng * starAddRatio) + stepsIng;
+				propValue = Mathf.FloorToInt(levelIng * starAddRatio) + stepsIng;
 				proPack.SetPropValue("Ing", propValue);
 			}
-			propValue = Mathf.FloorToInt((float)levelDex * starAddRatio) + stepsDex;
+			propValue = Mathf.FloorToInt(levelDex * starAddRatio) + stepsDex;
 			proPack.SetPropValue("Dex", propValue);
-			propValue = Mathf.FloorToInt((float)levelSta * starAddRatio) + stepsSta;
+			propValue = Mathf.FloorToInt(levelSta * starAddRatio) + stepsSta;
 			proPack.SetPropValue("Sta", propValue);
-			propValue = Mathf.FloorToInt((float)levelHpAdd * starAddRatio) + stepsHpAdd;
+			propValue = Mathf.FloorToInt(levelHpAdd * starAddRatio) + stepsHpAdd;
 			proPack.SetPropValue("HPAdd", propValue);
 		}
 	}
@@ -654,20 +654,20 @@ public class PetConfigManager
 		{
 			if (RoleRefinProInfo.IsWuliJob(mRole.job))
 			{
-				propValue = Mathf.FloorToInt((float)levelStr * starAddRatio) + stepsStr;
+				propValue = Mathf.FloorToInt(levelStr * starAddRatio) + stepsStr;
 				proPack.SetPropValue("Str", propValue);
 			}
 			else
 			{
-				propValue = Mathf.FloorToInt((float)levelIng * starAddRatio) + stepsIng;
+				propValue = Mathf.FloorToInt(levelIng * starAddRatio) + stepsIng;
 				proPack.SetPropValue("Ing", propValue);
 			}
 		}
-		propValue = Mathf.FloorToInt((float)levelDex * starAddRatio) + stepsDex;
+		propValue = Mathf.FloorToInt(levelDex * starAddRatio) + stepsDex;
 		proPack.SetPropValue("Dex", propValue);
-		propValue = Mathf.FloorToInt((float)levelSta * starAddRatio) + stepsSta;
+		propValue = Mathf.FloorToInt(levelSta * starAddRatio) + stepsSta;
 		proPack.SetPropValue("Sta", propValue);
-		propValue = Mathf.FloorToInt((float)levelHpAdd * starAddRatio) + stepsHpAdd;
+		propValue = Mathf.FloorToInt(levelHpAdd * starAddRatio) + stepsHpAdd;
 		proPack.SetPropValue("HPAdd", propValue);
 	}
 
@@ -713,20 +713,20 @@ public class PetConfigManager
 		{
 			if (RoleRefinProInfo.IsWuliJob(mRole.job))
 			{
-				propValue = Mathf.FloorToInt((float)levelStr * starAddRatio) + stepsStr;
+				propValue = Mathf.FloorToInt(levelStr * starAddRatio) + stepsStr;
 				proPack.SetPropValue("Str", propValue);
 			}
 			else
 			{
-				propValue = Mathf.FloorToInt((float)levelIng * starAddRatio) + stepsIng;
+				propValue = Mathf.FloorToInt(levelIng * starAddRatio) + stepsIng;
 				proPack.SetPropValue("Ing", propValue);
 			}
 		}
-		propValue = Mathf.FloorToInt((float)levelDex * starAddRatio) + stepsDex;
+		propValue = Mathf.FloorToInt(levelDex * starAddRatio) + stepsDex;
 		proPack.SetPropValue("Dex", propValue);
-		propValue = Mathf.FloorToInt((float)levelSta * starAddRatio) + stepsSta;
+		propValue = Mathf.FloorToInt(levelSta * starAddRatio) + stepsSta;
 		proPack.SetPropValue("Sta", propValue);
-		propValue = Mathf.FloorToInt((float)levelHpAdd * starAddRatio) + stepsHpAdd;
+		propValue = Mathf.FloorToInt(levelHpAdd * starAddRatio) + stepsHpAdd;
 		proPack.SetPropValue("HPAdd", propValue);
 	}
 
@@ -967,11 +967,11 @@ public class PetConfigManager
 			// Reborn pets add the rebirth fight bonus for their group value to the ratio.
 			starFightRatio = starInfoByIDAndStarLevel.starFightRadio + PetTool.PetRelife_ZhanDou(petVo.mGroupValue);
 		}
-		float fightProp = (float)Mathf.FloorToInt(atkLevel * starFightRatio) + atkStep + atkSkill;
+		float fightProp = Mathf.FloorToInt(atkLevel * starFightRatio) + atkStep + atkSkill;
 		proPack.SetPropValue("Attack", fightProp);
-		fightProp = (float)Mathf.FloorToInt(critLevel * starFightRatio) + critStep + critSkill;
+		fightProp = Mathf.FloorToInt(critLevel * starFightRatio) + critStep + critSkill;
 		proPack.SetPropValue("Crit", fightProp);
-		fightProp = (float)Mathf.FloorToInt(hitLevel * starFightRatio) + hitStep + hitSkill;
+		fightProp = Mathf.FloorToInt(hitLevel * starFightRatio) + hitStep + hitSkill;
 		proPack.SetPropValue("Hit", fightProp);
 	}
 
@@ -995,11 +995,11 @@ public class PetConfigManager
 		// This first value is replaced by the next line.
 		starFightRatio = starInfoByIDAndStarLevel.starFightRadio;
 		starFightRatio = starInfoByIDAndStarLevel.starFightRadio + PetTool.PetRelife_ZhanDou(petVo.mGroupValue);
-		float fightProp = (float)Mathf.FloorToInt(atkLevel * starFightRatio) + atkStep + atkSkill;
+		float fightProp = Mathf.FloorToInt(atkLevel * starFightRatio) + atkStep + atkSkill;
 		proPack.SetPropValue("Attack", fightProp);
-		fightProp = (float)Mathf.FloorToInt(critLevel * starFightRatio) + critStep + critSkill;
+		fightProp = Mathf.FloorToInt(critLevel * starFightRatio) + critStep + critSkill;
 		proPack.SetPropValue("Crit", fightProp);
-		fightProp = (float)Mathf.FloorToInt(hitLevel * starFightRatio) + hitStep + hitSkill;
+		fightProp = Mathf.FloorToInt(hitLevel * starFightRatio) + hitStep + hitSkill;
 		proPack.SetPropValue("Hit", fightProp);
 	}
 
@@ -1020,11 +1020,11 @@ public class PetConfigManager
 		float hitSkill = 0f;
 		PetConfigManager.GetFightPackagePara(ref petVo, ref proPack, ref atkLevel, ref critLevel, ref hitLevel, ref atkStep, ref critStep, ref hitStep, ref atkSkill, ref critSkill, ref hitSkill);
 		PetStarUp starInfoByIDAndStarLevel = PetConfigManager.GetStarInfoByIDAndStarLevel(petVo.petID, petVo.starLevel);
-		float fightProp = (float)Mathf.FloorToInt(atkLevel * starInfoByIDAndStarLevel.starFightRadio) + atkStep + atkSkill;
+		float fightProp = Mathf.FloorToInt(atkLevel * starInfoByIDAndStarLevel.starFightRadio) + atkStep + atkSkill;
 		proPack.SetPropValue("Attack", fightProp);
-		fightProp = (float)Mathf.FloorToInt(hitLevel * starInfoByIDAndStarLevel.starFightRadio) + hitStep + hitSkill;
+		fightProp = Mathf.FloorToInt(hitLevel * starInfoByIDAndStarLevel.starFightRadio) + hitStep + hitSkill;
 		proPack.SetPropValue("Hit", fightProp);
-		fightProp = (float)Mathf.FloorToInt(critLevel * starInfoByIDAndStarLevel.starFightRadio) + critStep + critSkill;
+		fightProp = Mathf.FloorToInt(critLevel * starInfoByIDAndStarLevel.starFightRadio) + critStep + critSkill;
 		proPack.SetPropValue("Crit", fightProp);
 	}
 

@@ -524,7 +524,7 @@ public class PetExploreDetail : IView
         int showRowCount = 3; //滚动条高度 高于此数则滚动
         int maxPerRow = petSelectGrid.maxPerLine;   //每行数
         int totalcount = petList.Count;             //总数
-        float cellHeightWidth = (float)petSelectGrid.cellHeight;
+        float cellHeightWidth = petSelectGrid.cellHeight;
         int rowCount = totalcount / maxPerRow;
         // Integer row count minus one gives the extra rows beyond the first, capped at two. With 4
         // per row and 10 pets: 10/4=2, so one extra row. With 20 pets: 5 rows is more than 3, so

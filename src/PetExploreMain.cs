@@ -472,7 +472,7 @@ public class PetExploreMain : IView
         int offsetX = nPetItemMaxWidth;
         int petCount = tempList.Count;
         // Rows hold up to three pets, so 7 pets give ceil(7/3) = 3 rows of 3, 3 and 1.
-        int lineCount = Mathf.CeilToInt((float)petCount / (float)maxRow);
+        int lineCount = Mathf.CeilToInt(petCount / (float)maxRow);
         int curCount = 0;
         for(int row = 0; row < lineCount; row++)
         {

@@ -365,7 +365,7 @@ public class PetFightPanel : IView
 							// Cost scales the clear price by the fraction of cooldown left,
 							// rounded up. Example: 300 of 600 seconds left with clearDCD 10 gives
 							// ceil(0.5 * 10) = 5.
-							int cost = Mathf.CeilToInt((float)(petInfoVo.lastRestTime + petInfoVo.deadCD - totleSeconds) / (float)petInfoVo.deadCD * (float)petInfoVo.clearDCD);
+							int cost = Mathf.CeilToInt((petInfoVo.lastRestTime + petInfoVo.deadCD - totleSeconds) / (float)petInfoVo.deadCD * petInfoVo.clearDCD);
 							// Clamp to [1, clearDCD]: a rest time in the future can push the
 							// fraction above 1, and rounding near the end of the cooldown must
 							// still charge at least 1.

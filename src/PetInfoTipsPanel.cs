@@ -498,7 +498,7 @@ public class PetInfoTipsPanel : SubUIObject
     /// </summary>
     private void ResetCollider(UILabel label)
     {
-        BoxCollider tempCollider = (label.transform.parent as Transform).GetComponent<BoxCollider>();
+        BoxCollider tempCollider = label.transform.parent.GetComponent<BoxCollider>();
         Vector3 tempSize = tempCollider.size;
         tempSize.y = label.height + 40;
         tempCollider.size = tempSize;

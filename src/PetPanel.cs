@@ -870,7 +870,7 @@ public class PetPanel : IView
                 }
                 UtilTools.SetLayer(model, LayerMask.NameToLayer("UIEffect"));
                 UtilTools.SetModelEffectRenderQueneByUI(model, 1);
-                SpinWithMouse spinWithMouse = (mModelTexture as UITexture).GetComponent<SpinWithMouse>();
+                SpinWithMouse spinWithMouse = mModelTexture.GetComponent<SpinWithMouse>();
                 if (spinWithMouse != null)
                 {
                     spinWithMouse.target = model.transform;
@@ -985,7 +985,7 @@ public class PetPanel : IView
                 // up, e.g. 1071 s left of a 150 s deadCD times 750 gives 5355, so the result is
                 // capped at clearDCD. A remaining time above deadCD is therefore always clamped to
                 // the full price.
-                int cost = Mathf.CeilToInt((float)curOperatePet.cdRemainSeconds / (float)curOperatePet.deadCD * curOperatePet.clearDCD);//5.355=1071/150*750
+                int cost = Mathf.CeilToInt(curOperatePet.cdRemainSeconds / (float)curOperatePet.deadCD * curOperatePet.clearDCD);//5.355=1071/150*750
                 if (cost > curOperatePet.clearDCD)
                 {
                     cost = curOperatePet.clearDCD;
@@ -1348,7 +1348,7 @@ public class PetPanel : IView
                 string strConfig = string.Empty;
                 mViewObj.QueryPropString("Config", ref strConfig);
                 // The indexer throws if the config ID is not among the known pets.
-                PetInfoVo petVo = petVoDic[strConfig] as PetInfoVo;
+                PetInfoVo petVo = petVoDic[strConfig];
                 petVo.Activate();
             }
             New_RefreshPetGridAll();

@@ -446,7 +446,7 @@ public class PetRefineryPanel : SubUIObject
                 GUIManager.ShowView("PetRelifeAllQualityPanel", null);
             }
 		}
-		else if (go == (GameObject)mRefineryMaterail.gameObject)
+		else if (go == mRefineryMaterail.gameObject)
 		{
 			if (mPetInfoVo != null)
 			{
@@ -946,7 +946,7 @@ public class PetRefineryPanel : SubUIObject
 		}
 		else
 		{
-			mSoulSlider.value = (float)ownSoul / (float)sum;
+			mSoulSlider.value = ownSoul / (float)sum;
 		}
         //当前拥有/需计数量
         mSoulValue.text = TextManager.GetString("UI15036", ownSoul, sum );
@@ -972,7 +972,7 @@ public class PetRefineryPanel : SubUIObject
         }
         else
         {
-            mSoulSlider.value = (float)ownSoul / (float)sum;
+            mSoulSlider.value = ownSoul / (float)sum;
         }
         //当前拥有/需计数量
         mSoulValue.text = TextManager.GetString("UI15036", ownSoul, sum);
@@ -1247,7 +1247,7 @@ public class PetRefineryPanel : SubUIObject
             vo.itemId = itemID;
             vo.iconPath = UtilTools.StringBuilder(new object[] { ResourceDefine.IconItemPath, conf.strPhoto });
             vo.quality = conf.iColorLevel;
-            GUIManager.ShowView<ItemTipPanel>((object)vo);
+            GUIManager.ShowView<ItemTipPanel>(vo);
         }
 	}
 

@@ -1201,12 +1201,12 @@ public class PetRelifePanel : IView {
             // unlearned one shows its name and, in red, the star level that unlocks it.
             if (petVo.skilllDic.ContainsKey(skillId)) {
                 PetSkillUp skillUpInfo =
-                    PetConfigManager.GetSkillUpInfoByIDAndLevel(skillId, (int)petVo.skilllDic[skillId]);
+                    PetConfigManager.GetSkillUpInfoByIDAndLevel(skillId, petVo.skilllDic[skillId]);
                 string typeName = PetTool.GetPetSkillTypeName_ReLife(skillUpInfo.skillType);
                 string skillName = TextManager.GetString(skillInfo.skillName);
                 nameText = UtilTools.StringBuilder(typeName, skillName);
                 iconTips.AddLabelInfo(ref labelInfos, nameText, ShowPetIconTips.LbColorType.yellow);
-                levelText = TextManager.GetString("uiReLife_SkillLv", new object[] { (int)petVo.skilllDic[skillId] });
+                levelText = TextManager.GetString("uiReLife_SkillLv", new object[] { petVo.skilllDic[skillId] });
                 iconTips.AddLabelInfo(ref labelInfos, levelText, ShowPetIconTips.LbColorType.yellow);
                 iconTips.AddLabelInfo(ref labelInfos, descCaption, ShowPetIconTips.LbColorType.yellow);
 
@@ -1240,7 +1240,7 @@ public class PetRelifePanel : IView {
                 if (skillUpInfo.petType == 1) {
                     if (petVo.skilllDic.ContainsKey(skillId)) {
                         skillLv = petVo.skilllDic[skillId];
-                        skillUpInfo = PetConfigManager.GetRelifeSkillUpInfoBySkillId(skillId, (int) skillLv);
+                        skillUpInfo = PetConfigManager.GetRelifeSkillUpInfoBySkillId(skillId, skillLv);
                     }
                 }
                 else {
@@ -1251,7 +1251,7 @@ public class PetRelifePanel : IView {
                 string skillName = TextManager.GetString(skillInfo.skillName);
                 nameText = UtilTools.StringBuilder(typeName, skillName);
                 iconTips.AddLabelInfo(ref labelInfos, nameText, ShowPetIconTips.LbColorType.yellow);
-                levelText = TextManager.GetString("uiReLife_SkillLv", new object[] { (int)skillLv });
+                levelText = TextManager.GetString("uiReLife_SkillLv", new object[] { skillLv });
                 iconTips.AddLabelInfo(ref labelInfos, levelText, ShowPetIconTips.LbColorType.yellow);
                 iconTips.AddLabelInfo(ref labelInfos, descCaption, ShowPetIconTips.LbColorType.yellow);
 

@@ -2229,7 +2229,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
         {
             // Reborn names get a quality prefix, from a key without "new_", and a colour taken
             // from the growth range. With no range the old name stays.
-            PetGrowupRangeInfo range = PetConfigManager.GetReLifeRangeInfoByGrowValue((float)petVo.mGroupValue);
+            PetGrowupRangeInfo range = PetConfigManager.GetReLifeRangeInfoByGrowValue(petVo.mGroupValue);
             if (range != null)
             {
                 int lv = UtilTools.IntParse(range.lv, 0);
@@ -3523,7 +3523,7 @@ public class PetTrainPanel : IView, IDataView, IRecord
             prompt.style = PromptType.Style.CANCEL;
             prompt.layer = 3;
             prompt.title = string.Empty;
-            long currentGold_Ingot = (long)Instance.Get<MoneyData>().MIngot;
+            long currentGold_Ingot = Instance.Get<MoneyData>().MIngot;
             // The ingot balance decides the dialog. Enough ingots leads to confirming the
             // purchase, and too few leads to the shop.
             if (currentGold_Ingot >= skillPointInfo.price)

@@ -1867,13 +1867,13 @@ public class PlayerHeadControl : MonoBehaviour
             {
                 if (hp == 0)
                 {
-                    this.mSlider.value = (float)hp / (float)maxhp;
+                    this.mSlider.value = hp / (float)maxhp;
                     this.mSlider.gameObject.SetActive(false);
                 }
                 else
                 {
                     this.mSlider.gameObject.SetActive(true);
-                    this.mSlider.value = (float)hp / (float)maxhp;
+                    this.mSlider.value = hp / (float)maxhp;
                 }
             }
         }
@@ -1901,7 +1901,7 @@ public class PlayerHeadControl : MonoBehaviour
 
 					// The shield ratio is clamped to [0,1] and sets the fill sprite's width out of
 					// 90. Half a shield gives 45.
-					float curPencent = Mathf.Clamp01((float)curShieldHP / (float)maxShieldHP);
+					float curPencent = Mathf.Clamp01(curShieldHP / (float)maxShieldHP);
 					UISprite spr = mGuardSlider.GetComponentInChildren<UISprite>();
 					if (spr != null)
 					{

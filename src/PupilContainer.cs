@@ -736,7 +736,7 @@ public class PupilContainer : SubUIObject
             content = TextManager.GetUIString("UIpay000022");
 
             PromptType data = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
-            data.layer = (int)WindowLayer.WINDOW_LAYER_LOCK_3;
+            data.layer = WindowLayer.WINDOW_LAYER_LOCK_3;
             data.title = TextManager.GetUIString("UI50022");
             data.content = content;
             data.style = PromptType.Style.CANCEL;
@@ -876,7 +876,7 @@ public class PupilContainer : SubUIObject
         content = TextManager.GetUIString("UI340103");
 
         PromptType promptData = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
-        promptData.layer = (int)WindowLayer.WINDOW_LAYER_LOCK_3;
+        promptData.layer = WindowLayer.WINDOW_LAYER_LOCK_3;
         promptData.title = TextManager.GetUIString("UI50022");
         promptData.content = content;
         promptData.style = PromptType.Style.CANCEL;
@@ -911,7 +911,7 @@ public class PupilContainer : SubUIObject
         content = TextManager.GetUIString("UI340104");
 
         PromptType promptData = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
-        promptData.layer = (int)WindowLayer.WINDOW_LAYER_LOCK_3;
+        promptData.layer = WindowLayer.WINDOW_LAYER_LOCK_3;
         promptData.title = TextManager.GetUIString("UI50022");
         promptData.content = content;
         promptData.style = PromptType.Style.CANCEL;

@@ -105,7 +105,7 @@ public class PushServicePanel : IView
             iVIPBuyTimes = args.GetInt(iIndex++);
             iHasUsedTimes = args.GetInt(iIndex++);
             iHasUsedFreeTimes = args.GetInt(iIndex++);
-            iPushCD = (long)args.GetInt64(iIndex++);
+            iPushCD = args.GetInt64(iIndex++);
 
 
             if (iPushCD == 0)

@@ -123,9 +123,9 @@ public class RankMainView
         {
             // Callbacks are removed per query type and board name, matching the three query types
             // this view issues.
-            RankManager.RemoveAtCallBack((int)LibRankQueryType.RANK_QUERY_TYPE_ALL, m_rankInfo.rankName);
-            RankManager.RemoveAtCallBack((int)LibRankQueryType.RANK_QUERY_TYPE_SERVER, m_rankInfo.rankName);
-            RankManager.RemoveAtCallBack((int)LibRankQueryType.RANK_QUERY_TYPE_NATION, m_rankInfo.rankName);
+            RankManager.RemoveAtCallBack(LibRankQueryType.RANK_QUERY_TYPE_ALL, m_rankInfo.rankName);
+            RankManager.RemoveAtCallBack(LibRankQueryType.RANK_QUERY_TYPE_SERVER, m_rankInfo.rankName);
+            RankManager.RemoveAtCallBack(LibRankQueryType.RANK_QUERY_TYPE_NATION, m_rankInfo.rankName);
         }
     }
     // 退出界面
@@ -139,9 +139,9 @@ public class RankMainView
         m_rankInfos = null;
         if (m_rankInfo != null)
         {
-            RankManager.RemoveAtCallBack((int)LibRankQueryType.RANK_QUERY_TYPE_ALL, m_rankInfo.rankName);
-            RankManager.RemoveAtCallBack((int)LibRankQueryType.RANK_QUERY_TYPE_SERVER, m_rankInfo.rankName);
-            RankManager.RemoveAtCallBack((int)LibRankQueryType.RANK_QUERY_TYPE_NATION, m_rankInfo.rankName);
+            RankManager.RemoveAtCallBack(LibRankQueryType.RANK_QUERY_TYPE_ALL, m_rankInfo.rankName);
+            RankManager.RemoveAtCallBack(LibRankQueryType.RANK_QUERY_TYPE_SERVER, m_rankInfo.rankName);
+            RankManager.RemoveAtCallBack(LibRankQueryType.RANK_QUERY_TYPE_NATION, m_rankInfo.rankName);
         }
     }
     #endregion

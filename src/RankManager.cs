@@ -370,8 +370,8 @@ public class RankManager
         // The slot after the rank length is skipped unread; the reply layout puts one value
         // between the length and the row count.
         ++pos;
-        int row = (int)(args.GetInt(pos)); ++pos;
-        int col = (int)(args.GetInt(pos)); ++pos;
+        int row = args.GetInt(pos); ++pos;
+        int col = args.GetInt(pos); ++pos;
         OnRank callback = null;
 
         // A callback fires at most once: it is removed after the reply, so each query must

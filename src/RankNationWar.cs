@@ -191,7 +191,7 @@ public class RankNationWar : RankMainView
         base.Init(grid, rankPanel, index);
         // The history board is looked up from the current board's configured history id, so Init
         // needs a valid m_rankInfo.
-        string id = (m_rankInfo as RankData.RankConfigInfo).history;
+        string id = m_rankInfo.history;
         m_HistoryRankInfo = RankData.GetRankInfoByRankID(id);
     }
 
@@ -261,15 +261,15 @@ public class RankNationWar : RankMainView
         }
         if (m_rankInfo != null)
         {
-            RankManager.RemoveAtCallBack((int)LibRankQueryType.RANK_QUERY_TYPE_ALL, m_rankInfo.rankName);
-            RankManager.RemoveAtCallBack((int)LibRankQueryType.RANK_QUERY_TYPE_SERVER, m_rankInfo.rankName);
-            RankManager.RemoveAtCallBack((int)LibRankQueryType.RANK_QUERY_TYPE_NATION, m_rankInfo.rankName);
+            RankManager.RemoveAtCallBack(LibRankQueryType.RANK_QUERY_TYPE_ALL, m_rankInfo.rankName);
+            RankManager.RemoveAtCallBack(LibRankQueryType.RANK_QUERY_TYPE_SERVER, m_rankInfo.rankName);
+            RankManager.RemoveAtCallBack(LibRankQueryType.RANK_QUERY_TYPE_NATION, m_rankInfo.rankName);
         }
         if (m_HistoryRankInfo != null)
         {
-            RankManager.RemoveAtCallBack((int)LibRankQueryType.RANK_QUERY_TYPE_ALL, m_HistoryRankInfo.rankName);
-            RankManager.RemoveAtCallBack((int)LibRankQueryType.RANK_QUERY_TYPE_SERVER, m_HistoryRankInfo.rankName);
-            RankManager.RemoveAtCallBack((int)LibRankQueryType.RANK_QUERY_TYPE_NATION, m_HistoryRankInfo.rankName);
+            RankManager.RemoveAtCallBack(LibRankQueryType.RANK_QUERY_TYPE_ALL, m_HistoryRankInfo.rankName);
+            RankManager.RemoveAtCallBack(LibRankQueryType.RANK_QUERY_TYPE_SERVER, m_HistoryRankInfo.rankName);
+            RankManager.RemoveAtCallBack(LibRankQueryType.RANK_QUERY_TYPE_NATION, m_HistoryRankInfo.rankName);
         }
     }
 
@@ -286,9 +286,9 @@ public class RankNationWar : RankMainView
 
         if (m_HistoryRankInfo != null)
         {
-            RankManager.RemoveAtCallBack((int)LibRankQueryType.RANK_QUERY_TYPE_ALL, m_HistoryRankInfo.rankName);
-            RankManager.RemoveAtCallBack((int)LibRankQueryType.RANK_QUERY_TYPE_SERVER, m_HistoryRankInfo.rankName);
-            RankManager.RemoveAtCallBack((int)LibRankQueryType.RANK_QUERY_TYPE_NATION, m_HistoryRankInfo.rankName);
+            RankManager.RemoveAtCallBack(LibRankQueryType.RANK_QUERY_TYPE_ALL, m_HistoryRankInfo.rankName);
+            RankManager.RemoveAtCallBack(LibRankQueryType.RANK_QUERY_TYPE_SERVER, m_HistoryRankInfo.rankName);
+            RankManager.RemoveAtCallBack(LibRankQueryType.RANK_QUERY_TYPE_NATION, m_HistoryRankInfo.rankName);
         }
     }
 

@@ -453,36 +453,36 @@ public class RankPanel : IView
         // sendFlowerIndexNo and getFlowerIndexNo.
         rankMainViews = new Dictionary<int, RankMainView>();
         RankMainView rankLvView = new RankLevel();
-        rankMainViews[0] = rankLvView as RankMainView;
+        rankMainViews[0] = rankLvView;
 
         rankMainViews[0].Init(m_grid, this, 0);
         RankMainView rankFightView = new RankFight();
-        rankMainViews[1] = rankFightView as RankMainView;
+        rankMainViews[1] = rankFightView;
         rankMainViews[1].Init(m_grid, this, 1);
 
         RankMainView rankKillCountView = new RankKillCount();
-        rankMainViews[2] = rankKillCountView as RankMainView;
+        rankMainViews[2] = rankKillCountView;
         rankMainViews[2].Init(m_grid, this, 2);
         RankMainView RankNationWarKillView = new RankNationWarKill();
-        rankMainViews[3] = RankNationWarKillView as RankMainView;
+        rankMainViews[3] = RankNationWarKillView;
         rankMainViews[3].Init(m_grid, this, 3);
         RankMainView RankNationWarEvenKillView = new RankNationWarEvenKill();
-        rankMainViews[4] = RankNationWarEvenKillView as RankMainView;
+        rankMainViews[4] = RankNationWarEvenKillView;
         rankMainViews[4].Init(m_grid, this, 4);
         RankMainView RankNationGuardView = new RankNationGuard();
-        rankMainViews[5] = RankNationGuardView as RankMainView;
+        rankMainViews[5] = RankNationGuardView;
         rankMainViews[5].Init(m_grid, this, 5);
         RankMainView RankRedView = new RankRed();
-        rankMainViews[6] = RankRedView as RankMainView;
+        rankMainViews[6] = RankRedView;
         rankMainViews[6].Init(m_grid, this, 6);
 
         // 送花
         RankMainView RankSendFlowerView = new RankSendFlower();
-        rankMainViews[7] = RankSendFlowerView as RankMainView;
+        rankMainViews[7] = RankSendFlowerView;
         rankMainViews[7].Init(m_grid, this, 7);
         // 收花
         RankMainView RankGetFlowerView = new RankGetFlower();
-        rankMainViews[8] = RankGetFlowerView as RankMainView;
+        rankMainViews[8] = RankGetFlowerView;
         rankMainViews[8].Init(m_grid, this, 8);
 
         // Cleared so that on_TabClickCallBack does not hide a view left over from an earlier show.

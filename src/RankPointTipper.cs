@@ -42,7 +42,7 @@ public class RankPointTipper : RedPointTipper
         if (null != ObjectManager.mRole)
         {
             BindPropManager.BindProp(
-                (CGameObject)ObjectManager.mRole,
+                ObjectManager.mRole,
                 "PublicOfficeEveryDayAward",
                 SetSalary, true);
         }

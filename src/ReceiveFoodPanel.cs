@@ -281,13 +281,13 @@ public class ReceiveFoodPanel : IView
 		{
 			// Drops are spread evenly over 180 seconds; 36 foods give one drop every 5 seconds.
 			// With a total of zero the interval stays 0.
-			foodTimer = (float)180 / (float)total;
+			foodTimer = 180 / (float)total;
 		}
 		if(count[11] != 0)
 		{
 			// With no bombs the interval stays 0, and OnZhadanDelayTimer returns at once on every
 			// tick.
-			zhadanTimer = (float)180 / (float)count[11];
+			zhadanTimer = 180 / (float)count[11];
 		}
 		if(total != 0)
 			TimerManager.AddTimerRepeat("DropFood1", foodTimer, OnFood1DelayTimer);

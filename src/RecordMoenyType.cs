@@ -3,5 +3,5 @@
 /// </summary>
 public enum RecordMoenyType
 {
-    ArmyContruct = (int)MoneyData.CapitalType.CAPITAL_PUBLIC_OFFICE,    //军功(公职)
+    ArmyContruct = MoneyData.CapitalType.CAPITAL_PUBLIC_OFFICE,    //军功(公职)
 }

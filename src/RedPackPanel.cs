@@ -213,7 +213,7 @@ public class RedPackPanel : IView
                         else if (errorCode == 1)
                         {
                             string roleName = args.GetWideStr(index++);
-                            int money = (int)args.GetInt(index++);
+                            int money = args.GetInt(index++);
                             string redMsg = args.GetWideStr(index++);
                             string redId = args.GetString(index++);
                             // An open red pack panel is closed first so the grab view opens fresh

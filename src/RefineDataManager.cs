@@ -279,7 +279,7 @@ public class RefineDataManager
             // The casts force float division; integer division would truncate every value under
             // maxProp to 0. A maxProp of 0 gives Infinity or NaN, not an exception: Infinity falls
             // to red and NaN fails every test and also lands on red.
-            float percent = ((float)propValue / (float)range.maxProp) * 100;
+            float percent = (propValue / (float)range.maxProp) * 100;
             if (percent < range.percent1)
                 uiStr = LabelTool.BlueString(propUIStr);
             else if (percent < range.percent2)

@@ -497,7 +497,7 @@ public partial class StrengthenPanel : IView {
             }
             else if (sender == m_itemSlot.gameObject)
             {
-                if (GUIManager.GetView<EquipmentTipsPanel>("EquipmentTipsPanel") as EquipmentTipsPanel != null)
+                if (GUIManager.GetView<EquipmentTipsPanel>("EquipmentTipsPanel") != null)
                 {
                     GUIManager.DestroyView<EquipmentTipsPanel>();
                 }
@@ -862,7 +862,7 @@ public partial class StrengthenPanel : IView {
             int lockNums = GetLockNums();
             for (int i = 0; i < RoleRefinProInfo.lineSums; i++)
             {
-                blLockStates[i] = (int)oldDataDict[nowEquIndex].lockData[i];
+                blLockStates[i] = oldDataDict[nowEquIndex].lockData[i];
             }
             int lockNumsAfter = GetLockNums();
             ShowAllLock();

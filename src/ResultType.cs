@@ -3,7 +3,7 @@
 /// </summary>
 public enum ResultType
 {
-    SAT_CUP_NATION_AWARD = (int)SecretManager.SecretType.AWARD_CANGBIN,
-    SAT_NAJIN_NATION_AWARD = (int)SecretManager.SecretType.AWARD_NAJIN,
-    SAT_NIBAO_NATION_AWARD = (int)SecretManager.SecretType.AWARD_NIBAO,
+    SAT_CUP_NATION_AWARD = SecretManager.SecretType.AWARD_CANGBIN,
+    SAT_NAJIN_NATION_AWARD = SecretManager.SecretType.AWARD_NAJIN,
+    SAT_NIBAO_NATION_AWARD = SecretManager.SecretType.AWARD_NIBAO,
 }

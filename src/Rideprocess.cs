@@ -455,7 +455,7 @@ public class MountManager
             tmpFloat = tmpFloat + fRate * BParam;
         }
 
-        fightValue =  (int)Mathf.FloorToInt(tmpFloat);
+        fightValue = Mathf.FloorToInt(tmpFloat);
     }
 
     /// <summary>

@@ -461,7 +461,7 @@ public class RightFunctionContainer : MainViewContainer
         {
             if (GUIManager.HasView<CountDownPanel>())
             {
-                GUIManager.CallViewFunc<CountDownPanel>(OnCallCountDown, (int)time);
+                GUIManager.CallViewFunc<CountDownPanel>(OnCallCountDown, time);
             }
             else
             {

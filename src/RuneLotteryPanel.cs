@@ -134,11 +134,11 @@ public class RuneLotteryPanel : IView
 	public void OnUpdateDataRow(UIGridItem item)
 	{
 		// mScripts must hold the label and the four sprites at indices 0..4.
-		if (item == null || (item as UIGridItem).mScripts == null || (item as UIGridItem).oData == null)
+		if (item == null || item.mScripts == null || item.oData == null)
 		{
 			return;
 		}
-		UIGridItem uiGrid = (item as UIGridItem);
+		UIGridItem uiGrid = item;
 		RuneResultInfo info = uiGrid.oData as RuneResultInfo;
 		UILabel label			= uiGrid.mScripts [0] as UILabel;
 		UISprite onePicBg		= uiGrid.mScripts [1] as UISprite;
@@ -286,7 +286,7 @@ public class RuneLotteryPanel : IView
 		ZenvaLor.GameRecord gameRecord = ObjectManager.mRole.mDataObject.GetGameRecordByName ("fuwen_lottery_result_rec");
 		// Argument 2 holds the row count. Each record row stores the reel values, config id and
 		// item unique id in columns 0, 1 and 2.
-		for (int i = 0; i < (int)args.GetInt (2); ++i) 
+		for (int i = 0; i < args.GetInt(2); ++i) 
 		{
 			RuneResultInfo info = new RuneResultInfo ();
 

@@ -683,7 +683,7 @@ public class RuneRuMingPanel : IView
         for (int i = 0; i < WingTool.runeSlotCount; i++)
         {
             iTmpIndex = i + WingTool.runeSlotStartPos;
-            RuneObjInfo info = (RuneObjInfo)Instance.Get<WingDataManager>().GetRuneObjInfoByIndex(iTmpIndex);
+            RuneObjInfo info = Instance.Get<WingDataManager>().GetRuneObjInfoByIndex(iTmpIndex);
 
             if (info != null)
             {

@@ -105,7 +105,7 @@ public class SecretPetEnterPanel : SecretEnterPanel
             if (ObjectManager.mRole != null)
             {
                 SecretItemVo item = lstSecretItemVo[i];
-                if (item.nation == (int)ObjectManager.mRole.Nation)
+                if (item.nation == ObjectManager.mRole.Nation)
                 {//区分阵营显示
                     result.Add(item);
                 }

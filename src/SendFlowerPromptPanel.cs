@@ -58,7 +58,7 @@ public class SendFlowerPromptPanel : IView
 
         // For example, with 5 owned and 3 required, UI340143 is used. With 2 owned and 3 required,
         // UI340144 is used.
-        if (flowerCount >= (long)count)
+        if (flowerCount >= count)
         {
             mLabelTimer.text = TextManager.GetString("UI340143", flowerCount.ToString());
         }

@@ -193,7 +193,7 @@ public class ServerCustom
         }
         // Slot 2 is the sub-id. Anything other than 1 or 2 is ignored by the default branch.
         int paramsIndex = 2;
-        int iSubId = (int)args.GetInt(paramsIndex++);
+        int iSubId = args.GetInt(paramsIndex++);
         switch ((E_SC_PreventWallow)iSubId)
         {
             case E_SC_PreventWallow.S2C_PREVENT_WALLOW_TIPS_LEAVE_GAME:
@@ -221,7 +221,7 @@ public class ServerCustom
             case E_SC_PreventWallow.S2C_PREVENT_WALLOW_TIPS_ONLINE_TIME:
                 {
                     // Online time arrives in seconds.
-                    int nOnlineTime = (int)args.GetInt(paramsIndex++);
+                    int nOnlineTime = args.GetInt(paramsIndex++);
                     int nHour = 0;
                     int nMinute = 0;
                     string strContent;
@@ -981,7 +981,7 @@ public class ServerCustom
         // In guild team mode only type 0 and type 6 get through.
         if (nMode == SceneMode.GuildTeam)
         {
-            if ((int)eType != 0)
+            if (eType != 0)
             {
                 if (eType != TIPSTYPE.TIPSTYPE_SYSFUNCTION_PROMPT_MESSAGE)
                 {
@@ -1723,7 +1723,7 @@ public class ServerCustom
             int vipLevel = 0;
             // The last slot (read as vipLevel) exists only for world chat and type 0; the receivers
             // take it as the sender's nation, and the slot named iRoleLevel as the VIP badge.
-            if (eType == ChatDataManager.ChatType.World || (int)eType == 0)
+            if (eType == ChatDataManager.ChatType.World || eType == 0)
             {
                 vipLevel = args.GetInt(index++);
             }
@@ -1762,7 +1762,7 @@ public class ServerCustom
             messageType = (ChatDataManager.MessageType)args.GetInt(index++);
             // Type 0 carries wide text. Other types carry a 64-bit stream id, stored as its
             // decimal string, followed by a message id.
-            if ((int)messageType == 0)
+            if (messageType == 0)
             {
                 strContent = args.GetWideStr(index++);
             }
@@ -1821,7 +1821,7 @@ public class ServerCustom
             // World chat, type 0 and all-camp chat each carry one more slot after the common
             // fields (read as vipLevel): the receivers take it as the sender's nation, and the
             // slot named roleLevel as the VIP badge.
-            if ((eType == ChatDataManager.ChatType.World) || (int)eType == 0)
+            if ((eType == ChatDataManager.ChatType.World) || eType == 0)
             {
                 vipLevel = args.GetInt(index++);
             }

@@ -233,7 +233,7 @@ public class ShopPanel : IView
             // using the button that was pressed.
             if (gold < cGold)
             {
-                LinkVo vo = LinkDataManager.GetLinkByTypeAndConfigID((int)link_type.EQUIP, "CapitalCopper");
+                LinkVo vo = LinkDataManager.GetLinkByTypeAndConfigID(link_type.EQUIP, "CapitalCopper");
                 if (vo == null)
                 {
                     return;

@@ -655,7 +655,7 @@ public class ShopRightMain : IView
         int unlockPay = 0;
         if (VIPRuleDataManager.mVIPRuleData.ContainsKey(key))
         {
-            VIPRuleInfo vIPRuleInfo = VIPRuleDataManager.mVIPRuleData[key] as VIPRuleInfo;
+            VIPRuleInfo vIPRuleInfo = VIPRuleDataManager.mVIPRuleData[key];
             if (vIPRuleInfo != null)
             {
                 unlockPay = vIPRuleInfo.UnlockPay;
@@ -669,7 +669,7 @@ public class ShopRightMain : IView
         this.m_labMoneyCost.text = ingotsToPay.ToString();
         if (VIPItemDataManager.mVIPItemData.ContainsKey(vipItemId))
         {
-            VIPItemRewardInfo vIPItemRewardInfo = VIPItemDataManager.mVIPItemData[vipItemId] as VIPItemRewardInfo;
+            VIPItemRewardInfo vIPItemRewardInfo = VIPItemDataManager.mVIPItemData[vipItemId];
             if (vIPItemRewardInfo != null)
             {
                 if (vIPItemRewardInfo.right != string.Empty)

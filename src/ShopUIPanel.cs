@@ -390,7 +390,7 @@ public class ShopUIPanel : IView
 		m_redpackBtn = GetChild<UIButton>("buttongroup/Planel/Table/redpackBtn");
 		m_redPoint = GetChild<UISprite>("buttongroup/Planel/Table/redpackBtn/point");
 		m_btnWelfare = GetChild<UIButton>("buttongroup/Planel/Table/FunBtn1");
-		if ((bool)Language.IS_Voerseas)
+		if (Language.IS_Voerseas)
 		{
 			if (Config.functionBtn_Rechange)
 			{
@@ -528,7 +528,7 @@ public class ShopUIPanel : IView
 		panItemGrid.SetActive(false);
 		// On overseas builds with the top-up function turned off, the shop opens on radio index 2
 		// instead of the welfare tab.
-		if ((bool)Language.IS_Voerseas)
+		if (Language.IS_Voerseas)
 		{
 			if (Config.functionBtn_Rechange)
 			{
@@ -1187,7 +1187,7 @@ public class ShopUIPanel : IView
 				child.transform.parent = parent.transform;
 				child.transform.localScale = Vector3.one;
 				Vector3 localPosition = Vector3.zero;
-				localPosition.y = (float)index * -66f;
+				localPosition.y = index * -66f;
 				child.transform.localPosition = localPosition;
 				index++;
 			}
@@ -1201,7 +1201,7 @@ public class ShopUIPanel : IView
 		menuItem.transform.localScale = Vector3.one;
 		menuItem.name = subType.ToString();
 		Vector3 localPosition = Vector3.zero;
-		localPosition.y = (float)index * -66f;
+		localPosition.y = index * -66f;
 		menuItem.transform.localPosition = localPosition;
 		UILabel child = GetChild<UILabel>("Label", menuItem);
 		child.text = TextManager.GetString("UI_shop_" + subType);
@@ -1590,7 +1590,7 @@ public class ShopUIPanel : IView
 		}
 		if (VIPRuleDataManager.mVIPRuleData.ContainsKey(vipLevel))
 		{
-			VIPRuleInfo ruleInfo = VIPRuleDataManager.mVIPRuleData[vipLevel] as VIPRuleInfo;
+			VIPRuleInfo ruleInfo = VIPRuleDataManager.mVIPRuleData[vipLevel];
 			m_lblVipRight.text = UILabel.ForceBR(ruleInfo.Des);
 		}
 		else
@@ -1620,7 +1620,7 @@ public class ShopUIPanel : IView
 		int nextUnlockPay = 0;
 		if (VIPRuleDataManager.mVIPRuleData.ContainsKey(nextVipLv))
 		{
-			VIPRuleInfo nextRuleInfo = VIPRuleDataManager.mVIPRuleData[nextVipLv] as VIPRuleInfo;
+			VIPRuleInfo nextRuleInfo = VIPRuleDataManager.mVIPRuleData[nextVipLv];
 			if (nextRuleInfo != null)
 			{
 				nextUnlockPay = nextRuleInfo.UnlockPay;
@@ -1633,7 +1633,7 @@ public class ShopUIPanel : IView
 		int neededNum = ExChangeRate * nextUnlockPay;
 		m_labRightChargeNum.text = TextManager.GetString("UIpay000001", (neededNum - chargedNum).ToString(), nextVipLv.ToString());
 		m_labRightVIPNum.text = chargedNum + "/" + neededNum;
-		m_spRightSlider.value = (float)chargedNum / (float)neededNum;
+		m_spRightSlider.value = chargedNum / (float)neededNum;
 	}
 
 	private void OnShowRedPack()
@@ -1651,7 +1651,7 @@ public class ShopUIPanel : IView
 		if (ObjectManager.mRole != null)
 		{
 			BindPropManager.BindProp(ObjectManager.mRole, "VipLevel", OnRoleVIVLvChanged, true);
-			if ((bool)Language.IS_Voerseas)
+			if (Language.IS_Voerseas)
 			{
 				BindPropManager.BindProp(ObjectManager.mRole, "VipExp", OnRoleTotalPayChanged, true);
 			}
@@ -1668,7 +1668,7 @@ public class ShopUIPanel : IView
 		if (ObjectManager.mRole != null)
 		{
 			BindPropManager.UnBindProp(ObjectManager.mRole, "VipLevel", OnRoleVIVLvChanged);
-			if ((bool)Language.IS_Voerseas)
+			if (Language.IS_Voerseas)
 			{
 				BindPropManager.UnBindProp(ObjectManager.mRole, "VipExp", OnRoleTotalPayChanged);
 			}
@@ -1699,7 +1699,7 @@ public class ShopUIPanel : IView
 	private void OnRoleTotalPayChanged(IGameSceneObj sceneObj)
 	{
 		int result = 0;
-		if ((bool)Language.IS_Voerseas)
+		if (Language.IS_Voerseas)
 		{
 			sceneObj.QueryPropInt("VipExp", ref result);
 		}
@@ -1724,7 +1724,7 @@ public class ShopUIPanel : IView
 		}
 		if (VIPItemDataManager.mVIPItemData.ContainsKey(Id))
 		{
-			VIPItemRewardInfo rewardInfo = VIPItemDataManager.mVIPItemData[Id] as VIPItemRewardInfo;
+			VIPItemRewardInfo rewardInfo = VIPItemDataManager.mVIPItemData[Id];
 			if (rewardInfo != null)
 			{
 				return rewardInfo.effect;
@@ -1745,7 +1745,7 @@ public class ShopUIPanel : IView
 		}
 		if (VIPItemDataManager.mVIPItemData.ContainsKey(Id))
 		{
-			VIPItemRewardInfo rewardInfo = VIPItemDataManager.mVIPItemData[Id] as VIPItemRewardInfo;
+			VIPItemRewardInfo rewardInfo = VIPItemDataManager.mVIPItemData[Id];
 			if (rewardInfo != null)
 			{
 				if (job == 1)
@@ -1849,7 +1849,7 @@ public class ShopUIPanel : IView
 		int nextUnlockPay = 0;
 		if (VIPRuleDataManager.mVIPRuleData.ContainsKey(nextVipLv))
 		{
-			VIPRuleInfo nextRuleInfo = VIPRuleDataManager.mVIPRuleData[nextVipLv] as VIPRuleInfo;
+			VIPRuleInfo nextRuleInfo = VIPRuleDataManager.mVIPRuleData[nextVipLv];
 			if (nextRuleInfo != null)
 			{
 				nextUnlockPay = nextRuleInfo.UnlockPay;
@@ -1859,7 +1859,7 @@ public class ShopUIPanel : IView
 		int neededNum = ExChangeRate * nextUnlockPay;
 		m_labChargeNum.text = TextManager.GetString("UIpay000001", (neededNum - chargedNum).ToString(), nextVipLv.ToString());
 		m_labVIPNum.text = chargedNum + "/" + neededNum;
-		m_spSlider.value = (float)chargedNum / (float)neededNum;
+		m_spSlider.value = chargedNum / (float)neededNum;
 	}
 
 	public void OnGridWelfareChange(UIGridItem item)
@@ -1899,7 +1899,7 @@ public class ShopUIPanel : IView
 				rewardLabel.text = UtilTools.StringBuilder(paymentConfigData.GiftReward, silverName);
 			}
 			string silver = string.Empty;
-			if ((bool)Language.IS_Voerseas)
+			if (Language.IS_Voerseas)
 			{
 				silver = UtilTools.IntParse(paymentConfigData.Exchange).ToString();
 			}

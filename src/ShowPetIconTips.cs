@@ -190,7 +190,7 @@ public class ShowPetIconTips
         }
         string str = UILabel.ForceBR(lines);
         //text赋值
-        lbObj.text = (string)str;
+        lbObj.text = str;
 
         // 激活
         lbObj.gameObject.SetActive(true);
@@ -200,9 +200,9 @@ public class ShowPetIconTips
         NGUIText.fontSize = lbObj.fontSize;
         // Line height is fontSize + spacingY; for example, size 20 with spacing 4 gives 24 units
         // per line.
-        NGUIText.finalLineHeight = (float)(lbObj.fontSize + lbObj.spacingY);
+        NGUIText.finalLineHeight = lbObj.fontSize + lbObj.spacingY;
         //使用NGUIText.CalculatePrintedSize，得到整体lb占用的区域
-        Vector2 vecdes = NGUIText.CalculatePrintedSize((string)str);
+        Vector2 vecdes = NGUIText.CalculatePrintedSize(str);
         return vecdes;
     }
 

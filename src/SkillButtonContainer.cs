@@ -859,7 +859,7 @@ public class SkillButtonContainer : MainViewContainer
         }
         // mMaxHP of 0 gives NaN or infinity, and neither passes the <= check, so no potion is
         // drunk.
-        float percentHp = (float)ObjectManager.mRole.mHp / (float)ObjectManager.mRole.mMaxHP;
+        float percentHp = ObjectManager.mRole.mHp / (float)ObjectManager.mRole.mMaxHP;
         // Casts only when the potion cooldown is over, the role is alive and potions are not
         // forbidden.
         if (percentHp <= hpPromptF && !ObjectManager.mRole.CantUseHPBottle)

@@ -30,7 +30,7 @@ public class SkillUnLockEffectPanel : IView
     {
         // Marks this view as a popup under the unlock skill flag.
         isPop       = true;
-        uiFlag      = (int)POP_PANEL_FLAG.UNLOCKSKILL_FLAG;
+        uiFlag      = POP_PANEL_FLAG.UNLOCKSKILL_FLAG;
         root        = GetChild("unLockSkill");
         effect      = GetChild<UISpriteAnimation>("unLockSkill/effect");
         skillObj    = GetChild("unLockSkill/skill");

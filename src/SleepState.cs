@@ -41,7 +41,7 @@ public class SleepState : HangUpState
         // Only this path passes true to SetCurState, unlike the other waits here.
         machine.SetCurState(machine.GetHangupFindingState(), 0, true);
 
-        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, new object[] { (int)21, (int)1 });
+        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, new object[] { 21, 1 });
 
         return true;
     }

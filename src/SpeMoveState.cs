@@ -23,7 +23,7 @@ public class SpeMoveState : HangUpState
             return false;
         }
 
-        if (ObjectManager.mRole != null && ObjectManager.mRole.mDead != (byte)1 && ObjectManager.mRole.mCantMove != (byte)1)
+        if (ObjectManager.mRole != null && ObjectManager.mRole.mDead != 1 && ObjectManager.mRole.mCantMove != 1)
         {
             if (ObjectManager.mRole.RoleJoyControl == true && ObjectManager.mRole.JoyCantMove == false)
             {

@@ -232,7 +232,7 @@ public class StationContainer : GuildContainer {
                 } else {
                     // The fraction is not clamped; if the server progress goes past NeedExp, the
                     // value passed to the slider exceeds 1.
-                    mHallSlider.value = (float)curProgress / (float)guildBuildConfigData.NeedExp;
+                    mHallSlider.value = curProgress / (float)guildBuildConfigData.NeedExp;
                 }
                 if (mHallLabel != null) {
                     mHallLabel.text = UtilTools.StringBuilder("Lv", lv.ToString());
@@ -260,7 +260,7 @@ public class StationContainer : GuildContainer {
                 if (guildBuildConfigData.NeedExp.Equals(0)) {
                     mMineHollSlider.value = 0;
                 } else {
-                    mMineHollSlider.value = (float)curProgress / (float)guildBuildConfigData.NeedExp;
+                    mMineHollSlider.value = curProgress / (float)guildBuildConfigData.NeedExp;
                 }
                 
                 if (mMineHollLabel != null) {
@@ -286,7 +286,7 @@ public class StationContainer : GuildContainer {
                 if (guildBuildConfigData.NeedExp.Equals(0)) {
                     mTradePlaceSlider.value = 0;
                 } else {
-                    mTradePlaceSlider.value = (float)curProgress / (float)guildBuildConfigData.NeedExp;
+                    mTradePlaceSlider.value = curProgress / (float)guildBuildConfigData.NeedExp;
                 }
                 if (mTradePlaceLabel != null) {
                     mTradePlaceLabel.text = UtilTools.StringBuilder("Lv", lv.ToString());
@@ -311,7 +311,7 @@ public class StationContainer : GuildContainer {
                 if (guildBuildConfigData.NeedExp.Equals(0)) {
                     mFourSymbolsPavilionSlider.value = 0;
                 } else {
-                    mFourSymbolsPavilionSlider.value = (float)curProgress / (float)guildBuildConfigData.NeedExp;
+                    mFourSymbolsPavilionSlider.value = curProgress / (float)guildBuildConfigData.NeedExp;
                 }
 
                 if (mFourSymbolsPavilionLabel != null) {
@@ -337,7 +337,7 @@ public class StationContainer : GuildContainer {
                 if (guildBuildConfigData.NeedExp.Equals(0)) {
                     mLibraryPavilionSlider.value = 0;
                 } else {
-                    mLibraryPavilionSlider.value = (float)curProgress / (float)guildBuildConfigData.NeedExp;
+                    mLibraryPavilionSlider.value = curProgress / (float)guildBuildConfigData.NeedExp;
                 }
                 if (mLibraryPavilionLabel != null) {
                     mLibraryPavilionLabel.text = UtilTools.StringBuilder("Lv", lv.ToString());
@@ -362,7 +362,7 @@ public class StationContainer : GuildContainer {
                 if (guildBuildConfigData.NeedExp.Equals(0)) {
                     mDevilDemonPoolSlider.value = 0;
                 } else {
-                    mDevilDemonPoolSlider.value = (float)curProgress / (float)guildBuildConfigData.NeedExp;
+                    mDevilDemonPoolSlider.value = curProgress / (float)guildBuildConfigData.NeedExp;
                 }
                 if (mDevilDemonPoolLabel != null) {
                     mDevilDemonPoolLabel.text = UtilTools.StringBuilder("Lv", lv.ToString());

@@ -673,7 +673,7 @@ public partial class StrengthenPanel : IView
             {
                 if(iPropValue%100 != 0)
                 {
-                    return UtilTools.StringBuilder(string.Format("{0:N1}", (float)(fPropValue*1.0f/100.0f)), "%");
+                    return UtilTools.StringBuilder(string.Format("{0:N1}", fPropValue * 1.0f / 100.0f), "%");
                 }
                 else
                 {

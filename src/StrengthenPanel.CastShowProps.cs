@@ -450,7 +450,7 @@ public partial class StrengthenPanel : IView
                 // The owned material count is stored before the label refresh, so later refreshes
                 // can reuse it.
                 this.mBloodCastStoneCount = PackageDataManager.Instance.GetItemCountByItemId(castConfigData.Accessory);
-                this.OnRefreshBloodCastStone(castConfigData.Accessory, castConfigData.AccessoryCount, (long)this.mBloodCastStoneCount);
+                this.OnRefreshBloodCastStone(castConfigData.Accessory, castConfigData.AccessoryCount, mBloodCastStoneCount);
                 if (this.corpperIcon != null)
                 {
                     ItemInfo itemInfo2 = UtilsProp.GetItemInfo("CapitalSmelt", 0);

@@ -723,7 +723,7 @@ public partial class StrengthenPanel : IView {
 
             Transform selfTransform = item.transform;
             PackItemInfo data = item.oData as PackItemInfo;
-            ItemObjectShow.SingleItemShow(data as PackItemInfo, selfTransform);
+            ItemObjectShow.SingleItemShow(data, selfTransform);
         }
 
         void OnSelectGridItem(int iSelectIndex, bool active, bool select) {

@@ -310,13 +310,13 @@ public partial class StrengthenPanel : IView
 		// 回调处理
 		private void GemOperationCallBack( VarList args )
 		{
-			int nParamCount = (int)args.GetCount();
+			int nParamCount = args.GetCount();
 			for ( int i = 0; i < nParamCount; i++ )
 			{
-				int iParam = (int)args.GetInt(i);
+				int iParam = args.GetInt(i);
 				if ( i == 2  && iParam == (int)MSGCALLBACK.SC_EQUIP_JEWEL_INLAY_SUC )
 				{
-					if ( nParamCount >= 4 && (int)args.GetInt(3) == 1 )
+					if ( nParamCount >= 4 && args.GetInt(3) == 1 )
 					{
                         m_MountEffect.transform.position = gemSlotsPanelController.GetSlotPosition(m_curMountIndex);
                         Vector3 effectOffset = Vector3.zero;
@@ -332,7 +332,7 @@ public partial class StrengthenPanel : IView
 				}
 				else if ( i == 2 && (int)MSGTYPE.CS_EQUIP_JEWEL_OPEN_JEWEL5_SLOT == iParam && nParamCount >= 4 )
 				{
-					if ((int)args.GetInt(3) == (int)RESULT_TYPE.SUCCESS)
+					if (args.GetInt(3) == (int)RESULT_TYPE.SUCCESS)
 					{
 						SystemText.ShowNoneSystemText(TextManager.GetUIString("UI600097"));
 						Transform backPic = m_gemSolt_5.FindChild("itemFrame/backPic");

@@ -408,7 +408,7 @@ public partial class StrengthenPanel : IView
 				    }
 					if (!GUIManager.HasView<InscriptionSuitPanel>())
 					{
-						GUIManager.ShowView<InscriptionSuitPanel>((object)new object[]
+						GUIManager.ShowView<InscriptionSuitPanel>(new object[]
 						{
 							GetCurInscriptionBoxNum(),
 							suitDataDic,

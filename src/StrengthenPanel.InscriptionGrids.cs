@@ -425,7 +425,7 @@ public partial class StrengthenPanel : IView
                     // Only the grid entry at the changed index is handled. A level change reloads
                     // the whole grid, since the display and order can change; otherwise state and
                     // experience are copied into the existing entry and just that cell is redrawn.
-                    if (data != null && data.index.Equals((int) index))
+                    if (data != null && data.index.Equals(index))
                     {
                         for (int j = 0; j < bagInfos.Count; j++)
                         {

@@ -42,7 +42,7 @@ public partial class StrengthenPanel : IView
                 return;
             }
 
-            this.m_prefab = (Trans as UnityEngine.Transform).gameObject;
+            this.m_prefab = Trans.gameObject;
             this.OnStart();
         }
 

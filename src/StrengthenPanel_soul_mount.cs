@@ -99,7 +99,7 @@ public partial class StrengthenPanel
 
         private void ShowMainEquip(int index)
         {
-            PackItemInfo pInfo = Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex((int)index);
+            PackItemInfo pInfo = Instance.Get<RoleEquipmentInfo>().GetEquipDataByIndex(index);
             m_equipData = pInfo;
             if (pInfo != null)
             {

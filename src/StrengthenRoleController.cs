@@ -894,7 +894,7 @@ public class StrengthenRoleController : IDisposable, IDataView
 				scaleMultiplier = 121;
 			}
 		}
-		assemb.fbxObj.transform.localScale = localScale * (float)scaleMultiplier;
+		assemb.fbxObj.transform.localScale = localScale * scaleMultiplier;
 		Vector3 modelPosition = Vector3.zero;
 		modelPosition.z = -180f;
 		modelPosition.y = -166f;
@@ -981,7 +981,7 @@ public class StrengthenRoleController : IDisposable, IDataView
 				scaleMultiplier = 121;
 			}
 		}
-		assemb.fbxObj.transform.localScale = localScale * (float)scaleMultiplier;
+		assemb.fbxObj.transform.localScale = localScale * scaleMultiplier;
 		Vector3 modelPosition = Vector3.zero;
 		modelPosition.z = -180f;
 		modelPosition.y = -166f;
@@ -1166,8 +1166,8 @@ public class StrengthenRoleController : IDisposable, IDataView
 		this.m_RankSprite.MakePixelPerfect();
 		// After pixel-perfect sizing, the sprite is enlarged by 1 / 0.79, about 27 %. For example,
 		// a 38 px width becomes 48 after truncation.
-		this.m_RankSprite.width = (int)((float)this.m_RankSprite.width / 0.79f);
-		this.m_RankSprite.height = (int)((float)this.m_RankSprite.height / 0.79f);
+		this.m_RankSprite.width = (int)(m_RankSprite.width / 0.79f);
+		this.m_RankSprite.height = (int)(m_RankSprite.height / 0.79f);
 	}
 
 	private void SetCountryTag()
@@ -1665,7 +1665,7 @@ public class StrengthenRoleController : IDisposable, IDataView
 						{
 							// With special gems off, markers are 16 px and step 18 px leftward
 							// from x = 30: 30, 12, -6, -24.
-							gemSprites[shownCount].transform.localPosition = new Vector3((float)(30 - 18 * shownCount), -34f, 0f);
+							gemSprites[shownCount].transform.localPosition = new Vector3(30 - 18 * shownCount, -34f, 0f);
 							gemSprites[shownCount].width = gemSprites[shownCount].height = 16;
 						}
 						else if (boxGemList[4] != string.Empty)
@@ -1673,11 +1673,11 @@ public class StrengthenRoleController : IDisposable, IDataView
 							// When a special gem is present, regular markers shift to 15, 0, -15,
 							// -30, freeing x = 30 for the special gem placed after the loop.
 							// Without one, they sit at 30, 15, 0, -15.
-							gemSprites[shownCount].transform.localPosition = new Vector3((float)(15 - 15 * shownCount), -34f, 0f);
+							gemSprites[shownCount].transform.localPosition = new Vector3(15 - 15 * shownCount, -34f, 0f);
 						}
 						else
 						{
-							gemSprites[shownCount].transform.localPosition = new Vector3((float)(30 - 15 * shownCount), -34f, 0f);
+							gemSprites[shownCount].transform.localPosition = new Vector3(30 - 15 * shownCount, -34f, 0f);
 						}
 						shownCount++;
 					}

@@ -35,8 +35,8 @@ public class SwitchScenePanel : IView
             mTips.text = mstrInfo;
             // Scales the resolution by the camera size rounded up, so an orthographic size of 1.2
             // doubles the width.
-            mBgTex.width  = (int)ResolutionConstrain.Instance.width * Mathf.CeilToInt(Camera.main.orthographicSize);
-            mBgTex.height = (int)ResolutionConstrain.Instance.height * Mathf.CeilToInt(Camera.main.orthographicSize);
+            mBgTex.width  = ResolutionConstrain.Instance.width * Mathf.CeilToInt(Camera.main.orthographicSize);
+            mBgTex.height = ResolutionConstrain.Instance.height * Mathf.CeilToInt(Camera.main.orthographicSize);
         }
 
         // The asset is unloaded even when the cast failed, so a bad load leaves the previous

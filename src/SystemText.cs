@@ -297,7 +297,7 @@ public class SystemText : IView
             endPos.z = allServerHornLbl.transform.localPosition.z;
 
             //此参数未测试，仅仅为跑马灯相同速度
-            float seconds = (originalPos.x - endPos.x) / (float)(640) * 6.0f;
+            float seconds = (originalPos.x - endPos.x) / 640 * 6.0f;
 
             CTweenPosition tween = TweenerManager.Instance.BeginPosition(allServerHornLbl.gameObject, seconds, originalPos, "");
             if (tween != null)

@@ -14,7 +14,7 @@ public class TaskBattlePanel : IView
 	public  TaskBattlePanel():base("TaskBattlePanel")
 	{
 		isDefault = true;
-		uiFlag = (int)DefineConst.UI_TYPE_NONE;
+		uiFlag = DefineConst.UI_TYPE_NONE;
 	}
 
 	public override void OnStart()
@@ -209,7 +209,7 @@ public class TaskDialoguePanel : IView
 	public override void OnStart()
 	{
 		isDefault = true;
-		uiFlag = (int)DefineConst.UI_TYPE_BLACK;
+		uiFlag = DefineConst.UI_TYPE_BLACK;
 		m_nameLabel    = GetChild<UILabel>("Bottom/BottomContent/nameLabel");
 		m_dialogueLabel= GetChild<UILabel>("Bottom/BottomContent/dialogueLabel");
 		tipLabel = GetChild<UILabel>("Bottom/BottomContent/tipLabel");
@@ -424,7 +424,7 @@ public class TaskDialoguePanel : IView
 		try
 		{
 			//判断当前播放语音的时间读取下一句对话
-			TaskSentence tmp = (TaskSentence)m_curDialogue.Sentences[talkIndex - 1];
+			TaskSentence tmp = m_curDialogue.Sentences[talkIndex - 1];
 			if(m_fTimeCounter >= tmp.Time)
 			{
 				m_fTimeCounter = 0;
@@ -648,7 +648,7 @@ public class TaskDialoguePanel : IView
 		{
 			GetAllSetPos(ijob, isex, ref vRolePos,ref fRotationY,ref vCameraPos, ref vCameraRot);
 
-			if (ijob == (int)DefineConst.CONST_SOLDIER && isex == 2 && modelObj.GetComponent<WeaponHide>() == null)
+			if (ijob == DefineConst.CONST_SOLDIER && isex == 2 && modelObj.GetComponent<WeaponHide>() == null)
 				modelObj.AddComponent<WeaponHide>();
 		}
 
@@ -691,7 +691,7 @@ public class TaskDialoguePanel : IView
 					{
 						// When the player's job is shaman, the dialogue action is played instead
 						// of the sentence action.
-						if (role.job != (int) DefineConst.CONST_SHAMEN)
+						if (role.job != DefineConst.CONST_SHAMEN)
 						{
 							// The model stays hidden until its main clip has loaded, and
 							// OnMainClipLoaded then shows it, which keeps it from flashing in a
@@ -729,37 +729,37 @@ public class TaskDialoguePanel : IView
 	{
 		// A job not listed leaves the name empty, which gives no config and so no override.
 		string name = string.Empty;
-		if (ijob == (int)DefineConst.CONST_SOLDIER)
+		if (ijob == DefineConst.CONST_SOLDIER)
 		{
-			if (isex == (int)DefineConst.CONST_MALE)
+			if (isex == DefineConst.CONST_MALE)
 				name = "DialogNanQiang";
 			else
 				name = "DialogNvQiang";
 		}
-		else if (ijob == (int)DefineConst.CONST_TAOIST)
+		else if (ijob == DefineConst.CONST_TAOIST)
 		{
-			if (isex == (int)DefineConst.CONST_MALE)
+			if (isex == DefineConst.CONST_MALE)
 				name = "DialogNanJing";
 			else
 				name = "DialogNvJing";
 		}
-		else if (ijob == (int)DefineConst.CONST_MAGE)
+		else if (ijob == DefineConst.CONST_MAGE)
 		{
-			if (isex == (int)DefineConst.CONST_MALE)
+			if (isex == DefineConst.CONST_MALE)
 				name = "DialogNanZhang";
 			else
 				name = "DialogNvZhang";
 		}
-		else if (ijob == (int)DefineConst.CONST_SHAMEN)
+		else if (ijob == DefineConst.CONST_SHAMEN)
 		{
-			if (isex == (int)DefineConst.CONST_MALE)
+			if (isex == DefineConst.CONST_MALE)
 				name = "DialogNanGong";
 			else
 				name = "DialogNvGong";
 		}
-		else if (ijob == (int)DefineConst.CONST_LONGXIAODAO)
+		else if (ijob == DefineConst.CONST_LONGXIAODAO)
 		{
-			if (isex == (int)DefineConst.CONST_MALE)
+			if (isex == DefineConst.CONST_MALE)
 				name = "DialogNanLong";
 			else
 				name = "DialogNvLong";
@@ -833,7 +833,7 @@ public class TaskFinishPanel : IView
 	
 	public TaskFinishPanel():base("TaskFinishPanel")
 	{
-		uiFlag = (int)DefineConst.UI_TYPE_TASK_FINISH;
+		uiFlag = DefineConst.UI_TYPE_TASK_FINISH;
 		isPop = true;
 	}
 	
@@ -965,7 +965,7 @@ public class TaskFinishPropsPanel : IView
 	
 	public TaskFinishPropsPanel():base("TaskFinishPropsPanel")
 	{
-		uiFlag = (int)DefineConst.UI_TYPE_TASK_FINISH;
+		uiFlag = DefineConst.UI_TYPE_TASK_FINISH;
 		isPop = true;
 	}
 	

@@ -40,7 +40,7 @@ public class TaskLogic
 
             if(targetSceneId == GameSceneManager.sceneID)
             {
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, (int)TASK_CLIENT_SECOND.TASK_SWITCH_SCENE, taskId);
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, TASK_CLIENT_SECOND.TASK_SWITCH_SCENE, taskId);
             }
             else
             {
@@ -154,7 +154,7 @@ public class TaskLogic
 
         if (!string.IsNullOrEmpty( taskVo.TransformResource ) )
         {
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, (int)TASK_CLIENT_SECOND.CLIENT_QUEST_SUB_TRANSFORM_REQ, taskVo.ID);
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, TASK_CLIENT_SECOND.CLIENT_QUEST_SUB_TRANSFORM_REQ, taskVo.ID);
         }
     }
 
@@ -173,7 +173,7 @@ public class TaskLogic
             }
             else
             {
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, (int)TASK_CLIENT_SECOND.TASK_SWITCH_SCENE, TaskId);
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, TASK_CLIENT_SECOND.TASK_SWITCH_SCENE, TaskId);
             }
         }
     }
@@ -182,7 +182,7 @@ public class TaskLogic
     {
         if (taskvo != null)
         {
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, (int)TASK_CLIENT_SECOND.TASK_SCENE, taskvo.ID);
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, TASK_CLIENT_SECOND.TASK_SCENE, taskvo.ID);
         }
     }
 
@@ -612,6 +612,6 @@ public class TaskLogic
     /// </summary>
     void OnTalkComplete(TaskVo taskVo, string npcId)
     {
-        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, (int)TASK_CLIENT_SECOND.TASK_COMPLETE, taskVo.ID, npcId);
+        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, TASK_CLIENT_SECOND.TASK_COMPLETE, taskVo.ID, npcId);
     }
 }

@@ -163,7 +163,7 @@ public class TaskRecord : Record<TaskItemData>
             if (currRow < count)
             {
                 TaskItemData taskdata = new TaskItemData();
-                ReadItemData(currRow, taskdata, (ZenvaLor.Interface.IGameObj)player);
+                ReadItemData(currRow, taskdata, player);
                 m_data.Add(taskdata);
                 //更新显示
                 SendCallFunc(RecordMode.ADD, this, taskdata, currRow);
@@ -219,7 +219,7 @@ public class TaskRecord : Record<TaskItemData>
             // Captured before re-reading so the running-to-finished transition can be detected; a
             // row that was already finished does not fire the callback again.
             bool wasRuning = taskdata.isRuning;
-            ReadItemData(nRow, taskdata, (ZenvaLor.Interface.IGameObj)player);
+            ReadItemData(nRow, taskdata, player);
             //更新显示
             if (wasRuning && taskdata.isFinished)
             {
@@ -360,7 +360,7 @@ public class TaskRecord : Record<TaskItemData>
         CheckPos node = CheckPosManager.NowEnterCheckPos();
         if (node != null)
         {
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, (int)TASK_CLIENT_SECOND.SUBMIT, node.taskId, node.npcID);
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_QUEST_MSG, TASK_CLIENT_SECOND.SUBMIT, node.taskId, node.npcID);
         }
     }
 }

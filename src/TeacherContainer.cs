@@ -200,7 +200,7 @@ public class TeacherContainer : SubUIObject
 
             // Any SystemPrompt already open is closed first so this confirmation replaces it.
             PromptType prompt = PoolManager.PopObject<PromptType>((int)POOLTYPE.POOL_PROMPT_VALUE);
-            prompt.layer = (int)GameUILayer.GUILayerSystemPrompt;
+            prompt.layer = GameUILayer.GUILayerSystemPrompt;
             prompt.title = TextManager.GetUIString("UI50022");
             prompt.content = content;
             prompt.style = PromptType.Style.CANCEL;

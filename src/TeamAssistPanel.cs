@@ -71,14 +71,14 @@ public class TeamAssistPanel : IView
             {
                 // Accepting one application closes the whole panel; the other applications are not
                 // answered.
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_REQUEST_ANSWER, new object[] { (int)2, (WideString)WideString.ToWideString(m_TeamApplyList[index].name), (int)1 });
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_REQUEST_ANSWER, new object[] { 2, WideString.ToWideString(m_TeamApplyList[index].name), 1 });
                 FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.TEAM, -1);
                 OnClickCloseBtnHandler();
                 return;
             }
             else if (subItem.name == "NoBtn")
             {
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_REQUEST_ANSWER, new object[] { (int)2, (WideString)WideString.ToWideString(m_TeamApplyList[index].name), (int)0 });
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_REQUEST_ANSWER, new object[] { 2, WideString.ToWideString(m_TeamApplyList[index].name), 0 });
                 // Declining removes only that row; the grid is built again below unless the list
                 // is now empty.
                 m_TeamApplyList.RemoveAt(index);
@@ -97,11 +97,11 @@ public class TeamAssistPanel : IView
             //队员回复队长支援申请
             if (subItem.name == "YesBtn")
             {
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_REQUEST_ANSWER, new object[] { (int)1, (WideString)WideString.ToWideString(m_TeamAssistList[index].name), (int)1 });
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_REQUEST_ANSWER, new object[] { 1, WideString.ToWideString(m_TeamAssistList[index].name), 1 });
             }
             else if (subItem.name == "NoBtn")
             {
-                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_REQUEST_ANSWER, new object[] { (int)1, (WideString)WideString.ToWideString(m_TeamAssistList[index].name), (int)0 });
+                GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_REQUEST_ANSWER, new object[] { 1, WideString.ToWideString(m_TeamAssistList[index].name), 0 });
             }
             // In the assist branch the row is removed whether it was accepted or declined.
             m_TeamAssistList.RemoveAt(index);
@@ -196,7 +196,7 @@ public class TeamAssistPanel : IView
         m_title.text = description;
         // Asks the server for the matching list (sub-command 9) by type; the reply is handled
         // elsewhere.
-        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_TEAM, new object[] { (int)9, type });
+        GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_TEAM, new object[] { 9, type });
     }
     public override void OnClick(GameObject sender, object param)
     {
@@ -216,7 +216,7 @@ public class TeamAssistPanel : IView
                 type = 2;
 
             // Sub-command 8 clears every request of this type, then the panel closes.
-            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_TEAM,new object[]{(int)8,type});
+            GameCommand.SendCustom(CustomHeader.CLIENT_CUSTOMMSG_TEAM,new object[]{ 8, type});
 
             FastFunctionManager.SetFunctionOpenOrClose(FastFunctionManager.FunctionType.TEAM, -1);
             OnClickCloseBtnHandler();

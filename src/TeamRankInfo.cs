@@ -941,7 +941,7 @@ public class TeamRankInfo : IView
 
     public override void OnClick(GameObject sender, object param)
     {
-        if (mobjClose == (GameObject)sender)
+        if (mobjClose == sender)
         {
             Hiding();
             GUIBackManager.ShowBack();
@@ -956,7 +956,7 @@ public class TeamRankInfo : IView
         {
             for (int i = 0; i < mpre32btnList.Count; i++)
             {
-                if (mpre32btnList[i].gameObject == (GameObject)sender)
+                if (mpre32btnList[i].gameObject == sender)
                 {
                     if (i != curGroupIndex)
                     {

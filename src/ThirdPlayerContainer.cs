@@ -484,7 +484,7 @@ public class ThirdPlayerContainer : MainViewContainer
             {
                 npcHpLabel.text = UtilTools.StringBuilder(ConvertNumber(hp), " / ", ConvertNumber(maxHp));
                 // Integer percent rounded down. For example, 1 of 3 HP shows 33%.
-                npcHpPercent.text = UtilTools.StringBuilder((int)(((float)hp / (float)maxHp) * 100), "%");
+                npcHpPercent.text = UtilTools.StringBuilder((int)((hp / (float)maxHp) * 100), "%");
                 // Reached only when hp is negative, since zero is handled above. A shorter tween
                 // with no delay is used, and mbHPZero makes the finish handler hide the trailing
                 // sprite, so only the grey bar stays.

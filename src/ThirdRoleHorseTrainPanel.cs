@@ -82,7 +82,7 @@ public class ThirdRoleHorseTrainPanel : BaseHorsePanel
 				{
 					// Stored in tenths of a percent; integer division drops the last digit first,
 					// e.g. 125 becomes 12 then 1.2%.
-					propText = propText + TextManager.GetUIString(mAttributeDic.Key) + "   +" + (float)((float)(mAttributeDic.Value / 10) * 1f / 10f) + "%" + "\n";
+					propText = propText + TextManager.GetUIString(mAttributeDic.Key) + "   +" + mAttributeDic.Value / 10 * 1f / 10f + "%" + "\n";
 				}
 				else
 				{

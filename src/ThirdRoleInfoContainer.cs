@@ -859,7 +859,7 @@ public class ThirdRoleInfoContainer : ThirdBase
 
         mlblHPValue.text = UtilTools.StringBuilder(mRoleInfo.HP.ToString(), "/", mRoleInfo.maxHP.ToString());
         // Bar width scales HP against a 350-pixel full bar. For example, 500 of 1000 HP gives 175.
-        mspHPBar.width = (int)((float)mRoleInfo.HP / (float)mRoleInfo.maxHP * 350f);
+        mspHPBar.width = (int)(mRoleInfo.HP / (float)mRoleInfo.maxHP * 350f);
 
         mlblSTR.text = mRoleInfo.STR.ToString();
         // A non-positive STR is replaced by the per-level value from CharacterDataManager, column

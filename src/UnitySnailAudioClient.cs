@@ -1270,7 +1270,7 @@ public class UnitySnailAudioClient:MonoBehaviour
 		tempmessageID++;
 		Int64 hMsg = val;
 
-		uint messageId = (uint)snail_audio_audiomsg_get_msg_id(hMsg);
+		uint messageId = snail_audio_audiomsg_get_msg_id(hMsg);
 		string fromUser = SnailAudioTools.GetIntPtrToString(snail_audio_audiomsg_get_msg_from_user_id(hMsg));
 		string extends = SnailAudioTools.GetIntPtrToString(snail_audio_audiomsg_get_msg_extends(hMsg));
 		int type = snail_audio_audiomsg_get_msg_msgtype(hMsg);

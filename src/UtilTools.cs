@@ -743,7 +743,7 @@ public class UtilTools
     public static void ChangeShader(GameObject go, string[] targets = null)
     {
         List<string> from = ConstShaderDefine.ToChangeShaders;
-        IList<string> to = targets != null ? (IList<string>)targets : ConstShaderDefine.TargetChangeShaders;
+        IList<string> to = targets != null ? targets : ConstShaderDefine.TargetChangeShaders;
         SwapShaders(go, from, to);
     }
 

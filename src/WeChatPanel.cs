@@ -149,7 +149,7 @@ public class WeChatPanel : IView
 
     void ShotThumb()
     {
-        ((Component)m_btnShare).gameObject.SetActive(false);
+        m_btnShare.gameObject.SetActive(false);
         // The screenshot file is written after the frame renders, not during this call. The share
         // button is hidden first so that it stays out of the capture.
         Application.CaptureScreenshot("Screenshot.png");
@@ -196,11 +196,11 @@ public class WeChatPanel : IView
 
     public override void OnClick(GameObject sender, object param)
     {
-        if (sender == ((Component)m_btnShare).gameObject)
+        if (sender == m_btnShare.gameObject)
         {
             ShotThumb();
         }
-        else if (sender == ((Component)m_btnClose).gameObject)
+        else if (sender == m_btnClose.gameObject)
         {
             // The view is destroyed only if it is still registered, so a repeated close click does
             // nothing.

@@ -1470,7 +1470,7 @@ public class WingFlyUpMain : IWingPanelTab
 
             // Progress is the row's share of its configured maximum, for example 30 of 120 gives
             // 0.25. The shown value is that share of the maximum stat, so 0.25 of 200 gives 50.
-            itemData.fCurProgress = (float)idStampData.nCurProgress / (float)stampActiveConfig.MaxProgress;
+            itemData.fCurProgress = idStampData.nCurProgress / (float)stampActiveConfig.MaxProgress;
             // The cast truncates, so only progress of exactly 1 or more, and below 2, counts as
             // full. A value of 0.999 does not count.
             if ((int)itemData.fCurProgress == 1)
@@ -1662,7 +1662,7 @@ public class WingFlyUpMain : IWingPanelTab
                 }
                 WingFlyUpPropInfo itemData = new WingFlyUpPropInfo();
                 WingFlyUpDataMgr.GetPackValue(stampActiveConfig.PackageId, ref itemData.strPropName, ref itemData.fMaxValue, ref itemData.bIsRate);
-                itemData.fCurProgress = (float)idStampData.nCurProgress / (float)stampActiveConfig.MaxProgress;
+                itemData.fCurProgress = idStampData.nCurProgress / (float)stampActiveConfig.MaxProgress;
                 // The current value equals progress times the maximum stat. For example, 0.4 of
                 // 150 gives 60.
                 itemData.fBaseValue = itemData.fCurProgress * itemData.fMaxValue;
@@ -1861,7 +1861,7 @@ public class WingFlyUpMain : IWingPanelTab
                     // The new value is the returned progress as a share of the row's maximum
                     // progress, times the maximum stat. For example, 30 of 100 with a maximum of
                     // 200 gives 60.
-                    itemData.fAddValue = (float)nValue / (float)m_DicExBeforeXiLianData[nIndexKey].fMaxProgress * itemData.fMaxValue;
+                    itemData.fAddValue = nValue / m_DicExBeforeXiLianData[nIndexKey].fMaxProgress * itemData.fMaxValue;
                     itemData.fMaxProgress = m_DicExBeforeXiLianData[nIndexKey].fMaxProgress;
                     m_gridAfterXiLian.AddCustomData(itemData);
 

@@ -420,7 +420,7 @@ public class WingStrengthenPanel : IView
 		int vipLevelCount = countsByVipLevel.Length;
 		if (mRole.VipLevel < vipLevelCount)
 		{
-			result = UtilTools.IntParse(countsByVipLevel[(int)mRole.VipLevel], 0);
+			result = UtilTools.IntParse(countsByVipLevel[mRole.VipLevel], 0);
 		}
 		return result;
 	}
@@ -500,7 +500,7 @@ public class WingStrengthenPanel : IView
 				// experience.
 				if (!isFailure)
 				{
-					levelProcessBar.value = (float)Instance.Get<WingDataManager>().wingExp / (float)strenConfigByStrenLevel3.needExp;
+					levelProcessBar.value = Instance.Get<WingDataManager>().wingExp / (float)strenConfigByStrenLevel3.needExp;
 				}
 			}
 			DetailDisplayExp();
@@ -637,7 +637,7 @@ public class WingStrengthenPanel : IView
 				{
 					// Leftover experience as a fraction of the next level, for example 30 over a
 					// need of 100 gives 0.3; several level ups chain through more full fills.
-					nextFill = (float)deltaExp / (float)strenConfigByStrenLevel.needExp;
+					nextFill = deltaExp / (float)strenConfigByStrenLevel.needExp;
 					deltaExp -= strenConfigByStrenLevel.needExp;
 				}
 				else
@@ -720,14 +720,14 @@ public class WingStrengthenPanel : IView
 			float fill = 0f;
 			// A full bar keeps the overflow in deltaExp for the level-up carry; otherwise deltaExp
 			// is cleared.
-			if ((float)totalExp >= (float)strenConfigByStrenLevel.needExp)
+			if (totalExp >= (float)strenConfigByStrenLevel.needExp)
 			{
 				fill = 1f;
 				deltaExp = totalExp - strenConfigByStrenLevel.needExp;
 			}
 			else
 			{
-				fill = (float)totalExp / (float)strenConfigByStrenLevel.needExp;
+				fill = totalExp / (float)strenConfigByStrenLevel.needExp;
 				deltaExp = 0;
 			}
 			targetReachValue = fill;
@@ -912,7 +912,7 @@ public class WingStrengthenPanel : IView
 	private bool IsInResultRange(int result, float nowAngles)
 	{
 		float randomAngle = (float)((result - 1) * 90 + UnityEngine.Random.Range(0f, 90f)) * -1f;
-		float sectorEndAngle = (float)((result - 1) * 90 + 90) * -1f;
+		float sectorEndAngle = ((result - 1) * 90 + 90) * -1f;
 		return nowAngles <= sectorEndAngle && nowAngles >= randomAngle;
 	}
 	private void DisplayBlingEffect()

@@ -114,7 +114,7 @@ public class WorldMapZoomer : MapZoomer
             goNode.transform.parent = m_mapParentPanel;
             goNode.SetActive(true);
             goNode.name = TextManager.GetString(nbds[i].nationName);
-            UISprite spriteNode = goNode.GetComponent<UISprite>() as UISprite;
+            UISprite spriteNode = goNode.GetComponent<UISprite>();
             spriteNode.spriteName = nbds[i].spriteName;
             if (GUIManager.HasView<ManorChoosePanel>())
             {
@@ -314,7 +314,7 @@ public class WorldMapZoomer : MapZoomer
                             newPos.y = guildFlagPos.y + 284;
                             SetObjRelativePosition(newPos, flagObj.transform);
 
-                            UISprite _unitSprite = flagObj.GetComponent<UISprite>() as UISprite;
+                            UISprite _unitSprite = flagObj.GetComponent<UISprite>();
                             if (_unitSprite != null)
                             {
                                 _unitSprite.spriteName = flagName;
@@ -391,7 +391,7 @@ public class WorldMapZoomer : MapZoomer
             m_RoleSymbolObj.transform.parent = m_mapParentPanel; 
             m_RoleSymbolObj.transform.localScale = Vector3.one;
             SetObjRelativePosition(fnationbound.position + fnationbound.offsetPoint, m_RoleSymbolObj.transform);
-            UISprite sp = m_RoleSymbolObj.GetComponent<UISprite>() as UISprite;
+            UISprite sp = m_RoleSymbolObj.GetComponent<UISprite>();
             if (sp != null)
             {
                 sp.depth = finfo.sp.depth + 1;

@@ -304,7 +304,7 @@ public class WorldTowerDicPanel : IView
         if (item == null)
             return;
         // mScripts slots 0 to 2 are the reward icons and slot 3 is the floor-number object.
-        GameObject levelPicObj = ((Component)item.mScripts[3]).gameObject;
+        GameObject levelPicObj = item.mScripts[3].gameObject;
         setLevelPic(levelPicObj, firstNum + item.GetIndex());
 
         List<WorldtInfo> dataSour = item.oData as List<WorldtInfo>;

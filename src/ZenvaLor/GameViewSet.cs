@@ -56,9 +56,9 @@ namespace ZenvaLor
                 // An entry already under this identifier is overwritten without onRemoveObject
                 // being called on it.
                 if (this.mObjects.ContainsKey(ident))
-                    this.mObjects[ident] = (GameObj)obj;
+                    this.mObjects[ident] = obj;
                 else
-                    this.mObjects.Add(ident, (GameObj)obj);
+                    this.mObjects.Add(ident, obj);
             }
             catch(Exception e)
             {
@@ -80,9 +80,9 @@ namespace ZenvaLor
                 // Same order and overwrite rule as the GameView overload: the identifier is set
                 // first, and an existing entry is replaced without onRemoveObject.
                 if (this.mObjects.ContainsKey(ident))
-                    this.mObjects[ident] = (GameObj)obj;
+                    this.mObjects[ident] = obj;
                 else
-                    this.mObjects.Add(ident, (GameObj)obj);
+                    this.mObjects.Add(ident, obj);
             }
             catch(Exception e)
             {
@@ -145,12 +145,12 @@ namespace ZenvaLor
                 GameObj new_obj = this.mObjects[new_ident];
                 if (old_obj == null || new_obj == null)
                     return false;
-                if ((object)old_obj is GameViewObj && (object)new_obj is GameViewObj)
+                if (old_obj is GameViewObj && new_obj is GameViewObj)
                 {
                     ((GameViewObj)(object)new_obj).SetViewIdent(old_ident);
                     ((GameViewObj)(object)old_obj).SetViewIdent(new_ident);
                 }
-                else if ((object)old_obj is GameView && (object)new_obj is GameView)
+                else if (old_obj is GameView && new_obj is GameView)
                 {
                     ((GameView)(object)new_obj).SetViewIdent(old_ident);
                     ((GameView)(object)old_obj).SetViewIdent(new_ident);

@@ -224,7 +224,7 @@ namespace com.dorlemex.chosen.sdk
 			T t = default(T);
 			// default(T) is null only for reference types, so those get a new instance. Value
 			// types keep default(T), which is already a usable value.
-			com.dorlemex.chosen.sdk.Singleton<T>.instance = (((object)t == null) ? System.Activator.CreateInstance<T>() : default(T));
+			com.dorlemex.chosen.sdk.Singleton<T>.instance = ((t == null) ? System.Activator.CreateInstance<T>() : default(T));
 		}
 	}
 }
