@@ -758,16 +758,13 @@ public class CrossLeagueWatchMatchPanel : IView
             {
                 member = new UpdateMemberData();
                 member.mPlayerName = data.GetString(_id++);
-                // When the name is empty, the max hp and hp fields are not consumed. The index
-                // stays on them, so any later record in the same packet is read from the wrong
-                // offset.
+                member.mMaxHp = data.GetInt(_id++);
+                member.mHp = data.GetInt(_id++);
                 if (string.IsNullOrEmpty(member.mPlayerName))
                 {
                     count++;
                     continue;
                 }
-                member.mMaxHp = data.GetInt(_id++);
-                member.mHp = data.GetInt(_id++);
                 updatedMembers.Add(member);
                 count++;
             }

@@ -320,6 +320,9 @@ public class GuildCrossTests
             Assert.Equal("gzb_2", Text(Watch + "TopPart/Right/TowerNum/Label"));
             Assert.Equal("[ff0000]Ann[-]", Text(Watch + "LeftPart/UIScrollView/UIGrid/0/Name"));
             Assert.Equal(0.8f, GameObject.Find(Watch + "LeftPart/UIScrollView/UIGrid/0/Hp").GetComponent<UISlider>().value, 3);
+            // A health update (5) whose first record has no name: the next record still reads right.
+            game.Server("custom 2016 i:5 i:2 s: i:0 i:0 s:1_1_Ann i:1000 i:500");
+            Assert.True(game.Until(() => GameObject.Find(Watch + "LeftPart/UIScrollView/UIGrid/0/Hp").GetComponent<UISlider>().value == 0.5f, 100), "the health update shows");
             game.Server("custom 2016 i:6 s:Bob i:10");
             Assert.True(game.Until(() => TextOrNull(Watch + "LeftPart/UIScrollView/UIGrid/1/ReliveTime") == "10", 100), "the dead member's revive time shows");
 
