@@ -387,12 +387,10 @@ public class LegendGodUpPanel : IView
 
         levelUpItemQuality.spriteName = UtilTools.StringBuilder( "quality",itemInfo.iColorLevel.ToString());//显示质量颜色
         string path = itemInfo.strPhoto;
-        // If the icon already shows this texture, the method returns before the name and count
-        // label are updated.
+        levelUp_ItemName_ItemCount.text = UtilTools.StringBuilder( mItemFullName,mColorNumber);
+
         if (levelUpItemIcon.mainTexture != null && levelUpItemIcon.mainTexture.name == path) ///优化刷新
             return;
-
-        levelUp_ItemName_ItemCount.text = UtilTools.StringBuilder( mItemFullName,mColorNumber);
 
         UtilTools.SetMainTexture(levelUpItemIcon,UtilTools.StringBuilder(ResourceDefine.IconItemPath,path));
     }
