@@ -105,7 +105,7 @@ public class PetSecretClosingAccountUI : IView
                 List<object> awardDataObjList = new List<object>();
                 List<PetSecretClosingAccountData.ClosingAccountData> closingsAccountDataList = dataDic[i];
 
-                if (closingsAccountDataList != null)
+                if (closingsAccountDataList != null && closingsAccountDataList.Count > 0)
                 {
                     for (int j = 0; j < closingsAccountDataList.Count; j++)
                     {
@@ -121,8 +121,8 @@ public class PetSecretClosingAccountUI : IView
                         }
                     }
 
-                    // Score text comes from the first entry only, so an empty but non-null list
-                    // throws here.
+                    // Score text comes from the first entry only; a row left without entries (every
+                    // reward counted 0) is passed over, and the rows after it are still shown.
                     contentsList[i].text = closingsAccountDataList[0].accumulativeValue;
                     if (awardDataObjList.Count > 0) { GetAndShowAwardData(awardDataObjList, awardUIGridList[i]); }
                 }

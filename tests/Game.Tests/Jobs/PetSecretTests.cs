@@ -103,4 +103,16 @@ public class PetSecretTests
         game.Server("scene 1001 10 10");
         Assert.True(game.Until(() => GameSceneManager.sceneID == 1001 && ObjectManager.mRole != null && GameSession.Shown("PlayerMainViewPanel"), 300), "back in the first scene");
     }
+
+    // A tally row whose rewards all count 0 holds no entry; the rows after it still show.
+    [Fact]
+    public void ATallyRowWithNoRewardLeavesTheNextRowsShown()
+    {
+        game.CloseMenu();
+        game.Server("custom 2021 i:2 i:4 i:120 s:Jewel10001:0 i:30 s:");
+        Assert.True(game.Until(() => GameSession.Shown("PetSecretClosingAccountUI"), 100), "the tally shows");
+        Assert.Equal("采集积分：30", Text(Result + "Second/lbl2"));
+        game.Click(Result + "OKBtn");
+        Assert.True(game.Until(() => GameObject.Find("PetSecretClosingAccountUI") == null, 100), "the tally closes");
+    }
 }
