@@ -292,8 +292,8 @@ public class PlanDataManager
 
     public static void DataInit( System.Action completeCallback )
     {
-        // Only the reward table is emptied here; mGrowUpTypeData keeps whatever an earlier parse
-        // left in it.
+        // Only the reward table is emptied here; mGrowUpTypeData is emptied by its own parse
+        // below.
         mGrowUpRewardData.Clear();
 
         bool[] loadStatus = new bool[2];
@@ -302,15 +302,17 @@ public class PlanDataManager
         // whichever file arrives first.
         ResourceManager.LoadAsset(ResourceDefine.XMLPath + "invest_condition", false, ( VarStore args ) =>
         {
-            // The loaded asset is released right away and its content is never handed to
-            // ParseGrowUpTypeData or ParseGrowUpRewardData here, so the parse step runs wherever
-            // those methods are called.
+            // Each loaded file is parsed into its table before the asset is released.
+            TextAsset text = args[0] as TextAsset;
+            if (text != null) ParseGrowUpTypeData(text.bytes);
             ResourceManager.UnloadAsset(args);
             loadStatus[0] = true;
             UtilTools.OnStringFileLoaded(completeCallback, 2, loadStatus);
         });
         ResourceManager.LoadAsset(ResourceDefine.XMLPath + "invest_gain", false, ( VarStore args ) =>
         {
+            TextAsset text = args[0] as TextAsset;
+            if (text != null) ParseGrowUpRewardData(text.bytes);
             ResourceManager.UnloadAsset(args);
             loadStatus[1] = true;
             UtilTools.OnStringFileLoaded(completeCallback, 2, loadStatus);
