@@ -266,8 +266,7 @@ public class WingConfigManager
 	}
 
 	/// <summary>
-	/// The model name is the configured model with the current role's sex appended.
-	/// ObjectManager.mRole must be set whenever a wing is found.
+	/// The model name is the configured model with the sex of the res model (RoleInfo) appended.
 	/// </summary>
 	public static string GetDefaultWingModelByRes(string res)
 	{
@@ -277,7 +276,7 @@ public class WingConfigManager
 			return UtilTools.StringBuilder(new object[]
 			{
 				defaultWingByRes.model,
-				ObjectManager.mRole.sex.ToString()
+				RoleConfigManager.GetModelInfo(res).iSex.ToString()
 			});
 		}
 		return string.Empty;
