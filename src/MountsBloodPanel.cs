@@ -171,8 +171,8 @@ public class MountsBloodPanel : IView
         {
             if (bloodDataManager.onRecordAddDelegate != null)
             {
-                // Each handler is attached only if the delegate already exists. Nothing here
-                // detaches them, so showing the panel again appends them once more.
+                // Each handler is attached only if the delegate already exists, and detached
+                // again in OnHide.
                 bloodDataManager.onRecordAddDelegate.AppendCalls(on_record_add);
             }
 
@@ -266,7 +266,22 @@ public class MountsBloodPanel : IView
 
     public override void OnHide()
     {
-
+        BloodDataManager bloodDataManager = Instance.Get<BloodDataManager>();
+        if (bloodDataManager != null)
+        {
+            if (bloodDataManager.onRecordAddDelegate != null)
+                bloodDataManager.onRecordAddDelegate.RemoveCalls(on_record_add);
+            if (bloodDataManager.onRecordRemoveDelegate != null)
+                bloodDataManager.onRecordRemoveDelegate.RemoveCalls(on_record_remove);
+            if (bloodDataManager.onRecordChangeDelegate != null)
+                bloodDataManager.onRecordChangeDelegate.RemoveCalls(on_record_object_property_change);
+            if (bloodDataManager.onViewAddDelegate != null)
+                bloodDataManager.onViewAddDelegate.RemoveCalls(on_view_add);
+            if (bloodDataManager.onViewChangeDelegate != null)
+                bloodDataManager.onViewChangeDelegate.RemoveCalls(on_view_object_property_change);
+            if (bloodDataManager.onViewRemoveDelegate != null)
+                bloodDataManager.onViewRemoveDelegate.RemoveCalls(on_view_remove);
+        }
     }
 
     public override void OnDestroy()
