@@ -223,12 +223,7 @@ public class FindRoadTool
                 var pos = (Vector3)args[2];
                 var distance = (float)args[3];
                 var callback = args[4] as Action;
-                // The timer is already destroyed, so a delayed request without a callback ends
-                // here without starting.
-                if (callback != null)
-                {
-                    StartFindPath(type, sceneId, pos, distance, callback);
-                }
+                StartFindPath(type, sceneId, pos, distance, callback);
             }
         }
 
