@@ -541,7 +541,9 @@ public class ServerGiftPanel : IView
                 // Only one detail popup label exists, so any earlier slot's timer is stopped
                 // before this slot's timer takes over the label.
                 DestroyRightTimerManager();
-                ShowActiveTime(mRightTimerNameArr[idx], mlbRightTime, info.mEndYear, info.mEndMonth, info.mEndDay, info.mEndHour, info.mEndMins);
+                // The end time comes with the pack's state reply; until then no time is shown.
+                if (info.mEndYear > 0)
+                    ShowActiveTime(mRightTimerNameArr[idx], mlbRightTime, info.mEndYear, info.mEndMonth, info.mEndDay, info.mEndHour, info.mEndMins);
             }
         }
     }

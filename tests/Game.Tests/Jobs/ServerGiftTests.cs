@@ -53,4 +53,37 @@ public class ServerGiftTests
         game.Click(Btn + "BenefitsButton");
         game.Frames(35);
     }
+
+    // A personal pack (kind 83) whose rewards came but not yet its state (its end time): a touch
+    // on its picture shows the pack's items, and once the state comes, its time too.
+    [Fact]
+    public void APersonalPackShowsItsItemsBeforeItsEndTimeComes()
+    {
+        game.Server("custom 205 i:0 i:8 i:1 i:901");
+        game.Frames(5);
+        game.CloseMenu();
+        game.Click(Btn + "BenefitsButton");
+        game.Frames(35);
+        game.Click(Btn + "ChildBtnPanel/BtnGroup/ServerGift");
+        Assert.True(game.Until(() => GameSession.Shown("ServerGiftPanel"), 100), "the server gift opens");
+        Assert.NotNull(game.ServerSaid("custom 107 i:0 i:8", 100));
+        game.Server("custom 205 i:0 i:8 i:1 i:901 w:个人礼包 i:0 i:83");
+        Assert.NotNull(game.ServerSaid("custom 107 i:2 i:901", 100));
+        game.Server("custom 205 i:2 i:901 i:1 i:1 s:a i:1 i:0 s:Item10001:2 s: i:0");
+        Assert.NotNull(game.ServerSaid("custom 107 i:1 i:901", 100));
+        game.Click("ServerGiftPanel/RightNode/node1/giftIcon");
+        Assert.True(GameSession.Shown("ServerGiftPanel/RightTipPanel"), "the pack's items show");
+        Assert.Equal("2", Text("ServerGiftPanel/RightTipPanel/ScrollView/Grid/0/GameSlot/stackNumber"));
+
+        game.Server("custom 205 i:1 i:901 i:8 i:83 i:0 i:0 i:1 s:个人礼包 s:个人礼包 i:2026 i:12 i:1 i:0 i:0 i:2099 i:1 i:1 i:0 i:0 i:0 i:1 i:0 i:0");
+        game.Frames(20);
+        game.Click("ServerGiftPanel/RightNode/node1/giftIcon");
+        Assert.True(game.Until(() => Text("ServerGiftPanel/RightTipPanel/timeNode/Time") != "", 60), "its time counts down");
+
+        game.Click("ServerGiftPanel/UIFrame/CloseButton");
+        Assert.True(game.Until(() => GameObject.Find("ServerGiftPanel") == null && GameSession.Shown("PlayerMainViewPanel"), 100), "the server gift closes");
+        game.Server("custom 205 i:0 i:8 i:0");
+        game.Click(Btn + "BenefitsButton");
+        game.Frames(35);
+    }
 }
