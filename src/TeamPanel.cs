@@ -1138,7 +1138,7 @@ internal class TeamNearbyRecord : BasicRec
         _nCol++;
         mPlayer.QueryRecordInt(recordName, row, _nCol++, ref duty);
 
-        for (int i = 0; i < sum; ++i)
+        for (int i = 0, size = Mathf.Min(sum, mList.Count); i < size; ++i)
         {
             TeamItemData member = mList[i] as TeamItemData;
             if (member.name == targetName)
