@@ -309,7 +309,7 @@ public class LoginPanel : IView
         string temp = WWW.EscapeURL(mstrLastServer);
         PlayerPrefs.SetString(LoginPanel.KeyLastServer, temp);
         PlayerPrefs.SetString(LoginPanel.KeyUserName, mstrUserName);
-        PlayerPrefs.SetString(LoginPanel.KeyPassword, mstrPassword);
+        PlayerPrefs.SetString(LoginPanel.KeyPassword, string.Empty);
         PlayerPrefs.SetString(LoginPanel.KeyServerIP, mstrServerIP);
         PlayerPrefs.SetString(LoginPanel.KeyServerID, mstrServerID);
         PlayerPrefs.SetInt(LoginPanel.KeyServerPort, miServerPort);
@@ -917,7 +917,7 @@ public class LoginPanel : IView
         minputAccount.value = result.passport;
         minputPassword.value = result.passwd;
         PlayerPrefs.SetString(LoginPanel.KeyUserName, result.passport);
-        PlayerPrefs.SetString(LoginPanel.KeyPassword, result.passwd);
+        PlayerPrefs.SetString(LoginPanel.KeyPassword, string.Empty);
     }
 
     private void GetAccAndPassword(string result, string uin, string sessionid, string loginString)

@@ -2,7 +2,8 @@ using Xunit;
 
 // The login job: the session (GameSession) opens the login screen from the program's start,
 // types an account in and confirms it, picks the server's role "Hero" on the role screen and
-// enters the game; the main screen is open and the client holds the role's properties.
+// enters the game; the main screen is open and the client holds the role's properties. The login
+// keeps the account name for the next start, not the password.
 [Collection("Game")]
 public class LoginTests
 {
@@ -24,5 +25,12 @@ public class LoginTests
         int accountId = 0;
         Assert.True(role.mDataObject.QueryPropInt("AccountID", ref accountId));
         Assert.Equal(10001, accountId);
+    }
+
+    [Fact]
+    public void TheLoginRemembersTheAccountButNotThePassword()
+    {
+        Assert.Equal("tester", UnityEngine.PlayerPrefs.GetString(LoginPanel.KeyUserName));
+        Assert.NotEqual("secret", UnityEngine.PlayerPrefs.GetString(LoginPanel.KeyPassword));
     }
 }
