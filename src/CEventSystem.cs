@@ -34,18 +34,20 @@ public class CEventSystem : MonoBehaviour {
     private void Update() {
         if (eventList.Count <= 0)
             return;
-        try {
-            for (int i = 0; i < eventList.Count; i++) {
-                var nextEvent = eventList[i];
-                ExecuteEvent(nextEvent.eventType, nextEvent.args);
-                nextEvent.Collect();
+        lock (eventList) {
+            try {
+                for (int i = 0; i < eventList.Count; i++) {
+                    var nextEvent = eventList[i];
+                    ExecuteEvent(nextEvent.eventType, nextEvent.args);
+                    nextEvent.Collect();
+                }
+            } catch (Exception e) {
+                LogSystem.LogWarning("ExecuteClientEvent  ", e.ToString());
+            } finally {
+                // Runs even after an exception, so events after a failing one are dropped without
+                // being collected.
+                eventList.Clear();
             }
-        } catch (Exception e) {
-            LogSystem.LogWarning("ExecuteClientEvent  ", e.ToString());
-        } finally {
-            // Runs even after an exception, so events after a failing one are dropped without
-            // being collected.
-            eventList.Clear();
         }
     }
 
@@ -79,7 +81,7 @@ public class CEventSystem : MonoBehaviour {
 
     void ExecuteEvent(int eventType, params object[] args) {
         if (eventListeners.ContainsKey(eventType)) {
-            var targets = eventListeners[eventType];
+            var targets = new List<EventDelegate>(eventListeners[eventType]);
             if (targets != null && targets.Count > 0) {
                 // One try wraps the whole loop, so a throwing listener stops delivery of this
                 // event to later listeners.
