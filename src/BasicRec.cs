@@ -19,21 +19,21 @@ public class BasicRec : IRecord
     public delegate void DelegateFunction(BasicRec value);
 
     /// <summary>
-    /// Registration happens before the player is fetched, so the handler is subscribed even when no
-    /// player or table exists yet; rows already on the player are loaded once here.
+    /// Registration happens once the player is fetched, so the handler is subscribed even when no
+    /// table exists yet; rows already on the player are loaded once here.
     /// </summary>
     public BasicRec(string name, DelegateFunction callFunction, int type)
     {
         this.type = type;
         this.recordName = name;
 
-        RecordSystem.RegistRecordCallback(name, this);
-
         this.mCallMothed = callFunction;
         this.mPlayer = Instance.Get<Game>().mGameClient.GetCurrentPlayer();
 
         if (null == this.mPlayer)
             return;
+
+        RecordSystem.RegistRecordCallback(name, this);
 
         if (!this.mPlayer.FindRecord(name))
             return;
