@@ -31,6 +31,9 @@ public class ConnectStage
     static string mstrUserName = string.Empty;
     static string mstrPassword = string.Empty;
 
+    /// <summary>The password of the current login; it is kept in memory only, never stored.</summary>
+    public static string Password { get { return mstrPassword; } }
+
     /// <summary>
     /// Drops any connection and starts connecting; the login follows once it is up. False when
     /// the connection could not be started.

@@ -64,7 +64,7 @@ public class DeleteRolePanel : IView {
             else
             {
                 string userName = UnityEngine.PlayerPrefs.GetString(KeyUserName, string.Empty);
-                string pwd = UnityEngine.PlayerPrefs.GetString(KeyPassword, string.Empty);
+                string pwd = ConnectStage.Password;
             
                 if(userName == stiUser && pwd == strPwd)
                 {
