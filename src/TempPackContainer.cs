@@ -172,11 +172,8 @@ public class TempPackContainer : MainViewContainer, IDataView
         specialRecord = new SpecialRecord();
         specialRecord.RegistCallback(OnSpecialChange);
         specialRecord.QueryData();
-        // RefreshPos runs after the award icon's state is set but before the bag icon's, so the
-        // bag icon's slot may be laid out from its previous visibility.
         awardPack.SetActive(specialRecord.CheckLength);
 
-        RefreshPos();
         if (mPackView == null)
         {
             tempPack.SetActive(false);
@@ -190,6 +187,7 @@ public class TempPackContainer : MainViewContainer, IDataView
         {
             tempPack.SetActive(false);
         }
+        RefreshPos();
     }
 
     void OnSpecialChange(RecordMode mode, Record<SpecialItem> record, SpecialItem item, int row)
