@@ -755,6 +755,7 @@ public class TaskPanel : IView {
             if(itemObj != null && isShow)
             {
                 OnMenuItemClick(itemObj);
+                m_CurShowType = SelectType.NATIONAL_DAY;
             }
         }
         else
