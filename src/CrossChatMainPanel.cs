@@ -636,6 +636,8 @@ public class CrossChatMainPanel : IView
         {
             TimerManager.DestroyTimer(pressRepeatName);
         }      
+        CEventSystem.GetInstance().RemoveEvent((int)ClientEventType.IMSnailVoiceLogin, SetSnailMainAudio);
+        CEventSystem.GetInstance().RemoveEvent((int)ClientEventType.IMShowSnailVoiceUI, ShowRecordingUI);
         base.OnDestroy();
     }
 
