@@ -152,9 +152,9 @@ public class Expression
     {
         // The list is cleared first because it still holds the previous call's tokens.
         mOpList.Clear();
-        // Without '+', '*' or '/', the whole string goes to UtilTools.FloatParse with 0 as the
-        // fallback. This includes formulas using only '-' or '^' and bare property names.
-        if (!strFormula.Contains('+') && !strFormula.Contains('*') && !strFormula.Contains('/')){
+        // Without an operator (a leading '-' is a sign) or a property prefix, the whole string goes
+        // to UtilTools.FloatParse with 0 as the fallback.
+        if (!strFormula.Contains('+') && !strFormula.Contains('*') && !strFormula.Contains('/') && !strFormula.Contains('^') && strFormula.LastIndexOf('-') <= 0 && strFormula.IndexOfAny(new char[] { '@', '#', '$' }) < 0){
             return UtilTools.FloatParse(strFormula, 0.0f);
         }
         ParseExpress(strFormula);
