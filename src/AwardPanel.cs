@@ -464,6 +464,8 @@ public class AwardPanel : IView, IRecord
 
         m_lblActiviName = GetChild<UILabel>("ActiviStatePanel/Title/TitleLabel");
         m_lblActiviTime = GetChild<UILabel>("ActiviStatePanel/Title/BuyCondition");
+        m_lblActiveCountDown = GetChild<UILabel>("ActiviStatePanel/Title/CountDown");
+        m_selfRank = GetChild<UILabel>("ActiviStatePanel/ActiviStateType2/SelfRank");
 
         mSetctivityNormal = GetChild("ActiviStatePanel/ActiviStateType1");
         mSetctivityRank = GetChild("ActiviStatePanel/ActiviStateType2");

@@ -132,4 +132,24 @@ public class AwardTests
         Assert.Equal("已领取", Text(Row + "State"));
         CloseAwards();
     }
+
+    [Fact]
+    public void ARankActivityShowsTheOwnRankAndItsCountdown()
+    {
+        const string Panel = "AwardPanel/ActiviStatePanel/";
+        OpenAwards();
+        Assert.NotNull(game.ServerSaid("custom 550 i:0", 100));
+        game.Server("custom 1100 i:0 i:0 i:0");
+        game.Server("custom 205 i:0 i:1 i:1 i:7 w:冲级榜 i:2 i:0");
+        Assert.True(game.Until(() => GameSession.Shown("AwardPanel/VIPView/Grid/3"), 100));
+        game.Click("AwardPanel/VIPView/Grid/3");
+        Assert.NotNull(game.ServerSaid("custom 107 i:1 i:7", 100));
+        // A rank activity (base type 2) that ended in 2015: no time is left.
+        game.Server("custom 205 i:1 i:7 i:2 i:0 i:0 i:0 i:0 s:Rank s: i:2014 i:1 i:1 i:0 i:0 i:2015 i:1 i:1 i:0 i:0 w:@ i:0");
+        Assert.NotNull(game.ServerSaid("custom 107 i:5 i:7", 100));
+        game.Server("custom 205 i:5 i:7 i:3");
+        Assert.True(game.Until(() => Text(Panel + "ActiviStateType2/SelfRank") == "3", 100), "the own rank shows");
+        Assert.Equal("Rank将在00:00后开启", Text(Panel + "Title/CountDown"));
+        CloseAwards();
+    }
 }
